@@ -1,0 +1,24 @@
+using Galbenia.Web.Script.UI;
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
+using Galbenia.Web.Script.UI.Crud;
+using System.Data.SqlClient;
+using System.Data.Common;
+using Carpa.Utility;
+using System.Web;
+using Galbenia.XiWa.Script;
+
+namespace Galbenia.XiWa.UI
+{
+    public class GridFilterExService : PageService
+    {
+        #region Public Methods
+
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+
+        #endregion Public Methods
+    }
+}

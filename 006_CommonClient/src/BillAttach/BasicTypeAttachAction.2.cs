@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Carpa.Collections;
+using Carpa.Collections.Generic;
+using Carpa.Net;
+using Galbenia.Windows.Common;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Data;
+using Galbenia.Windows.Gaml;
+using Galbenia.Windows;
+using CommonServer.BillAttach.Proxy;
+
+namespace CommonClient.BillAttach {
+}

@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+
+using Carpa.Collections;
+
+using ClientCommonLibrary.Bills.Common;
+using ClientCommonLibrary.Common;
+
+using CommonClient.Bills.BillsXml.BuyManage;
+using CommonServer.Bills.BillsManage.BuyManage.Proxy;
+
+namespace CommonClient.Bills.BillsManage.BuyManage
+{
+    /// <summary>
+    /// Loads a stored purchase receipt into FBillData; unlike the commission bills, mtypeid is not
+    /// read and the XML builder takes AVchType directly.
+    /// </summary>
+    public class BillInstockManage : BillBaseManage
+    {
+        public BillInstockManage(int AVchType, int AVchCode)
+            : base(AVchType, AVchCode)
+        {
+            FBillXml = new BillInstockXml(AVchType);
+            Service = new BillInstockManageServiceProxy();
+            // Loading happens during construction, after Service and FBillXml are set.
+            DoLoad();
+        }
+
+        /// <summary>
+        /// Nothing is loaded unless the server reply sets openBill to true.
+        /// </summary>
+        protected override void Load(TBillLoadParams FBillLoadParams)
+        {
+            IHashObject hashObject = Service.LoadBillData(FBillLoadParams.ToHash());
+            if (hashObject.GetValue<bool>("openBill"))
+            {
+                Load(hashObject);
+            }
+        }
+
+        protected override void Load(IHashObject data)
+        {
+            // Only the first ndxData row is read as the header; an empty list throws.
+            HashObject hashObject = (HashObject)data.GetValue<System.Collections.IList>("ndxData")[0];
+            FBillData.btypeid = hashObject.GetValue<string>("btypeid", "");
+            FBillData.btypeid2 = hashObject.GetValue<string>("btypeid2", "");
+            FBillData.projectid = hashObject.GetValue<string>("projectid", "");
+            FBillData.projectid2 = hashObject.GetValue<string>("projectid2", "");
+            FBillData.etypeid = hashObject.GetValue<string>("etypeid", "");
+            FBillData.etypeid2 = hashObject.GetValue<string>("etypeid2", "");
+            FBillData.ktypeid = hashObject.GetValue<string>("ktypeid", "");
+            FBillData.ktypeid2 = hashObject.GetValue<string>("ktypeid2", "");
+            FBillData.billdate = AppUtils.ToDateTime(hashObject.GetValue<string>("date"));
+            FBillData.billnumber = hashObject.GetValue<string>("number", "");
+            FBillData.ndxsummary = hashObject.GetValue<string>("summary", "");
+            FBillData.inputno = hashObject.GetValue<string>("inputno", "");
+            FBillData.draft = hashObject.GetValue<int>("draft", 0);
+            FBillData.appoint = hashObject.GetValue<int>("appoint", 0);
+            FBillData.period = hashObject.GetValue<int>("period", 0);
+            FBillData.canceltype = hashObject.GetValue<int>("canceltype", 0);
+            FBillData.attach = hashObject.GetValue<int>("attach", 0);
+            FBillData.total = hashObject.GetValue<double>("total", 0);
+            FBillData.billtotal = hashObject.GetValue<double>("billtotal", 0);
+            FBillData.notecode = hashObject.GetValue<string>("notecode", "");
+            FBillData.sourcevchcode = hashObject.GetValue<int>("sourcevchcode", 0);
+            FBillData.sourcevchtype = hashObject.GetValue<int>("sourcevchtype", 0);
+            FBillData.userdefined01 = hashObject.GetValue<string>("userdefined01", "");
+            FBillData.userdefined02 = hashObject.GetValue<string>("userdefined02", "");
+            FBillData.userdefined03 = hashObject.GetValue<string>("userdefined03", "");
+            FBillData.userdefined04 = hashObject.GetValue<string>("userdefined04", "");
+            FBillData.userdefined05 = hashObject.GetValue<string>("userdefined05", "");
+            FBillData.userdefined06 = hashObject.GetValue<string>("userdefined06", "");
+            FBillData.userdefined07 = hashObject.GetValue<string>("userdefined07", "");
+            FBillData.userdefined08 = hashObject.GetValue<string>("userdefined08", "");
+            FBillData.userdefined09 = hashObject.GetValue<string>("userdefined09", "");
+            FBillData.userdefined10 = hashObject.GetValue<string>("userdefined10", "");
+            FBillData.userdefined11 = hashObject.GetValue<string>("userdefined11", "");
+            FBillData.userdefined12 = hashObject.GetValue<string>("userdefined12", "");
+            FBillData.userdefined13 = hashObject.GetValue<string>("userdefined13", "");
+            FBillData.userdefined14 = hashObject.GetValue<double>("userdefined14", 0);
+            FBillData.userdefined15 = hashObject.GetValue<double>("userdefined15", 0);
+            FBillData.userdefined16 = hashObject.GetValue<double>("userdefined16", 0);
+
+            // Unlike the commission bills, detailsign, serialguid, manageserialno and
+            // manageposition are not read, so they keep the BillDetail defaults.
+            System.Collections.IList list = data.GetValue<System.Collections.IList>("details");
+            HashObject hashObject2;
+            BillDetail detail;
+            foreach (object obj2 in list)
+            {
+                hashObject2 = obj2 as HashObject;
+                detail = new BillDetail();
+
+                detail.rowNo = hashObject2.GetValue<int>("rowno", 0);
+                detail.ktypeid = hashObject2.GetValue<string>("ktypeid", "");
+                detail.ktypeid2 = hashObject2.GetValue<string>("ktypeid2", "");
+                detail.ptypeid = hashObject2.GetValue<string>("ptypeid", "");
+                detail.blockno = hashObject2.GetValue<string>("blockno", "");
+                detail.prodate = hashObject2.GetValue<string>("prodate", "");
+                detail.ftypeid = hashObject2.GetValue<string>("ftypeid", "");
+                detail.stypeid = hashObject2.GetValue<string>("stypeid", "");
+                detail.c3typeid = hashObject2.GetValue<string>("c3typeid", "");
+                detail.c4typeid = hashObject2.GetValue<string>("c4typeid", "");
+                detail.innumber = hashObject2.GetValue<string>("innumber", "");
+                detail.unit = hashObject2.GetValue<int>("unit", 0);
+                detail.costmode = hashObject2.GetValue<int>("costmode", 0);
+                detail.dlyorder = hashObject2.GetValue<int>("dlyorder", 0);
+                detail.sourcevchcode = hashObject2.GetValue<int>("sourcevchcode", 0);
+                detail.sourcevchtype = hashObject2.GetValue<int>("sourcevchtype", 0);
+                detail.sourcedlyorder = hashObject2.GetValue<int>("sourcedlyorder", 0);
+                detail.invchcode = hashObject2.GetValue<int>("invchcode", 0);
+                detail.invchtype = hashObject2.GetValue<int>("invchtype", 0);
+                detail.indlyorder = hashObject2.GetValue<int>("indlyorder", 0);
+                detail.qty = hashObject2.GetValue<double>("qty", 0);
+                detail.qtyother = hashObject2.GetValue<double>("qtyother", 0);
+                detail.price = hashObject2.GetValue<double>("price", 0);
+                detail.discountprice = hashObject2.GetValue<double>("discountprice", 0);
+                detail.taxprice = hashObject2.GetValue<double>("taxprice", 0);
+                detail.total = hashObject2.GetValue<double>("total", 0);
+                detail.discount = hashObject2.GetValue<double>("discount", 0);
+                detail.discounttotal = hashObject2.GetValue<double>("discounttotal", 0);
+                detail.tax = hashObject2.GetValue<double>("tax", 0);
+                detail.taxtotal = hashObject2.GetValue<double>("taxtotal", 0);
+                detail.tax_total = hashObject2.GetValue<double>("tax_total", 0);
+                detail.comment = hashObject2.GetValue<string>("comment", "");
+                detail.freedom01 = hashObject2.GetValue<string>("freedom01", "");
+                detail.freedom02 = hashObject2.GetValue<string>("freedom02", "");
+                detail.freedom03 = hashObject2.GetValue<string>("freedom03", "");
+                detail.freedom04 = hashObject2.GetValue<string>("freedom04", "");
+                detail.freedom05 = hashObject2.GetValue<string>("freedom05", "");
+                detail.freedom06 = hashObject2.GetValue<string>("freedom06", "");
+                detail.freedom07 = hashObject2.GetValue<string>("freedom07", "");
+                detail.freedom08 = hashObject2.GetValue<string>("freedom08", "");
+                detail.freedom09 = hashObject2.GetValue<string>("freedom09", "");
+                detail.freedom10 = hashObject2.GetValue<string>("freedom10", "");
+                detail.freedom11 = hashObject2.GetValue<string>("freedom11", "");
+                detail.freedom12 = hashObject2.GetValue<string>("freedom12", "");
+                detail.freedom13 = hashObject2.GetValue<string>("freedom13", "");
+                detail.freedom14 = hashObject2.GetValue<double>("freedom14", 0);
+                detail.freedom15 = hashObject2.GetValue<double>("freedom15", 0);
+                detail.freedom16 = hashObject2.GetValue<double>("freedom16", 0);
+                detail.freedomdatedif = hashObject2.GetValue<int>("freedomdatedif", 0);
+                // Every loaded row gets usedtype 1 and pdetail 0 regardless of the server data.
+                detail.usedtype = 1;
+                detail.pdetail = 0;
+                    FBillData.Details.Add(detail);
+            }
+            // When serialdata is missing, null is passed to LoadSerialInfo.
+            LoadSerialInfo(data.GetValue<System.Collections.IList>("serialdata", null));
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using ClientCommonLibrary.Common.ToolsObject;
+using CommonClient.CommonBox;
+using Galbenia.Windows.Controls;
+using CommonServer.CommonBox.Proxy;
+using Carpa.Collections;
+using Galbenia.Windows.Common;
+using System.Windows.Browser;
+using System.Windows;
+using CommonClient.AuthEx;
+using ClientCommonLibrary.Common;
+using Grasp.IndustryTrade.AddInPlugIn;
+
+namespace CommonClient.PlugIn
+{
+    #region PlugInReg
+    /// <summary>
+    /// Every string field starts as "" rather than null, and CheckKeyNo starts as true.
+    /// </summary>
+    public class PlugInRegRet
+    {
+        public string DogNo = "";
+        public string Mobile = "";
+        public string FileName = "";
+        public string KeyNo = "";
+        public string PlugInCaption = "";
+        public string PlugInDeveloper = "";
+        public bool CheckKeyNo = true;
+    }
+    #endregion
+}

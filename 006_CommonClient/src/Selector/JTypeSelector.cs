@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using ClientCommonLibrary.Common;
+using Carpa.Collections;
+using CommonServer.Selector.Proxy;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Extensions;
+using Grasp.IndustryTrade.Controls.CMControls;
+
+namespace CommonClient.Selector
+{
+    /// <summary>
+    /// 结算账户帮助组件
+    /// </summary>
+    public class JTypeSelector : XWBaseSelector
+    {
+        /// <summary>
+        /// Sets the settlement account selection page; the "Common" prefix is formatted into the
+        /// path.
+        /// </summary>
+        public JTypeSelector()
+        {
+            DefaultSelectorPage = "{0}/Selector/JSelector.gaml".FormatWith("Common");
+        }
+
+        protected override ClientCommonLibrary.Common.BasicType RequireBaseInfoType()
+        {
+            return ClientCommonLibrary.Common.BasicType.J;
+        }
+
+        /// <summary>
+        /// Reads the chosen records from "retRecords". The cast assumes the running action is a
+        /// JSelectorAction.
+        /// </summary>
+        protected override Carpa.Collections.IHashObject SelectedDatas(Galbenia.Windows.Controls.SelectorSelectedEventArgs e)
+        {
+            return (IHashObject)(action as JSelectorAction).Form.FindControl("retRecords");
+        }
+
+        /// <summary>
+        /// Fills the settings passed to the account page when it opens.
+        /// </summary>
+        protected override Carpa.Collections.HashObject RequirePageParams()
+        {
+            HashObject requirePageParams = new HashObject();
+            // Works on the edit's own parameter table, not a copy, so every key written below
+            // stays on the edit for later openings.
+            requirePageParams = (HashObject)OwningEdit.SelectorPageParams;
+            // An empty list stands in for a missing SelectOption.
+            requirePageParams["SelectOption"] = OwningEdit.SelectorPageParams.GetValue<object>("SelectOption") == null ? new List<BaseSelectOption>() : OwningEdit.SelectorPageParams["SelectOption"];            
+            requirePageParams["modeType"] = "J";
+            // Defaults to true only when the caller never set showTotle.
+            requirePageParams["showTotle"] = OwningEdit.SelectorPageParams.GetValue<object>("showTotle") == null ? true : requirePageParams["showTotle"];
+            // Reopens at the parent last visited for "J"; with none recorded, it starts from
+            // "00000".
+            requirePageParams["ParID"] = BaseSelectorAction<JSelectorForm, JSelectorServiceProxy>.LastParentId.ContainsKey("J") ? BaseSelectorAction<JSelectorForm, JSelectorServiceProxy>.LastParentId["J"] : "00000";
+            // Typed text filters the list only when the user changed it; otherwise the filter is
+            // empty.
+            requirePageParams["filterStr"] = (this.OwningEdit.IsTextChanged ? this.OwningEdit.Text : "");
+            
+            requirePageParams["AutoFocusNext"] = this.FEnterPress;
+
+            return requirePageParams;
+
+        }
+        
+    }
+}

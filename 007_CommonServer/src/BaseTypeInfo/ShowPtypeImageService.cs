@@ -1,0 +1,19 @@
+using Galbenia.Web;
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
+using Galbenia.XiWa.Script;
+
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.Proc;
+using ServerCommonLibrary.Bills.PrintTemplates;
+
+namespace CommonServer.BaseTypeInfo
+{
+    public class ShowPtypeImageService : PageService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();            
+        }
+    }
+}

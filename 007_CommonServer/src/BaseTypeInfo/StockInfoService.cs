@@ -1,0 +1,21 @@
+using Galbenia.Web.Ajax;
+using ServerCommonLibrary.Common;
+using Galbenia.Web.Script;
+using Galbenia.XiWa.Script;
+using ServerCommonLibrary.BO.Base;
+using ServerCommonLibrary.Proc;
+using Galbenia.Web.Data;
+
+namespace CommonServer.BaseTypeInfo
+{
+    /// <summary>
+    /// 仓库管理
+    /// </summary>
+    public class StockInfoService : PageService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
+using Galbenia.XiWa.Web;
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.Wares;
+
+namespace CommonServer.CommonBox
+{
+    public partial class InputSplitCountService : PageService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Galbenia.Web;
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.PaperFramework;
+
+namespace CommonServer.Report
+{
+    public abstract class DetailReportParentService : BaseReportService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Galbenia.Web.Ajax;
+using Galbenia.Web;
+using Galbenia.Web.Script;
+using Galbenia.XiWa.Script;
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.PaperFramework;
+
+namespace CommonServer.Selector
+{ 
+	public class FactGoodsService : GoodsInfoService
+	{ 
+        public override void Initialize()
+        {
+            base.Initialize();
+            IHashObject HashParams = PageParams.Clone();
+            HashParams["cMode"] = "F";
+            Context["dataSource"] = new GoodsInfoDataPager(AppUtils.ConnectionString, (HashObject)HashParams);
+        }
+	} 
+}

@@ -1,0 +1,13 @@
+using Galbenia.Web;
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.PaperFramework;
+
+namespace CommonServer.SystemAccount
+{
+    public class UpdateSystemAccountService : PageService
+    {
+
+    }
+}

@@ -1,0 +1,25 @@
+using ClientCommonLibrary.Common;
+using CommonClient.Common;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Common;
+using IndustryTrade.Client.BasicInfo.Form;
+using IndustryTrade.Client.BasicInfo.Report;
+using IndustryTrade.Client.BasicInfo.BusinessManage;
+
+namespace EvdaLix.MenuRegister.BasicInfo
+{
+    /// <summary>
+    /// 基础资料引入
+    /// </summary>
+    public class ImportBaseInfoMenu : IMenu
+    {
+        /// <summary>
+        /// Unlike the cash menus, this has no opening-balance check and passes no permission string
+        /// to the page.
+        /// </summary>
+        public void LoadMenu(MenuParameters parameters)
+        {
+            PageManager.ShowPage(string.Format("{0}/SysMaintainManage/BusinessManage/ImportBaseInfo.gaml", "IndustryTrade"));
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Common;
+using ClientCommonLibrary.Common;
+
+namespace EvdaLix.MenuRegister.FAManage
+{
+    /// <summary>
+    /// Menu entry for the Atype analysis by vendor: a condition dialog, then the analysis page on
+    /// OK.
+    /// </summary>
+    public class AtypeVendorAnalysisMenu : IMenu
+    {
+        #region
+        //这里是一些简单窗口的菜单
+        #endregion
+
+
+        public void LoadMenu(MenuParameters parameters)
+        {
+            Form form = PageManager.ShowModal(string.Format("{0}/FAManage/Report/AtypeAnalysis/AtypeVendorAnalysisCondition.gaml", "IndustryTrade"));
+
+            // The analysis page opens only on Ok, using the condition dialog's PageParams.
+            form.Ok += delegate(object sender, System.ComponentModel.CancelEventArgs e)
+            {
+                PageManager.ShowPage(string.Format("{0}/FAManage/Report/AtypeAnalysis/AtypeVendorAnalysis.gaml", "IndustryTrade"), form.PageParams);
+            };
+        }
+    }
+}

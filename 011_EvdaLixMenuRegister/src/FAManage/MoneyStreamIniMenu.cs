@@ -1,0 +1,22 @@
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Common;
+using ClientCommonLibrary.Common;
+
+namespace EvdaLix.MenuRegister.FAManage
+{
+    /// <summary>
+    /// Opens the opening cash-flow page directly, with no query dialog and no parameters.
+    /// </summary>
+    public class MoneyStreamIniMenu : IMenu
+    {
+        #region
+        //这里是一些简单窗口的菜单
+        #endregion
+
+        
+        public void LoadMenu(MenuParameters parameters)
+        {
+            PageManager.ShowPage(string.Format("{0}/FAManage/Report/MoneyStreamIni.gaml", "IndustryTrade"));
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using ClientCommonLibrary.Common;
+using CommonClient.Common;
+using Carpa.Collections;
+using Galbenia.Windows.Controls;
+using System.Windows;
+using CommonClient.CommonServiceReference;
+using System.Windows.Controls;
+using CommonClient.Common.ReportTemplate;
+using Carpa.Silverlight.Controls.ExtDataGrid;
+using Carpa.Silverlight.Schema;
+using Carpa.Silverlight.BindingCollection;
+using Galbenia.Windows.Common;
+using Carpa.Silverlight.Data;
+using Carpa;
+
+namespace EvdaLix.MenuRegister.ReportManage
+{
+    /// <summary>
+    /// 单据审核查询
+    /// </summary>
+    public class MulAuditQueryMenu : IMenu
+    {
+        #region IMenu 成员
+
+        /// <summary>
+        /// Opens the bill audit query with no extra parameters beyond the load parameters.
+        /// </summary>
+        public void LoadMenu(MenuParameters parameters)
+        {
+            // A null parameter set means no powerdetail entry is added here for the report.
+            MenuFunc.LoadDynamicCondReport("单据审核查询", true, "IndustryTrade/ReportManage/Report/MulAuditQuery.gaml", null, parameters.LoadParams);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,22 @@
+using ClientCommonLibrary.Common;
+using Carpa.Collections;
+using ClientCommonLibrary.Bills.Common;
+using Galbenia.Windows.Controls;
+
+namespace EvdaLix.MenuRegister.StockManage
+{
+    /// <summary>
+    /// Opens a new allotment notice document; vchtype selects the document kind for the bill page.
+    /// </summary>
+    public class BillFactStockAllotMenu : IMenu
+    {
+        public void LoadMenu(MenuParameters parameters)
+        {
+            IHashObject param = new HashObject();
+            param["vchtype"] = 48;
+            param["BillOpenType"] = TBillOpenType.New;
+            param["powerdetail"] = parameters.LoadParams.powerDetailStr;
+            PageManager.ShowPage(string.Format("{0}/StockManage/Bills/BillFactStockAllot.gaml", CommonProduct.ProductName), param);
+        }
+    }
+}

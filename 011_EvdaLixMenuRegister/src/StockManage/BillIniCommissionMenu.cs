@@ -1,0 +1,25 @@
+using System.Windows;
+using Carpa.Collections;
+using Galbenia.Windows.Controls;
+using ClientCommonLibrary.Common;
+using ClientCommonLibrary.Bills.Common;
+using ClientManage;
+using CommonClient.Common;
+namespace EvdaLix.MenuRegister.StockManage
+{
+    /// <summary>
+    /// Opens a new opening commission balance document; passes the permission detail so the page
+    /// can restrict entry.
+    /// </summary>
+    public class BillIniCommissionMenu : IMenu
+    {
+        public void LoadMenu(MenuParameters parameters)
+        {
+            IHashObject param = new HashObject();
+            param["vchtype"] = 203;
+            param["BillOpenType"] = TBillOpenType.New;
+            param["powerdetail"] = parameters.LoadParams.powerDetailStr;
+            PageManager.ShowPage(string.Format("{0}/StockManage/Bills/BillIniCommission.gaml", CommonProduct.ProductName), param);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using ClientCommonLibrary.Common;
+using Carpa.Collections;
+using ClientCommonLibrary.Bills.Common;
+using Galbenia.Windows.Controls;
+
+namespace EvdaLix.MenuRegister.StockManage
+{
+    /// <summary>
+    /// Opens a new split expense allotment document; vchtype selects the document kind for the bill
+    /// page.
+    /// </summary>
+    public class BillSplitExpenseAllotMenu : IMenu
+    {
+        public void LoadMenu(MenuParameters parameters)
+        {
+            IHashObject param = new HashObject();
+            param["vchtype"] = 19;
+            param["BillOpenType"] = TBillOpenType.New;
+            param["powerdetail"] = parameters.LoadParams.powerDetailStr;
+            PageManager.ShowPage(string.Format("{0}/StockManage/Bills/BillSplitExpenseAllot.gaml", CommonProduct.ProductName), param);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Carpa.Studio.Core.DataSharpening;
+using CarpaClient.Global;
+using Galbenia.Windows.Controls;
+using IndustryTradeClient;
+using Carpa.Silverlight;
+using Galbenia.Windows.Controls.Extensions.Util;
+using CommonClient;
+
+namespace IndustryTradeClient.BasicInfo.BusinessManage
+{
+    public partial class BarcodeAskForm : Form
+    {
+    }
+}

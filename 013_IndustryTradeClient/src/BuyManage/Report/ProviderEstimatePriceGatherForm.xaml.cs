@@ -1,0 +1,37 @@
+#pragma warning disable 1591
+
+using Carpa.SilverlightForm;
+using Carpa.SilverlightForm.Template;
+
+using Carpa.Controls;
+
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Primitives;
+using Grasp.IndustryTrade.Controls.CMControls;
+namespace IndustryTradeClient.BuyManage.Report
+{ 
+	public partial class ProviderEstimatePriceGatherForm : Galbenia.Windows.Controls.Form
+	{
+		#region 控件
+#pragma warning disable 169
+		/// <summary>
+		/// queryParams keeps the current query conditions. btnPreLevel, btnDetailView and
+		/// btnListView switch between list levels and views of the totals.
+		/// </summary>
+		internal Galbenia.Windows.Controls.HiddenField queryParams;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMReportAction printAction;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnQueryCond;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnPreLevel;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnDetailView;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnListView;
+		internal Galbenia.Windows.Controls.Label lblCondition;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMGridOperationTools GridOperation;
+		internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
+#pragma warning restore 169
+		#endregion
+	}
+}

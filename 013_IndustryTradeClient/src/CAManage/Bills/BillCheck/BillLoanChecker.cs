@@ -1,0 +1,43 @@
+using ClientCommonLibrary.Bills;
+using ClientCommonLibrary.Bills.Common;
+using CommonClient.Bills.BillCheck;
+using CommonClient.Report;
+using IndustryTradeServer.CAManage.Report.Proxy;
+using Carpa.Silverlight.Controls.Extensions;
+using Carpa.Collections;
+using Carpa.Silverlight.Controls;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Gaml;
+using ClientCommonLibrary.Common;
+using ClientCommonLibrary.Forms;
+using CommonClient.Common;
+using CommonClient.Report.ReportDocument;
+using Grasp.IndustryTrade.Controls.CMControls;
+
+using Galbenia.Windows.Common;
+using ClientCommonLibrary.APPCore;
+
+namespace IndustryTradeClient.CAManage.Bills.BillCheck
+{
+    /// <summary>
+    /// 往来借款单的检查和特殊处理
+    /// </summary>
+    public class BillLoanChecker : BillBaseChecker
+    {
+        /// <summary>
+        /// Gets a new form by default; the two-argument constructor replaces it with the caller's
+        /// form.
+        /// </summary>
+        private BillLoanForm form = new BillLoanForm();
+
+        public BillLoanChecker(TBills ABills) : base(ABills)
+        {
+        }
+
+        public BillLoanChecker(TBills ABills, BillLoanForm form) : base(ABills)
+        {
+            this.form = form;
+        }
+    }
+    
+}

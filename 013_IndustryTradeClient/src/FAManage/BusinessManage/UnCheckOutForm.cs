@@ -1,0 +1,39 @@
+using System;
+using System.Windows;
+using System.Windows.Media.Animation;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Event;
+using Galbenia.Windows.Controls.Extensions;
+using Galbenia.Windows.Controls.Extensions.UiProcessor;
+using Galbenia.Windows.Controls.Extensions.Services;
+using Galbenia.Windows.Controls.Extensions.Utils;
+using Galbenia.Windows.Controls.Extensions.InvokeWorks;
+using System.Windows.Resources;
+using Carpa.Silverlight;
+using Carpa.Silverlight.isolatedstorage;
+
+namespace IndustryTradeClient.FAManage.BusinessManage
+{
+    /// <summary>
+    /// Reverses a closing; lblHint and lblPeriod are fields so the action can fill in the message
+    /// and the period.
+    /// </summary>
+    public class UnCheckOutForm : Form
+    {
+        internal Label lblHint;
+        internal Label lblPeriod;
+        internal Button btnOk;
+        internal CancelButton btnCancel;
+
+        protected override void InitializeAction()
+        {
+            this.lblHint = this.GetControl<Label>("lblHint");
+            this.lblPeriod = this.GetControl<Label>("lblPeriod");
+            this.btnOk = this.GetControl<Button>("btnOk");
+            this.btnCancel = this.GetControl<CancelButton>("btnCancel");
+            // Action must be an UnCheckOutAction or this cast throws.
+            UnCheckOutAction act = (UnCheckOutAction)this.Action;
+            this.btnOk.Click += new EventHandler(act.btnOk_Click);
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Galbenia.Windows.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
+
+namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
+{
+    public class MtypeDepartmentAccountForm : Form
+    {
+        internal CMToolPrintButton btnPrint;
+        internal CMReportAction printAction;
+        internal CMToolButton gbtnQuery;
+        internal CMToolButton btnRefresh;
+        internal CMToolButton gbtnAccountDetail;
+        internal CMToolButton gbtnHelp;
+        internal CMToolButton gbtnClose;
+        internal CMTitleLable lblTitle;
+        internal DropDownEdit edtViewType;
+        internal DropDownEdit edtQueryType;
+        internal XWSelectorEdit edtAtype;
+        internal Label lblCondition;
+        internal CMXWGrid mainGrid;
+
+        #region "Constructor"
+
+        [System.Diagnostics.DebuggerNonUserCode()]
+        protected override void InitializeAction()
+        {
+            this.btnPrint = this.GetControl<CMToolPrintButton>("btnPrint");
+            this.printAction = this.GetControl<CMReportAction>("printAction");
+            this.gbtnQuery = this.GetControl<CMToolButton>("gbtnQuery");
+            this.btnRefresh = this.GetControl<CMToolButton>("btnRefresh");
+            this.gbtnAccountDetail = this.GetControl<CMToolButton>("gbtnAccountDetail");
+            this.gbtnHelp = this.GetControl<CMToolButton>("gbtnHelp");
+            // gbtnHelp and gbtnClose are fetched but get no Click handler here, so pressing them
+            // runs nothing from this form.
+            this.gbtnClose = this.GetControl<CMToolButton>("gbtnClose");
+            this.lblTitle = this.GetControl<CMTitleLable>("lblTitle");
+            // The view type, query type and atype selectors get no Change handlers, so their
+            // values take effect only when a query or refresh runs.
+            this.edtViewType = this.GetControl<DropDownEdit>("edtViewType");
+            this.edtQueryType = this.GetControl<DropDownEdit>("edtQueryType");
+            this.edtAtype = this.GetControl<XWSelectorEdit>("edtAtype");
+            this.lblCondition = this.GetControl<Label>("lblCondition");
+            this.mainGrid = this.GetControl<CMXWGrid>("mainGrid");
+            MtypeDepartmentAccountAction action = (MtypeDepartmentAccountAction)(this.Action);
+            this.gbtnQuery.Click += new System.EventHandler(action.BtnQuery_Click);
+            // The toolbar refresh button and the grid's refresh menu share BtnRefreshClick, so
+            // both take the same path.
+            this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshClick);
+            this.gbtnAccountDetail.Click += new System.EventHandler(action.BtnAccountDetail_Click);
+            this.mainGrid.RefreshMenuClick += new System.EventHandler(action.BtnRefreshClick);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,49 @@
+namespace IndustryTradeClient.FAManage.Report
+{
+    #region Using Directives
+
+    using System;
+    using System.Windows;
+    using System.Windows.Browser;
+    using System.Windows.Controls;
+
+    using Carpa.Silverlight;
+    using Galbenia.Windows.Controls;
+    using Galbenia.Windows.Controls.Extensions;
+    using IndustryTradeClient;
+    using IndustryTradeClient.Common;
+    using IndustryTradeClient.CommonRightName;
+    using IndustryTradeClient.WCFService;
+
+    using Grasp.ICClient.Model.Report.AMReport;
+    using Grasp.ICClient.Model.Report.BuyReport;
+    using Grasp.ICClient.Model.Report.FAReport;
+    using Grasp.ICClient.Model.Report.GeneralJournalReport;
+    using Grasp.ICClient.Model.Report.InvReport;
+    using Grasp.ICClient.Model.Report.ProfitReport;
+    using Grasp.ICClient.Model.Report.SaleReport;
+    using Grasp.ICModel;
+    using Grasp.IndustryTrade.Controls;
+    using Grasp.IndustryTrade.Controls.CMControls;
+    #endregion
+    /// <summary>
+    /// Form with no named controls of its own; all behaviour, if any, belongs to
+    /// DlanModSonColAction.
+    /// </summary>
+    public class DlanModSonColForm : Galbenia.Windows.Controls.Form
+    {
+        #region Initialization
+
+        /// <summary>
+        /// 初始化动作对象。
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        protected override void InitializeAction()
+        {
+            // The cast still checks the action type at start-up, though no handler is wired and
+            // the local is not used.
+            DlanModSonColAction action = ((DlanModSonColAction)(this.Action));
+        }
+        #endregion
+    }
+}

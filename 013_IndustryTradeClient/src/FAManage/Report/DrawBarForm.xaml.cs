@@ -1,0 +1,29 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Grasp.IndustryTrade.Controls.CMControls;
+using IndustryTradeClient.Tools.Control;
+using Galbenia.Windows.Controls;
+using System.Windows.Controls.DataVisualization.Charting;
+using Visifire.Charts;
+using IndustryTradeClient.CM.Tools;
+
+namespace IndustryTradeClient.FAManage.Report
+{
+    /// <summary>
+    /// Chart host form. Only the chart panel is looked up here, and no events are wired.
+    /// </summary>
+    public class DrawBarForm : Form
+    {
+        internal VBlock pnlChart;
+
+        protected override void InitializeAction()
+        {
+            this.pnlChart = this.GetControl<VBlock>("pnlChart");
+            // The cast still runs, so opening this form with any other action type fails at load.
+            IndustryTradeClient.FAManage.Report.DrawBarAction action = (IndustryTradeClient.FAManage.Report.DrawBarAction)this.Action;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+using Galbenia.Windows.Controls;
+
+namespace IndustryTradeClient.FAManage.Report
+{
+    /// <summary>
+    /// 科目汇总条件
+    /// </summary>
+    public partial class SubjectGatherCondForm : Form
+    {
+    }
+}

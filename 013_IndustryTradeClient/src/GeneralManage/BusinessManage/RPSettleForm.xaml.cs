@@ -1,0 +1,50 @@
+using System;
+using System.Windows;
+using System.Windows.Browser;
+using System.Windows.Controls;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Extensions;
+using Galbenia.Windows.Controls.Qml;
+using ClientCommonLibrary.Helper;
+using ClientCommonLibrary.Helper.UI;
+using DataModel.Client;
+using DataModel.Client.Voucher;
+using Grasp.IndustryTrade.CMClient;
+using Grasp.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.DataModel;
+using Grasp.IndustryTrade.QML;
+using Grasp.IndustryTrade.SLForm.Base;
+using Grasp.IndustryTrade.SLForm.ViewModel;
+using IndustryTradeClient.BaseDatum.AccountPeriod;
+using IndustryTradeClient.GeneralManage.Voucher.DataRuleSource.RuleDataViewModel;
+using IndustryTradeClient.GeneralManage.Voucher.VoucherJournal;
+using Grasp.IndustryTrade.Common;
+using Grasp.IndustryTrade.SLForm.Common;
+
+namespace IndustryTradeClient.GeneralManage.BusinessManage
+{
+	/// <summary>
+	/// Settlement of receivables and payables: a date editor plus confirm and cancel buttons, all
+	/// handled by RPSettleAction.
+	/// </summary>
+	public class RPSettleForm : Galbenia.Windows.Controls.Form
+	{
+		internal Galbenia.Windows.Controls.DateEdit settleDate;
+
+		protected override void InitializeAction()
+		{
+            settleDate = base.GetControl<Galbenia.Windows.Controls.DateEdit>("settleDate");
+            // The buttons have no names of their own in the markup, so they are found by their
+            // generated names; renumbering the markup buttons silently swaps or breaks these
+            // lookups.
+            Galbenia.Windows.Controls.Button settleButton = base.GetControl<Galbenia.Windows.Controls.Button>("__button1");
+            Galbenia.Windows.Controls.Button cancelButton = base.GetControl<Galbenia.Windows.Controls.Button>("__button2");
+
+            // Must be an RPSettleAction or the cast throws.
+            RPSettleAction action = (RPSettleAction)this.Action;
+            settleDate.Change += action.OnSettleDateChange;
+            settleButton.Click += action.OnSettleClick;
+            cancelButton.Click += action.OnCancelClick;
+		}
+	}
+}

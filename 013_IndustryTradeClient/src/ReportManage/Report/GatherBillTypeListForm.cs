@@ -1,0 +1,91 @@
+using System;
+
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Templating;
+using Galbenia.Windows.Controls.Data;
+using Galbenia.Windows.Controls.Navigation;
+using Carpa.Silverlight;
+using Galbenia.Windows.Controls.Extensions;
+using Galbenia.Windows.Controls.XiWa;
+using Grasp.IndustryTrade.Controls.Common;
+using Grasp.IndustryTrade.Controls.CMControls;
+
+using IndustryTradeServer.AutoGenerate_GatherBillTypeList;
+using IndustryTradeClient;
+using ClientCommonLibrary;
+using Galbenia.Windows.Controls.Primitives;
+
+using Grasp.IndustryTrade.Controls.Dialogs;
+using Galbenia.Windows.Controls.Navigation.Path;
+using Grasp.IndustryTrade.Controls.ReportAction;
+using System.Windows;
+using Grasp.IndustryTrade.Controls.PrintAction;
+
+namespace IndustryTradeClient.ReportManage.Report
+{
+    /// <summary>
+    /// Form for the report that summarises bills by type. It binds named controls to
+    /// GatherBillTypeListAction and keeps no logic of its own.
+    /// </summary>
+    public class GatherBillTypeListForm : Form
+    {
+        internal HiddenField queryParams;
+        internal CMToolPrintButton btnPrint;
+        internal CMReportAction printAction;
+        internal CMToolButton btnQueryCond;
+        internal CMToolButton btnRefresh;
+        internal CMToolButton btnPreLevel;
+        internal CMToolButton btnListView;
+        internal CMToolButton btnDetailView;
+        internal CMToolButton btnHelp;
+        internal CMToolButton btnClose;
+        internal Label lblCondition;
+        internal CMGridOperationTools GridOperation;
+        internal CMXWGrid grid;
+
+        #region 弹出代码
+        protected override void InitializeAction()
+        {
+            queryParams = GetControl<HiddenField>("queryParams");
+            btnPrint = GetControl<CMToolPrintButton>("btnPrint");
+            printAction = GetControl<CMReportAction>("printAction");
+            btnQueryCond = GetControl<CMToolButton>("btnQueryCond");
+            btnRefresh = GetControl<CMToolButton>("btnRefresh");
+            btnPreLevel = GetControl<CMToolButton>("btnPreLevel");
+            btnListView = GetControl<CMToolButton>("btnListView");
+            btnDetailView = GetControl<CMToolButton>("btnDetailView");
+            btnHelp = GetControl<CMToolButton>("btnHelp");
+            btnClose = GetControl<CMToolButton>("btnClose");
+            lblCondition = GetControl<Label>("lblCondition");
+            GridOperation = GetControl<CMGridOperationTools>("GridOperation");
+            grid = GetControl<CMXWGrid>("grid");
+
+            // The cast fails unless Action is a GatherBillTypeListAction.
+            GatherBillTypeListAction action = (GatherBillTypeListAction)Action;
+            this.Loaded += action.FormLoad; //加载窗体方法
+            this.Loading += action.FormLoading; //加载窗体方法
+
+            btnQueryCond.Click += action.BtnQueryConditonClick;//点击查询方法  
+            btnRefresh.Click += action.BtnRefreshData;//刷新方法
+
+            // Previous level, list view and detail view let the report move between summary levels
+            // and the bills beneath them; each step is handled by the action.
+            btnPreLevel.Click += action.BtnPreLevelClick;//返回上层方法
+            btnListView.Click += action.BtnListViewClick;//转到联查方法
+            btnDetailView.Click += action.BtnDetailViewClick;//转到查看方法
+            btnHelp.Click += action.HClick;//帮助方法
+            btnClose.Click += action.BtnCloseClick;//关闭方法
+
+            GridOperation.GridFilterClick += action.DoFilterClick;//表格过滤点击方法
+            GridOperation.GridLocateClick += action.DoLocateClick;//表格定位方法
+            GridOperation.GridRefreshClick += action.DoGridRefresh;//表格刷新方法
+
+            grid.AfterDataBind += action.DoAfterDataBind;//表格数据填充方法
+            // A row double click uses DoDoubleClick here, not DoRowDoubleClick as on the other
+            // report forms, so the handler names differ between these actions.
+            grid.RowDoubleClick += action.DoDoubleClick;//双击跳转方法
+
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using Carpa.OTA;
+using Carpa.Security;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Core;
+using Galbenia.Windows.Core;
+using Grasp.IndustryTrade.Controls.CMControls;
+
+namespace IndustryTradeClient.SaleManage.Report.Commission
+{
+    #region 商品零售价格变动记录(主界面)
+    public partial class StockCommissionDetailForm : Form
+    {
+    }
+    #endregion
+
+}

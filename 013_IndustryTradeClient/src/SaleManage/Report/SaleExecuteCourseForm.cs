@@ -1,0 +1,27 @@
+namespace IndustryTradeClient.SaleManage.Report
+{
+    using Carpa.Caf.UI.Commanding;
+    using Galbenia.Windows.Controls;
+    using Grasp.IndustryTrade.Controls.CMControls;
+    using Grasp.IndustryTrade.Controls.CMControls.Extensions;
+
+
+    /// 销售跟踪执行表
+    public class SaleExecuteCourseForm : Form
+    {
+
+        /// <summary>
+        /// This report form only declares its controls and wires no events in its own code.
+        /// </summary>
+        internal HiddenField queryParams;
+        internal CMToolPrintButton btnPrint;
+        internal CMReportAction printAction;
+        internal CMToolButton btnRefresh;
+        internal CMToolButton btnView;
+        internal CMToolButton btnHelp;
+        internal CMToolButton btnClose;
+        internal Label lblCondition;
+        internal CMGridOperationTools GridOperation;
+        internal CMXWGrid grid;
+    }
+}

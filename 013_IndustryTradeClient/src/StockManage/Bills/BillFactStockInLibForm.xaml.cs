@@ -1,0 +1,17 @@
+using Carpa.OTA;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Core;
+using Galbenia.Windows.Core;
+using Grasp.IndustryTrade.Controls.CMControls;
+using MenuItem = Galbenia.Windows.Controls.MenuItem;
+using Color = System.Windows.Media.Color;
+
+namespace IndustryTradeClient.StockManage.Bills
+{
+    /// <summary>
+    /// BillFactStockInLibForm(实仓入库单.窗体).
+    /// </summary>
+    public partial class BillFactStockInLibForm : Form
+    {
+    }
+}

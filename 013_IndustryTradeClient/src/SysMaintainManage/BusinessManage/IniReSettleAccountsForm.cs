@@ -1,0 +1,6 @@
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Extensions;
+
+namespace IndustryTradeClient.SysMaintainManage.BusinessManage
+{
+}

@@ -1,0 +1,7 @@
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Extensions;
+using System.Windows;
+
+namespace IndustryTradeClient.SysMaintainManage.BusinessManage
+{
+}

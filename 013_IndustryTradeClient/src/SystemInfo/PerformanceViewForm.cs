@@ -1,0 +1,37 @@
+namespace IndustryTradeClient.SystemInfo
+{
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Ink;
+    using System.Windows.Media.Animation;
+    using Galbenia.Windows.Controls;
+    using Galbenia.Windows.Core;
+    using Grasp.IndustryTrade.Controls;
+    using ClientCommonLibrary;
+    using Grasp.IndustryTrade.Controls.Common;
+    using Grasp.IndustryTrade.Controls.CMCommon;
+    using Proxy.CommonServer;
+
+    /// <summary>
+    /// Performance view form that holds only a grid block and a background image.
+    /// </summary>
+    public class PerformanceViewForm : Form
+    {
+        internal GridBlock gridBlock;
+        internal Galbenia.Windows.Controls.Image backImage;
+
+        public PerformanceViewForm()
+        {
+        }
+
+        /// <summary>
+        /// Only looks up the two controls. No event handlers are attached here.
+        /// </summary>
+        [System.Diagnostics.DebuggerNonUserCode]
+        protected override void InitializeAction()
+        {
+            gridBlock = GetControl<GridBlock>("gridBlock");
+            backImage = GetControl<Galbenia.Windows.Controls.Image>("backImage");
+        }
+    }
+}

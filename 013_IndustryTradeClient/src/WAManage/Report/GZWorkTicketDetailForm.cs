@@ -1,0 +1,15 @@
+using System.IO.IsolatedStorage;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Messaging;
+using System.Windows.Resources;
+using Carpa.Silverlight;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Extensions;
+using Grasp.IndustryTrade.Controls.CMControls;
+using IndustryTradeClient.WAManage;
+
+namespace IndustryTradeClient.WAManage.Report
+{
+}

@@ -1,0 +1,10 @@
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Controls.Extensions;
+using Grasp.IndustryTrade.BA;
+using Grasp.IndustryTrade.Controls.RichEditor;
+using System.Windows;
+using System.Windows.Controls.Primitives;
+
+namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement
+{
+}

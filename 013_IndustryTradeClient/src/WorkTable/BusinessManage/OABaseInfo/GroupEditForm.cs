@@ -1,0 +1,42 @@
+namespace IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Ink;
+    using System.Windows.Media.Animation;
+    using Galbenia.Windows.Controls;
+    using Galbenia.Windows.Core;
+    using Grasp.IndustryTrade.Controls;
+    using ClientCommonLibrary;
+    using Grasp.IndustryTrade.Controls.Common;
+    using Grasp.IndustryTrade.Controls.CMCommon;
+    using Proxy.CommonServer;
+
+    /// <summary>
+    /// Form for editing a group's full name.
+    /// </summary>
+    public class GroupEditForm : Form
+    {
+        internal TextEdit edtFullName;
+        internal Galbenia.Windows.Controls.Button btnOK;
+        internal CancelButton btnCancel;
+
+        public GroupEditForm()
+        {
+        }
+
+        [System.Diagnostics.DebuggerNonUserCode]
+        protected override void InitializeAction()
+        {
+            edtFullName = GetControl<TextEdit>("edtFullName");
+            btnOK = GetControl<Galbenia.Windows.Controls.Button>("btnOK");
+            btnCancel = GetControl<CancelButton>("btnCancel");
+
+            // Only OK is wired here. btnCancel is looked up, but no handler is attached to it in
+            // this file.
+            GroupEditAction action = (GroupEditAction)this.Action;
+            btnOK.Click += action.btnOKClick;
+        }
+    }
+}

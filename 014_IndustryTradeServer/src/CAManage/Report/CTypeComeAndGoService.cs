@@ -1,0 +1,16 @@
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
+using ServerCommonLibrary.Common;
+using IndustryTradeServer.CAManage.DAL.Report;
+
+namespace IndustryTradeServer.CAManage.Report
+{
+    public class CTypeComeAndGoService : CSComeAndGoBaseService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+
+    }
+}

@@ -1,0 +1,32 @@
+using Global = ServerCommonLibrary.Common;
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
+
+using Galbenia.Web.Mvc;
+
+using ServerCommonLibrary;
+using ServerCommonLibrary.Bills;
+using ServerCommonLibrary.Report;
+using ServerCommonLibrary.Proc.Report;
+
+using Carpa.Portal.WebModel.App.Report;
+
+using IndustryTradeServer.FAManage.DAL.BusinessManage;
+
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.Proc;
+
+namespace IndustryTradeServer.FAManage.Common
+{
+    /// <summary>
+    /// Empty service with no members; the constructor does no work.
+    /// </summary>
+    public class QueryClassService
+    {
+        public QueryClassService()
+        {
+ 
+
+        }
+    }
+}

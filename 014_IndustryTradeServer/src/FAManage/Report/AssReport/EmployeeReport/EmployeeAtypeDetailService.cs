@@ -1,0 +1,33 @@
+using Galbenia.Web.Ajax;
+using System.Data;
+using IndustryTradeServer.FAManage.DAL.Report;
+using Galbenia.Web.Script;
+using ServerCommonLibrary.Common;
+using Galbenia.XiWa.Script;
+
+namespace IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport
+{
+    /// <summary>
+    /// 会计科目所属的职员发生额余额表
+    /// </summary>
+    public class EmployeeAtypeDetailService : AssReportParentService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+
+        protected override void SetQueryParams()
+        {
+            base.SetQueryParams();
+            PageParams["is_EtypeId"] = PageParams["is_Xtypeid"];
+            PageParams["is_AccountType"] = PageParams["is_AccountType"].ToString() + "M";
+        }
+
+        [NeedSyncProxy, WebMethod]
+        public override DataTable GetDataSource(IHashObject param)
+        {
+            return GeneralAssDetailDataSource(param);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Galbenia.Web.Ajax;
+using ServerCommonLibrary.Common;
+
+namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis
+{
+    public class AtypeDepartmentAnalysisService : AtypeAnalysisParentService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+        }
+    }
+}

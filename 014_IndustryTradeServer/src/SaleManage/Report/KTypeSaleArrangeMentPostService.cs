@@ -1,0 +1,24 @@
+using System.Web;
+
+using Galbenia.Web.Script;
+using Galbenia.Web.Ajax;
+using Carpa;
+using Carpa.Script;
+using ServerCommonLibrary.Constant;
+using Galbenia.Web;
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.Proc;
+
+namespace IndustryTradeServer.SaleManage.Report
+{
+    public class KTypeSaleArrangeMentPostService : SellGatherBaseService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+
+
+        }
+
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using CommonServer.Report;
+using Galbenia.XiWa.Script;
+using Galbenia.Web.Script;
+using System.Data;
+
+namespace IndustryTradeServer.SaleManage.Report
+{
+    [Serializable]
+    public class SaleOrderFollowInvoiceDataSource : BaseReportPagerSource
+    {
+        public SaleOrderFollowInvoiceDataSource(string value, HashObject queryParams) : base(value, queryParams)
+        {
+            this.queryParams = queryParams;
+        }
+
+        protected override DataTable DoQuery(DbHelper dbHelper)
+        {
+            DataTable[] datas = null;
+            datas = ServerCommonLibrary.Proc.OperationReportProc.p_Jxc_SaleOrderByInvoice(dbHelper, this.queryParams);
+            return datas[0];
+        }
+    }
+}

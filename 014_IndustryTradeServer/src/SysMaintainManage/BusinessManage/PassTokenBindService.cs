@@ -1,0 +1,23 @@
+using Galbenia.Web;
+using System.Web.UI;
+using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
+using Carpa.Utility;
+using Galbenia.Web.Mvc;
+using System.Data.SqlClient;
+using Carpa.Data;
+using System.Web;
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.Proc;
+
+namespace IndustryTradeServer.SysMaintainManage.BusinessManage
+{
+    public class PassTokenBindService : PageService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+            Context["dataSource"] = PageParams;
+        }
+    }
+}

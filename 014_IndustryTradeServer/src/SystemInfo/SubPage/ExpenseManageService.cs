@@ -1,0 +1,17 @@
+using Galbenia.Web;
+using Galbenia.Web.Ajax;
+using ServerCommonLibrary;
+
+namespace IndustryTradeServer.SystemInfo.SubPage
+{
+    /// <summary>
+    /// Page service with no server methods beyond the base setup.
+    /// </summary>
+    public class ExpenseManageService : PageService
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+        }        
+    }
+}

@@ -1,0 +1,1 @@
+using System.Collections; using Carpa.Collections; using Carpa.Net; namespace IndustryTradeServer.BuyManage.Report.Proxy { public class BTypeBuyGatherServiceProxy : BuyGatherBaseServiceProxy { public BTypeBuyGatherServiceProxy () : base("IndustryTradeServer/IndustryTradeServer.BuyManage.Report.BTypeBuyGatherService.ajax") { } } }

@@ -1,0 +1,1 @@
+using System.Collections; using Carpa.Collections; using Carpa.Net; namespace IndustryTradeServer.CAManage.Bills.Proxy { public class BillMoneyChangeServiceProxy : CommonServer.Bills.Proxy.BillParentServiceProxy { public BillMoneyChangeServiceProxy () : base("IndustryTradeServer/IndustryTradeServer.CAManage.Bills.BillMoneyChangeService.ajax") { } } }

@@ -1,0 +1,26 @@
+using Carpa.Net;
+using System.ServiceModel.DomainServices.Client;
+using Carpa.Collections;
+using Carpa.Data;
+using Carpa.Data.Linq;
+using Carpa.Data.Store;
+
+using CommonServer.Report.Proxy;
+
+namespace IndustryTradeServer.BuyManage.Report.Proxy
+{
+    /// <summary>
+    /// Abstract base so buy-detail report proxies share DetailReportParentServiceProxy while each
+    /// supplies its own service path.
+    /// </summary>
+    public abstract class BuyDetailBaseServiceProxy : DetailReportParentServiceProxy
+    {
+        /// <summary>
+        /// servicePath is passed straight through; subclasses must give the full .ajax path.
+        /// </summary>
+        protected BuyDetailBaseServiceProxy(string servicePath)
+            : base(servicePath)
+        {
+        }
+    }
+}

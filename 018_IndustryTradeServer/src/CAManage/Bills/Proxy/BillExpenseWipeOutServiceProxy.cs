@@ -1,0 +1,53 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Windows;
+using Carpa.Data;
+using Carpa.Silverlight;
+using Carpa.Silverlight.Server;
+using Carpa.Data.Persistent;
+using System.Windows.Ria.Data;
+using System.Windows.Controls;
+using Carpa.Utility;
+using Carpa.Collections;
+using Carpa.Data.Orm;
+using Carpa.Data.Orm.Criterion;
+using Carpa.Net;
+using IndustryTradeServer.CAManage.Bills.Web;
+
+
+namespace IndustryTradeServer.CAManage.Bills.Proxy
+{
+	/// <summary>
+	/// Client stub for expense write-off bills, built on the shared bill proxy base.
+	/// </summary>
+	public class BillExpenseWipeOutServiceProxy : CommonServer.Bills.Proxy.BillParentServiceProxy
+	{
+		public BillExpenseWipeOutServiceProxy()
+			: base("IndustryTradeServer/IndustryTradeServer.CAManage.Bills.BillExpenseWipeOutService.ajax")
+		{
+		}
+		
+		/// <summary>
+		/// Arguments are sent as vchcode then vchtype, the reverse of CheckHasSourceBill; keep them
+		/// in step with the keys.
+		/// </summary>
+		public void LoadOtherBill(int vchcode,int vchtype,Carpa.Net.WebServiceSucceedEventHandler<Carpa.Collections.IHashObject> onSuccess) 
+		{
+			Invoke<Carpa.Collections.IHashObject>("LoadOtherBill", new Carpa.Collections.HashObject(new String[] { "vchcode","vchtype"}, new object[] { vchcode, vchtype}), onSuccess);
+		}
+		
+		/// <summary>
+		/// Keys and values are paired by position in the two arrays, so both lists must keep the
+		/// same order.
+		/// </summary>
+		public void CheckHasSourceBill(int vchtype,int vchcode,Carpa.Net.WebServiceSucceedEventHandler<bool> onSuccess) 
+		{
+			Invoke<bool>("CheckHasSourceBill", new Carpa.Collections.HashObject(new String[] { "vchtype","vchcode"}, new object[] { vchtype, vchcode}), onSuccess);
+		}
+		
+		public bool CheckHasSourceBill(int vchtype,int vchcode) 
+		{
+			return Invoke<bool>("CheckHasSourceBill", new Carpa.Collections.HashObject(new String[] { "vchtype","vchcode"}, new object[] { vchtype, vchcode}));
+		}
+	}
+}

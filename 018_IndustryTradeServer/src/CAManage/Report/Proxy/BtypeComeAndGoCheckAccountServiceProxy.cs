@@ -1,0 +1,15 @@
+using Carpa.Net;
+using Carpa.Collections;
+
+namespace IndustryTradeServer.CAManage.Report.Proxy
+{
+    /// <summary>
+    /// Declares only the service path. DuiZhang and the detail report calls are inherited.
+    /// </summary>
+    public class BtypeComeAndGoCheckAccountServiceProxy : CSComeAndGoDetailBaseServiceProxy
+    {
+		public BtypeComeAndGoCheckAccountServiceProxy() : base("IndustryTradeServer/IndustryTradeServer.CAManage.Report.BtypeComeAndGoCheckAccountService.ajax")
+		{
+		}
+	}
+}

@@ -1,0 +1,1 @@
+using System.Collections; using Carpa.Collections; using Carpa.Net; namespace IndustryTradeServer.CAManage.Report.Proxy { public class CTypeComeAndGoServiceProxy : CSComeAndGoBaseServiceProxy { public CTypeComeAndGoServiceProxy () : base("IndustryTradeServer/IndustryTradeServer.CAManage.Report.CTypeComeAndGoService.ajax") { } } }

@@ -1,0 +1,24 @@
+using Carpa.Net;
+using System.ServiceModel.DomainServices.Client;
+using Carpa.Collections;
+using Carpa.Data;
+using Carpa.Data.Linq;
+using Carpa.Data.Store;
+
+
+
+namespace IndustryTradeServer.FAManage.BusinessManage.Proxy
+{
+    /// <summary>
+    /// Declares no methods of its own; it only binds the config service path for calls inherited
+    /// from PageServiceProxy.
+    /// </summary>
+    public class AtypePrintConfigServiceProxy : Carpa.Net.PageServiceProxy
+    {
+        public AtypePrintConfigServiceProxy()
+            : base("IndustryTradeServer/IndustryTradeServer.FAManage.BusinessManage.AtypePrintConfigService.ajax")
+        {
+        }
+    
+    }
+}

@@ -1,0 +1,10 @@
+using Carpa.Collections;
+using Carpa.Net;
+using Galbenia.Serialization.Json;
+namespace IndustryTradeServer.PAManage.Report.Proxy {
+    public class FixedAssetBecomeOldListServiceProxy : IndustryTradeServer.PAManage.BusinessManage.Proxy.FixedAssetBaseServiceProxy {
+         public FixedAssetBecomeOldListServiceProxy()
+        : base("IndustryTradeServer/IndustryTradeServer.PAManage.Report.FixedAssetBecomeOldListService.ajax") {
+        }
+    }
+}

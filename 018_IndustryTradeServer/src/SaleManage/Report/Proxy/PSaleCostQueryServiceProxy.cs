@@ -1,0 +1,10 @@
+using Carpa.Collections;
+using Carpa.Net;
+using Galbenia.Serialization.Json;
+namespace IndustryTradeServer.SaleManage.Report.Proxy {
+    public class PSaleCostQueryServiceProxy : CommonServer.Report.Proxy.DetailReportParentServiceProxy {
+        public PSaleCostQueryServiceProxy()
+            : base("IndustryTradeServer/IndustryTradeServer.SaleManage.Report.PSaleCostQueryService.ajax") {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Carpa.Collections;
+using Carpa.Net;
+using Galbenia.Serialization.Json;
+namespace IndustryTradeServer.SaleManage.Report.Proxy {
+    public class VchOrderStatBillDetailServiceProxy:CommonServer.Report.Proxy.DetailReportParentServiceProxy {
+         public VchOrderStatBillDetailServiceProxy()
+        : base("IndustryTradeServer/IndustryTradeServer.SaleManage.Report.VchOrderStatBillDetailService.ajax") {
+        }
+    }
+}

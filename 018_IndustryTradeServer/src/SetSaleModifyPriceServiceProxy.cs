@@ -1,0 +1,1 @@
+using System.Collections; using Carpa.Collections; using Carpa.Net; namespace IndustryTradeServer.BasicInfo.BusinessManage.Proxy { public class SetSaleModifyPriceServiceProxy : PageServiceProxy { public SetSaleModifyPriceServiceProxy () : base("IndustryTradeServer/IndustryTradeServer.BasicInfo.BusinessManage.SetSaleModifyPriceService.ajax") { } } }

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Carpa.Net;
+using Carpa.Soa.Client;
+using Carpa.Collections;
+using IndustryTradeServer.SystemInfo.SubPage.Proxy;
+
+namespace IndustryTradeServer.SystemInfo.SubPage.Proxy
+{
+	/// <summary>
+	/// Proxy with no operations of its own; it only binds the expense service path.
+	/// </summary>
+	public class ExpenseManageServiceProxy : PageServiceProxy
+	{
+		public ExpenseManageServiceProxy() :
+			base("IndustryTradeServer/IndustryTradeServer.SystemInfo.SubPage.ExpenseManageService.ajax")
+		{
+		}
+	}
+}

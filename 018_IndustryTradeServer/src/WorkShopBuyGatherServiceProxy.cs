@@ -1,0 +1,1 @@
+using System.Collections; using Carpa.Collections; using Carpa.Net; namespace IndustryTradeServer.BuyManage.Report.Proxy { public class WorkShopBuyGatherServiceProxy : BuyGatherBaseServiceProxy { public WorkShopBuyGatherServiceProxy () : base("IndustryTradeServer/IndustryTradeServer.BuyManage.Report.WorkShopBuyGatherService.ajax") { } } }

@@ -1,0 +1,107 @@
+using System;
+using System.Collections;
+
+namespace ServerCommonLibrary.Common
+{
+    #region 构造语句
+    public class SqlParam
+    {
+        public String ParamName;
+        public String ParamType;
+        public String ParamValue;
+        public SqlParam() { }
+    }
+
+    /// <summary>
+    /// Builds a single sp_executesql batch with inline parameter values from StdSql and the added
+    /// parameters.
+    /// </summary>
+    public class BuildRepareSql
+    {
+        System.Collections.IList paramList = new ArrayList();
+
+        public BuildRepareSql()
+        {
+            paramList.Clear();
+        }
+
+        public BuildRepareSql(String ASql)
+        {
+            paramList.Clear();
+            this.StdSql = ASql;
+        }
+
+        private String _execSql;
+
+        public String StdSql
+        {
+            get { return _execSql; }
+            set { _execSql = value; }
+        }
+
+        public void Clear()
+        {
+            paramList.Clear();
+        }
+
+        public void Add(String AParamName, String AParamType, String AParamValue)
+        {
+            SqlParam vSqlParam = new SqlParam();
+            vSqlParam.ParamName = AParamName;
+            vSqlParam.ParamType = AParamType;
+            vSqlParam.ParamValue = AParamValue;
+            paramList.Add(vSqlParam);
+        }
+
+        public String ExecSql
+        {
+            get
+            {
+                // With no parameters added this still emits two trailing placeholders filled with
+                // N'' and an empty string.
+                String vSql = "EXEC sys.sp_executesql N'{0}', {1}, {2}";
+                String vSqlParam = "";
+                String vSqlParamValue = "";
+                for (int i = 0; i < paramList.Count; i++)
+                {
+                    SqlParam vSqlParam1 = (SqlParam)paramList[i];
+                    if (String.IsNullOrEmpty(vSqlParam))
+                        vSqlParam = "{0} {1}";
+                    else
+                        vSqlParam += ", {0} {1}";
+
+                    String vParamValue = vSqlParam1.ParamValue;
+                    if (String.IsNullOrEmpty(vSqlParamValue))
+                    {
+                        // Only types containing "varchar(" are quoted and have quotes doubled; any
+                        // other type's value is written raw.
+                        if (vSqlParam1.ParamType.ToLower().Contains("varchar("))
+                            vSqlParamValue = "{0}='{1}'";
+                        else
+                            vSqlParamValue = "{0}={1}";
+                    }
+                    else
+                    {
+                        if (vSqlParam1.ParamType.ToLower().Contains("varchar("))
+                            vSqlParamValue += ", {0}='{1}'";
+                        else
+                            vSqlParamValue += ", {0}={1}";
+                    }
+
+                    if (vParamValue != null && vSqlParam1.ParamType.ToLower().Contains("varchar("))
+                        vParamValue = vParamValue.Replace("'", "''");
+
+                    // Names, types and values are formatted into the fragment after it is built,
+                    // so a brace in any of them breaks String.Format.
+                    vSqlParam = String.Format(vSqlParam, vSqlParam1.ParamName, vSqlParam1.ParamType);
+                    vSqlParamValue = String.Format(vSqlParamValue, vSqlParam1.ParamName, vParamValue);
+                }
+                vSqlParam = "N'" + vSqlParam + "'";
+                // Quotes in the statement are doubled because it is embedded inside an N'...'
+                // literal.
+                return String.Format(vSql, this.StdSql.Replace("'", "''"), vSqlParam, vSqlParamValue);
+            }
+        }
+    }
+    #endregion
+}
