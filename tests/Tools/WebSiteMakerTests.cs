@@ -1,0 +1,34 @@
+using System;
+using System.Reflection;
+using Xunit;
+
+namespace Tests.Tools
+{
+    public class WebSiteMakerTests
+    {
+        static readonly Type Program = Assembly.Load("WebSiteMaker").GetType("WebSiteMaker.Program");
+
+        [Fact]
+        public void BindString_BindsEveryAddressOnThePortWithNoHostHeader()
+        {
+            object siteInfo = Activator.CreateInstance(Program.GetNestedType("NewWebSiteInfo"), "localhost", "80", "localhost", "galrelix", "/srv/galrelix");
+            Assert.Equal("*:80:", siteInfo.GetType().GetProperty("BindString").GetValue(siteInfo));
+        }
+
+        [Fact]
+        public void Main_TakesTheVersionOnlyAfterMinusVersion_AndEndsQuietlyWithoutASiteFolder()
+        {
+            MethodInfo main = Program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo dotNetFullPath = Program.GetField("dotNetFullPath", BindingFlags.NonPublic | BindingFlags.Static);
+            string framework = Environment.GetEnvironmentVariable("windir") + @"\Microsoft.NET\Framework\";
+
+            // Too few arguments: the default version, then the missing SITE_DIR ends Main with no exception.
+            main.Invoke(null, new object[] { new[] { "galrelix" } });
+            Assert.Equal(framework + @"v4.0.30319\", dotNetFullPath.GetValue(null));
+
+            // A folder no path can hold stops Main before it reaches IIS, after the version is taken.
+            main.Invoke(null, new object[] { new[] { "galrelix", "\0", "-version", "v2.0.50727" } });
+            Assert.Equal(framework + @"v2.0.50727\", dotNetFullPath.GetValue(null));
+        }
+    }
+}
