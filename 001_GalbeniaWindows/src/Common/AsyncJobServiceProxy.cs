@@ -1,8 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Galbenia.Collections;
-using Galbenia.Common;
-using Galbenia.Net;
+using Carpa.Collections;
+using Carpa.Net;
 
 
 namespace Galbenia.Windows.Common

@@ -4,15 +4,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Galbenia.Common;
-using Galbenia.Collections;
+using Carpa.Common;
+using Carpa.Collections;
 using System.Windows.Controls.Primitives;
-using Galbenia.Windows.Controls.Primitives;
 using Galbenia.Windows.Controls;
-using Galbenia.Net;
+using Carpa.Net;
 using Galbenia.Windows.Common;
 
 

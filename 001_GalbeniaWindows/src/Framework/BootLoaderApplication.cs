@@ -5,10 +5,6 @@ using System.Linq;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
-using System.Windows.Shapes;
 using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Text;
@@ -18,8 +14,8 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Framework.Plugins;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Framework.Models;
-using Galbenia.Common;
-using Galbenia.Net;
+using Carpa.Common;
+using Carpa.Collections;
 using Galbenia.Windows.Common;
 
 

@@ -7,7 +7,6 @@ using ServerCommonLibrary.Proc;
 using Galbenia.Web.Script;
 using System.Data;
 using ServerCommonLibrary.Common;
-using Galbenia.Web.UI.Silverlight;
 using System.IO;
 using Galbenia.XiWa.Script;
 using CommonServer.Common;

@@ -4,7 +4,6 @@ using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.BO.Base;
 using ServerCommonLibrary.Proc;
-using Galbenia.Web.Data;
 
 namespace CommonServer.BaseTypeInfo
 {

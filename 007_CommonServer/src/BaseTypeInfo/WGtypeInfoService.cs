@@ -4,7 +4,6 @@ using System.Collections;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using Carpa.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.BillHeader;
 using ServerCommonLibrary.Proc;

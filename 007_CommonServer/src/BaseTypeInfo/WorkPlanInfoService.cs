@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using System.Data;
-using Galbenia.Web.UI.Silverlight;
 using System.IO;
 using Galbenia.Web.Ajax;
 

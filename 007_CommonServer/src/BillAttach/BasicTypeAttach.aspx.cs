@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using Galbenia.XiWa.Web;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Util;
 using ICSharpCode.SharpZipLib.Zip;
 using ServerCommonLibrary.Common;
 using System.IO;

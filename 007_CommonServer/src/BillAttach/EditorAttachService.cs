@@ -1,6 +1,5 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.UI.Silverlight;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using System;

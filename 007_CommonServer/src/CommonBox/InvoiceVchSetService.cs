@@ -1,8 +1,5 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Util;
-using Galbenia.Web.UserManager;
-using Galbenia.Web.UserManager.Util;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using System.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using Carpa.Data;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

@@ -1,9 +1,5 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.Collections;
-using Galbenia.Web.Util;
-using Galbenia.Web.UserManager;
-using Galbenia.Web.UserManager.Util;
 
 namespace CommonServer.CommonBox
 {

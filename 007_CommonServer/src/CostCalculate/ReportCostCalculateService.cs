@@ -8,7 +8,6 @@ using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Common.CommonParams;
 using ServerCommonLibrary.Proc;
-using Carpa.Data;
 
 
 namespace CommonServer.CostCalculate

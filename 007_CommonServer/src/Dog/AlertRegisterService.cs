@@ -1,7 +1,6 @@
 using System;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
-using Galbenia.Web.Rules;
 using ServerCommonLibrary.Common;
 using System.IO;
 using ServerCommonLibrary.Dog;

@@ -1,10 +1,7 @@
 using System.Runtime.InteropServices;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Util;
 using ServerCommonLibrary.Common;
-using Galbenia.Web.UserManager;
-using Galbenia.Web.UserManager.Util;
 using ServerCommonLibrary.Dog;
 
 namespace CommonServer.Dog

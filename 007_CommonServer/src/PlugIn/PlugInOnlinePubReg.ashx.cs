@@ -1,5 +1,4 @@
 using System.Web;
-using Carpa.Data;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

@@ -4,7 +4,6 @@ using System.Linq;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.ProtectRight;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Data;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Access;

@@ -7,7 +7,6 @@ using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Access;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using Galbenia.Web.Data;
 
 namespace CommonServer.Selector
 {

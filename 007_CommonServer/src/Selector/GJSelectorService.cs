@@ -4,7 +4,6 @@ using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Exceptions;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using CommonServer.Bills.BillByVchTypeSelecor;

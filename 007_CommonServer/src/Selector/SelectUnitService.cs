@@ -3,7 +3,6 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using Galbenia.Web.Data;
 
 namespace CommonServer.Selector
 {

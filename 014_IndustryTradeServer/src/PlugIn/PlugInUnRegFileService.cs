@@ -7,7 +7,6 @@ using System.IO;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Carpa;
-using Carpa.Script;
 using ServerCommonLibrary.Constant;
 using Galbenia.Web;
 

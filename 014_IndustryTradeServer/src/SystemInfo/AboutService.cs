@@ -10,7 +10,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
-using Galbenia.Web.Core;
 using ServerCommonLibrary.Dog;
 using ServerCommonLibrary.OnlineVerify;
 

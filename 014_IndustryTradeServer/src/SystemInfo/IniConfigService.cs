@@ -5,12 +5,10 @@ using Galbenia.Web.Script;
 using System.Collections;
 using System.Data;
 using ServerCommonLibrary.Common;
-using Carpa.IBaseWeb;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Interface;
 using System.Linq;
 using System.Data.SqlClient;
-using Galbenia.Web.NativeUtils;
 using Galbenia.Web;
 
 namespace IndustryTradeServer.SystemInfo

@@ -1,4 +1,3 @@
-using Carpa.Configuration;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 

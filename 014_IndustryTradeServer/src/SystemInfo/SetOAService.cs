@@ -4,7 +4,6 @@ using Galbenia.Web.Script;
 using System.Data;
 using System.Configuration;
 using ServerCommonLibrary.Common;
-using Carpa.IBaseWeb;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Interface;
 

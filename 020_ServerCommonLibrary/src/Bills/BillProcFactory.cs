@@ -4,7 +4,6 @@ using Galbenia.Web.Script;
 using System.Data;
 using ServerCommonLibrary.Common;
 using Galbenia.XiWa;
-using Galbenia.XiWa.Setting;
 using Galbenia.Web;
 
 namespace ServerCommonLibrary.Bills

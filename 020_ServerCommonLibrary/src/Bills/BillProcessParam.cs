@@ -31,6 +31,20 @@ namespace ServerCommonLibrary.Bills
         BankSquare = 12,//银行对帐
         ReadOnly = 13, //业务锁定：采购发票、报销单
     }
+    //单据处理失败的返回代码
+    public enum TBillReturnCode
+    {
+        ErrCheckBillFail = -10,//单据校验失败
+        ErrUnAuditFail = -8236,//反审核(驳回)单据失败
+        ErrAuditFail = -8286//审核单据失败
+    }
+    //单据类型编号(vchtype)
+    public enum TVchType
+    {
+        XunJiaWant = 142,//请购单
+        XunJiaAsk = 143,//销售报价单
+        SaleOrder = 151//销售订单
+    }
     //单据类型
     public enum TBillType
     {

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Web.Script.Serialization;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary;

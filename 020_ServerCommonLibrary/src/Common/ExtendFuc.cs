@@ -4,7 +4,6 @@ using System.Web;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using Newtonsoft.Json.Linq;
-using ServerCommonLibrary.Collection.Generic;
 using System.Collections.Concurrent;
 
 

@@ -507,6 +507,15 @@ namespace ServerCommonLibrary.Common {
 
 
     /// <summary>
+    /// 单据名称 (plug-in bills are loaded on first use); "" for an unknown type.
+    /// </summary>
+    internal static string GetBillInfoName(int vchtype) {
+      if (!billInfo.ContainsKey(vchtype))
+        SetPluginBillInfo(vchtype);
+      return billInfo.ContainsKey(vchtype) ? billInfo[vchtype].Name : "";
+    }
+
+    /// <summary>
     /// 根据单据名称名称获取单据vchtype
     /// </summary>
     /// <param name="billName">单据名称</param>

@@ -1,8 +1,6 @@
 using System;
 using System.Web.Caching;
-using Galbenia.Web.API;
 using Newtonsoft.Json;
-using Galbenia.XiWa.API;
 
 namespace ServerCommonLibrary.Common
 {

@@ -5,16 +5,12 @@ using System.Data;
 using System.Runtime.InteropServices.ComTypes;
 using System.Management;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.DBHelper;
-using Carpa.Globalization;
 using Galbenia.XiWa;
 using Microsoft.Win32;
-using ServerCommonLibrary.Common.Server;
 using System.Net.Sockets;
 using System.Web;
 using System.Web.UI;
 using System.Web.Hosting;
-using Galbenia.Web.Script.SqlStatementBuilder;
 using System.Net.NetworkInformation;
 using System.ServiceProcess;
 

@@ -459,5 +459,28 @@ namespace ServerCommonLibrary.Dog
         [DispId(14)]
         void PP_N([In] Int32 type, [In] [MarshalAs(UnmanagedType.BStr)] String name, [In] [MarshalAs(UnmanagedType.Interface)] IParam value);
     }
+
+    /// <summary>
+    /// A named set of values that IAction creates (CP) and hands to the callback. PS and PL return
+    /// the same set, so calls can be chained.
+    /// </summary>
+    [ComImport]
+    [Guid("C35C8B59-68DF-407F-9D1E-6C23DD5F2D9C")]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    public interface IParam
+    {
+        [DispId(1)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IParam PS([In] [MarshalAs(UnmanagedType.BStr)] String name, [In] [MarshalAs(UnmanagedType.BStr)] String value);
+        [DispId(2)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        String GS([In] [MarshalAs(UnmanagedType.BStr)] String name);
+        [DispId(3)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IParam PL([In] [MarshalAs(UnmanagedType.BStr)] String name, [In] Int32 value);
+        [DispId(4)]
+        [return: MarshalAs(UnmanagedType.I4)]
+        Int32 GL([In] [MarshalAs(UnmanagedType.BStr)] String name);
+    }
     #endregion
 }

@@ -1,4 +1,3 @@
-using XiWa;
 using System.Runtime.InteropServices;
 using System;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Web;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Modules.Common;
 
 namespace ServerCommonLibrary.Proc
 {

@@ -1,8 +1,6 @@
 using Galbenia.Web.Script;
 using System.Data;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataManager;
-using ServerCommonLibrary.Factory;
 
 
 

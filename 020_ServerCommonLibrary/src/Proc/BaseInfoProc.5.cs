@@ -8,7 +8,7 @@ using ServerCommonLibrary.Common;
 
 namespace ServerCommonLibrary.Proc
 {
-    public class BaseInfoProc
+    public partial class BaseInfoProc
     {
         /// <summary>
         /// 保存字段属性和帮助属性

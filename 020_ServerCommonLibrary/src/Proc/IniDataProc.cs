@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
-using Galbenia.Web.WebUI;
 using System.Web.Services;
 using System.Runtime.Serialization.Json;
 using ServerCommonLibrary;

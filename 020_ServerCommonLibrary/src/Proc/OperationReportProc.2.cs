@@ -6,7 +6,7 @@ using ServerCommonLibrary.Common;
 
 namespace ServerCommonLibrary.Proc
 {
-    public class OperationReportProc
+    public partial class OperationReportProc
     {
         #region P+Z统计
 

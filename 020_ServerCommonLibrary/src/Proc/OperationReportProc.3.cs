@@ -11,7 +11,7 @@ namespace ServerCommonLibrary.Proc
     /// stored procedure. Methods that take a DbHelper leave its lifetime to the caller, and the
     /// grouping and voucher-type helpers create and dispose their own.
     /// </summary>
-    public class OperationReportProc
+    public partial class OperationReportProc
     {
         /// <summary>
         ///  业务分析-商品销量排行

@@ -11,7 +11,7 @@ namespace ServerCommonLibrary.Proc
     /// DbHelper leave its lifetime and transaction to the caller. Methods without one create their
     /// own helper and dispose it before returning.
     /// </summary>
-    public class OperationReportProc
+    public partial class OperationReportProc
     {
         /// <summary>
         /// 会计往来核销表

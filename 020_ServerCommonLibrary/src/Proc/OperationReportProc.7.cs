@@ -2,13 +2,14 @@ using System;
 using System.Data;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
+using ServerCommonLibrary.Bills;
 
 namespace ServerCommonLibrary.Proc
 {
     /// <summary>
     /// 运营报表存储过程处理类
     /// </summary>
-    public class OperationReportProc
+    public partial class OperationReportProc
     {
         /// <summary>
         /// P_Jxc_VchTemplateAssemble
@@ -103,7 +104,7 @@ namespace ServerCommonLibrary.Proc
             using (DbHelper DbHelper = AppUtils.CreateDBHelper())
             {
                 // The voucher type is fixed to order bills, whatever the request holds.
-                DbHelper.AddParameter("@vchtype", (int)VchTypeAttr.VoucherType.OrderBill);
+                DbHelper.AddParameter("@vchtype", (int)TVchType.SaleOrder);
                 DbHelper.AddParameter("@szbtypeid", param.GetValue<string>("CTypeId"));
                 DbHelper.AddParameter("@szptypeid", param.GetValue<string>("PTypeId"));
                 DbHelper.AddParameter("@szbegindate", param.GetValue<string>("BeginDate"));
@@ -499,9 +500,9 @@ namespace ServerCommonLibrary.Proc
                     // entries are recorded under the PleaseBuyBill voucher type, and both use the
                     // same helper as the procedure call.
                     if (para.GetValue<int>("Custom1") == 1)
-                        CommonFunc.OperationLog(DbHelper, "Over", VchTypeAttr.VoucherType.PleaseBuyBill, para.GetValue<int>("VchCode"));
+                        CommonFunc.OperationLog(DbHelper, "Over", (int)TVchType.XunJiaWant, para.GetValue<int>("VchCode"));
                     else
-                        CommonFunc.OperationLog(DbHelper, "UnOver", VchTypeAttr.VoucherType.PleaseBuyBill, para.GetValue<int>("VchCode"));
+                        CommonFunc.OperationLog(DbHelper, "UnOver", (int)TVchType.XunJiaWant, para.GetValue<int>("VchCode"));
                 }
 
                 return result;

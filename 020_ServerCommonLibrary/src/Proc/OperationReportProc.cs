@@ -16,7 +16,7 @@ namespace ServerCommonLibrary.Proc
     /// that take a DbHelper leave its lifetime to the caller, and the parameter names they add must
     /// match the procedure they run. Methods without one open and dispose their own helper.
     /// </summary>
-    public class OperationReportProc
+    public partial class OperationReportProc
     {
         /// <summary>
         /// 上、下限报警查询

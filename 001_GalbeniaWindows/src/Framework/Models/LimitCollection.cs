@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Galbenia.Common;
+using Carpa.Common;
 
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Galbenia.Windows.Controls.Primitives;
-using Galbenia.Collections;
-using Galbenia.Web;
-using Galbenia.Xml;
 using Galbenia.Windows.Framework;
 using Galbenia.Windows.Controls;
 using System.Windows.Browser;
-using Galbenia.Net;
 
 namespace Galbenia.Windows.Framework.Models
 {

@@ -1,7 +1,6 @@
 using System.Data;
 
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Data;
 using Galbenia.Web.Script;
 
 namespace Galbenia.Web.UI

@@ -1,9 +1,7 @@
 using System;
-using Carpa.Utility;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.Web.Script.UI;
-using Galbenia.Web.Script.UI.Crud;
 using Galbenia.XiWa.Script.Internal;
 using Galbenia.XiWa.Script;
 

@@ -6,7 +6,6 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.UI;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.Data;
 using Galbenia.XiWa.Script;
 
 namespace Galbenia.Web.UI

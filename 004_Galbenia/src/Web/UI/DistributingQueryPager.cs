@@ -62,7 +62,7 @@ namespace Galbenia.Web.UI
 			this.disQueryParams.otherColumnsFields = (IList)gridInfo["otherColumnFields"];
 			this.disQueryParams.dateColumnsFields = (IList)gridInfo["dateColumnsFields"];
 			disQueryParams.distributingDataField = this.distibutingKeyName.Split('$')[2];
-			this.disQueryParams.distributingInfoList = DistributingQueryPagerBaseHelper.GetDistributingFilterSymobls
+			this.disQueryParams.distributingInfoList = (IList)DistributingQueryPagerBaseHelper.GetDistributingFilterSymobls
 				(pagerId, disQueryParams.baseInfoKeyFields, this.distibutingKeyName, this.layer);
 			this.sourceTableColumnNames = DistributingQueryPagerBaseHelper.GetTableColumnNames(this.sourceTable);
 			// Column paging starts on the first page of five distributing symbols. SetState

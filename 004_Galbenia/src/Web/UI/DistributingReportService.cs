@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Carpa;
 using Galbenia.Web.UI;
 using Galbenia.XiWa;
 using Galbenia.Web.Ajax;
@@ -25,7 +24,7 @@ namespace Galbenia.Web.UI
             IHashObject gridInfo = PageParams.GetValue<HashObject>("gridInfo");
             int layer = PageParams.GetValue<int>("layer");          
             DbPagerDataSourceBase source = (DbPagerDataSourceBase)this.GetPagerDataSource(pagerID);
-            DistributingQueryPager list = new DistributingQueryPager(pagerID, gridInfo, layer, ((CustomDbPagerDataSource)source).ConnectionString);
+            DistributingQueryPager list = new DistributingQueryPager(pagerID, gridInfo, layer, source.ConnectionString);
             
             this.Context["list"] = list;
             this.Context["distList"] = GetDistributingFields(pagerID, gridInfo, layer);

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using Galbenia.Web.Script.UI;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.UI.Crud;
 using System.Data.SqlClient;
-using Carpa.Utility;
 using Galbenia.XiWa.Script;
 using Galbenia.XiWa.Script.Internal;
 

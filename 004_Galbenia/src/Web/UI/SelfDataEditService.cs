@@ -1,7 +1,6 @@
 using System;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Data;
 using System.Data;
 using Galbenia.XiWa.Script;
 using Galbenia.XiWa.Script.Internal;

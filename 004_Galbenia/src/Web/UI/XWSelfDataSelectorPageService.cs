@@ -2,7 +2,6 @@ using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using Galbenia.XiWa.Script.Internal;
-using Carpa.Data;
 
 namespace Galbenia.Web.UI
 {

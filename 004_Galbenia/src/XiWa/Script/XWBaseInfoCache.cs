@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Galbenia.Web.Script;
 using System.Collections;
-using Galbenia.Data;
 using Galbenia.Common;
 
 namespace Galbenia.XiWa.Script

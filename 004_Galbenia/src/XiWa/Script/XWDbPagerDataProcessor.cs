@@ -1,5 +1,4 @@
 using System;
-using Galbenia.Web.Data;
 using Galbenia.Web.Script;
 using System.Data;
 

@@ -1,5 +1,4 @@
 using System;
-using Galbenia.Collections;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;

@@ -6,26 +6,11 @@ using System.Threading;
 using System.Web;
 using System.Web.Security;
 using System.Web.Configuration;
-using Carpa.Common;
-using Carpa.Data;
-using Galbenia.Windows.Data;
 using Galbenia.XiWa.UI;
-using Carpa.Data.Provider;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.Sheet;
-using Galbenia.Web.Script.DataProviders;
-using Carpa.Security.Cryptography;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Configuration;
-using Galbenia.Web.Data;
 using Galbenia.Web.UI;
-using Galbenia.Web.UI.Reports;
-using Galbenia.Web.UI.WebControls;
-using Galbenia.Windows.Forms;
-using Carpa.Data.Query;
-using Galbenia.Windows.Controls;
-using Galbenia.Web.UI.Reports.DataDefending;
-using Carpa.Xml;
 
 namespace Galbenia.XiWa.Script
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Galbenia.Collections;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.Web.Script.UI;

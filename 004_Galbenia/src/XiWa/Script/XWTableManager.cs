@@ -1,8 +1,8 @@
 #region
 
 using System;
-using Galbenia.Web.Common;
 using Galbenia.Web.Script;
+using Galbenia.Web.Common;
 
 #endregion
 

@@ -1,16 +1,9 @@
 using System.Web;
-using Carpa.Common;
-using Carpa.Data;
-using Carpa.Data.Provider;
 using Galbenia.Web;
-using Galbenia.Web.Extensions;
 using Galbenia.Web.Script;
 using Galbenia.Web.UI;
 using Galbenia.Web.Ajax;
-using Galbenia.Windows.Data;
 using Galbenia.XiWa.Script;
-using Galbenia.Web.UI.WebControls;
-using XwImport;
 
 namespace Galbenia.XiWa.UI
 {

@@ -1,4 +1,3 @@
-using ECCentral.QueryTool.UI;
 using System.Linq;
 using System.Text;
 using Galbenia.XiWa.Script.Internal;

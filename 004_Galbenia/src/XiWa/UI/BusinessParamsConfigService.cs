@@ -1,6 +1,5 @@
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Ajax.Design;
 
 namespace Galbenia.XiWa.UI
 {

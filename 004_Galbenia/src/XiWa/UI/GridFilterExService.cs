@@ -1,10 +1,8 @@
 using Galbenia.Web.Script.UI;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.UI.Crud;
 using System.Data.SqlClient;
 using System.Data.Common;
-using Carpa.Utility;
 using System.Web;
 using Galbenia.XiWa.Script;
 

@@ -1,5 +1,4 @@
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Ajax.Design;
 
 namespace Galbenia.XiWa.UI
 {

@@ -1,4 +1,3 @@
-using ECCentral.QueryTool.UI;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using Galbenia.XiWa.Script.Internal;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.Common;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;

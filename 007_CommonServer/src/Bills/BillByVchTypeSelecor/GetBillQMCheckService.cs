@@ -7,7 +7,6 @@ using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Bills.InsrtDlg;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
-using Galbenia.Web.Data;
 
 namespace CommonServer.Bills.BillByVchTypeSelecor
 {

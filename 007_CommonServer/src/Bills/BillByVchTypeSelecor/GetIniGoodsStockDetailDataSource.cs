@@ -1,4 +1,5 @@
 using System;
+using Galbenia.Web.Ajax;
 using System.Collections.Generic;
 using System.Data;
 using Galbenia.Web.Script;

@@ -1,8 +1,6 @@
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.Collections;
-using Galbenia.Web.Util;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

@@ -6,7 +6,6 @@ using CommonServer.BasePage;
 using CommonServer.Report;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using Galbenia.Web.Script.Collections;
 
 namespace CommonServer.Report.Template
 {

@@ -1,14 +1,9 @@
 using System.Data;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Report;
 using Galbenia.Web.Script;
-using Galbenia.Web.Util;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using Galbenia.Web.UserManager;
-using Galbenia.Web.UserManager.Util;
-using Galbenia.Web.Script.Collections;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using CommonServer.Report;

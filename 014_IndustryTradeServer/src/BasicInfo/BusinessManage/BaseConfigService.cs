@@ -8,7 +8,6 @@ using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Proc;
 using System.Collections;
-using Galbenia.Web.Extend;
 
 
 namespace IndustryTradeServer.BasicInfo.BusinessManage

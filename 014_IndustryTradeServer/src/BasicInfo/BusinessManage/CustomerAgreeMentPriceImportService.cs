@@ -2,7 +2,6 @@ using System;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using System.IO;
-using Galbenia.Web.UI.Silverlight;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.BasicInfo.BusinessManage

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using CommonServer.Taxasset;
@@ -11,7 +10,6 @@ using Common.Taxasset;
 using ServerCommonLibrary.Proc;
 using System.Data;
 using CommonServer.Report;
-using Galbenia.Web.Test;
 using IndustryTradeServer.WorkTable.BusinessManage.BusinessAnalysis;
 using ServerCommonLibrary;
 

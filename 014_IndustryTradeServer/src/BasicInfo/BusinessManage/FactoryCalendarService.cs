@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.Serialization;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

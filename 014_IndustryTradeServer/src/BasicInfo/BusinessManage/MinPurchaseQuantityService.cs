@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Carpa.Data;
 using System.Data;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;

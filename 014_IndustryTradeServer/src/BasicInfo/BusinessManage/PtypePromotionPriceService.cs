@@ -3,8 +3,6 @@ using System.Data;
 
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Carpa.Data;
-using Carpa.Data.Script;
 using Carpa.Common;
 
 using ServerCommonLibrary.Common;

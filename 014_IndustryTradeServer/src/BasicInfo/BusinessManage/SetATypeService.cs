@@ -1,4 +1,4 @@
-using Carpa.DB.SqlClient;
+using Galbenia.Web.Ajax;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Busi;

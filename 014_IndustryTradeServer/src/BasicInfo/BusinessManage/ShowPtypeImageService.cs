@@ -1,5 +1,3 @@
-using Carpa.Data;
-using Carpa.Data.Linq;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Common;
@@ -9,7 +7,6 @@ using System.Web.UI;
 using CommonServer.BillQuery;
 using System.Web;
 using System.Web.Services;
-using Galbenia.Web.WebControls;
 using CommonServer.Report;
 
 namespace IndustryTradeServer.BasicInfo.BusinessManage

@@ -2,13 +2,10 @@ using System;
 using System.Data;
 
 using Carpa;
-using Carpa.Data;
-using Carpa.Fx;
 
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Session;
 
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;

@@ -1,4 +1,5 @@
 using System.Data;
+using Galbenia.Web.Ajax;
 using System.Data.SqlClient;
 using Galbenia.Web;
 using Galbenia.Web.Script;

@@ -3,8 +3,6 @@ using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.DataSetHelper;
-using Galbenia.Web.Report;
 using Galbenia.Web;
 
 namespace IndustryTradeServer.BasicInfo.Report

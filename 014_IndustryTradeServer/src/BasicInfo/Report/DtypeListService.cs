@@ -2,7 +2,6 @@ using Galbenia.Web;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
-using Carpa.DB.SqlClient;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;

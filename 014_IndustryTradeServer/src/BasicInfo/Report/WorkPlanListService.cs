@@ -7,7 +7,6 @@ namespace IndustryTradeServer.BasicInfo.Report
     using Galbenia.Web.Ajax;
     using CommonServer.Report;
     using CommonServer;
-    using Carpa.Data;
     using ServerCommonLibrary.Common;
 
     //所属子系统：报表中心

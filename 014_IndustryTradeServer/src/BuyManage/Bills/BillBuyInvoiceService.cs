@@ -3,7 +3,6 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
-using Galbenia.XiWa.Web;
 using ServerCommonLibrary.Base;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
@@ -11,7 +10,6 @@ using ServerCommonLibrary.Param;
 using ServerCommonLibrary.Various;
 using ServerCommonLibrary.Proc;
 using Galbenia.XiWa.Script;
-using Galbenia.XiWa.SystemUtil;
 using CommonServer.Bills;
 
 namespace IndustryTradeServer.BuyManage.Bills

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Galbenia.XiWa.Script;
-using Galbenia.XiWa.Server;
 using Galbenia.XiWa;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using System.Data;
 using System.Web;
-using Carpa.Utility;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using Galbenia.Web.Extend;
 using CommonServer.Bills;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
@@ -16,7 +14,6 @@ using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Entity;
 using ServerCommonLibrary.Interface;
 using ServerCommonLibrary.Traditional;
-using Carpa.Utility.Extend;
 
 namespace IndustryTradeServer.BuyManage.Bills
 {

@@ -6,7 +6,6 @@ using System.Web.UI;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
-using Galbenia.Web.Documents;
 using CommonServer.Bills;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;

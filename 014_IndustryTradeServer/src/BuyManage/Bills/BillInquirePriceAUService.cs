@@ -3,8 +3,6 @@ using System.Data;
 using System.Linq;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Report;
-using Galbenia.XiWa.DataSetHelper;
 using Galbenia.Web;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;

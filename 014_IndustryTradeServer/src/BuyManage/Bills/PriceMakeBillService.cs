@@ -6,16 +6,11 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using Carpa.Portal.WebModel.Service.Bill;
-using Carpa.Portal.WebModel.Common;
-using Carpa.Portal.WebModel.Component.BillForm;
 
-using Carpa.Portal.WebModel.App;
 
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Bills;
-using Galbenia.Web.Mvc;
 using System.Web;
 
 namespace IndustryTradeServer.BuyManage.Bills

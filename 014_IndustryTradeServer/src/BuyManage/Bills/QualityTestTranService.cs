@@ -4,7 +4,6 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using Carpa.Portal.WebModel.App.Report;
 
 using Global = ServerCommonLibrary.Common;
 using CB = ServerCommonLibrary.Bills;

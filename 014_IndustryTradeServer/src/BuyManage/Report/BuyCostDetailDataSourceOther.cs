@@ -6,7 +6,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
-using Carpa.DB;
 using CommonServer.Report;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;

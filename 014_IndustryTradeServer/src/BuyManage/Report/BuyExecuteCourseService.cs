@@ -6,7 +6,6 @@ using ServerCommonLibrary.Proc;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using System.Data.Common;
-using Carpa.Data.Client;
 using CommonServer.Report;
 
 namespace IndustryTradeServer.BuyManage.Report

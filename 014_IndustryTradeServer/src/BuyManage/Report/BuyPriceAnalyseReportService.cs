@@ -5,14 +5,12 @@ using System.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using Carpa.Portal.WebModel.App.Report;
 
 using Global = ServerCommonLibrary.Common;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Proc;
 
-using Galbenia.Web.Mvc;
 
 using ReferenceDataReport = IndustryTradeServer.SaleManage.Report;
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using Galbenia.Web.Extend;
 using CommonServer.Report;
 
 namespace IndustryTradeServer.BuyManage.Report

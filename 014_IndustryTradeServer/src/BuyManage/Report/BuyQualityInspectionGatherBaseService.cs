@@ -1,5 +1,4 @@
 using Galbenia.Web.Ajax;
-using Carpa.Data.Client;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;

@@ -11,7 +11,6 @@ using System.Data;
 
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.View;
 using ServerCommonLibrary.Common;
 
 

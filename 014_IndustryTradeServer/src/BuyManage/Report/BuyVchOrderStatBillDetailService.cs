@@ -6,13 +6,11 @@ using System.Web.Testing;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using Carpa.Portal.WebModel.App.Report;
 
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Proc;
 
-using Galbenia.Web.Mvc;
 
 using IndustryTradeServer.SaleManage.Report;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using Carpa.Data.Script;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

@@ -1,5 +1,4 @@
 using System.Data;
-using Carpa.Data.Client;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;

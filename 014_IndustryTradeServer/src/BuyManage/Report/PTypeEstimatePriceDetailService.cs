@@ -1,6 +1,5 @@
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using Carpa.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary;

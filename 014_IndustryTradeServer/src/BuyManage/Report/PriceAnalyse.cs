@@ -3,8 +3,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using System.Data;
 using Carpa.Common;
-using Carpa.Data;
-using Carpa.Data.Script;
 using CommonServer.Report;
 using CommonServer;
 using ServerCommonLibrary.Proc;

@@ -1,5 +1,4 @@
 using System.Data.Common;
-using Carpa.Data.Client;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;

@@ -3,7 +3,6 @@ using Galbenia.Web.Ajax;
 using CommonServer.Report;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using Galbenia.Web.Extend;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.BuyManage.Report

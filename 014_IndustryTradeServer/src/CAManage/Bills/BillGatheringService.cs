@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Web;
 
-using Carpa.Data;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

@@ -2,7 +2,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Carpa.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Bills;

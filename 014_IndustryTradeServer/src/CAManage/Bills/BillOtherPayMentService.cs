@@ -1,5 +1,3 @@
-using Carpa.Security;
-using Carpa.Data.Binder;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
@@ -8,7 +6,6 @@ using IndustryTradeServer.CAManage.Common;
 using CommonServer.Bills;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using Carpa.Data;
 using System.Data;
 
 namespace IndustryTradeServer.CAManage.Bills

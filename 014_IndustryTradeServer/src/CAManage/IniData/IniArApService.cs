@@ -1,11 +1,9 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
-using Galbenia.XiWa.QuickReport;
 using CommonServer.Home;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;

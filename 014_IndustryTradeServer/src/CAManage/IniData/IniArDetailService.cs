@@ -1,11 +1,9 @@
 using System;
 using System.Data;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using Carpa.Data.Resource;
 using System.Data.Common;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.IniData;

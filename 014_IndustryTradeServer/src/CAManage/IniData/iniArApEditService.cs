@@ -1,9 +1,7 @@
 using System.Data;
 using Galbenia.Web.Ajax;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using Carpa.Data.Client;
 using IndustryTradeServer.FAManage.Common;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;

@@ -1,12 +1,10 @@
 using System;
-using Carpa.Security;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using CommonServer.Report;
-using Carpa.Data;
 using ServerCommonLibrary.Proc;
 using System.Data;
 

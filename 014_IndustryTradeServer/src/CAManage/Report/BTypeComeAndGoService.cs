@@ -2,9 +2,7 @@ using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using IndustryTradeServer.CAManage.Common;
-using Galbenia.XiWa.Script.Editor;
 using Galbenia.XiWa.Script;
-using Galbenia.XiWa.Script.Controls;
 using ServerCommonLibrary.Controls;
 
 namespace IndustryTradeServer.CAManage.Report

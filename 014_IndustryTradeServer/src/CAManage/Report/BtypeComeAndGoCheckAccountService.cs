@@ -1,5 +1,3 @@
-using Carpa.Security;
-using Carpa.Data.Binder;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;

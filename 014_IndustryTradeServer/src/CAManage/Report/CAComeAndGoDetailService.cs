@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;

@@ -1,6 +1,4 @@
 using System.Text.RegularExpressions;
-using Carpa.Security;
-using Carpa.Data.Binder;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
@@ -8,7 +6,6 @@ using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using CommonServer.Report;
 using IndustryTradeServer.FAManage.View.Report;
-using Carpa.Data;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.CAManage.Report

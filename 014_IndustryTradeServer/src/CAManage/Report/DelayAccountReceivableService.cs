@@ -2,11 +2,9 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
-using System.Web.Services;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using Galbenia.XiWa.Event;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
 using CommonServer.Report.Condition;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Carpa.Data;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;

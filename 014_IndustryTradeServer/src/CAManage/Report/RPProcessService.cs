@@ -11,7 +11,6 @@ using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Reports;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary;
-using Carpa.Data;
 using SpecificCommon;
 
 namespace IndustryTradeServer.CAManage.Report

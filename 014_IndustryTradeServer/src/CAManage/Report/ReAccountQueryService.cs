@@ -1,15 +1,12 @@
 using System;
 using System.Data;
 
-using Carpa.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 
 using CommonServer.Report;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.QuickReport;
 using Galbenia.XiWa.Script;
-using Carpa.Data.Resource;
 using CommonServer.Basic;
 
 namespace IndustryTradeServer.CAManage.Report

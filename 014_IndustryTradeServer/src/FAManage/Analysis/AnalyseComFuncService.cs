@@ -1,7 +1,6 @@
 using System;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.Event;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
 using IndustryTradeHelper.FAManage.Report;

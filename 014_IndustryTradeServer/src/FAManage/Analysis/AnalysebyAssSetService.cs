@@ -4,11 +4,9 @@ using Excel = Microsoft.Office.Interop.Excel;
 using System.IO;
 using System.Transactions;
 using System.Web;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.UI.Silverlight;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 

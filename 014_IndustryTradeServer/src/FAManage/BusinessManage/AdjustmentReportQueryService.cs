@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using ServerCommonLibrary.Proc;
 using IndustryTradeServer.FAManage.Common;
 using IndustryTradeServer.FAManage.DAL;
-using Carpa.Data.Client;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 using ServerCommonLibrary.Common;
 

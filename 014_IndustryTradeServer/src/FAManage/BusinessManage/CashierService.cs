@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.Common;
-using Carpa.Data;
 using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;

@@ -1,6 +1,6 @@
 using System;
+using Galbenia.Web.Ajax;
 using System.Data;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;

@@ -11,7 +11,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Proc;
 using IndustryTradeServer.BaseInfo;
-using Carpa.Data;
 
 namespace IndustryTradeServer.FAManage.BusinessManage
 {

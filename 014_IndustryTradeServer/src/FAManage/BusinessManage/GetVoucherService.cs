@@ -1,10 +1,8 @@
 using System.Data;
 using System.Data.SqlClient;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
-using Galbenia.XiWa.QuickReport;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using IndustryTradeServer.FAManage.Common;

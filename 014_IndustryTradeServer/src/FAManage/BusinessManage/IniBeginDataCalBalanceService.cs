@@ -4,13 +4,11 @@ using System.Web.Testing;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using Carpa.Portal.WebModel.Common;
 
 using ServerCommonLibrary;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 
-using Galbenia.Web.Mvc;
 
 namespace IndustryTradeServer.FAManage.BusinessManage
 {

@@ -1,7 +1,6 @@
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
-using Carpa.Data.Client;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

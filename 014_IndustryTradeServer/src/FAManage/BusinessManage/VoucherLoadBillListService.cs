@@ -1,6 +1,5 @@
 using System.Data.SqlTypes;
 using Carpa;
-using Carpa.Data;
 using Galbenia.Web.Ajax;
 
 using IndustryTradeServer.FAManage.Common;

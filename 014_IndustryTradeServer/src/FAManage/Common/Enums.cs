@@ -1,6 +1,5 @@
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Data;
-using Carpa.Fx;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Proc;
 

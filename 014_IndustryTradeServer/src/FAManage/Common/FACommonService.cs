@@ -2,7 +2,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using System.Data;
 
-using Galbenia.Web.Common.Script.Serialization;
 
 
 using System.Web;

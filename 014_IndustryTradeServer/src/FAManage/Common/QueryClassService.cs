@@ -2,14 +2,12 @@ using Global = ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using Galbenia.Web.Mvc;
 
 using ServerCommonLibrary;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Report;
 using ServerCommonLibrary.Proc.Report;
 
-using Carpa.Portal.WebModel.App.Report;
 
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 

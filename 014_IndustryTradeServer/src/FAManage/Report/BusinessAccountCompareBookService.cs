@@ -3,7 +3,6 @@ using System.Data;
 using ServerCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Common;
 using ServerCommonLibrary;
-using Carpa.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using IndustryTradeServer.FAManage.DAL.Report;

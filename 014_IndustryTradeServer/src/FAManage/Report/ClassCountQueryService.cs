@@ -4,7 +4,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Proc;
-using Carpa.Data;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 
 

@@ -5,7 +5,6 @@ using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using Graph;
-using Carpa.General;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 using IndustryTradeServer.FAManage.Common;
 using System.Drawing.Drawing2D;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using Galbenia.Web.Script;
-using Galbenia.XiWa.DataEngine;
 
 using CommonServer.Report;
 

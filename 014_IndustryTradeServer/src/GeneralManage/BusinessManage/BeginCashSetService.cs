@@ -9,7 +9,6 @@ using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 
 using ServerCommonLibrary.Lang;
-using Carpa.Data.Common.Query;
 using ServerCommonLibrary.Data.Schema.Models.Cw;
 
 namespace IndustryTradeServer.GeneralManage.BusinessManage

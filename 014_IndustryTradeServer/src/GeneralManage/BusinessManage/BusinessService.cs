@@ -5,7 +5,6 @@ using CommonServer.Security;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using CarpaServer.Business;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
 using Galbenia.Web;

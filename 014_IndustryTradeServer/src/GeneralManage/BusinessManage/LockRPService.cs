@@ -1,5 +1,3 @@
-using Carpa.Data;
-using Carpa.Data.Expression;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.HtmlButton;

@@ -1,8 +1,6 @@
-using Carpa.Script;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
-using Carpa.Data.Common;
 using ServerCommonLibrary.Proc;
 using System.Data;
 using ServerCommonLibrary.Common.Export;

@@ -10,7 +10,6 @@ using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Model;
 using Model = ServerCommonLibrary.Model.Report;
 using ServerCommonLibrary.Bills;
-using Carpa.Common.Compiling;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.GeneralManage.Report

@@ -7,7 +7,6 @@ using Galbenia.Web.Script;
 using System.Data;
 
 using Carpa;
-using Carpa.Expr.Ast;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

@@ -5,7 +5,6 @@ using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Lang;
-using Carpa.Data.Common.Query;
 using ServerCommonLibrary.Data.Schema.Models.Cw;
 
 namespace IndustryTradeServer.GeneralManage.Report

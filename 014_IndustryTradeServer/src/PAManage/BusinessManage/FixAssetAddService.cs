@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using Galbenia.Web.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;

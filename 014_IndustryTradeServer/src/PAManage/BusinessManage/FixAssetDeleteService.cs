@@ -1,6 +1,5 @@
 namespace IndustryTradeServer.PAManage.BusinessManage
 {
-    using Carpa.Data.Common;
     using Galbenia.Web.Ajax;
     using Galbenia.Web.Script;
     using ServerCommonLibrary.Common;

@@ -2,7 +2,6 @@ using System.Data;
 using System.Linq;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using Carpa.Utility;
 using Galbenia.Web.Ajax;
 
 namespace IndustryTradeServer.PAManage.BusinessManage

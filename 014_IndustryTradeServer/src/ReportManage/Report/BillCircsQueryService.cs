@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using Carpa.Data;
-using Carpa.Data.Expression;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.HtmlButton;

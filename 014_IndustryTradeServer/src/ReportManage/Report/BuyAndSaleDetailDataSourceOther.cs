@@ -1,9 +1,6 @@
 using System.Data;
 
-using Carpa.Data;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.AOM;
-using Galbenia.XiWa.DataEngine;
 using Galbenia.XiWa.Script;
 
 using CommonServer.Report;

@@ -1,5 +1,4 @@
 using System;
-using System.Web.Services;
 using System.Linq;
 using System.Data;
 using Galbenia.Web.Ajax;

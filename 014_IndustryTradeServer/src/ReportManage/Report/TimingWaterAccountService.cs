@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using Carpa.Data;
-using Carpa.Data.Expression;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.HtmlButton;

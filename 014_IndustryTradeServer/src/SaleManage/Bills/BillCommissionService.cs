@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using Carpa.Globalization;
-using Carpa.Resources;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Bills;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using Carpa.Xml;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.SaleManage.Bills

@@ -3,7 +3,6 @@
 using System.Data;
 using System.Linq;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.JSON;
 using Galbenia.Web.Script;
 using CommonServer;
 using ServerCommonLibrary.Bills;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using Carpa.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Bills;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Carpa.Data;
-using Carpa.Data.Expression;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.HtmlButton;

@@ -5,7 +5,6 @@ using System.Web.Services;
 
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Script.Application;
 using Galbenia.XiWa.Script;
 
 using CommonServer.Report;

@@ -6,7 +6,6 @@ using ServerCommonLibrary.Proc;
 
 using Galbenia.Web.Ajax;
 using CommonServer.Report;
-using Carpa.Db;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 

@@ -1,6 +1,5 @@
 using System.Data;
 using ServerCommonLibrary.Common;
-using Carpa.Db;
 using CommonServer.Report;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

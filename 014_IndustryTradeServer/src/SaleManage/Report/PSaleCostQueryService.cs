@@ -1,9 +1,6 @@
 using System;
 using System.Data;
 using CommonServer.Report;
-using Carpa.Data;
-using Carpa.Data.Linq;
-using Carpa.Data.Extension;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

@@ -1,6 +1,5 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Carpa.Data.SQL;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.DataSource;

@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using Carpa.Data;
-using Carpa.Data.Filter;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Common;

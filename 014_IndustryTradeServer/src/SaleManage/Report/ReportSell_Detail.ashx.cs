@@ -1,7 +1,6 @@
 using CommonServer;
 using CommonServer.Report;
 using Galbenia.Web.Script;
-using Carpa.Data.SQL;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.DataSource;

@@ -2,13 +2,10 @@ using System;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Carpa.Data.SQL;
-using Carpa.Util;
 using CommonServer.Report;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.DataSource;
-using Galbenia.XiWa.DataSource;
 using Galbenia.XiWa.Script;
 
 namespace IndustryTradeServer.SaleManage.Report

@@ -6,9 +6,6 @@ using Galbenia.Web.Script;
 using System.Web.Services;
 
 using Carpa;
-using Carpa.Script.Io;
-using Carpa.Script.Lang;
-using Carpa.Ui;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using CommonServer.Report;

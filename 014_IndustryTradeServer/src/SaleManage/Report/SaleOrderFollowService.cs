@@ -4,15 +4,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Web;
 using System.Web.SessionState;
-using System.Web.Services;
-using System.Web.Services.Protocols;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
 using CommonServer.Server;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using Carpa.Data;
 
 namespace IndustryTradeServer.SaleManage.Report
 {

@@ -7,7 +7,6 @@ using Galbenia.XiWa.Script;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using Carpa.Data.Meta;
 namespace IndustryTradeServer.SaleManage.Report
 {
     [Description("销售月报账"), AjaxNamespace("SaleYearMonthDayService")]

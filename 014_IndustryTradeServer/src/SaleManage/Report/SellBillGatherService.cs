@@ -4,7 +4,6 @@ using System.Web;
 
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Script.Application;
 using Galbenia.XiWa.Script;
 
 using CommonServer.Report;

@@ -1,11 +1,7 @@
 using System;
 using System.Data;
 using CommonServer.Report;
-using Carpa.Data;
 using Galbenia.Web;
-using Carpa.Collections;
-using Carpa.Data.Linq;
-using Carpa.Data.Extension;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;

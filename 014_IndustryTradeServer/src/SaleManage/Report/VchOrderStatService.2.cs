@@ -5,14 +5,10 @@ using Galbenia.XiWa;
 using System.Data;
 using Galbenia.Web.Script;
 using System.Data.SqlClient;
-using Carpa.Data;
 using ServerCommonLibrary.Proc;
 using CommonServer.Report;
-using Carpa.UI;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Constants;
-using Carpa.Utility;
-using Carpa.UI.Grid;
 
 namespace IndustryTradeServer.SaleManage.Report
 {

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Web;
 using System.Web.SessionState;
-using System.Web.Services;
-using System.Web.Services.Protocols;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;

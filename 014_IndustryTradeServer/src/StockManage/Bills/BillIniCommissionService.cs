@@ -3,13 +3,11 @@ using System.Data;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.SessionState;
-using System.Web.Services;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Bills;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
-using Carpa.Data;
 
 namespace IndustryTradeServer.StockManage.Bills {
     /// <summary>

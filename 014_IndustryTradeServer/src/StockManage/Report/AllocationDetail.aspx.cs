@@ -1,6 +1,5 @@
 using System;
 using Galbenia.XiWa.Script;
-using Galbenia.Web.Mobile.Script.UI;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

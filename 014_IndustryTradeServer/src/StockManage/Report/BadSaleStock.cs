@@ -3,7 +3,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
 using System.Data;
-using Carpa.Data;
 using ServerCommonLibrary.Proc;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;

@@ -4,8 +4,6 @@ using System.Data;
 
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using Carpa.Expr.Ast;
-using Carpa.Expr;
 using Carpa;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

@@ -1,11 +1,7 @@
 using System;
 using System.Data;
-using Carpa.Data;
 using CommonServer.Report;
 using Galbenia.Web;
-using Carpa.Data.Linq;
-using Carpa.Data.Extension;
-using Carpa.Collections;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Proc;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Carpa.Report.Printer;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Common;
 using System.Web.UI;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Carpa.Data.Filter;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Bills;

@@ -10,7 +10,6 @@ using ServerCommonLibrary.Proc.Flow;
 using ServerCommonLibrary.Proc;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Script.Application;
 using Galbenia.XiWa.Script;
 using CommonServer.BaseData;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Data;
 using CommonServer.Report;
-using Carpa.Data;
 using Galbenia.Web;
 using Galbenia.Web.Script;
-using Carpa.Data.Linq;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 using Galbenia.XiWa;

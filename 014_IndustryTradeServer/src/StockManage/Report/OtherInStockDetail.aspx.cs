@@ -1,5 +1,4 @@
 using Galbenia.XiWa.Script;
-using Galbenia.Web.Mobile.Script.UI;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;

@@ -3,7 +3,6 @@ namespace IndustryTradeServer.StockManage.Report
     using Galbenia.Web.Script;
     using ServerCommonLibrary.Common;
     using System.Web;
-    using Carpa.Utils.Collections;
     using Galbenia.Web.Ajax;
     using Galbenia.Web;
     using Galbenia.XiWa;

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Galbenia.Web.Script;
-using Galbenia.Web.Mvc;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using System.Data;
-using Carpa.Data.SQL;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;

@@ -4,7 +4,6 @@ using System.Data;
 using CommonServer;
 using CommonServer.Report;
 using Galbenia.Web.Script;
-using Carpa.Data.SQL;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;

@@ -1,6 +1,5 @@
 namespace IndustryTradeServer.StockManage.Report
 {
-    using Carpa.Utils.Collections;
     using Galbenia.Web;
     using Galbenia.Web.Ajax;
     using Galbenia.Web.Script;

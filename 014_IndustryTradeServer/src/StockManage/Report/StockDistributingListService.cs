@@ -1,4 +1,5 @@
 using System;
+using Galbenia.Web.Ajax;
 using Galbenia.Web;
 using Galbenia.Web.Script;
 using System.Data;
@@ -7,7 +8,6 @@ using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Busi;
 using ServerCommonLibrary.Proc;
-using Carpa.DB;
 
 namespace IndustryTradeServer.StockManage.Report
 {

@@ -1,5 +1,4 @@
 using Galbenia.Web.Script;
-using Galbenia.XiWa.Grid;
 using CommonServer.Report;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;

@@ -1,4 +1,3 @@
-using Carpa.Portable;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 using CommonServer.Report;

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using CommonServer.Report;
-using Carpa.Data;
-using Carpa.Data.Linq;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Proc;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.Grid;
 using CommonServer.Report;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;

@@ -1,10 +1,8 @@
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.Compatible;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
-using Carpa.Utility;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 

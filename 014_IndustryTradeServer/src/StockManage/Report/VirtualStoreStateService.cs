@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using Galbenia.Web.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.UI.WebControls;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using CommonServer.Report;

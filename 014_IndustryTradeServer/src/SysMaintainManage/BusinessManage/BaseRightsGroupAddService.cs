@@ -2,9 +2,7 @@ using System;
 using System.Data;
 using System.Web;
 using Galbenia.Web.Ajax; 
-using Galbenia.Web.Data;
 using Galbenia.Web.Script;
-using Galbenia.Web.UI.WebControls;
 using ServerCommonLibrary.Common;
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Carpa.Data;
 using ServerCommonLibrary.Common;
 
 

@@ -3,7 +3,6 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
     using System;
     using System.Data;
     using Galbenia.Web.Ajax;
-    using Galbenia.Web.Mobile.Script.UI;
     using System.Collections;
     using ServerCommonLibrary.Common;
     using ServerCommonLibrary.Proc;

@@ -4,7 +4,6 @@ using CommonServer.Report;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
-using Galbenia.XiWa.Agent;
 using ServerCommonLibrary.Common;
 using System.Data;
 

@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using Galbenia.Web.ScriptServices;
 using Galbenia.Web;
 
 using ServerCommonLibrary;

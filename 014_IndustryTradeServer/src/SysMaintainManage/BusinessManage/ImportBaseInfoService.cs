@@ -13,8 +13,6 @@ using ServerCommonLibrary.Proc;
 using Galbenia.XiWa.Script;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using Carpa.Data.Database;
-using Galbenia.Web.UI.Silverlight;
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using Galbenia.Web.Ajax;
-using Carpa.IBaseWeb;
 using ServerCommonLibrary.Common;
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 {

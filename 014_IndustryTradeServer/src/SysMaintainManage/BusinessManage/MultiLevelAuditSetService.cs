@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.Script.Editor;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using System.Data;

@@ -1,6 +1,5 @@
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 {
-    using Carpa.Utils.Collections;
     using Galbenia.Web;
     using Galbenia.Web.Ajax;
     using Galbenia.Web.Script;

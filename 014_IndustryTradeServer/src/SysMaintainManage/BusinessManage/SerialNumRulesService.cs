@@ -7,8 +7,6 @@ using Galbenia.Web.Script;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 using System.Linq.Expressions;
-using Carpa.Data;
-using Carpa.Data.Filter;
 using Galbenia.XiWa;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage

@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using System.Data;
-using Galbenia.XiWa.Script.Editor;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage

@@ -5,7 +5,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
-using Galbenia.XiWa.Xml;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage

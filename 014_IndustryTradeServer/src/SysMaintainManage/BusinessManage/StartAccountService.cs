@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using Carpa.Utility;
 using Galbenia.Web;
 using Galbenia.Web.Script;
 using System.Data.SqlClient;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Mvc;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

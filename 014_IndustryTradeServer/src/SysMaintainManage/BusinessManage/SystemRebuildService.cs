@@ -2,8 +2,6 @@ using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using Galbenia.Web.Ajax;
-using Carpa.Data.Linq;
-using Carpa.Text;
 using Galbenia.Web.Script;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage

@@ -5,9 +5,6 @@ using Carpa;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.UI.Silverlight;  
-using Carpa.Utility;
-using Carpa.Data.Linq;
 using IServerCommonInterface;
 
 using System.IO;

@@ -5,7 +5,6 @@ using System.Web;
 using CommonWebObject;
 
 using Galbenia.Web.Ajax;
-using Galbenia.Web.UI.Silverlight;
 using Galbenia.Web.Script;
 using Galbenia.Web.Configuration;
 using System.Data.SqlClient;

@@ -1,4 +1,3 @@
-using Carpa.Data;
 using CommonServer;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

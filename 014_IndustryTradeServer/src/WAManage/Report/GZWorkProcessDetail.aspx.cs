@@ -4,8 +4,6 @@ using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using IndustryTradeServer.SystemInfo;
-using Galbenia.XiWa.Xml;
-using Galbenia.XiWa.Component;
 
 using Galbenia.Web.Ajax;
 using CommonServer.Report;

@@ -1,4 +1,5 @@
 using System;
+using Galbenia.Web.Ajax;
 using System.Linq;
 using System.Data;
 using System.Data.SqlClient;

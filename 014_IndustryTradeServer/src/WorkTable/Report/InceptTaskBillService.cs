@@ -1,14 +1,12 @@
 using System;
 using System.Data;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.Core;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using CommonServer.Report;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using Galbenia.XiWa.SystemUtil;
 using ServerCommonLibrary.Base;
 using System.IO;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Carpa.Utility;
-using Galbenia.Web.Extend;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;

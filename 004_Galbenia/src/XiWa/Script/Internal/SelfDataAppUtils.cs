@@ -1,5 +1,4 @@
 using System;
-using Galbenia.Data;
 using Galbenia.Expressions;
 
 using System.Web;

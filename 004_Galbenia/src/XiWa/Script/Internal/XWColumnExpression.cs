@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Galbenia.XiWa.Script.Internal.Expression;
-using Galbenia.Script;
-using Galbenia.Expressions.Simple;
 using StrongExpression = Galbenia.XiWa.Script.Internal.Expression.StrongExpression;
 using BusinessStatData = Galbenia.XiWa.Script.Internal.XWBusinessStatData;
 using NumberUtils = Galbenia.Common.NumberUtils;
 using Galbenia.Web.Script;
 using Galbenia.Expressions;
-using Galbenia.XiWa.Business;
 
 
 

@@ -4,11 +4,9 @@ using Galbenia.Web.Script;
 using System.Data;
 using Galbenia.Web.Script.UI;
 using System.Collections;
-using Galbenia.XiWa.Glossary;
 using Galbenia.Common;
 using Galbenia.XiWa.Script.Internal;
-using Galbenia.Script;
-using Galbenia.XiWa.Business;
+using BusinessStatData = Galbenia.XiWa.Script.Internal.XWBusinessStatData;
 
 namespace Galbenia.XiWa.Script.Internal
 {

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.Web;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using System.Data;

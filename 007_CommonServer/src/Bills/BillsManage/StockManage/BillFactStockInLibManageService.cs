@@ -1,9 +1,7 @@
 using System.Linq;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
-using Galbenia.Web.ExcelImpl;
 using Galbenia.Web.Script;
-using Carpa.Core;
 
 
 using ServerCommonLibrary.Common;

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 
-using Carpa.Data;
 using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.DAL;
 

@@ -1,4 +1,3 @@
-using Carpa.Data;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using System.Data;

@@ -6,7 +6,6 @@ using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Model;
 using IndustryTradeServer.FAManage.DAL.Report;
-using Carpa.Data;
 using IndustryTradeServer.FAManage.ActivityPage;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport

@@ -1,5 +1,4 @@
 using System.Data;
-using Carpa.Data.Common;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.IBusinessProcessor;

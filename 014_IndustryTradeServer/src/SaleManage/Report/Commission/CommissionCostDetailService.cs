@@ -8,8 +8,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web;
 using CommonServer.Report;
 using ServerCommonLibrary.Constants;
-using Carpa.Utility;
-using Carpa.Data;
 using System.Data.SqlClient;
 
 namespace IndustryTradeServer.SaleManage.Report.Commission

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Carpa.Data;
-using Carpa.Data.SQL;
 using Galbenia.XiWa.Script;
 using CommonServer.Billes;
 using CommonServer.Report;

@@ -1,4 +1,5 @@
 using System;
+using Galbenia.Web.Ajax;
 using System.Data;
 using Galbenia.Web;
 using Galbenia.Web.Script;

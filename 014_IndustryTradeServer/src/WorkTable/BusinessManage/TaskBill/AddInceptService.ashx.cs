@@ -10,7 +10,6 @@ using System.Text;
 using Carpa;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.UI.Silverlight;
 
 using ServerCommonLibrary.AppAccess;
 using ServerCommonLibrary.Common;

@@ -1,5 +1,4 @@
 using System.Data;
-using Carpa.Utility;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;

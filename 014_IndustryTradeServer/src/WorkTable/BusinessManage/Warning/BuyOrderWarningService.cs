@@ -1,7 +1,6 @@
 namespace IndustryTradeServer.WorkTable.BusinessManage.Warning
 {
     using ServerCommonLibrary.Common;
-    using Carpa.Data;
     using Galbenia.Web.Script;
     using CommonServer.Report;
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using Galbenia.Web.Script;
 using System.Data;
-using Carpa.Data;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.WorkTable.BusinessManage.Warning

@@ -1,12 +1,9 @@
 using System;
 using System.Transactions;
-using Carpa.Comm.Utilities;
-using Carpa.Comm.Utilities.ExtensionMethods;
 using Galbenia.Web.Script;
 using Newtonsoft.Json.Linq;
 using ServerCommonLibrary.Bills.Process;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.DataOperate;
 
 namespace ServerCommonLibrary.Bills.Process.BuyManage
 {

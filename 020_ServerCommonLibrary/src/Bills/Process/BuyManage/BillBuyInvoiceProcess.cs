@@ -1,6 +1,5 @@
 using System;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Bills.Base;
 using Galbenia.Web.Script;
 
 namespace ServerCommonLibrary.Bills.Process.BuyManage
@@ -33,7 +32,7 @@ namespace ServerCommonLibrary.Bills.Process.BuyManage
 
             if (HasErrMsg(hashTemp))
             {
-                defaultRetData.retCode = IProcessRetCode.ERR_CHECK_BILL_FAIL;
+                defaultRetData.retCode = (int)TBillReturnCode.ErrCheckBillFail;
                 defaultRetData.rethash = hashTemp;
             }
 
@@ -193,7 +192,7 @@ namespace ServerCommonLibrary.Bills.Process.BuyManage
                 // transaction; the caller sees ERR_BILL_AUDIT_FAIL.
                 if (code < 0)
                 {
-                    defaultRetData.retCode = IProcessRetCode.ERR_BILL_AUDIT_FAIL;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrAuditFail;
                     defaultRetData.errMessage = "单据审核失败。";
                     return defaultRetData;
                 }
@@ -256,7 +255,7 @@ namespace ServerCommonLibrary.Bills.Process.BuyManage
 
                 if (code < 0)
                 {
-                    defaultRetData.retCode = IProcessRetCode.ERR_BILL_UNAUDIT_FAIL;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrUnAuditFail;
                     defaultRetData.errMessage = "单据反审核失败。";
                     return defaultRetData;
                 }
@@ -299,7 +298,7 @@ namespace ServerCommonLibrary.Bills.Process.BuyManage
 
                 if (code < 0)
                 {
-                    defaultRetData.retCode = IProcessRetCode.ERR_BILL_UNAUDIT_FAIL;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrUnAuditFail;
                     defaultRetData.errMessage = "单据驳回失败。";
                     return defaultRetData;
                 }

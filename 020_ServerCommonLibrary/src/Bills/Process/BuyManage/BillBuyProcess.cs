@@ -1,6 +1,5 @@
 using System;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Bills.Base;
 using Galbenia.Web.Script;
 
 namespace ServerCommonLibrary.Bills.Process.BuyManage
@@ -33,7 +32,7 @@ namespace ServerCommonLibrary.Bills.Process.BuyManage
 
             if (HasErrMsg(hashTemp))
             {
-                defaultRetData.retCode = IProcessRetCode.ERR_CHECK_BILL_FAIL;
+                defaultRetData.retCode = (int)TBillReturnCode.ErrCheckBillFail;
                 // The whole check hash is returned so the caller can show every field-level error,
                 // not just a single message.
                 defaultRetData.rethash = hashTemp;
@@ -248,7 +247,7 @@ namespace ServerCommonLibrary.Bills.Process.BuyManage
                 // consistent.
                 if(code < 0)
                 {
-                    defaultRetData.retCode = IProcessRetCode.ERR_BILL_AUDIT_FAIL;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrAuditFail;
                     defaultRetData.errMessage = "单据审核失败。";
                     return defaultRetData;
                 }
@@ -321,7 +320,7 @@ namespace ServerCommonLibrary.Bills.Process.BuyManage
 
                 if (code < 0)
                 {
-                    defaultRetData.retCode = IProcessRetCode.ERR_BILL_UNAUDIT_FAIL;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrUnAuditFail;
                     defaultRetData.errMessage = "单据反审核失败。";
                     return defaultRetData;
                 }
@@ -369,7 +368,7 @@ namespace ServerCommonLibrary.Bills.Process.BuyManage
                 {
                     // Reuses the unaudit failure code, so callers tell a failed rejection from a
                     // failed unaudit only by errMessage.
-                    defaultRetData.retCode = IProcessRetCode.ERR_BILL_UNAUDIT_FAIL;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrUnAuditFail;
                     defaultRetData.errMessage = "单据驳回失败。";
                     return defaultRetData;
                 }

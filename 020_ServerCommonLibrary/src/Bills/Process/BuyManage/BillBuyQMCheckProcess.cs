@@ -4,7 +4,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using System.Data.SqlClient;
 using System.Data;
-using ServerCommonLibrary.Constant;
 
 
 namespace ServerCommonLibrary.Bills.Process.BuyManage

@@ -1,9 +1,7 @@
 using System;
 using System.Transactions;
-using Carpa.Comm.Utilities;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.DataOperate;
 
 namespace ServerCommonLibrary.Bills.Process.CAManage
 {

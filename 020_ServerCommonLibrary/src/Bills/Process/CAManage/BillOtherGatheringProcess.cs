@@ -1,8 +1,6 @@
 using System;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.StdEntity;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataProcess;
 
 namespace ServerCommonLibrary.Bills.Process.CAManage
 {
@@ -34,7 +32,7 @@ namespace ServerCommonLibrary.Bills.Process.CAManage
             IHashObject checkMsg = BillCheckFunc.CheckBillOtherGathering(dbHelper, FBillProcessParams);
             if (HasErrMsg(checkMsg))
             {
-                defaultRetData.retCode = (int)EnumService.MessageCode.UnifyFailed;
+                defaultRetData.retCode = (int)TBillReturnCode.ErrCheckBillFail;
                 defaultRetData.rethash = checkMsg;
             }
 
@@ -198,7 +196,7 @@ namespace ServerCommonLibrary.Bills.Process.CAManage
                 // BillAuditingFailed and a fixed message.
                 if (ret < 0)
                 {
-                    defaultRetData.retCode = (int)EnumService.MessageCode.BillAuditingFailed;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrAuditFail;
                     defaultRetData.errMessage = "单据审核失败。";
                     return defaultRetData;
                 }
@@ -256,7 +254,7 @@ namespace ServerCommonLibrary.Bills.Process.CAManage
                 int ret = dbHelper.ExecuteReturnValueProcedure("P_Jxc_Audit");
                 if (ret < 0)
                 {
-                    defaultRetData.retCode = (int)EnumService.MessageCode.BillUnAuditingFailed;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrUnAuditFail;
                     defaultRetData.errMessage = "单据反审核失败。";
                     return defaultRetData;
                 }
@@ -297,7 +295,7 @@ namespace ServerCommonLibrary.Bills.Process.CAManage
                 {
                     // Shares the unapproval failure code with UnAuditing, so only errMessage tells
                     // rejection apart.
-                    defaultRetData.retCode = (int)EnumService.MessageCode.BillUnAuditingFailed;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrUnAuditFail;
                     defaultRetData.errMessage = "单据驳回失败。";
                     return defaultRetData;
                 }

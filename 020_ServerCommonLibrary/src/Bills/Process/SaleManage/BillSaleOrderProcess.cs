@@ -1,7 +1,6 @@
 using System;
 using Galbenia.Web.Script;
 using Newtonsoft.Json.Linq;
-using Carpa.MisLib.BLL.BillCheck;
 using ServerCommonLibrary.Common;
 using Galbenia.XiWa;
 

@@ -1,8 +1,6 @@
 using System;
-using Galbenia.Web.Basic;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Script;
 
 namespace ServerCommonLibrary.Bills.Process.StockManage
 {

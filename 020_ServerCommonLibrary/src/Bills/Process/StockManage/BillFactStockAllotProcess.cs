@@ -1,8 +1,6 @@
 using System;
 using Galbenia.Web.Script;
-using Galbenia.Web.Script.StdEntity;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataProcess;
 
 namespace ServerCommonLibrary.Bills.Process.StockManage
 {
@@ -36,7 +34,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
             {
                 // On failure the per-field messages go back in rethash, not errMessage, so callers
                 // must read rethash to show what went wrong.
-                defaultRetData.retCode = (int)EnumService.MessageCode.UnifyFailed;
+                defaultRetData.retCode = (int)TBillReturnCode.ErrCheckBillFail;
                 defaultRetData.rethash = checkMsg;
             }
 
@@ -231,7 +229,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
                 // code and message are replaced by a fixed audit failure code and text.
                 if (ret < 0)
                 {
-                    defaultRetData.retCode = (int)EnumService.MessageCode.BillAuditingFailed;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrAuditFail;
                     defaultRetData.errMessage = "单据审核失败。";
                     return defaultRetData;
                 }
@@ -294,7 +292,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
                 if (ret < 0)
                 {
                     // Failure is reported with BillUnAuditingFailed.
-                    defaultRetData.retCode = (int)EnumService.MessageCode.BillUnAuditingFailed;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrUnAuditFail;
                     defaultRetData.errMessage = "单据反审核失败。";
                     return defaultRetData;
                 }
@@ -336,7 +334,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
                 {
                     // Rejection reuses the unapproval failure code, so callers can tell the two
                     // apart only by errMessage.
-                    defaultRetData.retCode = (int)EnumService.MessageCode.BillUnAuditingFailed;
+                    defaultRetData.retCode = (int)TBillReturnCode.ErrUnAuditFail;
                     defaultRetData.errMessage = "单据驳回失败。";
                     return defaultRetData;
                 }

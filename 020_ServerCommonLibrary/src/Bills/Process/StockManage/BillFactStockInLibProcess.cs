@@ -1,8 +1,6 @@
 using System;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DAL;
-using ServerCommonLibrary.Service;
 
 using Galbenia.Web;
 using Galbenia.Web.Script;

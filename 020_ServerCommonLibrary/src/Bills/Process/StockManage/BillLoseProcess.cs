@@ -4,8 +4,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using System.Data.SqlClient;
 using System.Data;
-using ServerCommonLibrary.Constant;
-using ServerCommonLibrary.Extend;
 
 namespace ServerCommonLibrary.Bills.Process.StockManage
 {

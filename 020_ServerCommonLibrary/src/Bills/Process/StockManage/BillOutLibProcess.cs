@@ -2,7 +2,6 @@ using System;
 using Galbenia.Web.Script;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Global;
 
 namespace ServerCommonLibrary.Bills.Process.StockManage
 {

@@ -3,8 +3,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using System.Data;
 
-using Utility;
-using ServerCommonLibrary.Codes.Process;
 using System.Data.SqlClient;
 
 namespace ServerCommonLibrary.Bills.Process.StockManage

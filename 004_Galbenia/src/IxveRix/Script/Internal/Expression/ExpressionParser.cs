@@ -5,6 +5,8 @@ using System.Collections.Generic;
 namespace Galbenia.IxveRix.Script.Internal.Expression
 {
 	using Galbenia.IxveRix.Script.Internal.Expression.AST;
+	using Galbenia.XiWa.Script.Internal.Expression;
+	using Galbenia.XiWa.Script.Internal.Expression.AST;
 
     //value = 1 + 2 * 3/5
     //sum((TotalPrice)/0.1)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using Galbenia.XiWa.Script.Internal.Expression.AST;
 using Galbenia.Expressions;
+using Galbenia.IxveRix.Script.Internal.Expression;
 
 namespace Galbenia.XiWa.Script.Internal.Expression
 {

@@ -1,5 +1,4 @@
 using System.Data;
-using Carpa.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.DAL.Report;

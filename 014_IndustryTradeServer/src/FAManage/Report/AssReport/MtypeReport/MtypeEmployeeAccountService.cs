@@ -1,5 +1,3 @@
-using Carpa.Data.Common;
-using Carpa.Script;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using IndustryTradeServer.FAManage.IBusinessProcessor;

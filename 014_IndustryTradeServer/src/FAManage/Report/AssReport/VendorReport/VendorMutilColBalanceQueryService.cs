@@ -3,7 +3,6 @@ using System.Web.UI.WebControls;
 using ServerCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Common;
 using ServerCommonLibrary;
-using Carpa.Data;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

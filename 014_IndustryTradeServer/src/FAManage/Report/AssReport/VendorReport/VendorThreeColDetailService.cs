@@ -2,7 +2,6 @@ using System.Data;
 
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using Galbenia.Web.Extension.Ajax;
 
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;

@@ -1,5 +1,8 @@
 namespace Galbenia.IxveRix.Script.Internal.Expression.AST
 {
+    using Galbenia.XiWa.Script.Internal.Expression;
+    using Galbenia.XiWa.Script.Internal.Expression.AST;
+
     /// <summary>
     /// A constant condition; the token text must parse as "true" or "false", ignoring case.
     /// </summary>

@@ -2,6 +2,8 @@ namespace Galbenia.IxveRix.Script.Internal.Expression.AST
 {
     using System;
     using System.Collections.Generic;
+    using Galbenia.XiWa.Script.Internal.Expression;
+    using Galbenia.XiWa.Script.Internal.Expression.AST;
 
     /// <summary>
     /// Base for calls in formulas; the static table maps a function name to its node type.

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Galbenia.Web.Script;
-using Galbenia.XiWa.Script.Internal.Expression.Parser;
-using Galbenia.XiWa.Script.Internal.Expression.Lexer;
+using Galbenia.IxveRix.Script.Internal.Expression.AST;
 
 namespace Galbenia.XiWa.Script.Internal.Expression.AST
 {

@@ -6,7 +6,7 @@ namespace Galbenia.XiWa.Script.Internal.Expression.AST
     /// <summary>
     /// Frac函数表达式，获取单参数小数部分
     /// </summary>
-    public class FracFunctionExpression:MonocularNumberFunctionExpression
+    public class FracFunctionExpression:MonocularNumberFunctionExpression, INumber
     {
         #region Public Constructors
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Galbenia.IxveRix.Script.Internal.Expression.AST;
 
 namespace Galbenia.XiWa.Script.Internal.Expression.AST
 {

@@ -1,6 +1,4 @@
-using Galbenia.Expressions.Ast;
 using Galbenia.XiWa.Script.Internal.Expression;
-using Galbenia.Data;
 
 namespace Galbenia.XiWa.Script.Internal.Expression.AST
 {
@@ -9,7 +7,7 @@ namespace Galbenia.XiWa.Script.Internal.Expression.AST
     /// </summary>
     public class PlusNumberExpression : BinocularNumberExpression, INumber
     {
-        public PlusNumberExpression(Galbenia.Expressions.Ast.Expression left, Galbenia.Expressions.Ast.Expression right)
+        public PlusNumberExpression(Expression left, Expression right)
             : base(left, right)
         {
         }

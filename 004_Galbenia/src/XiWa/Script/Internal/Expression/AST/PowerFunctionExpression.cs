@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Galbenia.IxveRix.Script.Internal.Expression.AST;
 
 namespace Galbenia.XiWa.Script.Internal.Expression.AST
 {

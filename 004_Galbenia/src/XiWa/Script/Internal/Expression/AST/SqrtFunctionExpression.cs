@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Galbenia.Expressions.Ast;
-using Galbenia.Data;
 
 namespace Galbenia.XiWa.Script.Internal.Expression.AST
 {
@@ -10,7 +8,7 @@ namespace Galbenia.XiWa.Script.Internal.Expression.AST
     /// </summary>
     public class SqrtFunctionExpression : Galbenia.XiWa.Script.Internal.Expression.AST.MonocularNumberFunctionExpression, INumber
     {
-        public SqrtFunctionExpression(Token token, IList<Galbenia.Expressions.Ast.Expression> parameters)
+        public SqrtFunctionExpression(Token token, IList<Expression> parameters)
             : base(token, parameters)
         {
         }

@@ -1,0 +1,86 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Carpa.Common;
+
+namespace Carpa.Collections
+{
+	/// <summary>
+	/// 名称到值的映射，名称不区分大小写；取不到的名称返回 null
+	/// </summary>
+	public interface IHashObject : IDictionary<string, object>
+	{
+		new object this[string name] { get; set; }
+
+		T GetValue<T>(string name);
+
+		T GetValue<T>(string name, T defaultValue);
+	}
+
+	public interface IHashObjectList : IList<IHashObject>
+	{
+	}
+
+	public class HashObject : Dictionary<string, object>, IHashObject
+	{
+		public HashObject()
+			: base(StringComparer.OrdinalIgnoreCase)
+		{ }
+
+		public HashObject(IDictionary<string, object> values)
+			: base(values, StringComparer.OrdinalIgnoreCase)
+		{ }
+
+		/// <summary>
+		/// names 与 values 按位置一一对应
+		/// </summary>
+		public HashObject(string[] names, object[] values)
+			: this()
+		{
+			if (names.Length != values.Length) throw new ArgumentException("名称与值的个数不同");
+
+			for (int i = 0; i < names.Length; i++)
+			{
+				this[names[i]] = values[i];
+			}
+		}
+
+		public new object this[string name]
+		{
+			get
+			{
+				object value;
+
+				return TryGetValue(name, out value) ? value : null;
+			}
+			set { base[name] = value; }
+		}
+
+		public T GetValue<T>(string name)
+		{
+			return GetValue<T>(name, default(T));
+		}
+
+		/// <summary>
+		/// 名称不存在或值为 null 时返回 defaultValue，否则转换成 T
+		/// </summary>
+		public T GetValue<T>(string name, T defaultValue)
+		{
+			object value = this[name];
+
+			if (value == null || value is DBNull) return defaultValue;
+
+			return ConvertUtils.ChangeType<T>(value);
+		}
+	}
+
+	public class HashObjectList : List<IHashObject>, IHashObjectList
+	{
+		public HashObjectList()
+		{ }
+
+		public HashObjectList(IEnumerable<IHashObject> items)
+			: base(items)
+		{ }
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Windows.Browser;
+
+namespace Carpa.Common
+{
+	public static class BrowserUtils
+	{
+		/// <summary>
+		/// 把相对于应用程序根的地址（可带 ~/）转成以 / 开头的路径；应用程序根是宿主页面所在的目录
+		/// </summary>
+		public static string ConvertUrl(string url)
+		{
+			if (url.Contains("://") || url.StartsWith("/")) return url;
+
+			if (url.StartsWith("~/")) url = url.Substring(2);
+
+			string path = HtmlPage.Document.DocumentUri.AbsolutePath;
+
+			return path.Substring(0, path.LastIndexOf('/') + 1) + url;
+		}
+
+		/// <summary>
+		/// 相对地址按宿主页面的地址解析
+		/// </summary>
+		public static Uri ToAbsoluteUri(string url)
+		{
+			return new Uri(HtmlPage.Document.DocumentUri, url);
+		}
+	}
+}

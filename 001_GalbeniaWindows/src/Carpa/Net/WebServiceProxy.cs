@@ -1,0 +1,222 @@
+using System;
+using System.Collections;
+using System.Net;
+using System.Text;
+using System.Windows;
+using System.Windows.Browser;
+using Carpa.Collections;
+using Carpa.Common;
+
+namespace Carpa.Net
+{
+	public delegate void WebServiceSucceedEventHandler();
+
+	public delegate void WebServiceSucceedEventHandler<T>(T result);
+
+	public delegate void WebServiceFailedEventHandler(Exception ex);
+
+	/// <summary>
+	/// 服务器端服务返回的错误
+	/// </summary>
+	public class WebServiceException : Exception
+	{
+		public WebServiceException(string message, string exceptionType)
+			: base(message)
+		{
+			ExceptionType = exceptionType;
+		}
+
+		/// <summary>
+		/// 服务器端异常的类型全名
+		/// </summary>
+		public string ExceptionType { get; private set; }
+	}
+
+	/// <summary>
+	/// 调用服务器端 .ajax 服务：POST 到“服务路径/方法名”，正文是参数 {参数名:值}，
+	/// 服务器返回 {"result":值} 或 {"error":{"message":..,"type":..}}
+	/// </summary>
+	public class WebServiceProxy
+	{
+		private readonly string path;
+
+		public WebServiceProxy(string path)
+		{
+			this.path = path;
+		}
+
+		/// <summary>
+		/// 服务相对于应用程序根的路径，如 MainFaceServer/MainFaceServer.SystemInfo.LogOnService.ajax
+		/// </summary>
+		public string Path
+		{
+			get { return path; }
+		}
+
+		public void Invoke(string methodName, IHashObject parameters, WebServiceSucceedEventHandler onSuccess, WebServiceFailedEventHandler onFailure)
+		{
+			BeginInvoke(methodName, parameters, delegate(string answer)
+			{
+				ReadResult(answer);
+
+				if (onSuccess != null) onSuccess();
+			}, onFailure);
+		}
+
+		public void Invoke<T>(string methodName, IHashObject parameters, WebServiceSucceedEventHandler<T> onSuccess, WebServiceFailedEventHandler onFailure)
+		{
+			BeginInvoke(methodName, parameters, delegate(string answer)
+			{
+				T result = JsonUtils.ToType<T>(ReadResult(answer));
+
+				if (onSuccess != null) onSuccess(result);
+			}, onFailure);
+		}
+
+		/// <summary>
+		/// 同步调用，等待服务器返回
+		/// </summary>
+		public void Invoke(string methodName, IHashObject parameters)
+		{
+			ReadResult(Post(methodName, parameters));
+		}
+
+		public T Invoke<T>(string methodName, IHashObject parameters)
+		{
+			return JsonUtils.ToType<T>(ReadResult(Post(methodName, parameters)));
+		}
+
+		private string Post(string methodName, IHashObject parameters)
+		{
+			using (WebClient client = CreateClient())
+			{
+				try
+				{
+					return client.UploadString(GetMethodUri(methodName), "POST", JsonUtils.Serialize(parameters ?? new HashObject()));
+				}
+				catch (WebException ex)
+				{
+					throw ReadError(ex);
+				}
+			}
+		}
+
+		/// <summary>
+		/// 回调在 UI 线程上执行；失败时没有 onFailure 则交给 HandleError
+		/// </summary>
+		private void BeginInvoke(string methodName, IHashObject parameters, Action<string> onAnswer, WebServiceFailedEventHandler onFailure)
+		{
+			WebClient client = CreateClient();
+
+			client.UploadStringCompleted += delegate(object sender, UploadStringCompletedEventArgs e)
+			{
+				client.Dispose();
+
+				Deployment.Current.Dispatcher.BeginInvoke(delegate
+				{
+					Exception error = e.Error;
+
+					if (error == null)
+					{
+						try
+						{
+							onAnswer(e.Result);
+
+							return;
+						}
+						catch (WebServiceException ex)
+						{
+							error = ex;
+						}
+					}
+					else if (error is WebException)
+					{
+						error = ReadError((WebException)error);
+					}
+
+					if (onFailure != null)
+					{
+						onFailure(error);
+					}
+					else
+					{
+						HandleError(error);
+					}
+				});
+			};
+
+			client.UploadStringAsync(GetMethodUri(methodName), "POST", JsonUtils.Serialize(parameters ?? new HashObject()));
+		}
+
+		private Uri GetMethodUri(string methodName)
+		{
+			return BrowserUtils.ToAbsoluteUri(BrowserUtils.ConvertUrl(path + "/" + methodName));
+		}
+
+		private static WebClient CreateClient()
+		{
+			WebClient client = new WebClient();
+
+			client.Encoding = Encoding.UTF8;
+
+			client.Headers[HttpRequestHeader.ContentType] = "application/json; charset=utf-8";
+
+			return client;
+		}
+
+		private static object ReadResult(string answer)
+		{
+			IHashObject response = JsonUtils.Deserialize(answer) as IHashObject;
+
+			if (response == null) throw new WebServiceException("服务器返回的内容无法识别：" + answer, null);
+
+			IHashObject error = response["error"] as IHashObject;
+
+			if (error != null) throw new WebServiceException(error.GetValue<string>("message"), error.GetValue<string>("type"));
+
+			return response["result"];
+		}
+
+		/// <summary>
+		/// 服务器以错误状态返回时，正文里可能有服务的错误
+		/// </summary>
+		private static Exception ReadError(WebException ex)
+		{
+			if (ex.Response == null) return ex;
+
+			try
+			{
+				using (System.IO.StreamReader reader = new System.IO.StreamReader(ex.Response.GetResponseStream(), Encoding.UTF8))
+				{
+					ReadResult(reader.ReadToEnd());
+				}
+			}
+			catch (WebServiceException serviceError)
+			{
+				return serviceError;
+			}
+			catch (Exception)
+			{
+			}
+
+			return ex;
+		}
+
+		/// <summary>
+		/// 没有失败回调的错误交给应用程序的未处理异常，与 Silverlight 插件相同
+		/// </summary>
+		public static void HandleError(Exception ex)
+		{
+			Application app = Application.Current;
+
+			if (app == null || app.RaiseUnhandledException(ex) == false) throw new InvalidOperationException(ex.Message, ex);
+		}
+	}
+
+	public class PageServiceProxy : WebServiceProxy
+	{
+		public PageServiceProxy(string path)
+			: base(path)
+		{ }
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Windows;
+
+namespace Galbenia.Windows.Common
+{
+	public static class UIUtils
+	{
+		/// <summary>
+		/// 插件在页面中的大小
+		/// </summary>
+		public static Size ApplicationHostSize
+		{
+			get
+			{
+				System.Windows.Interop.Content content = System.Windows.Application.Current.Host.Content;
+
+				return new Size(content.ActualWidth, content.ActualHeight);
+			}
+		}
+
+		/// <summary>
+		/// 遮罩层的层数：弹出的窗口显示时盖住其下的页面，不再接收输入
+		/// </summary>
+		public static int OverlayCount { get; private set; }
+
+		public static void ShowOverlay(UIElement owner)
+		{
+			OverlayCount++;
+		}
+
+		public static void HideOverlay()
+		{
+			if (OverlayCount > 0) OverlayCount--;
+		}
+	}
+
+	public static class ColorUtils
+	{
+		/// <summary>
+		/// 颜色名（如 red）或 #RRGGBB、#AARRGGBB
+		/// </summary>
+		public static System.Windows.Media.SolidColorBrush CreateSolidColorBrush(string color)
+		{
+			System.Drawing.Color c = System.Drawing.ColorTranslator.FromHtml(color);
+
+			return new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(c.A, c.R, c.G, c.B));
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Galbenia.XiWa.Script.Internal
+{
+    /// <summary>Where a column expression reads its values: a data row or a HashObject.</summary>
+    public enum XWColumnExpressionContextType
+    {
+        DataRow,
+        HashObject
+    }
+}

@@ -1,0 +1,21 @@
+using Galbenia.Web.Framework.Plugins;
+using Galbenia.Web.Script;
+
+namespace Galbenia.Web.Framework
+{
+    /// <summary>
+    /// The page that starts the client: its Context is the server context that the client's
+    /// BootLoaderApplication reads (the configuration's version tag, and whether each plug-in's
+    /// configuration is a file named by the plug-in). The client starts before anyone logs on.
+    /// </summary>
+    [NoNeedLogin]
+    public class BootLoaderPage : Page
+    {
+        public override void Initialize()
+        {
+            base.Initialize();
+            Context["__ConfigsVersionTag"] = ClientPluginManager.ConfigsVersionTag;
+            Context["__FileDividePluginName"] = ClientPluginManager.FileDividePluginName;
+        }
+    }
+}

@@ -1,0 +1,107 @@
+// Stand-in for the Silverlight host: the page that hosts the plug-in. The host sets the page's
+// address; navigation and alerts are recorded, no browser is driven.
+using System.Collections.Generic;
+
+namespace System.Windows.Browser
+{
+	public static class HtmlPage
+	{
+		private static readonly HtmlDocument document = new HtmlDocument();
+
+		private static readonly HtmlWindow window = new HtmlWindow();
+
+		public static HtmlDocument Document
+		{
+			get { return document; }
+		}
+
+		public static HtmlWindow Window
+		{
+			get { return window; }
+		}
+
+		public static bool IsEnabled
+		{
+			get { return true; }
+		}
+	}
+
+	public sealed class HtmlDocument
+	{
+		/// <summary>
+		/// The page's address; the host sets it.
+		/// </summary>
+		public Uri DocumentUri { get; set; }
+
+		public IDictionary<string, string> QueryString
+		{
+			get
+			{
+				Dictionary<string, string> values = new Dictionary<string, string>();
+
+				string query = DocumentUri == null ? string.Empty : DocumentUri.Query.TrimStart('?');
+
+				foreach (string pair in query.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					int index = pair.IndexOf('=');
+
+					string name = Uri.UnescapeDataString(index < 0 ? pair : pair.Substring(0, index));
+
+					values[name] = index < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(index + 1).Replace('+', ' '));
+				}
+
+				return values;
+			}
+		}
+	}
+
+	public sealed class HtmlWindow
+	{
+		/// <summary>
+		/// The last address the page was sent to, with its target frame.
+		/// </summary>
+		public Uri NavigatedUri { get; private set; }
+
+		public string NavigatedTarget { get; private set; }
+
+		public void Navigate(Uri navigateToUri, string target, string targetFeatures)
+		{
+			NavigatedUri = navigateToUri;
+
+			NavigatedTarget = target;
+		}
+
+		public void Navigate(Uri navigateToUri)
+		{
+			Navigate(navigateToUri, "_self", string.Empty);
+		}
+
+		public void Alert(string alertText)
+		{
+			Console.WriteLine(alertText);
+		}
+	}
+
+	public static class HttpUtility
+	{
+		public static string UrlEncode(string url)
+		{
+			return Uri.EscapeDataString(url ?? string.Empty).Replace("%20", "+");
+		}
+
+		public static string UrlDecode(string url)
+		{
+			return Uri.UnescapeDataString((url ?? string.Empty).Replace('+', ' '));
+		}
+
+		public static string HtmlEncode(string html)
+		{
+			return Net.WebUtility.HtmlEncode(html);
+		}
+
+		public static string HtmlDecode(string html)
+		{
+			return Net.WebUtility.HtmlDecode(html);
+		}
+	}
+}

@@ -1,0 +1,554 @@
+// Stand-in for the Silverlight host: controls hold their content, children and values and raise
+// their events; nothing is drawn. Focus is tracked by FocusManager.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace System.Windows.Controls
+{
+	public class Control : FrameworkElement
+	{
+		public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(Control), new PropertyMetadata(true, OnIsEnabledChanged));
+
+		public Brush Foreground { get; set; }
+
+		public Brush Background { get; set; }
+
+		public Brush BorderBrush { get; set; }
+
+		public Thickness BorderThickness { get; set; }
+
+		public Thickness Padding { get; set; }
+
+		public double FontSize { get; set; }
+
+		public FontFamily FontFamily { get; set; }
+
+		public FontWeight FontWeight { get; set; }
+
+		public bool IsTabStop { get; set; }
+
+		public int TabIndex { get; set; }
+
+		public HorizontalAlignment HorizontalContentAlignment { get; set; }
+
+		public VerticalAlignment VerticalContentAlignment { get; set; }
+
+		public ControlTemplate Template { get; set; }
+
+		public bool IsEnabled
+		{
+			get { return (bool)GetValue(IsEnabledProperty); }
+			set { SetValue(IsEnabledProperty, value); }
+		}
+
+		public event DependencyPropertyChangedEventHandler IsEnabledChanged;
+
+		private static void OnIsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			Control control = (Control)d;
+
+			if (control.IsEnabledChanged != null) control.IsEnabledChanged(control, e);
+		}
+
+		public Control()
+		{
+			IsTabStop = true;
+		}
+
+		public bool Focus()
+		{
+			if (IsEnabled == false || Visibility != Visibility.Visible) return false;
+
+			FocusManager.SetFocusedElement(this);
+
+			return true;
+		}
+
+		public bool ApplyTemplate()
+		{
+			OnApplyTemplate();
+
+			return true;
+		}
+	}
+
+	public sealed class ControlTemplate { }
+
+	public class ContentControl : Control
+	{
+		public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(ContentControl), new PropertyMetadata(OnContentChanged));
+
+		public object Content
+		{
+			get { return GetValue(ContentProperty); }
+			set { SetValue(ContentProperty, value); }
+		}
+
+		public DataTemplate ContentTemplate { get; set; }
+
+		private static void OnContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			ContentControl control = (ContentControl)d;
+
+			ClearParent(e.OldValue);
+
+			control.SetParent(e.NewValue);
+
+			control.OnContentChanged(e.OldValue, e.NewValue);
+		}
+
+		protected virtual void OnContentChanged(object oldContent, object newContent) { }
+
+		internal override IEnumerable<DependencyObject> LogicalChildren
+		{
+			get
+			{
+				DependencyObject content = Content as DependencyObject;
+
+				if (content != null) yield return content;
+			}
+		}
+	}
+
+	public class UserControl : Control
+	{
+		private UIElement content;
+
+		public UIElement Content
+		{
+			get { return content; }
+			set
+			{
+				ClearParent(content);
+
+				content = value;
+
+				SetParent(value);
+			}
+		}
+
+		internal override IEnumerable<DependencyObject> LogicalChildren
+		{
+			get
+			{
+				if (content != null) yield return content;
+			}
+		}
+	}
+
+	public class Button : ButtonBase { }
+
+	public class TextBlock : FrameworkElement
+	{
+		public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBlock), new PropertyMetadata(string.Empty));
+
+		public string Text
+		{
+			get { return (string)GetValue(TextProperty); }
+			set { SetValue(TextProperty, value ?? string.Empty); }
+		}
+
+		public Brush Foreground { get; set; }
+
+		public double FontSize { get; set; }
+
+		public FontWeight FontWeight { get; set; }
+
+		public FontFamily FontFamily { get; set; }
+
+		public TextWrapping TextWrapping { get; set; }
+
+		public TextAlignment TextAlignment { get; set; }
+
+		public Thickness Padding { get; set; }
+	}
+
+	public class ProgressBar : RangeBase
+	{
+		public bool IsIndeterminate { get; set; }
+	}
+
+	public class TextBox : Control
+	{
+		public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBox), new PropertyMetadata(string.Empty, OnTextChanged));
+
+		public string Text
+		{
+			get { return (string)GetValue(TextProperty); }
+			set { SetValue(TextProperty, value ?? string.Empty); }
+		}
+
+		public bool IsReadOnly { get; set; }
+
+		public bool AcceptsReturn { get; set; }
+
+		public int MaxLength { get; set; }
+
+		public int SelectionStart { get; set; }
+
+		public int SelectionLength { get; set; }
+
+		public TextWrapping TextWrapping { get; set; }
+
+		public TextAlignment TextAlignment { get; set; }
+
+		public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
+
+		public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
+
+		public event TextChangedEventHandler TextChanged;
+
+		public void SelectAll()
+		{
+			SelectionStart = 0;
+
+			SelectionLength = Text.Length;
+		}
+
+		public void Select(int start, int length)
+		{
+			SelectionStart = start;
+
+			SelectionLength = length;
+		}
+
+		private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			TextBox box = (TextBox)d;
+
+			if (box.TextChanged != null) box.TextChanged(box, new TextChangedEventArgs());
+		}
+	}
+
+	public class TextChangedEventArgs : RoutedEventArgs { }
+
+	public delegate void TextChangedEventHandler(object sender, TextChangedEventArgs e);
+
+	public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
+
+	public enum Orientation { Vertical, Horizontal }
+
+	public class Panel : FrameworkElement
+	{
+		public Panel()
+		{
+			Children = new UIElementCollection(this);
+		}
+
+		public UIElementCollection Children { get; private set; }
+
+		public Brush Background { get; set; }
+
+		internal override IEnumerable<DependencyObject> LogicalChildren
+		{
+			get { return Children; }
+		}
+	}
+
+	public sealed class UIElementCollection : Collection<UIElement>
+	{
+		private readonly FrameworkElement owner;
+
+		internal UIElementCollection(FrameworkElement owner)
+		{
+			this.owner = owner;
+		}
+
+		protected override void InsertItem(int index, UIElement item)
+		{
+			base.InsertItem(index, item);
+
+			owner.SetParent(item);
+		}
+
+		protected override void SetItem(int index, UIElement item)
+		{
+			FrameworkElement.ClearParent(this[index]);
+
+			base.SetItem(index, item);
+
+			owner.SetParent(item);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			FrameworkElement.ClearParent(this[index]);
+
+			base.RemoveItem(index);
+		}
+
+		protected override void ClearItems()
+		{
+			foreach (UIElement item in this) FrameworkElement.ClearParent(item);
+
+			base.ClearItems();
+		}
+	}
+
+	public class StackPanel : Panel
+	{
+		public Orientation Orientation { get; set; }
+	}
+
+	public class Canvas : Panel
+	{
+		public static readonly DependencyProperty LeftProperty = DependencyProperty.RegisterAttached("Left", typeof(double), typeof(Canvas), null);
+
+		public static readonly DependencyProperty TopProperty = DependencyProperty.RegisterAttached("Top", typeof(double), typeof(Canvas), null);
+
+		public static readonly DependencyProperty ZIndexProperty = DependencyProperty.RegisterAttached("ZIndex", typeof(int), typeof(Canvas), null);
+
+		public static double GetLeft(UIElement element) { return (double)element.GetValue(LeftProperty); }
+
+		public static void SetLeft(UIElement element, double length) { element.SetValue(LeftProperty, length); }
+
+		public static double GetTop(UIElement element) { return (double)element.GetValue(TopProperty); }
+
+		public static void SetTop(UIElement element, double length) { element.SetValue(TopProperty, length); }
+
+		public static int GetZIndex(UIElement element) { return (int)element.GetValue(ZIndexProperty); }
+
+		public static void SetZIndex(UIElement element, int value) { element.SetValue(ZIndexProperty, value); }
+	}
+
+	public class Border : FrameworkElement
+	{
+		private UIElement child;
+
+		public UIElement Child
+		{
+			get { return child; }
+			set
+			{
+				ClearParent(child);
+
+				child = value;
+
+				SetParent(value);
+			}
+		}
+
+		public Brush Background { get; set; }
+
+		public Brush BorderBrush { get; set; }
+
+		public Thickness BorderThickness { get; set; }
+
+		public CornerRadius CornerRadius { get; set; }
+
+		public Thickness Padding { get; set; }
+
+		internal override IEnumerable<DependencyObject> LogicalChildren
+		{
+			get
+			{
+				if (child != null) yield return child;
+			}
+		}
+	}
+
+	public class DataTemplate
+	{
+		public DependencyObject LoadContent()
+		{
+			return null;
+		}
+	}
+}
+
+namespace System.Windows.Controls.Primitives
+{
+	public class ButtonBase : ContentControl
+	{
+		public event RoutedEventHandler Click;
+
+		/// <summary>
+		/// A click, as the host hands it on from the mouse or the keyboard.
+		/// </summary>
+		protected virtual void OnClick()
+		{
+			if (Click != null) Click(this, new RoutedEventArgs { OriginalSource = this });
+		}
+
+		/// <summary>
+		/// The host's part: the user clicks the button.
+		/// </summary>
+		public void PerformClick()
+		{
+			if (IsEnabled) OnClick();
+		}
+	}
+
+	public class RangeBase : Control
+	{
+		private double maximum = 1;
+
+		private double value;
+
+		public double Minimum { get; set; }
+
+		public double Maximum
+		{
+			get { return maximum; }
+			set
+			{
+				maximum = value;
+
+				if (this.value > maximum) Value = maximum;
+			}
+		}
+
+		public double Value
+		{
+			get { return value; }
+			set
+			{
+				double old = this.value;
+
+				this.value = Math.Max(Minimum, Math.Min(maximum, value));
+
+				if (old != this.value && ValueChanged != null) ValueChanged(this, new RoutedPropertyChangedEventArgs<double>(old, this.value));
+			}
+		}
+
+		public double SmallChange { get; set; }
+
+		public double LargeChange { get; set; }
+
+		public event RoutedPropertyChangedEventHandler<double> ValueChanged;
+	}
+
+	public sealed class Popup : FrameworkElement
+	{
+		private UIElement child;
+
+		private bool isOpen;
+
+		public UIElement Child
+		{
+			get { return child; }
+			set
+			{
+				ClearParent(child);
+
+				child = value;
+
+				SetParent(value);
+			}
+		}
+
+		public double HorizontalOffset { get; set; }
+
+		public double VerticalOffset { get; set; }
+
+		public bool IsOpen
+		{
+			get { return isOpen; }
+			set
+			{
+				if (isOpen == value) return;
+
+				isOpen = value;
+
+				if (value)
+				{
+					RaiseLoaded();
+
+					if (Opened != null) Opened(this, EventArgs.Empty);
+				}
+				else if (Closed != null)
+				{
+					Closed(this, EventArgs.Empty);
+				}
+			}
+		}
+
+		public event EventHandler Opened;
+
+		public event EventHandler Closed;
+
+		internal override IEnumerable<DependencyObject> LogicalChildren
+		{
+			get
+			{
+				if (child != null) yield return child;
+			}
+		}
+	}
+}
+
+namespace System.Windows
+{
+	public class RoutedPropertyChangedEventArgs<T> : RoutedEventArgs
+	{
+		public RoutedPropertyChangedEventArgs(T oldValue, T newValue)
+		{
+			OldValue = oldValue;
+			NewValue = newValue;
+		}
+
+		public T OldValue { get; private set; }
+
+		public T NewValue { get; private set; }
+	}
+
+	public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
+
+	public enum TextWrapping { NoWrap = 1, Wrap = 2 }
+
+	public enum TextAlignment { Center = 0, Left = 1, Right = 2, Justify = 3 }
+
+	public struct FontWeight
+	{
+		internal int Weight { get; set; }
+	}
+
+	public static class FontWeights
+	{
+		public static FontWeight Normal { get { return new FontWeight { Weight = 400 }; } }
+
+		public static FontWeight Bold { get { return new FontWeight { Weight = 700 }; } }
+	}
+}
+
+namespace System.Windows.Media
+{
+	public class FontFamily
+	{
+		public FontFamily(string familyName)
+		{
+			Source = familyName;
+		}
+
+		public string Source { get; private set; }
+	}
+}
+
+namespace System.Windows.Input
+{
+	public static class FocusManager
+	{
+		private static object focused;
+
+		public static object GetFocusedElement()
+		{
+			return focused;
+		}
+
+		internal static void SetFocusedElement(UIElement element)
+		{
+			if (focused == element) return;
+
+			UIElement old = focused as UIElement;
+
+			focused = element;
+
+			if (old != null) old.RaiseLostFocus();
+
+			element.RaiseGotFocus();
+		}
+	}
+}
