@@ -33,6 +33,17 @@ namespace Galbenia.Windows
 			};
 
 			Exit += delegate { DoExit(); };
+
+			// 中止操作的异常只把消息显示给用户
+			UnhandledException += delegate(object sender, ApplicationUnhandledExceptionEventArgs e)
+			{
+				if (e.ExceptionObject is AbortException)
+				{
+					if (string.IsNullOrEmpty(e.ExceptionObject.Message) == false) Galbenia.Windows.Common.MessageBox.Show(e.ExceptionObject.Message);
+
+					e.Handled = true;
+				}
+			};
 		}
 
 		public static ServerContext ServerContext

@@ -102,7 +102,7 @@ namespace Galbenia.Web.Handlers
 
         public void ProcessRequest(HttpContext context)
         {
-            context.Response.ContentType = "application/json";
+            context.Response.ContentType = "application/json; charset=utf-8";
             context.Response.ContentEncoding = System.Text.Encoding.UTF8;
             if (NotFound != null)
             {
@@ -132,10 +132,6 @@ namespace Galbenia.Web.Handlers
 
         private object Invoke(HttpContext context)
         {
-            if (!Page.CanEnter(ServiceType, context.Session))
-            {
-                throw new HttpException(403, "尚未登录，或登录已过期，请重新登录。");
-            }
             string body;
             using (StreamReader reader = new StreamReader(context.Request.InputStream, System.Text.Encoding.UTF8))
             {
@@ -147,7 +143,7 @@ namespace Galbenia.Web.Handlers
             service.Attach(context);
             if (Method == null)
             {
-                IHashObject pageParams = AjaxJson.ToHashObject(values);
+                HashObject pageParams = AjaxJson.ToHashObject(values);
                 service.PageParams = pageParams;
                 service.CheckCanOpen(pageParams);
                 service.Initialize();

@@ -56,10 +56,6 @@ namespace Galbenia.Web.Handlers
 
         public void ProcessRequest(HttpContext context)
         {
-            if (!Page.CanEnter(PageType, context.Session))
-            {
-                throw new HttpException(403, "尚未登录，或登录已过期，请重新登录。");
-            }
             Page page = (Page)Activator.CreateInstance(PageType);
             page.Attach(context);
 
@@ -80,7 +76,7 @@ namespace Galbenia.Web.Handlers
 
             if (!page.IsEnded)
             {
-                context.Response.ContentType = "application/json";
+                context.Response.ContentType = "application/json; charset=utf-8";
                 context.Response.ContentEncoding = System.Text.Encoding.UTF8;
                 context.Response.Write(AjaxJson.Serialize(page.Context));
             }

@@ -23,7 +23,10 @@ sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$ROOT|g" -e "s|@PORT@|$PORT|g" -e "s|@ADDRE
 trap 'kill $(jobs -p) 2>/dev/null; wait' EXIT INT TERM
 mono stubs/OnlineVerify/bin/OnlineVerify.exe 8082 &
 mono stubs/VendorServers/bin/VendorServers.exe 8081 &
-fastcgi-mono-server4 /applications=/:"$ROOT" /socket=tcp:127.0.0.1:$FASTCGI_PORT /printlog /loglevels=Standard &
+# Debian's FastCGI server, run as a copy beside its configuration (fastcgi-mono-server4.exe.config).
+cp /usr/lib/mono/4.5/fastcgi-mono-server4.exe "$RUN/"
+cp 012_GalreLix/host/fastcgi-mono-server4.exe.config "$RUN/"
+mono "$RUN/fastcgi-mono-server4.exe" /applications=/:"$ROOT" /socket=tcp:127.0.0.1:$FASTCGI_PORT /printlog /loglevels=Standard &
 nginx -c "$RUN/nginx.conf" &
 echo "web application: http://$ADDRESS:$PORT/"
 wait

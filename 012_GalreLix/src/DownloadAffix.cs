@@ -3,8 +3,6 @@ using System.Data;
 using System.IO;
 using System.Web;
 using Galbenia.Web.Script;
-using Carpa.Script;
-using Carpa.Data.Command;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;
 

@@ -7,8 +7,6 @@ using System;
 using System.IO;
 using System.Web;
 using Galbenia.Web.Script;
-using Carpa.Script;
-using Carpa.Data.Command;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;
 

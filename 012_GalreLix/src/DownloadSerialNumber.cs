@@ -2,9 +2,6 @@ using System;
 using System.IO;
 using System.Web;
 using Galbenia.Web.Script;
-using Carpa.Script;
-using Galbenia.Web.UI;
-using ServerCommonLibrary.Base;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;
 

@@ -4,8 +4,6 @@ using System.Text;
 using System.IO;
 using System.Web;
 using Galbenia.Web.Script;
-using Carpa.Script;
-using Carpa.Data.Command;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Web;
 using Galbenia.Web.Script;
-using Carpa.Script;
 using System.Collections;
-using Carpa.Data.Command;
 using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;

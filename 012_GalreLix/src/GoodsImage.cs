@@ -1,8 +1,6 @@
 using System.Web;
 using Galbenia.Web.Script;
-using Carpa.Script;
 using Galbenia.Web.UI;
-using ServerCommonLibrary.Base;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;
 

@@ -1,13 +1,10 @@
 using Carpa.Base;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.ProfitLoss;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.StorageControl;
 using Galbenia.Web.Script;
 using Carpa.Base.Models;
 using Galbenia.XiWa;
 using CommonServer;
-using CommonServer.DataPermission;
 
 namespace IndustryTradeServer
 {

@@ -11,7 +11,6 @@ using System.Net;
 using ServerCommonLibrary.Dog;
 using ServerCommonLibrary.PlugIn;
 using ServerCommonLibrary.Des;
-using ServerCommonLibrary.SysMngService;
 using ServerCommonLibrary.Proc;
 namespace MainFaceServer
 {

@@ -153,10 +153,6 @@ namespace System.Windows.Interop
 
 		public double ActualHeight { get; set; }
 
-		public bool IsFullScreen { get; set; }
-
 		public event EventHandler Resized;
-
-		public event EventHandler FullScreenChanged;
 	}
 }

@@ -19,11 +19,6 @@ namespace System.Windows.Browser
 		{
 			get { return window; }
 		}
-
-		public static bool IsEnabled
-		{
-			get { return true; }
-		}
 	}
 
 	public sealed class HtmlDocument
@@ -32,28 +27,9 @@ namespace System.Windows.Browser
 		/// The page's address; the host sets it.
 		/// </summary>
 		public Uri DocumentUri { get; set; }
-
-		public IDictionary<string, string> QueryString
-		{
-			get
-			{
-				Dictionary<string, string> values = new Dictionary<string, string>();
-
-				string query = DocumentUri == null ? string.Empty : DocumentUri.Query.TrimStart('?');
-
-				foreach (string pair in query.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
-				{
-					int index = pair.IndexOf('=');
-
-					string name = Uri.UnescapeDataString(index < 0 ? pair : pair.Substring(0, index));
-
-					values[name] = index < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(index + 1).Replace('+', ' '));
-				}
-
-				return values;
-			}
-		}
 	}
+
+	public class HtmlEventArgs : EventArgs { }
 
 	public sealed class HtmlWindow
 	{
@@ -92,16 +68,6 @@ namespace System.Windows.Browser
 		public static string UrlDecode(string url)
 		{
 			return Uri.UnescapeDataString((url ?? string.Empty).Replace('+', ' '));
-		}
-
-		public static string HtmlEncode(string html)
-		{
-			return Net.WebUtility.HtmlEncode(html);
-		}
-
-		public static string HtmlDecode(string html)
-		{
-			return Net.WebUtility.HtmlDecode(html);
 		}
 	}
 }

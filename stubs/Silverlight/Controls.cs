@@ -10,7 +10,7 @@ namespace System.Windows.Controls
 {
 	public class Control : FrameworkElement
 	{
-		public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(Control), new PropertyMetadata(true, OnIsEnabledChanged));
+		public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(Control), new PropertyMetadata(true));
 
 		public Brush Foreground { get; set; }
 
@@ -26,31 +26,15 @@ namespace System.Windows.Controls
 
 		public FontFamily FontFamily { get; set; }
 
-		public FontWeight FontWeight { get; set; }
-
 		public bool IsTabStop { get; set; }
 
 		public int TabIndex { get; set; }
 
-		public HorizontalAlignment HorizontalContentAlignment { get; set; }
-
-		public VerticalAlignment VerticalContentAlignment { get; set; }
-
-		public ControlTemplate Template { get; set; }
 
 		public bool IsEnabled
 		{
 			get { return (bool)GetValue(IsEnabledProperty); }
 			set { SetValue(IsEnabledProperty, value); }
-		}
-
-		public event DependencyPropertyChangedEventHandler IsEnabledChanged;
-
-		private static void OnIsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-		{
-			Control control = (Control)d;
-
-			if (control.IsEnabledChanged != null) control.IsEnabledChanged(control, e);
 		}
 
 		public Control()
@@ -67,15 +51,7 @@ namespace System.Windows.Controls
 			return true;
 		}
 
-		public bool ApplyTemplate()
-		{
-			OnApplyTemplate();
-
-			return true;
-		}
 	}
-
-	public sealed class ControlTemplate { }
 
 	public class ContentControl : Control
 	{
@@ -87,8 +63,6 @@ namespace System.Windows.Controls
 			set { SetValue(ContentProperty, value); }
 		}
 
-		public DataTemplate ContentTemplate { get; set; }
-
 		private static void OnContentChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			ContentControl control = (ContentControl)d;
@@ -96,11 +70,7 @@ namespace System.Windows.Controls
 			ClearParent(e.OldValue);
 
 			control.SetParent(e.NewValue);
-
-			control.OnContentChanged(e.OldValue, e.NewValue);
 		}
-
-		protected virtual void OnContentChanged(object oldContent, object newContent) { }
 
 		internal override IEnumerable<DependencyObject> LogicalChildren
 		{
@@ -155,13 +125,7 @@ namespace System.Windows.Controls
 
 		public double FontSize { get; set; }
 
-		public FontWeight FontWeight { get; set; }
-
 		public FontFamily FontFamily { get; set; }
-
-		public TextWrapping TextWrapping { get; set; }
-
-		public TextAlignment TextAlignment { get; set; }
 
 		public Thickness Padding { get; set; }
 	}
@@ -189,12 +153,6 @@ namespace System.Windows.Controls
 
 		public int SelectionStart { get; set; }
 
-		public int SelectionLength { get; set; }
-
-		public TextWrapping TextWrapping { get; set; }
-
-		public TextAlignment TextAlignment { get; set; }
-
 		public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
 
 		public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
@@ -204,15 +162,6 @@ namespace System.Windows.Controls
 		public void SelectAll()
 		{
 			SelectionStart = 0;
-
-			SelectionLength = Text.Length;
-		}
-
-		public void Select(int start, int length)
-		{
-			SelectionStart = start;
-
-			SelectionLength = length;
 		}
 
 		private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -299,19 +248,9 @@ namespace System.Windows.Controls
 
 		public static readonly DependencyProperty TopProperty = DependencyProperty.RegisterAttached("Top", typeof(double), typeof(Canvas), null);
 
-		public static readonly DependencyProperty ZIndexProperty = DependencyProperty.RegisterAttached("ZIndex", typeof(int), typeof(Canvas), null);
-
-		public static double GetLeft(UIElement element) { return (double)element.GetValue(LeftProperty); }
-
 		public static void SetLeft(UIElement element, double length) { element.SetValue(LeftProperty, length); }
 
-		public static double GetTop(UIElement element) { return (double)element.GetValue(TopProperty); }
-
 		public static void SetTop(UIElement element, double length) { element.SetValue(TopProperty, length); }
-
-		public static int GetZIndex(UIElement element) { return (int)element.GetValue(ZIndexProperty); }
-
-		public static void SetZIndex(UIElement element, int value) { element.SetValue(ZIndexProperty, value); }
 	}
 
 	public class Border : FrameworkElement
@@ -337,8 +276,6 @@ namespace System.Windows.Controls
 
 		public Thickness BorderThickness { get; set; }
 
-		public CornerRadius CornerRadius { get; set; }
-
 		public Thickness Padding { get; set; }
 
 		internal override IEnumerable<DependencyObject> LogicalChildren
@@ -347,14 +284,6 @@ namespace System.Windows.Controls
 			{
 				if (child != null) yield return child;
 			}
-		}
-	}
-
-	public class DataTemplate
-	{
-		public DependencyObject LoadContent()
-		{
-			return null;
 		}
 	}
 }
@@ -413,10 +342,6 @@ namespace System.Windows.Controls.Primitives
 				if (old != this.value && ValueChanged != null) ValueChanged(this, new RoutedPropertyChangedEventArgs<double>(old, this.value));
 			}
 		}
-
-		public double SmallChange { get; set; }
-
-		public double LargeChange { get; set; }
 
 		public event RoutedPropertyChangedEventHandler<double> ValueChanged;
 	}
@@ -497,21 +422,6 @@ namespace System.Windows
 
 	public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
 
-	public enum TextWrapping { NoWrap = 1, Wrap = 2 }
-
-	public enum TextAlignment { Center = 0, Left = 1, Right = 2, Justify = 3 }
-
-	public struct FontWeight
-	{
-		internal int Weight { get; set; }
-	}
-
-	public static class FontWeights
-	{
-		public static FontWeight Normal { get { return new FontWeight { Weight = 400 }; } }
-
-		public static FontWeight Bold { get { return new FontWeight { Weight = 700 }; } }
-	}
 }
 
 namespace System.Windows.Media

@@ -16,11 +16,6 @@ namespace System.Windows
 			get { return dispatcher; }
 		}
 
-		public bool CheckAccess()
-		{
-			return dispatcher.CheckAccess();
-		}
-
 		public object GetValue(DependencyProperty dp)
 		{
 			object value;
@@ -97,7 +92,7 @@ namespace System.Windows
 
 	public sealed class DependencyProperty
 	{
-		public static readonly object UnsetValue = new object();
+		internal static readonly object UnsetValue = new object();
 
 		private Type propertyType;
 

@@ -94,8 +94,6 @@ namespace System.Windows.Input
 		public MouseButtonEventArgs(Point position) : base(position) { }
 
 		public bool Handled { get; set; }
-
-		public int ClickCount { get; set; }
 	}
 
 	public delegate void MouseButtonEventHandler(object sender, MouseButtonEventArgs e);
@@ -108,13 +106,4 @@ namespace System.Windows.Input
 	}
 
 	public delegate void MouseWheelEventHandler(object sender, MouseWheelEventArgs e);
-
-	public class TextCompositionEventArgs : RoutedEventArgs
-	{
-		public string Text { get; set; }
-
-		public bool Handled { get; set; }
-	}
-
-	public delegate void TextCompositionEventHandler(object sender, TextCompositionEventArgs e);
 }

@@ -24,17 +24,6 @@ namespace System.Windows.Media
 		}
 	}
 
-	public static class Colors
-	{
-		public static Color Black { get { return Color.FromArgb(255, 0, 0, 0); } }
-		public static Color White { get { return Color.FromArgb(255, 255, 255, 255); } }
-		public static Color Red { get { return Color.FromArgb(255, 255, 0, 0); } }
-		public static Color Green { get { return Color.FromArgb(255, 0, 128, 0); } }
-		public static Color Blue { get { return Color.FromArgb(255, 0, 0, 255); } }
-		public static Color Gray { get { return Color.FromArgb(255, 128, 128, 128); } }
-		public static Color Transparent { get { return Color.FromArgb(0, 255, 255, 255); } }
-	}
-
 	public abstract class Brush : DependencyObject
 	{
 		public double Opacity { get; set; }
@@ -60,9 +49,5 @@ namespace System.Windows.Media
 		}
 	}
 
-	public abstract class Transform : GeneralTransform { }
-
-	public sealed class MatrixTransform : Transform { }
-
-	public abstract class Geometry : DependencyObject { }
+	internal sealed class IdentityTransform : GeneralTransform { }
 }

@@ -48,40 +48,6 @@ namespace System.Windows
 		public double Y { get; set; }
 	}
 
-	public struct Rect
-	{
-		public Rect(double x, double y, double width, double height) : this()
-		{
-			X = x;
-			Y = y;
-			Width = width;
-			Height = height;
-		}
-
-		public Rect(Point location, Size size) : this(location.X, location.Y, size.Width, size.Height) { }
-
-		public double X { get; set; }
-
-		public double Y { get; set; }
-
-		public double Width { get; set; }
-
-		public double Height { get; set; }
-
-		public double Left { get { return X; } }
-
-		public double Top { get { return Y; } }
-
-		public double Right { get { return X + Width; } }
-
-		public double Bottom { get { return Y + Height; } }
-
-		public bool Contains(Point point)
-		{
-			return point.X >= X && point.X <= Right && point.Y >= Y && point.Y <= Bottom;
-		}
-	}
-
 	public struct Thickness
 	{
 		public Thickness(double uniformLength) : this(uniformLength, uniformLength, uniformLength, uniformLength) { }
@@ -101,22 +67,6 @@ namespace System.Windows
 		public double Right { get; set; }
 
 		public double Bottom { get; set; }
-	}
-
-	public struct CornerRadius
-	{
-		public CornerRadius(double uniformRadius) : this()
-		{
-			TopLeft = TopRight = BottomRight = BottomLeft = uniformRadius;
-		}
-
-		public double TopLeft { get; set; }
-
-		public double TopRight { get; set; }
-
-		public double BottomRight { get; set; }
-
-		public double BottomLeft { get; set; }
 	}
 
 	public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
@@ -147,8 +97,6 @@ namespace System.Windows
 
 		public static readonly DependencyProperty OpacityProperty = DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1d));
 
-		public static readonly DependencyProperty IsHitTestVisibleProperty = DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
-
 		public Visibility Visibility
 		{
 			get { return (Visibility)GetValue(VisibilityProperty); }
@@ -161,21 +109,9 @@ namespace System.Windows
 			set { SetValue(OpacityProperty, value); }
 		}
 
-		public bool IsHitTestVisible
-		{
-			get { return (bool)GetValue(IsHitTestVisibleProperty); }
-			set { SetValue(IsHitTestVisibleProperty, value); }
-		}
-
-		public Transform RenderTransform { get; set; }
-
-		public Point RenderTransformOrigin { get; set; }
-
-		public Geometry Clip { get; set; }
-
 		public Size DesiredSize { get; private set; }
 
-		public Size RenderSize { get; internal set; }
+		internal Size RenderSize { get; set; }
 
 		/// <summary>
 		/// Nothing is drawn: an element wants the size set on it, at most the available size.
@@ -192,38 +128,16 @@ namespace System.Windows
 			return new Size(0, 0);
 		}
 
-		public void Arrange(Rect finalRect)
-		{
-			RenderSize = new Size(finalRect.Width, finalRect.Height);
-		}
-
 		public void UpdateLayout() { }
-
-		public void InvalidateMeasure() { }
-
-		public void InvalidateArrange() { }
 
 		public GeneralTransform TransformToVisual(UIElement visual)
 		{
-			return new MatrixTransform();
+			return new IdentityTransform();
 		}
-
-		public bool CaptureMouse()
-		{
-			return true;
-		}
-
-		public void ReleaseMouseCapture() { }
 
 		public event MouseButtonEventHandler MouseLeftButtonDown;
 
 		public event MouseButtonEventHandler MouseLeftButtonUp;
-
-		public event MouseButtonEventHandler MouseRightButtonDown;
-
-		public event MouseButtonEventHandler MouseRightButtonUp;
-
-		public event MouseEventHandler MouseMove;
 
 		public event MouseEventHandler MouseEnter;
 
@@ -238,8 +152,6 @@ namespace System.Windows
 		public event RoutedEventHandler GotFocus;
 
 		public event RoutedEventHandler LostFocus;
-
-		public event TextCompositionEventHandler TextInput;
 
 		protected internal void RaiseKeyDown(KeyEventArgs e)
 		{
@@ -264,11 +176,7 @@ namespace System.Windows
 
 		protected virtual void OnMouseLeave(MouseEventArgs e) { }
 
-		protected virtual void OnMouseMove(MouseEventArgs e) { }
-
 		protected virtual void OnMouseWheel(MouseWheelEventArgs e) { }
-
-		protected virtual void OnTextInput(TextCompositionEventArgs e) { }
 
 		internal void RaiseGotFocus()
 		{
@@ -397,19 +305,13 @@ namespace System.Windows
 
 		public Cursor Cursor { get; set; }
 
-		public FlowDirection FlowDirection { get; set; }
-
 		public ResourceDictionary Resources { get; set; }
 
 		public DependencyObject Parent { get; internal set; }
 
 		public event RoutedEventHandler Loaded;
 
-		public event RoutedEventHandler Unloaded;
-
 		public event SizeChangedEventHandler SizeChanged;
-
-		public event EventHandler LayoutUpdated;
 
 		internal override Size MeasureCore(Size availableSize)
 		{
@@ -424,8 +326,15 @@ namespace System.Windows
 			get { yield break; }
 		}
 
+		/// <summary>
+		/// The element's own descendants first (its name scope), then the whole tree.
+		/// </summary>
 		public object FindName(string name)
 		{
+			FrameworkElement found = FindDescendant(name);
+
+			if (found != null) return found;
+
 			FrameworkElement root = this;
 
 			while (root.Parent is FrameworkElement) root = (FrameworkElement)root.Parent;
@@ -490,44 +399,15 @@ namespace System.Windows
 		}
 
 		public virtual void OnApplyTemplate() { }
-
-		protected DependencyObject GetTemplateChild(string childName)
-		{
-			return FindDescendant(childName);
-		}
-	}
-
-	public enum FlowDirection { LeftToRight, RightToLeft }
-
-	public sealed class Setter
-	{
-		public Setter() { }
-
-		public Setter(DependencyProperty property, object value)
-		{
-			Property = property;
-			Value = value;
-		}
-
-		public DependencyProperty Property { get; set; }
-
-		public object Value { get; set; }
 	}
 
 	public sealed class Style
 	{
-		public Style()
-		{
-			Setters = new List<Setter>();
-		}
-
-		public Style(Type targetType) : this()
+		public Style(Type targetType)
 		{
 			TargetType = targetType;
 		}
 
-		public Type TargetType { get; set; }
-
-		public List<Setter> Setters { get; private set; }
+		public Type TargetType { get; private set; }
 	}
 }

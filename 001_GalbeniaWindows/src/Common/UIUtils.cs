@@ -32,6 +32,24 @@ namespace Galbenia.Windows.Common
 		{
 			if (OverlayCount > 0) OverlayCount--;
 		}
+
+		/// <summary>
+		/// 条件成立时中止当前操作，消息显示给用户
+		/// </summary>
+		public static void CheckError(bool condition, string message)
+		{
+			if (condition) throw new Carpa.Common.AbortException(message);
+		}
+
+		public static void ShowMessage(string message)
+		{
+			MessageBox.Show(message);
+		}
+
+		public static void ShowErrorMessage(string message)
+		{
+			MessageBox.Show(message);
+		}
 	}
 
 	public static class ColorUtils

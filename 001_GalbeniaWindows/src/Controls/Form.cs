@@ -1,3 +1,6 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
 using System.Windows.Controls;
 using Carpa.Collections;
 using Carpa.Common;
@@ -18,10 +21,45 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
-	/// 一个页面（gaml 视图）的根，其中的控件按名称查找
+	/// 窗体的字段：窗体显示时取得视图中同名（或 Name 指定名称）的控件
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class ControlAttribute : Attribute
+	{
+		public ControlAttribute()
+		{ }
+
+		public ControlAttribute(string name)
+		{
+			Name = name;
+		}
+
+		public string Name { get; private set; }
+	}
+
+	/// <summary>
+	/// 窗体第一次显示时由窗体调用：动作打开服务器端页面并初始化
+	/// </summary>
+	internal interface IFormAction
+	{
+		void OpenPage();
+	}
+
+	/// <summary>
+	/// 一个页面（gaml 视图）的根，其中的控件按名称查找。第一次显示时先调用 InitializeAction
+	/// 取得控件并挂上动作的事件，引发 Loading，再由动作打开服务器端页面并初始化，最后引发 Loaded
 	/// </summary>
 	public class Form : UserControl
 	{
+		private bool initialized;
+
+		public Form()
+		{
+			ShowCloseButton = true;
+
+			Content = new StackPanel();
+		}
+
 		/// <summary>
 		/// 创建这个窗体的动作
 		/// </summary>
@@ -30,6 +68,157 @@ namespace Galbenia.Windows.Controls
 		public IHashObject FormParams { get; set; }
 
 		public IHashObject PageParams { get; set; }
+
+		public string Title { get; set; }
+
+		public bool ShowCloseButton { get; set; }
+
+		/// <summary>
+		/// 以模式对话框显示
+		/// </summary>
+		public bool IsModal { get; internal set; }
+
+		/// <summary>
+		/// 已显示且未关闭
+		/// </summary>
+		public bool IsShown { get; internal set; }
+
+		/// <summary>
+		/// gaml 中的顶层控件放在这里
+		/// </summary>
+		internal StackPanel RootPanel
+		{
+			get { return (StackPanel)Content; }
+		}
+
+		public event EventHandler Loading;
+
+		public event CancelEventHandler Closing;
+
+		public event EventHandler Closed;
+
+		public event CancelEventHandler Ok;
+
+		protected virtual void InitializeAction()
+		{ }
+
+		/// <summary>
+		/// 按名称取控件；没有或类型不符时抛出异常
+		/// </summary>
+		public T GetControl<T>(string name) where T : class
+		{
+			object control = FindControl(name);
+
+			if (control == null) throw new InvalidOperationException(string.Format("窗体“{0}”中没有控件“{1}”", GetType().FullName, name));
+
+			T result = control as T;
+
+			if (result == null) throw new InvalidOperationException(string.Format("窗体“{0}”中的控件“{1}”是“{2}”，不是“{3}”", GetType().FullName, name, control.GetType().FullName, typeof(T).FullName));
+
+			return result;
+		}
+
+		/// <summary>
+		/// 按名称找控件，没有时返回 null
+		/// </summary>
+		public object FindControl(string name)
+		{
+			return FindName(name);
+		}
+
+		public override void OnApplyTemplate()
+		{
+			if (initialized) return;
+
+			initialized = true;
+
+			BindControlFields();
+
+			InitializeAction();
+
+			if (Loading != null) Loading(this, EventArgs.Empty);
+
+			IFormAction action = Action as IFormAction;
+
+			if (action != null) action.OpenPage();
+		}
+
+		private void BindControlFields()
+		{
+			for (Type type = GetType(); type != typeof(Form); type = type.BaseType)
+			{
+				foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					ControlAttribute attribute = (ControlAttribute)Attribute.GetCustomAttribute(field, typeof(ControlAttribute));
+
+					if (attribute == null) continue;
+
+					string name = attribute.Name ?? field.Name;
+
+					object control = GetControl<object>(name);
+
+					if (field.FieldType.IsInstanceOfType(control) == false) throw new InvalidOperationException(string.Format("窗体“{0}”中的控件“{1}”是“{2}”，不是“{3}”", GetType().FullName, name, control.GetType().FullName, field.FieldType.FullName));
+
+					field.SetValue(this, control);
+				}
+			}
+		}
+
+		/// <summary>
+		/// 作为多文档页面显示
+		/// </summary>
+		public void Show()
+		{
+			PageManager.AddPage(this);
+		}
+
+		/// <summary>
+		/// 作为模式对话框显示，用户确定时引发 Ok
+		/// </summary>
+		public void ShowModal()
+		{
+			PageManager.ShowModal(this);
+		}
+
+		/// <summary>
+		/// 确定：Ok 没有取消时关闭
+		/// </summary>
+		public void DoOk()
+		{
+			CancelEventArgs e = new CancelEventArgs();
+
+			if (Ok != null) Ok(this, e);
+
+			if (e.Cancel == false) Close(true);
+		}
+
+		public void Close()
+		{
+			Close(false);
+		}
+
+		/// <summary>
+		/// 关闭；force 为 true 时不询问 Closing
+		/// </summary>
+		public void Close(bool force)
+		{
+			if (IsShown == false) return;
+
+			if (force == false)
+			{
+				CancelEventArgs e = new CancelEventArgs();
+
+				if (Closing != null) Closing(this, e);
+
+				if (e.Cancel) return;
+			}
+
+			IsShown = false;
+
+			PageManager.RemovePage(this);
+
+			if (Closed != null) Closed(this, EventArgs.Empty);
+		}
 
 		/// <summary>
 		/// 动作实现了 ICheckFormCanOpen 且需要检查而检查不通过时，中止打开

@@ -1,38 +1,185 @@
+using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using Carpa.Collections;
+using Galbenia.Windows.Framework;
 
 namespace Galbenia.Windows.Controls
 {
+	/// <summary>
+	/// 显示页面：整页（登录、桌面）、多文档页面和模式对话框。页面按 gaml 路径打开：
+	/// 路径的第一段若是 RegisterPathMap 注册的名称则在其程序集中找，否则在 DefaultAssembly 中找；
+	/// “A/B/Name.gaml”对应该程序集中命名空间以 .A.B 结尾的 NameAction
+	/// </summary>
 	public static class PageManager
 	{
+		private static readonly Dictionary<string, Assembly> pathMaps = new Dictionary<string, Assembly>(StringComparer.OrdinalIgnoreCase);
+
+		private static readonly List<Form> mdiForms = new List<Form>();
+
+		private static readonly List<Form> modalForms = new List<Form>();
+
 		/// <summary>
-		/// 桌面页面所在的程序集，按路径加载页面时缺省在其中找
+		/// 桌面页面所在的程序集，按路径打开页面时缺省在其中找
 		/// </summary>
 		public static Assembly DefaultAssembly { get; set; }
 
 		/// <summary>
-		/// 当前的整页窗体（登录或桌面）
+		/// 整页显示的窗体（登录或桌面）
 		/// </summary>
-		public static Form CurrentForm { get; private set; }
+		public static Form MainForm { get; private set; }
+
+		public static IList<Form> MDIForms
+		{
+			get { return mdiForms.AsReadOnly(); }
+		}
+
+		public static int MDIPageCount
+		{
+			get { return mdiForms.Count; }
+		}
+
+		/// <summary>
+		/// 打开着的模式对话框，最上面的在最后
+		/// </summary>
+		public static IList<Form> ModalForms
+		{
+			get { return modalForms.AsReadOnly(); }
+		}
+
+		public static Form ActiveMDIForm { get; private set; }
+
+		public static void RegisterPathMap(string name, Assembly assembly)
+		{
+			pathMaps[name] = assembly;
+		}
 
 		/// <summary>
 		/// 整页显示窗体：它成为应用程序的根
 		/// </summary>
 		public static void Navigate(Form form)
 		{
-			CurrentForm = form;
+			if (MainForm != null) MainForm.IsShown = false;
+
+			MainForm = form;
+
+			form.IsShown = true;
 
 			System.Windows.Application.Current.RootVisual = form;
 
 			form.RaiseLoaded();
+		}
+
+		public static void AddPage(Form form)
+		{
+			if (mdiForms.Contains(form) == false) mdiForms.Add(form);
+
+			form.IsShown = true;
+
+			ActiveMDIForm = form;
+
+			form.RaiseLoaded();
+		}
+
+		public static void ActivateMDIForm(Form form)
+		{
+			if (mdiForms.Contains(form)) ActiveMDIForm = form;
+		}
+
+		public static void ShowModal(Form form)
+		{
+			form.IsModal = true;
+
+			form.IsShown = true;
+
+			modalForms.Add(form);
+
+			form.RaiseLoaded();
+		}
+
+		internal static void RemovePage(Form form)
+		{
+			mdiForms.Remove(form);
+
+			modalForms.Remove(form);
+
+			if (ActiveMDIForm == form) ActiveMDIForm = mdiForms.Count > 0 ? mdiForms[mdiForms.Count - 1] : null;
+		}
+
+		/// <summary>
+		/// 按 gaml 路径创建动作，作为多文档页面显示其窗体
+		/// </summary>
+		public static Form ShowPage(string path, IHashObject pageParams)
+		{
+			Form form = CreateAction(path, pageParams).Form;
+
+			form.Show();
+
+			return form;
+		}
+
+		public static Form ShowPage(string path)
+		{
+			return ShowPage(path, null);
+		}
+
+		public static Form ShowModal(string path, IHashObject pageParams)
+		{
+			Form form = CreateAction(path, pageParams).Form;
+
+			form.ShowModal();
+
+			return form;
+		}
+
+		public static Form ShowModal(string path)
+		{
+			return ShowModal(path, null);
+		}
+
+		private static IPageAction CreateAction(string path, IHashObject pageParams)
+		{
+			Assembly assembly = DefaultAssembly;
+
+			string relative = path.Replace('\\', '/').TrimStart('/');
+
+			int index = relative.IndexOf('/');
+
+			Assembly mapped;
+
+			if (index > 0 && pathMaps.TryGetValue(relative.Substring(0, index), out mapped))
+			{
+				assembly = mapped;
+
+				relative = relative.Substring(index + 1);
+			}
+
+			if (assembly == null) throw new InvalidOperationException(string.Format("页面“{0}”不在已注册的程序集中", path));
+
+			string name = System.IO.Path.ChangeExtension(relative, null).Replace('/', '.');
+
+			foreach (Type type in assembly.GetTypes())
+			{
+				if (type.FullName.EndsWith("." + name + "Action", StringComparison.Ordinal) && typeof(IPageAction).IsAssignableFrom(type) && type.IsAbstract == false)
+				{
+					IPageAction action = (IPageAction)Activator.CreateInstance(type);
+
+					if (pageParams != null) action.Form.PageParams = pageParams;
+
+					return action;
+				}
+			}
+
+			throw new InvalidOperationException(string.Format("程序集“{0}”中没有页面“{1}”的动作", assembly.GetName().Name, path));
 		}
 	}
 
 	/// <summary>
 	/// 多文档面板，其中每个窗体记着打开它的动作名
 	/// </summary>
-	public class MDIPanel : Panel
+	public class MDIPanel : System.Windows.Controls.Panel
 	{
 		public static readonly DependencyProperty FormActionNameProperty = DependencyProperty.RegisterAttached("FormActionName", typeof(string), typeof(MDIPanel), null);
 

@@ -6,9 +6,8 @@ namespace Galbenia.Web.Framework
     /// <summary>
     /// The page that starts the client: its Context is the server context that the client's
     /// BootLoaderApplication reads (the configuration's version tag, and whether each plug-in's
-    /// configuration is a file named by the plug-in). The client starts before anyone logs on.
+    /// configuration is a file named by the plug-in).
     /// </summary>
-    [NoNeedLogin]
     public class BootLoaderPage : Page
     {
         public override void Initialize()

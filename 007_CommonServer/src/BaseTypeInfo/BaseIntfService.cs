@@ -1,7 +1,6 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Access;
 using Galbenia.XiWa.Script;
 
 namespace CommonServer.BaseTypeInfo

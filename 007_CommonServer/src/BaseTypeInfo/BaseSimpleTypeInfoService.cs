@@ -7,7 +7,6 @@ using Galbenia.XiWa.Script;
 
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Bills.PrintTemplates;
 
 namespace CommonServer.BaseTypeInfo
 {
@@ -49,7 +48,7 @@ namespace CommonServer.BaseTypeInfo
                     usercode = new Qtype().GetNextUserCode(parTypeId, "");
                     break;
                 case "R":
-                    usercode = new RType().GetNextUserCode(parTypeId, "");
+                    usercode = new Ztype().GetNextUserCode(parTypeId, "");
                     break;
                 case "E":
                     usercode = new Employee().GetNextUserCode(parTypeId, "");

@@ -7,7 +7,6 @@ using Galbenia.XiWa.Script;
 
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Bills.PrintTemplates;
 
 namespace CommonServer.BaseTypeInfo
 {

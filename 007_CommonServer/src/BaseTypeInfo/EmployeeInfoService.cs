@@ -20,7 +20,7 @@ namespace CommonServer.BaseTypeInfo
                 //载入时是添加轻量型第一级则不加载数据
                 // copyId=='00000':表示不是复制操作，执行添加/编辑操作
                 OperationMode cMode = PageParams.GetValue<OperationMode>("cMode");
-                if (cMode == OperationMode.ADD && PageParams.GetValue<string>("copyId", "00000") == "00000")
+                if (cMode == OperationMode.Add && PageParams.GetValue<string>("copyId", "00000") == "00000")
                     Context["EmployeeDetail"] = new HashObject();
                 else
                     Context["EmployeeDetail"] = PageParams.GetValue<IHashObject>("baseData");

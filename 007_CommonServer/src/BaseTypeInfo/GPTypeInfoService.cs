@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 using System.Web.SessionState;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.View;
 using ServerCommonLibrary.Proc;
 namespace CommonServer.BaseTypeInfo
 {

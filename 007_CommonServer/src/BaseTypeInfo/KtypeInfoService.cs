@@ -16,12 +16,12 @@ namespace CommonServer.BaseTypeInfo
             //载入时是添加轻量型第一级则不加载数据
             // copyId=='00000':表示不是复制操作，执行添加/编辑操作
             OperationMode cMode = PageParams.GetValue<OperationMode>("cMode");
-            if (cMode == OperationMode.ADD && PageParams.GetValue<string>("copyId","00000") == "00000")
+            if (cMode == OperationMode.Add && PageParams.GetValue<string>("copyId","00000") == "00000")
                 Context["KTypeDetail"] = new HashObject();
             else
                 Context["KTypeDetail"] = PageParams.GetValue<IHashObject>("baseData");
             Context["HasChild"] = !hasChild;
-            if (cMode == OperationMode.EDIT)
+            if (cMode == OperationMode.Update)
             {
                 //只专职删除操作使用的权限参数
                 Context["NotUsed"] = NeverUsedInBills(PageParams.GetValue<string>("typeId")) && !hasChild;

@@ -1,7 +1,6 @@
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.BO.Base;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

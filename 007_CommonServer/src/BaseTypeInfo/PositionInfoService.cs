@@ -15,7 +15,7 @@ namespace CommonServer.BaseTypeInfo
             this.Context["HasChild"] = !this.PageParams.GetValue<bool>("HasChild");
             OperationMode cMode = this.PageParams.GetValue<OperationMode>("cMode");
 
-            if (cMode == OperationMode.omAppend && this.PageParams.GetValue<string>("copyId","00000") == "00000" )
+            if (cMode == OperationMode.Add && this.PageParams.GetValue<string>("copyId","00000") == "00000" )
             {
                 
                 this.Context["PositionDetail"] = new HashObject();
@@ -27,7 +27,7 @@ namespace CommonServer.BaseTypeInfo
             }
 
             //首先判断是否是编辑模式，在首先判断是否有子节点。
-            if (cMode == OperationMode.omEdit)
+            if (cMode == OperationMode.Update)
             {
                 this.Context["KtypeEnable"] =  NeverUsedInBills(this.PageParams.GetValue<string>("typeId")) && !this.PageParams.GetValue<bool>("HasChild");
             }

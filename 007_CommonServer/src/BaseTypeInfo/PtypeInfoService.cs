@@ -7,6 +7,7 @@ using ServerCommonLibrary.Proc;
 using Galbenia.Web.Script;
 using System.Data;
 using ServerCommonLibrary.Common;
+using Galbenia.Web.UI.Silverlight;
 using System.IO;
 using Galbenia.XiWa.Script;
 using CommonServer.Common;
@@ -21,11 +22,11 @@ namespace CommonServer.BaseTypeInfo
             OperationMode cMode = PageParams.GetValue<OperationMode>("cMode");
             string typeId = PageParams.GetValue<string>("typeId");
             // 如果为复制新增, 那么typeId要由copyId来提供。
-            if (cMode == OperationMode.AddNew)
+            if (cMode == OperationMode.Add)
                 typeId = PageParams.GetValue<string>("copyId");
             IHashObject result = GetPtypeInfo(typeId);
             // 检查是否无记录无新增状态.
-            CommonFunc.CheckError(typeId != "00000" && (cMode == OperationMode.Edit || cMode == OperationMode.ViewDetail) && result == null, "该记录被删除或有误，请检查。");
+            CommonFunc.CheckError(typeId != "00000" && (cMode == OperationMode.Update || cMode == OperationMode.View) && result == null, "该记录被删除或有误，请检查。");
             // 如果记录存在。
             if (result != null)
             {
@@ -59,7 +60,7 @@ namespace CommonServer.BaseTypeInfo
                 result["pobject"] = 0;
                 Context["BasePtypeInfo"] = result;
             }
-            if (cMode == OperationMode.Edit)
+            if (cMode == OperationMode.Update)
             {
                 Context["EnManCustom"] = !(IsUsedInStockBills(typeId) || IsUsedInXunJia(typeId) || IsUsedInBillOrder(typeId) || IsUsedInBaoJia(typeId) || IsUsedInBatchRole(typeId));
                 Context["EnCostMode"] = !IsUsedInStockBills(typeId);

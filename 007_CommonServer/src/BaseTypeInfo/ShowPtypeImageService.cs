@@ -5,7 +5,6 @@ using Galbenia.XiWa.Script;
 
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Bills.PrintTemplates;
 
 namespace CommonServer.BaseTypeInfo
 {

@@ -2,7 +2,6 @@ using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.BO.Base;
 using ServerCommonLibrary.Proc;
 
 namespace CommonServer.BaseTypeInfo

@@ -5,7 +5,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.BillHeader;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Bills;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Galbenia.Web.Ajax;
+using Galbenia.Web.Script;
 using System.Data;
-using ServerCommonLibrary.PaperFramework;
-using ServerCommonLibrary.BasicParamInfo;
 using ServerCommonLibrary.Common;
 
 namespace CommonServer.BaseTypeInfo

@@ -5,6 +5,7 @@ using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using System.Data;
+using Galbenia.Web.UI.Silverlight;
 using System.IO;
 using Galbenia.Web.Ajax;
 
@@ -34,7 +35,7 @@ namespace CommonServer.BaseTypeInfo
             {
                 // Only refresh, modify and copy modes read saved steps; "G" asks the procedure for
                 // the step rows.
-                if (operateMode != OperationMode.new_Add)
+                if (operateMode != OperationMode.Add)
                     return dbHelper.ExecuteProcedure("P_BAS_GetWorkPlanDetail", vchcode, "G");
                 else                   
                     return new System.Data.DataTable();

@@ -1,5 +1,6 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
+using Galbenia.Web.UI.Silverlight;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using System;

@@ -3,6 +3,7 @@ using System.Text.RegularExpressions;
 using Galbenia.Web.Ajax;
 using Galbenia.Web;
 using Galbenia.Web.Script;
+using Galbenia.Web.UI.Silverlight;
 using System.Web.SessionState;
 using System.IO;
 

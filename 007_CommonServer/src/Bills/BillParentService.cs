@@ -36,7 +36,7 @@ namespace CommonServer.Bills
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
                 int realvchtype = base.PageParams.GetValue<int>("vchtype");
-                int vchtype = base.GetParVchtype(realvchtype);
+                int vchtype = this.GetParVchtype(realvchtype);
                 base.Context["iniDate"] = CommonFunc.GetIniDate(helper);
                 base.Context["billDate"] = "";
                 base.Context["billNumber"] = "";
@@ -870,7 +870,7 @@ namespace CommonServer.Bills
             {
                 TBillProcessParam hash = new TBillProcessParam();
                 hash.FromHash(ABillParams);
-                TBillProcessMode vlbxjsz = hash.ReSettle ? TBillProcessMode.vlbxjsz : TBillProcessMode.vlbxEdit;
+                TBillProcessMode vlbxjsz = hash.ReSettle ? TBillProcessMode.ReSettle : TBillProcessMode.Update;
                 BillProcessFactory factory = new BillProcessFactory(helper, vlbxjsz, hash);
                 return factory.Process();
             }

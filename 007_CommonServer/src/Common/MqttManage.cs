@@ -417,7 +417,7 @@ namespace CommonServer.Common
             else
             {
                 IHashObject hashParam = new HashObject();
-                mMessage = PhoneMsgManage.ManagePhoneMsg(ATopic, AType, AClientId, AServerId, AMessage, hashParam, out mTopic);
+                mMessage = PhoneMsgManage.ManagePhoneMsg(ATopic, AType, AClientId, AServerId, AMessage, hashParam, ref mTopic);
                 //只有当接收的主题和消息都不能为空的情况下才发送消息
                 if (!string.IsNullOrEmpty(mTopic) && !string.IsNullOrEmpty(mMessage))
                     MqttSendMessage(mTopic,CompressString( mMessage), 2);

@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Basis;
 using System.Data;
 
 namespace CommonServer.CommonBox

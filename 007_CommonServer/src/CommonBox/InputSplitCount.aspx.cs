@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Wares;
 
 namespace CommonServer.CommonBox
 {

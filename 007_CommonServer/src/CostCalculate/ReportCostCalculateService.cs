@@ -2,11 +2,8 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using CommonTools.ExtendMethod;
-using CommonTools.Log;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.CommonParams;
 using ServerCommonLibrary.Proc;
 
 

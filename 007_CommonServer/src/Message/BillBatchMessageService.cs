@@ -1,9 +1,7 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using CommonTools.Log;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.CommonParams;
 using ServerCommonLibrary.Proc;
 
 namespace CommonServer.Message

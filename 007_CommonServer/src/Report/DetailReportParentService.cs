@@ -2,7 +2,6 @@ using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.PaperFramework;
 
 namespace CommonServer.Report
 {

@@ -2,7 +2,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Report;
 using Newtonsoft.Json;
 
 namespace CommonServer.Report

@@ -4,7 +4,6 @@ using System.Linq;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.Access;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

@@ -15,7 +15,7 @@ namespace CommonServer.Selector
             basicinfo = new Customer1();
             base.Initialize();
 
-            Context["ShowQty"] = selectOption.Contains((BaseSelectOption.SelectUseAmount).GetHashCode());
+            Context["ShowQty"] = selectOption.Contains((BaseSelectOption.DisplayQty).GetHashCode());
             int realvchtype = PageParams.GetValue<int>("realvchtype", 0);
             if (ExtendFuc.In(realvchtype, new int[] { 26, 30, 50, 203 }))
                 Context["QtyCaption"] = "委托库存";

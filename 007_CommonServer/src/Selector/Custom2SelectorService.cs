@@ -3,7 +3,6 @@ using ServerCommonLibrary.Proc;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Business;
 
 namespace CommonServer.Selector
 {
@@ -17,7 +16,7 @@ namespace CommonServer.Selector
             
             basicinfo = new Customer2();
             base.Initialize();
-            Context["ShowQty"] = selectOption.Contains(BaseSelectOption.IgnoreStock.GetHashCode());
+            Context["ShowQty"] = selectOption.Contains(BaseSelectOption.DisplayQty.GetHashCode());
 
             //以下专门为库存显示了 "委托库存" 提供支持, 需要根据单据类型判定是否委托单, 所以才采用这种方式.
             int vchType = PageParams.GetValue<int>("realvchtype", 0);

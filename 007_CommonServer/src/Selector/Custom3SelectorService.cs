@@ -18,7 +18,7 @@ namespace CommonServer.Selector
             base.Initialize();
             // ShowQty is true when the selector options include the show-amount option, compared
             // by its integer value.
-            Context["ShowQty"]=selectOption.Contains(BaseSelectOption.showAmount.GetHashCode());
+            Context["ShowQty"]=selectOption.Contains(BaseSelectOption.DisplayQty.GetHashCode());
         }
 
         public override BaseSelectorPagerSource GetGridData(HashObject queryParams)

@@ -4,7 +4,6 @@ using System.Linq;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.Access;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 
@@ -17,7 +16,7 @@ namespace CommonServer.Selector
             basicinfo = new Customer4();
             base.Initialize();
 
-            Context["ShowQty"] = selectOption.Contains((int)BaseSelectOption.NoChild);
+            Context["ShowQty"] = selectOption.Contains((int)BaseSelectOption.DisplayQty);
         }
         public override BaseSelectorPagerSource GetGridData(HashObject queryParams)
         {

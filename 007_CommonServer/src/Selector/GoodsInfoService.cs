@@ -5,7 +5,6 @@ using Galbenia.Web;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.PaperFramework;
 
 namespace CommonServer.Selector
 { 

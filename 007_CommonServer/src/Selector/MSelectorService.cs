@@ -6,7 +6,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.PaperFramework;
 using CommonServer.Selector;
 using System.Data.Common;
 using ServerCommonLibrary.Proc;

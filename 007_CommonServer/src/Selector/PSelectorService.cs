@@ -4,9 +4,7 @@ using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Service.Selector;
 using ServerCommonLibrary.Proc;
-using CommonServer.Proc;
 using System.Collections.Generic;
 using ServerCommonLibrary;
 using Newtonsoft.Json;
@@ -89,7 +87,7 @@ namespace CommonServer.Selector
         {
             // Reads the selectOption field, not the param argument; each flag is the option's hash
             // code kept in that list.
-            bool showQty = selectOption.Contains(BaseSelectOption.DisplayQuatity.GetHashCode());
+            bool showQty = selectOption.Contains(BaseSelectOption.DisplayQty.GetHashCode());
             bool isChamberOrCost = selectOption.Contains(BaseSelectOption.DisplayFactAssistant.GetHashCode());
             bool disChamberSellLog = selectOption.Contains(BaseSelectOption.DisplaySellInfo.GetHashCode());
             bool disBillSellLog = selectOption.Contains(BaseSelectOption.DisplayAvgInfo.GetHashCode());
@@ -394,7 +392,7 @@ namespace CommonServer.Selector
 
         public void SetQueryParams(List<int> selectOption)
         {
-            queryParams["showQty"] = selectOption.Contains(BaseSelectOption.DisplayQuatity.GetHashCode());  //显示数量
+            queryParams["showQty"] = selectOption.Contains(BaseSelectOption.DisplayQty.GetHashCode());  //显示数量
             queryParams["custom1"] = string.Format("{0}", queryParams.GetValue<string>("filterStr"));
             // Only the first matching option sets FAssistant1 (Armoprise 1, Forign 5, CompareProd
             // 4). If none matches, the previous value stays in queryParams.
@@ -404,7 +402,7 @@ namespace CommonServer.Selector
                 queryParams["FAssistant1"] = 5;
             else if (selectOption.Contains(BaseSelectOption.DisplayCompareProd.GetHashCode()))
                 queryParams["FAssistant1"] = 4;
-            if (selectOption.Contains(BaseSelectOption.DisplayQuatity.GetHashCode()))
+            if (selectOption.Contains(BaseSelectOption.DisplayQty.GetHashCode()))
             {
                 queryParams["custom2"] = "1";
             }

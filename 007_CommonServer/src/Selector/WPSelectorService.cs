@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.CommonParams;
 using ServerCommonLibrary.Proc;
 
 namespace CommonServer.Selector

@@ -9,7 +9,6 @@ using System.Text.RegularExpressions;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Carpa;
-using ServerCommonLibrary.Constant;
 using Galbenia.Web;
 
 using System.Data;

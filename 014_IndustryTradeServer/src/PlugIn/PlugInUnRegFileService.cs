@@ -7,7 +7,6 @@ using System.IO;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Carpa;
-using ServerCommonLibrary.Constant;
 using Galbenia.Web;
 
 using System.Data;

@@ -3,7 +3,6 @@ using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 
-using ServerCommonLibrary.Lang;
 
 namespace IndustryTradeServer.PlugIn
 {

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Interface;
 using System.Linq;
 using System.Data.SqlClient;
 using Galbenia.Web;

@@ -2,9 +2,6 @@ using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.Bus;
-using ServerCommonLibrary.Common.DataClass;
-using ServerCommonLibrary.DataAccess;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.SystemInfo

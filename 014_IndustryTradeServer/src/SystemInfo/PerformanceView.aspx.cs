@@ -1,3 +1,4 @@
+using Galbenia.Configuration;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 

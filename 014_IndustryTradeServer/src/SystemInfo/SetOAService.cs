@@ -5,7 +5,6 @@ using System.Data;
 using System.Configuration;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Interface;
 
 namespace IndustryTradeServer.SystemInfo
 {

@@ -103,6 +103,9 @@ namespace ServerCommonLibrary.Bills
     {
         poAll=0,//规划量
         poQty=1,//数量规划
-        poPrice=2//金额规划
+        poPrice=2,//金额规划
+        ptBill=3,//出入库单据
+        ptPBill=4,//价格单据
+        ptPtypeBill=5//存货单据
     }
 }

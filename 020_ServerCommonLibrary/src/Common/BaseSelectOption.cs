@@ -34,6 +34,14 @@ namespace ServerCommonLibrary.Common
 		HideGoodsInfo,
 		NoManageBaseRight,
 		DisplayDeleted,
-		DisplayCostAndPrice
+		DisplayCostAndPrice,
+		DisplayFactAssistant,
+		DisplaySellInfo,
+		DisplayAvgInfo,
+		DisplayArmoprise,
+		DisplayCompareBakProfit,
+		DisplayWeiWaiAssistant,
+		DisplayForign,
+		DisplayCompareProd
 	}
 }

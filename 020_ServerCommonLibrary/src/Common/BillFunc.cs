@@ -1621,7 +1621,7 @@ namespace ServerCommonLibrary.Common
         /// <param name="dt">日期</param>
         /// <param name="sNumberIn">初始化之后的单号</param>
         /// <returns>返回相应格式的单号</returns>
-        public static string GetBillNumber(int vchtype, string dt, string sNumberIn)
+        public static string GetBillNumber(int vchtype, string dt, string sNumberIn = "")
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Net;
@@ -69,6 +70,73 @@ namespace ServerCommonLibrary.Common
             return "";
         }
 
+        public static string GetStrValueFromSQL(DbHelper dbHelper, string sql)
+        {
+            object value = dbHelper.ExecuteScalerSQL(sql);
+            return value == null ? "" : value.ToString();
+        }
+
+        /// <summary>
+        /// 基本资料的全路径 (names from the top class down to the type, ＼ between them).
+        /// </summary>
+        public static string GetBaseFullPath(string table, string typeId)
+        {
+            IHashObject param = new HashObject();
+            param["table"] = table;
+            param["typeid"] = typeId;
+            return Proc.BaseInfoProc.P_Bas_GetBaseFullPath(param);
+        }
+
+        /// <summary>
+        /// 基本资料: one record of the kind (mode) by its type id.
+        /// </summary>
+        public static IHashObject GetBaseInfo(string mode, string typeId)
+        {
+            return Proc.BaseInfoProc.GetBSBaseInfo(mode, typeId);
+        }
+
+        /// <summary>
+        /// 设置系统参数: the T_GBL_SysCon row's Stats (1 on, 0 off).
+        /// </summary>
+        public static void SetSysCon(int conId, int stats)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@ConId", conId);
+                dbHelper.AddParameter("@Stats", stats);
+                dbHelper.ExecuteNonQuerySQL("Update dbo.T_GBL_SysCon Set Stats = @Stats Where ConID = @ConId");
+            }
+        }
+
+        public static void SetSysCon(int conId, bool stats)
+        {
+            SetSysCon(conId, stats ? 1 : 0);
+        }
+
+        public static string GetStrValueFromSQL(string sql)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                object value = dbHelper.ExecuteScalerSQL(sql);
+                return value == null ? "" : value.ToString();
+            }
+        }
+
+        public static int GetIntValueFromSQL(string sql)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+                return AppUtils.ToInt32(dbHelper.ExecuteScalerSQL(sql));
+        }
+
+        /// <summary>
+        /// Adds the column to the table unless the table has it already.
+        /// </summary>
+        public static void CreateColumn(DataTable dt, string columnName, Type type)
+        {
+            if (!dt.Columns.Contains(columnName))
+                dt.Columns.Add(columnName, type);
+        }
+
         /// <summary>
         /// An empty table with one text column for each comma-separated name.
         /// </summary>
@@ -124,6 +192,41 @@ namespace ServerCommonLibrary.Common
             }
         }
 
+        /// <summary>
+        /// 全部系统参数 (ConID, Stats) of T_GBL_SysCon.
+        /// </summary>
+        public static DataTable GetAllSysCon(DbHelper dbHelper)
+        {
+            return dbHelper.ExecuteSQL("Select ConID, Stats From dbo.T_GBL_SysCon");
+        }
+
+        /// <summary>
+        /// The bill types and their names (vchtype, name) that GlobalStaticParams keeps.
+        /// </summary>
+        public static IHashObjectList GetAllVchtype(DbHelper dbHelper)
+        {
+            return GlobalStaticParams.GetBillInfoNames();
+        }
+
+        /// <summary>
+        /// 已注册的应用: the plug-in files (ManageName) registered in T_PlugIn_RegDll, in order.
+        /// </summary>
+        public static List<string> InitAllPlugInDll(DbHelper dbHelper)
+        {
+            List<string> result = new List<string>();
+            foreach (DataRow row in dbHelper.ExecuteSQL("Select ManageName From T_PlugIn_RegDll Where Version = 'BS' Order By OrderNo").Rows)
+                result.Add(row["ManageName"].ToString());
+            return result;
+        }
+
+        /// <summary>
+        /// The plug-in bill types and the plug-in (billmanage) that handles each.
+        /// </summary>
+        public static DataTable GetPluginBillManage(DbHelper dbHelper)
+        {
+            return dbHelper.ExecuteSQL("Select Vchtype as vchtype, DllName as billmanage From T_Inf_PlugIn_Vchtype Where MainVersion = 'BS'");
+        }
+
         public static bool CheckIniOver(DbHelper dbHelper)
         {
             return GetSysValue(dbHelper, "IniOver") == "1";
@@ -142,6 +245,119 @@ namespace ServerCommonLibrary.Common
         public static int GetCurrentYear()
         {
             return AppUtils.ToInt32(GetSysValue("CurrentYear"));
+        }
+
+        /// <summary>
+        /// 期初建账日期 (inidate of the system values).
+        /// </summary>
+        public static string GetIniDate(DbHelper dbHelper)
+        {
+            return GetSysValue(dbHelper, "inidate");
+        }
+
+        /// <summary>
+        /// 开账日期: the first day of the opening period.
+        /// </summary>
+        public static string GetOpenDate()
+        {
+            return GetPeriodToStartDate(GetOpenPeriod());
+        }
+
+        /// <summary>
+        /// 会计年度的起止日期 of the current year.
+        /// </summary>
+        public static string GetYearStartDate()
+        {
+            string startDate = "", endDate = "";
+            MonthCommon.AccountYearDateEnds(GetCurrentYear(), ref startDate, ref endDate);
+            return startDate;
+        }
+
+        public static string GetYearEndDate()
+        {
+            string startDate = "", endDate = "";
+            MonthCommon.AccountYearDateEnds(GetCurrentYear(), ref startDate, ref endDate);
+            return endDate;
+        }
+
+        /// <summary>
+        /// The date lies in the six-digit period.
+        /// </summary>
+        public static bool CheckDateInPeriod(string date, int period)
+        {
+            return MonthCommon.DateToSixPeriod(date) == period;
+        }
+
+        /// <summary>
+        /// 单据日期所在账期: a period from the opening one on; 0 for an earlier date.
+        /// </summary>
+        public static int BillDateToPeriod(string billDate)
+        {
+            return BillFunc.GetBillPeriod(billDate);
+        }
+
+        public static int BillDateToPeriod(DbHelper dbHelper, string billDate)
+        {
+            return BillFunc.GetBillPeriod(billDate);
+        }
+
+        public static int GetJxcPeriod()
+        {
+            return AppUtils.ToInt32(GetSysValue("JxcPeriod"));
+        }
+
+        public static int GetJxcPeriod(DbHelper dbHelper)
+        {
+            return AppUtils.ToInt32(GetSysValue(dbHelper, "JxcPeriod"));
+        }
+
+        public static int GetPeriod(DbHelper dbHelper)
+        {
+            return AppUtils.ToInt32(GetSysValue(dbHelper, "Period"));
+        }
+
+        public static int GetOpenPeriod()
+        {
+            return AppUtils.ToInt32(GetSysValue("OpenPeriod"));
+        }
+
+        /// <summary>
+        /// 账期的起止日期: a month of the current year (1 to 12) or a six-digit period.
+        /// </summary>
+        public static string GetPeriodToStartDate(int period)
+        {
+            string startDate = "", endDate = "";
+            MonthCommon.YearPeriodToDate(GetCurrentYear(), period, ref startDate, ref endDate);
+            return startDate;
+        }
+
+        public static string GetPeriodToEndDate(int period)
+        {
+            string startDate = "", endDate = "";
+            MonthCommon.YearPeriodToDate(GetCurrentYear(), period, ref startDate, ref endDate);
+            return endDate;
+        }
+
+        public static string CurrPeriodToStartDate()
+        {
+            string startDate = "", endDate = "";
+            MonthCommon.CurrPeriodToDate(ref startDate, ref endDate);
+            return startDate;
+        }
+
+        public static string CurrPeriodToEndDate()
+        {
+            string startDate = "", endDate = "";
+            MonthCommon.CurrPeriodToDate(ref startDate, ref endDate);
+            return endDate;
+        }
+
+        /// <summary>
+        /// The six-digit period that holds the date; 0 outside every period.
+        /// </summary>
+        public static int DateToPeriod(string date)
+        {
+            return MonthCommon.DateToSixPeriod(date);
         }
 
         /// <summary>
@@ -183,6 +399,15 @@ namespace ServerCommonLibrary.Common
                 DateTime.Now, CurrentUser.GetCurrentUserId(), operation, vchtype, vchcode);
         }
 
+        /// <summary>
+        /// An operation on a bill that the log names by its kind (such as 扎单) instead of its type.
+        /// </summary>
+        public static void OperationLog(DbHelper dbHelper, string operation, Carpa.ExportHelper.ExportItem item, int vchcode)
+        {
+            System.Diagnostics.Trace.TraceInformation("{0:yyyy-MM-dd HH:mm:ss} {1} {2} {3} vchcode={4}",
+                DateTime.Now, CurrentUser.GetCurrentUserId(), operation, item, vchcode);
+        }
+
         public static void OperationLog(string operation, int vchtype, int vchcode)
         {
             OperationLog(null, operation, vchtype, vchcode);
@@ -211,15 +436,28 @@ namespace ServerCommonLibrary.Common
         /// </summary>
         public static bool GetLimit(int functionNo)
         {
+            return GetLimit(functionNo, CurrentUser.GetCurrentUserId());
+        }
+
+        private static bool GetLimit(int functionNo, string userId)
+        {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
-            {
-                dbHelper.AddParameter("@LimitNo", functionNo);
-                dbHelper.AddParameter("@UserId", CurrentUser.GetCurrentUserId());
-                return dbHelper.ExecuteIntSQL(@"Select Count(1) From (
-                        Select LimitNo From T_Gbl_UserPower Where LimitNo = @LimitNo and GroupId in (Select GroupId From UserToGroup Where UserId = @UserId)
-                        Union All
-                        Select LimitNo From T_PlugIn_UserPower Where Version = 'BS' and LimitNo = @LimitNo and GroupId in (Select GroupId From UserToGroup Where UserId = @UserId)) t") > 0;
-            }
+                return GetLimit(dbHelper, functionNo, userId);
+        }
+
+        public static bool GetLimit(DbHelper dbHelper, int functionNo)
+        {
+            return GetLimit(dbHelper, functionNo, CurrentUser.GetCurrentUserId());
+        }
+
+        private static bool GetLimit(DbHelper dbHelper, int functionNo, string userId)
+        {
+            dbHelper.AddParameter("@LimitNo", functionNo);
+            dbHelper.AddParameter("@UserId", userId);
+            return dbHelper.ExecuteIntSQL(@"Select Count(1) From (
+                    Select LimitNo From T_Gbl_UserPower Where LimitNo = @LimitNo and GroupId in (Select GroupId From UserToGroup Where UserId = @UserId)
+                    Union All
+                    Select LimitNo From T_PlugIn_UserPower Where Version = 'BS' and LimitNo = @LimitNo and GroupId in (Select GroupId From UserToGroup Where UserId = @UserId)) t") > 0;
         }
 
         /// <summary>
@@ -234,6 +472,61 @@ namespace ServerCommonLibrary.Common
                 functionNo = AppUtils.ToInt32(dbHelper.ExecuteScalerSQL("Select Top 1 FunctionNo From T_GBL_FunctionList Where OnClick = @OnClick"));
             }
             return functionNo != 0 && GetLimit(functionNo);
+        }
+
+        /// <summary>
+        /// 模块权限: the user's right to the function whose caption is given.
+        /// </summary>
+        public static bool CheckFunction(string caption, string userId)
+        {
+            int functionNo;
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@Caption", caption);
+                functionNo = AppUtils.ToInt32(dbHelper.ExecuteScalerSQL("Select Top 1 FunctionNo From T_GBL_FunctionList Where Caption = @Caption"));
+            }
+            return functionNo != 0 && GetLimit(functionNo, userId);
+        }
+
+        /// <summary>
+        /// 应用权限: one of the current user's groups holds the plug-in's function.
+        /// </summary>
+        public static bool GetPlugInLimit(string manageName, int functionNo)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@ManageName", manageName);
+                dbHelper.AddParameter("@LimitNo", functionNo);
+                dbHelper.AddParameter("@UserId", CurrentUser.GetCurrentUserId());
+                return dbHelper.ExecuteIntSQL(@"Select Count(1) From T_PlugIn_UserPower Where Version = 'BS' and ManageName = @ManageName and LimitNo = @LimitNo
+                        and GroupId in (Select GroupId From UserToGroup Where UserId = @UserId)") > 0;
+            }
+        }
+
+        /// <summary>
+        /// The plug-in function's detail rights; CheckFunction finds the plug-in by the function.
+        /// </summary>
+        public static string GetPlugInDetailLimitString(string manageName, int functionNo)
+        {
+            return GetDetailLimitString(functionNo);
+        }
+
+        /// <summary>
+        /// 明细权限: detail position relation (1-based) of the function.
+        /// </summary>
+        public static bool GetDetailLimit(int functionNo, int relation)
+        {
+            return new CheckFunction().CheckDetailRight(functionNo, relation);
+        }
+
+        public static bool CheckDetailLimit(int functionNo, int relation)
+        {
+            return GetDetailLimit(functionNo, relation);
+        }
+
+        public static string GetDetailLimitString(int functionNo)
+        {
+            return new CheckFunction().GetDetailLimitString(functionNo);
         }
 
         /// <summary>
@@ -258,6 +551,41 @@ namespace ServerCommonLibrary.Common
         }
         #endregion
 
+        /// <summary>
+        /// 账套操作员数: the operators of the account, its built-in one (00000) not counted.
+        /// </summary>
+        public static int GetCurrUserCount(DbHelper dbHelper)
+        {
+            return dbHelper.ExecuteIntSQL("Select Count(*) From T_Gbl_LoginUser Where ETypeId <> '00000'");
+        }
+
+        /// <summary>
+        /// 安全钥匙: an operator bound to a key (T_GBL_LoginUser.Pass_Code) logs on only with that
+        /// key. -100: the key's control is not installed on the client; -1: no key or another key;
+        /// 0: the logon may go on.
+        /// </summary>
+        public static int CheckToKen(DbHelper dbHelper, bool isKen, string passCode, bool hasInstallControl, string userId)
+        {
+            dbHelper.AddParameter("@EtypeId", userId);
+            object bound = dbHelper.ExecuteScalerSQL("Select Pass_Code From T_GBL_LoginUser Where EtypeId = @EtypeId");
+            string boundCode = bound == null ? "" : bound.ToString().Trim();
+            if (boundCode == "")
+                return 0;
+            if (!hasInstallControl)
+                return -100;
+            if (!isKen || !string.Equals(boundCode, (passCode ?? "").Trim(), StringComparison.OrdinalIgnoreCase))
+                return -1;
+            return 0;
+        }
+
+        /// <summary>
+        /// 提示停留时间 (seconds) of the bill pop-up tips.
+        /// </summary>
+        public static int GetTipTime(DbHelper dbHelper)
+        {
+            return AppUtils.ToInt32(GetSysValue(dbHelper, "TipTime"));
+        }
+
         #region 版本
         public static bool IsCMSQ()
         {
@@ -275,6 +603,31 @@ namespace ServerCommonLibrary.Common
         {
             return AppUtils.CheckExists(chkStr, arrStr);
         }
+
+        /// <summary>
+        /// The text cut to maxLeng characters, the last three being "...".
+        /// </summary>
+        public static string GetMaxString(string value, int maxLeng)
+        {
+            if (value.Length > maxLeng)
+                return value.Substring(0, maxLeng - 3) + "...";
+            return value;
+        }
+
+        /// <summary>
+        /// The password of an automatic logon, kept encrypted (DES, Base64).
+        /// </summary>
+        public static string MD5Encrypt(string value)
+        {
+            return string.IsNullOrEmpty(value) ? "" : Des.Des.Encrypt(value, PasswordKey, PasswordKey);
+        }
+
+        public static string MD5Decrypt(string value)
+        {
+            return string.IsNullOrEmpty(value) ? "" : Des.Des.Decrypt(value, PasswordKey, PasswordKey);
+        }
+
+        private const string PasswordKey = "GrPwdKey";
 
         /// <summary>
         /// Text for a procedure that puts it between quotes: single quotes doubled.
@@ -339,6 +692,46 @@ namespace ServerCommonLibrary.Common
         public static string GetBackupIniPath(string dbName)
         {
             return GetBackUpPath(dbName) + "Backup.ini";
+        }
+
+        /// <summary>
+        /// 自定义图片: the web application serves custom images from its Img folder.
+        /// </summary>
+        public static bool CheckCustomImageExists(string imageName)
+        {
+            return File.Exists(GetSystemDirectory() + "Img\\" + imageName);
+        }
+
+        /// <summary>
+        /// 科目类别 of the account's database, kept in SysDef.AtypeClass under its name.
+        /// </summary>
+        public static void LoadAtypeClass(string dbName)
+        {
+            string connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["CarpaDbConn"].ToString()
+                .Replace("Initial Catalog=Master;", string.Format("Initial Catalog={0};", dbName));
+            List<TAtypeClass> list = new List<TAtypeClass>();
+            using (DbHelper dbHelper = new DbHelper(connectionString, true))
+            {
+                foreach (DataRow row in dbHelper.ExecuteSQL("Select FullName, TypeID, Direction, BalanceC, InitProp From dbo.T_CW_AtypeClass").Rows)
+                    list.Add(new TAtypeClass
+                    {
+                        acName = row["FullName"].ToString(),
+                        acTypeID = row["TypeID"].ToString(),
+                        acDirection = row["Direction"].ToString(),
+                        acBalanceC = AppUtils.ToInt32(row["BalanceC"]),
+                        acInitProp = row["InitProp"].ToString()
+                    });
+            }
+            lock (SysDef.AtypeClass)
+                SysDef.AtypeClass[dbName] = list;
+        }
+
+        /// <summary>
+        /// 内测数据: facts of this installation (versions, registration) for the trace.
+        /// </summary>
+        public static void SetTrackingInfo(string name, string value)
+        {
+            System.Diagnostics.Trace.TraceInformation("Tracking {0}={1}", name, value);
         }
 
         /// <summary>

@@ -68,6 +68,20 @@ namespace ServerCommonLibrary.Common
             }
         }
 
+        public static int StringToInt(object vaule, int defaultValue)
+        {
+            try
+            {
+                if (vaule == null || string.IsNullOrEmpty(vaule.ToString()))
+                    return defaultValue;
+                return Convert.ToInt32(vaule);
+            }
+            catch
+            {
+                return defaultValue;
+            }
+        }
+
         public static int StringToInt(object vaule)
         {
             try

@@ -158,6 +158,8 @@ namespace ServerCommonLibrary.Common
 		ExportBaseInfo,
 		Accessory,
 		ReAuditing,
+		销售开单_成本_隐藏,
+		销售开单_金额_隐藏,
 		/// <summary>
 		/// This is the end marker rather than a real power. Its value equals the count of members
 		/// before it, so it can bound loops or arrays.

@@ -516,6 +516,22 @@ namespace ServerCommonLibrary.Common {
     }
 
     /// <summary>
+    /// Every bill type with its name (vchtype, name).
+    /// </summary>
+    internal static IHashObjectList GetBillInfoNames() {
+      IHashObjectList list = new HashObjectList();
+      lock (billInfo) {
+        foreach (int vch in billInfo.Keys) {
+          IHashObject item = new HashObject();
+          item["vchtype"] = vch;
+          item["name"] = billInfo[vch].Name;
+          list.Add(item);
+        }
+      }
+      return list;
+    }
+
+    /// <summary>
     /// 根据单据名称名称获取单据vchtype
     /// </summary>
     /// <param name="billName">单据名称</param>

@@ -57,6 +57,29 @@ namespace ServerCommonLibrary.Common
             File.WriteAllLines(FFileName, lines.ToArray(), Encoding.Default);
         }
 
+        /// <summary>
+        /// Removes the section and its keys; a missing section or file is left as it is.
+        /// </summary>
+        public void EraseSection(string ASection)
+        {
+            List<string> lines = ReadLines();
+            int section = FindSection(lines, ASection);
+            if (section < 0)
+                return;
+            int end = section + 1;
+            while (end < lines.Count && !IsSection(lines[end]))
+                end++;
+            lines.RemoveRange(section, end - section);
+            File.WriteAllLines(FFileName, lines.ToArray(), Encoding.Default);
+        }
+
+        /// <summary>
+        /// Every write goes to the file at once, so nothing is left to write here.
+        /// </summary>
+        public void UpdateFile()
+        {
+        }
+
         private List<string> ReadLines()
         {
             return File.Exists(FFileName) ? new List<string>(File.ReadAllLines(FFileName, Encoding.Default)) : new List<string>();

@@ -134,7 +134,13 @@ namespace ServerCommonLibrary.Common
 		/// <summary>
 		/// 月加权
 		/// </summary>
-		MonthAverage = 5
+		MonthAverage = 5,
+		/// <summary>
+		/// 批次成本
+		/// </summary>
+		Lot = 6,
+		仓库期初成本法 = 7,
+		实际成本 = 8
 	}
 	#endregion
 

@@ -98,6 +98,14 @@ namespace ServerCommonLibrary.Common
         public static bool IsTrial = true;
 
         /// <summary>
+        /// 产品信息 as VersionSystem names it (sent with feedback).
+        /// </summary>
+        public static string Product { get { return VersionSystem.PubMainVersion; } }
+        public static string SubProduct { get { return VersionSystem.PubSystemVersion; } }
+        public static string Version { get { return VersionSystem.PubVersionNo; } }
+        public static string AppName { get { return VersionSystem.AppName; } }
+
+        /// <summary>
         /// A single shared instance for the whole process; entries added here are visible to every
         /// caller.
         /// </summary>

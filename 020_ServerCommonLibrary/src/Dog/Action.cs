@@ -83,6 +83,17 @@ namespace ServerCommonLibrary.Dog
     }
     #endregion
 
+    #region UpdateValidState
+
+    /// <summary>
+    /// 升级有效期检查的结果 (HaspKey.CheckUpdateValid): 1 when the key allows this version.
+    /// </summary>
+    public enum UpdateValidState
+    {
+        updateValidRetOK = 1
+    }
+    #endregion
+
     #region TErrorInfo
 
     /// <summary>

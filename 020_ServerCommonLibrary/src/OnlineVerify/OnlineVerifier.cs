@@ -31,7 +31,8 @@ namespace ServerCommonLibrary.OnlineVerify
             Expired = 9,
             DuplicateAccess = 10,
             vrTrialExpired = 11,
-            UnRegTrialing = 12
+            UnRegTrialing = 12,
+            BeEliminated = 13
         }
 
         public static string MachineID
@@ -887,7 +888,7 @@ namespace ServerCommonLibrary.OnlineVerify
             {
             }
         }
-        public static void GetCertInfo()
+        public static bool GetCertInfo()
         {
             lock (instance)
             {
@@ -919,6 +920,7 @@ namespace ServerCommonLibrary.OnlineVerify
                                 JObject src = JsonConvert.DeserializeObject(json) as JObject;
                                 instance.certcode = ExtendFuc.GetValue<string>(src, "certcode").Trim();
                                 instance.safecode = ExtendFuc.GetValue<string>(src, "safecode").Trim();
+                                return true;
                             }
                         }
                         finally
@@ -931,6 +933,7 @@ namespace ServerCommonLibrary.OnlineVerify
                 catch
                 {
                 }
+                return false;
             }
         }
 

@@ -14,7 +14,7 @@ namespace ServerCommonLibrary.Proc
         /// </summary>
         /// <param name="param"></param>
         /// <returns></returns>
-        public static int P_BS_Bas_UpdateB(object[] param)
+        public static int P_BS_Bas_UpdateB(params object[] param)
         {
             int resultValue = 0;
             using (DbHelper db = AppUtils.CreateDBHelper())

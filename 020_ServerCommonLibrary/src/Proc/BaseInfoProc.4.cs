@@ -61,7 +61,7 @@ namespace ServerCommonLibrary.Proc
         }
          
 
-        public static DataTable P_BS_Bas_GetAtypeList(object[] param)
+        public static DataTable P_BS_Bas_GetAtypeList(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {

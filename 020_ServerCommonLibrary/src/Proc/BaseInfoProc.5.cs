@@ -68,7 +68,7 @@ namespace ServerCommonLibrary.Proc
         /// </summary>
         /// <param name="param"></param>
         /// <returns></returns>
-        public static IHashObject GetBSBaseInfo(object[] param)
+        public static IHashObject GetBSBaseInfo(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -675,7 +675,7 @@ namespace ServerCommonLibrary.Proc
         /// </summary>
         /// <param name="param"></param>
         /// <returns></returns>
-        public static DataTable GetAuditDetail(object[] param)
+        public static DataTable GetAuditDetail(params object[] param)
         {
             using (DbHelper baseDB = AppUtils.CreateDBHelper())
             {

@@ -290,7 +290,7 @@ namespace ServerCommonLibrary.Proc
         /// 增加摘要项
         /// </summary>
         /// <param name="param">数据</param>
-        public static int P_CW_AddAbstractItem(object[] param)
+        public static int P_CW_AddAbstractItem(params object[] param)
         {
             int result = 0;
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
@@ -311,7 +311,7 @@ namespace ServerCommonLibrary.Proc
         /// 删除摘要项
         /// </summary>
         /// <param name="param">数据</param>
-        public static int P_CW_DelAbstractItem(object[] param)
+        public static int P_CW_DelAbstractItem(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -473,7 +473,7 @@ namespace ServerCommonLibrary.Proc
         /// <summary>
         /// 销售价管理 销售价格自动调价
         /// </summary>
-        public static void P_Jxc_AutoPrice(object[] param)
+        public static void P_Jxc_AutoPrice(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -518,7 +518,7 @@ namespace ServerCommonLibrary.Proc
         /// <summary>
         /// 关联检查
         /// </summary>
-        public static bool P_BS_Bas_BaseInfoUsed(object[] param)
+        public static bool P_BS_Bas_BaseInfoUsed(params object[] param)
         {
             using (DbHelper dbhelper = AppUtils.CreateDBHelper())
             {

@@ -36,7 +36,7 @@ namespace ServerCommonLibrary.Proc
         /// </summary>
         /// <param name="param">参数</param>
         /// <returns>存储过程处理后的返回值</returns>
-        public static int P_Bas_BaseIsDeleted(object[] param)
+        public static int P_Bas_BaseIsDeleted(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -379,7 +379,7 @@ namespace ServerCommonLibrary.Proc
             }
         }
 
-        public static IHashObject P_Bas_InsertCheck(object[] param)
+        public static IHashObject P_Bas_InsertCheck(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -515,7 +515,7 @@ namespace ServerCommonLibrary.Proc
         }
 
 
-        public static IHashObject P_BS_Bas_InsertB(object[] param)
+        public static IHashObject P_BS_Bas_InsertB(params object[] param)
         {
             // ret stays outside the using block so the error mapping below can run after the
             // connection is disposed.

@@ -108,7 +108,7 @@ namespace ServerCommonLibrary.Proc
                 // be stored as a numeric string.
                 dbHelper.AddInputOutputParameter("@szReturn", "");
                 IHashObject obj;
-                DataTable dataTable = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_GBL_GetSysValue", out obj);
+                dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_GBL_GetSysValue", out obj);
                 return obj.GetValue<int>("@szReturn");
             }
         }
@@ -121,7 +121,7 @@ namespace ServerCommonLibrary.Proc
                 // GetSysValue suits only numeric settings.
                 dbHelper.AddInputOutputParameter("@szReturn", "");
                 IHashObject obj;
-                DataTable dataTable = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_GBL_GetSysValue", out obj);
+                dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_GBL_GetSysValue", out obj);
                 return obj.GetValue<int>("@szReturn");
             }
         }
@@ -141,7 +141,7 @@ namespace ServerCommonLibrary.Proc
                 dbHelper.AddInputOutputParameter("@szBeginDate", "");
                 dbHelper.AddInputOutputParameter("@szEndDate", "");
                 IHashObject obj;
-                DataTable dataTable = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_GBL_GetPeriodOrDate", out obj);
+                dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_GBL_GetPeriodOrDate", out obj);
                 return obj;
             }
         }
@@ -245,7 +245,7 @@ namespace ServerCommonLibrary.Proc
                 dbHelper.AddInputOutputParameter("@prm_AppCode", 0);
                 dbHelper.AddInputOutputParameter("@prm_ErrorMsg", "");
                 IHashObject hso;
-                DataTable result = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_CW_OperatMyAccountBook", out hso);
+                dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_CW_OperatMyAccountBook", out hso);
                 // Failures are reported only through the output code and message. The method has
                 // no return value, so the check on this line is the only error signal the caller
                 // gets.
@@ -356,7 +356,7 @@ namespace ServerCommonLibrary.Proc
                 dbHelper.AddInputOutputParameter("@WDebitTotal", param.GetValue<double>("wljdebit", 0));
                 dbHelper.AddInputOutputParameter("@WLendTotal", param.GetValue<double>("wljlend", 0));
                 IHashObject outParams;
-                DataTable resultDaT = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_CW_GetCurrDateOccur", out outParams);
+                dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_CW_GetCurrDateOccur", out outParams);
                 return outParams;
             }
         }
@@ -393,7 +393,7 @@ namespace ServerCommonLibrary.Proc
                 dbHelper.AddInputOutputParameter("@prm_wljdebit", param.GetValue<double>("wljdebit", 0));
                 dbHelper.AddInputOutputParameter("@prm_wljlend", param.GetValue<double>("wljlend", 0));
                 IHashObject outparams;
-                DataTable table = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_CW_GetCurrentTotal", out outparams);
+                dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_CW_GetCurrentTotal", out outparams);
                 return outparams;
             }
         }

@@ -186,7 +186,7 @@ namespace ServerCommonLibrary.Proc
         /// Each grouping call opens its own DbHelper and disposes it on return, so the caller
         /// passes only positional parameter values and no helper.
         /// </summary>
-        public static DataTable P_Jxc_Group(object[] param)
+        public static DataTable P_Jxc_Group(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -198,7 +198,7 @@ namespace ServerCommonLibrary.Proc
         /// This calls the same procedure as P_Jxc_Group, but it returns the procedure's integer
         /// return value instead of a result table.
         /// </summary>
-        public static int P_Jxc_Group_Save(object[] param)
+        public static int P_Jxc_Group_Save(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {

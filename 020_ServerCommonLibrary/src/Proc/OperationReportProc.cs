@@ -654,7 +654,7 @@ namespace ServerCommonLibrary.Proc
             dbHelper.AddParameter("@ShowAll", param["ShowAll"]);
             return dbHelper.ExecuteProcedureEx("P_XIWA_AuditCenter_MyMakedBill");
         }
-        public static DataTable P_Jxc_AuditCenter_AuditDetail(object[] param)
+        public static DataTable P_Jxc_AuditCenter_AuditDetail(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {

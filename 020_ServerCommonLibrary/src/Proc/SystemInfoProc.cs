@@ -8,7 +8,7 @@ namespace ServerCommonLibrary.Proc
 {
     public class SystemInfoProc
     {
-        public static int P_Gbl_CheckPassword(object[] param)
+        public static int P_Gbl_CheckPassword(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -164,7 +164,7 @@ namespace ServerCommonLibrary.Proc
             return dbHelper.ExecuteProcedureEx("P_Jxc_QueryDlyndx");
         }
 
-        public static DataTable P_Jxc_LoadDlyForJS(object[] param)
+        public static DataTable P_Jxc_LoadDlyForJS(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -435,7 +435,7 @@ namespace ServerCommonLibrary.Proc
             }
         }
 
-        public static IHashObject p_jxc_IniCompare(object[] param)
+        public static IHashObject p_jxc_IniCompare(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -461,7 +461,7 @@ namespace ServerCommonLibrary.Proc
             }
         }
 
-        public static int p_gbl_SetInitOver(object[] param)
+        public static int p_gbl_SetInitOver(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -482,7 +482,7 @@ namespace ServerCommonLibrary.Proc
             return iReturn;
         }
 
-        public static int P_Jxc_InsertGroup(object[] param)
+        public static int P_Jxc_InsertGroup(params object[] param)
         {
             int iReturn = 0;
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
@@ -500,7 +500,7 @@ namespace ServerCommonLibrary.Proc
             }
         }
 
-        public static DataTable P_Gbl_GetCustomMonth(object[] param)
+        public static DataTable P_Gbl_GetCustomMonth(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -508,7 +508,7 @@ namespace ServerCommonLibrary.Proc
             }
         }
 
-        public static void P_Gbl_SaveCustomMonth(object[] param)
+        public static void P_Gbl_SaveCustomMonth(params object[] param)
         {
             int iReturn = 0;
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
@@ -528,7 +528,7 @@ namespace ServerCommonLibrary.Proc
                 }
             }
         }
-        public static void P_Gbl_DeleteCustomMonth(object[] param)
+        public static void P_Gbl_DeleteCustomMonth(params object[] param)
         {
             int iReturn = 0;
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
@@ -851,7 +851,7 @@ namespace ServerCommonLibrary.Proc
             }            
         }
 
-        public static DataTable QueryMultiLevelProc(object[] param)
+        public static DataTable QueryMultiLevelProc(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {

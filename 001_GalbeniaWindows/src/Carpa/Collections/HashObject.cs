@@ -34,7 +34,7 @@ namespace Carpa.Collections
 		/// <summary>
 		/// names 与 values 按位置一一对应
 		/// </summary>
-		public HashObject(string[] names, object[] values)
+		public HashObject(string[] names, params object[] values)
 			: this()
 		{
 			if (names.Length != values.Length) throw new ArgumentException("名称与值的个数不同");
@@ -42,6 +42,20 @@ namespace Carpa.Collections
 			for (int i = 0; i < names.Length; i++)
 			{
 				this[names[i]] = values[i];
+			}
+		}
+
+		/// <summary>
+		/// 名称与值交替排列：名称1, 值1, 名称2, 值2 ...
+		/// </summary>
+		public HashObject(params object[] namesAndValues)
+			: this()
+		{
+			if (namesAndValues.Length % 2 != 0) throw new ArgumentException("名称与值必须成对");
+
+			for (int i = 0; i < namesAndValues.Length; i += 2)
+			{
+				this[(string)namesAndValues[i]] = namesAndValues[i + 1];
 			}
 		}
 

@@ -7,7 +7,11 @@ namespace Carpa.Common
 	/// </summary>
 	public class AbortException : Exception
 	{
+		/// <summary>
+		/// 不显示消息的中止
+		/// </summary>
 		public AbortException()
+			: base(string.Empty)
 		{ }
 
 		public AbortException(string message)

@@ -53,7 +53,7 @@ namespace Carpa.Net
 			get { return path; }
 		}
 
-		public void Invoke(string methodName, IHashObject parameters, WebServiceSucceedEventHandler onSuccess, WebServiceFailedEventHandler onFailure)
+		public void Invoke(string methodName, IHashObject parameters, WebServiceSucceedEventHandler onSuccess, WebServiceFailedEventHandler onFailure = null)
 		{
 			BeginInvoke(methodName, parameters, delegate(string answer)
 			{
@@ -63,7 +63,7 @@ namespace Carpa.Net
 			}, onFailure);
 		}
 
-		public void Invoke<T>(string methodName, IHashObject parameters, WebServiceSucceedEventHandler<T> onSuccess, WebServiceFailedEventHandler onFailure)
+		public void Invoke<T>(string methodName, IHashObject parameters, WebServiceSucceedEventHandler<T> onSuccess, WebServiceFailedEventHandler onFailure = null)
 		{
 			BeginInvoke(methodName, parameters, delegate(string answer)
 			{
@@ -74,29 +74,58 @@ namespace Carpa.Net
 		}
 
 		/// <summary>
-		/// 同步调用，等待服务器返回
+		/// 同步调用，等待服务器返回；结果作为 IHashObject，没有结果时为 null
 		/// </summary>
-		public void Invoke(string methodName, IHashObject parameters)
+		public IHashObject Invoke(string methodName, IHashObject parameters)
 		{
-			ReadResult(Post(methodName, parameters));
+			return JsonUtils.ToType<IHashObject>(Call(methodName, parameters));
 		}
 
 		public T Invoke<T>(string methodName, IHashObject parameters)
 		{
-			return JsonUtils.ToType<T>(ReadResult(Post(methodName, parameters)));
+			return JsonUtils.ToType<T>(Call(methodName, parameters));
 		}
 
-		private string Post(string methodName, IHashObject parameters)
+		/// <summary>
+		/// 打开服务器端页面：POST 到服务路径（不带方法名），正文是页面参数，返回页面的上下文
+		/// </summary>
+		internal IHashObject OpenPage(IHashObject pageParams)
+		{
+			return JsonUtils.ToType<IHashObject>(Call(null, pageParams)) ?? new HashObject();
+		}
+
+		private string classMessage;
+
+		/// <summary>
+		/// 记下服务器端实现这个服务的源文件，之后调用的错误以它为 Source
+		/// </summary>
+		protected void _AddClassMessage(string message)
+		{
+			classMessage = message;
+		}
+
+		private Exception WithSource(Exception ex)
+		{
+			if (classMessage != null && ex is WebServiceException) ex.Source = classMessage;
+
+			return ex;
+		}
+
+		private object Call(string methodName, IHashObject parameters)
 		{
 			using (WebClient client = CreateClient())
 			{
 				try
 				{
-					return client.UploadString(GetMethodUri(methodName), "POST", JsonUtils.Serialize(parameters ?? new HashObject()));
+					return ReadResult(client.UploadString(GetMethodUri(methodName), "POST", JsonUtils.Serialize(parameters ?? new HashObject())));
 				}
 				catch (WebException ex)
 				{
-					throw ReadError(ex);
+					throw WithSource(ReadError(ex));
+				}
+				catch (WebServiceException ex)
+				{
+					throw WithSource(ex);
 				}
 			}
 		}
@@ -134,6 +163,8 @@ namespace Carpa.Net
 						error = ReadError((WebException)error);
 					}
 
+					WithSource(error);
+
 					if (onFailure != null)
 					{
 						onFailure(error);
@@ -150,7 +181,7 @@ namespace Carpa.Net
 
 		private Uri GetMethodUri(string methodName)
 		{
-			return BrowserUtils.ToAbsoluteUri(BrowserUtils.ConvertUrl(path + "/" + methodName));
+			return BrowserUtils.ToAbsoluteUri(BrowserUtils.ConvertUrl(methodName == null ? path : path + "/" + methodName));
 		}
 
 		private static WebClient CreateClient()

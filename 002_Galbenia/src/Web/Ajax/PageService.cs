@@ -10,7 +10,8 @@ namespace Galbenia.Web.Ajax
     /// </summary>
     public class PageService : WebService
     {
-        IHashObject pageParams = new HashObject();
+        /// <summary>The page's PageParams.</summary>
+        protected HashObject pageParams = new HashObject();
 
         static IGridInfoProcessor gridInfoProcessor;
 
@@ -26,7 +27,7 @@ namespace Galbenia.Web.Ajax
         }
 
         /// <summary>The parameters the page was opened with.</summary>
-        public IHashObject PageParams
+        public HashObject PageParams
         {
             get { return pageParams; }
             set { pageParams = value ?? new HashObject(); }

@@ -112,7 +112,8 @@ namespace Galbenia.Web.Script
 
         /// <summary>
         /// Gives the values to the procedure's parameters by position: the procedure's parameter
-        /// list is read from the server.
+        /// list is read from the server. Its output parameters after the values are added too,
+        /// so their answers can be read.
         /// </summary>
         void AddProcedureValues(string procedureName, object[] values)
         {
@@ -124,8 +125,18 @@ namespace Galbenia.Web.Script
             foreach (SqlParameter parameter in derive.Parameters)
             {
                 if (parameter.Direction == ParameterDirection.ReturnValue) continue;
-                if (i >= values.Length) break;
-                SetParameter(parameter.ParameterName, values[i++], parameter.Direction == ParameterDirection.Input ? ParameterDirection.Input : ParameterDirection.InputOutput);
+                if (i < values.Length)
+                {
+                    SetParameter(parameter.ParameterName, values[i++], parameter.Direction == ParameterDirection.Input ? ParameterDirection.Input : ParameterDirection.InputOutput);
+                }
+                else if (parameter.Direction != ParameterDirection.Input)
+                {
+                    SqlParameter output = SetParameter(parameter.ParameterName, null, ParameterDirection.InputOutput);
+                    output.SqlDbType = parameter.SqlDbType;
+                    output.Size = parameter.Size;
+                    output.Precision = parameter.Precision;
+                    output.Scale = parameter.Scale;
+                }
             }
         }
 
@@ -151,9 +162,22 @@ namespace Galbenia.Web.Script
             command.Parameters.Clear();
         }
 
-        DataTable[] Fill(string text, CommandType type)
+        /// <summary>Runs the statement with the parameters added so far, then clears them.</summary>
+        T Run<T>(string text, CommandType type, Func<T> run)
         {
             Prepare(text, type);
+            try
+            {
+                return run();
+            }
+            finally
+            {
+                ClearParameters();
+            }
+        }
+
+        DataTable[] Fill()
+        {
             DataSet set = new DataSet();
             using (SqlDataAdapter adapter = new SqlDataAdapter(command))
             {
@@ -174,6 +198,12 @@ namespace Galbenia.Web.Script
         static DataTable First(DataTable[] tables)
         {
             return tables.Length > 0 ? tables[0] : new DataTable();
+        }
+
+        object Scalar()
+        {
+            object value = command.ExecuteScalar();
+            return value is DBNull ? null : value;
         }
 
         IHashObject outputParameters = new HashObject();
@@ -215,14 +245,7 @@ namespace Galbenia.Web.Script
         /// <summary>Runs a query and returns its first result set.</summary>
         public DataTable ExecuteSQL(string sql)
         {
-            try
-            {
-                return First(Fill(sql, CommandType.Text));
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            return Run(sql, CommandType.Text, () => First(Fill()));
         }
 
         public DataTable ExecuteSQL(string sql, IHashObject parameters)
@@ -257,16 +280,7 @@ namespace Galbenia.Web.Script
         /// <summary>The first column of the first row, or null when the query returns no row.</summary>
         public object ExecuteScalerSQL(string sql)
         {
-            Prepare(sql, CommandType.Text);
-            try
-            {
-                object value = command.ExecuteScalar();
-                return value is DBNull ? null : value;
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            return Run(sql, CommandType.Text, Scalar);
         }
 
         /// <summary>The first column of the first row as a number; 0 when it is missing or null.</summary>
@@ -278,15 +292,13 @@ namespace Galbenia.Web.Script
         /// <summary>Runs statements that return no rows; returns the count of rows they touched.</summary>
         public int ExecuteNonQuerySQL(string sql)
         {
-            Prepare(sql, CommandType.Text);
-            try
-            {
-                return command.ExecuteNonQuery();
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            return Run(sql, CommandType.Text, command.ExecuteNonQuery);
+        }
+
+        /// <summary>Inserts one row: each field is a column, its value (at the same position) goes as a parameter.</summary>
+        public int Insert(string tableName, string[] fields, object[] values)
+        {
+            return Insert(tableName, new HashObject(fields, values));
         }
 
         /// <summary>Inserts one row: each key of data is a column, its value goes as a parameter.</summary>
@@ -312,14 +324,7 @@ namespace Galbenia.Web.Script
 
         public DataTable ExecuteProcedure(string procedureName)
         {
-            try
-            {
-                return First(Fill(procedureName, CommandType.StoredProcedure));
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            return Run(procedureName, CommandType.StoredProcedure, () => First(Fill()));
         }
 
         public DataTable ExecuteProcedure(string procedureName, IHashObject parameters)
@@ -337,43 +342,47 @@ namespace Galbenia.Web.Script
         /// <summary>Every result set of the procedure, in order.</summary>
         public DataTable[] ExecuteProcedureEx(string procedureName)
         {
-            try
-            {
-                return Fill(procedureName, CommandType.StoredProcedure);
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            return Run(procedureName, CommandType.StoredProcedure, Fill);
         }
 
-        public int ExecuteNonQueryProcedure(string procedureName)
+        public int ExecuteNonQueryProcedure(string procedureName, params object[] values)
         {
-            Prepare(procedureName, CommandType.StoredProcedure);
-            try
+            AddProcedureValues(procedureName, values);
+            return Run(procedureName, CommandType.StoredProcedure, command.ExecuteNonQuery);
+        }
+
+        /// <summary>The first column of the procedure's first row, or null when it returns no row.</summary>
+        public object ExecuteScalerProcedure(string procedureName, params object[] values)
+        {
+            AddProcedureValues(procedureName, values);
+            return Run(procedureName, CommandType.StoredProcedure, Scalar);
+        }
+
+        /// <summary>Runs the procedure and returns the value of its last parameter (its output).</summary>
+        public object ExecuteOutputLastParameterProcedure(string procedureName, params object[] values)
+        {
+            AddProcedureValues(procedureName, values);
+            return Run(procedureName, CommandType.StoredProcedure, () =>
             {
-                return command.ExecuteNonQuery();
-            }
-            finally
-            {
-                ClearParameters();
-            }
+                command.ExecuteNonQuery();
+                SqlParameter last = null;
+                foreach (SqlParameter parameter in command.Parameters)
+                {
+                    if (parameter.Direction != ParameterDirection.ReturnValue) last = parameter;
+                }
+                return last == null || last.Value is DBNull ? null : last.Value;
+            });
         }
 
         /// <summary>Runs the procedure and returns its RETURN value.</summary>
         public int ExecuteReturnValueProcedure(string procedureName)
         {
             SqlParameter returnValue = AddReturnValue();
-            Prepare(procedureName, CommandType.StoredProcedure);
-            try
+            return Run(procedureName, CommandType.StoredProcedure, () =>
             {
                 command.ExecuteNonQuery();
                 return ToInt(returnValue.Value);
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            });
         }
 
         public int ExecuteReturnValueProcedure(string procedureName, IHashObject parameters)
@@ -392,16 +401,19 @@ namespace Galbenia.Web.Script
         public DataTable ExecuteProcedureAndReturnValue(string procedureName, out int returnValue)
         {
             SqlParameter parameter = AddReturnValue();
-            try
-            {
-                DataTable table = First(Fill(procedureName, CommandType.StoredProcedure));
-                returnValue = ToInt(parameter.Value);
-                return table;
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            DataTable table = Run(procedureName, CommandType.StoredProcedure, () => First(Fill()));
+            returnValue = ToInt(parameter.Value);
+            return table;
+        }
+
+        /// <summary>Runs the procedure and returns its first result set, its output parameters and its RETURN value.</summary>
+        public DataTable ExecuteProcedure(string procedureName, out IHashObject outputs, out int returnValue)
+        {
+            SqlParameter parameter = AddReturnValue();
+            DataTable table = Run(procedureName, CommandType.StoredProcedure, () => First(Fill()));
+            outputs = outputParameters;
+            returnValue = ToInt(parameter.Value);
+            return table;
         }
 
         /// <summary>
@@ -410,16 +422,9 @@ namespace Galbenia.Web.Script
         /// </summary>
         public DataTable ExecuteProcedureAndOutputParameter(string procedureName, out IHashObject outputs)
         {
-            try
-            {
-                DataTable table = First(Fill(procedureName, CommandType.StoredProcedure));
-                outputs = ReadOutputs();
-                return table;
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            DataTable table = Run(procedureName, CommandType.StoredProcedure, () => First(Fill()));
+            outputs = outputParameters;
+            return table;
         }
 
         /// <summary>As ExecuteProcedureAndOutputParameter, the rows as HashObjects.</summary>
@@ -432,35 +437,20 @@ namespace Galbenia.Web.Script
         /// Runs the procedure and returns its RETURN value; outputs holds the output parameters
         /// under their names and the RETURN value under "@RETURN_VALUE".
         /// </summary>
-        public int ExecuteOutputParameterProcedureAndReturnValue(string procedureName, out IHashObject outputs)
+        public int ExecuteOutputParameterProcedureAndReturnValue(string procedureName, out IHashObject outputs, params object[] values)
         {
-            SqlParameter returnValue = AddReturnValue();
-            Prepare(procedureName, CommandType.StoredProcedure);
-            try
-            {
-                command.ExecuteNonQuery();
-                outputs = ReadOutputs();
-                return ToInt(returnValue.Value);
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            AddProcedureValues(procedureName, values);
+            int returnValue = ExecuteReturnValueProcedure(procedureName);
+            outputs = outputParameters;
+            return returnValue;
         }
 
         /// <summary>Runs the procedure and returns its output parameters under their names.</summary>
-        public IHashObject ExecuteOutputParameterProcedure(string procedureName)
+        public IHashObject ExecuteOutputParameterProcedure(string procedureName, params object[] values)
         {
-            Prepare(procedureName, CommandType.StoredProcedure);
-            try
-            {
-                command.ExecuteNonQuery();
-                return ReadOutputs();
-            }
-            finally
-            {
-                ClearParameters();
-            }
+            AddProcedureValues(procedureName, values);
+            Run(procedureName, CommandType.StoredProcedure, command.ExecuteNonQuery);
+            return outputParameters;
         }
 
         /// <summary>
@@ -489,6 +479,12 @@ namespace Galbenia.Web.Script
         #endregion
 
         #region transactions
+
+        /// <summary>True between BeginTransaction and its commit or rollback.</summary>
+        public bool HasBegunTransaction
+        {
+            get { return transaction != null; }
+        }
 
         public void BeginTransaction()
         {

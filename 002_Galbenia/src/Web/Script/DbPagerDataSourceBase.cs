@@ -188,7 +188,7 @@ namespace Galbenia.Web.Script
                 int itemCount;
                 IHashObject sum = DoSum(dbHelper, out itemCount);
                 SessionCacheManager.Add(SessionID, CountKey, itemCount);
-                SessionCacheManager.Add(SessionID, SumKey, sum);
+                SessionCacheManager.Add(SessionID, SumKey, sum as HashObject ?? new HashObject(sum ?? new HashObject()));
                 return table;
             }
         }
@@ -211,13 +211,13 @@ namespace Galbenia.Web.Script
         }
 
         /// <summary>The totals DoSum gave with the last page read.</summary>
-        public IHashObject GetSumData()
+        public HashObject GetSumData()
         {
-            IHashObject sum = SessionCacheManager.Get(SessionID, SumKey) as IHashObject;
+            HashObject sum = SessionCacheManager.Get(SessionID, SumKey) as HashObject;
             if (sum == null)
             {
                 Query(0, 1);
-                sum = SessionCacheManager.Get(SessionID, SumKey) as IHashObject;
+                sum = SessionCacheManager.Get(SessionID, SumKey) as HashObject;
             }
             return sum;
         }

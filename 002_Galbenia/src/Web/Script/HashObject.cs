@@ -17,6 +17,9 @@ namespace Galbenia.Web.Script
 
         /// <summary>The value under name converted to T; defaultValue when it is missing or null.</summary>
         T GetValue<T>(string name, T defaultValue);
+
+        /// <summary>A copy with the same names and values (the values themselves are shared).</summary>
+        IHashObject Clone();
     }
 
     /// <summary>
@@ -209,7 +212,12 @@ namespace Galbenia.Web.Script
             return Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
         }
 
-        public object Clone()
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+
+        public IHashObject Clone()
         {
             HashObject copy = new HashObject();
             foreach (string key in keys)

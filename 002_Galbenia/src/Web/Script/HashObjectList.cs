@@ -19,5 +19,11 @@ namespace Galbenia.Web.Script
             : base(items)
         {
         }
+
+        /// <summary>Adds a HashObject of the names, each with the value at its position.</summary>
+        public void Add(string[] names, object[] values)
+        {
+            Add(new HashObject(names, values));
+        }
     }
 }

@@ -15,7 +15,8 @@ namespace Galbenia.Web.Script
         static string loginSessionKey;
 
         HttpContext httpContext;
-        readonly PageContext context = new PageContext();
+        /// <summary>The page's Context.</summary>
+        protected readonly PageContext context = new PageContext();
 
         /// <summary>Called by the handlers before Initialize.</summary>
         internal void Attach(HttpContext httpContext)

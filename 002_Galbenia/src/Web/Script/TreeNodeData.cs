@@ -3,11 +3,19 @@ using System.Collections.Generic;
 
 namespace Galbenia.Web.Script
 {
+    /// <summary>A node of a tree: its text and its data.</summary>
+    public interface ITreeNode
+    {
+        string Text { get; set; }
+
+        object Data { get; set; }
+    }
+
     /// <summary>One node of a tree a service sends to the client: its text, its data and its children.</summary>
     [Serializable]
-    public class TreeNodeData
+    public class TreeNodeData : ITreeNode
     {
-        readonly List<TreeNodeData> childNodes = new List<TreeNodeData>();
+        readonly List<ITreeNode> childNodes = new List<ITreeNode>();
 
         public TreeNodeData()
         {
@@ -23,9 +31,14 @@ namespace Galbenia.Web.Script
 
         public object Data { get; set; }
 
-        public List<TreeNodeData> ChildNodes
+        public List<ITreeNode> ChildNodes
         {
             get { return childNodes; }
+        }
+
+        public TreeNodeData AddChild(string text)
+        {
+            return AddChild(text, null);
         }
 
         public TreeNodeData AddChild(string text, object data)

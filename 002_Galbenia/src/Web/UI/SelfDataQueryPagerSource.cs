@@ -16,7 +16,7 @@ namespace Galbenia.Web.UI
         public SelfDataQueryPagerSource(IHashObject pageParams, string connectionString)
             : base(connectionString)
         {
-            queryParams = pageParams ?? new HashObject();
+            queryParams = (HashObject)pageParams ?? new HashObject();
         }
 
         protected override DataTable DoQuery(DbHelper dbHelper)

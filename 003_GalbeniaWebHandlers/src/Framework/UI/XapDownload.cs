@@ -11,10 +11,8 @@ namespace Galbenia.Web.Framework.UI
     /// "_FW/UI/XapDownload.gspx": Kind=Config serves the client's configuration as a zip
     /// (Client.config and each plug-in's configuration, each entry dated by its last change);
     /// Kind=Plugin&amp;Name=... serves a plug-in's assemblies as a zip. With Type=Text the zip is
-    /// sent as Base64 text, for the client's synchronous download. The client loads them
-    /// before anyone logs on.
+    /// sent as Base64 text, for the client's synchronous download.
     /// </summary>
-    [NoNeedLogin]
     public class XapDownload : FileContent
     {
         public override void Initialize()

@@ -85,7 +85,7 @@ namespace Galbenia.Web.Ajax
 			this.procedureName = procedureName;
 			this.summaryFields = summaryFields;
 			// Page parameters are passed straight through as the query parameters.
-			queryParams = pageParams;
+			queryParams = (HashObject)pageParams;
 			this.pagerDataProcessor = pagerDataProcessor;
 		}
 

@@ -101,7 +101,7 @@ namespace Galbenia.Web.UI
 		{
 			// The incoming state replaces queryParams before it is read, so turnPage,
 			// currentTransPageIndex and transPageSize must all be present when turnPage is true.
-			this.queryParams = (IHashObject)state;
+			this.queryParams = (HashObject)state;
 			if (queryParams.ContainsKey("turnPage") && Convert.ToBoolean(queryParams["turnPage"]))
 			{
 				disQueryParams.CustomerPageIndex = Convert.ToInt32(queryParams["currentTransPageIndex"]);

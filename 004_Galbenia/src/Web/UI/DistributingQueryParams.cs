@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Collections;
+using Carpa;
 using Galbenia.Web.UI;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script.Internal;

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Carpa;
 using Galbenia.Web.UI;
 using Galbenia.XiWa;
 using Galbenia.Web.Ajax;

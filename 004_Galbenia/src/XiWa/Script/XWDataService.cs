@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Galbenia.Web.Script;
 using Galbenia.Web.Script.UI;
+using Galbenia.Web.Common;
 using Galbenia.XiWa.Script.Internal;
 using Galbenia.XiWa.Script;
 using System.Collections;

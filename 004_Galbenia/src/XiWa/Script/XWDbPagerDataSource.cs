@@ -10,7 +10,7 @@ namespace Galbenia.XiWa.Script
 	[Serializable]
 	public abstract class XWDbPagerDataSource : XWDbPagerDataSourceBase
 	{
-		protected IHashObject queryParams;
+		protected HashObject queryParams;
 		public XWDbPagerDataSource(string connectionString)
 			: base(connectionString)
 		{
@@ -25,7 +25,7 @@ namespace Galbenia.XiWa.Script
 		public override void SetQueryParams(IHashObject queryParams)
 		{
 			base.SetQueryParams(queryParams);
-			this.queryParams = queryParams;
+			this.queryParams = (HashObject)queryParams;
 		}
 	}
 }

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Web;
 using System.Web.Security;
 using System.Web.Configuration;
+using Carpa.Common;
 using Galbenia.XiWa.UI;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;

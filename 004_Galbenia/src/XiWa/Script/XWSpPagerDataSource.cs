@@ -108,7 +108,7 @@ namespace Galbenia.XiWa.Script
     [Serializable]
     public abstract class XWSpPagerDataSource : XWSpPagerDataSourceBase
     {
-        protected IHashObject queryParams;
+        protected HashObject queryParams;
 
         public XWSpPagerDataSource(string connectionString) : base(connectionString)
         {
@@ -124,7 +124,7 @@ namespace Galbenia.XiWa.Script
         {
             base.SetQueryParams(queryParams);
             // Keeps the caller's table itself, not a copy.
-            this.queryParams = queryParams;
+            this.queryParams = (HashObject)queryParams;
         }
     }
 

@@ -3,6 +3,7 @@
 using System;
 using Galbenia.Web.Script;
 using Galbenia.Web.Common;
+using Galbenia.Web.Script;
 
 #endregion
 

@@ -1,4 +1,5 @@
 using System.Web;
+using Carpa.Common;
 using Galbenia.Web;
 using Galbenia.Web.Script;
 using Galbenia.Web.UI;

@@ -2,6 +2,7 @@ using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script.Internal;
+using Galbenia.Web.Common;
 
 namespace Galbenia.XiWa.UI
 {

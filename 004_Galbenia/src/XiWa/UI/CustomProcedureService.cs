@@ -119,7 +119,7 @@ namespace Galbenia.XiWa.UI
         public BaseInfoListQueryPagerSource(IHashObject pageParams, string connectString)
             : base(connectString)
         {
-            this.queryParams = pageParams == null ? new HashObject() : pageParams;
+            this.queryParams = pageParams == null ? new HashObject() : (HashObject)pageParams;
 
         }
 

@@ -14,7 +14,7 @@ namespace Galbenia.XiWa.UI
             : base(connectString)
         {
             
-            this.queryParams = pageParams==null?new HashObject (): pageParams;
+            this.queryParams = pageParams==null?new HashObject (): (HashObject)pageParams;
         }
         protected override DataTable DoQuery(DbHelper dbHelper)
         {

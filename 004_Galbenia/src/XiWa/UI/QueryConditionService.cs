@@ -1,6 +1,7 @@
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Script;
+using Galbenia.Web.Common;
 using Galbenia.XiWa.Script.Internal;
 
 namespace Galbenia.XiWa.UI

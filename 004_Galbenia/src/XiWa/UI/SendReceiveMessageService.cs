@@ -4,6 +4,7 @@ using Galbenia.XiWa.Script;
 using Galbenia.Web.Script;
 using System.Collections;
 using System.Data;
+using Galbenia.Web.Common;
 using Galbenia.XiWa.Script.Internal;
 
 namespace Galbenia.XiWa.UI

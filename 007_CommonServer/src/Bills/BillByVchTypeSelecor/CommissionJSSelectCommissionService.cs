@@ -5,7 +5,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.BusiBase;
 using ServerCommonLibrary.Common;
 
 namespace CommonServer.Bills.BillByVchTypeSelecor

@@ -10,7 +10,6 @@ using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.Bills.PrintTemplates;
 
 /// <summary>
 ///上次生产入库单选择器

@@ -4,7 +4,6 @@ using System.Linq;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.Bills.InsrtDlg;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
 

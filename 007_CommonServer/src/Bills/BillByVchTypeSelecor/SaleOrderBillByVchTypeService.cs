@@ -27,7 +27,7 @@ namespace CommonServer.Bills.BillByVchTypeSelecor
         [WebMethod, NeedSyncProxy]
         public bool CheckViewCost(int vchtype)
         {
-            string functionNo = GlobalStaticParams.GetBillFunctionNo(vchtype);
+            int functionNo = GlobalStaticParams.GetBillFunctionNo(vchtype);
             return CommonFunc.CheckViewCost(functionNo);
         }
     }

@@ -3,7 +3,6 @@ using System.Data;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.Bills.InsrtDlg;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
 

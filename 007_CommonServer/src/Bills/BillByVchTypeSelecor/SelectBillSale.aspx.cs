@@ -11,7 +11,6 @@ using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.Wares;
 
 namespace CommonServer.Bills.BillByVchTypeSelecor
 {

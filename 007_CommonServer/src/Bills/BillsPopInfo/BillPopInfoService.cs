@@ -53,22 +53,22 @@ namespace CommonServer.Bills.BillsPopInfo
                 
                 if (FPosiType == TPosiType.ptBill || FPosiType == TPosiType.ptPtypeBill)               // 出入库
                 {
-                    if (FPosiInfo == TPosiInfo.piStock)
+                    if (FPosiInfo == TPosiInfo.poStock)
                         GetStockInfo(dbHelper, ref qty, ref popInfo);
-                    else if (FPosiInfo == TPosiInfo.piCommission)
+                    else if (FPosiInfo == TPosiInfo.poCommission)
                         GetCommissionInfo(dbHelper, ref qty, ref popInfo);
-                    else if (FPosiInfo == TPosiInfo.piFactStock)
+                    else if (FPosiInfo == TPosiInfo.poFactStock)
                         GetFactStockInfo(dbHelper, ref qty, ref popInfo);
-                    else if (FPosiInfo == TPosiInfo.piProduceStock)
+                    else if (FPosiInfo == TPosiInfo.poProduce)
                         GetProduceStockInfo(dbHelper, ref qty, ref popInfo);
-                    else if (FPosiInfo == TPosiInfo.piConsignStock)
+                    else if (FPosiInfo == TPosiInfo.poConsign)
                         GetConsignStockInfo(dbHelper, ref qty, ref popInfo);
 
                     // Must run after the stock reader above, because the virtual stock figure
                     // starts from the quantity it wrote into qty.
-                    if (FPosiInfo == TPosiInfo.piProduceStock)
+                    if (FPosiInfo == TPosiInfo.poProduce)
                         GetProduceVirtualStockInfo(dbHelper, qty, ref popInfo);
-                    else if (FPosiInfo == TPosiInfo.piConsignStock)
+                    else if (FPosiInfo == TPosiInfo.poConsign)
                         GetConsignVirtualStockInfo(dbHelper, qty, ref popInfo);
                     else
                         GetVirtualStockInfo(dbHelper, qty, ref popInfo);
@@ -77,11 +77,11 @@ namespace CommonServer.Bills.BillsPopInfo
                 // Runs for every position type, but each of these readers returns at once unless
                 // the type is ptBill or ptPBill. As a result ptPtypeBill gets stock lines only,
                 // and ptPBill gets product details only.
-                if (FPosiInfo == TPosiInfo.piProduceStock)
+                if (FPosiInfo == TPosiInfo.poProduce)
                     GetProducePtypeInfo(dbHelper, ref popInfo);
-                else if (FPosiInfo == TPosiInfo.piConsignStock)
+                else if (FPosiInfo == TPosiInfo.poConsign)
                     GetConsignPtypeInfo(dbHelper, ref popInfo);
-                else if (FPosiInfo != TPosiInfo.piFactStock)
+                else if (FPosiInfo != TPosiInfo.poFactStock)
                     GetPtypeInfo(dbHelper, ref popInfo);
 
                 return popInfo.ToString();
@@ -478,7 +478,7 @@ namespace CommonServer.Bills.BillsPopInfo
         {
             // Virtual stock is worked out only for ordinary warehouse stock. Every other position
             // returns before any query runs.
-            if (FPosiInfo != TPosiInfo.piStock)
+            if (FPosiInfo != TPosiInfo.poStock)
                 return;
 
             if (!GlobalStaticParams.ShowTipInOrderQty && !GlobalStaticParams.ShowTipOutOrderQty && !GlobalStaticParams.ShowTipVirtualQty

@@ -3,6 +3,7 @@ using ServerCommonLibrary;
 using System.IO;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
+using Galbenia.Web.UI.Silverlight;
 
 using ServerCommonLibrary.Common;
 

@@ -6,7 +6,6 @@ using System.Data;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.Bills.SerialNumber;
 using System.IO;
 
 namespace CommonServer.Bills.SerialNumber

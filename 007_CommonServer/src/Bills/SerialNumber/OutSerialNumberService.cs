@@ -8,7 +8,6 @@ using System.Xml;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using CommonTools.Log;
 using ServerCommonLibrary.Common;
 
 namespace CommonServer.Bills.SerialNumber

@@ -4,7 +4,6 @@ using Galbenia.XiWa.Script;
 using Galbenia.Web.Script;
 using System.Data;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Bills.SerialNumber;
 
 namespace CommonServer.Bills.SerialNumber
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using CommonServer.BasePage;
 using CommonServer.Report;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;

@@ -1,6 +1,5 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using CommonServer.BusinessManage;
 using ServerCommonLibrary.Common;
 using System.Web;
 

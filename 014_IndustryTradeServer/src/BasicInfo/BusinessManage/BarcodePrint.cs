@@ -5,10 +5,8 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Param;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Base;
 
 namespace IndustryTradeServer.BasicInfo.BusinessManage
 {

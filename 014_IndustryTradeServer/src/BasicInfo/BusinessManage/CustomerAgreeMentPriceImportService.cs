@@ -2,6 +2,7 @@ using System;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using System.IO;
+using Galbenia.Web.UI.Silverlight;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.BasicInfo.BusinessManage

@@ -2,15 +2,12 @@ using System;
 using System.Linq;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using CommonServer.Taxasset;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
-using Common.Taxasset;
 using ServerCommonLibrary.Proc;
 using System.Data;
 using CommonServer.Report;
-using IndustryTradeServer.WorkTable.BusinessManage.BusinessAnalysis;
 using ServerCommonLibrary;
 
 namespace IndustryTradeServer.BasicInfo.BusinessManage

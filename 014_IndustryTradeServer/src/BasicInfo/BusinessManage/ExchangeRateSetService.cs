@@ -1,8 +1,6 @@
 using Galbenia.Web.Ajax;
-using CommonServer.FAManage.Common;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Selector;
 using IndustryTradeServer.FAManage.Common;
 using System;
 using CommonServer.Selector;

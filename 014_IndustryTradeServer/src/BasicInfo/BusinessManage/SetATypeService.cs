@@ -1,7 +1,6 @@
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Busi;
 using ServerCommonLibrary.Proc;
 using Galbenia.Web;
 using Galbenia.Web.Script;

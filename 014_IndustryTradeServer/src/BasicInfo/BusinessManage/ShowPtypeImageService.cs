@@ -4,7 +4,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using System.Web.UI.WebControls;
 using System.Web.UI;
-using CommonServer.BillQuery;
 using System.Web;
 using System.Web.Services;
 using CommonServer.Report;

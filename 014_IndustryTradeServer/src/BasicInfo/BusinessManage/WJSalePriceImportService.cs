@@ -4,6 +4,7 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
+using Galbenia.Web.UI.Silverlight;
 
 namespace IndustryTradeServer.BasicInfo.BusinessManage
 {

@@ -9,7 +9,6 @@ using Galbenia.Web.Script;
 
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.Data;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 

@@ -1,6 +1,5 @@
 using System.Web;
 using Galbenia.Web.Ajax;
-using IndustryTradeServer.BasicInfo.DAL.Report;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;

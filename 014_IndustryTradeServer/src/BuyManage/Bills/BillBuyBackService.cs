@@ -8,7 +8,6 @@ using ServerCommonLibrary.Common;
 using CommonServer.Bills;
 using ServerCommonLibrary.Proc;
 using System.Data;
-using ServerCommonLibrary.BasicInfo;
 
 namespace IndustryTradeServer.BuyManage.Bills
 {

@@ -4,7 +4,6 @@ using ServerCommonLibrary.Bills;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.Template;
 using System.Data;
 
 namespace IndustryTradeServer.BuyManage.Bills

@@ -8,12 +8,7 @@ using Galbenia.XiWa.Script;
 using CommonServer.Bills;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Reports;
-using ServerCommonLibrary.Model;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Entity;
-using ServerCommonLibrary.Interface;
-using ServerCommonLibrary.Traditional;
 
 namespace IndustryTradeServer.BuyManage.Bills
 {

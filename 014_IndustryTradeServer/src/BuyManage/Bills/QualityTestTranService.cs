@@ -7,7 +7,6 @@ using Galbenia.Web.Script;
 
 using Global = ServerCommonLibrary.Common;
 using CB = ServerCommonLibrary.Bills;
-using ReferenceDataReport = IndustryTradeServer.BaseManage.Report;
 
 using CommonServer.Report;
 using ServerCommonLibrary.Common;

@@ -1,8 +1,6 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
-using ServerCommonLibrary.Converts;
-using ServerCommonLibrary.Model;
 using ServerCommonLibrary.Common;
 using System.Data;
 

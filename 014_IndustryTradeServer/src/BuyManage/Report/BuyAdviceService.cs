@@ -221,7 +221,7 @@ namespace IndustryTradeServer.BuyManage.Report
             dbHelper.AddParameter("@PageSize", 0);
             dbHelper.AddParameter("@PageIndex", 0);
             dbHelper.AddOutputParameter("@PageTotal", 0);
-            DataTable[] result = OperationReportProc.P_Xiwa_Advise(dbHelper, queryParams, ref message);
+            DataTable[] result = OperationReportProc.P_Xiwa_Advise(dbHelper, queryParams, out message);
             return result[0];
         }
 

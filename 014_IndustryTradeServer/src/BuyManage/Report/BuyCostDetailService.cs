@@ -3,13 +3,11 @@
 using System;
 using CommonServer.Report;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.JCInformation;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using System.Data;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Collections.Generic;
 
 #endregion
 

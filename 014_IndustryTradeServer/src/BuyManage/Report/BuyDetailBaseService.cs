@@ -5,16 +5,7 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
-using CommonServer.Report.Condition;
-using IndustryTradeHelper.StockManage.Report;
-using IndustryTradeHelper.StockManage.Report.Model;
-using IndustryTradeServer.FAManage.Profile;
-using IndustryTradeServer.Model;
-using M3;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.Publisher.Model;
-using ServerCommonLibrary.Common.Publisher.SubscriberWeb;
-using ServerCommonLibrary.Common.Publisher.Web;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.BuyManage.Report
@@ -75,6 +66,8 @@ namespace IndustryTradeServer.BuyManage.Report
     [Serializable]
     public class StockBuyDetailDataSource : BaseReportPagerSource
     {
+        private HashObject einnerQueryParams;
+
         public StockBuyDetailDataSource(string value, HashObject queryParams)
             : base(value, queryParams)
         {
@@ -91,7 +84,7 @@ namespace IndustryTradeServer.BuyManage.Report
             newParams["Number"] = newParams.GetValue<string>("BillNumber1","");
 
 
-            DataTable[] dts = OperationReportProc.P_Xiwa_GoodsDetail(dbHelper, newParams);
+            DataTable[] dts = OperationReportProc.P_Xiwa_GoodsDetail(dbHelper, (HashObject)newParams);
             if(dts.Length>1)
             doSumTable = dts[1];
             return dts[0];
@@ -133,6 +126,8 @@ namespace IndustryTradeServer.BuyManage.Report
     [Serializable]
     public class StockBuyDetailDataSourceOther : BaseReportPagerSourceOther
     {
+        private HashObject einnerQueryParams;
+
         public StockBuyDetailDataSourceOther(string value, HashObject queryParams)
             : base(value, queryParams)
         {
@@ -145,7 +140,7 @@ namespace IndustryTradeServer.BuyManage.Report
                IHashObject newParams = einnerQueryParams.Clone();
                newParams["Number"] = newParams.GetValue<string>("BillNumber1","");
 
-             DataTable[] dts = OperationReportProc.P_Xiwa_GoodsDetail(dbHelper, newParams);
+             DataTable[] dts = OperationReportProc.P_Xiwa_GoodsDetail(dbHelper, (HashObject)newParams);
             
             return dts[0];
         }
@@ -184,6 +179,8 @@ namespace IndustryTradeServer.BuyManage.Report
     [Serializable]
     public class StockBuyDetailByStockDataSource : BaseReportPagerSource
     {
+        private HashObject einnerQueryParams;
+
         public StockBuyDetailByStockDataSource(string value, HashObject queryParams)
             : base(value, queryParams)
         {
@@ -199,7 +196,7 @@ namespace IndustryTradeServer.BuyManage.Report
             newParams["Number"] = einnerQueryParams.GetValue<string>("BillNumber1", "");
 
            
-            DataTable[] dts = OperationReportProc.P_Xiwa_GoodsDetail(dbHelper, newParams);
+            DataTable[] dts = OperationReportProc.P_Xiwa_GoodsDetail(dbHelper, (HashObject)newParams);
             if (dts.Length > 1)
                 doSumTable = dts[1];
             return dts[0];

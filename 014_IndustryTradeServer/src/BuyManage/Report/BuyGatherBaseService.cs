@@ -5,9 +5,7 @@ using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using CommonServer.Report;
-using ServerCommonLibrary.Model;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Config.Reader;
 
 namespace IndustryTradeServer.BuyManage.Report
 {

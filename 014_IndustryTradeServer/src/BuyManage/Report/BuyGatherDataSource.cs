@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Config.Reader;
-using ServerCommonLibrary.Model;
 using CommonServer.Report;
 using ServerCommonLibrary.Proc;
 

@@ -15,7 +15,6 @@ using ServerCommonLibrary.Proc;
 using ReferenceDataReport = IndustryTradeServer.SaleManage.Report;
 
 using CommonServer.Report;
-using ServerCommonLibrary.Reportf;
 
 namespace IndustryTradeServer.BuyManage.Report
 {

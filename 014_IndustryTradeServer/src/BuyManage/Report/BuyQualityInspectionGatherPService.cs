@@ -1,11 +1,8 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
-using IndustryTradeServer.BuyManage.DAL.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Spager;
 using System.Web;
-using System.Web.Testing;
 namespace IndustryTradeServer.BuyManage.Report
 {
     /// <summary>

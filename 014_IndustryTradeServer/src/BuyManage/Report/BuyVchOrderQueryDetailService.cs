@@ -8,7 +8,6 @@ using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using System.Data;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Config.Reader;
 
 namespace IndustryTradeServer.BuyManage.Report
 {

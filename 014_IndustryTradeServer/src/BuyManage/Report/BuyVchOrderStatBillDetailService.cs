@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Web;
-using System.Web.Testing;
 
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
@@ -16,8 +15,6 @@ using IndustryTradeServer.SaleManage.Report;
 
 using CommonServer.Report;
 
-using IndustryTradeServer.BuyManage.DAL.Report;
-using ServerCommonLibrary.Reportf;
 
 namespace IndustryTradeServer.BuyManage.Report
 {

@@ -2,10 +2,8 @@
 
 using CommonServer.Report;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.JCInformation;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.Collections.Generic;
 using Galbenia.XiWa.Script;
 
 #endregion

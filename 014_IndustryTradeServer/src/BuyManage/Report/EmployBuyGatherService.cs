@@ -1,9 +1,7 @@
 using CommonServer.Report;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.Collections.Generic;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.JCInformation;
 
 namespace IndustryTradeServer.BuyManage.Report
 {

@@ -3,7 +3,6 @@ using Galbenia.Web;
 using System.Data;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.Report.Factory;
 using CommonServer.Report;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;

@@ -7,7 +7,6 @@ using Galbenia.Web.Ajax;
 using System.Data;
 using ServerCommonLibrary.Common;
 using CommonServer.Report;
-using ServerCommonLibrary.Model;
 
 namespace IndustryTradeServer.BuyManage.Report
 {

@@ -17,7 +17,7 @@ namespace IndustryTradeServer.BuyManage.Report
             base.Initialize();
             this.Context["Title"] = "存货估价入库明细表";
             this.Context["IsGM"] = !CommonFunc.IsCMSQ();
-            AddFreedomColumnByVchtype(161);
+            AddFreedomColumnByVchtype(161, 0);
         }
 
         public override BaseReportPagerSource GetGridData(Galbenia.Web.Script.HashObject queryParams)

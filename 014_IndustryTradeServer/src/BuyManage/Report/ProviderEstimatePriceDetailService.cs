@@ -2,11 +2,9 @@
 
 using CommonServer.Report;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.JCInformation;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Collections.Generic;
 using Galbenia.XiWa.Script;
 
 #endregion

@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.JCInformation;
 
 #endregion
 

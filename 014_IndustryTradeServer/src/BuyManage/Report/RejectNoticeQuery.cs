@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataDb;
 using ServerCommonLibrary.Proc;
 using CommonServer.Report;
 

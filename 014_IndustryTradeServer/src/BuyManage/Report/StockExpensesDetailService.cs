@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.AccreditChecker;
 using CommonServer.Report;
 
 namespace IndustryTradeServer.BuyManage.Report

@@ -2,9 +2,7 @@ using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.Report;
 using CommonServer.Report;
-using IndustryTradeServer.BuyManage.Common;
 
 namespace IndustryTradeServer.BuyManage.Report
 {

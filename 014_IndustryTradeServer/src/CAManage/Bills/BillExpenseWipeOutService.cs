@@ -2,7 +2,6 @@ using CommonServer.Bills;
 using Galbenia.Web.Ajax;
 using System.Data;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.Model;
 using CommonServer;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Proc;

@@ -11,7 +11,6 @@ using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Proc;
-using SpecificCommon;
 
 namespace IndustryTradeServer.CAManage.Bills
 {

@@ -2,7 +2,6 @@ using System.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.Constants;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

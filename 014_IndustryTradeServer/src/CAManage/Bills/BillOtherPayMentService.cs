@@ -2,7 +2,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary;
-using IndustryTradeServer.CAManage.Common;
 using CommonServer.Bills;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;

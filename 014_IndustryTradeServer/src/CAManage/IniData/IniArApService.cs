@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
-using CommonServer.Home;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

@@ -6,9 +6,6 @@ using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using System.Data.Common;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.IniData;
-using CommonServer.Basic;
-using ServerCommonLibrary.BaseData;
 
 namespace IndustryTradeServer.CAManage.IniData
 {

@@ -4,7 +4,6 @@ using System;
 using CommonServer.Report;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.DAL;
 using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

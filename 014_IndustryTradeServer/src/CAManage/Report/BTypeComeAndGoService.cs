@@ -1,9 +1,7 @@
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
-using IndustryTradeServer.CAManage.Common;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.Controls;
 
 namespace IndustryTradeServer.CAManage.Report
 {

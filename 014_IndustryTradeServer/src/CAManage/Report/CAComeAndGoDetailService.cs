@@ -3,7 +3,6 @@ using System.Data;
 using Galbenia.Web.Script;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
-using CommonServer.Basic;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Proc;
 

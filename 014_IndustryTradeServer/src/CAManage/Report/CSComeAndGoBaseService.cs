@@ -3,7 +3,6 @@ using System.Web;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using IndustryTradeServer.FAManage.DAL.Report.CSComeAndGoBaseDAL;
 using CommonServer.Report;
 using System.Data;
 using Galbenia.XiWa.Script;

@@ -5,7 +5,6 @@ using Galbenia.XiWa.Script;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using CommonServer.Report;
-using IndustryTradeServer.FAManage.View.Report;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.CAManage.Report

@@ -1,7 +1,6 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using IndustryTradeServer.CAManage.DAL.Report;
 
 namespace IndustryTradeServer.CAManage.Report
 {

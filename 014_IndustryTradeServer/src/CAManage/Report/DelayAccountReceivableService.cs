@@ -7,10 +7,6 @@ using Galbenia.Web.Script;
 
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
-using CommonServer.Report.Condition;
-using IndustryTrade.Common;
-using IndustryTradeServer.FAManage.Reason;
-using IndustryTradeServer.Model;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 
@@ -99,6 +95,8 @@ namespace IndustryTradeServer.CAManage.Report
     [Serializable]
     public class DelayAccountReceivableDataSource : BaseReportPagerSource
     {
+        private HashObject einnerQueryParams;
+
         public DelayAccountReceivableDataSource(string value, HashObject queryParams)
             : base(value, queryParams)
         {
@@ -153,6 +151,8 @@ namespace IndustryTradeServer.CAManage.Report
     [Serializable]
     public class DelayAccountReceivableDataSourceOther : BaseReportPagerSourceOther
     {
+        private HashObject einnerQueryParams;
+
         public DelayAccountReceivableDataSourceOther(string value, HashObject queryParams)
             : base(value, queryParams)
         {

@@ -8,10 +8,8 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Reports;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary;
-using SpecificCommon;
 
 namespace IndustryTradeServer.CAManage.Report
 {

@@ -3,10 +3,7 @@ using CommonServer.Report;
 using System.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.Log;
-using IndustryTradeServer.IndustryTrade.Common;
 using ServerCommonLibrary.Common;
-using IndustryTradeServer.CAManage.Common;
 
 namespace IndustryTradeServer.CAManage.Report
 {

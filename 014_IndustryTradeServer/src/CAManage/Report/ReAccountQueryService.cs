@@ -7,7 +7,6 @@ using ServerCommonLibrary.Proc;
 using CommonServer.Report;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using CommonServer.Basic;
 
 namespace IndustryTradeServer.CAManage.Report
 {

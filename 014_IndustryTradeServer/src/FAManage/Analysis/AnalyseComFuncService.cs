@@ -3,11 +3,8 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
-using IndustryTradeHelper.FAManage.Report;
-using IndustryTradeHelper.FAManage.Report.Model;
 using IndustryTradeServer.FAManage.DAL.Report;
 using IndustryTradeServer.FAManage.Report;
-using IndustryTradeServer.Model;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

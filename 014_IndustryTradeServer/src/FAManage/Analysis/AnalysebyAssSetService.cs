@@ -1,12 +1,10 @@
-using CommonServer.ChangeDBFieldOperator;
-using CommonServer.ImportExport;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.IO;
 using System.Transactions;
 using System.Web;
 using Galbenia.Web.Script;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
+using Galbenia.Web.UI.Silverlight;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 

@@ -1,4 +1,3 @@
-using ServerCommonLibrary.FAManage;
 using IndustryTradeServer.FAManage.Common;
 using ServerCommonLibrary.Common;
 

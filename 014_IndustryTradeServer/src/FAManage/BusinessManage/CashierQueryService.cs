@@ -2,11 +2,7 @@
 
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DAL;
-using ServerCommonLibrary.JCInformation;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.EnumType;
-using ServerCommonLibrary.Collections.Generic;
 using ServerCommonLibrary.Proc;
 
 

@@ -1,5 +1,4 @@
 using System;
-using IndustryTradeServer.Util.DataSource;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Script;

@@ -1,4 +1,3 @@
-using CommonServer.ChangeDBFieldOperator;
 using CommonServer.Report;
 using System;
 using System.Data;
@@ -10,7 +9,6 @@ using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Proc;
-using IndustryTradeServer.BaseInfo;
 
 namespace IndustryTradeServer.FAManage.BusinessManage
 {

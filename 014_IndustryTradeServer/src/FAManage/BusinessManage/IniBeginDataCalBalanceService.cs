@@ -1,5 +1,4 @@
 using System.Web;
-using System.Web.Testing;
 
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;

@@ -4,7 +4,6 @@ using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.Common;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
-using IndustryTradeServer.FAManage.View.BusinessManage;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 using Galbenia.XiWa.Script;
 

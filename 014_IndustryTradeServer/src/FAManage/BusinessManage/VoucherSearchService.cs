@@ -5,12 +5,10 @@ namespace IndustryTradeServer.FAManage.BusinessManage
     using Galbenia.Web.Script;
     using IndustryTradeServer.FAManage.Common;
     using IndustryTradeServer.FAManage.DAL.BusinessManage;
-    using IndustryTradeServer.FAManage.DAL.FundManage;
     using ServerCommonLibrary.Common;
     using ServerCommonLibrary.Proc;
     using System.Data;
     using System.Runtime.CompilerServices;
-    using ServerCommonLibrary.Common.Accountant;
 
     public class VoucherSearchService : FAManageService
     {

@@ -5,7 +5,6 @@ using IndustryTradeServer.FAManage.Common;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Entities;
 
 namespace IndustryTradeServer.FAManage.BusinessManage
 {

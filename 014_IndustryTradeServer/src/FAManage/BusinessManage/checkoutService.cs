@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 
 using ServerCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Common;
-using IndustryTradeServer.FAManage.BusinessData;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 using ServerCommonLibrary;
 

@@ -2545,7 +2545,7 @@ namespace IndustryTradeServer.FAManage.Common
             /// 设置需要求和的字段
             /// </summary>
             /// <param name="fieldNames">需要求和的字段名字</param>
-            public void SetNeedCalcField(string[] fieldNames)
+            public void SetNeedCalcField(params string[] fieldNames)
             {
                 calcFieldCount = fieldNames.Length;
                 InitStringList(needCalcFields, calcFieldCount);
@@ -2639,6 +2639,7 @@ namespace IndustryTradeServer.FAManage.Common
                         break;
                     case DataSetFormatType.AssBalance:
                     case DataSetFormatType.AssBalance2:
+                    case DataSetFormatType.ItemClassBalance:
                         // Without detail rows are merged per group. With subtotals they are
                         // grouped. Otherwise each row is printed with one grand total.
                         if (!isUseDetail)
@@ -2737,7 +2738,7 @@ namespace IndustryTradeServer.FAManage.Common
             /// 设置合计字段
             /// </summary>
             /// <param name="fieldNames">合计字段的名字</param>
-            public void SetHejiDisplayFields(string[] fieldNames)
+            public void SetHejiDisplayFields(params string[] fieldNames)
             {
                 // Values start empty and are filled from each detail row, so total rows repeat the
                 // last row's display values.

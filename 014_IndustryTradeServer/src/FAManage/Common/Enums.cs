@@ -1,5 +1,4 @@
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Data;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Proc;
 
@@ -129,6 +128,11 @@ namespace IndustryTradeServer.FAManage.Common
         /// <summary>
         /// 辅助核算汇总表
         /// </summary>
-        AssBalance2
+        AssBalance2,
+
+        /// <summary>
+        /// 项目分类余额表
+        /// </summary>
+        ItemClassBalance
     }
 }

@@ -8,7 +8,6 @@ using System.Web;
 
 
 using System.Data.SqlClient;
-using IndustryTradeServer.StoreManage.Stock;
 
 using ServerCommonLibrary.Common;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;

@@ -5,8 +5,6 @@ using Galbenia.Web.Script;
 
 using ServerCommonLibrary;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.Report;
-using ServerCommonLibrary.Proc.Report;
 
 
 using IndustryTradeServer.FAManage.DAL.BusinessManage;

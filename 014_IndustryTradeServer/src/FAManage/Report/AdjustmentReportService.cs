@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.ViewHelper;
 using CommonServer.Report;
 using CommonServer.Common;
 using IndustryTradeServer.FAManage.Common;

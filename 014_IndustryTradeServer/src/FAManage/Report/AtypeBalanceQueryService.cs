@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 
 using IndustryTradeServer.FAManage.DAL.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Lang;
 using IndustryTradeServer.FAManage.Common;
 namespace IndustryTradeServer.FAManage.Report
 {

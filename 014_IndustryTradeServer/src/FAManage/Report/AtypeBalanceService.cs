@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 
-using CommonServer.Business;
-using CommonServer.Report.Base;
 
 using ServerCommonLibrary.Common;
 
@@ -10,7 +8,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
 using IndustryTradeServer.FAManage.Common;
-using IndustryTradeServer.FAManage.Report.Base;
 using IndustryTradeServer.FAManage.DAL.Report;
 
 namespace IndustryTradeServer.FAManage.Report

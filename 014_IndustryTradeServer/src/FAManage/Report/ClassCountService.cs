@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.ViewHelper;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Bills;

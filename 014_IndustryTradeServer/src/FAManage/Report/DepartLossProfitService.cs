@@ -5,7 +5,6 @@ using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.Common.ViewHelper;
 using ServerCommonLibrary.Proc;
 using IndustryTradeServer.FAManage.Common;
 using ServerCommonLibrary.Bills;

@@ -4,7 +4,6 @@ using Galbenia.XiWa.Script;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
-using Graph;
 using IndustryTradeServer.FAManage.DAL.BusinessManage;
 using IndustryTradeServer.FAManage.Common;
 using System.Drawing.Drawing2D;

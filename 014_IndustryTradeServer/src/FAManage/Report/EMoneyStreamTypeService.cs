@@ -3,7 +3,6 @@ using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.Common.ViewHelper;
 using ServerCommonLibrary.Proc;
 using Galbenia.XiWa.Script;
 using System.Data;

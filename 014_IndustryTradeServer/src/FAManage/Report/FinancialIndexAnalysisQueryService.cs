@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.DalMain;
 
 namespace IndustryTradeServer.FAManage.Report
 {

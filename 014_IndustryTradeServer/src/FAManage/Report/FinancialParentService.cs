@@ -25,7 +25,7 @@ namespace IndustryTradeServer.FAManage.Report
             string edate = "";
             // Start and end dates are derived from the current six-digit period, the same value
             // GetPeriod returns to the client.
-            MonthCommon.SixPeriodToDate(this.GetPeriod(), out bdate, out edate);
+            MonthCommon.SixPeriodToDate(this.GetPeriod(), ref bdate, ref edate);
             this.Context["StartDate"] = bdate;
             this.Context["EndDate"] = edate;
         }

@@ -2,7 +2,6 @@ using Galbenia.Web.Ajax;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Noctis;
 using Galbenia.Web.Script;
 
 namespace IndustryTradeServer.FAManage.Report

@@ -5,9 +5,7 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using ServerCommonLibrary.Accessor;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Consts;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.FAManage.Report {

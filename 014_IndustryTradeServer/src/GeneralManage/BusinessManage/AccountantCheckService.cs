@@ -4,10 +4,8 @@ using Galbenia.Web.Script;
 using CommonServer.Report;
 
 using IndustryTradeServer.GeneralManage.Report;
-using IndustryTradeServer.GeneralManage.UIEntity;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Consts;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.GeneralManage.BusinessManage {

@@ -3,7 +3,6 @@ using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Helper;
 
 namespace IndustryTradeServer.GeneralManage.BusinessManage
 {

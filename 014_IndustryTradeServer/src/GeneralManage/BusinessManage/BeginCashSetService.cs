@@ -8,8 +8,6 @@ using ServerCommonLibrary.Proc;
 
 using ServerCommonLibrary.Common;
 
-using ServerCommonLibrary.Lang;
-using ServerCommonLibrary.Data.Schema.Models.Cw;
 
 namespace IndustryTradeServer.GeneralManage.BusinessManage
 {
@@ -22,7 +20,7 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage
             base.Initialize();
             // queryParams must be built before the grid data is loaded.
             SetQueryParams();
-            Context["dataSource"] = GetGridData(queryParams);
+            Context["dataSource"] = GetGridData((HashObject)queryParams);
 
             // Once opening balances are completed, the grid is turned read-only through
             // Enable=false.

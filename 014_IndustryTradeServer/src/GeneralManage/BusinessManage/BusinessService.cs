@@ -1,7 +1,5 @@
 using System;
 using System.Data;
-using CommonServer.Business;
-using CommonServer.Security;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
@@ -10,10 +8,7 @@ using Galbenia.XiWa.Script;
 using Galbenia.Web;
 using ServerCommonLibrary.Proc;
 using IndustryTradeServer.GeneralManage.Report;
-using IndustryTradeServer.COMManage.E_Class;
 using CommonServer.Report;
-using CommonServer.Pager.DataSource;
-using CommonServer.Pager;
 
 namespace IndustryTradeServer.GeneralManage.BusinessManage
 {
@@ -81,7 +76,7 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage
                 db.AddParameter("@BillId", billId);
                 // Only a Finish value of exactly 1 counts as finished; any other value, or no
                 // matching row, returns false.
-                int result = db.ExecuteScalerSQL(SQL);
+                int result = AppUtils.ToInt32(db.ExecuteScalerSQL(SQL));
                 return result == 1;
             }
         }
@@ -98,7 +93,7 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage
             {
                 const string SQL = @"SELECT Count(*) FROM dbo.T_CN_Ticket WHERE ID = @BillId";
                 db.AddParameter("@BillId", billId);
-                int result = db.ExecuteScalerSQL(SQL);
+                int result = AppUtils.ToInt32(db.ExecuteScalerSQL(SQL));
                 // Count(*) is 0 when the Id has no row, so an unknown Id simply returns false.
                 return  result > 0;
             }

@@ -1,6 +1,5 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using CommonServer.HtmlButton;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

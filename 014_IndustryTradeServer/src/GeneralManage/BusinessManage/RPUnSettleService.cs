@@ -2,7 +2,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Noctis;
 
 namespace IndustryTradeServer.GeneralManage.BusinessManage
 {

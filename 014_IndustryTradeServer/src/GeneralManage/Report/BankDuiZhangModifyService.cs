@@ -3,7 +3,6 @@ using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using System.Data;
-using ServerCommonLibrary.Common.Export;
 using Carpa.Common;
 
 namespace IndustryTradeServer.GeneralManage.Report

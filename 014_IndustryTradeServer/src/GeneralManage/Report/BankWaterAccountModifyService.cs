@@ -5,10 +5,7 @@ using Carpa.Common;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary;
-using ServerCommonLibrary.Bills.ReportModel;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Model;
-using Model = ServerCommonLibrary.Model.Report;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Proc;
 

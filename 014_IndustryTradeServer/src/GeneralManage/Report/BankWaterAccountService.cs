@@ -8,7 +8,6 @@ namespace IndustryTradeServer.GeneralManage.Report
     using Galbenia.Web.Script;
 
     using CommonServer.Common;
-    using CommonServer.EnterpriseModel;
     using CommonServer.Report;
     using ServerCommonLibrary.Common;
     using ServerCommonLibrary.Proc;

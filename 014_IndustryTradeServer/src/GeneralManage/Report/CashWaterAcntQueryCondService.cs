@@ -4,8 +4,6 @@ using Galbenia.Web.Ajax;
 
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Lang;
-using ServerCommonLibrary.Data.Schema.Models.Cw;
 
 namespace IndustryTradeServer.GeneralManage.Report
 {
@@ -101,7 +99,7 @@ namespace IndustryTradeServer.GeneralManage.Report
             obj["EndDate"] = param.GetValue<DateTime>("StartDate").AddDays(-1).ToString("yyyy-MM-dd");
 
             IHashObject result = new HashObject();
-            result = ReceiveAndPayOutProc.P_CN_GetRPBalance(obj);
+            result = ReceiveAndPayOutProc.P_CN_GetRPBalance((HashObject)obj);
             // The value is read from the @Balance output parameter.
             return result.GetValue<double>("@Balance");
         }

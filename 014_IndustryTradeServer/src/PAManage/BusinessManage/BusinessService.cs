@@ -2,15 +2,12 @@ using System;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using System.Data;
-using CommonServer.Business;
 using ServerCommonLibrary.Common;
 using System.Web;
 using CommonServer.Report;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
 using IndustryTradeServer.FAManage.Common;
-using IndustryTradeServer.COMManage.E_Class;
-using CommonServer.Pager;
 
 namespace IndustryTradeServer.PAManage.BusinessManage
 {

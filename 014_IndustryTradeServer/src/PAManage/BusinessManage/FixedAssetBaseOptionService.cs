@@ -5,7 +5,6 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using ServerCommonLibrary.Accessor;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.PAManage.BusinessManage {

@@ -4,12 +4,10 @@ using System.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using CommonServer.Service;
 using System.Data.SqlClient;
 using System.Data;
 using ServerCommonLibrary.Common;
 using CommonServer.Report;
-using CommonServer.Security;
 
 namespace IndustryTradeServer.PAManage.BusinessManage
 {

@@ -4,7 +4,6 @@ using CommonServer.Report;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;
-using ServerCommonLibrary.Noctis;
 using ServerCommonLibrary.Common;
 using IndustryTradeServer.PAManage.BusinessManage;
 namespace IndustryTradeServer.PAManage.Report

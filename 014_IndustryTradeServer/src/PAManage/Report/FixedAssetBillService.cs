@@ -2,15 +2,11 @@ using ServerCommonLibrary;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Common.ViewHelper;
-using ServerCommonLibrary.Common.Widget;
-using ServerCommonLibrary.Bills.Controller;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
 using System.Data;
-using ServerCommonLibrary.Proc.BusinessData;
 using CommonServer.Report;
 
 namespace IndustryTradeServer.PAManage.Report

@@ -4,13 +4,11 @@ using System;
 using System.Linq;
 using IndustryTradeServer.PAManage.BusinessManage;
 using CommonServer;
-using ServerCommonLibrary.JCInformation;
 using ServerCommonLibrary.Common;
 using CommonServer.Report;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using System.Data;
-using ServerCommonLibrary.Collections.Generic;
 using Galbenia.XiWa.Script;
 
 #endregion

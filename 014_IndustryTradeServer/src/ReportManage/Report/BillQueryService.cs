@@ -3,7 +3,6 @@
 using System;
 using CommonServer.Report;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.JCInformation;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using System.Data;

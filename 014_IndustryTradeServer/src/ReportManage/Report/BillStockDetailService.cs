@@ -3,7 +3,6 @@ using CommonServer;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
-using CommonServer.ReportManage;
 using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

@@ -6,7 +6,6 @@ using Galbenia.XiWa.Script;
 using CommonServer.Report;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Consts;
 
 namespace IndustryTradeServer.ReportManage.Report {
 	/// <summary>

@@ -7,7 +7,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
-using ServerCommonLibrary.Amount;
 
 namespace IndustryTradeServer.ReportManage.Report
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using CommonServer.HtmlButton;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

@@ -4,12 +4,10 @@ using System;
 using System.Data;
 using Galbenia.Web.Script;
 using CommonServer.Report;
-using ServerCommonLibrary.JCInformation;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.EnumType;
 #endregion
 
 namespace IndustryTradeServer.ReportManage.Report

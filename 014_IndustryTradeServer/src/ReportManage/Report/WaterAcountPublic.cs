@@ -3,11 +3,8 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataDb;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.StockConst;
 using CommonServer.Report;
-using ServerCommonLibrary.Const;
 using Galbenia.XiWa.Script;
 
 namespace IndustryTradeServer.ReportManage.Report

@@ -6,7 +6,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.EventArg;
 using ServerCommonLibrary.Proc;
 using CommonServer.Bills;
 

@@ -9,7 +9,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using System.Data;
 using CommonServer.Bills;
-using CommonServer.ReportManage;
 using CommonServer.Report;
 using ServerCommonLibrary;
 

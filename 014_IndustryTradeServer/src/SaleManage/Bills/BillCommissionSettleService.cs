@@ -8,8 +8,6 @@ using Galbenia.Web;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Sys.Services;
-using ServerCommonLibrary.Stock;
 using ServerCommonLibrary.Bills;
 using CommonServer.Bills;
 

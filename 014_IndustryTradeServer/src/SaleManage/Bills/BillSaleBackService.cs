@@ -9,9 +9,6 @@ using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 using CommonServer.Bills;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Collections.Generic;
-using ServerCommonLibrary.EnumType;
-using ServerCommonLibrary.DAL;
 
 #endregion
 

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using CommonServer.HtmlButton;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

@@ -8,12 +8,9 @@ using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 
 using CommonServer.Report;
-using CommonServer.Vchr;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Proc.Flow;
 using ServerCommonLibrary.Proc;
-using CommonServer.Public;
 
 namespace IndustryTradeServer.SaleManage.Report
 {

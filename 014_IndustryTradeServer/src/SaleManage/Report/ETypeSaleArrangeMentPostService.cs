@@ -6,7 +6,6 @@ using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using Galbenia.XiWa.Script;
-using ServerCommonLibrary.Data.Schema.Models.Sc;
 
 namespace IndustryTradeServer.SaleManage.Report
 {

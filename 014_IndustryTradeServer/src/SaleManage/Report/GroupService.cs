@@ -4,12 +4,9 @@ using System.Web;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using CommonServer.Report;
-using CommonServer.Vchr;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Proc.Flow;
 using ServerCommonLibrary.Proc;
-using CommonServer.Public;
 
 namespace IndustryTradeServer.SaleManage.Report
 {

@@ -3,7 +3,6 @@ using System.Web;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Carpa;
-using ServerCommonLibrary.Constant;
 using Galbenia.Web;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

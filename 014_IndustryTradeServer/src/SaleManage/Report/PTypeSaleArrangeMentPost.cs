@@ -3,7 +3,6 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.PrinterModule;
 using ServerCommonLibrary.Proc;
 using CommonServer.Report;
 using Galbenia.XiWa.Script;

@@ -4,7 +4,6 @@ using Galbenia.Web.Script;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using IndustryTradeServer.SaleManage.Utilities;
 namespace IndustryTradeServer.SaleManage.Report
 {
     public class PTypeSaleDetailService : SaleDetailBaseService

@@ -3,8 +3,6 @@ using CommonServer.Report;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataSource;
-using ServerCommonLibrary.DataSource.Report;
 
 namespace IndustryTradeServer.SaleManage.Report
 {

@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 using CommonServer.Report;
 using Galbenia.XiWa;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataSource;
 using Galbenia.XiWa.Script;
 
 namespace IndustryTradeServer.SaleManage.Report

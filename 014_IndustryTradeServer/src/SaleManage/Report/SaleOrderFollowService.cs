@@ -7,7 +7,6 @@ using System.Web.SessionState;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
-using CommonServer.Server;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

@@ -7,12 +7,9 @@ using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 
 using CommonServer.Report;
-using CommonServer.Vchr;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Proc.Flow;
 using ServerCommonLibrary.Proc;
-using CommonServer.Public;
 using ServerCommonLibrary;
 
 namespace IndustryTradeServer.SaleManage.Report

@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using ServerCommonLibrary.Proc;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Constants;
 
 namespace IndustryTradeServer.SaleManage.Report
 {

@@ -5,8 +5,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataDb;
-using ServerCommonLibrary.Procedures;
 using ServerCommonLibrary.Proc;
 using CommonServer.Bills;
 

@@ -4,7 +4,6 @@ using Carpa;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.Base;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 

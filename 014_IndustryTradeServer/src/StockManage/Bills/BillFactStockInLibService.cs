@@ -10,8 +10,6 @@ using CommonServer.Bills;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Costom;
-using ServerCommonLibrary.SRC;
 
 namespace IndustryTradeServer.StockManage.Bills
 {

@@ -3,12 +3,9 @@ using System.Linq;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Validate;
 using ServerCommonLibrary.Bills;
 using System.Data;
-using CommonServer.PTypeJavaScript;
 using ServerCommonLibrary;
-using CommonServer.Bills.Print;
 
 namespace IndustryTradeServer.StockManage.Bills
 {

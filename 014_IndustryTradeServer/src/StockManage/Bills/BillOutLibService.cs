@@ -3,7 +3,6 @@ using System.Data;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using ServerCommonLibrary.Base;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 

@@ -7,7 +7,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Proc;
 using CommonServer.Bills;
-using CommonServer.Proc;
 using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;

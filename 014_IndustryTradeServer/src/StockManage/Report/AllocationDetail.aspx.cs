@@ -6,9 +6,7 @@ using ServerCommonLibrary.Proc;
 using Galbenia.Web.Script;
 using System.Data;
 using CommonServer.Report;
-using ServerCommonLibrary.Report;
 
-using CommonService.Common;
 
 namespace IndustryTradeServer.StockManage.Report
 {

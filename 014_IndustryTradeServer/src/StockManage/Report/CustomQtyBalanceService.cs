@@ -22,7 +22,7 @@ namespace IndustryTradeServer.StockManage.Report {
             context["IsGM"] = false;
             // The second data source is built during initialization from the already prepared
             // queryParams and is handed to the page through context.
-            context["dataSource2"] = GetDetail2(queryParams);
+            context["dataSource2"] = GetDetail2((HashObject)queryParams);
             
         }
 

@@ -3,15 +3,11 @@ using System.Data;
 using System.Web;
 using System.Web.Services;
 using CommonServer.Report;
-using CommonServer.Public;
-using CommonServer.Vchr;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Proc.Flow;
 using ServerCommonLibrary.Proc;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
-using CommonServer.BaseData;
 
 namespace IndustryTradeServer.StockManage.Report
 {

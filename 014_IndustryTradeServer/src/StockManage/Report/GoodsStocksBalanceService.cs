@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataDb;
 using ServerCommonLibrary.Proc;
 using Galbenia.XiWa;
 using Galbenia.XiWa.Script;

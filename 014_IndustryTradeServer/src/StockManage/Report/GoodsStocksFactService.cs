@@ -1,7 +1,6 @@
 namespace IndustryTradeServer.StockManage.Report
 {
     using Galbenia.Web.Script;
-    using IndustryTradeServer.BaseInfo;
     using ServerCommonLibrary.Common;
     using ServerCommonLibrary.Proc;
     using System.Web;

@@ -6,7 +6,6 @@ using Galbenia.Web.Script;
 
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;
-using ServerCommonLibrary.ExtendObject;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Proc;
 

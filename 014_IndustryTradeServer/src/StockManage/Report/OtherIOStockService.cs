@@ -5,7 +5,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
 using ServerCommonLibrary;
-using ServerCommonLibrary.ExtendObject;
 
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;

@@ -4,8 +4,6 @@ using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using System.Data;
 using CommonServer.Report;
-using ServerCommonLibrary.Report;
-using CommonService.Common;
 
 namespace IndustryTradeServer.StockManage.Report
 {

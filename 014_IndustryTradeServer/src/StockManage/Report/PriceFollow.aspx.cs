@@ -11,7 +11,6 @@ using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using Galbenia.Web.Script;
 using CommonServer.Report;
-using ServerCommonLibrary.Report;
 
 namespace IndustryTradeServer.StockManage.Report
 {

@@ -6,7 +6,6 @@ using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;
 using CommonServer;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataSource;
 using ServerCommonLibrary.Proc;
 using CommonServer.Report;
 

@@ -7,9 +7,6 @@ using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataSource;
-using ServerCommonLibrary.DataSource.Report;
-using ServerCommonLibrary.DataSource.OperationReport;
 
 namespace IndustryTradeServer.StockManage.Report
 {

@@ -1,6 +1,7 @@
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
+using ServerCommonLibrary.Common;
 
 
 namespace IndustryTradeServer.StockManage.Report

@@ -1,7 +1,6 @@
 using System.Data;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Proc.Stock;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;

@@ -6,15 +6,8 @@ using Galbenia.Web.Ajax;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Proc.Report;
-using ServerCommonLibrary.Proc.Stock;
-using ServerCommonLibrary.DAO.UpdateDate;
-using ServerCommonLibrary.Data.Stock;
 using System.Web.UI.WebControls;
 using Carpa;
-using ServerCommonLibrary.DAO.Report;
-using ServerCommonLibrary.DAO.BaseDataDAO.PTypeDAO;
-using ServerCommonLibrary.DAO.BaseDataDAO.WareHouseDAO;
 
 namespace IndustryTradeServer.StockManage.Report {
     /// <summary>

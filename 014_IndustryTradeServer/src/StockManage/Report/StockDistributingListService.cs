@@ -6,7 +6,6 @@ using System.Data;
 using CommonServer.Report;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Busi;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.StockManage.Report

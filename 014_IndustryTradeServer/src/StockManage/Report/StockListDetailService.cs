@@ -21,7 +21,7 @@ namespace IndustryTradeServer.StockManage.Report
             // The rights check is keyed on this report's name, so the string has to match the name
             // the permissions use.
             string tvName = "库存数量明细表";
-            int userid = ServerCommonLibrary.Common.CurrentUser.GetCurrentUserId();
+            string userid = ServerCommonLibrary.Common.CurrentUser.GetCurrentUserId();
             return CommonFunc.CheckFunction(tvName, userid);
         }
 

@@ -1,7 +1,6 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
-using CommonServer.UserControl;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;

@@ -5,9 +5,7 @@ using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DAO.UpdateDate;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Proc.Stock;
 using System.Web.UI.WebControls;
 using Carpa;
 

@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.Data;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage {
     /// <summary>

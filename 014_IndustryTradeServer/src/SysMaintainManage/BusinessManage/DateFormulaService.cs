@@ -10,7 +10,6 @@ using Galbenia.Web.Script;
 using Galbenia.Web;
 
 using ServerCommonLibrary;
-using ServerCommonLibrary.ExtendObject;
 
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;

@@ -4,7 +4,6 @@ using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using System.Data;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Entity;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 {

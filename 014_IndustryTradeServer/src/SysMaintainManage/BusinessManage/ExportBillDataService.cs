@@ -38,7 +38,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 
                 // retParam is filled by the procedure with output values such as @Custom1 and
                 // @Custom2, and the header line reads them back from it.
-                DataTable dataTable = SystemInfoProc.p_jxc_ExportBillData(item, ref retParam);
+                DataTable dataTable = SystemInfoProc.p_jxc_ExportBillData(item, out retParam);
                 if (dataTable != null)
                 {
                     IHashObjectList detailObjectList = DbHelper.DataTableToObjectList(dataTable);
@@ -107,7 +107,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 text = string.Format("{0}{1}\t{2}\t", text, detail.GetValue<string>("memo"), detail.GetValue<string>("cashover"));
             else if (ndx.GetValue<string>("nvchtype") == "其他入库单")
                 text = string.Format("{0}{1}\t{2}\t", text, detail.GetValue<string>("memo"), 0);
-            else if (ExtendFuc.In<string>(ndx.GetValue<string>("nvchtype"), new string[] { "报损单", "报溢单" }))
+            else if (ExtendFuc.In(ndx.GetValue<string>("nvchtype"), new string[] { "报损单", "报溢单" }))
                 text = string.Format("{0}{1}\t{2}\t", text, detail.GetValue<string>("memo"), "");
             else
                 text = string.Format("{0}{1}\t{2}\t", text, "", "");

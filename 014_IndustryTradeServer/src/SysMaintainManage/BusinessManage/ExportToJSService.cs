@@ -7,7 +7,6 @@ using CommonServer.Report;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 using CommonServer;
-using IndustryTradeServer.SysMaintainManage.BusinessManage.Basic;
 using ServerCommonLibrary.Proc;
 using System.Data;
 

@@ -7,12 +7,12 @@ using System.Collections;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using System.IO;
-using ServerCommonLibrary.Comp;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using Galbenia.XiWa.Script;
 using System.Security.AccessControl;
 using System.Security.Principal;
+using Galbenia.Web.UI.Silverlight;
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 {
     /// <summary>

@@ -7,7 +7,6 @@ using Galbenia.Web.Script;
 
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.Data;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage {
     /// <summary>

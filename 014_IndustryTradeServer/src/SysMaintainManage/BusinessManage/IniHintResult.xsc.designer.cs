@@ -4,9 +4,6 @@ using Galbenia.Web.Ajax;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Proc.BaseInfo;
-using ServerCommonLibrary.Data;
-using ServerCommonLibrary.DAO.AccountDAO;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage {
     /// <summary>

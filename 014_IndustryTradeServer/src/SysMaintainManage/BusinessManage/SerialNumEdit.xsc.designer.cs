@@ -6,7 +6,6 @@ using Galbenia.Web.Ajax;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Proc.BaseInfo;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage {
     /// <summary>

@@ -5,7 +5,7 @@ using Carpa;
 using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using IServerCommonInterface;
+using Galbenia.Web.UI.Silverlight;  
 
 using System.IO;
 using ServerCommonLibrary.Common;

@@ -4,9 +4,6 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
     using Galbenia.Web.Ajax;
     using Galbenia.Web.Script;
     using Galbenia.XiWa;
-    using IndustryTradeServer.Operation;
-    using IndustryTradeServer.Report600;
-    using IndustryTradeServer.Report600.RightReports;
     using ServerCommonLibrary.Common;
     using System;
     using System.Collections.Generic;

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 
 using System.Web;
 
-using CommonWebObject;
 
 using Galbenia.Web.Ajax;
+using Galbenia.Web.UI.Silverlight;
 using Galbenia.Web.Script;
 using Galbenia.Web.Configuration;
 using System.Data.SqlClient;

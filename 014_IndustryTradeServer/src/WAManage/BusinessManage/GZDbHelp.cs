@@ -496,7 +496,7 @@ namespace IndustryTradeServer.WAManage.BusinessManage
         ///         param[2]-endDate
         /// </param>
         /// <returns></returns>
-        public static DataTable GetSalaryPiece(object[] param)
+        public static DataTable GetSalaryPiece(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -924,7 +924,7 @@ namespace IndustryTradeServer.WAManage.BusinessManage
         /// </summary>
         /// <param name="param">Mode,TarYear,TarPersonIDSet,TarDptIDSet</param>
         /// <returns></returns>
-        public static DataTable P_SC_ExportBankData(object[] param)
+        public static DataTable P_SC_ExportBankData(params object[] param)
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {

@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using CommonLibrary.Common;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary;
 using System.Web;

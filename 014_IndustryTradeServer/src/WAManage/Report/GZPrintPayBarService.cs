@@ -5,7 +5,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Report;
 using CommonServer.Report;
 using IndustryTradeServer.WAManage.BusinessManage;
 

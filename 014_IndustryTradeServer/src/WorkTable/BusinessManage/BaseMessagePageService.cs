@@ -1,7 +1,6 @@
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
-using CommonLibrary.Common;
 
 namespace IndustryTradeServer.WorkTable.BusinessManage
 {

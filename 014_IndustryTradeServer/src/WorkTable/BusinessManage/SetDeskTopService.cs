@@ -11,7 +11,6 @@ using CommonServer.Report;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Busi; 
 
 namespace IndustryTradeServer.WorkTable.BusinessManage
 {

@@ -4,7 +4,6 @@ using System.Web;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using CommonServer.BusinessManage;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.WorkTable.BusinessManage

@@ -11,7 +11,6 @@ using CommonServer.Report;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Busi; 
 
 namespace IndustryTradeServer.WorkTable.Report
 {
@@ -28,7 +27,7 @@ namespace IndustryTradeServer.WorkTable.Report
 
         public override void GetDataSource()
         {
-            this.Context["dataSource"] = GetGridData(queryParams);
+            this.Context["dataSource"] = GetGridData((HashObject)queryParams);
         }
 
         protected override void SetQueryParams()

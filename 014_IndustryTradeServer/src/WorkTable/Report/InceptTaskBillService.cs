@@ -7,7 +7,6 @@ using CommonServer.Report;
 using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Base;
 using System.IO;
 
 namespace IndustryTradeServer.WorkTable.Report

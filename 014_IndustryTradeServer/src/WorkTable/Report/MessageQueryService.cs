@@ -6,8 +6,6 @@ using Galbenia.XiWa.Script;
 using Galbenia.Web.Ajax;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.View;
-using ServerCommonLibrary.Reports;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.WorkTable.Report

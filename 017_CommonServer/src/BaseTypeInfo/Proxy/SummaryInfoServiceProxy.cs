@@ -1,6 +1,5 @@
 using Carpa;
 using Carpa.Collections;
-using Carpa.Data.Command;
 using Carpa.Net;
 using CommonServer.BaseTypeInfo.Proxy;
 

@@ -1,5 +1,4 @@
 using Carpa.Collections;
-using Carpa.Resources;
 using Carpa.Net;
 
 namespace CommonServer.BaseTypeInfo.Proxy

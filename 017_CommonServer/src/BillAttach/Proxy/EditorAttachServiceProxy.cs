@@ -1,7 +1,6 @@
 namespace CommonServer.BillAttach.Proxy
 {
         using Carpa.Collections;
-        using Carpa.Model;
         using Carpa.Net;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Browser;
-using System.Windows.Resources;
 using Carpa.Net;
 using Carpa.Collections;
 

@@ -4,8 +4,6 @@ namespace CommonServer.CommonBox.Proxy
     using Carpa.Net;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using System.Xml.Serialization;
 
     /// <summary>

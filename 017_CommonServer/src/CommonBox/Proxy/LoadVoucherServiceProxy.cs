@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Validation;
 namespace CommonServer.CommonBox.Proxy {
 	/// <summary>
 	/// Proxy for the voucher loading service. GetData has only a callback overload, with no

@@ -1,13 +1,10 @@
 namespace CommonServer.CommonBox.Proxy
 {
     using Carpa.Collections;
-    using Carpa.Data;
     using Carpa.Net;
     using System.Collections;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using System.Xml.Serialization;
 
     /// <summary>

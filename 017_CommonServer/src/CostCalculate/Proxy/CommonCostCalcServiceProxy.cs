@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Validation;
 namespace CommonServer.CostCalculate.Proxy {
     /// <summary>
     /// Client proxy for the cost calculation service at the relative path given to the base

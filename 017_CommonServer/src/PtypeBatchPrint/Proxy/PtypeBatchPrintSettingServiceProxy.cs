@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections;
-using Carpa.Data.Common;
 using Carpa.Collections;
 using Carpa.Net;
 

@@ -3,7 +3,6 @@ using System.Collections;
 
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data.Command;
 
 namespace CommonServer.Selector.Proxy
 {

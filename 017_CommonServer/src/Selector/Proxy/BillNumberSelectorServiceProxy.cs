@@ -2,7 +2,6 @@ namespace CommonServer.Selector.Proxy {
 	using System;
 	using System.Collections;
 	using Carpa.Collections;
-	using Carpa.ComponentModel;
 	using Carpa.Net;
 	
 	/// <summary>

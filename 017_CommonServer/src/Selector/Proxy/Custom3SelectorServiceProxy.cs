@@ -1,6 +1,5 @@
 namespace CommonServer.Selector.Proxy {
 	using Carpa.Collections;
-	using Carpa.ComponentModel;
 	using Carpa.Net;
 	
 	/// <summary>

@@ -1,7 +1,6 @@
 namespace CommonServer.Selector.Proxy
 {
         using Carpa.Collections;
-        using Carpa.Model;
         using Carpa.Net;
 
     /// <summary>

@@ -3,7 +3,6 @@ namespace CommonServer.Selector.Proxy
         using System.Collections;
         using System.Collections.Generic;
         using Carpa.Collections;
-        using Carpa.Model;
         using Carpa.Net;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using Carpa.Net;
-using CommonServer.Query.Proxy;
 using Carpa.Collections;
 
 

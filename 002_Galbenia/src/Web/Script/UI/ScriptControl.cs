@@ -28,12 +28,6 @@ namespace Galbenia.Web.Script.UI
             get { return context; }
         }
 
-        /// <summary>Puts the control on a page.</summary>
-        public void SetPage(Page page)
-        {
-            context = page;
-        }
-
         protected abstract void InitScript();
 
         public virtual void RegisterInitScript(HtmlTextWriter writer)

@@ -1,5 +1,4 @@
 using System.Data;
-using CommonServer.Bills.BillPlugIn;
 using ServerCommonLibrary;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;

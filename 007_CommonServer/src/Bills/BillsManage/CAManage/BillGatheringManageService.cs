@@ -2,7 +2,6 @@ using System.Data;
 using System.Linq;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using CommonServer.Base.User;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
 

@@ -6,10 +6,6 @@ using Galbenia.Web.Script;
 
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.BillModels;
-using ServerCommonLibrary.BillModels.API;
-using ServerCommonLibrary.BillModels.BillType;
-using ServerCommonLibrary.BillModels.BillProcess;
 
 namespace CommonServer.Bills.BillsManage.SaleManage
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.BusiBase;
 using ServerCommonLibrary.Common;
 
 namespace CommonServer.Bills.BillsManage.SaleManage

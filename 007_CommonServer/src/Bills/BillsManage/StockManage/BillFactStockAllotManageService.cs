@@ -1,7 +1,6 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using CommonTools.Log;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
 

@@ -4,9 +4,7 @@ using Galbenia.Web.Script;
 using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Cache;
 using ServerCommonLibrary.Bills;
-using ServerCommonLibrary.ErrorLog;
 
 namespace CommonServer.Bills.BillsManage.StockManage
 {

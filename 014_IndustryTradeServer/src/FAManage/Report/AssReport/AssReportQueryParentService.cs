@@ -4,9 +4,7 @@ using Galbenia.Web.Script;
 using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Model;
 using IndustryTradeServer.FAManage.DAL.Report;
-using IndustryTradeServer.FAManage.ActivityPage;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport
 {

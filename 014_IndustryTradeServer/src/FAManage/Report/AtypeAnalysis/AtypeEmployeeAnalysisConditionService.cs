@@ -1,7 +1,6 @@
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using IndustryTradeServer.FAManage.IBusinessProcessor;
 using IndustryTradeServer.FAManage.DAL.Report;
 
 namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis

@@ -1,11 +1,9 @@
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 
-using IndustryTradeServer.FAManage.DAL.Report.AtypeAnalysis;
 using IndustryTradeServer.FAManage.Report;
 
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Consts;
 using ServerCommonLibrary.Proc;
 
 namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis {

@@ -1,6 +1,5 @@
 using System.Data;
 using Galbenia.Web.Ajax;
-using CommonServer.Business;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;
 

@@ -6,10 +6,8 @@ using System.Web.Services;
 using Galbenia.Web.Script;
 
 using CommonServer.Report;
-using CommonServer.Vchr;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Proc.Flow;
 using System.Data.SqlClient;
 using Galbenia.XiWa.Script;
 

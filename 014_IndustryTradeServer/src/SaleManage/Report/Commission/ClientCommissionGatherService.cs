@@ -6,11 +6,8 @@ using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 
 using CommonServer.Report;
-using CommonServer.Vchr;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Proc.Flow;
 using ServerCommonLibrary.Proc;
-using CommonServer.Public;
 
 namespace IndustryTradeServer.SaleManage.Report.Commission
 {

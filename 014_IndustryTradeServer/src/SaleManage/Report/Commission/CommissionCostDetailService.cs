@@ -7,7 +7,6 @@ using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 using Galbenia.Web;
 using CommonServer.Report;
-using ServerCommonLibrary.Constants;
 using System.Data.SqlClient;
 
 namespace IndustryTradeServer.SaleManage.Report.Commission

@@ -3,13 +3,9 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using CommonServer.Billes;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DataSource;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.DataSource.Report;
-using ServerCommonLibrary.DataSource.OperationReport;
 
 namespace IndustryTradeServer.SaleManage.Report.Commission
 {

@@ -4,7 +4,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Lang;
 using ServerCommonLibrary.Proc;
 using Galbenia.XiWa.Script;
 

@@ -3,7 +3,6 @@ using Galbenia.XiWa.Script;
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.DAO.GZDAO;
 
 namespace IndustryTradeServer.WAManage.BusinessManage.Data
 {
@@ -70,7 +69,7 @@ namespace IndustryTradeServer.WAManage.BusinessManage.Data
         [WebMethod, NeedSyncProxy]
         public DataRow GetSalaryPieceByID(int id)
         {
-            return ServerCommonLibrary.DAO.GZDAO.GZDbHelp.GetSalaryPieceByID(id);
+            return GZDbHelp.GetSalaryPieceByID(id);
         }
         #endregion
 

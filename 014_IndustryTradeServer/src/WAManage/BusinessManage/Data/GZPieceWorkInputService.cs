@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using System.Data;
-using ServerCommonLibrary.Entity;
 
 namespace IndustryTradeServer.WAManage.BusinessManage.Data
 {

@@ -5,9 +5,6 @@ using Galbenia.Web;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.Bus;
-using ServerCommonLibrary.Common.DataClass;
-using ServerCommonLibrary.DataAccess;
 using System.Collections;
 
 namespace IndustryTradeServer.WAManage.BusinessManage.Pay

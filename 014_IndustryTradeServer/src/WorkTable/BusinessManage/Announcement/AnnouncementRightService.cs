@@ -4,7 +4,6 @@ using System.Collections;
 using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using IndustryTradeServer.UtilityClass;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.OnlineVerify;
 using ServerCommonLibrary.Common;

@@ -1,5 +1,4 @@
 using System.Data;
-using ServerCommonLibrary.BusinessLogic;
 using Galbenia.Web.Ajax;
 
 namespace IndustryTradeServer.WorkTable.BusinessManage.Announcement

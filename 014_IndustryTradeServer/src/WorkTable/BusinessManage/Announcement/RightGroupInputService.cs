@@ -1,4 +1,3 @@
-using CommonServer.Proc;
 using Galbenia.Web.Ajax;
 using ServerCommonLibrary.Common;
 using Galbenia.Web.Script;

@@ -7,7 +7,6 @@ using Galbenia.XiWa;
 using Galbenia.XiWa.Script;
 using CommonServer.Report;
 using ServerCommonLibrary;
-using ServerCommonLibrary.Busi;
 using ServerCommonLibrary.Proc;
 using ServerCommonLibrary.Common;
 

@@ -5,11 +5,9 @@ using System.Collections.Generic;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Report;
 using System.Collections;
 using ServerCommonLibrary.Proc;
 using CommonServer.Report;
-using ServerCommonLibrary.ReportCore;
 #endregion
 
 namespace IndustryTradeServer.WorkTable.BusinessManage.Memorandum
@@ -20,7 +18,7 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Memorandum
 			 {
 				 this.SetQueryParams();
 				 this.Context["queryParams"] = queryParams;
-				 this.Context["dataSource"] = this.GetDataSource(queryParams);
+				 this.Context["dataSource"] = this.GetDataSource((HashObject)queryParams);
 			 }
 			
 		 	 protected override void SetQueryParams()

@@ -7,7 +7,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
 
-using ServerCommonLibrary.AppAccess;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

@@ -5,7 +5,6 @@ using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using System.Linq;
 using System.Data;
-using ServerCommonLibrary.BusinessLogic;
 
 namespace IndustryTradeServer.WorkTable.BusinessManage.OABaseInfo
 {

@@ -8,7 +8,6 @@ using System.Data;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 using CommonServer;
-using CommonServer.Common.SpAccess;
 
 namespace IndustryTradeServer.WorkTable.BusinessManage.OABaseInfo
 {

@@ -10,8 +10,8 @@ using System.Text;
 using Carpa;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
+using Galbenia.Web.UI.Silverlight;
 
-using ServerCommonLibrary.AppAccess;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
 

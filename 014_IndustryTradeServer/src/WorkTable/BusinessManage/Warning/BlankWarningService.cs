@@ -3,7 +3,6 @@ using System.Data;
 using ServerCommonLibrary.Proc;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
-using IndustryTradeServer.UtilityClass;
 using CommonServer.Report;
 using ServerCommonLibrary.Common;
 

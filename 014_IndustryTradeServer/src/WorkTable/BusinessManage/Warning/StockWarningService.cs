@@ -2,12 +2,9 @@ using System;
 using System.Linq;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script;
-using IndustryTradeServer.Common;
 using ServerCommonLibrary.Common;
 using System.Data;
 using CommonServer.Report;
-using CommonServer.Taxasset.SecurityMgr;
-using IndustryTradeServer.IndustryTradeSecurityMgr.Authority;
 
 namespace IndustryTradeServer.WorkTable.BusinessManage.Warning
 {

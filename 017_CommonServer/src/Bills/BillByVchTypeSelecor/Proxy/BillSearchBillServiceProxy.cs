@@ -1,6 +1,5 @@
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Validation;
 namespace CommonServer.Bills.BillByVchTypeSelecor.Proxy {
 	/// <summary>
 	/// All operations come from BaseBillSelectorServiceProxy; this class only points them at the

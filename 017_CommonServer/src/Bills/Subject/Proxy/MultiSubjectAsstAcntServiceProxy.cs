@@ -1,7 +1,6 @@
 using System;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Validation;
 namespace CommonServer.Bills.Subject.Proxy {
 	/// <summary>
 	/// Proxy for saving multi-subject auxiliary accounting.

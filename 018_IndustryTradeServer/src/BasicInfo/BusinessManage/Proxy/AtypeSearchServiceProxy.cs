@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Collections;
 using Carpa.Net;
-using CommonServer.BasicData;
 namespace IndustryTradeServer.BasicInfo.BusinessManage.Proxy
 {
 	/// <summary>辅助账结构查询服务的代理类</summary>

@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Net;
-using Carpa.Soa.Client;
 using Carpa.Collections;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 

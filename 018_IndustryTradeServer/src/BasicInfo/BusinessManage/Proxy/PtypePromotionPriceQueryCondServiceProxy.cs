@@ -1,5 +1,4 @@
 using Carpa.Net;
-using CommonServer.Query.Proxy;
 
 
 namespace IndustryTradeServer.BasicInfo.BusinessManage.Proxy

@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Collections;
 using Carpa.Net;
-using CommonServer.BasicData;
 namespace IndustryTradeServer.BasicInfo.Report.Proxy
 {
 	/// <summary>往来单位列表服务的代理类</summary>

@@ -1,7 +1,5 @@
 using Carpa.Collections;
-using Carpa.Data;
 using Carpa.Net;
-using Carpa.Utility;
 using CommonServer.Report.Proxy;
 
 namespace IndustryTradeServer.BasicInfo.Report.Proxy

@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Collections;
 using Carpa.Net;
-using CommonServer.BasicData;
 namespace IndustryTradeServer.BuyManage.BusinessManage.Proxy
 {
 	/// <summary>通用质检报告服务的代理类</summary>

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Windows;
 using System.Windows.Browser;
-using Carpa.Silverlight.Runtime;
-using IndustryTradeServer.CommonServer.Report.Proxy;
+using CommonServer.Report.Proxy;
 using Carpa.Net;
 
 namespace IndustryTradeServer.BuyManage.Report.Proxy

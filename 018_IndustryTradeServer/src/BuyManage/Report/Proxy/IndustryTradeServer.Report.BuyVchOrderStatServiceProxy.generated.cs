@@ -1,7 +1,6 @@
 using CommonServer.Report.Proxy;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Utility;
 
 namespace IndustryTradeServer.BuyManage.Report.Proxy
 {

@@ -1,18 +1,8 @@
 using System;
-using System.ComponentModel.Composition;
 using System.Windows;
-using Carpa.Data;
-using Carpa.Silverlight;
-using Carpa.Silverlight.Server;
-using Carpa.Data.Persistent;
-using System.Windows.Ria.Data;
 using System.Windows.Controls;
-using Carpa.Utility;
 using Carpa.Collections;
-using Carpa.Data.Orm;
-using Carpa.Data.Orm.Criterion;
 using Carpa.Net;
-using IndustryTradeServer.CAManage.Bills.Web;
 
 
 namespace IndustryTradeServer.CAManage.Bills.Proxy

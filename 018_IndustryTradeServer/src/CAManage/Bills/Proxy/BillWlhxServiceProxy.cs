@@ -1,9 +1,8 @@
 using System.Collections;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Resource.PackageManage;
 
-using IndustryTradeServer.CommonServer.Bills.Proxy;
+using CommonServer.Bills.Proxy;
 
 namespace IndustryTradeServer.CAManage.Bills.Proxy
 {

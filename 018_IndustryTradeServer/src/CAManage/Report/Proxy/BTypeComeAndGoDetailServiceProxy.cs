@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Browser;
-using Carpa.Silverlight.Runtime;
 using Carpa.Net;
 
 namespace IndustryTradeServer.CAManage.Report.Proxy

@@ -1,6 +1,4 @@
 using Carpa.Collections;
-using Carpa.Data;
-using Galbenia.Serialization;
 
 
 using CommonServer.Report.Proxy;

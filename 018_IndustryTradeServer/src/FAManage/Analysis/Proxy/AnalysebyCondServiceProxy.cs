@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Windows;
 using System.Windows.Browser;
-using Carpa.Silverlight.Runtime;
 using Carpa.Net;
 
 

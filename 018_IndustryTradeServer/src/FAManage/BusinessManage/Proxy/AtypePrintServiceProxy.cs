@@ -1,10 +1,6 @@
 using System;
 using Carpa.Net;
-using System.ServiceModel.DomainServices.Client;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Linq;
-using Carpa.Data.Store;
 
 using IndustryTradeServer.FAManage.Common.Proxy;
 

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Carpa.Net;
-using System.ServiceModel.DomainServices.Client;
 using System.Collections;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Linq;
-using Carpa.Data.Store;
 
 
 

@@ -1,9 +1,7 @@
 using System;
 
 using Carpa.Collections;
-using Galbenia.Serialization;
 using Carpa.Net;
-using Carpa.Utility;
 using IndustryTradeServer.FAManage.Common.Proxy;
 
 namespace IndustryTradeServer.FAManage.BusinessManage.Proxy

@@ -12,7 +12,6 @@ namespace IndustryTradeServer.FAManage.BusinessManage.Proxy
     using IndustryTradeServer.FAManage.Common.Proxy;
     using Carpa.Collections;
     using Carpa.Net;
-    using IndustryTradeServer.FAManage.Common.ServerCtrl;
     
     /// <summary>
     /// 凭证列表服务

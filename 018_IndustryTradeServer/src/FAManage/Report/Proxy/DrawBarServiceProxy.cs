@@ -1,5 +1,4 @@
 using Carpa.Net;
-using Carpa.Resource.PackageManage;
 
 namespace IndustryTradeServer.FAManage.Report.Proxy
 {

@@ -1,6 +1,5 @@
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Resource.PackageManage;
 
 using IndustryTradeServer.FAManage.Common.Proxy;
 

@@ -3,7 +3,6 @@ namespace IndustryTradeServer.FAManage.Report.Proxy
     using IndustryTradeServer.FAManage.Common.Proxy;
     using Carpa.Collections;
     using Carpa.Net;
-    using IndustryTradeServer.FAManage.Common.ServerCtrl;
     
     /// <summary>
     /// Proxy bound only to its service path. It adds no calls beyond those inherited from its base

@@ -4,7 +4,6 @@ namespace IndustryTradeServer.FAManage.Report.Proxy
     using IndustryTradeServer.FAManage.Common.Proxy;
     using Carpa.Collections;
     using Carpa.Net;
-    using IndustryTradeServer.FAManage.Common.ServerCtrl;
     
     /// <summary>
     /// Client proxy for the cash-flow opening balance service. Every call is forwarded by name to

@@ -1,7 +1,5 @@
 using Carpa.Collections;
-using Galbenia.Serialization;
 using Carpa.Net;
-using Carpa.Utility;
 
 
 namespace IndustryTradeServer.FAManage.Report.Proxy

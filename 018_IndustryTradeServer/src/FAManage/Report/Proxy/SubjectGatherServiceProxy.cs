@@ -1,6 +1,5 @@
 using System.Collections;
 using Carpa.Collections;
-using Carpa.Data;
 using Carpa.Net;
 using IndustryTradeServer.FAManage.Common.Proxy;
 

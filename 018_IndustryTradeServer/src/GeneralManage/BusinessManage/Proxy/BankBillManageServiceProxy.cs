@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Browser;
 using Carpa.Collections;
-using Carpa.Utility;
-using Carpa.Silverlight.Runtime;
 using Carpa.Net;
 using IndustryTradeServer.GeneralManage.Report.Proxy;
 

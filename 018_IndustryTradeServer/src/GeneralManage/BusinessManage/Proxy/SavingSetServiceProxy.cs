@@ -3,8 +3,6 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage.Proxy
 	using System;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Ink;
-	using System.Windows.Media.Animation;
 	using Carpa;
 	using Carpa.Net;
 	using Carpa.Collections;

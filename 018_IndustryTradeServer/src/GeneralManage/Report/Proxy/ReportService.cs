@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 
 using Carpa.Collections;
-using Galbenia.Serialization;
 using Carpa.Net;
-using Carpa.Utility;
 
 namespace IndustryTradeServer.GeneralManage.Report.Proxy
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Resource.PackageManage;
 
 namespace IndustryTradeServer.PAManage.BusinessManage.Proxy
 {

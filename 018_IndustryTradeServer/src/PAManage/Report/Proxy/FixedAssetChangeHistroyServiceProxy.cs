@@ -1,6 +1,5 @@
 using Carpa.Collections;
 using Carpa.Net;
-using Galbenia.Serialization.Json;
 namespace IndustryTradeServer.PAManage.Report.Proxy {
     public class FixedAssetChangeHistroyServiceProxy : IndustryTradeServer.PAManage.BusinessManage.Proxy.FixedAssetBaseServiceProxy {
          public FixedAssetChangeHistroyServiceProxy()

@@ -1,6 +1,5 @@
 using System.Collections;
 using Carpa.Collections;
-using Carpa.Data;
 using Carpa.Net;
 
 namespace IndustryTradeServer.ReportManage.Report.Proxy

@@ -2,7 +2,6 @@ namespace IndustryTradeServer.ReportManage.Report.Proxy
 {
     using Carpa.Net;
     using Carpa.Collections;
-    using Carpa.Data;
 
     /// <summary>
     /// Flow-account report for CType; its calls come from WaterAcountBaseServiceProxy, and only the

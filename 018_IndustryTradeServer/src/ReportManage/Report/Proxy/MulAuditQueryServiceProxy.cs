@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Carpa.Collections;
 using Carpa.Net;
-using Galbenia.Serialization.Json;
 
 
 namespace IndustryTradeServer.ReportManage.Report.Proxy

@@ -1,10 +1,6 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls.Base;
-using Carpa.Utility;
 using System.Collections;
-using CommonServer.Bills.Server;
-using CommonServer.Report.Server;
 using CommonServer.Report.Proxy;
 
 namespace IndustryTradeServer.ReportManage.Report.Proxy

@@ -3,8 +3,6 @@ namespace IndustryTradeServer.ReportManage.Report.Proxy
 	using System;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Ink;
-	using System.Windows.Media.Animation;
 	using System.Collections;
 	using Carpa;
 	using Carpa.Net;

@@ -1,10 +1,9 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data;
 
 namespace IndustryTradeServer.ReportManage.Report.Proxy
 {
-    public partial class InvoicePtypeServiceProxy : IndustryTradeServer.CommonServer.Report.Proxy.DetailReportParentServiceProxy
+    public partial class InvoicePtypeServiceProxy : CommonServer.Report.Proxy.DetailReportParentServiceProxy
     {
         /// <summary>
         /// Only the service path is set; every report call comes from the base proxy.
@@ -15,7 +14,7 @@ namespace IndustryTradeServer.ReportManage.Report.Proxy
 
     }
 
-    public partial class BuyAndSaleDetailServiceProxy : IndustryTradeServer.CommonServer.Report.Proxy.DetailReportParentServiceProxy
+    public partial class BuyAndSaleDetailServiceProxy : CommonServer.Report.Proxy.DetailReportParentServiceProxy
     {
         /// <summary>
         /// Same pattern: the base proxy supplies the calls for this service path.

@@ -2,7 +2,6 @@ namespace IndustryTradeServer.SaleManage.Bills.Proxy
 {
     using Carpa.Net;
     using Carpa.Collections;
-    using Carpa.Data;
     using CommonServer.Bills.Proxy;
 
     /// <summary>

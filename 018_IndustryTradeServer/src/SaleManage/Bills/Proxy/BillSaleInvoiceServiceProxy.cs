@@ -1,13 +1,12 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data;
 
 namespace IndustryTradeServer.SaleManage.Bills.Proxy
 {
     /// <summary>
     /// 销售开票
     /// </summary>
-    public partial class BillSaleInvoiceServiceProxy : IndustryTradeServer.CommonServer.Bills.Proxy.BillParentServiceProxy
+    public partial class BillSaleInvoiceServiceProxy : CommonServer.Bills.Proxy.BillParentServiceProxy
     {
         /// <summary>
         /// Bill calls come from the bill base proxy; LoadOtherBill is added here.

@@ -3,7 +3,6 @@ namespace IndustryTradeServer.SaleManage.Bills.Proxy
     using System.Collections.Generic;
     using Carpa.Net;
     using Carpa.Collections;
-    using Carpa.Data;
     using CommonServer.Bills.Proxy;
 
     /// <summary>

@@ -2,7 +2,6 @@ namespace IndustryTradeServer.SaleManage.BusinessManage.Proxy
 {
     using Carpa.Net;
     using Carpa.Collections;
-    using Carpa.Data;
 
 
     /// <summary>

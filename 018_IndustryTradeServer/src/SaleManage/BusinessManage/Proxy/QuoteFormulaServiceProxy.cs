@@ -1,7 +1,5 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls.Base;
-using Carpa.Utility;
 using System.Collections;
 
 namespace IndustryTradeServer.SaleManage.BusinessManage.Proxy

@@ -1,4 +1,4 @@
-using IndustryTradeServer.CommonServer.Report.Proxy;
+using CommonServer.Report.Proxy;
 
 
 namespace IndustryTradeServer.SaleManage.Report.Proxy {

@@ -1,6 +1,3 @@
-using Carpa.Data;
-using Carpa.Data.Model;
-using Carpa.Data.Service;
 using Carpa.Collections;
 using Carpa.Net;
 

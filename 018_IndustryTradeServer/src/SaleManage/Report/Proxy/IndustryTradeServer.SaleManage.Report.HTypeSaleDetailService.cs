@@ -1,7 +1,4 @@
-using System.ServiceModel;
 using Carpa.Net;
-using Carpa.Runtime.Serialization;
-using Carpa.Data;
 using Carpa.Collections;
 using CommonServer.Report.Proxy;
 namespace IndustryTradeServer.SaleManage.Report.Proxy {

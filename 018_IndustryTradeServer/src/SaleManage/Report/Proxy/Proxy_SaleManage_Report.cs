@@ -1,11 +1,6 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls.Base;
-using Carpa.Utility;
-using CommonServer.Bills.Server;
-using CommonServer.Report.Server;
 using CommonServer.Report.Proxy;
-using CommonServer.XtSetingManage;
 
 namespace IndustryTradeServer.SaleManage.Report.Proxy
 {

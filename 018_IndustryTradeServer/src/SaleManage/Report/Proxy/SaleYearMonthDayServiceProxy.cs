@@ -1,13 +1,12 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data;
 
 namespace IndustryTradeServer.SaleManage.Report.Proxy
 {
     /// <summary>
     /// 销售年月日统计报表
     /// </summary>
-    public partial class SaleYearMonthDayServiceProxy : IndustryTradeServer.CommonServer.Report.Proxy.DetailReportParentServiceProxy
+    public partial class SaleYearMonthDayServiceProxy : CommonServer.Report.Proxy.DetailReportParentServiceProxy
     {
         /// <summary>
         /// Report calls come from the base proxy; GetMaxYear and GetMinYear are added here.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CommonServer.Bills.Proxy;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.ServiceModel;
 
 namespace IndustryTradeServer.StockManage.Bills.Proxy
 {

@@ -1,13 +1,12 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data;
 
 namespace IndustryTradeServer.StockManage.Bills.Proxy
 {
     /// <summary>
     /// 现存量初始化
     /// </summary>
-    public partial class BillIniFactStockServiceProxy : IndustryTradeServer.CommonServer.Bills.Proxy.BillParentServiceProxy
+    public partial class BillIniFactStockServiceProxy : CommonServer.Bills.Proxy.BillParentServiceProxy
     {
         /// <summary>
         /// Bill calls come from the bill base proxy; this constructor only picks the service path.

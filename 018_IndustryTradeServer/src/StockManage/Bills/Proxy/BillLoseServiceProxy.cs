@@ -1,7 +1,6 @@
 using CommonServer.Bills.Proxy;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.ServiceModel;
 
 namespace IndustryTradeServer.StockManage.Bills.Proxy
 {

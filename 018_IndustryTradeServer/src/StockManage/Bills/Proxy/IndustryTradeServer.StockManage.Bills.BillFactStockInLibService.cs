@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.ServiceModel;
 using Carpa.Net;
-using Carpa.Runtime.Serialization;
-using Carpa.Data;
 using Carpa.Collections;
 using CommonServer.Bills.Proxy;
 namespace IndustryTradeServer.StockManage.Bills.Proxy {

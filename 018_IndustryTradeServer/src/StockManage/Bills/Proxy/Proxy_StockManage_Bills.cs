@@ -1,9 +1,6 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls.Base;
-using Carpa.Utility;
 using System.Collections;
-using CommonServer.Bills.Server;
 using CommonServer.Bills.Proxy;
 
 namespace IndustryTradeServer.StockManage.Bills.Proxy

@@ -1,5 +1,4 @@
 using System;
-using Carpa.Data.Bill;
 using Carpa.Collections;
 using Carpa.Net;
 using CommonServer.Report.Proxy;

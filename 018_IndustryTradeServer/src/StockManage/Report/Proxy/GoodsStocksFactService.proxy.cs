@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Aide;
 using Carpa.Net;
 
 namespace IndustryTradeServer.StockManage.Report.Proxy{

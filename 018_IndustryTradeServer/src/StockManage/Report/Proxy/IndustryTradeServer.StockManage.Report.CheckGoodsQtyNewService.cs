@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.ServiceModel;
 using Carpa.Net;
-using Carpa.Runtime.Serialization;
-using Carpa.Data;
 using Carpa.Collections;
 using CommonServer.Report.Proxy;
 namespace IndustryTradeServer.StockManage.Report.Proxy {

@@ -1,12 +1,7 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls.Base;
-using Carpa.Utility;
 using System.Collections;
-using CommonServer.Bills.Server;
-using CommonServer.Report.Server;
 using CommonServer.Report.Proxy;
-using CommonServer.XtSetingManage;
 
 namespace IndustryTradeServer.StockManage.Report.Proxy
 {

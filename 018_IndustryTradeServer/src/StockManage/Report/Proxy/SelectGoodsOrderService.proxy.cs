@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Aide;
 using Carpa.Net;
 
 namespace IndustryTradeServer.StockManage.Report.Proxy{

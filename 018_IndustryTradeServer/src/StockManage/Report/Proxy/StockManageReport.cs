@@ -1,7 +1,6 @@
 using System.Collections;
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data;
 
 namespace IndustryTradeServer.StockManage.Report.Proxy
 {
@@ -29,7 +28,7 @@ public void TransFormula (string txtString, WebServiceSucceedEventHandler<string
     /// <summary>
     /// 明细账报表
     /// </summary>
-    public partial class StockNumberDetailServiceProxy : IndustryTradeServer.CommonServer.Report.Proxy.DetailReportParentServiceProxy
+    public partial class StockNumberDetailServiceProxy : CommonServer.Report.Proxy.DetailReportParentServiceProxy
     {
         /// <summary>
         /// Only the service path is set here; all report calls come from the base proxy.
@@ -43,7 +42,7 @@ public void TransFormula (string txtString, WebServiceSucceedEventHandler<string
     /// <summary>
     /// 批次有效期统计表
     /// </summary>
-    public partial class StockBatchNumberQuntityGatherServiceProxy : IndustryTradeServer.CommonServer.Report.Proxy.GatherReportParentServiceProxy
+    public partial class StockBatchNumberQuntityGatherServiceProxy : CommonServer.Report.Proxy.GatherReportParentServiceProxy
     {
         /// <summary>
         /// Like the other report proxies, this one only binds the base gather-report calls to this

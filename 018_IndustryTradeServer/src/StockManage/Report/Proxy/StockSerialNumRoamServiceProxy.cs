@@ -3,7 +3,6 @@
 namespace IndustryTradeServer.StockManage.Report.Proxy {
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Declares only the service address. All calls come from DetailReportParentServiceProxy.

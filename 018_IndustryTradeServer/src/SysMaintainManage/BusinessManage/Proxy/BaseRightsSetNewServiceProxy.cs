@@ -5,7 +5,6 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy {
     using System;
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Proxy for setting base access rights. Most calls take a char cMode, which is sent unchanged

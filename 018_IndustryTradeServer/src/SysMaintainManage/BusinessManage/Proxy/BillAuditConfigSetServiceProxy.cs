@@ -3,7 +3,6 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy
     using System.Collections.Generic;
     using Carpa.Net;
     using Carpa.Collections;
-    using Carpa.Data;
 
 
     /// <summary>

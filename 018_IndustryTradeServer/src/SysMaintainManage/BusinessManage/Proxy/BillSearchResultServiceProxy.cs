@@ -3,7 +3,6 @@
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy {
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Proxy for the document search result page.

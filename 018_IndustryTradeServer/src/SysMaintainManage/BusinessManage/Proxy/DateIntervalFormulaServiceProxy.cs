@@ -3,7 +3,6 @@
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy {
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Proxy for reading and saving date interval formulas on voucher columns.

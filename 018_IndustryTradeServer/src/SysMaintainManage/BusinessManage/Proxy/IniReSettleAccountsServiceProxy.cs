@@ -2,7 +2,6 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy
 {
     using Carpa.Net;
     using Carpa.Collections;
-    using Carpa.Data;
 
 
 

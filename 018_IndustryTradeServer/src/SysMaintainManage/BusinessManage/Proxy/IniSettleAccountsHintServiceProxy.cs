@@ -3,7 +3,6 @@
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy {
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Declares only the service address. Any calls come from PageServiceProxy.

@@ -1,7 +1,5 @@
 using System.Windows;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Aide;
 using Carpa.Net;
 
 namespace IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy{

@@ -5,7 +5,6 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy {
     using System;
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Proxy for the year-end closing page. It covers the steps the page drives in turn: check,

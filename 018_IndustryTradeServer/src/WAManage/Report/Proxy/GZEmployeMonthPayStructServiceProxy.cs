@@ -3,7 +3,6 @@
 namespace IndustryTradeServer.WAManage.Report.Proxy {
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Report proxy built on DetailReportParentServiceProxy, so the shared detail report calls come

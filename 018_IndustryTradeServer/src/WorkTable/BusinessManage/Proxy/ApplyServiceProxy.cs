@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Net;
-using Carpa.Soa.Client;
 using Carpa.Collections;
 using IndustryTradeServer.WorkTable.BusinessManage.Proxy;
 

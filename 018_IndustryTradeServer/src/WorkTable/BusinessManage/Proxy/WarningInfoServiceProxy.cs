@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Collections;
 using Carpa.Net;
-using CommonServer.BasicData;
 namespace IndustryTradeServer.WorkTable.BusinessManage.Proxy
 {
 	/// <summary>预警提示页面后台服务接口</summary>

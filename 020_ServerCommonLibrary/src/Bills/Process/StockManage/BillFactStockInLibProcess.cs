@@ -16,12 +16,25 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			base(dbHelper, ABillProcessParams)
 		{
 		}
+		/// <summary>
+		/// The bill's procedure of an operation (Save, Audit, UnAudit, Draft).
+		/// </summary>
+		protected virtual string ProcName(string AOperation)
+		{
+			return "P_Bill_" + AOperation + "_FactStockInLib";
+		}
+
+		protected virtual IHashObject CheckBillData(DbHelper dbHelper)
+		{
+			return BillCheckFunc.CheckBillFactStockInLib(dbHelper, FBillProcessParams);
+		}
+
 		public override DefaultRetData CheckBill(DbHelper dbHelper)
 		{
 
 			DefaultRetData ret = new DefaultRetData();
 
-			IHashObject result = BillCheckFunc.CheckBillFactStockInLib(dbHelper, FBillProcessParams);
+			IHashObject result = CheckBillData(dbHelper);
 
 			if (this.HasErrMsg(result))
 			{
@@ -44,7 +57,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddParameter("@SNXML", FBillProcessParams.SerialNoDetailXml);
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_Save_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("Save"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 			return ret;
 		}
@@ -63,7 +76,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddParameter("@SNXML", FBillProcessParams.SerialNoDetailXml);
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_Save_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("Save"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 			return ret;
 		}
@@ -82,7 +95,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddParameter("@SNXML", FBillProcessParams.SerialNoDetailXml);
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_Save_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("Save"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 			return ret;
 		}
@@ -101,7 +114,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddParameter("@SNXML", FBillProcessParams.SerialNoDetailXml);
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_UnAudit_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("UnAudit"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 			return ret;
 		}
@@ -120,7 +133,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddParameter("@SNXML", FBillProcessParams.SerialNoDetailXml);
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_UnAudit_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("UnAudit"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 			return ret;
 
@@ -141,7 +154,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_UnAudit_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("UnAudit"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 			return ret;
 		}
@@ -159,7 +172,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddParameter("@FactGoodsXML", FBillProcessParams.StocksXml);
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_Audit_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("Audit"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 
 
@@ -199,7 +212,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddParameter("@FactGoodsXML", FBillProcessParams.StocksXml);
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_Audit_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("Audit"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 
 			return ret;
@@ -219,7 +232,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_Audit_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("Audit"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 
 			if (ret.retCode > 0)
@@ -261,7 +274,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddParameter("@FactGoodsXML", FBillProcessParams.StocksXml);
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_Audit_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("Audit"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 
 			if (ret.retCode > 0)
@@ -300,7 +313,7 @@ namespace ServerCommonLibrary.Bills.Process.StockManage
 			dbHelper.AddInputOutputParameter("@ErrorMessage", "");
 
 
-			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue("P_Bill_Draft_FactStockInLib", out retValue);
+			ret.retCode = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName("Draft"), out retValue);
 			ret.errMessage = retValue.GetValue<string>("@ErrorMessage", "");
 			return ret;
 

@@ -7,7 +7,6 @@ using ServerCommonLibrary.Common;
 using IndustryTradeServer.FAManage.DAL.Report;
 using System.Data.SqlClient;
 using System.Data;
-using IndustryTradeServer.FAManage.Component;
 
 using ServerCommonLibrary;
 namespace IndustryTradeServer.FAManage.Report.AssReport.DepartmentReport

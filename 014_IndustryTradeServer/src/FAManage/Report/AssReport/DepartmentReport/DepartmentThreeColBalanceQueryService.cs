@@ -6,7 +6,6 @@ using Galbenia.XiWa.Script;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Proc;
-using ServerCommonLibrary.Common.Procs;
 using IndustryTradeServer.FAManage.Common;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.DepartmentReport

@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 
 using ServerCommonLibrary;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Common.DalMain;
 
 using IndustryTradeServer.FAManage.DAL.Report;
 

@@ -3,11 +3,7 @@ using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 
 
-using IndustryTradeServer.FAManage.DAL.Report.AssReport.EmployeeReport;
 using ServerCommonLibrary.Proc;
-using IndustryTradeServer.GeneralManage.DALACDC.BaseData.Customer;
-using ServerCommonLibrary.Data.Schema.Models.Cw;
-using ServerCommonLibrary.Lang;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport
 {

@@ -2,7 +2,6 @@ using System.Data;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.DAL.Report;
-using IndustryTradeServer.FAManage.BLL.Report;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport
 {

@@ -1,16 +1,11 @@
 using Galbenia.Web.Ajax;
-using CommonServer.Business;
 using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.Common;
-using IndustryTradeServer.FAManage.DAL.Query;
-using IndustryTradeServer.FAManage.Report.Base;
 using IndustryTradeServer.FAManage.DAL.Report;
 using ServerCommonLibrary.Common;
-using CommonServer.Util;
 using CommonServer;
 using Galbenia.Web;
 using CommonServer.Report;
-using CommonServer.Report.Base;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport
 {

@@ -1,7 +1,5 @@
 using Galbenia.Web.Ajax;
-using CommonServer.Business;
 using Galbenia.Web.Script;
-using IndustryTradeServer.FAManage.Report.Base;
 namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport
 {
     /// <summary>

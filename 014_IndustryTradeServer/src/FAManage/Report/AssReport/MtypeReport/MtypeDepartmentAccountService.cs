@@ -2,7 +2,6 @@ using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.DAL.Report;
 using ServerCommonLibrary.Common;
-using IndustryTradeServer.FAManage.Model.Report;
 using ServerCommonLibrary;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport

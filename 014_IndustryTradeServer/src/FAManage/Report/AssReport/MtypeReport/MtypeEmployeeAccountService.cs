@@ -1,6 +1,5 @@
 using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
-using IndustryTradeServer.FAManage.IBusinessProcessor;
 namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport
 {
     /// <summary>

@@ -5,7 +5,6 @@ using Galbenia.Web.Script;
 
 using IndustryTradeServer.FAManage.DAL.Report;
 
-using ServerCommonLibrary.Accessor;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.VendorReport {

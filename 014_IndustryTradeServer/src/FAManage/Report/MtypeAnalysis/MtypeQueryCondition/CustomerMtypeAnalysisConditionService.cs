@@ -3,8 +3,6 @@ using Galbenia.Web.Script;
 using IndustryTradeServer.FAManage.DAL.Report;
 using ServerCommonLibrary.Bills;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Model;
-using ServerCommonLibrary.Logger;
 
 namespace IndustryTradeServer.FAManage.Report.MtypeAnalysis.MtypeQueryCondition
 {

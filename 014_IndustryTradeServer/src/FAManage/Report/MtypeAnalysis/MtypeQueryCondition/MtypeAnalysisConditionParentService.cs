@@ -8,7 +8,6 @@ namespace IndustryTradeServer.FAManage.Report.MtypeAnalysis.MtypeQueryCondition
     using Galbenia.Web.Ajax;
     using Galbenia.Web.Script;
 
-    using CommonServer.Global;
     using IndustryTradeServer.FAManage.Common;
     using IndustryTradeServer.FAManage.DAL.Report;
     using ServerCommonLibrary.Common;

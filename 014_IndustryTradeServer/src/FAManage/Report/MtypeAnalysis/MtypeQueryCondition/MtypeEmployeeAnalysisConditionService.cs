@@ -1,12 +1,10 @@
 #region
 
 using IndustryTradeServer.FAManage.DAL.Report;
-using ServerCommonLibrary.DAL;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using System.Data;
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.EnumType;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using System.Data;
-using CommonServer.Business;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using ServerCommonLibrary.Common;

@@ -3,8 +3,6 @@ using Galbenia.Web.Script;
 using Galbenia.Web.Ajax;
 
 using ServerCommonLibrary.Common;
-using IndustryTradeServer.SaleManage.Utilities;
-using ServerCommonLibrary.Lang;
 
 namespace IndustryTradeServer.FAManage.Report.MtypeAnalysis.MtypeQueryCondition
 {

@@ -1,6 +1,5 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data.Command;
 using CommonServer.Bills.BillsManage.Proxy;
 
 namespace CommonServer.Bills.BillsManage.SaleManage.Proxy

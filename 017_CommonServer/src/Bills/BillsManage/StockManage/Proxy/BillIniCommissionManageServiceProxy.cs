@@ -1,6 +1,5 @@
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Validation;
 namespace CommonServer.Bills.BillsManage.StockManage.Proxy {
 	/// <summary>
 	/// Inherits the BillManageServiceProxy operations but uses its own service path, so inherited

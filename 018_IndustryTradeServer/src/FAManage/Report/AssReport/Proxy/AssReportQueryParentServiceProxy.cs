@@ -1,27 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ServiceModel;
-using System.ServiceModel.DomainServices.Client;
-using System.ServiceModel.DomainServices.Client.ApplicationServices;
-using System.ServiceModel.DomainServices.Client.Web;
-using System.ServiceModel.DomainServices.Hosting;
-using System.ServiceModel.DomainServices.Server;
-using System.ServiceModel.Web.Carpa;
 using Carpa.Collections;
-using Carpa.Entities;
-using Carpa.Entities.Basic;
-using Carpa.Entities.Expand;
-using Carpa.Entities.Reports.Tables;
 using Carpa.Net;
-using Silver;
-using CommonServer.BasicInfo;
-using CommonServer.FinancialManagement;
 using CommonServer.Report;
-using Carpa.Entities.Basic.Enums;
 using IndustryTradeServer.FAManage.Report.Proxy;
-using Carpa.Utility;
-using IndustryTradeServer.FAManage.Report.AssReport.Domain.Model.Entities;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.Proxy {
     /// <summary>

@@ -12,7 +12,6 @@ namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy
     using IndustryTradeServer.FAManage.Common.Proxy;
     using Carpa.Collections;
     using Carpa.Net;
-    using IndustryTradeServer.FAManage.Common.ServerCtrl;
     
     /// <summary>
     /// 科目余额表—数据查询条件服务基类

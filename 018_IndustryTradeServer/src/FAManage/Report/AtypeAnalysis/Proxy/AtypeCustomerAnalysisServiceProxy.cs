@@ -1,4 +1,3 @@
-using CommonServer.Report.AtypeAnalysis.Proxy;
 
 
 

@@ -1,6 +1,5 @@
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data;
 
 namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Browser;
 using Carpa.Collections;
-using Carpa.Silverlight.Runtime;
 using Carpa.Net;
 
 namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy

@@ -3,7 +3,6 @@ namespace IndustryTradeServer.FAManage.Report.MtypeAnalysis.Proxy
     using System.Collections.Generic;
     using Carpa.Net;
     using Carpa.Collections;
-    using Carpa.Data;
 
 
     /// <summary>

@@ -2,7 +2,6 @@ namespace IndustryTradeServer.SaleManage.Report.Commission.Proxy
 {
     using Carpa.Net;
     using Carpa.Collections;
-    using Carpa.Data;
     using CommonServer.Report.Proxy;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using Carpa.Collections;
 using Carpa.Net;
-using Galbenia.Serialization.Json;
 
 
 namespace IndustryTradeServer.SaleManage.Report.Commission.Proxy

@@ -5,7 +5,6 @@ namespace IndustryTradeServer.WAManage.BusinessManage.Setting.Proxy {
     using System;
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Proxy for editing the tax rate group assigned to a pay period.

@@ -2,28 +2,13 @@
 namespace IndustryTradeServer.WorkTable.BusinessManage.Announcement.Proxy
 {
 	using Carpa.Collections;
-	using Carpa.Data;
-	using Carpa.Diagnostics;
-	using Carpa.Encoding;
-	using Carpa.Expressions;
-	using Carpa.IO;
-	using Carpa.Mathematics;
 	using Carpa.Net;
-	using Carpa.Runtime.Serialization;
-	using Carpa.Runtime.Serialization.Formatters;
-	using Galbenia.Serialization;
-	using Carpa.Text;
-	using Carpa.Xml;
-	using Carpa.Xml.Serialization;
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.Security;
 	using System.Windows;
 	using System.Windows.Browser;
 	using System.Windows.Controls;
-	using System.Windows.Ink;
-	using System.Windows.Media.Animation;
-	using System.Windows.Resources;
 	using System.Xml.Serialization;
 	using System.Xml.Serialization.Configuration;
 

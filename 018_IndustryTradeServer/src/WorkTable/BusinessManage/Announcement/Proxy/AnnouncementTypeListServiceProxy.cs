@@ -5,7 +5,6 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Announcement.Proxy {
     using System;
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Proxy for the announcement type list service. It derives from BaseAnnouncementProxy rather

@@ -3,7 +3,6 @@
 namespace IndustryTradeServer.WorkTable.BusinessManage.OABaseInfo.Proxy {
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Client proxy for the exigence type service. It holds only a delete call.

@@ -5,7 +5,6 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.OAMessage.Proxy {
     using System;
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Data;
 
     /// <summary>
     /// Client proxy for the unread office message page service. Each method forwards one call to

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Collections;
 using Carpa.Net;
-using CommonServer.BasicData;
 namespace IndustryTradeServer.WorkTable.BusinessManage.TaskBill.Proxy
 {
 	/// <summary>领取任务报表查询统计服务的代理类</summary>

@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Carpa.Net;
-using System.ServiceModel.DomainServices.Client;
 using System.Collections;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Linq;
-using Carpa.Data.Store;
 
 using CommonServer;
-using CommonServer.WorkTable.BusinessManage.Warning.Proxy;
 
 namespace IndustryTradeServer.WorkTable.BusinessManage.Warning.Proxy
 {

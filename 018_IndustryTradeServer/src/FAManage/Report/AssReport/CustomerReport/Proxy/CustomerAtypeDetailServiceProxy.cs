@@ -1,7 +1,6 @@
 using System.Collections;
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Data;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Browser;
 using Carpa.Collections;
-using Carpa.Silverlight.Runtime;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 using Carpa.Net;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Utility;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.DepartmentReport.Proxy
 {

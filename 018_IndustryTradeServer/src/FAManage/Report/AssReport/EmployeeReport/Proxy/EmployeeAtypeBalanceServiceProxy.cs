@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Utility;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy

@@ -1,37 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ServiceModel;
-using System.ServiceModel.DomainServices.Client;
-using System.ServiceModel.DomainServices.Client.ApplicationServices;
-using System.ServiceModel.DomainServices.Client.Web;
-using System.ServiceModel.DomainServices.Hosting;
-using System.ServiceModel.DomainServices.Server;
-using System.ServiceModel.Web.Carpa;
 using Carpa.Collections;
-using Carpa.Entities;
-using Carpa.Entities.Basic;
-using Carpa.Entities.Expand;
-using Carpa.Entities.Reports.Tables;
 using Carpa.Net;
-using Silver;
-using CommonServer.BasicInfo;
-using CommonServer.FinancialManagement;
 using CommonServer.Report;
-using Carpa.Entities.Basic.Enums;
 using System.Collections.Generic;
-using IndustryTradeServer.CAManage.Report.Domain.Model.Services;
-using IndustryTradeServer.CAManage.Report.Domain.Model.Entities;
-using Carpa.Data;
-using Carpa.Types.Calculte;
-using Carpa.Services;
-using Carpa.Data.Entity;
-using Carpa.Data.Schema;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
-using IndustryTradeServer.FAManage.Report.AssReport.Domain.Model.Services;
-using IndustryTradeServer.FAManage.Report.AssReport.Domain.Model.Entities;
-using Carpa.Utility;
-using IndustryTradeServer.FAManage.AssTypeManage.Domain.Model.Entities;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy {
     /// <summary>

@@ -1,6 +1,5 @@
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Utility;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 
 namespace IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy

@@ -1,0 +1,346 @@
+using System;
+using System.Windows;
+using System.Windows.Input;
+
+namespace Galbenia.Windows.Controls
+{
+	/// <summary>
+	/// gaml 中所有控件的基类：名称、显示、可用、标签与提示
+	/// </summary>
+	public class Control : System.Windows.Controls.ContentControl
+	{
+		public bool IsVisible
+		{
+			get { return Visibility == Visibility.Visible; }
+			set { Visibility = value ? Visibility.Visible : Visibility.Collapsed; }
+		}
+
+		/// <summary>
+		/// 能否得到焦点：可用、显示且参与 Tab 切换
+		/// </summary>
+		public bool CanFocus
+		{
+			get { return IsEnabled && IsVisible && IsTabStop; }
+		}
+
+		/// <summary>
+		/// 编辑框前面的标签文字
+		/// </summary>
+		public string Label { get; set; }
+
+		public string Hint { get; set; }
+
+		/// <summary>
+		/// 颜色名或 #RRGGBB
+		/// </summary>
+		public string BackColor { get; set; }
+
+		public string TextColor { get; set; }
+
+		public string LabelTextColor { get; set; }
+
+		public int LabelAlignLength { get; set; }
+
+		/// <summary>
+		/// 绑定的数据字段名
+		/// </summary>
+		public string DataField { get; set; }
+
+		/// <summary>
+		/// 控件所在的窗体
+		/// </summary>
+		public Form Form
+		{
+			get
+			{
+				DependencyObject parent = Parent;
+
+				while (parent != null && (parent is Form) == false)
+				{
+					parent = ((FrameworkElement)parent).Parent;
+				}
+
+				return (Form)parent;
+			}
+		}
+
+		/// <summary>
+		/// 属性改变后重新布局；没有绘制，只更新大小
+		/// </summary>
+		public virtual void Render()
+		{
+			Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+		}
+
+		public event EventHandler<KeyPressEventArgs> KeyPress;
+
+		public event EventHandler<EnterPressEventArgs> EnterPress;
+
+		/// <summary>
+		/// 按键先作为 KeyPress 通知，没有处理的回车再引发 EnterPress
+		/// </summary>
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			KeyPressEventArgs press = new KeyPressEventArgs(e.Key);
+
+			if (KeyPress != null) KeyPress(this, press);
+
+			e.Handled = press.Handled;
+
+			if (e.Key == Key.Enter && e.Handled == false) OnEnterPress();
+		}
+
+		protected virtual void OnEnterPress()
+		{
+			if (EnterPress != null) EnterPress(this, new EnterPressEventArgs());
+		}
+	}
+
+	public class KeyPressEventArgs : EventArgs
+	{
+		public KeyPressEventArgs(Key key)
+		{
+			Key = key;
+		}
+
+		public Key Key { get; private set; }
+
+		/// <summary>
+		/// 按键对应的字符，不是字符键时为 '\0'
+		/// </summary>
+		public char Char
+		{
+			get
+			{
+				if (Key >= Key.A && Key <= Key.Z) return (char)('a' + (Key - Key.A));
+
+				if (Key >= Key.D0 && Key <= Key.D9) return (char)('0' + (Key - Key.D0));
+
+				if (Key >= Key.NumPad0 && Key <= Key.NumPad9) return (char)('0' + (Key - Key.NumPad0));
+
+				if (Key == Key.Space) return ' ';
+
+				if (Key == Key.Enter) return '\r';
+
+				return '\0';
+			}
+		}
+
+		public bool Handled { get; set; }
+	}
+
+	public class EnterPressEventArgs : EventArgs
+	{
+		public bool Cancel { get; set; }
+	}
+
+	public class IntEventArgs : EventArgs
+	{
+		public IntEventArgs(int value)
+		{
+			Value = value;
+		}
+
+		public int Value { get; private set; }
+	}
+
+	public class Button : Primitives.ButtonBase { }
+
+	/// <summary>
+	/// 动作声明它的窗体中必须有的控件（类型与名称）
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+	public sealed class RequireControlAttribute : Attribute
+	{
+		public RequireControlAttribute(Type controlType, string name)
+		{
+			ControlType = controlType;
+			Name = name;
+		}
+
+		public Type ControlType { get; private set; }
+
+		public string Name { get; private set; }
+	}
+
+	public class OkButton : Button { }
+
+	public class SpeedButton : Button { }
+
+	public class XWPrintButton : Button { }
+
+	public class CancelButton : Button { }
+
+	public class CloseButton : Button { }
+
+	public class ImageButton : Button
+	{
+		/// <summary>
+		/// 图片地址
+		/// </summary>
+		public string Image { get; set; }
+	}
+
+	public class Label : Control
+	{
+		public string Text { get; set; }
+
+		public bool WordWrap { get; set; }
+
+		public event EventHandler Click;
+
+		protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+		{
+			if (IsEnabled && Click != null) Click(this, EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
+	/// 单选按钮：选中时同一容器中同组的其他按钮取消选中
+	/// </summary>
+	public class RadioButton : Control
+	{
+		private bool isChecked;
+
+		public string Text { get; set; }
+
+		public string GroupName { get; set; }
+
+		public bool IsChecked
+		{
+			get { return isChecked; }
+			set
+			{
+				if (isChecked == value) return;
+
+				isChecked = value;
+
+				if (value)
+				{
+					System.Windows.Controls.Panel panel = Parent as System.Windows.Controls.Panel;
+
+					if (panel != null)
+					{
+						foreach (UIElement item in panel.Children)
+						{
+							RadioButton other = item as RadioButton;
+
+							if (other != null && other != this && other.GroupName == GroupName) other.IsChecked = false;
+						}
+					}
+				}
+
+				if (Change != null) Change(this, EventArgs.Empty);
+			}
+		}
+
+		public event EventHandler Change;
+	}
+
+	public class HSpacer : Control { }
+
+	public class VSpacer : Control { }
+
+	public class Image : Control
+	{
+		public string Url { get; set; }
+
+		public UriKind UrlKind { get; set; }
+
+		public event EventHandler Click;
+
+		protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+		{
+			if (Click != null) Click(this, EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
+	/// 不显示的值
+	/// </summary>
+	public class HiddenField : Control
+	{
+		private object value;
+
+		public object Value
+		{
+			get { return value; }
+			set
+			{
+				this.value = value;
+
+				if (Change != null) Change(this, EventArgs.Empty);
+			}
+		}
+
+		public event EventHandler Change;
+	}
+
+	public class CheckBox : Control
+	{
+		private bool isChecked;
+
+		public string Text { get; set; }
+
+		public bool IsReadOnly { get; set; }
+
+		/// <summary>
+		/// 改变时引发 Change
+		/// </summary>
+		public bool IsChecked
+		{
+			get { return isChecked; }
+			set
+			{
+				if (isChecked == value) return;
+
+				isChecked = value;
+
+				if (Change != null) Change(this, EventArgs.Empty);
+			}
+		}
+
+		public object Value
+		{
+			get { return IsChecked; }
+			set { IsChecked = Carpa.Common.ConvertUtils.ChangeType<bool>(value); }
+		}
+
+		public event EventHandler Change;
+
+		public event EventHandler Click;
+
+		/// <summary>
+		/// 用户点击：切换选中后引发 Click
+		/// </summary>
+		protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+		{
+			if (IsEnabled == false || IsReadOnly) return;
+
+			IsChecked = !IsChecked;
+
+			if (Click != null) Click(this, EventArgs.Empty);
+		}
+	}
+}
+
+namespace Galbenia.Windows.Controls.Primitives
+{
+	/// <summary>
+	/// 按钮的基类
+	/// </summary>
+	public class ButtonBase : Control
+	{
+		public string Text { get; set; }
+
+		public event EventHandler Click;
+
+		/// <summary>
+		/// 与用户点击相同：可用时引发 Click
+		/// </summary>
+		public void DoClick()
+		{
+			if (IsEnabled && Click != null) Click(this, EventArgs.Empty);
+		}
+	}
+}

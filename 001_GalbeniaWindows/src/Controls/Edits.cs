@@ -1,0 +1,331 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Carpa.Collections;
+using Carpa.Common;
+
+namespace Galbenia.Windows.Controls
+{
+	/// <summary>
+	/// 编辑框：值与文本，值改变时引发 Change
+	/// </summary>
+	public class Edit : Control
+	{
+		private object value;
+
+		public bool IsReadOnly { get; set; }
+
+		public object Value
+		{
+			get { return value; }
+			set
+			{
+				if (Equals(this.value, value)) return;
+
+				this.value = value;
+
+				OnValueChanged();
+
+				if (Change != null) Change(this, EventArgs.Empty);
+			}
+		}
+
+		public virtual string Text
+		{
+			get { return value == null ? string.Empty : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture); }
+			set { Value = value; }
+		}
+
+		protected virtual void OnValueChanged() { }
+
+		public event EventHandler Change;
+	}
+
+	public class TextEdit : Edit
+	{
+		public int MaxLength { get; set; }
+
+		public int SelectionStart { get; set; }
+
+		public void SelectAll() { }
+	}
+
+	public class PasswordEdit : TextEdit { }
+
+	public class XWTextEdit : TextEdit { }
+
+	public class MemoEdit : TextEdit
+	{
+		public bool IsTrimmingText { get; set; }
+	}
+
+	public class SelectorButtonClickEventArgs : EventArgs { }
+
+	/// <summary>
+	/// 打开选择器前；Cancel 为 true 时不打开
+	/// </summary>
+	public class SelectorInitEventArgs : System.ComponentModel.CancelEventArgs
+	{
+		public SelectorInitEventArgs(Control edit)
+		{
+			Edit = edit;
+		}
+
+		public Control Edit { get; private set; }
+	}
+
+	/// <summary>
+	/// 选择器选定后；Form 是选择器的窗体
+	/// </summary>
+	public class SelectorSelectedEventArgs : EventArgs
+	{
+		public SelectorSelectedEventArgs(Control edit, Form form)
+		{
+			Edit = edit;
+			Form = form;
+			FocusNext = true;
+		}
+
+		public Control Edit { get; private set; }
+
+		public Form Form { get; private set; }
+
+		public bool FocusNext { get; set; }
+	}
+
+	public class SelectorEnterPressEventArgs : EnterPressEventArgs
+	{
+		public SelectorEnterPressEventArgs(Control edit)
+		{
+			Edit = edit;
+			FocusNext = true;
+		}
+
+		public Control Edit { get; private set; }
+
+		public bool FocusNext { get; set; }
+	}
+
+	/// <summary>
+	/// 带按钮的编辑框
+	/// </summary>
+	public class ButtonEdit : TextEdit
+	{
+		public event EventHandler<SelectorButtonClickEventArgs> ButtonClick;
+
+		/// <summary>
+		/// 用户点击按钮
+		/// </summary>
+		public void RaiseButtonClick()
+		{
+			if (IsEnabled && IsReadOnly == false && ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs());
+		}
+	}
+
+	public class SelectorEdit : ButtonEdit
+	{
+		private IHashObject selectorPageParams = new HashObject();
+
+		/// <summary>
+		/// 打开选择器时传给它的参数
+		/// </summary>
+		public IHashObject SelectorPageParams
+		{
+			get { return selectorPageParams; }
+		}
+
+		public event EventHandler<SelectorInitEventArgs> SelectorInit;
+
+		public event EventHandler<SelectorSelectedEventArgs> SelectorSelected;
+
+		public new event EventHandler<SelectorEnterPressEventArgs> EnterPress;
+
+		protected override void OnEnterPress()
+		{
+			if (EnterPress != null) EnterPress(this, new SelectorEnterPressEventArgs(this));
+		}
+
+		/// <summary>
+		/// 打开选择器前引发 SelectorInit；返回能否打开
+		/// </summary>
+		public bool BeginSelect()
+		{
+			SelectorInitEventArgs e = new SelectorInitEventArgs(this);
+
+			if (SelectorInit != null) SelectorInit(this, e);
+
+			return e.Cancel == false;
+		}
+
+		/// <summary>
+		/// 选择器选定了 value：设为值并引发 SelectorSelected
+		/// </summary>
+		public void EndSelect(object value, Form selectorForm)
+		{
+			Value = value;
+
+			if (SelectorSelected != null) SelectorSelected(this, new SelectorSelectedEventArgs(this, selectorForm));
+		}
+	}
+
+	public class XWSelectorEdit : SelectorEdit { }
+
+	public class DateEdit : Edit
+	{
+		public DateEdit()
+		{
+			MinValue = DateTime.MinValue;
+
+			MaxValue = DateTime.MaxValue;
+		}
+
+		public DateTime MinValue { get; set; }
+
+		public DateTime MaxValue { get; set; }
+
+		public object DefaultValue { get; set; }
+
+		/// <summary>
+		/// 值作为日期，空值是 DateTime.MinValue
+		/// </summary>
+		public DateTime Date
+		{
+			get { return Value == null || Value as string == string.Empty ? DateTime.MinValue : Convert.ToDateTime(Value).Date; }
+		}
+
+		public override string Text
+		{
+			get { return Value == null || Value as string == string.Empty ? string.Empty : Date.ToString("yyyy-MM-dd"); }
+			set { Value = value; }
+		}
+	}
+
+	public class NumberEdit : Edit
+	{
+		public decimal MaxValue { get; set; }
+
+		public decimal MinValue { get; set; }
+	}
+
+	public class SpinEdit : NumberEdit { }
+
+	/// <summary>
+	/// 列表类控件：Items 中的项，当前选中的序号与项
+	/// </summary>
+	public class ListEdit : Edit
+	{
+		private int selectedIndex = -1;
+
+		public ListEdit()
+		{
+			Items = new List<object>();
+		}
+
+		public IList<object> Items { get; private set; }
+
+		public int ItemCount
+		{
+			get { return Items.Count; }
+		}
+
+		public int SelectedIndex
+		{
+			get { return selectedIndex; }
+			set
+			{
+				selectedIndex = value >= 0 && value < Items.Count ? value : -1;
+
+				Value = selectedIndex < 0 ? null : ItemValue(Items[selectedIndex]);
+			}
+		}
+
+		public object SelectedItem
+		{
+			get { return selectedIndex < 0 ? null : Items[selectedIndex]; }
+		}
+
+		public string DataTextField { get; set; }
+
+		public string DataValueField { get; set; }
+
+		/// <summary>
+		/// 数据源的每一项成为 Items 中的一项
+		/// </summary>
+		public object DataSource
+		{
+			get { return dataSource; }
+			set
+			{
+				dataSource = value;
+
+				Items.Clear();
+
+				IEnumerable items = value as IEnumerable;
+
+				if (items != null)
+				{
+					foreach (object item in items) Items.Add(item);
+				}
+
+				selectedIndex = -1;
+			}
+		}
+
+		private object dataSource;
+
+		private object ItemValue(object item)
+		{
+			IHashObject hash = item as IHashObject;
+
+			return hash != null && string.IsNullOrEmpty(DataValueField) == false ? hash[DataValueField] : item;
+		}
+
+		/// <summary>
+		/// 值改变时选中值相同的项
+		/// </summary>
+		protected override void OnValueChanged()
+		{
+			for (int i = 0; i < Items.Count; i++)
+			{
+				if (Equals(Convert.ToString(ItemValue(Items[i])), Convert.ToString(Value)))
+				{
+					selectedIndex = i;
+
+					return;
+				}
+			}
+
+			selectedIndex = -1;
+		}
+	}
+
+	public class DropDownEdit : ListEdit
+	{
+		public string SelectedText
+		{
+			set
+			{
+				for (int i = 0; i < Items.Count; i++)
+				{
+					if (Convert.ToString(Items[i]) == value)
+					{
+						SelectedIndex = i;
+
+						return;
+					}
+				}
+			}
+		}
+	}
+
+	public class ListBox : ListEdit
+	{
+		public event EventHandler DoubleClick;
+
+		public event EventHandler Click;
+	}
+
+	public class RadioButtonList : ListEdit { }
+
+	public class CheckBoxList : ListEdit { }
+}

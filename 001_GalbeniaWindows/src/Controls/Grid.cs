@@ -1,0 +1,578 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Carpa.Collections;
+
+namespace Galbenia.Windows.Controls
+{
+	/// <summary>
+	/// 单元格值改变：Cancel 为 true 时恢复原值
+	/// </summary>
+	public class ColumnChangeEventArgs : CancelEventArgs
+	{
+		public ColumnChangeEventArgs(Column column, int rowIndex, IHashObject rowData, object oldValue, object value)
+		{
+			Column = column;
+			RowIndex = rowIndex;
+			RowData = rowData;
+			OldValue = oldValue;
+			Value = value;
+		}
+
+		public Column Column { get; private set; }
+
+		public int RowIndex { get; private set; }
+
+		public IHashObject RowData { get; private set; }
+
+		public object OldValue { get; private set; }
+
+		public object Value { get; set; }
+	}
+
+	public class DataGridCellBeginEditEventArgs : CancelEventArgs
+	{
+		public DataGridCellBeginEditEventArgs(Column column, int rowIndex, IHashObject rowData)
+		{
+			Column = column;
+			RowIndex = rowIndex;
+			RowData = rowData;
+		}
+
+		public Column Column { get; private set; }
+
+		public int RowIndex { get; private set; }
+
+		public IHashObject RowData { get; private set; }
+	}
+
+	/// <summary>
+	/// 显示单元格前：可改其颜色
+	/// </summary>
+	public class DataGridCellRenderingEventArgs : EventArgs
+	{
+		public DataGridCellRenderingEventArgs(Column column, int rowIndex, IHashObject rowData)
+		{
+			Column = column;
+			RowIndex = rowIndex;
+			RowData = rowData;
+		}
+
+		public Column Column { get; private set; }
+
+		public int RowIndex { get; private set; }
+
+		public IHashObject RowData { get; private set; }
+
+		public string BackColor { get; set; }
+
+		public string TextColor { get; set; }
+	}
+
+	public class DataGridRowRenderingEventArgs : EventArgs
+	{
+		public DataGridRowRenderingEventArgs(int rowIndex, IHashObject rowData)
+		{
+			RowIndex = rowIndex;
+			RowData = rowData;
+		}
+
+		public int RowIndex { get; private set; }
+
+		public IHashObject RowData { get; private set; }
+
+		public string BackColor { get; set; }
+
+		public string TextColor { get; set; }
+	}
+
+	public class DataGridCellClickEventArgs : EventArgs
+	{
+		public DataGridCellClickEventArgs(Column column, IHashObject rowData, bool isLeftClick)
+		{
+			Column = column;
+			RowData = rowData;
+			IsLeftClick = isLeftClick;
+		}
+
+		public Column Column { get; private set; }
+
+		public IHashObject RowData { get; private set; }
+
+		public bool IsLeftClick { get; private set; }
+	}
+
+	/// <summary>
+	/// 行号列显示的行号，缺省是行序号加一
+	/// </summary>
+	public class DataGridGetRowNoEventArgs : EventArgs
+	{
+		public DataGridGetRowNoEventArgs(int rowIndex, IHashObject rowData)
+		{
+			RowIndex = rowIndex;
+			RowData = rowData;
+			RowNo = (rowIndex + 1).ToString();
+		}
+
+		public int RowIndex { get; private set; }
+
+		public IHashObject RowData { get; private set; }
+
+		public string RowNo { get; set; }
+	}
+
+	/// <summary>
+	/// 单元格显示的文本，缺省是值的文本
+	/// </summary>
+	public class ColumnGetDisplayTextEventArgs : EventArgs
+	{
+		public ColumnGetDisplayTextEventArgs(Column column, int rowIndex, IHashObject rowData, object value)
+		{
+			Column = column;
+			RowIndex = rowIndex;
+			RowData = rowData;
+			Value = value;
+			Text = value == null ? string.Empty : Convert.ToString(value);
+		}
+
+		public Column Column { get; private set; }
+
+		public int RowIndex { get; private set; }
+
+		public IHashObject RowData { get; private set; }
+
+		public object Value { get; private set; }
+
+		public string Text { get; set; }
+	}
+
+	/// <summary>
+	/// 表格的右键菜单弹出前
+	/// </summary>
+	public class XWGridPopopMenuEventArgs : EventArgs
+	{
+		public XWGridPopopMenuEventArgs(PopupMenu popupMenu, DataGrid targetGrid)
+		{
+			PopupMenu = popupMenu;
+			TargetGrid = targetGrid;
+		}
+
+		public PopupMenu PopupMenu { get; private set; }
+
+		public DataGrid TargetGrid { get; private set; }
+	}
+
+	/// <summary>
+	/// 表格的一列，按 DataField 取行数据中的值
+	/// </summary>
+	public class Column : Control
+	{
+		public Column()
+		{
+			ReportVisible = true;
+			DesignVisible = true;
+		}
+
+		public string DataField { get; set; }
+
+		public string Caption { get; set; }
+
+		public bool IsReadOnly { get; set; }
+
+		public string ReportField { get; set; }
+
+		public bool ReportVisible { get; set; }
+
+		public bool DesignVisible { get; set; }
+
+		public bool SaveInitConfig { get; set; }
+
+		public bool SaveInitVisible { get; set; }
+
+		public bool AllowHide { get; set; }
+
+		public string TypeName { get; set; }
+
+		public string ReplaceText { get; set; }
+
+		public DataGrid OwningGrid { get; internal set; }
+
+		public event EventHandler<ColumnChangeEventArgs> Change;
+
+		public event EventHandler DoubleClick;
+
+		public event EventHandler<ColumnGetDisplayTextEventArgs> GetDisplayText;
+
+		/// <summary>
+		/// 单元格显示的文本：值的文本，可由 GetDisplayText 改变
+		/// </summary>
+		public string GetCellText(int rowIndex)
+		{
+			IHashObject row = OwningGrid.GetRowData(rowIndex);
+
+			ColumnGetDisplayTextEventArgs e = new ColumnGetDisplayTextEventArgs(this, rowIndex, row, row[DataField]);
+
+			if (GetDisplayText != null) GetDisplayText(this, e);
+
+			return e.Text;
+		}
+
+		/// <summary>
+		/// 用户在 rowIndex 行的这一列输入了 value：引发 Change，没有取消时写入行数据
+		/// </summary>
+		public void SetValue(int rowIndex, object value)
+		{
+			if (IsReadOnly) return;
+
+			IHashObject row = OwningGrid.GetRowData(rowIndex);
+
+			ColumnChangeEventArgs e = new ColumnChangeEventArgs(this, rowIndex, row, row[DataField], value);
+
+			if (Change != null) Change(this, e);
+
+			if (e.Cancel == false) row[DataField] = e.Value;
+		}
+	}
+
+	public class TextColumn : Column { }
+
+	public class NumberColumn : Column
+	{
+		public int DecimalScale { get; set; }
+
+		public bool DisplayEmptyForZero { get; set; }
+	}
+
+	public class XWNumberColumn : NumberColumn
+	{
+		public bool AllowSummary { get; set; }
+	}
+
+	public class CheckBoxColumn : Column { }
+
+	/// <summary>
+	/// 勾选行的列
+	/// </summary>
+	public class MultiSelectColumn : CheckBoxColumn { }
+
+	public class DropDownColumn : Column { }
+
+	public class SelectorColumn : Column
+	{
+		private readonly IHashObject selectorPageParams = new HashObject();
+
+		public IHashObject SelectorPageParams
+		{
+			get { return selectorPageParams; }
+		}
+
+		public event EventHandler<SelectorInitEventArgs> SelectorInit;
+
+		public event EventHandler<SelectorSelectedEventArgs> SelectorSelected;
+
+		public event EventHandler<SelectorButtonClickEventArgs> ButtonClick;
+
+		/// <summary>
+		/// 用户点击单元格的按钮：引发 ButtonClick，再引发 SelectorInit；返回能否打开选择器
+		/// </summary>
+		public bool BeginSelect()
+		{
+			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs());
+
+			SelectorInitEventArgs e = new SelectorInitEventArgs(this);
+
+			if (SelectorInit != null) SelectorInit(this, e);
+
+			return e.Cancel == false;
+		}
+
+		/// <summary>
+		/// 选择器在 rowIndex 行选定了 value
+		/// </summary>
+		public void EndSelect(int rowIndex, object value, Form selectorForm)
+		{
+			SetValue(rowIndex, value);
+
+			if (SelectorSelected != null) SelectorSelected(this, new SelectorSelectedEventArgs(this, selectorForm));
+		}
+	}
+
+	public class XWSelectorColumn : SelectorColumn { }
+
+	/// <summary>
+	/// 表格：行数据是 IHashObject，列按 DataField 取值
+	/// </summary>
+	public class DataGrid : Control
+	{
+		private readonly List<IHashObject> rows = new List<IHashObject>();
+
+		private readonly ColumnCollection columns;
+
+		private object dataSource;
+
+		private int selectedRowIndex = -1;
+
+		public DataGrid()
+		{
+			System.Windows.Controls.StackPanel panel = new System.Windows.Controls.StackPanel();
+
+			Content = panel;
+
+			columns = new ColumnCollection(this, panel);
+		}
+
+		public ColumnCollection Columns
+		{
+			get { return columns; }
+		}
+
+		/// <summary>
+		/// 设置数据源时，其中的每个 IHashObject 成为一行，然后引发 AfterDataBind
+		/// </summary>
+		public object DataSource
+		{
+			get { return dataSource; }
+			set
+			{
+				dataSource = value;
+
+				rows.Clear();
+
+				IEnumerable items = value as IEnumerable;
+
+				if (items != null)
+				{
+					foreach (object item in items)
+					{
+						rows.Add(item as IHashObject ?? new HashObject());
+					}
+				}
+
+				SelectedRowIndex = rows.Count > 0 ? 0 : -1;
+
+				if (AfterDataBind != null) AfterDataBind(this, EventArgs.Empty);
+			}
+		}
+
+		public IList<IHashObject> DataItems
+		{
+			get { return rows.AsReadOnly(); }
+		}
+
+		public int RowCount
+		{
+			get { return rows.Count; }
+		}
+
+		public int RecordCount
+		{
+			get { return rows.Count; }
+		}
+
+		public int SelectedRowIndex
+		{
+			get { return selectedRowIndex; }
+			set
+			{
+				int index = value >= 0 && value < rows.Count ? value : -1;
+
+				if (index == selectedRowIndex) return;
+
+				selectedRowIndex = index;
+
+				if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
+			}
+		}
+
+		public IHashObject SelectedRowData
+		{
+			get { return selectedRowIndex < 0 ? null : rows[selectedRowIndex]; }
+		}
+
+		public event EventHandler AfterDataBind;
+
+		public event EventHandler SelectionChanged;
+
+		public event EventHandler RowDoubleClick;
+
+		public event EventHandler<DataGridCellBeginEditEventArgs> CellBeginEdit;
+
+		public event EventHandler<DataGridCellRenderingEventArgs> CellRendering;
+
+		public event EventHandler<DataGridRowRenderingEventArgs> RowRendering;
+
+		public event EventHandler<DataGridCellClickEventArgs> CellClick;
+
+		public event EventHandler<DataGridGetRowNoEventArgs> GetRowNo;
+
+		/// <summary>
+		/// 显示一行：引发 RowRendering，再为每个显示的列引发 CellRendering；返回行的颜色设置
+		/// </summary>
+		public DataGridRowRenderingEventArgs RenderRow(int rowIndex)
+		{
+			IHashObject row = GetRowData(rowIndex);
+
+			DataGridRowRenderingEventArgs e = new DataGridRowRenderingEventArgs(rowIndex, row);
+
+			if (RowRendering != null) RowRendering(this, e);
+
+			foreach (Column column in columns)
+			{
+				if (column.IsVisible && CellRendering != null) CellRendering(this, new DataGridCellRenderingEventArgs(column, rowIndex, row));
+			}
+
+			return e;
+		}
+
+		public string GetRowNoText(int rowIndex)
+		{
+			DataGridGetRowNoEventArgs e = new DataGridGetRowNoEventArgs(rowIndex, GetRowData(rowIndex));
+
+			if (GetRowNo != null) GetRowNo(this, e);
+
+			return e.RowNo;
+		}
+
+		/// <summary>
+		/// 用户点击单元格
+		/// </summary>
+		public void DoCellClick(int rowIndex, Column column, bool isLeftClick)
+		{
+			SelectedRowIndex = rowIndex;
+
+			if (CellClick != null) CellClick(this, new DataGridCellClickEventArgs(column, GetRowData(rowIndex), isLeftClick));
+		}
+
+		public Column FindColumn(string dataField)
+		{
+			foreach (Column column in columns)
+			{
+				if (string.Equals(column.DataField, dataField, StringComparison.OrdinalIgnoreCase)) return column;
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// 超出范围时返回 null
+		/// </summary>
+		public IHashObject GetRowData(int rowIndex)
+		{
+			return rowIndex >= 0 && rowIndex < rows.Count ? rows[rowIndex] : null;
+		}
+
+		/// <summary>
+		/// 把 data 中的每个值写入该行
+		/// </summary>
+		public void ModifyRowData(int rowIndex, IHashObject data)
+		{
+			IHashObject row = rows[rowIndex];
+
+			foreach (KeyValuePair<string, object> pair in data)
+			{
+				row[pair.Key] = pair.Value;
+			}
+		}
+
+		public void ModifySelectedRowData(IHashObject data)
+		{
+			if (selectedRowIndex >= 0) ModifyRowData(selectedRowIndex, data);
+		}
+
+		/// <summary>
+		/// 在最后加一行，返回其序号
+		/// </summary>
+		public int AppendRowData(IHashObject data)
+		{
+			rows.Add(data);
+
+			return rows.Count - 1;
+		}
+
+		public void Clear()
+		{
+			rows.Clear();
+
+			SelectedRowIndex = -1;
+		}
+
+		public void Refresh()
+		{
+			Render();
+		}
+
+		/// <summary>
+		/// 用户双击行
+		/// </summary>
+		public void DoRowDoubleClick(int rowIndex)
+		{
+			SelectedRowIndex = rowIndex;
+
+			if (RowDoubleClick != null) RowDoubleClick(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// 用户开始编辑单元格；返回能否编辑
+		/// </summary>
+		public bool BeginEdit(int rowIndex, Column column)
+		{
+			if (IsEnabled == false || column.IsReadOnly) return false;
+
+			DataGridCellBeginEditEventArgs e = new DataGridCellBeginEditEventArgs(column, rowIndex, GetRowData(rowIndex));
+
+			if (CellBeginEdit != null) CellBeginEdit(this, e);
+
+			return e.Cancel == false;
+		}
+	}
+
+	public sealed class ColumnCollection : System.Collections.ObjectModel.Collection<Column>
+	{
+		private readonly DataGrid grid;
+
+		private readonly System.Windows.Controls.Panel panel;
+
+		internal ColumnCollection(DataGrid grid, System.Windows.Controls.Panel panel)
+		{
+			this.grid = grid;
+
+			this.panel = panel;
+		}
+
+		protected override void InsertItem(int index, Column item)
+		{
+			base.InsertItem(index, item);
+
+			panel.Children.Insert(index, item);
+
+			item.OwningGrid = grid;
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			panel.Children.RemoveAt(index);
+
+			base.RemoveItem(index);
+		}
+
+		protected override void ClearItems()
+		{
+			panel.Children.Clear();
+
+			base.ClearItems();
+		}
+	}
+
+	/// <summary>
+	/// 可配置的表格，ConfigID 是其列配置在服务器上的名称
+	/// </summary>
+	public class XWGrid : DataGrid
+	{
+		public string ConfigID { get; set; }
+
+		public bool AllowExport { get; set; }
+
+		public bool AllowDistributingReport { get; set; }
+	}
+}

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Galbenia.Windows.Controls
+{
+	/// <summary>
+	/// 容器中的控件；加入的控件以容器为父
+	/// </summary>
+	public sealed class ControlCollection : Collection<UIElement>
+	{
+		private readonly System.Windows.Controls.Panel host;
+
+		internal ControlCollection(System.Windows.Controls.Panel host)
+		{
+			this.host = host;
+		}
+
+		protected override void InsertItem(int index, UIElement item)
+		{
+			base.InsertItem(index, item);
+
+			host.Children.Insert(index, item);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			base.RemoveItem(index);
+
+			host.Children.RemoveAt(index);
+		}
+
+		protected override void SetItem(int index, UIElement item)
+		{
+			base.SetItem(index, item);
+
+			host.Children[index] = item;
+		}
+
+		protected override void ClearItems()
+		{
+			base.ClearItems();
+
+			host.Children.Clear();
+		}
+	}
+
+	/// <summary>
+	/// 容纳其他控件的块，子控件在 Items 中
+	/// </summary>
+	public class Block : Control
+	{
+		private readonly StackPanel panel = new StackPanel();
+
+		public Block()
+		{
+			Content = panel;
+
+			Items = new ControlCollection(panel);
+		}
+
+		public ControlCollection Items { get; private set; }
+
+		public string Caption { get; set; }
+
+		protected System.Windows.Controls.Orientation Orientation
+		{
+			get { return panel.Orientation; }
+			set { panel.Orientation = value; }
+		}
+	}
+
+	public class VPanel : Block { }
+
+	public class HPanel : Block
+	{
+		public HPanel()
+		{
+			Orientation = System.Windows.Controls.Orientation.Horizontal;
+		}
+	}
+
+	public class VBlock : Block
+	{
+		public HorizontalAlignment HAlign { get; set; }
+	}
+
+	public class HBlock : Block
+	{
+		public HBlock()
+		{
+			Orientation = System.Windows.Controls.Orientation.Horizontal;
+		}
+	}
+
+	public class GridBlock : Block
+	{
+		public string BackImage { get; set; }
+
+		public UriKind UrlKind { get; set; }
+	}
+
+	public class TabPage : Block { }
+
+	/// <summary>
+	/// 分页控件：Items 中的 TabPage，同时只显示选中的一页
+	/// </summary>
+	public class PageControl : Block
+	{
+		private int selectedTabIndex;
+
+		public int SelectedTabIndex
+		{
+			get { return selectedTabIndex; }
+			set
+			{
+				selectedTabIndex = value;
+
+				for (int i = 0; i < Items.Count; i++)
+				{
+					Items[i].Visibility = i == value ? Visibility.Visible : Visibility.Collapsed;
+				}
+			}
+		}
+
+		public TabPage SelectedTab
+		{
+			get { return selectedTabIndex >= 0 && selectedTabIndex < Items.Count ? Items[selectedTabIndex] as TabPage : null; }
+		}
+	}
+
+	public class MenuItem : Control
+	{
+		public MenuItem()
+		{
+			Items = new List<MenuItem>();
+		}
+
+		public string Text { get; set; }
+
+		public bool BeginGroup { get; set; }
+
+		public IList<MenuItem> Items { get; private set; }
+
+		public event EventHandler Click;
+
+		/// <summary>
+		/// 用户选择这一项：可用时引发 Click
+		/// </summary>
+		public void DoClick()
+		{
+			if (IsEnabled && Click != null) Click(this, EventArgs.Empty);
+		}
+	}
+
+	public class PopupMenu : Control
+	{
+		public PopupMenu()
+		{
+			Items = new List<MenuItem>();
+		}
+
+		public IList<MenuItem> Items { get; private set; }
+
+		public bool IsOpen { get; private set; }
+
+		public event System.ComponentModel.CancelEventHandler Opening;
+
+		public event EventHandler Opened;
+
+		public event EventHandler Closed;
+
+		/// <summary>
+		/// 在指定位置弹出；Opening 可取消
+		/// </summary>
+		public void PopupAt(Point position)
+		{
+			System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
+
+			if (Opening != null) Opening(this, e);
+
+			if (e.Cancel) return;
+
+			IsOpen = true;
+
+			if (Opened != null) Opened(this, EventArgs.Empty);
+		}
+
+		public void Close()
+		{
+			if (IsOpen == false) return;
+
+			IsOpen = false;
+
+			if (Closed != null) Closed(this, EventArgs.Empty);
+		}
+	}
+}

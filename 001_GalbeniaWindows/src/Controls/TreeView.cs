@@ -1,0 +1,170 @@
+using System;
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using Carpa.Collections;
+
+namespace Galbenia.Windows.Controls
+{
+	public class TreeNodeRenderingEventArgs : EventArgs
+	{
+		public TreeNodeRenderingEventArgs(TreeNode node)
+		{
+			Node = node;
+		}
+
+		public TreeNode Node { get; private set; }
+	}
+
+	public delegate void TreeNodeRenderingEventHandler(object sender, TreeNodeRenderingEventArgs e);
+
+	/// <summary>
+	/// 树的节点：文字、数据和子节点
+	/// </summary>
+	public class TreeNode
+	{
+		public TreeNode()
+		{
+			ChildNodes = new TreeNodeCollection(this);
+		}
+
+		public string Text { get; set; }
+
+		public object Data { get; set; }
+
+		public string Icon { get; set; }
+
+		public bool IsExpanded { get; set; }
+
+		public TreeNodeCollection ChildNodes { get; private set; }
+
+		public TreeNode ParentNode { get; internal set; }
+
+		public bool HasChildren
+		{
+			get { return ChildNodes.Count > 0; }
+		}
+	}
+
+	public sealed class TreeNodeCollection : Collection<TreeNode>
+	{
+		private readonly TreeNode owner;
+
+		internal TreeNodeCollection(TreeNode owner)
+		{
+			this.owner = owner;
+		}
+
+		protected override void InsertItem(int index, TreeNode item)
+		{
+			base.InsertItem(index, item);
+
+			item.ParentNode = owner;
+		}
+	}
+
+	/// <summary>
+	/// 树：DataSource 中的每一项（Text、Data、ChildNodes，即服务器的 TreeNodeData）成为一个节点，
+	/// 每个节点创建后引发 TreeNodeRendering
+	/// </summary>
+	public class TreeView : Control
+	{
+		private readonly TreeNode root = new TreeNode();
+
+		private TreeNode selectedNode;
+
+		private object dataSource;
+
+		/// <summary>
+		/// 顶层节点
+		/// </summary>
+		public TreeNodeCollection ChildNodes
+		{
+			get { return root.ChildNodes; }
+		}
+
+		public object DataSource
+		{
+			get { return dataSource; }
+			set
+			{
+				dataSource = value;
+
+				selectedNode = null;
+
+				ChildNodes.Clear();
+
+				AddNodes(root, value as IEnumerable);
+			}
+		}
+
+		private void AddNodes(TreeNode parent, IEnumerable items)
+		{
+			if (items == null) return;
+
+			foreach (object item in items)
+			{
+				IHashObject data = item as IHashObject;
+
+				TreeNode node = new TreeNode();
+
+				if (data != null)
+				{
+					node.Text = data.GetValue<string>("Text");
+
+					node.Data = data["Data"];
+				}
+
+				parent.ChildNodes.Add(node);
+
+				// 顶层节点没有父节点
+				if (node.ParentNode == root) node.ParentNode = null;
+
+				if (data != null) AddNodes(node, data["ChildNodes"] as IEnumerable);
+
+				if (TreeNodeRendering != null) TreeNodeRendering(this, new TreeNodeRenderingEventArgs(node));
+			}
+		}
+
+		/// <summary>
+		/// 改变时引发 SelectionChanged
+		/// </summary>
+		public TreeNode SelectedNode
+		{
+			get { return selectedNode; }
+			set
+			{
+				if (selectedNode == value) return;
+
+				selectedNode = value;
+
+				if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
+			}
+		}
+
+		public event TreeNodeRenderingEventHandler TreeNodeRendering;
+
+		public event EventHandler SelectionChanged;
+
+		public event EventHandler TreeNodeClick;
+
+		public event EventHandler TreeNodeDoubleClick;
+
+		/// <summary>
+		/// 用户点击节点：选中它并引发 TreeNodeClick
+		/// </summary>
+		public void DoTreeNodeClick(TreeNode node)
+		{
+			SelectedNode = node;
+
+			if (TreeNodeClick != null) TreeNodeClick(this, EventArgs.Empty);
+		}
+
+		public void DoTreeNodeDoubleClick(TreeNode node)
+		{
+			SelectedNode = node;
+
+			if (TreeNodeDoubleClick != null) TreeNodeDoubleClick(this, EventArgs.Empty);
+		}
+	}
+}

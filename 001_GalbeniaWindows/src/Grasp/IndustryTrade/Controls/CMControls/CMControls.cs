@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using Carpa.Collections;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Gaml;
+
+namespace Grasp.IndustryTrade.Controls.CMControls
+{
+	/// <summary>
+	/// 产品自己的控件：gaml 中以类名为标签
+	/// </summary>
+	public class CMControlTagLibrary : TagLibrary
+	{
+		public CMControlTagLibrary()
+			: base(typeof(CMControlTagLibrary).Assembly, typeof(CMControlTagLibrary).Namespace)
+		{ }
+	}
+
+	/// <summary>
+	/// 工具栏按钮；MainBtnEnable 是按钮主体（不含下拉部分）能否点击
+	/// </summary>
+	public class CMToolButton : Button
+	{
+		public CMToolButton()
+		{
+			MainBtnEnable = true;
+		}
+
+		public bool MainBtnEnable { get; set; }
+	}
+
+	public class CMToolPrintButton : CMToolButton { }
+
+	public class CMToolMenuButton : CMToolButton { }
+
+	public class CMTitleLable : Label { }
+
+	public class CMImageButton : ImageButton
+	{
+		private readonly IHashObject pageParams = new HashObject();
+
+		/// <summary>
+		/// 鼠标悬停时的图片地址
+		/// </summary>
+		public string HoverImage { get; set; }
+
+		public IHashObject PageParams
+		{
+			get { return pageParams; }
+		}
+	}
+
+	public class CMCheckBox : CheckBox { }
+
+	public class CMXWNumberColumn : XWNumberColumn { }
+
+	public class CMDateEdit : DateEdit
+	{
+		/// <summary>
+		/// 按当前值重新显示文本
+		/// </summary>
+		public void RefreshText()
+		{
+			Render();
+		}
+	}
+
+	public class CMXWSelectorEdit : XWSelectorEdit { }
+
+	public class CMPopupMenu : PopupMenu { }
+
+	/// <summary>
+	/// 产品的表格：可替换基本信息列标题中的文字，记着缺省隐藏的列
+	/// </summary>
+	public class CMXWGrid : XWGrid
+	{
+		private readonly List<string> allDefaultHideColumn = new List<string>();
+
+		private readonly Dictionary<Column, string> originalCaptions = new Dictionary<Column, string>();
+
+		/// <summary>
+		/// 缺省隐藏的列的 DataField
+		/// </summary>
+		public List<string> AllDefaultHideColumn
+		{
+			get { return allDefaultHideColumn; }
+		}
+
+		/// <summary>
+		/// 把 dataField 列标题中的 oldText 换成 newText
+		/// </summary>
+		public void AddReplaceBaseInfoCaption(string dataField, string oldText, string newText)
+		{
+			Column column = FindColumn(dataField);
+
+			if (column == null || column.Caption == null) return;
+
+			if (originalCaptions.ContainsKey(column) == false) originalCaptions[column] = column.Caption;
+
+			column.Caption = column.Caption.Replace(oldText, newText);
+		}
+
+		/// <summary>
+		/// 恢复被替换的列标题
+		/// </summary>
+		public void ClearReplaceBaseInfoCaption()
+		{
+			foreach (KeyValuePair<Column, string> pair in originalCaptions)
+			{
+				pair.Key.Caption = pair.Value;
+			}
+
+			originalCaptions.Clear();
+		}
+
+		public IHashObject CMGetRowData(int rowIndex)
+		{
+			return GetRowData(rowIndex);
+		}
+	}
+
+	/// <summary>
+	/// 表格的工具：刷新、定位、过滤按钮和每页行数
+	/// </summary>
+	public class CMGridOperationTools : Control
+	{
+		public CMGridOperationTools()
+		{
+			GridFilterVisible = true;
+		}
+
+		public bool GridFilterVisible { get; set; }
+
+		public int ChangePageSize { get; set; }
+
+		public event EventHandler GridRefreshClick;
+
+		public event EventHandler GridLocateClick;
+
+		public event EventHandler GridFilterClick;
+
+		public void SetChangePageSize(int pageSize)
+		{
+			ChangePageSize = pageSize;
+		}
+
+		/// <summary>
+		/// 用户点击了工具中的按钮：Refresh、Locate 或 Filter
+		/// </summary>
+		public void DoToolClick(string tool)
+		{
+			EventHandler handler = tool == "Refresh" ? GridRefreshClick : tool == "Locate" ? GridLocateClick : tool == "Filter" ? GridFilterClick : null;
+
+			if (IsEnabled && handler != null) handler(this, EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
+	/// 页面的打印：报表名，以及打印哪个表格（OldGrid、CarpaGrid 是表格控件的名称）
+	/// </summary>
+	public class CMReportAction : ReportAction
+	{
+		public string CMReportName { get; set; }
+
+		public string OldGrid { get; set; }
+
+		public string CarpaGrid { get; set; }
+
+		public bool UseCarpaReport { get; set; }
+
+		public override bool IsUsingCarpaReport
+		{
+			get { return UseCarpaReport; }
+		}
+
+		public event EventHandler PopMenuOpened;
+
+		public event EventHandler PopMenuClosed;
+	}
+}

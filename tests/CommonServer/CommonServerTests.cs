@@ -1,0 +1,61 @@
+using System.Collections;
+using System.Collections.Generic;
+using CommonServer.BaseTypeInfo;
+using CommonServer.Dog;
+using CommonServer.PlugIn;
+using Galbenia.Web.Script;
+using ServerCommonLibrary.Common;
+using ServerCommonLibrary.Dog;
+using Xunit;
+
+namespace Tests.CommonServer
+{
+    /// <summary>
+    /// CommonServer's services as the .ajax handler calls them, on jobs that need no database:
+    /// serial numbers made from their format, and the registration checks refusing on a machine
+    /// without the dongle.
+    /// </summary>
+    public class CommonServerTests
+    {
+        private class Session : ISessionGateway
+        {
+            private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+            public object this[string name]
+            {
+                get { object value; return values.TryGetValue(name, out value) ? value : null; }
+                set { values[name] = value; }
+            }
+        }
+
+        [Fact]
+        public void BatchSerialNumbersFollowTheFormatFromTheNextNumber()
+        {
+            var session = new Session();
+            session["CurrentLoginDate"] = "2024-03-05";
+            session["CurrentUserName"] = "张三";
+            AppUtils.CurrentSession = session;
+
+            IHashObject result = new SerialNumInputService().BatchGenerateSN(9, "yyyymmdd操作员[000]", 2);
+
+            Assert.Equal(new[] { "20240305张三010", "20240305张三011" }, ((ArrayList)result["sn"]).ToArray());
+            Assert.Equal(11, result.GetValue<int>("maxno"));
+        }
+
+        [Fact]
+        public void RegistrationIsRefusedWithoutTheDongle()
+        {
+            DogCommon.IniDogProductInfo();
+            Assert.False(new PublicRegisterService().CheckHaspKey());
+
+            var param = new HashObject();
+            param["Company"] = "Company";
+            param["Area"] = "Area";
+            param["DogNo"] = "D001";
+            param["UserCardNo"] = "C001";
+            param["RegCodeNo"] = "REG-0001";
+            Assert.False(new PublicRegisterService().SaveRegInfo(param));
+            Assert.False(new PlugInPubRegService().CheckKeyNo("D001", "13800000000", "Plugin.dll", "KEY-0001"));
+        }
+    }
+}
