@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Galbenia.Common
 {
@@ -8,6 +9,19 @@ namespace Galbenia.Common
         public static decimal Round(decimal value, int digits)
         {
             return Math.Round(value, digits, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// The value rounded to decimals places as text: fixedDecimals shows exactly that many
+        /// (900 → "900.00"), else trailing zeros are left out; groupDigits puts a comma between
+        /// thousands. totalDigits is the precision of the number type (18 for amounts); the value is
+        /// not cut to it.
+        /// </summary>
+        public static string Format(decimal value, int totalDigits, int decimals, bool fixedDecimals, bool groupDigits)
+        {
+            decimal rounded = Round(value, decimals);
+            string format = (groupDigits ? "#,0" : "0") + (decimals > 0 ? "." + new string(fixedDecimals ? '0' : '#', decimals) : string.Empty);
+            return rounded.ToString(format, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -26,9 +26,17 @@ namespace Galbenia.Configuration
         /// <summary>True when the setting is "true" (any case) or "1".</summary>
         public static bool GetBool(string name)
         {
+            return GetBool(name, false);
+        }
+
+        /// <summary>The setting as true ("true", "1") or false ("false", "0"); defaultValue when it is missing or neither.</summary>
+        public static bool GetBool(string name, bool defaultValue)
+        {
             string value = GetString(name);
             bool result;
-            return value == "1" || (bool.TryParse(value, out result) && result);
+            if (value == "1") return true;
+            if (value == "0") return false;
+            return bool.TryParse(value, out result) ? result : defaultValue;
         }
     }
 }

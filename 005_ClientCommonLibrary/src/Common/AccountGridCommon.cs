@@ -1,14 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Urd;
-using Galbenia.Windows.Dialog;
 using System.Windows.Browser;
-using Galbenia.Windows.Data;
 using Carpa.Common;
-using Galbenia.Windows.Bases;
 
 namespace ClientCommonLibrary.Common
 {

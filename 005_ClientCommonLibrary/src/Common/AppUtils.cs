@@ -1,13 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using System.Windows.Browser;
 using Carpa.Common;
-using Galbenia.Windows.Data;
 using Galbenia.Windows.Controls;
 
 namespace ClientCommonLibrary.Common

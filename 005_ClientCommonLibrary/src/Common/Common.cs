@@ -6,12 +6,8 @@ using System.Windows.Controls.Primitives;
 using System.Collections.Generic;
 using System.Collections;
 using System;
-using Carpa.UI;
-using Gascent.Public;
-using Gascent.Services.Web;
 using Grasp.IndustryTrade.Controls;
 using System.Windows.Browser;
-using Gascent.Common;
 using System.Windows.Threading;
 using Carpa.Collections;
 

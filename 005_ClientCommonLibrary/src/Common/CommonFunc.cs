@@ -12,11 +12,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Markup;
-using System.Windows.Media.Effects;
-using Grasp.IndustryTrade.Controls.MultiFileUploadBox;
-using Grasp.IndustryTrade.Controls.MultiFileUploadBox.Classes;
 using System.Windows.Browser;
-using Carpa.Security;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 
 namespace ClientCommonLibrary.Common

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using Carpa.Common;
 using System.Windows;
 using System.Windows.Controls;
-using ClientCommonLibrary.Operation;
-using Carpa.DSL.Common;
-using Carpa.Business;
 namespace ClientCommonLibrary.Common
 {
     public static class Func

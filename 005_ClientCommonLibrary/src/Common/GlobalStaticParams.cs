@@ -1,20 +1,11 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Resources;
 using Carpa.Collections;
 using System;
 using System.Linq;
-using Carpa.Collections.EntityClient;
-using Carpa.Core;
-using Carpa.Data;
-using Carpa.Data.SqlClient;
 using System.Collections;
-using Carpa.Silverlight;
-using Carpa.Extensions;
-using Carpa.Services;
 using System.Windows.Browser;
-using Galbenia.Web.Services.Sql;
 
 namespace ClientCommonLibrary.Common
 {

@@ -1,5 +1,4 @@
 using System.Windows.Browser;
-using Gascent.Common;
 namespace ClientCommonLibrary.Common
 {
     /// <summary>

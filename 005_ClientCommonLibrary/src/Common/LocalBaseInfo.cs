@@ -1,17 +1,11 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Common;
-using Galbenia.Windows.Bases;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Data;
-using Galbenia.Windows.Controls.Grid;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.ModuleUserDefineInfo;
 using System.Windows.Controls.Primitives;
 
 namespace ClientCommonLibrary.Common

@@ -1,17 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Common;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Data;
 using Carpa.Collections;
-using Galbenia.Windows.Controls.Grid;
 using Galbenia.Windows.Controls;
-using ClientCommonLibrary.ModuleUserDefineInfo;
 using System.Windows.Controls.Primitives;
 using ClientCommonLibrary.Common;
-using Carpa.Skyeye;
 
 namespace ClientCommonLibrary.Common
 {

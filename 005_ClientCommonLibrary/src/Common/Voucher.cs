@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Cn3Library;
-using Cn3Library.PropertyContainer;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Galbenia.Windows.Controls.XiWa;
 
 
 namespace ClientCommonLibrary.Common

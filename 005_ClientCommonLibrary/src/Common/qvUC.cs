@@ -1,19 +1,13 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.ComponentModel;
 using System.Collections.Generic;
 
 using Carpa.Collections;
-using Carpa.Data;
 using Galbenia.Windows.Controls;
 
-using Carpa.Controls.VirtualServer;
-using Carpa.Silverlight;
 
 namespace ClientCommonLibrary.Common
 {

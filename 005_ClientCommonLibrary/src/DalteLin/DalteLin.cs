@@ -3,11 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Browser;
 using Galbenia.Windows.Common;
-using Carpa.Internel;
 using Carpa.Collections;
-using Carpa.UI;
 using Carpa.Common;
-using Gascent.Controls;
 using ClientCommonLibrary.Common;
 
 namespace ClientCommonLibrary.DalteLin

@@ -3,9 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Browser;
 using Galbenia.Windows.Common;
-using Carpa.Internel;
 using Carpa.Collections;
-using Carpa.UI;
 using ClientCommonLibrary.Common;
 
 namespace ClientCommonLibrary.DalteLin

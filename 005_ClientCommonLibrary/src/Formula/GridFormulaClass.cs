@@ -7,7 +7,6 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CT;
 
 namespace ClientCommonLibrary.Formula
 {

@@ -281,6 +281,22 @@ namespace ServerCommonLibrary.Common
         }
 
         /// <summary>
+        /// The date lies in the current accounting year.
+        /// </summary>
+        public static bool CheckDateInCurYear(string date)
+        {
+            return MonthCommon.DateToSixPeriod(date) / 100 == GetCurrentYear();
+        }
+
+        /// <summary>
+        /// The date lies in the opening period or after it.
+        /// </summary>
+        public static bool CheckDateOpenPeriod(string date)
+        {
+            return MonthCommon.DateToSixPeriod(date) >= GetOpenPeriod();
+        }
+
+        /// <summary>
         /// The date lies in the six-digit period.
         /// </summary>
         public static bool CheckDateInPeriod(string date, int period)
@@ -586,6 +602,48 @@ namespace ServerCommonLibrary.Common
             return AppUtils.ToInt32(GetSysValue(dbHelper, "TipTime"));
         }
 
+        /// <summary>
+        /// 当前操作员管理员标志 (1 for a manager).
+        /// </summary>
+        public static int GetManagerID()
+        {
+            return CurrentUser.GetCurrentIsAdmin();
+        }
+
+        public static bool GetManager()
+        {
+            return CurrentUser.GetCurrentIsAdmin() == 1;
+        }
+
+        /// <summary>
+        /// 数据权限是否启用: the system values that switch on the rights by customer (134),
+        /// supplier (135), goods (137) and department (138), as the warning messages read them.
+        /// </summary>
+        public static bool UseBCtypeRights()
+        {
+            return GetSysCon(134);
+        }
+
+        public static bool UseBVtypeRights()
+        {
+            return GetSysCon(135);
+        }
+
+        public static bool UseBtypeRights()
+        {
+            return UseBCtypeRights() || UseBVtypeRights();
+        }
+
+        public static bool UsePtypeRights()
+        {
+            return GetSysCon(137);
+        }
+
+        public static bool UseDepartmentRights()
+        {
+            return GetSysCon(138);
+        }
+
         #region 版本
         public static bool IsCMSQ()
         {
@@ -628,6 +686,14 @@ namespace ServerCommonLibrary.Common
         }
 
         private const string PasswordKey = "GrPwdKey";
+
+        /// <summary>
+        /// A base-info id for a procedure: no id means the root (00000), which is all of them.
+        /// </summary>
+        public static string ChangeBasicVaule(string typeId)
+        {
+            return string.IsNullOrEmpty(typeId) ? "00000" : typeId;
+        }
 
         /// <summary>
         /// Text for a procedure that puts it between quotes: single quotes doubled.

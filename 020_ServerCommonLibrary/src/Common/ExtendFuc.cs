@@ -15,6 +15,7 @@ namespace ServerCommonLibrary.Common
         /// A value read from a row or a text, as a number (0 when it is not one).
         /// </summary>
         public static int ToInt32(this object source) { return AppUtils.ToInt32(source); }
+        public static int ToInt32(this object source, int defaultValue) { return AppUtils.ToInt32(source, defaultValue); }
         public static long ToInt64(this object source) { return AppUtils.ToInt64(source); }
         public static double ToDouble(this object source) { return AppUtils.ToDouble(source); }
         public static int StringToInt(this object source) { return Func.StringToInt(source); }

@@ -398,8 +398,9 @@ namespace Galbenia.Web.Script
         }
 
         /// <summary>Runs the procedure and returns its first result set and its RETURN value.</summary>
-        public DataTable ExecuteProcedureAndReturnValue(string procedureName, out int returnValue)
+        public DataTable ExecuteProcedureAndReturnValue(string procedureName, out int returnValue, params object[] values)
         {
+            AddProcedureValues(procedureName, values);
             SqlParameter parameter = AddReturnValue();
             DataTable table = Run(procedureName, CommandType.StoredProcedure, () => First(Fill()));
             returnValue = ToInt(parameter.Value);
@@ -529,7 +530,7 @@ namespace Galbenia.Web.Script
             return table == null || table.Rows.Count == 0 ? null : DataRowToObject(table.Rows[0]);
         }
 
-        public static IHashObjectList DataTableToObjectList(DataTable table)
+        public static HashObjectList DataTableToObjectList(DataTable table)
         {
             HashObjectList list = new HashObjectList();
             if (table == null) return list;

@@ -146,6 +146,9 @@ namespace Galbenia.Web.Script
     {
         readonly string connectionString;
 
+        /// <summary>Set false by a query that found no rows: the pager then has nothing to show.</summary>
+        protected bool hasData = true;
+
         protected SpPagerDataSourceBase(string connectionString)
         {
             this.connectionString = connectionString;
@@ -182,11 +185,16 @@ namespace Galbenia.Web.Script
 
         DataTable Query(int first, int count)
         {
+            hasData = true;
             using (DbHelper dbHelper = new DbHelper(connectionString))
             {
                 DataTable table = InternalDoQuery(dbHelper, first, count) ?? new DataTable();
                 int itemCount;
                 IHashObject sum = DoSum(dbHelper, out itemCount);
+                if (!hasData)
+                {
+                    itemCount = 0;
+                }
                 SessionCacheManager.Add(SessionID, CountKey, itemCount);
                 SessionCacheManager.Add(SessionID, SumKey, sum as HashObject ?? new HashObject(sum ?? new HashObject()));
                 return table;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Extensions;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using System.Windows.Browser;

@@ -2,7 +2,6 @@ using System;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using Carpa.Silverlight.Linq;
 using Galbenia.Windows.Common;
 
 namespace ClientCommonLibrary.Bills.BillsCalc

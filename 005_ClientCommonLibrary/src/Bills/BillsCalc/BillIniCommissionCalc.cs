@@ -1,5 +1,4 @@
 using System;
-using Grasp.IndustryTrade.Controls.DataGridView;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;

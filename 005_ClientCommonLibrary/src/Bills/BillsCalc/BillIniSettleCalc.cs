@@ -3,7 +3,6 @@ using System.Windows;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Base.PopupColumn;
 
 namespace ClientCommonLibrary.Bills.BillsCalc
 {

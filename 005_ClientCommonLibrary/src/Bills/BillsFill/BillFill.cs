@@ -6,7 +6,6 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Resources;
 
 namespace ClientCommonLibrary.Bills.BillsFill
 {

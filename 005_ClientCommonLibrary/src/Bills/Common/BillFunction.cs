@@ -4,6 +4,7 @@ using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace ClientCommonLibrary.Bills.Common

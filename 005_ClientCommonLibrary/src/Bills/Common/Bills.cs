@@ -3,19 +3,9 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
-using System.ServiceModel;
-using System.ServiceModel.Channels;
 using Galbenia.Windows.Controls;
-using ClientCommonLibrary.GraspServer;
 using Carpa.Collections;
-using Carpa.Silverlight.Behaviors;
-using Carpa.Services;
 using Grasp.IndustryTrade.Controls;
-using Galbenia.Serialization.Json;
-using System.Windows.Interactivity;
 
 
 

@@ -167,7 +167,7 @@ namespace CommonServer.Bills.BillByVchTypeSelecor
             }
 
             string AFilter = queryParams.GetValue<string>("filter");
-            return CommonFunc.ViewFilter(queryTable, AFilter);
+            return CommonServer.Report.BaseListService.ViewFilter(queryTable, AFilter);
         }
     }
 }

@@ -195,7 +195,7 @@ namespace CommonServer.Bills.BillByVchTypeSelecor
                 }
             }
             string filter = queryParams.GetValue<string>("filter");
-            return CommonFunc.ViewFilter(queryTable, filter);
+            return CommonServer.Report.BaseListService.ViewFilter(queryTable, filter);
         }
     }
 }

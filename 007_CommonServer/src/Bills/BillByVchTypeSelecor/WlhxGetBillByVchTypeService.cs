@@ -188,7 +188,7 @@ namespace CommonServer.Bills.BillByVchTypeSelecor
                     this.queryTable.Rows[i][0] = 0;
             }
             string filter = queryParams.GetValue<string>("filter");
-            return CommonFunc.ViewFilter(this.queryTable, filter);
+            return CommonServer.Report.BaseListService.ViewFilter(this.queryTable, filter);
         }
     }
 }

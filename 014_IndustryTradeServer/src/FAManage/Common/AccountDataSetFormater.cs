@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using Carpa.Common;
+using Galbenia.Common;
 using ServerCommonLibrary.Common;
 
 namespace IndustryTradeServer.FAManage.Common
