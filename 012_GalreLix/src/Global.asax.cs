@@ -151,7 +151,7 @@ namespace GalreLix
         private void Application_Error(object sender, EventArgs e)
         {
             if (System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Error != null)
-                Carpa.Logging.Log.Info("Application Error:" + System.Web.HttpContext.Current.Error.Message);
+                Galbenia.Logging.Log.Info("Application Error:" + System.Web.HttpContext.Current.Error.Message);
         }
 
     }

@@ -1,5 +1,4 @@
 using Carpa.Base;
-using Carpa.Logging;
 using Galbenia.Web;
 using Galbenia.Web.Common;
 using Galbenia.Web.Framework;

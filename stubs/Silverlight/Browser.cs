@@ -31,6 +31,8 @@ namespace System.Windows.Browser
 
 	public class HtmlEventArgs : EventArgs { }
 
+	public class ScriptObject { }
+
 	public sealed class HtmlWindow
 	{
 		/// <summary>
@@ -50,6 +52,15 @@ namespace System.Windows.Browser
 		public void Navigate(Uri navigateToUri)
 		{
 			Navigate(navigateToUri, "_self", string.Empty);
+		}
+
+		/// <summary>
+		/// The page's script creates the object; no ActiveX component is installed here, so the
+		/// creation fails as in a browser without it.
+		/// </summary>
+		public ScriptObject CreateInstance(string typeName, params object[] args)
+		{
+			throw new InvalidOperationException(string.Format("Failed to create {0} {1}", typeName, args.Length > 0 ? args[0] : null));
 		}
 
 		public void Alert(string alertText)

@@ -130,11 +130,6 @@ namespace System.Windows.Controls
 		public Thickness Padding { get; set; }
 	}
 
-	public class ProgressBar : RangeBase
-	{
-		public bool IsIndeterminate { get; set; }
-	}
-
 	public class TextBox : Control
 	{
 		public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBox), new PropertyMetadata(string.Empty, OnTextChanged));
@@ -311,41 +306,6 @@ namespace System.Windows.Controls.Primitives
 		}
 	}
 
-	public class RangeBase : Control
-	{
-		private double maximum = 1;
-
-		private double value;
-
-		public double Minimum { get; set; }
-
-		public double Maximum
-		{
-			get { return maximum; }
-			set
-			{
-				maximum = value;
-
-				if (this.value > maximum) Value = maximum;
-			}
-		}
-
-		public double Value
-		{
-			get { return value; }
-			set
-			{
-				double old = this.value;
-
-				this.value = Math.Max(Minimum, Math.Min(maximum, value));
-
-				if (old != this.value && ValueChanged != null) ValueChanged(this, new RoutedPropertyChangedEventArgs<double>(old, this.value));
-			}
-		}
-
-		public event RoutedPropertyChangedEventHandler<double> ValueChanged;
-	}
-
 	public sealed class Popup : FrameworkElement
 	{
 		private UIElement child;
@@ -405,24 +365,6 @@ namespace System.Windows.Controls.Primitives
 	}
 }
 
-namespace System.Windows
-{
-	public class RoutedPropertyChangedEventArgs<T> : RoutedEventArgs
-	{
-		public RoutedPropertyChangedEventArgs(T oldValue, T newValue)
-		{
-			OldValue = oldValue;
-			NewValue = newValue;
-		}
-
-		public T OldValue { get; private set; }
-
-		public T NewValue { get; private set; }
-	}
-
-	public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
-
-}
 
 namespace System.Windows.Media
 {

@@ -7,21 +7,27 @@ namespace Galbenia.Windows.Common
 
 	public delegate void MessageBoxConfirmClosedHandler(bool isOk);
 
+	public delegate void MessageBoxAskClosedHandler(int buttonIndex);
+
 	/// <summary>
-	/// 消息框：显示后等用户按按钮，关闭时调用传入的方法。打开着的消息框在 OpenBoxes 中，
-	/// 最上面的在最后
+	/// 消息框：显示后等用户按按钮，关闭时以按钮的序号调用传入的方法。打开着的消息框在
+	/// OpenBoxes 中，最上面的在最后
 	/// </summary>
 	public class MessageBox
 	{
 		private static readonly List<MessageBox> openBoxes = new List<MessageBox>();
 
-		private readonly MessageBoxConfirmClosedHandler onClosed;
+		private static readonly string[] okButtons = { "确定" };
 
-		private MessageBox(string text, bool isConfirm, MessageBoxConfirmClosedHandler onClosed)
+		private static readonly string[] okCancelButtons = { "确定", "取消" };
+
+		private readonly MessageBoxAskClosedHandler onClosed;
+
+		private MessageBox(string text, string[] buttons, MessageBoxAskClosedHandler onClosed)
 		{
 			Text = text;
 
-			IsConfirm = isConfirm;
+			Buttons = buttons;
 
 			this.onClosed = onClosed;
 		}
@@ -33,37 +39,32 @@ namespace Galbenia.Windows.Common
 
 		public string Text { get; private set; }
 
-		/// <summary>
-		/// 有“确定”和“取消”两个按钮
-		/// </summary>
-		public bool IsConfirm { get; private set; }
-
-		private static void Open(string text, bool isConfirm, MessageBoxConfirmClosedHandler onClosed)
-		{
-			openBoxes.Add(new MessageBox(text, isConfirm, onClosed));
-		}
+		public string[] Buttons { get; private set; }
 
 		/// <summary>
-		/// 用户按了按钮：isOk 为 false 表示取消
+		/// 用户按了序号为 buttonIndex 的按钮
 		/// </summary>
-		public void Close(bool isOk)
+		public void Close(int buttonIndex)
 		{
-			if (openBoxes.Remove(this) && onClosed != null) onClosed(isOk);
+			if (openBoxes.Remove(this) && onClosed != null) onClosed(buttonIndex);
 		}
 
 		public static void Show(string text)
 		{
-			Open(text, false, null);
+			Ask(text, okButtons, null);
 		}
 
 		public static void Show(string text, MessageBoxShowClosedHandler onClosed)
 		{
-			Open(text, false, delegate { if (onClosed != null) onClosed(); });
+			Ask(text, okButtons, delegate { if (onClosed != null) onClosed(); });
 		}
 
+		/// <summary>
+		/// “确定”（序号 0）时 isOk 为 true
+		/// </summary>
 		public static void Confirm(string text, MessageBoxConfirmClosedHandler onClosed)
 		{
-			Open(text, true, onClosed);
+			Ask(text, okCancelButtons, delegate(int index) { if (onClosed != null) onClosed(index == 0); });
 		}
 
 		/// <summary>
@@ -71,7 +72,15 @@ namespace Galbenia.Windows.Common
 		/// </summary>
 		public static void ConfirmOk(string text, MessageBoxShowClosedHandler onOk)
 		{
-			Open(text, true, delegate(bool isOk) { if (isOk && onOk != null) onOk(); });
+			Confirm(text, delegate(bool isOk) { if (isOk && onOk != null) onOk(); });
+		}
+
+		/// <summary>
+		/// 显示 buttons 这些按钮，关闭时以按下的按钮序号调用 onClosed
+		/// </summary>
+		public static void Ask(string text, string[] buttons, MessageBoxAskClosedHandler onClosed)
+		{
+			openBoxes.Add(new MessageBox(text, buttons, onClosed));
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 编辑框：值与文本，值改变时引发 Change
 	/// </summary>
-	public class Edit : Control
+	public class EditBase : Control
 	{
 		private object value;
 
@@ -41,7 +41,7 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler Change;
 	}
 
-	public class TextEdit : Edit
+	public class TextEdit : EditBase
 	{
 		public int MaxLength { get; set; }
 
@@ -170,7 +170,7 @@ namespace Galbenia.Windows.Controls
 
 	public class XWSelectorEdit : SelectorEdit { }
 
-	public class DateEdit : Edit
+	public class DateEdit : EditBase
 	{
 		public DateEdit()
 		{
@@ -200,7 +200,7 @@ namespace Galbenia.Windows.Controls
 		}
 	}
 
-	public class NumberEdit : Edit
+	public class NumberEdit : EditBase
 	{
 		public decimal MaxValue { get; set; }
 
@@ -212,7 +212,7 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 列表类控件：Items 中的项，当前选中的序号与项
 	/// </summary>
-	public class ListEdit : Edit
+	public class ListEdit : EditBase
 	{
 		private int selectedIndex = -1;
 

@@ -48,57 +48,63 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
+	/// 表格中一行的事件
+	/// </summary>
+	public class DataGridRowEventArgs : EventArgs
+	{
+		public DataGridRowEventArgs(int rowIndex, IHashObject rowData)
+		{
+			RowIndex = rowIndex;
+			RowData = rowData;
+		}
+
+		public int RowIndex { get; private set; }
+
+		public IHashObject RowData { get; private set; }
+	}
+
+	/// <summary>
+	/// 表格中一个单元格的事件
+	/// </summary>
+	public class DataGridCellEventArgs : DataGridRowEventArgs
+	{
+		public DataGridCellEventArgs(Column column, int rowIndex, IHashObject rowData)
+			: base(rowIndex, rowData)
+		{
+			Column = column;
+		}
+
+		public Column Column { get; private set; }
+	}
+
+	/// <summary>
 	/// 显示单元格前：可改其颜色
 	/// </summary>
-	public class DataGridCellRenderingEventArgs : EventArgs
+	public class DataGridCellRenderingEventArgs : DataGridCellEventArgs
 	{
-		public DataGridCellRenderingEventArgs(Column column, int rowIndex, IHashObject rowData)
-		{
-			Column = column;
-			RowIndex = rowIndex;
-			RowData = rowData;
-		}
-
-		public Column Column { get; private set; }
-
-		public int RowIndex { get; private set; }
-
-		public IHashObject RowData { get; private set; }
+		public DataGridCellRenderingEventArgs(Column column, int rowIndex, IHashObject rowData) : base(column, rowIndex, rowData) { }
 
 		public string BackColor { get; set; }
 
 		public string TextColor { get; set; }
 	}
 
-	public class DataGridRowRenderingEventArgs : EventArgs
+	public class DataGridRowRenderingEventArgs : DataGridRowEventArgs
 	{
-		public DataGridRowRenderingEventArgs(int rowIndex, IHashObject rowData)
-		{
-			RowIndex = rowIndex;
-			RowData = rowData;
-		}
-
-		public int RowIndex { get; private set; }
-
-		public IHashObject RowData { get; private set; }
+		public DataGridRowRenderingEventArgs(int rowIndex, IHashObject rowData) : base(rowIndex, rowData) { }
 
 		public string BackColor { get; set; }
 
 		public string TextColor { get; set; }
 	}
 
-	public class DataGridCellClickEventArgs : EventArgs
+	public class DataGridCellClickEventArgs : DataGridCellEventArgs
 	{
-		public DataGridCellClickEventArgs(Column column, IHashObject rowData, bool isLeftClick)
+		public DataGridCellClickEventArgs(Column column, int rowIndex, IHashObject rowData, bool isLeftClick)
+			: base(column, rowIndex, rowData)
 		{
-			Column = column;
-			RowData = rowData;
 			IsLeftClick = isLeftClick;
 		}
-
-		public Column Column { get; private set; }
-
-		public IHashObject RowData { get; private set; }
 
 		public bool IsLeftClick { get; private set; }
 	}
@@ -106,18 +112,13 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 行号列显示的行号，缺省是行序号加一
 	/// </summary>
-	public class DataGridGetRowNoEventArgs : EventArgs
+	public class DataGridGetRowNoEventArgs : DataGridRowEventArgs
 	{
 		public DataGridGetRowNoEventArgs(int rowIndex, IHashObject rowData)
+			: base(rowIndex, rowData)
 		{
-			RowIndex = rowIndex;
-			RowData = rowData;
 			RowNo = (rowIndex + 1).ToString();
 		}
-
-		public int RowIndex { get; private set; }
-
-		public IHashObject RowData { get; private set; }
 
 		public string RowNo { get; set; }
 	}
@@ -125,22 +126,14 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 单元格显示的文本，缺省是值的文本
 	/// </summary>
-	public class ColumnGetDisplayTextEventArgs : EventArgs
+	public class ColumnGetDisplayTextEventArgs : DataGridCellEventArgs
 	{
 		public ColumnGetDisplayTextEventArgs(Column column, int rowIndex, IHashObject rowData, object value)
+			: base(column, rowIndex, rowData)
 		{
-			Column = column;
-			RowIndex = rowIndex;
-			RowData = rowData;
 			Value = value;
 			Text = value == null ? string.Empty : Convert.ToString(value);
 		}
-
-		public Column Column { get; private set; }
-
-		public int RowIndex { get; private set; }
-
-		public IHashObject RowData { get; private set; }
 
 		public object Value { get; private set; }
 
@@ -249,6 +242,16 @@ namespace Galbenia.Windows.Controls
 		public bool AllowSummary { get; set; }
 	}
 
+	/// <summary>
+	/// 按表达式计算的数字列
+	/// </summary>
+	public class XWExpressionNumberColumn : XWNumberColumn
+	{
+		public string Expression { get; set; }
+	}
+
+	public class DateColumn : Column { }
+
 	public class CheckBoxColumn : Column { }
 
 	/// <summary>
@@ -256,7 +259,23 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class MultiSelectColumn : CheckBoxColumn { }
 
-	public class DropDownColumn : Column { }
+	public enum DropDownStyle
+	{
+		/// <summary>
+		/// 只能从列表中选
+		/// </summary>
+		DropDownList,
+
+		/// <summary>
+		/// 可以输入
+		/// </summary>
+		Simplified
+	}
+
+	public class DropDownColumn : Column
+	{
+		public DropDownStyle DropDownStyle { get; set; }
+	}
 
 	public class SelectorColumn : Column
 	{
@@ -441,7 +460,7 @@ namespace Galbenia.Windows.Controls
 		{
 			SelectedRowIndex = rowIndex;
 
-			if (CellClick != null) CellClick(this, new DataGridCellClickEventArgs(column, GetRowData(rowIndex), isLeftClick));
+			if (CellClick != null) CellClick(this, new DataGridCellClickEventArgs(column, rowIndex, GetRowData(rowIndex), isLeftClick));
 		}
 
 		public Column FindColumn(string dataField)

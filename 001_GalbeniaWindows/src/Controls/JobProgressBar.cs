@@ -55,6 +55,8 @@ namespace Galbenia.Windows.Controls
 
 			CloseButton.Visibility = Visibility.Collapsed;
 
+			IsRunning = true;
+
 			UpdateStatus(status);
 		}
 
@@ -68,9 +70,14 @@ namespace Galbenia.Windows.Controls
 			logBox.Text += message + "\n";
 		}
 
+		/// <summary>
+		/// 作业在执行（Start 之后、Stop 之前）
+		/// </summary>
+		public bool IsRunning { get; private set; }
+
 		public void Stop()
 		{
-			ProgressBar.IsIndeterminate = false;
+			IsRunning = false;
 		}
 
 		public void Hide()

@@ -104,6 +104,13 @@ namespace Galbenia.Windows.Controls
 
 	public class TabPage : Block { }
 
+	public class ProgressBar : Control
+	{
+		public double Maximum { get; set; }
+
+		public double Value { get; set; }
+	}
+
 	/// <summary>
 	/// 分页控件：Items 中的 TabPage，同时只显示选中的一页
 	/// </summary>

@@ -257,7 +257,7 @@ namespace ClientCommonLibrary.Common
             return false;
         }
 
-        public static bool CheckExists(string chkStr, string[] arrStr)
+        public static bool CheckExists(string chkStr, params string[] arrStr)
         {
             foreach (string s in arrStr)
                 if (s == chkStr)

@@ -12,6 +12,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Markup;
+using Grasp.IndustryTrade.Controls.MultiFileUploadBox;
+using Grasp.IndustryTrade.Controls.MultiFileUploadBox.Classes;
 using System.Windows.Browser;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

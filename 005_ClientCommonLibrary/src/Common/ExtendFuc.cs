@@ -74,6 +74,37 @@ namespace ClientCommonLibrary.Common
         }
 
         /// <summary>
+        /// 转换成金额、数量、单价格式 (Func.ToTotal/ToQty/ToPrice)
+        /// </summary>
+        public static double ToTotal(this object source)
+        {
+            return Func.ToTotal(source);
+        }
+
+        public static double ToQty(this object source)
+        {
+            return Func.ToQty(source);
+        }
+
+        public static double ToPrice(this object source)
+        {
+            return Func.ToPrice(source);
+        }
+
+        /// <summary>
+        /// 转换成数值 (AppUtils.ToDouble/ToInt32)
+        /// </summary>
+        public static double ToDouble(this object source)
+        {
+            return AppUtils.ToDouble(source);
+        }
+
+        public static int ToInt32(this object source)
+        {
+            return AppUtils.ToInt32(source);
+        }
+
+        /// <summary>
         /// 将树型节点递归成你需要的列表 
         /// </summary>
         /// <param name="rootNode"></param>

@@ -347,7 +347,7 @@ namespace ClientCommonLibrary.Common
         }
 
         //数字转换成大写
-        public static string GetUpper(decimal numberValue, NumberUpperCaseKind UpperCaseKind)
+        public static string GetUpper(decimal numberValue, NumberUpperCaseKind UpperCaseKind = NumberUpperCaseKind.Chinese)
         {
             // A negative value gets a leading 负. The whole part is written with digit and place
             // words, and the fraction follows in the style that UpperCaseKind selects.

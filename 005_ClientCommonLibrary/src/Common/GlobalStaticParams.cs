@@ -544,7 +544,7 @@ namespace ClientCommonLibrary.Common
             // The field holds the caller's list itself, so rows later added to or removed from
             // that list show up in GetBillHookTypeName.
             allBillHook = dt;
-            Carpa.Services.HookObject.ClearBillHook();
+            HookObject.ClearBillHook();
         }
 
 

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls.Extensions;

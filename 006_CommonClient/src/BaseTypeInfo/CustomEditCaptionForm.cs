@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Collections;

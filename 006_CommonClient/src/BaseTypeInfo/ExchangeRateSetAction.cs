@@ -1,6 +1,4 @@
 using System;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;

@@ -3,7 +3,6 @@ using CommonServer.BaseTypeInfo.Proxy;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Graphics;
 using Carpa.Collections;
-using System.Windows.Resources;
 using ClientCommonLibrary.Common;
 using Carpa.Net;
 using CarpaLibraryForSilverlight.IO;

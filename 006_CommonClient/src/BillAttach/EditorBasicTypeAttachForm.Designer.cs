@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using CommonClient.BillAttach.Language;
 using Galbenia.Windows.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.ComponentModel;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Collections;

@@ -4,8 +4,6 @@ using System.Linq;
 
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using CommonClient.Bills;
 using CommonClient.Bills.BillSelector;
 using System.ServiceModel;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 using System.Windows.Browser;
-using System.Json;
 using CommonClient.Bills.BillSelector;
 
 using Galbenia.Windows.Controls;

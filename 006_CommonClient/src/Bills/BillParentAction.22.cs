@@ -1,8 +1,6 @@
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Xml.Serialization;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;

@@ -16,7 +16,6 @@ using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using System.Windows.Browser;
 using ClientCommonLibrary.Statics;
-using System.Windows.Printing;
 using Carpa.Utils;
 using CommonClient.Bills.CommonSelector;
 using CSDS = Galbenia.Windows.Controls.DataSelector;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
-using System.Windows.Printing;
 using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;

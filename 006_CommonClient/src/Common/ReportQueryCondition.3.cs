@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 using ClientCommonLibrary.Common;
 using CommonServer.Common.Proxy;

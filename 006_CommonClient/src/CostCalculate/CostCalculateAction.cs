@@ -5,8 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using CommonServer.Selector.Proxy;

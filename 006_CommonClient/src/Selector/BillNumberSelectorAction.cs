@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
 using Galbenia.Windows.Controls;

@@ -8,8 +8,6 @@ using System.ServiceModel.DomainServices.Client;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 namespace CommonClient.Selector
 {

@@ -13,7 +13,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Resources;
 using System;
 using System.Windows;
-using System.Windows.Media.Animation;
 using CommonServer.Selector.Symbols;
 using CommonServer.Selector.Proxy;
 

@@ -1,7 +1,6 @@
 #region Using Directives
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using Carpa.Collections;
 using Carpa.Data;
 using Carpa.Data.Linq;

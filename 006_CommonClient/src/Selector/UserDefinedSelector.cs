@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using CommonServer.Selector.Proxy;
 using ClientCommonLibrary.Common;
 using System.ServiceModel;

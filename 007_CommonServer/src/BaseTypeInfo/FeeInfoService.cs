@@ -39,12 +39,12 @@ namespace CommonServer.BaseTypeInfo
             string Title1 = string.Empty;
             switch (feekind)
             {
-                case (int)Vchtype_enum.采购费用:
+                case (int)Vchtype_enum.采购费用单:
                     tableName = "BuyFeeType";
                     Title1 = "费用项目设置录入";
                     isFeeBill = true;
                     break;
-                case (int)Vchtype_enum.销售费用:
+                case (int)Vchtype_enum.销售费用单:
                     tableName = "FeeType";
                     Title1 = "费用项目设置录入";
                     isFeeBill = true;
@@ -96,7 +96,7 @@ namespace CommonServer.BaseTypeInfo
             if (vchtype == (int)Vchtype_enum.销售费用单
                 || vchtype == (int)Vchtype_enum.销售抹零
                 || vchtype == (int)Vchtype_enum.采购费用单
-                || vchtype == (int)Vchtype_enum.委外加工费
+                || vchtype == (int)Vchtype_enum.委外加工费用
                 )
             {
                 string ShouruId = CommonFunc.GetContrastAtypeId("SHOURU_ID");

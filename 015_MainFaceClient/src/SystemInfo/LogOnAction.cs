@@ -6,7 +6,6 @@ using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Graphics;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 using System.Windows.Messaging;
 
 using Carpa;
@@ -33,7 +32,6 @@ using CommonClient.RefreshOfflinePackage;
 using CommonClient.Selector;
 using CommonClient.OnlineVerify;
 using CommonClient.Common;
-using System.Windows.Resources;
 using Carpa.DataAccess;
 using System.Data;
 using Carpa.Security;

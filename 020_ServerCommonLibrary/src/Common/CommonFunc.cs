@@ -644,6 +644,392 @@ namespace ServerCommonLibrary.Common
             return GetSysCon(138);
         }
 
+        #region 基本资料与账期 (source inferred: see each member)
+        /// <summary>
+        /// 存货税率: the goods' Tax (the column the goods' save procedure takes as @Tax); the
+        /// system rate AllRate when the goods have none.
+        /// </summary>
+        public static double GetPtypeTaxRate(string ptypeId)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@PtypeId", ptypeId);
+                object tax = dbHelper.ExecuteScalerSQL("Select Tax From Ptype Where TypeId = @PtypeId");
+                if (tax == null || tax == DBNull.Value)
+                    return Func.ToTotal(GetSysValue(dbHelper, "AllRate"));
+                return Func.ToTotal(tax);
+            }
+        }
+
+        /// <summary>
+        /// 存货图片: the goods' pictures (PtypeGraph -> xw_image), put in the upload store that
+        /// GoodsImage.gspx serves, under keys prefix1..prefix3 by their picture slot.
+        /// </summary>
+        public static HashObject GetPtypeImage(string ptypeId, string keyPrefix)
+        {
+            HashObject result = new HashObject();
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@PtypeId", ptypeId);
+                DataTable dt = dbHelper.ExecuteSQL(@"Select g.GraphOrder, i.Image From PtypeGraph g
+                                                     Inner Join xw_image i On i.ord = g.xwImageOrder Where g.Ptypeid = @PtypeId");
+                foreach (DataRow row in dt.Rows)
+                {
+                    byte[] image = row["Image"] as byte[];
+                    if (image == null)
+                        continue;
+                    string name = Guid.NewGuid().ToString("N") + ".png";
+                    ImageOperate.AddUploadGoodsImage(name, image);
+                    result[keyPrefix + row["GraphOrder"]] = name;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 往来单位预设价格的名称, as the Btype queries name PrePrice: a supplier's (isclient 0)
+        /// purchase price or a customer's sale price.
+        /// </summary>
+        public static string GetBtypePrePriceName(int prePrice, int isClient)
+        {
+            string[] names = isClient == 0
+                ? new[] { "最新采购价", "本供应商上次采购价", "不使用预设采购价" }
+                : new[] { "最新售价", "本客户最新售价", "使用一级批发价", "使用二级批发价", "使用三级批发价", "使用四级批发价", "使用五级批发价", "使用参考零售价", "不使用预设售价" };
+            return prePrice >= 0 && prePrice < names.Length ? names[prePrice] : "";
+        }
+
+        /// <summary>
+        /// 月末已结: the bill date lies in a period before the current business period (JxcPeriod).
+        /// </summary>
+        public static bool IsEndPeriod(string billDate)
+        {
+            int period = MonthCommon.DateToSixPeriod(billDate);
+            return period != 0 && period < GetJxcPeriod();
+        }
+
+        /// <summary>
+        /// The date lies in a period not yet closed: the current business period or after it.
+        /// </summary>
+        public static bool CheckDateInDisCheckOutPeriod(string date)
+        {
+            return MonthCommon.DateToSixPeriod(date) >= GetJxcPeriod();
+        }
+
+        /// <summary>
+        /// 当前进销存账期 (six-digit), as MonthCommon reads it.
+        /// </summary>
+        public static int GetJxcPeriod1()
+        {
+            return AppUtils.ToInt32(MonthCommon.GetCurrentJxcPeriodSix());
+        }
+
+        /// <summary>
+        /// 单据默认科目: the first leaf account (atypecw) that is in use.
+        /// </summary>
+        public static IHashObject GetBillAtypePropertyFirstLeafId(DbHelper dbHelper)
+        {
+            DataRow row = dbHelper.ExecuteFirstRowSQL("Select Top 1 TypeID as atypeid, FullName as afullname From atypecw Where SonNum = 0 and Deleted <> 1 Order By TypeID");
+            IHashObject result = new HashObject();
+            result["atypeid"] = row == null ? "" : row["atypeid"].ToString();
+            result["afullname"] = row == null ? "" : row["afullname"].ToString();
+            return result;
+        }
+
+        /// <summary>
+        /// The full name of a base-info record (typeid, fullname of its table).
+        /// </summary>
+        public static string GetBasicFullName(string typeId, string tableName, string mode)
+        {
+            CheckError(!System.Text.RegularExpressions.Regex.IsMatch(tableName ?? "", "^[A-Za-z_][A-Za-z0-9_]*$"), "基本资料表名无效。");
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@TypeId", typeId);
+                object value = dbHelper.ExecuteScalerSQL(string.Format("Select FullName From {0} Where TypeID = @TypeId", tableName));
+                return value == null ? "" : value.ToString();
+            }
+        }
+
+        /// <summary>
+        /// The right to see and change cost and profit in the function's report: its ViewCost right.
+        /// </summary>
+        public static bool CheckModifyTotal(int functionNo)
+        {
+            return CheckViewCost(functionNo);
+        }
+
+        /// <summary>
+        /// 数量合计行: shown unless the system value switches it off (0).
+        /// </summary>
+        public static bool IsShowQtyFooter()
+        {
+            return GetSysValue("ShowQtyFooter") != "0";
+        }
+
+        public static bool IsShowAssistantQtyFooter()
+        {
+            return GetSysValue("ShowAssistantQtyFooter") != "0";
+        }
+
+        /// <summary>
+        /// 出纳账已启用: the system value RPInitOver, which locking and unlocking the cashier set.
+        /// </summary>
+        public static bool CheckRPIniOver()
+        {
+            return GetSysValue("RPInitOver") == "1";
+        }
+
+        /// <summary>
+        /// 外币: the currency's row of T_CW_Waibi.
+        /// </summary>
+        public static DataRow GetForeignInfo(int foreignId)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@ForeignId", foreignId);
+                return dbHelper.ExecuteFirstRowSQL("Select * From T_CW_Waibi Where Deleted <> 1 and ForeignId = @ForeignId");
+            }
+        }
+
+        /// <summary>
+        /// 对照科目: the account that t_cw_SubjectContrast sets for the item (AP_ID, AR_ID, ...).
+        /// </summary>
+        public static string GetContrastAtypeId(DbHelper dbHelper, string projectName)
+        {
+            dbHelper.AddParameter("@ProjectNameEN", projectName);
+            object value = dbHelper.ExecuteScalerSQL("Select AtypeID From t_cw_SubjectContrast Where ProjectNameEN = @ProjectNameEN");
+            return value == null ? "" : value.ToString();
+        }
+
+        public static string GetContrastAtypeId(string projectName)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+                return GetContrastAtypeId(dbHelper, projectName);
+        }
+
+        /// <summary>
+        /// 系统信息: the text of a message number (the procedures and rights report only numbers).
+        /// </summary>
+        public static string GetMessage(int msgNo)
+        {
+            return string.Format("操作失败（信息号：{0}）。", msgNo);
+        }
+
+        /// <summary>
+        /// 自定义项3、4 in use (CustomConfig, as the goods lists read their custom items).
+        /// </summary>
+        public static bool SysUseCustom3or4()
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+                return dbHelper.ExecuteIntSQL("Select Count(1) From CustomConfig Where CustomName in ('Custom3', 'Custom4') and Visible = 1") > 0;
+        }
+
+        /// <summary>
+        /// 发票开户 plug-in registered (T_PlugIn_RegDll, by its caption).
+        /// </summary>
+        public static bool HasInvoiceOpenAcoountPlugin()
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+                return dbHelper.ExecuteIntSQL("Select Count(1) From T_PlugIn_RegDll Where Version = 'BS' and ManageCaption Like N'%发票%'") > 0;
+        }
+
+        /// <summary>
+        /// 单据提示开关 of this session (GlobalStaticParams.ShowTip*), read from the system values
+        /// of the same names.
+        /// </summary>
+        public static void GetTipSysCon(DbHelper dbHelper)
+        {
+            DataTable dt = dbHelper.ExecuteSQL(@"Select SubName, SubValue From T_Gbl_SysDataCw Where SubName in ('ShowTipQty', 'ShowTipPrice',
+                'ShowTipInOrderQty', 'ShowTipOutOrderQty', 'ShowTipVirtualQty', 'ShowTipOtherQty', 'ShowTipInAuditQty',
+                'ShowTipOutAuditQty', 'ShowTipInAuditOrderQty', 'ShowTipOutAuditOrderQty')");
+            GlobalStaticParams.ShowTipQty = GetSubValue(dt, "ShowTipQty") == "1";
+            GlobalStaticParams.ShowTipPrice = GetSubValue(dt, "ShowTipPrice") == "1";
+            GlobalStaticParams.ShowTipInOrderQty = GetSubValue(dt, "ShowTipInOrderQty") == "1";
+            GlobalStaticParams.ShowTipOutOrderQty = GetSubValue(dt, "ShowTipOutOrderQty") == "1";
+            GlobalStaticParams.ShowTipVirtualQty = GetSubValue(dt, "ShowTipVirtualQty") == "1";
+            GlobalStaticParams.ShowTipOtherQty = GetSubValue(dt, "ShowTipOtherQty") == "1";
+            GlobalStaticParams.ShowTipInAuditQty = GetSubValue(dt, "ShowTipInAuditQty") == "1";
+            GlobalStaticParams.ShowTipOutAuditQty = GetSubValue(dt, "ShowTipOutAuditQty") == "1";
+            GlobalStaticParams.ShowTipInAuditOrderQty = GetSubValue(dt, "ShowTipInAuditOrderQty") == "1";
+            GlobalStaticParams.ShowTipOutAuditOrderQty = GetSubValue(dt, "ShowTipOutAuditOrderQty") == "1";
+        }
+
+        /// <summary>
+        /// 注册信息: a registered installation marks the account it opens (system value RegFlag).
+        /// </summary>
+        public static void SetRegData(DbHelper dbHelper)
+        {
+            SetSysValue(dbHelper, "RegFlag", "1");
+        }
+
+        /// <summary>
+        /// 菜单挂接: the plug-in (typename) that each registered plug-in menu action (onclick) runs.
+        /// </summary>
+        public static IHashObjectList GetAllMenuHook(DbHelper dbHelper)
+        {
+            return DbHelper.DataTableToObjectList(dbHelper.ExecuteSQL(@"Select OnClick as onclick, Min(ManageName) as typename From T_PlugIn_Menu
+                Where Version = 'BS' and IsNull(OnClick, '') <> '' Group By OnClick"));
+        }
+
+        /// <summary>
+        /// 单据挂接: the plug-in (typename) that handles each plug-in bill type (vchtype).
+        /// </summary>
+        public static IHashObjectList GetAllBillHook(DbHelper dbHelper)
+        {
+            return DbHelper.DataTableToObjectList(dbHelper.ExecuteSQL(@"Select Vchtype as vchtype, DllName as typename From T_Inf_PlugIn_Vchtype
+                Where MainVersion = 'BS'"));
+        }
+        #endregion
+
+        #region 财务与单据 (source inferred: see each member)
+        /// <summary>
+        /// 年度已结账: the twelfth period is checked out (system value CheckOut12).
+        /// </summary>
+        public static bool IsYearClose()
+        {
+            return GetSysValue("CheckOut12") == "1";
+        }
+
+        /// <summary>
+        /// 内定科目: the account that stands for a system account number (SysDef.AID_*), by the
+        /// atypecw column SysRow.
+        /// </summary>
+        public static string GetATypeId(int sysRow)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@SysRow", sysRow);
+                object value = dbHelper.ExecuteScalerSQL("Select Top 1 TypeID From atypecw Where SysRow = @SysRow and Deleted <> 1");
+                return value == null ? "" : value.ToString();
+            }
+        }
+
+        /// <summary>
+        /// 收入、支出科目: the top-level accounts of those names.
+        /// </summary>
+        public static string GetShouRUId()
+        {
+            return GetTopAtypeId("收入");
+        }
+
+        public static string GetZhiChuId()
+        {
+            return GetTopAtypeId("支出");
+        }
+
+        private static string GetTopAtypeId(string fullName)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@FullName", fullName);
+                object value = dbHelper.ExecuteScalerSQL("Select Top 1 TypeID From atypecw Where ParID = '00000' and FullName = @FullName and Deleted <> 1");
+                return value == null ? "" : value.ToString();
+            }
+        }
+
+        /// <summary>
+        /// 余额方向 (mode 0: 借, 贷 or 平) and amount (mode 1: the absolute value) of a balance kept
+        /// in the account's own sense: D is a debit account, any other direction a credit one.
+        /// </summary>
+        public static string GetAtypeDirect(string direction, int mode, double balance, double total)
+        {
+            if (mode != 0)
+                return Math.Abs(total).ToString("0.00");
+            if (BasicFun.TotalIsZero(balance))
+                return "平";
+            bool debit = string.Equals(direction, "D", StringComparison.OrdinalIgnoreCase);
+            return (balance > 0) == debit ? "借" : "贷";
+        }
+
+        /// <summary>
+        /// The end of the day of the date (yyyy-MM-dd 23:59:59).
+        /// </summary>
+        public static string GetLastDateTime(string date)
+        {
+            return DateTime.Parse(date).Date.AddDays(1).AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>
+        /// 存货自定义项: the goods' record, whose fields hold its user-defined items.
+        /// </summary>
+        public static IHashObject GetUserDefined(string ptypeId)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@PtypeId", ptypeId);
+                return DbHelper.DataTableFirstRowToObject(dbHelper.ExecuteSQL("Select * From Ptype Where TypeID = @PtypeId"));
+            }
+        }
+
+        /// <summary>
+        /// 结算单位 of a business unit (btypeid, bfullname): itself when it settles for itself.
+        /// </summary>
+        public static IHashObject GetSettleBtype(string btypeId)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@BtypeId", btypeId);
+                return DbHelper.DataTableFirstRowToObject(dbHelper.ExecuteSQL(@"Select (Case When IsNull(b.SettleBtypeID, '') = '' Then b.TypeID Else settle.TypeID End) as btypeid,
+                        (Case When IsNull(b.SettleBtypeID, '') = '' Then b.FullName Else settle.FullName End) as bfullname
+                    From Btype b Left Join BType settle On b.SettleBtypeID = settle.TypeID Where b.TypeID = @BtypeId"));
+            }
+        }
+
+        /// <summary>
+        /// The bill's free items (自由项, TBillFreeDomInfo's FreeDom01-16) as columns of the table.
+        /// </summary>
+        public static void CreateAllFreeDomColumn(DataTable dt)
+        {
+            foreach (System.Reflection.FieldInfo field in typeof(Bills.TBillFreeDomInfo).GetFields())
+                CreateColumn(dt, field.Name, field.FieldType);
+        }
+
+        /// <summary>
+        /// Hides the columns from one without the right: their values are cleared.
+        /// </summary>
+        public static void DetailLimit(DataTable dt, string[] columns)
+        {
+            foreach (string column in columns)
+                if (dt.Columns.Contains(column))
+                {
+                    dt.Columns[column].ReadOnly = false;
+                    foreach (DataRow row in dt.Rows)
+                        row[column] = DBNull.Value;
+                }
+        }
+
+        /// <summary>
+        /// The table with the listed columns as numbers (double).
+        /// </summary>
+        public static DataTable SetDataTableNumberColumn(DataTable dt, string columns)
+        {
+            DataTable result = dt.Clone();
+            foreach (string column in columns.Split(','))
+                if (result.Columns.Contains(column.Trim()))
+                    result.Columns[column.Trim()].DataType = typeof(double);
+            foreach (DataRow row in dt.Rows)
+                result.ImportRow(row);
+            return result;
+        }
+
+        /// <summary>
+        /// The text cut to length double-width places (a CJK or punctuation character takes two,
+        /// an ASCII letter or digit one), with the tail added when it was cut.
+        /// </summary>
+        public static string SubString(string str, int length, string tail)
+        {
+            if (length == 0)
+                return str;
+            int places = 0;
+            for (int i = 0; i < str.Length; i++)
+            {
+                places += str[i] < 0x80 && char.IsLetterOrDigit(str[i]) ? 1 : 2;
+                if (places > length * 2)
+                    return str.Substring(0, i) + tail;
+            }
+            return str;
+        }
+        #endregion
+
         #region 版本
         public static bool IsCMSQ()
         {

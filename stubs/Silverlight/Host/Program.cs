@@ -1,7 +1,8 @@
 // Stand-in for the Silverlight plug-in in the browser: the start example. It does the host's part
 // and no more: it loads the web application's page (its answer is the server's context), creates
 // BootLoaderApplication, hands it the page's address and that context and starts it, then runs the
-// UI thread's queue until the client is idle, and prints the plug-ins that the client loaded.
+// UI thread's queue until the client has loaded its configuration (with --main: until it is idle),
+// and prints the plug-ins that the client loaded.
 //   SilverlightHost.exe URL [--main]
 // URL is the web application's start page, e.g. http://127.0.0.1:8080/Default.gspx. BootLoaderApplication
 // leaves InitPlugin to the application class (App in 011_EvdaLixMenuRegister calls it from its
@@ -11,6 +12,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Windows;
 using System.Windows.Browser;
+using System.Windows.Threading;
 using Galbenia.Windows.Framework;
 using Galbenia.Windows.Framework.Plugins;
 using Galbenia.Windows.Framework.Models;
@@ -62,7 +64,17 @@ namespace SilverlightHost
 
 			app.Start();
 
-			Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(5));
+			if (showMain == false)
+			{
+				// Without the main action the client is done once its configuration is loaded.
+				DispatcherTimer done = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(100) };
+
+				done.Tick += delegate { if (BootLoaderApplication.PluginManager != null) app.Shutdown(); };
+
+				done.Start();
+			}
+
+			Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(30));
 
 			if (exitCode == 0) Report();
 

@@ -20,7 +20,6 @@ using System.Windows.Threading;
 using System.Resources;
 using System.Windows.Browser;
 using System.Windows.Media;
-using System.Windows.Printing;
 using System.Windows;
 using System.Windows.Input;
 

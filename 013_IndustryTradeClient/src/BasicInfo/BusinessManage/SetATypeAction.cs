@@ -3,8 +3,6 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage {
 	using System.Windows;
 	using System.Windows.Browser;
 	using System.Windows.Controls;
-	using System.Windows.Resources;
-	using System.Windows.Ink;
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Common;
 	using Galbenia.Windows.Gaml;

@@ -1,11 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
-using System.Windows.Printing;
 using Proxy.IndustryTradeServer;
 using System.Windows.Browser;
 

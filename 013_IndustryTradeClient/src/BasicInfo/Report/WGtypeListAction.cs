@@ -1,10 +1,7 @@
 using System;
-using System.Json;
 using System.Runtime.Serialization.Json;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using CommonClient.Common;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.WorkTable.Report.Params;

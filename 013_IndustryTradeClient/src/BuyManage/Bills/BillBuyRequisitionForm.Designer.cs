@@ -2,9 +2,7 @@ using System;
 
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 namespace IndustryTradeClient.BuyManage.Bills
 {
     public class BillBuyRequisitionForm : Galbenia.Windows.Controls.Form

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Browser;
-using System.Windows.Documents;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
-using System.Windows.Ink;
 using System.Windows.Threading;
 
 using Carpa;

@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
-using System.Windows.Printing;
 using IndustryTradeClient.BuyManage.Bills;
 
 using Newtonsoft.Json;

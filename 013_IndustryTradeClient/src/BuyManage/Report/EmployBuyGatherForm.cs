@@ -2,8 +2,6 @@ namespace IndustryTradeClient.BuyManage.Report
 {
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;

@@ -2,8 +2,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 using Grasp.CommonServer.ClientFramework;

@@ -5,10 +5,7 @@ namespace IndustryTradeClient.CAManage.Bills
     using System.Windows;
     using System.Windows.Browser;
     using System.Windows.Controls;
-    using System.Windows.Ink;
     using System.Windows.Markup;
-    using System.Windows.Media.Animation;
-    using System.Windows.Resources;
     using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;

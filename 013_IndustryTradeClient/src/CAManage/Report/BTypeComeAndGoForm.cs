@@ -2,8 +2,6 @@ namespace IndustryTradeClient.CAManage.Report
 {
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using System.Windows.Browser;
     using Galbenia.Windows.Controls;
     using GRWHMonitor.Common;

@@ -1,8 +1,6 @@
 namespace IndustryTradeClient.CAManage.Report
 {
     using System.Windows;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using Carpa.Soa.Client;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Gaml;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Event;
 using Galbenia.Windows.Controls.Extensions;
@@ -9,7 +8,6 @@ using Galbenia.Windows.Controls.Extensions.UiProcessor;
 using Galbenia.Windows.Controls.Extensions.Services;
 using Galbenia.Windows.Controls.Extensions.Utils;
 using Galbenia.Windows.Controls.Extensions.InvokeWorks;
-using System.Windows.Resources;
 using Carpa.Silverlight;
 using Carpa.Silverlight.isolatedstorage;
 using Grasp.IndustryTrade.Controls.CMControls;

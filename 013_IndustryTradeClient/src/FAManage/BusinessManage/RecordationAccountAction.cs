@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows;

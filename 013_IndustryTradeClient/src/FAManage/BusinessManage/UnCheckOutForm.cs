@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Event;
 using Galbenia.Windows.Controls.Extensions;
@@ -8,7 +7,6 @@ using Galbenia.Windows.Controls.Extensions.UiProcessor;
 using Galbenia.Windows.Controls.Extensions.Services;
 using Galbenia.Windows.Controls.Extensions.Utils;
 using Galbenia.Windows.Controls.Extensions.InvokeWorks;
-using System.Windows.Resources;
 using Carpa.Silverlight;
 using Carpa.Silverlight.isolatedstorage;
 

@@ -4,8 +4,6 @@ namespace IndustryTradeClient.FAManage.BusinessManage {
     using Grasp.IndustryTrade.Controls.CMControls;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     
     
     /// <summary>

@@ -1,11 +1,8 @@
 using System;
 using System.Diagnostics;
 using Carpa.Json;
-using System.Json;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Base;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -13,7 +13,6 @@ using IndustryTradeServer.FAManage.Common.Proxy;
 using Carpa.Data;
 using Carpa.Net;
 using Carpa.Json;
-using System.Json;
 
 namespace IndustryTradeClient.FAManage.Report
 {

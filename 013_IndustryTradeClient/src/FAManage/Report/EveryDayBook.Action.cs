@@ -6,7 +6,6 @@ namespace IndustryTradeClient.FAManage.Report
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Responders;
-	using System.Windows.Documents;
 	using System.Windows.Markup;
 	using System.Windows.Media.Media3D;
 	using System.Windows.Controls.Print;

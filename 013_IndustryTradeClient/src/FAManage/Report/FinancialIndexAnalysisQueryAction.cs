@@ -1,16 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.InterFaces;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows.Common;
-using System.Json;
 
 namespace IndustryTradeClient.FAManage.Report
 {

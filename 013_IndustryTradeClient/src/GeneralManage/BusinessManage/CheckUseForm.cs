@@ -2,8 +2,6 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage {
     using System;
     using Galbenia.Windows.Controls;
     using System.Windows;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     
     
     /// <summary>

@@ -20,10 +20,7 @@ namespace IndustryTradeClient.GeneralManage.Report
     using IndustryTradeClient.FAManage.Common;
     using IndustryTradeServer.GeneralManage.Report.Proxy;
     using System.Windows;
-    using System.Windows.Ink;
     using System.Windows.Input;
-    using System.Windows.Media.Animation;
-    using System.Windows.Resources;
     using AppUtils = ClientCommonLibrary.Common.AppUtils;
     using MessageBox = Galbenia.Windows.Common.MessageBox;
 

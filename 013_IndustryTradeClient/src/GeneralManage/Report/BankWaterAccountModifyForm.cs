@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 
 namespace IndustryTradeClient.GeneralManage.Report

@@ -4,7 +4,6 @@ using System.ServiceModel;
 using Carpa.Silver.Framework.Tasks;
 using Carpa.Silverlight.Data;
 using IndustryTradeServer.SaleManage.Bills;
-using System.Windows.Printing;
 
 namespace IndustryTradeClient.SaleManage.Bills
 {

@@ -2,9 +2,7 @@ namespace IndustryTradeClient.SaleManage.Bills {
 	using System;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Ink;
 	using System.Windows.Input;
-	using System.Windows.Media.Animation;
 	using Grasp.IndustryTrade.Controls.CMControls;
 	using Carpa.Utility;
 	using Galbenia.Windows.Controls;

@@ -2,8 +2,6 @@ namespace IndustryTradeClient.SaleManage.BusinessManage {
 	using System;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Ink;
-	using System.Windows.Media.Animation;
 	using Grasp.IndustryTrade.Controls.CMControls;
 	using Carpa.Utility;
 	using Galbenia.Windows.Controls;

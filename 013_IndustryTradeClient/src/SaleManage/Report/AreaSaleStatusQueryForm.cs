@@ -1,8 +1,6 @@
 using System.IO.IsolatedStorage;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

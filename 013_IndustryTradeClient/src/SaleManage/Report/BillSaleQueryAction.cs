@@ -6,8 +6,6 @@ using System.ServiceModel.Channels;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using CommonClient.Bills;
 using CommonClient.Common;
 using CommonClient.CommonBox;

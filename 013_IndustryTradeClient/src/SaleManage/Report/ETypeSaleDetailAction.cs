@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using IndustryTradeServer.SaleManage.Report.Proxy;

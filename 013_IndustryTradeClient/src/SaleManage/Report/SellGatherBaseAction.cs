@@ -14,8 +14,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using System.Windows.Controls;

@@ -1,9 +1,6 @@
 using System;
 using System.Windows;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Diagnostics;
-using System.Windows.Resources;
 using System.Windows.Interop;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

@@ -3,8 +3,6 @@ namespace IndustryTradeClient.StockManage.Report {
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     using System.Windows;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     
     
     /// <summary>

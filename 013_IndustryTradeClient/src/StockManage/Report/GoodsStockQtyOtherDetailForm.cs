@@ -3,8 +3,6 @@ namespace IndustryTradeClient.StockManage.Report
     using System.Windows;
     using System.Windows.Browser;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using Galbenia.Windows.Controls;
     using GRWHMonitor.Common;
     using Grasp.IndustryTrade.Controls.CMControls;

@@ -1,9 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Collections;
 using System.Collections.Generic;
 using Proxy.CommonServer;

@@ -1,8 +1,6 @@
 using System;
 using Carpa.Collections;
 using Carpa.Data;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

@@ -3,8 +3,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Proxy.CommonServer;
 using DataDictionaryReg;
 using Grasp.CommonServer.ClientFramework;

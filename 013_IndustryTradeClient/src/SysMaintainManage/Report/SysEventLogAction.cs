@@ -11,7 +11,6 @@ using System.IO;
 using Carpa.Collections;
 using System.Collections;
 using System.Text;
-using System.Windows.Printing;
 using System.Windows;
 using CommonClient.CommonBox;
 using ClientCommonLibrary.ExceptionAction;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Runtime;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Collections;
 using Galbenia.Windows.Gors;
 using Galbenia.Windows.Gaml;

@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using IndustryTradeClient.Base;
 using CommonClient;

@@ -8,8 +8,6 @@ using IndustryTradeServer.WorkTable.Report.Proxy;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Editors;

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using CommonClient.Bills.BillsXml.BuyManage;
 using CommonServer.Bills.BillsManage.BuyManage.Proxy;
 using ClientCommonLibrary.Common;

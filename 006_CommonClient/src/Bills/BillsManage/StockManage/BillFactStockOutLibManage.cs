@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using CommonClient.Bills.BillsXml.StockManage;
 using CommonServer.Bills.BillsManage.StockManage.Proxy;
 using ClientCommonLibrary.Common;

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;

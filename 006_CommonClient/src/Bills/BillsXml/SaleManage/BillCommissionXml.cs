@@ -3,8 +3,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using CommonClient.Bills.Common;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Base;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 using Data=Carpa.Collections;
 using Data2=Proxy.IndustryTradeServer.FAManage.WebRef17.Proxy;

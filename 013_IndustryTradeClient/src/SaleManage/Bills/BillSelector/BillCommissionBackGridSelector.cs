@@ -2,9 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Windows.Browser;
 
 using Carpa;

@@ -10,9 +10,6 @@ using IndustryTradeClient.Common;
 
 
 using System.Windows;
-using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Carpa.Collections;
 using Carpa.Silverlight.Extensions;
 using Grasp.IndustryTrade.Controls;

@@ -2,8 +2,6 @@ using System;
 using System.ServiceModel.Channels;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using CommonClient.Bills;
 using CommonClient.Common;
 using CommonClient.Message;

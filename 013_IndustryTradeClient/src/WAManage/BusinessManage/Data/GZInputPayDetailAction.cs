@@ -2,9 +2,6 @@ using System;
 
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Printing;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using Carpa.Net;
 
 using Galbenia.Windows.Common;

@@ -4,8 +4,6 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement {
     using Grasp.IndustryTrade.Controls.BBS;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     
     
     /// <summary>

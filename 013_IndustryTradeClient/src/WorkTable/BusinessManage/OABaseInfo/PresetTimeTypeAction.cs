@@ -2,8 +2,6 @@ using System;
 using System.Runtime;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Gors;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Gors.Impl;

@@ -3,11 +3,8 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using DataGridCommon;
 using System.Windows.Messaging;
-using System.Json;
 using System.Windows.Graphics;
 using Grasp.IndustryTrade.ClientCommonLibrary;
 

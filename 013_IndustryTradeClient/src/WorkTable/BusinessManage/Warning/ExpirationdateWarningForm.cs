@@ -3,8 +3,6 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Warning
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Ink;
-    using System.Windows.Media.Animation;
     using System.Windows.Browser;
     using Galbenia.Windows.Controls.Extensions.XiWa;
     using Galbenia.Windows.Controls;

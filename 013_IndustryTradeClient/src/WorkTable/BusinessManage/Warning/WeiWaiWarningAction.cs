@@ -9,8 +9,6 @@ using IndustryTradeClient.WorkTable.BusinessManage.Price.ProductPriceFloat;
 using IndustryTradeServer.WorkTable.BusinessManage.Warning.Proxy;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.Warning {
     /// <summary>

@@ -54,6 +54,34 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 
 	public class CMXWNumberColumn : XWNumberColumn { }
 
+	public class CMXWExpressionNumberColumn : XWExpressionNumberColumn { }
+
+	/// <summary>
+	/// 按表达式得到文本的列
+	/// </summary>
+	public class CMXWExpressionTextColumn : TextColumn
+	{
+		public string Expression { get; set; }
+	}
+
+	/// <summary>
+	/// 单据自由项中的日期列
+	/// </summary>
+	public class CMFreeDomDateColumn : DateColumn { }
+
+	public class CMDynamicCheckBox : CMCheckBox { }
+
+	public class CMTextEdit : TextEdit { }
+
+	/// <summary>
+	/// 显示数据库中保存的图片
+	/// </summary>
+	public class CMDBImage : Image { }
+
+	public class CMCustomButton2 : CMToolButton { }
+
+	public class CMMessageButton : Button { }
+
 	public class CMDateEdit : DateEdit
 	{
 		/// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows;

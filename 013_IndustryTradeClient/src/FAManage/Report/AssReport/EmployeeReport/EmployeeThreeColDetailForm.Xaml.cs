@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
-using System.Windows.Printing;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.FAManage.Report;
 using Proxy.IndustryTradeServer;

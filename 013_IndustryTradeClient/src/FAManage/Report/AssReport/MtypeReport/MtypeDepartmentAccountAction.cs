@@ -1,13 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
 using IndustryTradeClient.InterFaces;
-using System.Json;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 

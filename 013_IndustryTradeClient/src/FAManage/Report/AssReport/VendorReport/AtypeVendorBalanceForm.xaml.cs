@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Media.Animation;
 using Galbenia.Windows.Controls;
 using IndustryTradeClient.CN.ViewModel;
 using IndustryTradeClient.FAManage.FAManage.Rpt.Vendor.VendorQueryCondition;
