@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Web;
 using System.Web.SessionState;
 using Galbenia.Web.Ajax;

@@ -131,6 +131,7 @@ namespace GalreLix
                 new ServerCommonLibrary.Common.AnalysisJson().BeginLoadAppCenter();
 
                 ServerCommonLibrary.Common.UpdateSysConfigManage.BeginLoad();
+                CommonServer.Common.MqttManage.BeginLoad();
             }).BeginInvoke(null, null);
         }
 
@@ -143,6 +144,7 @@ namespace GalreLix
 
             ServerCommonLibrary.PlugIn.PlugInOnlineRegManage.EndLoad();
             ServerCommonLibrary.Common.UpdateSysConfigManage.EndLoad();
+            CommonServer.Common.MqttManage.EndLoad();
 
 
             Galbenia.Web.Common.WebUtils.LogApplicationEnd();

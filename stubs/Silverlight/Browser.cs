@@ -19,6 +19,16 @@ namespace System.Windows.Browser
 		{
 			get { return window; }
 		}
+
+		/// <summary>
+		/// The plug-in's element in the page.
+		/// </summary>
+		public static HtmlElement Plugin
+		{
+			get { return plugin; }
+		}
+
+		private static readonly HtmlElement plugin = new HtmlElement();
 	}
 
 	public sealed class HtmlDocument
@@ -31,10 +41,59 @@ namespace System.Windows.Browser
 
 	public class HtmlEventArgs : EventArgs { }
 
-	public class ScriptObject { }
-
-	public sealed class HtmlWindow
+	/// <summary>
+	/// An object of the page's script. No script engine runs here: a call is recorded and
+	/// answers nothing.
+	/// </summary>
+	public class ScriptObject
 	{
+		/// <summary>
+		/// The last method called on the object, with its arguments.
+		/// </summary>
+		public string LastInvoked { get; private set; }
+
+		public virtual object Invoke(string name, params object[] args)
+		{
+			LastInvoked = name + "(" + string.Join(", ", args) + ")";
+
+			return null;
+		}
+	}
+
+	public class HtmlElement : ScriptObject
+	{
+		public bool HasFocus { get; private set; }
+
+		public void Focus()
+		{
+			HasFocus = true;
+		}
+	}
+
+	public sealed class HtmlWindow : ScriptObject
+	{
+		/// <summary>
+		/// What the user answers to Confirm; the host sets it (no user: false).
+		/// </summary>
+		public bool ConfirmAnswer { get; set; }
+
+		/// <summary>
+		/// The questions asked through Confirm.
+		/// </summary>
+		public string LastConfirm { get; private set; }
+
+		public bool Confirm(string confirmText)
+		{
+			LastConfirm = confirmText;
+
+			return ConfirmAnswer;
+		}
+
+		public object Eval(string code)
+		{
+			return Invoke("eval", code);
+		}
+
 		/// <summary>
 		/// The last address the page was sent to, with its target frame.
 		/// </summary>

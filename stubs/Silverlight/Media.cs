@@ -51,3 +51,22 @@ namespace System.Windows.Media
 
 	internal sealed class IdentityTransform : GeneralTransform { }
 }
+
+namespace System.Windows.Media.Effects
+{
+	public abstract class Effect : DependencyObject { }
+
+	/// <summary>
+	/// A shadow behind the element; it holds its settings, nothing is drawn.
+	/// </summary>
+	public sealed class DropShadowEffect : Effect
+	{
+		public double BlurRadius { get; set; }
+
+		public double ShadowDepth { get; set; }
+
+		public double Opacity { get; set; }
+
+		public double Direction { get; set; }
+	}
+}

@@ -109,6 +109,8 @@ namespace System.Windows
 			set { SetValue(OpacityProperty, value); }
 		}
 
+		public Media.Effects.Effect Effect { get; set; }
+
 		public Size DesiredSize { get; private set; }
 
 		internal Size RenderSize { get; set; }

@@ -5,9 +5,19 @@ using System.Windows.Input;
 namespace Galbenia.Windows.Controls
 {
 	/// <summary>
+	/// gaml 中的控件
+	/// </summary>
+	public interface IControl
+	{
+		string Name { get; }
+
+		bool IsVisible { get; set; }
+	}
+
+	/// <summary>
 	/// gaml 中所有控件的基类：名称、显示、可用、标签与提示
 	/// </summary>
-	public class Control : System.Windows.Controls.ContentControl
+	public class Control : System.Windows.Controls.ContentControl, IControl
 	{
 		public bool IsVisible
 		{
@@ -179,6 +189,11 @@ namespace Galbenia.Windows.Controls
 		/// 图片地址
 		/// </summary>
 		public string Image { get; set; }
+
+		/// <summary>
+		/// 鼠标悬停时的图片地址
+		/// </summary>
+		public string HoverImage { get; set; }
 	}
 
 	public class Label : Control

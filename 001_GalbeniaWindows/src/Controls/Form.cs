@@ -57,7 +57,24 @@ namespace Galbenia.Windows.Controls
 		{
 			ShowCloseButton = true;
 
-			Content = new StackPanel();
+			StackPanel root = new StackPanel();
+
+			Content = root;
+
+			Controls = new ControlCollection(root);
+		}
+
+		/// <summary>
+		/// 窗体的顶层控件
+		/// </summary>
+		public ControlCollection Controls { get; private set; }
+
+		/// <summary>
+		/// 创建一个控件，由调用方放进窗体
+		/// </summary>
+		public T CreateControl<T>() where T : UIElement, new()
+		{
+			return new T();
 		}
 
 		/// <summary>
@@ -82,14 +99,6 @@ namespace Galbenia.Windows.Controls
 		/// 已显示且未关闭
 		/// </summary>
 		public bool IsShown { get; internal set; }
-
-		/// <summary>
-		/// gaml 中的顶层控件放在这里
-		/// </summary>
-		internal StackPanel RootPanel
-		{
-			get { return (StackPanel)Content; }
-		}
 
 		public event EventHandler Loading;
 

@@ -11,7 +11,7 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class ColumnChangeEventArgs : CancelEventArgs
 	{
-		public ColumnChangeEventArgs(Column column, int rowIndex, IHashObject rowData, object oldValue, object value)
+		public ColumnChangeEventArgs(IHashObject rowData, int rowIndex, Column column, object value, object oldValue)
 		{
 			Column = column;
 			RowIndex = rowIndex;
@@ -189,6 +189,36 @@ namespace Galbenia.Windows.Controls
 
 		public string ReplaceText { get; set; }
 
+		/// <summary>
+		/// 用户设置的标题，没有时是 Caption
+		/// </summary>
+		public string DisplayCaption
+		{
+			get { return string.IsNullOrEmpty(DesignCaption) ? Caption : DesignCaption; }
+		}
+
+		public string DesignCaption { get; set; }
+
+		public string SummaryText { get; set; }
+
+		/// <summary>
+		/// 在表格中显示的位置
+		/// </summary>
+		public int DisplayIndex { get; set; }
+
+		/// <summary>
+		/// 所在的列组（多层表头），顶层的列为 null
+		/// </summary>
+		public new Column Parent { get; internal set; }
+
+		/// <summary>
+		/// 引发 Change，如同用户改了单元格
+		/// </summary>
+		public void RaiseChange(object sender, ColumnChangeEventArgs e)
+		{
+			if (Change != null) Change(sender, e);
+		}
+
 		public DataGrid OwningGrid { get; internal set; }
 
 		public event EventHandler<ColumnChangeEventArgs> Change;
@@ -220,9 +250,9 @@ namespace Galbenia.Windows.Controls
 
 			IHashObject row = OwningGrid.GetRowData(rowIndex);
 
-			ColumnChangeEventArgs e = new ColumnChangeEventArgs(this, rowIndex, row, row[DataField], value);
+			ColumnChangeEventArgs e = new ColumnChangeEventArgs(row, rowIndex, this, value, row[DataField]);
 
-			if (Change != null) Change(this, e);
+			RaiseChange(this, e);
 
 			if (e.Cancel == false) row[DataField] = e.Value;
 		}
@@ -230,16 +260,46 @@ namespace Galbenia.Windows.Controls
 
 	public class TextColumn : Column { }
 
+	/// <summary>
+	/// 数字列可输入的范围
+	/// </summary>
+	public enum NumberType
+	{
+		Any,
+		GreaterThanOrEqualtoZero,
+		GreaterThanZero
+	}
+
 	public class NumberColumn : Column
 	{
+		/// <summary>
+		/// 小数位数
+		/// </summary>
 		public int DecimalScale { get; set; }
 
+		/// <summary>
+		/// 整数与小数的总位数
+		/// </summary>
+		public int DecimalDigits { get; set; }
+
 		public bool DisplayEmptyForZero { get; set; }
+
+		public bool DisplayThousandSeperator { get; set; }
+
+		public object MaxValue { get; set; }
+
+		public object MinValue { get; set; }
+
+		public double DefaultValue { get; set; }
+
+		public NumberType NumberType { get; set; }
 	}
 
 	public class XWNumberColumn : NumberColumn
 	{
 		public bool AllowSummary { get; set; }
+
+		public Galbenia.XiWa.Script.Proxy.XWNumberFormat NumberFormat { get; set; }
 	}
 
 	/// <summary>
@@ -275,6 +335,51 @@ namespace Galbenia.Windows.Controls
 	public class DropDownColumn : Column
 	{
 		public DropDownStyle DropDownStyle { get; set; }
+
+		/// <summary>
+		/// 列表的项：IHashObject 时文本、值取 DataTextField、DataValueField
+		/// </summary>
+		public object DataSource { get; set; }
+
+		public string DataTextField { get; set; }
+
+		public string DataValueField { get; set; }
+
+		/// <summary>
+		/// 值为 value 的项的文本，没有时是值的文本
+		/// </summary>
+		public string GetListItemText(object value)
+		{
+			IEnumerable items = DataSource as IEnumerable;
+
+			if (items != null)
+			{
+				foreach (object item in items)
+				{
+					IHashObject hash = item as IHashObject;
+
+					object itemValue = hash != null && string.IsNullOrEmpty(DataValueField) == false ? hash[DataValueField] : item;
+
+					if (Equals(Convert.ToString(itemValue), Convert.ToString(value)))
+					{
+						return hash != null && string.IsNullOrEmpty(DataTextField) == false ? Convert.ToString(hash[DataTextField]) : Convert.ToString(item);
+					}
+				}
+			}
+
+			return value == null ? string.Empty : Convert.ToString(value);
+		}
+	}
+
+	/// <summary>
+	/// 基本信息列：值是基本信息的编号，显示其名称
+	/// </summary>
+	public class XWBaseInfoColumn : Column
+	{
+		/// <summary>
+		/// 基本信息的类型，如 ptype
+		/// </summary>
+		public string BaseInfoType { get; set; }
 	}
 
 	public class SelectorColumn : Column
@@ -328,9 +433,11 @@ namespace Galbenia.Windows.Controls
 
 		private readonly ColumnCollection columns;
 
-		private object dataSource;
+		private IList dataSource;
 
 		private int selectedRowIndex = -1;
+
+		private readonly List<IHashObject> selectedRows = new List<IHashObject>();
 
 		public DataGrid()
 		{
@@ -349,7 +456,7 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 设置数据源时，其中的每个 IHashObject 成为一行，然后引发 AfterDataBind
 		/// </summary>
-		public object DataSource
+		public IList DataSource
 		{
 			get { return dataSource; }
 			set
@@ -358,11 +465,11 @@ namespace Galbenia.Windows.Controls
 
 				rows.Clear();
 
-				IEnumerable items = value as IEnumerable;
+				selectedRows.Clear();
 
-				if (items != null)
+				if (value != null)
 				{
-					foreach (object item in items)
+					foreach (object item in value)
 					{
 						rows.Add(item as IHashObject ?? new HashObject());
 					}
@@ -463,14 +570,78 @@ namespace Galbenia.Windows.Controls
 			if (CellClick != null) CellClick(this, new DataGridCellClickEventArgs(column, rowIndex, GetRowData(rowIndex), isLeftClick));
 		}
 
+		public bool IsReadOnly { get; set; }
+
+		/// <summary>
+		/// 空格分隔的字段名：行数据中要一并取出的隐藏字段
+		/// </summary>
+		public string ExpandFields { get; set; }
+
+		/// <summary>
+		/// 当前有焦点的列
+		/// </summary>
+		public Column FocusedColumn { get; set; }
+
+		/// <summary>
+		/// 焦点移到当前行的 dataField 列
+		/// </summary>
+		public void FocusSelectedRowColumn(string dataField)
+		{
+			Column column = FindColumn(dataField);
+
+			if (column != null) FocusedColumn = column;
+		}
+
+		/// <summary>
+		/// 没有这一列时返回 null
+		/// </summary>
 		public Column FindColumn(string dataField)
+		{
+			return FindColumn(dataField, false);
+		}
+
+		/// <summary>
+		/// 没有这一列时 throwIfNotFound 为 true 则抛出异常，否则返回 null
+		/// </summary>
+		public Column FindColumn(string dataField, bool throwIfNotFound)
 		{
 			foreach (Column column in columns)
 			{
 				if (string.Equals(column.DataField, dataField, StringComparison.OrdinalIgnoreCase)) return column;
 			}
 
+			if (throwIfNotFound) throw new InvalidOperationException(string.Format("表格“{0}”中没有列“{1}”", Name, dataField));
+
 			return null;
+		}
+
+		/// <summary>
+		/// 多选时这一行是否勾选
+		/// </summary>
+		public bool GetRowSelected(int rowIndex)
+		{
+			IHashObject row = GetRowData(rowIndex);
+
+			return row != null && selectedRows.Contains(row);
+		}
+
+		public void SetRowSelected(int rowIndex, bool selected)
+		{
+			IHashObject row = GetRowData(rowIndex);
+
+			if (row == null) return;
+
+			selectedRows.Remove(row);
+
+			if (selected) selectedRows.Add(row);
+		}
+
+		/// <summary>
+		/// 勾选的行
+		/// </summary>
+		public IList<IHashObject> SelectedItems
+		{
+			get { return selectedRows.AsReadOnly(); }
 		}
 
 		/// <summary>
@@ -486,12 +657,22 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public void ModifyRowData(int rowIndex, IHashObject data)
 		{
+			ModifyRowData(rowIndex, data, true);
+		}
+
+		/// <summary>
+		/// refresh 为 true 时改后重新显示这一行
+		/// </summary>
+		public void ModifyRowData(int rowIndex, IHashObject data, bool refresh)
+		{
 			IHashObject row = rows[rowIndex];
 
 			foreach (KeyValuePair<string, object> pair in data)
 			{
 				row[pair.Key] = pair.Value;
 			}
+
+			if (refresh) RenderRow(rowIndex);
 		}
 
 		public void ModifySelectedRowData(IHashObject data)
@@ -512,6 +693,8 @@ namespace Galbenia.Windows.Controls
 		public void Clear()
 		{
 			rows.Clear();
+
+			selectedRows.Clear();
 
 			SelectedRowIndex = -1;
 		}
@@ -536,13 +719,18 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public bool BeginEdit(int rowIndex, Column column)
 		{
-			if (IsEnabled == false || column.IsReadOnly) return false;
+			if (IsEnabled == false || IsReadOnly || column.IsReadOnly) return false;
 
 			DataGridCellBeginEditEventArgs e = new DataGridCellBeginEditEventArgs(column, rowIndex, GetRowData(rowIndex));
 
-			if (CellBeginEdit != null) CellBeginEdit(this, e);
+			RaiseCellBeginEdit(e);
 
 			return e.Cancel == false;
+		}
+
+		public void RaiseCellBeginEdit(DataGridCellBeginEditEventArgs e)
+		{
+			if (CellBeginEdit != null) CellBeginEdit(this, e);
 		}
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using Carpa.Collections;
 using Carpa.Net;
+using Galbenia.Windows.Common;
 using Galbenia.Windows.Framework;
 using Galbenia.Windows.Gaml;
 

@@ -1,4 +1,5 @@
 using System;
+using Carpa.Collections;
 
 namespace Galbenia.Windows.Controls
 {
@@ -28,7 +29,26 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class BusinessReportInterceptorCheckReportEventArgs : ReportInterceptorEventArgs
 	{
-		public BusinessReportInterceptorCheckReportEventArgs(ReportAction sender) : base(sender) { }
+		public BusinessReportInterceptorCheckReportEventArgs(ReportAction sender)
+			: base(sender)
+		{
+			MasterData = new HashObject();
+		}
+
+		/// <summary>
+		/// 报表表头的数据
+		/// </summary>
+		public IHashObject MasterData { get; private set; }
+
+		/// <summary>
+		/// 表格名 → 打印的列
+		/// </summary>
+		public IHashObject DetailFields { get; set; }
+
+		/// <summary>
+		/// 表格名 → 打印的行
+		/// </summary>
+		public IHashObject DetailDataList { get; set; }
 
 		public void DoReport()
 		{
@@ -53,7 +73,20 @@ namespace Galbenia.Windows.Controls
 
 	public class PrintButtonReportInterceptorBeforeDropDownEventArgs : ReportInterceptorEventArgs
 	{
-		public PrintButtonReportInterceptorBeforeDropDownEventArgs(ReportAction sender) : base(sender) { }
+		public PrintButtonReportInterceptorBeforeDropDownEventArgs(ReportAction sender)
+			: base(sender)
+		{
+			ReportName = sender.ReportName;
+
+			UseCarpaReport = sender.IsUsingCarpaReport;
+		}
+
+		/// <summary>
+		/// 下拉列出的报表的名称
+		/// </summary>
+		public string ReportName { get; set; }
+
+		public bool UseCarpaReport { get; set; }
 	}
 
 	public interface IBusinessReportInterceptor

@@ -1,4 +1,5 @@
 using System;
+using Galbenia.Windows.Common;
 
 namespace Galbenia.Windows.Framework
 {
@@ -40,45 +41,4 @@ namespace Galbenia.Windows.Framework
 		object GetPluginObject(string actionName, params object[] args);
 	}
 
-	/// <summary>
-	/// 执行动作时传给动作的参数；动作创建出窗体后引发 ExecuteEvent，sender 是窗体
-	/// </summary>
-	public class ActionExecuteParam
-	{
-		public event EventHandler ExecuteEvent;
-
-		public void RaiseExecuteEvent(object sender)
-		{
-			if (ExecuteEvent != null) ExecuteEvent(sender, EventArgs.Empty);
-		}
-	}
-
-	public class PageActionExecuteParam : ActionExecuteParam
-	{
-		public object Value { get; set; }
-
-		public Carpa.Collections.IHashObject FormParams { get; set; }
-
-		public Carpa.Collections.IHashObject PageParams { get; set; }
-	}
-
-	/// <summary>
-	/// 按名称执行配置中的动作，由启动程序（BootLoaderApplication）设置执行者
-	/// </summary>
-	public static class ActionManager
-	{
-		public static IActionExecutor ActionExecutor { get; set; }
-
-		public static void ExecuteAction(string actionName)
-		{
-			ExecuteAction(actionName, null);
-		}
-
-		public static void ExecuteAction(string actionName, ActionExecuteParam executeParam)
-		{
-			if (ActionExecutor == null) throw new InvalidOperationException("插件还未初始化");
-
-			ActionExecutor.ExecuteAction(actionName, executeParam);
-		}
-	}
 }

@@ -94,7 +94,7 @@ namespace Galbenia.Windows.Gaml
 
 			foreach (XElement element in root.Elements())
 			{
-				form.RootPanel.Children.Add(CreateControl(element, source));
+				form.Controls.Add(CreateControl(element, source));
 			}
 
 			return form;

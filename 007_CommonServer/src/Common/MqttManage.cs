@@ -46,7 +46,7 @@ namespace CommonServer.Common
         /// Non-empty from the start, so GetMqttConfig and DoConnect skip the remote download unless
         /// a failed download has cleared it.
         /// </summary>
-        private string MqttServerIp = "192.168.8.234";
+        private string MqttServerIp = Galbenia.Configuration.AppSettings.GetString("MqttServerIp") ?? "192.168.8.234";
         private int MqttServerPort = 1883;
         private bool threadAlive = false;
         private const string UserName = "<mqtt-user>";

@@ -58,25 +58,31 @@ namespace ServerCommonLibrary.Common
         }
 
         /// <summary>
-        /// The value of one cell, or for a larger range an object[,] indexed from 1 like the sheet;
-        /// an empty cell gives null, a number a double, a formula its cached value.
+        /// The value of one cell, or for a larger range an object[,] indexed from 1 like the sheet
+        /// (Excel's Range.Value): an empty cell gives null, a number a double, a date cell a
+        /// DateTime, a formula its cached value.
         /// </summary>
         public object GetExcelValue(int row1, int col1, int row2, int col2)
         {
-            if (row1 == row2 && col1 == col2)
-                return CellValue(row1, col1);
-            return GetExcelValue2(row1, col1, row2, col2);
+            return RangeValue(row1, col1, row2, col2, true);
         }
 
         /// <summary>
-        /// The range as an object[,] indexed from 1, even when it is one cell.
+        /// As GetExcelValue, with dates as their serial numbers (Excel's Range.Value2).
         /// </summary>
         public object GetExcelValue2(int row1, int col1, int row2, int col2)
         {
+            return RangeValue(row1, col1, row2, col2, false);
+        }
+
+        private object RangeValue(int row1, int col1, int row2, int col2, bool dates)
+        {
+            if (row1 == row2 && col1 == col2)
+                return CellValue(row1, col1, dates);
             object[,] values = (object[,])Array.CreateInstance(typeof(object), new[] { row2 - row1 + 1, col2 - col1 + 1 }, new[] { 1, 1 });
             for (int r = row1; r <= row2; r++)
                 for (int c = col1; c <= col2; c++)
-                    values[r - row1 + 1, c - col1 + 1] = CellValue(r, c);
+                    values[r - row1 + 1, c - col1 + 1] = CellValue(r, c, dates);
             return values;
         }
 
@@ -180,7 +186,7 @@ namespace ServerCommonLibrary.Common
             return sheetRow.GetCell(col - 1) ?? sheetRow.CreateCell(col - 1);
         }
 
-        private object CellValue(int row, int col)
+        private object CellValue(int row, int col, bool dates)
         {
             IRow sheetRow = sheet.GetRow(row - 1);
             ICell cell = sheetRow == null ? null : sheetRow.GetCell(col - 1);
@@ -190,6 +196,8 @@ namespace ServerCommonLibrary.Common
             switch (type)
             {
                 case CellType.Numeric:
+                    if (dates && DateUtil.IsCellDateFormatted(cell))
+                        return cell.DateCellValue;
                     return cell.NumericCellValue;
                 case CellType.Boolean:
                     return cell.BooleanCellValue;

@@ -15,6 +15,11 @@ namespace Carpa.Collections
 		T GetValue<T>(string name);
 
 		T GetValue<T>(string name, T defaultValue);
+
+		/// <summary>
+		/// 浅复制：新的映射，值不复制
+		/// </summary>
+		IHashObject Clone();
 	}
 
 	public interface IHashObjectList : IList<IHashObject>
@@ -86,6 +91,24 @@ namespace Carpa.Collections
 
 			return ConvertUtils.ChangeType<T>(value);
 		}
+
+		public IHashObject Clone()
+		{
+			return new HashObject(this);
+		}
+	}
+
+	/// <summary>
+	/// Silverlight 中没有 System.Collections.ArrayList，客户端用这个
+	/// </summary>
+	public class ArrayList : System.Collections.ArrayList
+	{
+		public ArrayList()
+		{ }
+
+		public ArrayList(System.Collections.ICollection items)
+			: base(items)
+		{ }
 	}
 
 	public class HashObjectList : List<IHashObject>, IHashObjectList

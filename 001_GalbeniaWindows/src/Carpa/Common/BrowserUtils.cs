@@ -3,6 +3,14 @@ using System.Windows.Browser;
 
 namespace Carpa.Common
 {
+	/// <summary>
+	/// 产品自己的浏览器外壳；由宿主设置是否运行在其中
+	/// </summary>
+	public static class CarpaBrowser
+	{
+		public static bool IsRunning { get; set; }
+	}
+
 	public static class BrowserUtils
 	{
 		/// <summary>
@@ -17,6 +25,16 @@ namespace Carpa.Common
 			string path = HtmlPage.Document.DocumentUri.AbsolutePath;
 
 			return path.Substring(0, path.LastIndexOf('/') + 1) + url;
+		}
+
+		/// <summary>
+		/// 让浏览器打开 url（相对于应用程序根，可带 ~/）；空地址是重新打开宿主页面
+		/// </summary>
+		public static void Navigate(string url, string target, string targetFeatures)
+		{
+			Uri uri = string.IsNullOrEmpty(url) ? HtmlPage.Document.DocumentUri : ToAbsoluteUri(ConvertUrl(url));
+
+			HtmlPage.Window.Navigate(uri, target, targetFeatures);
 		}
 
 		/// <summary>

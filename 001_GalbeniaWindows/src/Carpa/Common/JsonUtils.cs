@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 namespace Carpa.Common
 {
 	/// <summary>
-	/// 与服务器交换的 JSON：对象是 HashObject，对象数组是 HashObjectList，其余数组是 ArrayList
+	/// 与服务器交换的 JSON：对象是 HashObject，对象数组是 HashObjectList，其余数组是 Carpa.Collections.ArrayList
 	/// </summary>
 	public static class JsonUtils
 	{
@@ -67,7 +67,7 @@ namespace Carpa.Common
 						return list;
 					}
 
-					ArrayList values = new ArrayList();
+					Carpa.Collections.ArrayList values = new Carpa.Collections.ArrayList();
 
 					foreach (JToken item in array) values.Add(ToValue(item));
 

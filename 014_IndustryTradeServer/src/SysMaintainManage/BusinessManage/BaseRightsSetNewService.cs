@@ -271,7 +271,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
             {
                 Galbenia.Web.Script.TreeNodeData[] Child = new Galbenia.Web.Script.TreeNodeData[0];
                 DataTable dt = new DataTable();
-                dt = CommonFunc.ViewFilter(dtTemp, "leveal = " + t);
+                dt = CommonServer.Selector.BaseSelectorService.ViewFilter(dtTemp, "leveal = " + t);
                 if (dt.Rows.Count > 0)
                 {
                     int n = -1;

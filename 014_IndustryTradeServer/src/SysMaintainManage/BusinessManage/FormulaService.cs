@@ -54,7 +54,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 dbHelper.AddParameter("@nDataArea", dataarea);
                 DataTable data = dbHelper.ExecuteProcedure("P_XIWA_LoadBillColumnName");
                 if (isFilter)
-                    return CommonFunc.ViewFilter(data,
+                    return CommonServer.Selector.BaseSelectorService.ViewFilter(data,
                         string.Format(" ( CMXwColumnNo <> {0} or IsColumn = 0) and visible = 1 ", columnno));
 
                 return data;

@@ -46,7 +46,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 {
                     // 抓取系统自己的备份
                     string result = "";
-                    dataHelper.GraspCloudBackUpDataBase(dbName, ref result);
+                    dataHelper.CalmebexCloudBackUpDataBase(dbName, ref result);
                 }
                 else
                 {

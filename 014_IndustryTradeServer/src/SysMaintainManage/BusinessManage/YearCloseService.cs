@@ -90,7 +90,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
             {
                 DataBaseHelper datetool = new DataBaseHelper(AppUtils.ConnectionString);
                 string error = "";
-                if (datetool.GraspCloudBackUpDataBase(account, ref error))
+                if (datetool.CalmebexCloudBackUpDataBase(account, ref error))
                 {
                     if (string.IsNullOrEmpty(error))
                         error = "年结存前备份数据成功。";

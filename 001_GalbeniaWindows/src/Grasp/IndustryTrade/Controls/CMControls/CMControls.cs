@@ -39,11 +39,6 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	{
 		private readonly IHashObject pageParams = new HashObject();
 
-		/// <summary>
-		/// 鼠标悬停时的图片地址
-		/// </summary>
-		public string HoverImage { get; set; }
-
 		public IHashObject PageParams
 		{
 			get { return pageParams; }
@@ -112,6 +107,47 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		public List<string> AllDefaultHideColumn
 		{
 			get { return allDefaultHideColumn; }
+		}
+
+		/// <summary>
+		/// 单据各列（按单据列号）的设置，由单据配置给出
+		/// </summary>
+		public Dictionary<Grasp.IndustryTrade.Controls.TBillColumnNumField, Grasp.IndustryTrade.Controls.BillColumn> CMVchNumbers { get; set; }
+
+		/// <summary>
+		/// 列名 → 该列的公式
+		/// </summary>
+		public Dictionary<string, Grasp.IndustryTrade.Controls.TFormulaInfo> FormulaColumnDic { get; set; }
+
+		/// <summary>
+		/// 列名 → 受它影响的公式列
+		/// </summary>
+		public Dictionary<string, List<string>> ColumnAffectFormulaColumnDic { get; set; }
+
+		/// <summary>
+		/// 只在组内相互计算的列组
+		/// </summary>
+		public List<List<string>> GridSelfCalcColumnGroup { get; set; }
+
+		/// <summary>
+		/// 自由项的计算已改变
+		/// </summary>
+		public bool CMFreeDomCalcModified { get; set; }
+
+		/// <summary>
+		/// 打印时带存货图片
+		/// </summary>
+		public bool CMPrintImage { get; set; }
+
+		public CMXWGrid()
+		{
+			CMVchNumbers = new Dictionary<Grasp.IndustryTrade.Controls.TBillColumnNumField, Grasp.IndustryTrade.Controls.BillColumn>();
+
+			FormulaColumnDic = new Dictionary<string, Grasp.IndustryTrade.Controls.TFormulaInfo>();
+
+			ColumnAffectFormulaColumnDic = new Dictionary<string, List<string>>();
+
+			GridSelfCalcColumnGroup = new List<List<string>>();
 		}
 
 		/// <summary>
