@@ -12,7 +12,7 @@ namespace Galbenia.Web.Handlers
 {
     /// <summary>
     /// The ".ajax" handler. "&lt;Assembly&gt;/&lt;Namespace.Type&gt;.ajax/&lt;Method&gt;" creates the
-    /// PageService Namespace.Type of that assembly and calls its [WebMethod] Method with the
+    /// service (a WebService, most a PageService) Namespace.Type of that assembly and calls its [WebMethod] Method with the
     /// values that the request's JSON object names by parameter name. Without a method the
     /// service opens as a page: the object is its PageParams, it runs Initialize and answers its
     /// Context. The answer is {"result": value}, or {"error": {"message", "type"}}.
@@ -67,7 +67,7 @@ namespace Galbenia.Web.Handlers
                 return null;
             }
             Type type = assembly.GetType(typeName, false);
-            return type != null && typeof(PageService).IsAssignableFrom(type) && !type.IsAbstract ? type : null;
+            return type != null && typeof(WebService).IsAssignableFrom(type) && !type.IsAbstract ? type : null;
         }
 
         /// <summary>
@@ -139,13 +139,17 @@ namespace Galbenia.Web.Handlers
             }
             JObject values = string.IsNullOrWhiteSpace(body) ? new JObject() : JObject.Parse(body);
 
-            PageService service = (PageService)Activator.CreateInstance(ServiceType);
+            WebService service = (WebService)Activator.CreateInstance(ServiceType);
             service.Attach(context);
             if (Method == null)
             {
                 HashObject pageParams = AjaxJson.ToHashObject(values);
-                service.PageParams = pageParams;
-                service.CheckCanOpen(pageParams);
+                PageService page = service as PageService;
+                if (page != null)
+                {
+                    page.PageParams = pageParams;
+                    page.CheckCanOpen(pageParams);
+                }
                 service.Initialize();
                 return service.Context;
             }

@@ -16,7 +16,6 @@ using CommonClient;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.FormulaCalc;
 using ClientCommonLibrary.Bills.BillsCalc;
 
 namespace IndustryTradeClient

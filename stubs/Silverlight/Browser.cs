@@ -42,6 +42,12 @@ namespace System.Windows.Browser
 	public class HtmlEventArgs : EventArgs { }
 
 	/// <summary>
+	/// The member may be called by the page's script.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Event)]
+	public sealed class ScriptableMemberAttribute : Attribute { }
+
+	/// <summary>
 	/// An object of the page's script. No script engine runs here: a call is recorded and
 	/// answers nothing.
 	/// </summary>
@@ -57,6 +63,11 @@ namespace System.Windows.Browser
 			LastInvoked = name + "(" + string.Join(", ", args) + ")";
 
 			return null;
+		}
+
+		public virtual void SetProperty(string name, object value)
+		{
+			LastInvoked = name + " = " + value;
 		}
 	}
 
@@ -138,6 +149,34 @@ namespace System.Windows.Browser
 		public static string UrlDecode(string url)
 		{
 			return Uri.UnescapeDataString((url ?? string.Empty).Replace('+', ' '));
+		}
+	}
+}
+
+namespace System.Windows.Browser
+{
+	/// <summary>
+	/// The browser's HTTP stack: every request of the page and the plug-in sends and keeps the
+	/// page's cookies (one jar), so the server sees one session.
+	/// </summary>
+	public class BrowserWebClient : Net.WebClient
+	{
+		private static readonly Net.CookieContainer cookies = new Net.CookieContainer();
+
+		public BrowserWebClient()
+		{
+			Encoding = Text.Encoding.UTF8;
+		}
+
+		protected override Net.WebRequest GetWebRequest(Uri address)
+		{
+			Net.WebRequest request = base.GetWebRequest(address);
+
+			Net.HttpWebRequest http = request as Net.HttpWebRequest;
+
+			if (http != null) http.CookieContainer = cookies;
+
+			return request;
 		}
 	}
 }

@@ -404,19 +404,3 @@ namespace System.Windows.Input
 		}
 	}
 }
-
-namespace System.Windows.Controls
-{
-	/// <summary>
-	/// A width of a data grid's column.
-	/// </summary>
-	public struct DataGridLength
-	{
-		public DataGridLength(double value) : this()
-		{
-			Value = value;
-		}
-
-		public double Value { get; private set; }
-	}
-}

@@ -9,6 +9,10 @@ namespace Galbenia.Windows.Common
 
 	public delegate void MessageBoxAskClosedHandler(int buttonIndex);
 
+	public enum MessageBoxResult { Yes, No }
+
+	public delegate void MessageBoxResultClosedHandler(MessageBoxResult result);
+
 	/// <summary>
 	/// 消息框：显示后等用户按按钮，关闭时以按钮的序号调用传入的方法。打开着的消息框在
 	/// OpenBoxes 中，最上面的在最后
@@ -65,6 +69,14 @@ namespace Galbenia.Windows.Common
 		public static void Confirm(string text, MessageBoxConfirmClosedHandler onClosed)
 		{
 			Ask(text, okCancelButtons, delegate(int index) { if (onClosed != null) onClosed(index == 0); });
+		}
+
+		/// <summary>
+		/// “确定”（序号 0）时为 Yes
+		/// </summary>
+		public static void Confirm(string text, MessageBoxResultClosedHandler onClosed)
+		{
+			Ask(text, okCancelButtons, delegate(int index) { if (onClosed != null) onClosed(index == 0 ? MessageBoxResult.Yes : MessageBoxResult.No); });
 		}
 
 		/// <summary>

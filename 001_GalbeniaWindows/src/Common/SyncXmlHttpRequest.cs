@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Windows.Browser;
 using Carpa.Common;
 using Galbenia.Windows.Framework.Common;
 
@@ -11,7 +12,7 @@ namespace Galbenia.Windows.Common
 	/// </summary>
 	public sealed class SyncXmlHttpRequest : IDisposable
 	{
-		private WebClient client = new WebClient();
+		private WebClient client = new BrowserWebClient();
 
 		/// <summary>
 		/// uri 相对于宿主页面（地址中带 Type=Text），服务器以 Base64 文本返回内容；解码后调用 load 读取

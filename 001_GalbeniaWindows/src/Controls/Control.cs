@@ -252,6 +252,14 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler Change;
 	}
 
+	/// <summary>
+	/// 一段文字
+	/// </summary>
+	public class Run : Control
+	{
+		public string Text { get; set; }
+	}
+
 	public class HSpacer : Control { }
 
 	public class VSpacer : Control { }

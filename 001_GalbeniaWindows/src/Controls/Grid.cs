@@ -33,7 +33,7 @@ namespace Galbenia.Windows.Controls
 
 	public class DataGridCellBeginEditEventArgs : CancelEventArgs
 	{
-		public DataGridCellBeginEditEventArgs(Column column, int rowIndex, IHashObject rowData)
+		public DataGridCellBeginEditEventArgs(IHashObject rowData, int rowIndex, Column column)
 		{
 			Column = column;
 			RowIndex = rowIndex;
@@ -190,6 +190,11 @@ namespace Galbenia.Windows.Controls
 		public string ReplaceText { get; set; }
 
 		/// <summary>
+		/// 列宽
+		/// </summary>
+		public new DataGridLength Width { get; set; }
+
+		/// <summary>
 		/// 用户设置的标题，没有时是 Caption
 		/// </summary>
 		public string DisplayCaption
@@ -200,6 +205,8 @@ namespace Galbenia.Windows.Controls
 		public string DesignCaption { get; set; }
 
 		public string SummaryText { get; set; }
+
+		public ColumnSummaryKind SummaryKind { get; set; }
 
 		/// <summary>
 		/// 在表格中显示的位置
@@ -293,6 +300,13 @@ namespace Galbenia.Windows.Controls
 		public double DefaultValue { get; set; }
 
 		public NumberType NumberType { get; set; }
+
+		public new event EventHandler<NumberColumnEnterPressEventArgs> EnterPress;
+
+		protected override void OnEnterPress()
+		{
+			if (EnterPress != null) EnterPress(this, new NumberColumnEnterPressEventArgs());
+		}
 	}
 
 	public class XWNumberColumn : NumberColumn
@@ -300,6 +314,24 @@ namespace Galbenia.Windows.Controls
 		public bool AllowSummary { get; set; }
 
 		public Galbenia.XiWa.Script.Proxy.XWNumberFormat NumberFormat { get; set; }
+	}
+
+	/// <summary>
+	/// 表格列的宽度
+	/// </summary>
+	public struct DataGridLength
+	{
+		public DataGridLength(double value) : this()
+		{
+			Value = value;
+		}
+
+		public double Value { get; private set; }
+
+		public static implicit operator DataGridLength(double value)
+		{
+			return new DataGridLength(value);
+		}
 	}
 
 	/// <summary>
@@ -317,7 +349,22 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 勾选行的列
 	/// </summary>
-	public class MultiSelectColumn : CheckBoxColumn { }
+	public class MultiSelectColumn : CheckBoxColumn
+	{
+		public event EventHandler<MultiSelectColumnAfterToggleSelectAllEventArgs> AfterToggleSelectAll;
+
+		/// <summary>
+		/// 用户点了列头：全部勾选或全部取消
+		/// </summary>
+		public void ToggleSelectAll()
+		{
+			bool select = OwningGrid.SelectedItems.Count < OwningGrid.RowCount;
+
+			for (int i = 0; i < OwningGrid.RowCount; i++) OwningGrid.SetRowSelected(i, select);
+
+			if (AfterToggleSelectAll != null) AfterToggleSelectAll(this, new MultiSelectColumnAfterToggleSelectAllEventArgs());
+		}
+	}
 
 	public enum DropDownStyle
 	{
@@ -377,9 +424,16 @@ namespace Galbenia.Windows.Controls
 	public class XWBaseInfoColumn : Column
 	{
 		/// <summary>
-		/// 基本信息的类型，如 ptype
+		/// 可展开显示基本信息的其他字段
 		/// </summary>
-		public string BaseInfoType { get; set; }
+		public bool AllowExpand { get; set; }
+
+		/// <summary>
+		/// 展开时显示的字段与标题（逗号分隔）
+		/// </summary>
+		public string DisplayFields { get; set; }
+
+		public string DisplayCaptions { get; set; }
 	}
 
 	public class SelectorColumn : Column
@@ -531,6 +585,38 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler<DataGridCellClickEventArgs> CellClick;
 
 		public event EventHandler<DataGridGetRowNoEventArgs> GetRowNo;
+
+		public event EventHandler<DataGridContextMenuEventArgs> ContextMenu;
+
+		public event EventHandler<DataGridCellHintEventArgs> CellHint;
+
+		public event EventHandler<DataGridRowKeyDownEventArgs> RowKeyDown;
+
+		/// <summary>
+		/// 当前行上按了键
+		/// </summary>
+		protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
+		{
+			if (RowKeyDown != null && selectedRowIndex >= 0) RowKeyDown(this, new DataGridRowKeyDownEventArgs(e.Key));
+
+			base.OnKeyDown(e);
+		}
+
+		/// <summary>
+		/// 用户在表格上按右键
+		/// </summary>
+		public void DoContextMenu()
+		{
+			if (ContextMenu != null) ContextMenu(this, new DataGridContextMenuEventArgs());
+		}
+
+		/// <summary>
+		/// 鼠标停在单元格上
+		/// </summary>
+		public void DoCellHint()
+		{
+			if (CellHint != null) CellHint(this, new DataGridCellHintEventArgs());
+		}
 
 		/// <summary>
 		/// 显示一行：引发 RowRendering，再为每个显示的列引发 CellRendering；返回行的颜色设置
@@ -721,7 +807,7 @@ namespace Galbenia.Windows.Controls
 		{
 			if (IsEnabled == false || IsReadOnly || column.IsReadOnly) return false;
 
-			DataGridCellBeginEditEventArgs e = new DataGridCellBeginEditEventArgs(column, rowIndex, GetRowData(rowIndex));
+			DataGridCellBeginEditEventArgs e = new DataGridCellBeginEditEventArgs(GetRowData(rowIndex), rowIndex, column);
 
 			RaiseCellBeginEdit(e);
 
@@ -781,5 +867,15 @@ namespace Galbenia.Windows.Controls
 		public bool AllowExport { get; set; }
 
 		public bool AllowDistributingReport { get; set; }
+
+		public event EventHandler<XWGridLayerChangeEventArgs> LayerChange;
+
+		/// <summary>
+		/// 用户进入上一级或下一级
+		/// </summary>
+		public void DoLayerChange()
+		{
+			if (LayerChange != null) LayerChange(this, new XWGridLayerChangeEventArgs());
+		}
 	}
 }

@@ -8,18 +8,94 @@ using Galbenia.Windows.Gaml;
 namespace Galbenia.Windows.Controls
 {
 	/// <summary>
+	/// 标记页面的动作类
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class PageActionAttribute : Attribute
+	{
+	}
+
+	/// <summary>
 	/// 页面的动作：它的窗体（gaml 视图）和服务器端服务的代理。窗体第一次显示时，
 	/// 以 PageParams 打开服务器端页面，得到 ServerContext，然后调用 Initialize
 	/// </summary>
-	public abstract class PageAction<TForm, TService> : IPageAction, IFormAction
+	public abstract class PageAction : IPageAction, IFormAction
+	{
+		private ServerContext serverContext;
+
+		public string ActionName { get; set; }
+
+		public ActionExecuteParam ExecuteParam { get; set; }
+
+		Form IPageAction.Form
+		{
+			get { return PageForm; }
+		}
+
+		/// <summary>
+		/// 动作的窗体，没有时创建
+		/// </summary>
+		protected abstract Form PageForm { get; }
+
+		/// <summary>
+		/// 页面的服务
+		/// </summary>
+		protected abstract PageServiceProxy PageService { get; }
+
+		public IHashObject PageParams
+		{
+			get
+			{
+				if (PageForm.PageParams == null) PageForm.PageParams = new HashObject();
+
+				return PageForm.PageParams;
+			}
+		}
+
+		public IHashObject FormParams
+		{
+			get
+			{
+				if (PageForm.FormParams == null) PageForm.FormParams = new HashObject();
+
+				return PageForm.FormParams;
+			}
+		}
+
+		/// <summary>
+		/// 服务器端页面初始化时给出的变量
+		/// </summary>
+		public ServerContext ServerContext
+		{
+			get { return serverContext ?? new ServerContext(new HashObject()); }
+		}
+
+		public virtual void Initialize()
+		{ }
+
+		/// <summary>
+		/// 作为多文档页面显示窗体
+		/// </summary>
+		public virtual void Execute()
+		{
+			PageForm.Show();
+		}
+
+		void IFormAction.OpenPage()
+		{
+			serverContext = new ServerContext(PageService.OpenPage(PageParams));
+
+			Initialize();
+		}
+	}
+
+	public abstract class PageAction<TForm, TService> : PageAction
 		where TForm : Form
 		where TService : PageServiceProxy, new()
 	{
 		private TForm form;
 
 		private TService service;
-
-		private ServerContext serverContext;
 
 		protected PageAction()
 		{ }
@@ -28,10 +104,6 @@ namespace Galbenia.Windows.Controls
 		{
 			SetForm(form);
 		}
-
-		public string ActionName { get; set; }
-
-		public ActionExecuteParam ExecuteParam { get; set; }
 
 		public TForm Form
 		{
@@ -43,7 +115,7 @@ namespace Galbenia.Windows.Controls
 			}
 		}
 
-		Form IPageAction.Form
+		protected override Form PageForm
 		{
 			get { return Form; }
 		}
@@ -58,32 +130,9 @@ namespace Galbenia.Windows.Controls
 			}
 		}
 
-		public IHashObject PageParams
+		protected override PageServiceProxy PageService
 		{
-			get
-			{
-				if (Form.PageParams == null) Form.PageParams = new HashObject();
-
-				return Form.PageParams;
-			}
-		}
-
-		public IHashObject FormParams
-		{
-			get
-			{
-				if (Form.FormParams == null) Form.FormParams = new HashObject();
-
-				return Form.FormParams;
-			}
-		}
-
-		/// <summary>
-		/// 服务器端页面初始化时给出的变量
-		/// </summary>
-		public ServerContext ServerContext
-		{
-			get { return serverContext ?? new ServerContext(new HashObject()); }
+			get { return Service; }
 		}
 
 		private void SetForm(TForm value)
@@ -94,29 +143,14 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
-		/// 缺省按动作的类型找视图：命名空间 X.A.B 中的 NameAction 对应“A/B/Name.gaml”
+		/// 缺省的视图：动作或窗体类上 [GamlFile] 给出的路径，没有时按动作的类型，命名空间 X.A.B
+		/// 中的 NameAction 对应“A/B/Name.gaml”
 		/// </summary>
 		protected virtual TForm CreateForm()
 		{
-			return GamlReader.LoadForm<TForm>(GamlReader.GetDefaultPath(GetType()));
-		}
+			GamlFileAttribute file = (GamlFileAttribute)Attribute.GetCustomAttribute(GetType(), typeof(GamlFileAttribute)) ?? (GamlFileAttribute)Attribute.GetCustomAttribute(typeof(TForm), typeof(GamlFileAttribute));
 
-		public virtual void Initialize()
-		{ }
-
-		/// <summary>
-		/// 作为多文档页面显示窗体
-		/// </summary>
-		public virtual void Execute()
-		{
-			Form.Show();
-		}
-
-		void IFormAction.OpenPage()
-		{
-			serverContext = new ServerContext(Service.OpenPage(PageParams));
-
-			Initialize();
+			return GamlReader.LoadForm<TForm>(file != null ? file.Path : GamlReader.GetDefaultPath(GetType()));
 		}
 	}
 }

@@ -179,6 +179,20 @@ namespace Galbenia.Windows.Controls
 
 		public event EventHandler Closed;
 
+		public event EventHandler<MenuItemClickEventArgs> ItemClick;
+
+		/// <summary>
+		/// 用户选了菜单中的一项：先引发该项的 Click，再引发 ItemClick，然后关闭
+		/// </summary>
+		public void DoItemClick(MenuItem item)
+		{
+			item.DoClick();
+
+			if (ItemClick != null) ItemClick(this, new MenuItemClickEventArgs(item));
+
+			Close();
+		}
+
 		/// <summary>
 		/// 在指定位置弹出；Opening 可取消
 		/// </summary>

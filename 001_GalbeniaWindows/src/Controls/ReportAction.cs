@@ -140,8 +140,19 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public string LastReport { get; private set; }
 
+		public event EventHandler<ReportGetMasterDataEventArgs> GetMasterData;
+
+		/// <summary>
+		/// 打印时报表表头的字段，打印前由 GetMasterData 填写
+		/// </summary>
+		public Galbenia.Windows.Common.MasterFieldDataCollection MasterFields { get; private set; }
+
 		public void Execute()
 		{
+			MasterFields = new Galbenia.Windows.Common.MasterFieldDataCollection();
+
+			if (GetMasterData != null) GetMasterData(this, new ReportGetMasterDataEventArgs(MasterFields));
+
 			if (BeforeExecuteReportInterceptor != null) BeforeExecuteReportInterceptor.DoBeforeExecute(new ReportInterceptorBeforeExecuteEventArgs(this));
 
 			BusinessReportInterceptorCheckReportEventArgs e = new BusinessReportInterceptorCheckReportEventArgs(this);

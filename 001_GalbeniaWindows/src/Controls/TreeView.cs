@@ -136,6 +136,12 @@ namespace Galbenia.Windows.Controls
 			{
 				if (selectedNode == value) return;
 
+				SelectionBeforeChangeEventArgs e = new SelectionBeforeChangeEventArgs();
+
+				if (BeforeSelectionChange != null) BeforeSelectionChange(this, e);
+
+				if (e.Cancel) return;
+
 				selectedNode = value;
 
 				if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
@@ -145,6 +151,39 @@ namespace Galbenia.Windows.Controls
 		public event TreeNodeRenderingEventHandler TreeNodeRendering;
 
 		public event EventHandler SelectionChanged;
+
+		public event EventHandler<SelectionBeforeChangeEventArgs> BeforeSelectionChange;
+
+		public event EventHandler<TreeNodeKeyDownEventArgs> TreeNodeKeyDown;
+
+		public event EventHandler<TreeNodeToggleExpandedEventArgs> TreeNodeToggleExpanded;
+
+		/// <summary>
+		/// 选中的节点上按了键
+		/// </summary>
+		protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
+		{
+			if (selectedNode != null && TreeNodeKeyDown != null)
+			{
+				TreeNodeKeyDownEventArgs args = new TreeNodeKeyDownEventArgs(e.Key);
+
+				TreeNodeKeyDown(this, args);
+
+				e.Handled = args.Handled;
+			}
+
+			base.OnKeyDown(e);
+		}
+
+		/// <summary>
+		/// 用户展开或收起节点
+		/// </summary>
+		public void DoToggleExpanded(TreeNode node)
+		{
+			node.IsExpanded = !node.IsExpanded;
+
+			if (TreeNodeToggleExpanded != null) TreeNodeToggleExpanded(this, new TreeNodeToggleExpandedEventArgs(node));
+		}
 
 		public event EventHandler TreeNodeClick;
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Windows;
+using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using Carpa.Common;
@@ -66,7 +66,7 @@ namespace Galbenia.Windows.Gaml
 
 			if (cache.TryGetValue(url, out text) == false)
 			{
-				using (WebClient client = new WebClient { Encoding = Encoding.UTF8 })
+				using (WebClient client = new BrowserWebClient())
 				{
 					try
 					{

@@ -12,6 +12,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Markup;
+using System.Windows.Media.Effects;
 using Grasp.IndustryTrade.Controls.MultiFileUploadBox;
 using Grasp.IndustryTrade.Controls.MultiFileUploadBox.Classes;
 using System.Windows.Browser;

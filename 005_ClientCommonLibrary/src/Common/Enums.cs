@@ -1683,8 +1683,8 @@ namespace ClientCommonLibrary.Common
 	/// </summary>
 	public enum NumberUpperCaseKind
 	{
-		ChinessDash,
-		Chinese
+		Chinese,
+		ChinessDash
 	}
 
 	/// <summary>
@@ -1797,5 +1797,129 @@ namespace ClientCommonLibrary.Common
 		AtOnce,
 		None,
 		Over
+	}
+
+	/// <summary>
+	/// How a page edits its record. The members up to the server's last one keep the server's numbers (ServerCommonLibrary.Common.OperationMode).
+	/// </summary>
+	public enum OperationMode
+	{
+		Add=0,
+		Update,
+		Delete,
+		Copy,
+		View,
+		Append,
+		Edit,
+		Modify,
+		A,
+		B,
+		M,
+		ModifyType,
+		AddType,
+		Review,
+		StringAdd,
+		Refuse,
+		PreviewEdit,
+		Insert,
+		Inspect,
+		Create,
+		浏览,
+		增加,
+		修改,
+		New,
+		sNew,
+		新增,
+		Appending,
+		ADD,
+		MODIFY,
+		VIEW,
+		cmAdd,
+		cmModify,
+		cmCopy,
+		Cancel
+	}
+
+	/// <summary>
+	/// The result of a selection. The members up to the server's last one keep the server's numbers (ServerCommonLibrary.Common.ResultType).
+	/// </summary>
+	public enum ResultType
+	{
+		RVchCode = 0,
+		RList = 1,
+		RQty = 2,
+		rtMuit,
+		rtSingle,
+		Select,
+		Ndx,
+		All,
+		AssistResult,
+		BillResult,
+		Detail,
+		rtTotal,
+		Single,
+		Item,
+		rrBasic,
+		allchecked,
+		RESULTTYPESINGLE,
+		LoadLastID,
+		LoadBill,
+		NDXandDetails
+	}
+
+	/// <summary>
+	/// How a report is viewed. The members up to the server's last one keep the server's numbers (ServerCommonLibrary.Common.ViewMode).
+	/// </summary>
+	public enum ViewMode
+	{
+		PartList = 0,
+		ClassList = 1,
+		ListView,
+		TableView,
+		Tile,
+		Grid,
+		None,
+		GroupShow,
+		ListShow,
+		Tree,
+		Editing
+	}
+
+	/// <summary>
+	/// The result of settling a bill.
+	/// </summary>
+	public enum TBillSettleState
+	{
+		Abandon,
+		Fail,
+		Succeed,
+		Failed,
+		bssAudit,
+		bssUnKnow,
+		Settled,
+		SaveFail
+	}
+
+	/// <summary>
+	/// The result of processing a bill.
+	/// </summary>
+	public enum TBillProcessState
+	{
+		Succeed,
+		tbbpsNone,
+		tbbpsSave,
+		tbbpsModifySave,
+		tbbpsNotSave,
+		tbbpsCancel,
+		tbbpsSaveError,
+		OK,
+		BeenProcessed,
+		FROZENGOODS,
+		ORDERBEENGENERATE,
+		WAITPROCESS,
+		GENERATEING,
+		BillCopy,
+		BillSave,
+		Success
 	}
 }

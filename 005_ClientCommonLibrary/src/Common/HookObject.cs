@@ -39,6 +39,16 @@ namespace ClientCommonLibrary.Common
 		}
 
 		/// <summary>
+		/// 菜单挂接: the hook object registered for the menu (GlobalStaticParams.IniAllMenuHook), or null.
+		/// </summary>
+		public static IMenuHook GetMenuHookObject(string menuName)
+		{
+			string typeName = GlobalStaticParams.GetMenuHookTypeName(menuName);
+			Type type = string.IsNullOrEmpty(typeName) ? null : Type.GetType(typeName);
+			return type == null ? null : Activator.CreateInstance(type) as IMenuHook;
+		}
+
+		/// <summary>
 		/// 公式接管: true when a hook of the bill takes over the formula of the column.
 		/// </summary>
 		public static bool HookBillFormulaTakeOverControl(int vchtype, int billType, CMXWGrid grid, string columnName)

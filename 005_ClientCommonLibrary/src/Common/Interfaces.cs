@@ -41,6 +41,7 @@ namespace ClientCommonLibrary.Common
 	public interface BillForm
 	{
 		void CalcGridColumnFormula(CMXWGrid AGrid, string AColumnName, int ARow, bool ACalcAllFreeDom = false);
+		bool ColumnCanModify(Column column, int rowIndex, IHashObject data);
 	}
 
 	/// <summary>

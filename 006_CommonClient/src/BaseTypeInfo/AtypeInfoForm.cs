@@ -1,4 +1,3 @@
-using CommonClient.Tools;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
 

@@ -23,8 +23,6 @@ using FJ.Core;
 using Carpa.ServiceModel;
 
 using System.ServiceModel;
-using CommonServer.BaseTypeInfo.Contract;
-using CommonClient.BaseTypeInfo.Contract;
 using CommonServer.BaseTypeInfo.Proxy;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

@@ -9,8 +9,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonServer.BaseTypeInfo.Proxy;
-using Grasp.WinPlatform.Common;
-using Grasp.WinPlatform.Common.Controls;
 
 #endregion
 

@@ -8,7 +8,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 
 using CommonClient.Bills;
-using CommonClient.Accounts;
 using CommonServer.BaseTypeInfo.Proxy;
 using ClientCommonLibrary.Common;
 

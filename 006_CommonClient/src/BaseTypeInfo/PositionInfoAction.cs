@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Controls.Data;
 using CommonServer.BaseTypeInfo.Proxy;
-using CommonServer.SystemFrame.Proxy;
 using Carpa.Collections;
 using Carpa.Common;
 using Carpa.Data;

@@ -5,7 +5,6 @@ using Galbenia.Windows.Graphics;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Carpa.Net;
-using CarpaLibraryForSilverlight.IO;
 using System.Windows;
 
 namespace CommonClient.BaseTypeInfo

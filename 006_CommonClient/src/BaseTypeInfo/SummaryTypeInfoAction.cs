@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using FJ.Core.Data;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.Common.Form;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Carpa.Net;

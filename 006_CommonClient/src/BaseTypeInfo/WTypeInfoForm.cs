@@ -5,7 +5,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using CommonServer.BaseTypeInfo.DataContract;
 
 namespace CommonClient.BaseTypeInfo
 {

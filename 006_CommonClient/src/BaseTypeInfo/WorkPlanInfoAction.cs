@@ -8,7 +8,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.BaseTypeInfo;
 using CommonClient.Selector;
-using CommonClient.ServiceAdapter;
 using CommonClient;
 using System.ComponentModel;
 using CommonServer.BaseTypeInfo.Proxy;

@@ -1,7 +1,6 @@
 using System;
 using CommonServer.BillAttach.Proxy;
 using Galbenia.Windows.Controls;
-using ClientCommonLibrary.DataProvider.Proxy;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
 using System.Windows.Browser;

@@ -1,4 +1,3 @@
-using CommonServer.BillAttach.DataContract;
 using CommonServer.BillAttach.Proxy;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Galbenia.Windows.Controls;
-using CommonClient.BillAttach.Language;
 using Galbenia.Windows.Common;
 using Carpa.Collections;
 using CommonServer.BillAttach.Proxy;

@@ -14,7 +14,6 @@ using CommonServer.BillAttach.Proxy;
 using Galbenia.Windows.Forms;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using CommonClient.BillAttach.Language;
 
 namespace CommonClient.BillAttach
 {

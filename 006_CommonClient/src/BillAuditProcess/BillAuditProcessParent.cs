@@ -1,6 +1,5 @@
 using Carpa.Collections;
 using CommonClient.CommonBox;
-using CommonClient.CommonServer.BillAuditProcess.Proxy;
 using Galbenia.Windows.Common;
 
 namespace CommonClient.BillAuditProcess

@@ -16,7 +16,6 @@ using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Utility;
-using CommonClient.Bills.DetailForm.OtherGridAction;
 
 namespace CommonClient.Bills
 {

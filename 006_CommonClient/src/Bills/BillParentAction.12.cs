@@ -9,32 +9,21 @@ using CommonServer.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Common;
 using System.ServiceModel;
-using CommonClient.SystemSet.BillXW;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions.CodeFirst;
 using System.Windows.Controls.Primitives;
-using CommonClient.Bills.Preference;
 using Grasp.IndustryTrade.Controls.Common;
-using ClientCommonLibrary.Bills.Common.Main;
 using Carpa.Data;
 using System.Windows;
 using Carpa.Data.Sql;
 using Carpa.Collections;
 using System.Data.SqlClient;
-using ClientCommonLibrary.Bas;
 using CommonServer;
 using ClientCommonLibrary;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Common;
 using Carpa.Silverlight.Utility;
-using CommonClient.Custom;
-using CommonClient.Bills.CodeCollect;
-using Grasp.PrintSet;
-using ClientCommonLibrary.Common.BillOpration;
-using ClientCommonLibrary.Bills.Common.Interface;
 using CommonClient.Bills.BillSelector;
-using ClientCommonLibrary.Bills.Common.BaseClass;
-using ClientCommonLibrary.Bills.Common.ImageOperation;
 
 namespace CommonClient.Bills
 {

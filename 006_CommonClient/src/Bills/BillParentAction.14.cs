@@ -8,7 +8,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.Formats;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Bills.BrowseViewHead;
 using ClientCommonLibrary.Common;
 using CommonServer.Bills.Proxy;
 using FJ.Core;
@@ -16,14 +15,9 @@ using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Controls.XiWa.Callouts;
-using CommonClient.Common.ApproveControl;
 using Galbenia.Windows.Controls.XiWa.WebBrowser;
-using Grasp.WF.Contracts;
-using CommonClient.Bills.OtherHelpers;
 using CommonClient;
 using CommonClient.Common;
-using TypeOpenHyperlink;
-using CommonResource.Messages;
 
 namespace CommonClient.Bills
 {

@@ -7,18 +7,15 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using CommonClient.Bills.BillAudit;
 using CommonClient.BillAuditProcess;
 using CommonClient.Bills.BillSelector;
 using CommonClient.Bills.SerialNumber;
-using CommonClient.SystemSet;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls.Toolbar;
 using Grasp.IndustryTrade.Controls.ToolTips;
 using System.Collections.Generic;
 using Grasp.IndustryTrade.Controls.Operation;
-using ClientCommonLibrary.Common.Class;
 using CommonServer.Bills.Proxy;
 
 namespace CommonClient.Bills

@@ -14,13 +14,11 @@ using Carpa.Collections;
 using Carpa.Net;
 using CommonClient.BaseTypeInfo;
 using CommonClient.CommonBox;
-using ClientCommonLibrary.Common.VchTypeCommon;
 using Carpa.Silverlight;
 using CommonClient.Selector;
 using CommonClient.CostCalculate;
 using CommonClient.Bills.BillSelector;
 using Carpa.Text;
-using ClientCommonLibrary.Xml;
 
 namespace CommonClient.Bills
 {

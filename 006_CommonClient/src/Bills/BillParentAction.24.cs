@@ -14,7 +14,6 @@ using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills.BillSelector;
 
-using FJ.Common;
 using CommonServer.Bills.Proxy;
 using Carpa.Net;
 

@@ -12,7 +12,6 @@ using CommonClient.CommonBox;
 using CommonClient.Bills.BillSelector;
 using CommonClient.Common;
 using CommonServer;
-using CommonServer.Bills.Parents;
 using CommonServer.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

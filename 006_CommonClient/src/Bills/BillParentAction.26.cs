@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using CarpaSL.Theme;
 
 using Carpa;
 using Carpa.Abstractions;
@@ -27,9 +26,7 @@ using Grasp.IndustryTrade.Controls.CMControls;
 
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Quotations.Common;
 
-using CommonClient.LogManage;
 
 using CommonServer.Bills;
 using CommonServer.Bills.Proxy;

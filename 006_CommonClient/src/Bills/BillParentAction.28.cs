@@ -8,26 +8,17 @@ using Carpa.Collections;
 using Galbenia.Windows.Bundles;
 using CommonClient.Bills.BillSelector;
 using CommonClient.BillAuditProcess;
-using CommonClient.Bills.BillPrinter;
-using CommonClient.UserDefinedRightOther;
-using CommonClient.DataContrast.ExportClass;
 using CommonClient.Selector.PositionSelector;
 using CommonClient.Selector;
-using CommonClient.PackageManager;
-using CommonClient.PriceSystem;
-using CommonClient.Set;
-using CommonClient.FASBillPrint;
 using Carpa.Client.Core.Extension;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using ClientCommonLibrary.Selector;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Formula;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillsCalc;
-using ClientCommonLibrary.Bills.BillSelector;
 
 namespace CommonClient.Bills
 {

@@ -9,28 +9,22 @@ using System.Windows.Ria.Controls;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary;
 using Galbenia.Windows.Controls;
-using CommonClient.Security.PersonSelector;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using System.Windows.Browser;
-using ClientCommonLibrary.Statics;
 using Carpa.Utils;
-using CommonClient.Bills.CommonSelector;
 using CSDS = Galbenia.Windows.Controls.DataSelector;
 using CommonClient.Bills.BillSelector;
 using CommonServer.Bills.Proxy;
 using ClientCommonLibrary.Bills;
 using Galbenia.Windows.Metadata;
 using Carpa.WebServices.CommonService;
-using CommonClient.Bills.Forms;
 using Carpa.DataAccess.Aide;
 using Carpa.IoC;
 using Carpa.WebServices;
 using CommonServer.Bills;
-using ClientCommonLibrary.Print;
-using ClientCommonLibrary.Common.DocumentSignature;
 
 namespace CommonClient.Bills
 {

@@ -11,7 +11,6 @@ using CommonServer.Bills.Proxy;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Bills.Common;
-using CommonServer.Bills.Domain;
 
 namespace CommonClient.Bills
 {

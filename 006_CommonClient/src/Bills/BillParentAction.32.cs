@@ -17,13 +17,10 @@ using System.Windows.Browser;
 
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls.Extensions;
-using ClientCommonLibrary.Bills.Permissions;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.Serials;
-using ClientCommonLibrary.Bills.BillInterceptors;
 using ClientCommonLibrary.Bills.BillsCalc;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Bills.BillInterceptors;
 using System.Windows.Controls.Primitives;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

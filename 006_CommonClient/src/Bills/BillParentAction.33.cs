@@ -8,24 +8,16 @@ using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using ClientCommonLibrary.Bills.BillControls;
-using ClientCommonLibrary.Bills.BillControls.CommonControls;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.Common.BillDataResolver.Data;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
-using CommonClient.CommonAction;
-using CommonClient.CommonAttachment;
 using CommonClient.CommonBox;
 using CommonClient.Selector;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonServer.Bills;
 using CommonServer.Bills.Proxy;
-using CommonClient.Report.KC;
-using CommonServer.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.BillsCalc;
-using ClientCommonLibrary.Bills.BusinessEngine;
 
 namespace CommonClient.Bills {
     /// <summary> 单据T+父类

@@ -5,24 +5,13 @@ using System.Windows.Markup;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.XiWa;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.FenTan.Report;
 using ClientCommonLibrary.Common;
-using CommonClient.Common.Table;
-using CommonClient.Common.Table.Common;
-using CommonClient.Common.Table.ZF.Model;
-using CommonClient.Common.WareHouse;
-using CommonClient.MessageHelper;
-using CommonClient.Reports;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Bills.Classes;
 using CommonClient.Common;
-using CommonClient.Reports.Common;
-using CommonClient.Reports.ReportSettingPanels;
 using CommonServer.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Silverlight;
-using CommonClient.Common.RefreshCache;
 
 namespace CommonClient.Bills
 {

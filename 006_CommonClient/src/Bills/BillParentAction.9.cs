@@ -1,13 +1,10 @@
-using ClientCommonLibrary.Base;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.BillCommon;
 using CommonClient.Bills.BillSelector;
 using Carpa.Silverlight;
 using Carpa.Silverlight.Common;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills;
 using CommonServer.Bills.Proxy;
-using Grasp.IndustryTrade.Common.Constant;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CommonBase;
 using Grasp.IndustryTrade.Controls.CommonBase.CommonSelector;

@@ -5,11 +5,8 @@ namespace CommonClient.Bills
     using Galbenia.Windows.Controls.Extensions;
     using Galbenia.Windows.Controls.XiWa;
     using ClientCommonLibrary.Bills.Common;
-    using ClientCommonLibrary.Bills.V22;
     using ClientCommonLibrary.Common;
-    using ClientCommonLibrary.PrintReport.Common;
     using CommonClient.Bills.BillSelector;
-    using CommonClient.Bills.V22.Dialog;
     using CommonServer.Bills.Proxy;
     using Grasp.IndustryTrade.Controls.CMControls;
     using System;

@@ -1,9 +1,7 @@
 using CommonClient.BaseTypeInfo;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Environment;
 using ClientCommonLibrary;
-using ClientCommonLibrary.Context;
 
 namespace CommonClient.Common
 {

@@ -8,16 +8,10 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Carpa.Silverlight;
 using System.Windows;
-using CommonClient.PayBank;
 using Galbenia.Windows.Controls.XiWa;
-using CommonClient.GiroCash;
-using CommonClient.Sale;
 using System.Windows.Controls;
-using CommonClient.Purchase;
 using Galbenia.Windows.Controls.Extensions;
-using CommonClient.AccMainBook.Report;
 using CommonClient.CostCalculate;
-using XiWa;
 namespace CommonClient.Common
 {
 	public class MenuFunc : MenuCheckAction

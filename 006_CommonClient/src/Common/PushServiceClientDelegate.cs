@@ -5,8 +5,6 @@ using CommonServer.Common.Proxy;
 
 namespace CommonClient.Common
 {
-    public delegate void OnPhoneMessage(string msg);
-
     /// <summary>
     /// Holds one static push client for the whole application, and keeps it registered by
     /// re-registering every minute.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Carpa.Collections;
-using ClientCommonLibrary.Classes;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.Common

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using ClientCommonLibrary.Common;
 using CommonServer.Common.Proxy;
-using CommonServer.CommonService;
 using Carpa.Collections;
 
 namespace CommonClient.Common

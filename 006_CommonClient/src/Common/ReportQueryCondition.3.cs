@@ -13,30 +13,8 @@ namespace CommonClient.Common
     /// <summary>
     /// 负责对条件的构建
     /// </summary>
-    public class ReportQueryCondition
+    public partial class ReportQueryCondition
     {
-        #region variable declaration area-变量定义
-
-        /// <summary>
-        /// 条件构建返回值
-        /// </summary>
-        protected Condition returnCondition;
-        /// <summary>
-        /// 当前条件
-        /// </summary>
-        protected ConditionSet baseConditionSet;
-        /// <summary>
-        /// 查询参数
-        /// </summary>
-        protected TBasicParams queryParams;
-        #endregion
-
-        /// <summary>
-        /// Every date default and feature check in this class comes from this proxy, so it must be
-        /// set before any builder runs.
-        /// </summary>
-        protected ReportQueryServiceProxy Service;
-
         #region public method-公共函数
 
         #region 单据查询

@@ -10,24 +10,8 @@ namespace CommonClient.Common
     /// queryParams, so both must be set before a builder is called, and the list is expected to be
     /// empty or reset between calls, or entries from several reports would pile up.
     /// </summary>
-    public class ReportQueryCondition
+    public partial class ReportQueryCondition
     {
-        /// <summary>
-        /// Shared by every builder method; each one appends to conditionSetType and returns this
-        /// same instance rather than a new Condition.
-        /// </summary>
-        protected Condition returnCondition;
-        protected ConditionSet baseConditionSet;
-        /// <summary>
-        /// Holds the values from the previous query, which seed each control's initial typeid, text
-        /// or checked state.
-        /// </summary>
-        protected TBasicParams queryParams;
-        /// <summary>
-        /// Used to check permissions that decide whether some controls are shown at all.
-        /// </summary>
-        protected ReportQueryServiceProxy Service;
-
 
         /// <summary>
         /// 盘点统计

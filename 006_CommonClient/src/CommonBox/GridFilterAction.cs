@@ -7,7 +7,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
-using CommonServer.Common.enumerate;
 using Galbenia.Windows.Gaml;
 
 namespace CommonClient.CommonBox

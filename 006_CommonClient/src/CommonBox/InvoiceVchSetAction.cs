@@ -3,8 +3,6 @@ using System.Collections;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using CommonServer.AccountMgx;
-using CommonServer.Send;
 using CommonServer.CommonBox.Proxy;
 using System.Collections.Generic;
 using Galbenia.Windows.Common;

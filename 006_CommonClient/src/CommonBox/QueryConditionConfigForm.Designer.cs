@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
-using CommonClient.CommonPublic.Language;
 
 namespace CommonClient.CommonBox
 {

@@ -8,9 +8,6 @@ using CommonClient.Selector;
 using System.Windows;
 using Galbenia.Windows.Controls.PagedGrid;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Environment;
-using ClientCommonLibrary.Congif;
-using ClientCommonLibrary.Debug;
 
 namespace CommonClient.CommonBox
 {

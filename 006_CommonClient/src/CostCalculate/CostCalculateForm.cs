@@ -10,12 +10,6 @@ namespace CommonClient.CostCalculate
     using Galbenia.Windows.Controls.XiWa;
     using CarpaControls = Galbenia.Windows.Controls;
     using FJ.Core;
-    using FJ.Core.Collections;
-    using FJ.Core.Config;
-    using FJ.Core.Contracts;
-    using FJ.Core.Data;
-    using FJ.Core.Extensions;
-    using FJ.Core.Protocol;
     using FJEnums = FJ.Core;
     using FJReference = Grasp.IndustryTrade.References;
     using Proxy.CommonServer;

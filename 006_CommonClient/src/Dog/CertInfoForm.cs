@@ -12,7 +12,6 @@ using Carpa.Data.Model.Query;
 using Galbenia.Windows.Common;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
-using CommonClient.VoucherManage;
 using Carpa.CodeRule;
 
 namespace CommonClient.Dog
@@ -20,12 +19,5 @@ namespace CommonClient.Dog
     public partial class CertInfoForm : Form
     {
 
-    }
-
-    /// <summary>
-    /// Holds no logic of its own; behaviour comes from PageAction and the form layout.
-    /// </summary>
-    public class CertInfoAction : PageAction<CertInfoForm>
-    {      
     }
 }

@@ -8,7 +8,6 @@ using Galbenia.Windows.Common;
 
 using CommonServer.Dog.Proxy;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Dog;
 
 namespace CommonClient.Dog
 {

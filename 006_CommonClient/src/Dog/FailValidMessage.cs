@@ -7,7 +7,6 @@ using Carpa.Collections;
 using CommonServer.CommonBox.Proxy;
 using ClientCommonLibrary.Common;
 using CommonServer.Dog.Proxy;
-using CommonClient.SystemFunc;
 
 namespace CommonClient.Dog
 {

@@ -6,7 +6,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 
 using CommonClient.Dog;
-using CommonClient.MySelf;
 using CommonClient.Common;
 using CommonServer.Dog.Proxy;
 using Carpa.Json.Net;

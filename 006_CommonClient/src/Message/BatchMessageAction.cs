@@ -5,7 +5,6 @@ using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using CommonClient.Base;
-using CommonClient.Public;
 using Carpa.Data;
 using CommonServer.Message.Proxy;
 using ClientCommonLibrary.Common;

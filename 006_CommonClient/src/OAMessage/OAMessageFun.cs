@@ -3,7 +3,6 @@ using System.Windows.Browser;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using CommonClient.View.LoadForm;
 using CommonClient.Bills;
 using CommonClient.Common;
 using Galbenia.Windows.Common;

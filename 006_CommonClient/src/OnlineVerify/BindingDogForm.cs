@@ -2,7 +2,6 @@ using System;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using ClientCommonLibrary.BaseAction;
 using Carpa.Net;
 using CommonServer.OnlineVerify.Proxy;
 

@@ -1,4 +1,3 @@
-using ClientCommonLibrary.Common.ToolsObject;
 using CommonClient.CommonBox;
 using Galbenia.Windows.Controls;
 using CommonServer.CommonBox.Proxy;
@@ -6,9 +5,7 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using System.Windows.Browser;
 using System.Windows;
-using CommonClient.AuthEx;
 using ClientCommonLibrary.Common;
-using Grasp.IndustryTrade.AddInPlugIn;
 
 namespace CommonClient.PlugIn
 {

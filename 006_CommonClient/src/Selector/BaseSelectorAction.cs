@@ -18,8 +18,6 @@ using CommonServer.Selector.Proxy;
 
 namespace CommonClient.Selector
 {
-    public delegate void SelectorSelectedHandler(HiddenField hiddenField);
-
     /// <summary>
     /// 选择器服务代理父类
     /// </summary>

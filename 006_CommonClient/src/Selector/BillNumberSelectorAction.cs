@@ -3,11 +3,9 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonServer.Selector.Proxy;
-using CommonServer.Selector.Symbols;
 using System.Windows.Threading;
 using System;
 using Galbenia.Windows.Common;
-using CarpaCommon.Common;
 
 namespace CommonClient.Selector
 {

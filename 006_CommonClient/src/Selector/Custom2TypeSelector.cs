@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
-using Grasp.Controls;
 using CommonServer.Selector.Proxy;
 using Carpa.Collections;
 using Grasp.Windows.Controls.CMControls;

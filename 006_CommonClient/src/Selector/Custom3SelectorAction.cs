@@ -4,7 +4,6 @@ using System.Linq;
 using Galbenia.Windows.Controls;
 using CommonServer.Selector.Proxy;
 using CommonClient.Selector;
-using ClientCommonLibrary.DataProvider.Proxy;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;

@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.BaseExpand;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Services;
 using CommonClient.BaseTypeInfo;
-using CommonClient.Common.BaseExpand;
 using CommonServer.Selector.Proxy;
-using CommonServer.BaseTypeInfo.DataContract;
 using Carpa.Service.DynamicProxies;
 
 namespace CommonClient.Selector

@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using System.ServiceModel;
 using System.Windows.Controls.Primitives;
 using ClientCommonLibrary.Common;
-using CommonServer.BaseTypeInfo.Model;
 using CommonServer.Selector.Proxy;
 
 namespace CommonClient.Selector

@@ -5,14 +5,9 @@ using System;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills.BillByVchTypeSelecor;
 using CommonClient.Common;
-using CommonClient.Selector.Proxies;
-using CommonServer.CommonBox.FJSchAP.Proxies;
 using CommonServer.CommonBox.Proxy;
 using CommonServer.Selector.Proxy;
-using CommonClient.Bills.BatchNumberFill.Proxies;
-using CommonClient.CommonBox.Proxies;
 
-using CommonClient.CommonBox.BaseTypeGroupingTable.Proxies;
 
 using Grasp.IndustryTrade.Controls;
 

@@ -3,9 +3,7 @@ namespace CommonClient.Selector
     using Carpa.Runtime;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Gaml;
-    using ClientCommonLibrary.Bills.POS;
     using ClientCommonLibrary.Common;
-    using CommonClient.Bills.POS;
     using CommonClient.BaseTypeInfo;
     using System;
     using System.Collections.Generic;

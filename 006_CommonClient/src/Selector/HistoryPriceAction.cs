@@ -8,7 +8,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.ClientService.Selectors;
 using System.Windows;
-using CommonServer.Bill.BBTypes;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
 

@@ -1,5 +1,5 @@
 using Galbenia.Windows.Controls;
-using Calmebex.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.Controls.CMControls;
 namespace CommonClient.Selector
 {
 	/// <summary>

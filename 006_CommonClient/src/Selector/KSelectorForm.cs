@@ -1,6 +1,5 @@
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
-using CarpaLibrary;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Proxy.CommonServer;
 using System;

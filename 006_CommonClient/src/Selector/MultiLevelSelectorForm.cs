@@ -20,7 +20,6 @@ using Carpa.Json;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using ClientResource;
 namespace CommonClient.Selector
 {
     public class MultiLevelSelectorForm : Form

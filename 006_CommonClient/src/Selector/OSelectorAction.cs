@@ -6,16 +6,13 @@ using Carpa.Core.Expressions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using System.Windows.Controls.Primitives;
-using CarpaCommon.Selector.Symbols;
 using CommonServer.Selector.Proxy;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Utilities;
 using Grasp.IndustryTrade.Resources;
 using CommonClient.CommonBox;
 using CommonClient.Common;
-using CarpaCommon.Common;
 
 namespace CommonClient.Selector
 {

@@ -1,5 +1,3 @@
-using CarpaCommon.Common;
-using CarpaCommon.Selector.Symbols;
 using Carpa.Collections;
 using Carpa.Core.Expressions;
 using Galbenia.Windows.Common;
@@ -8,12 +6,10 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
 using CommonClient.Common;
-using ClientCommonLibrary.Utilities;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Resources;
 using System;
 using System.Windows;
-using CommonServer.Selector.Symbols;
 using CommonServer.Selector.Proxy;
 
 namespace CommonClient.Selector

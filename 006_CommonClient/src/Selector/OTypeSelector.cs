@@ -13,7 +13,6 @@ using Grasp.IndustryTrade.AppClient.Commodity;
 using System.Collections.Generic;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using Grasp.IndustryTrade.AppClient.Common.MasterDetailForms;
 using CommonClient.CommonBox;
 using System.Windows.Browser;
 

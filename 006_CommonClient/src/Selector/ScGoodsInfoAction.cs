@@ -5,7 +5,6 @@ using Galbenia.Windows.Controls;
 using CommonClient.Common;
 using Galbenia.Windows.GcmTree;
 using ClientCommonLibrary.Common;
-using CommonClient.Common.Proxies;
 using CommonServer.Selector.Proxy;
 
 namespace CommonClient.Selector

@@ -15,7 +15,6 @@ using Carpa.DateUtil;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using ClientResource;
 
 namespace CommonClient.Selector
 {

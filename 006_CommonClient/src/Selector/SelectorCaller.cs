@@ -1,4 +1,3 @@
-using CommonClient.Utility;
 using NCS = Galbenia.Windows.Common;
 using CommonClient.BaseTypeInfo;
 using Galbenia.Windows.Controls.PagedGrid;

@@ -4,12 +4,6 @@ using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls.PagedGrid;
 using Galbenia.Windows.Controls;
-using ClientCommonLibrary.Context;
-using ClientCommonLibrary.Basic;
-using ClientCommonLibrary.Congif;
-using ClientCommonLibrary.ContextDataBase;
-using CommonClient.CustomControls;
-using ClientCommonLibrary.Environment;
 
 namespace CommonClient.Selector
 {

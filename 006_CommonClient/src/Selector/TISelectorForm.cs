@@ -19,8 +19,6 @@ using Carpa.Json;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using ClientResource;
-using ClientResource.Selctor;
 namespace CommonClient.Selector
 {
     public class TISelectorForm : Form

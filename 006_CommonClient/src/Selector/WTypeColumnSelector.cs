@@ -2,7 +2,6 @@ using System.Windows;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using CommonClient;
-using CommonClient.UserControls.Selector;
 using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
 using System.Collections.Generic;

@@ -14,9 +14,7 @@ using ClientCommonLibrary.Bills.Common;
 using CommonServer.Common;
 using CommonClient.Bills;
 using ClientCommonLibrary.Bills;
-using ClientCommonLibrary.Bills.ChoiceForm;
 using CommonServer.Selector;
-using CommonClient.ContactUnits.Selector;
 
 namespace CommonClient.Selector
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using CommonServer.Selector.Proxy;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.BaseAction;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Common;

@@ -2,7 +2,6 @@ using System;
 using CommonServer.Selector.Proxy;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.BaseAction;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 using Carpa.Collections;

@@ -1,6 +1,3 @@
-using CommonClient.UtilityClass;
-using Calmebex.IndustryTrade.Controls.IndustryTrade.MenuRegister;
-using MakeEasy;
 using CommonClient.Common;
 
 namespace EvdaLix.MenuRegister.BasicInfo

@@ -3,8 +3,6 @@ using CommonClient.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Carpa.Collections;
-using IndustryTrade.Client.BasicInfo.Form;
-using IndustryTrade.Client.BasicInfo.Report;
 
 namespace EvdaLix.MenuRegister.BasicInfo
 {

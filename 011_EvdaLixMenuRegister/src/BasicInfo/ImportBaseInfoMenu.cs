@@ -2,9 +2,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using IndustryTrade.Client.BasicInfo.Form;
-using IndustryTrade.Client.BasicInfo.Report;
-using IndustryTrade.Client.BasicInfo.BusinessManage;
 
 namespace EvdaLix.MenuRegister.BasicInfo
 {

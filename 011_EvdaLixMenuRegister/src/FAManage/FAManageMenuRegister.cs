@@ -1,5 +1,4 @@
 using CommonClient.Common;
-using EvdaLix.Report;
 
 namespace EvdaLix.MenuRegister.FAManage
 {

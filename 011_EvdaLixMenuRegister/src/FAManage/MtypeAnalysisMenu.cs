@@ -10,8 +10,6 @@ using System.ComponentModel;
 using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Common;
 using System.Windows;
-using GraspIndustryTrade.Common;
-using Grasp.IndustryTrade.Common.DataSource.Distribution;
 
 
 namespace EvdaLix.MenuRegister.FAManage

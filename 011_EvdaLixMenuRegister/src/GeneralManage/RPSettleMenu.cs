@@ -3,9 +3,6 @@ using CommonClient.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using IndustryTrade.Client.GeneralManage.Form;
-using IndustryTrade.Client.GeneralManage.Report;
-using IndustryTrade.Client.BasicInfo.Form;
 
 namespace EvdaLix.MenuRegister.GeneralManage
 {

@@ -3,14 +3,10 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using CommonClient.Common;
-using CommonClient.Help;
 using Galbenia.Windows.Controls;
 using Carpa.Helpers;
-using CommonClient.CommonReportQueryForm;
 using ClientCommonLibrary;
 using CommonClient.CommonBox;
-using CommonClient.DataSource;
-using CommonClient.CommonForm.VchReport;
 namespace EvdaLix.MenuRegister.SaleManage
 {
     #region 单据相关菜单

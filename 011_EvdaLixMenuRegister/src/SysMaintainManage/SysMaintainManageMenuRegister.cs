@@ -1,17 +1,8 @@
 using CommonClient.Common;
-using CommonClient.CommonForm.DataImportExport;
-using CommonClient.DataSourceFacade;
-using IndustryTradeClient.AccountMaintain.Dialog;
-using IndustryTradeClient.SysMaintain;
 using ClientCommonLibrary.Common;
-using CommonClient.Help;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Carpa.Helpers;
-using EvdaLix.Report.DalteLin;
-using IndustryTradeClient.PrimaryAccountMaintain.Dialog;
-using CommonClient.CommonFunc.Software;
-using CommonClient.CommonForm.VchReport;
 
 namespace EvdaLix.MenuRegister.SysMaintainManage
 {

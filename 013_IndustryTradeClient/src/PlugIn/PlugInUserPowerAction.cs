@@ -10,7 +10,6 @@ using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.BusinessLayer.Sys;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using IndustryTradeClient.SysMaintainManage.BusinessManage;

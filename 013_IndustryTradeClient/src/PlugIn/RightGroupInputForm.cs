@@ -6,7 +6,6 @@ using Galbenia.XiWa;
 using IndustryTradeClient.Common.ObjectModel;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CarpaEntities = Galbenia.Windows.Controls.Entities;
-using Proxy.IndustryTradeServer.BasicData.BusinessMessage;
 
 namespace IndustryTradeClient.PlugIn
 {

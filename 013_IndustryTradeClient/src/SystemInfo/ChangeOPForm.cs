@@ -9,10 +9,8 @@ using Galbenia.Windows.Controls.Extensions.Utils;
 using Galbenia.Windows.Controls.Extensions.InvokeWorks;
 using Carpa.Silverlight;
 using Carpa.Silverlight.isolatedstorage;
-using IndustryTradeClient.Services;
 using Proxy.CommonServer;
 using ClientCommonLibrary;
-using ClientCommonLibrary.Services;
 namespace IndustryTradeClient.SystemInfo
 {
     /// <summary>

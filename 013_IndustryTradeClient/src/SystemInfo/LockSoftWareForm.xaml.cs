@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using Galbenia.Windows.Controls;
-using IndustryTradeClientDataCore.Action.SystemInfo;
-using CommonClient.Action;
 using GraspCommon;
 using System.Windows;
 

@@ -7,15 +7,6 @@ using ServerCommonLibrary.Common;
 // product's database that no file gives, set here so the services run up to that check.
 namespace IndustryTradeServer
 {
-    /// <summary>单据类型号（GlobalStaticParams 的单据表）。</summary>
-    public static class Vchtypes
-    {
-        /// <summary>请购单</summary>
-        public const int XunJiaBuyRequest = 142;
-        /// <summary>采购单</summary>
-        public const int BillBuyDlyNdx = 34;
-    }
-
     /// <summary>
     /// 应收应付预警的单据类型：ARAPWarning1Service files each view-cost right under its bill
     /// type ("34", "6", "37", "204": 采购单, 采购退货单, 应付费用单, 期初未结算单).
@@ -24,15 +15,6 @@ namespace IndustryTradeServer
     public enum PurchaseBillType { ComBill = 6 }
     public enum OldChangeNewBillType { ComBill = 37 }
     public enum CheckBillType { ComBill = 204 }
-
-    public static class QKSJSystemConsts
-    {
-        public enum SystemConsts
-        {
-            /// <summary>收款单</summary>
-            BillGathering = 4
-        }
-    }
 
     /// <summary>
     /// 往来核销方式: the bill's CancelType is the client's detail type (00001 供应商 = 应付,

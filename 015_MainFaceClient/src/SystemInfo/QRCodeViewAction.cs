@@ -7,7 +7,6 @@ using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Data;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
-using MainFaceServer.SystemInfo.BusinessObject;
 using ClientCommonLibrary;
 using MainFaceServer.SystemInfo.Proxy;
 using Galbenia.Windows.Controls.Extensions.Paginations;

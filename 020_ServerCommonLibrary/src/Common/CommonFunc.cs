@@ -949,6 +949,22 @@ namespace ServerCommonLibrary.Common
         }
 
         /// <summary>
+        /// 查询的单据配置: the sale reports have P_XIWA_GetBillConfig read (R) the operator's bill
+        /// configuration of the query kind (lMode) before they open, through
+        /// OperationReportProc.P_Xiwa_GetBillConfig_Sell; a negative answer stops the report.
+        /// </summary>
+        public static void CheckBillConfigForQuery(int lMode)
+        {
+            IHashObject param = new HashObject();
+            param["cMode"] = "R";
+            param["lMode"] = lMode;
+            param["VchType"] = 0;
+            param["Custom1"] = 0;
+            param["OperatorID"] = CurrentUser.GetCurrentUserId();
+            CheckError(Proc.OperationReportProc.P_Xiwa_GetBillConfig_Sell(param) < 0, "读取查询的单据配置失败。");
+        }
+
+        /// <summary>
         /// 存货自定义项: the goods' record, whose fields hold its user-defined items.
         /// </summary>
         public static IHashObject GetUserDefined(string ptypeId)

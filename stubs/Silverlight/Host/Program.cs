@@ -36,9 +36,18 @@ namespace SilverlightHost
 
 			string context;
 
-			using (WebClient client = new WebClient { Encoding = System.Text.Encoding.UTF8 })
+			try
 			{
-				context = client.DownloadString(values[0]);
+				using (WebClient client = new BrowserWebClient())
+				{
+					context = client.DownloadString(values[0]);
+				}
+			}
+			catch (WebException ex)
+			{
+				Console.Error.WriteLine("error: the page {0} does not load: {1}", values[0], ex.Message);
+
+				return 1;
 			}
 
 			int exitCode = 0;

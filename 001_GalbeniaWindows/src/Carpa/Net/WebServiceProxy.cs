@@ -186,9 +186,7 @@ namespace Carpa.Net
 
 		private static WebClient CreateClient()
 		{
-			WebClient client = new WebClient();
-
-			client.Encoding = Encoding.UTF8;
+			WebClient client = new BrowserWebClient();
 
 			client.Headers[HttpRequestHeader.ContentType] = "application/json; charset=utf-8";
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Windows.Browser;
 using System.Reflection;
 using System.Windows;
 using Carpa.Common;
@@ -23,7 +24,7 @@ namespace Galbenia.Windows.Framework.Common
 		/// </summary>
 		public static void Download(string caption, string url, object state, LoadStreamHandler load, System.Action onSuccess)
 		{
-			WebClient client = new WebClient();
+			WebClient client = new BrowserWebClient();
 
 			client.OpenReadCompleted += delegate(object sender, OpenReadCompletedEventArgs e)
 			{

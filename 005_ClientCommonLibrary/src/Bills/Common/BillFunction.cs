@@ -1,4 +1,5 @@
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;

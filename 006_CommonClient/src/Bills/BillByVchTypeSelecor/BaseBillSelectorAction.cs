@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;

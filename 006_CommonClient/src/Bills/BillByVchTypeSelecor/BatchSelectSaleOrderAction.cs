@@ -5,14 +5,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using CommonClient.Bills.BillByVchTypeSelecor.Properties;
 using CommonClient.Common;
-using CommonServer.Bills.BillByVchTypeSelecor.DataAccess;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
 

@@ -12,7 +12,6 @@ using Carpa.Physics.Quantities;
 using Carpa.Physics.Units;
 using CommonClient.Bills.BillData;
 using CommonClient.Bills;
-using grasp.config;
 using Carpa.Extensions;
 using CommonClient.PlugIn;
 using Galbenia.Windows.Layouting;

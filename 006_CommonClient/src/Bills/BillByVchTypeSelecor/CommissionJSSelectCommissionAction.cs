@@ -8,12 +8,12 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using System.Collections.Generic;
 using System.Collections;
 using ClientCommonLibrary.Bills.Common;
 using System.Windows.Threading;
 using Galbenia.Windows.Common;
-using XWDataModel;
 using System.Windows.Input;
 
 

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Data;
 using Carpa.Data.Common;
 using Galbenia.Windows.Common;

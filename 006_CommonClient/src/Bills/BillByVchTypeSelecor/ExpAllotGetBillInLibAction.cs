@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Carpa.Collections;  
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Domain;
 using Carpa.Soa.Client;
 using Galbenia.Windows.Controls;
@@ -10,8 +11,8 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Sv;
 using CommonClient.Common;
-using Calmebex.IndustryTrade.Controls;
-using Calmebex.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;   
 using CommonServer.Bills.BillsManage.BuyManage.Proxy;
 
@@ -19,7 +20,6 @@ using Carpa.Silverlight.Configuration;
 using ClientCommonLibrary.Bills.Common;
 using System;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
-using Calmebex.IndustryTrade.Controls.CommonSelector;
 using System.Windows.Input;
 using Carpa.Silverlight.Controls;
 using System.Windows.Threading;

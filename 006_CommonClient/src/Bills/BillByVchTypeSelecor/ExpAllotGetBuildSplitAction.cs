@@ -8,6 +8,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using ClientCommonLibrary.Common;
 using System.Windows.Threading;

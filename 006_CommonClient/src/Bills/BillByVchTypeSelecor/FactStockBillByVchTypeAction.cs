@@ -1,19 +1,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using FJ.Core.Data;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
-using Grasp.IndustryTrade.Modules;
-using CommonClient.HiddenField;
 using CommonClient.Common;
 using Grasp.IndustryTrade.Controls.EditorControls;
-using ClientCommonLibrary.Common.Form;
 using System.Windows.Threading;
-using Grasp.Common.Resources;
 
 
 namespace CommonClient.Bills.BillByVchTypeSelecor

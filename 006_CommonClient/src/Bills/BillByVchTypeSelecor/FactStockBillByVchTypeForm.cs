@@ -1,5 +1,4 @@
 using System;
-using FJ.Utility;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
@@ -8,10 +7,7 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Data;
 using Carpa.Net;
 using ClientCommonLibrary.Common;
-using CommonClient.Bills.BillBox;
 using CommonServer.Bills.BillByVchTypeSelecor;
-using Grasp.IndustryTrade.Client.Common;
-using Grasp.IndustryTrade.Client.Common.Utility;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace CommonClient.Bills.BillByVchTypeSelecor

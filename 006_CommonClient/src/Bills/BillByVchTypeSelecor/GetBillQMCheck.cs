@@ -10,6 +10,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Exceptions;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;

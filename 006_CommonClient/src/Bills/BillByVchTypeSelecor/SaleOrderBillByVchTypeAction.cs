@@ -8,7 +8,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using CommonClient.BasicData.BillManageMain;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 namespace CommonClient.Bills.BillByVchTypeSelecor
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Controls;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using CommonClient.Common;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using ClientCommonLibrary.Common;

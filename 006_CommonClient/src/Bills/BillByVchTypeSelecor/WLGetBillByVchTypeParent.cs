@@ -12,10 +12,8 @@ using CommonClient.Common;
 using CommonClient.CommonBox;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
-using CommonClient.Common.VchSearchCommon;
 using Carpa.Silverlight;
 using System.ComponentModel;
-using CommonServer.Common.ObjectDataSources.Proxy;
 
 namespace CommonClient.Bills.BillByVchTypeSelecor
 {

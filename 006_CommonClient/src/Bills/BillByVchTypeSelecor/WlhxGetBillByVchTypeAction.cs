@@ -6,7 +6,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Server;
 using CommonClient.Common;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 

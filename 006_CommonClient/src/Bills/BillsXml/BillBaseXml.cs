@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Support.Local;
 using Carpa.Collections;
 using Proxy.CommonServer;
 using System.Text;

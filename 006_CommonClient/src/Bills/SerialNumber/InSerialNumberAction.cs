@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows;
-using CarpaMSCommon;
 using Carpa.Collections;
 using Carpa.Json;
 using Carpa.Net;

@@ -4,14 +4,10 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Data;
 using ClientCommonLibrary.Common;
-using CommonClient.Bills.BillBox;
-using CommonServer.Bills.BillBox;
-using Grasp.IndustryTrade.Client.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System;
 using Galbenia.Windows.Gaml;
 using CommonServer.Bills.SerialNumber;
-using Grasp.IndustryTrade.Client.Common.Utility;
 using CommonServer.Bills.BillByVchTypeSelecor;
 
 namespace CommonClient.Bills.SerialNumber

@@ -1,6 +1,5 @@
 using Proxy.CommonServer;
 using CommonClient.Message;
-using CommonClient.SystemManager;
 using CommonServer.Bills.SerialNumber.Proxy;
 using Carpa.Collections;
 using Carpa.Net;
@@ -22,7 +21,6 @@ using System.Windows.Input;
 using System.Collections;
 using System.Text;
 using Galbenia.Windows.Reports;
-using ClientCommonLibrary.Common.EAS;
 using CommonClient.Bills;
 namespace CommonClient.Bills.SerialNumber
 {

@@ -12,7 +12,6 @@ using Galbenia.Windows.Controls;
 using CommonClient.Message;
 using CommonServer.Bills.SerialNumber.Proxy;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.Common.Proxy;
 using ClientCommonLibrary.Common;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 using MessageBoxResult = Galbenia.Windows.Common.MessageBoxResult;

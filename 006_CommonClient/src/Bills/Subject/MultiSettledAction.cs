@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
@@ -10,7 +11,6 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 
 using Carpa.Net;
-using CommonClient.Component.Selector;
 using System.Collections.Generic;
 
 namespace CommonClient.Bills.Subject

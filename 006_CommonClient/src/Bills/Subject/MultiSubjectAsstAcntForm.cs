@@ -2,18 +2,14 @@ using System;
 using System.Windows;
 using Galbenia.Windows.Gaml;
 using CommonClient.Bills.Common;
-using CommonClient.DataExchanger;
 using CommonServer.Bills.Subject;
 using CommonServer.Bills.Subject.Proxy;
-using ClientCommonLibrary.Modules.Report.Common;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
-using ClientCommonLibrary.Modules.Report.Reporting;
 using CommonClient.Common;
 using CommonClient.Print;
-using ClientCommonLibrary.Modules.Report.Printing;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace CommonClient.Bills.Subject

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using CommonClient.Common;
-using CommonClient.Report.Common;
 using CommonServer.Report.Template.Proxy;
 using Carpa.Collections;
 using Galbenia.Windows.Common;

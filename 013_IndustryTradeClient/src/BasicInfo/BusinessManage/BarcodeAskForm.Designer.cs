@@ -12,8 +12,6 @@ using Carpa.Studio.Core.DataSharpening;
 using Carpa.Silverlight.Reflection;
 using Carpa.Silverlight.Cache;
 using Carpa;
-using CarpaClient;
-using CarpaClient.Global;
 using Galbenia.Windows.Controls.Extensions.Util;
 using CommonClient;
 using System.Windows.Controls.DataVisualization.Charting;
@@ -22,8 +20,6 @@ using Carpa.ReportEngine;
 using Carpa.ReportEngine.Client;
 using Carpa.ReportEngine.Client.Core;
 using Newtonsoft.Json.Linq;
-using IndustryTradeClient.ReportUI.CashReport;
-using IndustryTradeClient.FAManage.Report.CommonReport;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Carpa.Studio.Core.DataSharpening;
-using CarpaClient.Global;
 using Galbenia.Windows.Controls;
 using IndustryTradeClient;
 using Carpa.Silverlight;

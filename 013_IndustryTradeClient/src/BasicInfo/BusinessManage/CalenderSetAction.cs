@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using IndustryTradeServer.BasicInfo.ParamsClass;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 using ClientCommonLibrary;
 using Carpa.Net;

@@ -8,7 +8,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
-using Proxy.IndustryTradeServer.BasicInfo;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using System.Windows.Interactivity;

@@ -6,11 +6,8 @@ using Galbenia.Windows.Data;
 using Galbenia.Windows.DataEntity;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo.BusinessManage;
-using Proxy_Silverlight.BasicInfo;
-using Proxy_Silverlight.CommonService;
 using Galbenia.Windows.Tools;
 using System.Windows.Browser;
-using IndustryTradeClient.PriceManage.BusinessManage;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage
 {

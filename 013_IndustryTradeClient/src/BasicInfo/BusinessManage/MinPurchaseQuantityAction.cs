@@ -4,7 +4,6 @@ using System.Collections;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using CommonClient.Utility;
 using CommonClient.Selector;
 using CommonClient.Message;
 using Carpa.Net;

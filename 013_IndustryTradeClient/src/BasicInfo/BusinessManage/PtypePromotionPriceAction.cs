@@ -13,7 +13,6 @@ using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.Collections;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 using IndustryTradeClient.Common;
 using CommonClient.CommonBox;

@@ -18,7 +18,6 @@ using CommonClient.Selector;
 using CommonClient.Common;
 using CommonClient.CommonBox;
 using Grasp.IndustryTrade.Controls.CMControls;
-using CommonClient.Region;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.BasicInfo.BusinessManage.Class;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage
 {

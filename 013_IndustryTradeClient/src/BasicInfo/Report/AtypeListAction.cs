@@ -51,12 +51,12 @@ namespace IndustryTradeClient.BasicInfo.Report
         {
             ClientCommonLibrary.Common.PowerDetailRelations powerDet = new ClientCommonLibrary.Common.PowerDetailRelations();
             powerDet = ClientCommonLibrary.Common.CommonFunc.GetDetailLimit(this.PageParams.GetValue<string>("powerdetail", ""));//权限控制
-            if (this.Form.FindControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint") != null)
+            if (this.Form.FindControl<Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint") != null)
             {
                 // The P detail right controls both the print button and grid export, so a user
                 // without print rights also cannot export.
                 bool isPrint = powerDet.Detail[ClientCommonLibrary.Common.FuncDetailPowers.P];
-                this.Form.FindControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint").IsVisible = isPrint;
+                this.Form.FindControl<Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint").IsVisible = isPrint;
                 this.Form.grid.AllowExport = isPrint;//控制表格的导出权限
             }
         }

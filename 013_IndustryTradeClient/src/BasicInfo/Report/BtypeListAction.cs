@@ -10,7 +10,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.BaseTypeInfo;
 using Carpa.Net.Json;
 using Galbenia.Windows.Common.Print;
-using IReport.Report;
 using System;
 using Galbenia.Windows.Controls;
 

@@ -6,7 +6,6 @@ using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
 
 using ClientCommonLibrary.Common;
-using IndustryTradeServer.BasicInfo.ParamsClass;
 using IndustryTradeServer.BasicInfo.Report.Proxy;
 using Carpa.Compile.EntitySql.ParamsClass;
 using Carpa.Net;
@@ -14,10 +13,7 @@ using ClientCommonLibrary;
 using Galbenia.Windows.Common;
 using CommonClient.CommonBox;
 using CommonClient.BaseTypeInfo;
-using CarpaHome.Carpa.CarpaMgr;
-using CarpaHome.Carpa.CarpaDesk;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.Common.CarpaControls;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.BasicInfo.Report

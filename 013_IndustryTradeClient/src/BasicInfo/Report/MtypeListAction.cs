@@ -17,7 +17,6 @@ using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.BasicInfo.Report;
 using IndustryTradeServer;
-using Grasp.IndustryTrade.TopFramework.Controls.GridColumn; 
 using Grasp.IndustryTrade.Controls;
 using AddProject = CommonClient.BaseTypeInfo.ProjectInfoAction; 
 

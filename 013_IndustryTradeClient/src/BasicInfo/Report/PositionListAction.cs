@@ -5,9 +5,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Report;
 using CommonClient.BaseTypeInfo;
-using CommonClient.Types;
 using IndustryTradeServer.BasicInfo.Report.Proxy;
-using CommonServer.Types;
 using CommonClient;
 
 namespace IndustryTradeClient.BasicInfo.Report

@@ -15,18 +15,11 @@ using CommonClient.BillAttach;
 using CommonClient.CommonBox;
 using CommonClient.Report;
 using CommonServer.Report.Proxy;
-using CommonServer.Services;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 using IndustryTradeServer.BasicInfo.Report.Proxy;
 using Proxy.CommonServer;
 using CommonClient.Common;
-using CommonClient.Chart;
-using CommonClient.GAMCModule;
-using CommonClient.GAMCModule.CodeBomPathInfo;
-using CommonClient.Desktop;
-using CommonClient.Framework;
-using CommonClient.BaseInfo;
 using ClientCommonLibrary;
 
 #endregion

@@ -2,16 +2,13 @@ using System;
 using Carpa.Utility;
 using Carpa.Collections;
 using CommonClient.Common;
-using CommonServer.LayoutInfo;
 using IndustryTradeServer.BasicInfo.Report.Proxy;
 using System.ComponentModel;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using CommonClient.LayoutInfo;
 using ClientCommonLibrary.Common;
 using CommonClient.BaseTypeInfo;
-using CommonClient.BankInfo;
 
 namespace IndustryTradeClient.BasicInfo.Report
 {

@@ -12,7 +12,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.BasicInfo.Report.Proxy;
 using CommonClient.BaseTypeInfo;
-using IndustryTradeClient.BasicInfo.DocumentManager;
 
 namespace IndustryTradeClient.BasicInfo.Report
 {

@@ -6,12 +6,9 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.DataAccess;
 using Galbenia.Windows.DataEntity;
 using Galbenia.Windows.Tools;
-using Proxy_Silverlight.CommonService;
-using Proxy_Silverlight.BasicInfo;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.CMControls.Editor;
-using IndustryTradeClient.BasicInfo.InfoManage;
 
 namespace IndustryTradeClient.BasicInfo.Report
 {

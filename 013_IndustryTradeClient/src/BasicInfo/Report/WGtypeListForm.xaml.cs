@@ -7,7 +7,6 @@ using Carpa.Base;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Newtonsoft.Json;
-using IndustryTradeClient.CommonModules.CommonModules;
 
 namespace IndustryTradeClient.BasicInfo.Report
 {

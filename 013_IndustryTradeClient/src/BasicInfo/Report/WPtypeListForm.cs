@@ -13,21 +13,11 @@ namespace IndustryTradeClient.BasicInfo.Report
 
     using IndustryTradeClient;
     using IndustryTradeClient.Common;
-    using IndustryTradeClient.CommonRightName;
-    using IndustryTradeClient.WCFService;
 
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     using Galbenia.Windows.Controls.Primitives;
     using Galbenia.Windows.Controls.XiWa;
-    using Grasp.ICClient.Model.Report.AMReport;
-    using Grasp.ICClient.Model.Report.BuyReport;
-    using Grasp.ICClient.Model.Report.FAReport;
-    using Grasp.ICClient.Model.Report.GeneralJournalReport;
-    using Grasp.ICClient.Model.Report.InvReport;
-    using Grasp.ICClient.Model.Report.ProfitReport;
-    using Grasp.ICClient.Model.Report.SaleReport;
-    using Grasp.ICModel;
     #endregion
 
     /// <summary>

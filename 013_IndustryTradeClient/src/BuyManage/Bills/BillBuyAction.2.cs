@@ -17,12 +17,9 @@ using IndustryTradeServer.BuyManage.Bills.Proxy;
 using Galbenia.Windows.Controls.XiWa;
 using Carpa.ServiceModel;
 
-using IndustryAndTradeClientLibrary.Proxy;
 
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.UserDefinedTemplate.Proxy;
-using CommonClient.Bills.BusinessFunction.MultBtypeSettle;
 using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions.SilverlightDataGridExtended;

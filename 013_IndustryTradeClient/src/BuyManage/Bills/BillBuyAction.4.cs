@@ -12,13 +12,11 @@ using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using CommonClient.Activity;
 using CommonClient.Bills;
 using CommonClient.Report.Template;
 using IndustryTradeClient.BuyManage;
 using IndustryTradeClient.BuyManage.Bills;
 using IndustryTradeServer.BuyManage.Bills.Proxy;
-using CommonServer.BasicSetting.ProductList.Proxy;
 using IndustryTradeClient.SaleManage.Bills;
 using CommonClient;
 

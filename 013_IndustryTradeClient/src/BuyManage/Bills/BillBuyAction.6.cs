@@ -1,30 +1,23 @@
 using System;
 using System.Collections.Generic;
 using IndustryTradeServer.BuyManage.Bills.Proxy;
-using IndustryTradeClient.SellManage.Bills;
 using Galbenia.Windows.Controls;
 using CommonClient.CommonBox;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using CommonClient.Common;
-using ClientCommonLibrary.Common.Config;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.Extensions;
 using System.Windows;
-using CommonServer.BaseInfoManage.BDataUpgrading.Proxy;
-using CommonServer.CommonOther.CommOtherProxy;
-using CommonServer.Bills.BillDataProcess;
-using ClientCommonLibrary.Common.BillFunction;
 using CommonClient;
-using ClientCommonLibrary.Common.AredyBill;
 using CommonServer;
 using System.Collections;
 using CommonClient.Bills;
 using CommonServer.Bills.Proxy;
-using CommonClient.QueryPrint.XtraReportHelper;
 
 namespace IndustryTradeClient.BuyManage.Bills
 {

@@ -33,9 +33,7 @@ using CommonClient.Bills.BillByStockNumberSelecor;
 using CommonServer.Bills.BillByStockNumberSelecor.Proxy;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using CommonClient.Bills.Subject;
-using CommonClient.CommonAppraisal;
 using Carpa.GeneralVisualPlatform;
-using ClientCommonLibrary.Common.GMaps;
 using Carpa.CrossObjAssembly.RoomService;
 
 namespace IndustryTradeClient.BuyManage.Bills

@@ -12,7 +12,6 @@ using CommonClient.Bills.BillsXml.BuyManage;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
-using CommonServer.Bills.BillInterFace.Proxy;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BuyManage.Bills.BillCheck;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Proxy.IndustryTradeServer;
 using Proxy.CommonServer;
 using Grasp.IndustryTrade.Controls.CMControls;
-using DataDictionaryReg;
 using System.Windows.Browser;
 namespace IndustryTradeClient.BuyManage.Bills
 {

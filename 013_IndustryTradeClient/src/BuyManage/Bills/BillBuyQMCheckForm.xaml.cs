@@ -8,8 +8,6 @@ using Galbenia.Windows.Controls.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo;
 using Grasp.IndustryTrade.ClientCommon.Params;
-using Grasp.IndustryTrade.ClientCommon;
-using Grasp.IndustryTrade.ClientCommon.WebAppClient;
 namespace IndustryTradeClient.BuyManage.Bills
 {
     /// <summary>

@@ -22,23 +22,13 @@ using Galbenia.Windows.Controls.Extensions;
 
 using CommonClient;
 using CommonClient.Common;
-using CommonClient.FuncModule;
-using CommonClient.ModuleWorks;
 using CommonClient.Selector;
 
 using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.IndustryTradeClient.Buss;
-using ClientCommonLibrary.Controls;
-using ClientCommonLibrary.Controls.CMFormatControls;
-using ClientCommonLibrary.Controls.CMReportControls;
-using ClientCommonLibrary.Controls.CMDataWidgetControls;
 
 using IndustryTradeServer.BuyManage.Bills.Proxy;
-using IndustryTradeServer.Inventory.SnManage.Proxy;
-using ClientCommonLibrary.Common.Proxy;
 
-using IndustryTradeClient.W.CommonLibrary;
 
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

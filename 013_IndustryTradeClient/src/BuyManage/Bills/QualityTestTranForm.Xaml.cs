@@ -4,9 +4,7 @@ using Galbenia.Windows.Controls;
 using IndustryTradeClient.BuyManage.Bills;
 
 using Newtonsoft.Json;
-using IndustryTradeClient.ClientCommon;
 using Grasp.IndustryTrade.Controls.CMControls;
-using CommonDLLClient;
 using System.Windows.Browser;
 using Proxy.IndustryTradeServer;
 

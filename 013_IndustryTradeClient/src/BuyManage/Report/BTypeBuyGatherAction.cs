@@ -9,7 +9,6 @@ using ClientCommonLibrary.Bills.Common;
 using Carpa.Net;
 using CommonServer.Report.Proxy;
 using Galbenia.Windows.Controls.Extensions;
-using CommonClient.Common.ClientFuncDetailPowers;
 using CommonClient.Common;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;

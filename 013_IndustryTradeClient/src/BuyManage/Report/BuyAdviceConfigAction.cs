@@ -2,7 +2,6 @@ using Carpa.Net;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml;
-using ClientCommonImpl;
 using ClientCommonLibrary;
 using CommonClient;
 using IndustryTradeServer.BuyManage.Report.Proxy;

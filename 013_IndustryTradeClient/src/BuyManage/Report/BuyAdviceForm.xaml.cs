@@ -3,14 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using IndustryTradeClient.BuyManage.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.CMControls.BaseInfo;
 using System.Windows.Controls.Primitives;
 using System.Windows.Browser;
 using IndustryTradeClient.CMControls.Editor;
-using IndustryTradeClient.CMControls.MainForm;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Tools;
-using IndustryTradeClient.Tools.Control;
 
 namespace IndustryTradeClient.BuyManage.Report
 {

@@ -9,7 +9,6 @@ using Galbenia.Windows.Common;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Common;
-using IndustryTradeClient.BuyManage.BuyPlan;
 using IndustryTradeClient.Common;
 
 namespace IndustryTradeClient.BuyManage.Report

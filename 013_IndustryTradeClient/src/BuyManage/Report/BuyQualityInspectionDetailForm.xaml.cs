@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BuyManage.Report;
-using IndustryTradeClient.Tools.Control;
 
 namespace IndustryTradeClient.BuyManage.Report
 {

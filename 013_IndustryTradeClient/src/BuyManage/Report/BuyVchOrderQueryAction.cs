@@ -7,23 +7,18 @@ using IndustryTradeClient.Common;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using System.Text;
 using ClientCommonLibrary.Common;
 using System.Collections;
 using CommonClient.Bills;
-using CommonClient.Error;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillsManage;
-using CommonClient.Security;
 using CommonClient.Bills.Common;
-using CommonClient.VipService;
 using IndustryTradeServer.Common;
-using CommonClient.VipService.Proxy;
 using CommonClient.Message;
-using ClientCommonLibrary.Env;
-using CommonClient.Message.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.BuyManage.Report {

@@ -6,7 +6,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.Bills;
 using CommonClient.Bills.Common;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.CommonServer;
 
 namespace IndustryTradeClient.BuyManage.Report
 {

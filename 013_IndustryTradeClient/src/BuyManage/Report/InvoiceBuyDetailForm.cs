@@ -4,7 +4,6 @@ namespace IndustryTradeClient.BuyManage.Report
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Core;
-    using Grasp.IndustryTrade.Core.Buy;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.Common;
     using Grasp.IndustryTrade.Controls.CMCommon;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using CommonClient.Report;
-using IndustryTradeServer.BuyManage.Report.DataAdapter;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.BuyManage.Report.Proxy;

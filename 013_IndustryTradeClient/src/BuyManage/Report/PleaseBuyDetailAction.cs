@@ -16,14 +16,13 @@ using System.Text;
 using Carpa.Silverlight.Common;
 using Galbenia.Windows.Common;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Net;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 using CommonClient.CommonBox;
-using Proxy.CommonService.Proxy;
 using System.Windows;
 using CommonClient.Bills;
 using CommonClient.Message;
-using CommonClient.RightControls;
 
 namespace IndustryTradeClient.BuyManage.Report
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using IndustryTradeServer.BuyManage.Report.Proxy;
-using IndustryTradeClient.SellManage.Report;
 using CommonClient.Report;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;

@@ -7,7 +7,6 @@ using Galbenia.Windows.Common;
 using ClientCommonLibrary.Bills.Common;
 using CommonServer.Report.Proxy;
 using Galbenia.Windows.Controls.Extensions;
-using CommonClient.Common.ClientFuncDetailPowers;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using CommonClient.Common;

@@ -13,24 +13,11 @@ namespace IndustryTradeClient.BuyManage.Report
 
     using IndustryTradeClient;
     using IndustryTradeClient.Common;
-    using IndustryTradeClient.CommonRightName;
-    using IndustryTradeClient.WCFService;
 
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Grasp.ICClient;
-    using Grasp.ICModel;
     using Galbenia.Windows.Controls.Primitives;
-    using Grasp.ICClient.DomainModel.FARegCredIni;
-    using Grasp.ICClient.DomainModel.FAICIniData;
     using Galbenia.Windows.Controls.XiWa;
-    using Grasp.ICClient.Model.Report.AMReport;
-    using Grasp.ICClient.Model.Report.BuyReport;
-    using Grasp.ICClient.Model.Report.FAReport;
-    using Grasp.ICClient.Model.Report.GeneralJournalReport;
-    using Grasp.ICClient.Model.Report.InvReport;
-    using Grasp.ICClient.Model.Report.ProfitReport;
-    using Grasp.ICClient.Model.Report.SaleReport;
 
     #endregion
 

@@ -5,8 +5,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
 using CommonClient.Report;
-using CommonClient.Reporting;
-using IndustryTradeClient.BuyManage.Reporting;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 
 namespace IndustryTradeClient.BuyManage.Report

@@ -4,9 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 
-using Grasp.CommonServer.ClientFramework;
 using Grasp.IndustryTrade.ClientCommonLibrary;
-using IndustryTradeClient.Report.Query;
 namespace IndustryTradeClient.BuyManage.Report
 {
 	/// <summary>

@@ -22,7 +22,6 @@ using ClientCommonLibrary.Bills.Common;
 using IndustryTradeClient.CAManage.Bills.BillCheck;
 using IndustryTradeClient.CAManage.Bills.BillSelector;
 using Galbenia.Windows.BIReport;
-using IndustryTradeServer.Services;
 using CommonClient;
 using CommonClient.Bills;
 

@@ -6,7 +6,6 @@ namespace IndustryTradeClient.CAManage.Bills
     using Galbenia.Windows.Controls;
     using System.Windows.Browser;
     using Galbenia.Windows.Controls.Extensions;
-    using Industry;
     using Grasp.IndustryTrade.Controls.CMControls;
     using Grasp.IndustryTrade.Controls;
     using Galbenia.Windows.Controls.Extensions.XiWa;

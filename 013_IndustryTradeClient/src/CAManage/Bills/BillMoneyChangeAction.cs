@@ -17,14 +17,10 @@ using Carpa.Data;
 using Carpa.Commons;
 using Carpa.Xml;
 
-using StandardClient;
 using CommonClient.Bills;
 using IndustryTradeServer.CAManage.Bills.Proxy;
-using ClientCommonLibrary.Bills.BillCheck;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillsCalc;
-using ClientCommonLibrary.Bills.StandardSerialized;
-using CMCommon.Serialization;
 
 using ClientCommonLibrary.Common;
 

@@ -20,36 +20,15 @@ using Carpa.Silverlight.RestServices;
 
 using IndustryTradeServer.CAManage.Bills;
 using IndustryTradeServer.CAManage.Bills.Proxy;
-using IndustryTradeServer.F_Common.Printing;
-using IndustryTradeServer.F_Common.Printing.Proxy;
-using IndustryTradeServer.Public.BasicFiling;
 
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Windows;
-using ClientCommonLibrary.Windows.Proxy;
-using ClientCommonLibrary.Silverlight;
 
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.BillsSave;
 using ClientCommonLibrary.Bills.BillsCalc;
-using ClientCommonLibrary.Bills.BillsPush.Push;
-using ClientCommonLibrary.Bills.BillsPrint;
-using ClientCommonLibrary.Bills.BillsFind.Proxy;
-using ClientCommonLibrary.Bills.BillSelector;
-using ClientCommonLibrary.Bills.BillsCopy;
 using CommonClient.Bills;
-using CommonClient.Bills.BillStructure;
 using CommonClient.Bills.BillsXml;
 using CommonClient.Bills.BillsXml.CAManage;
-using IndustryTradeClient.BasicFiling.BillSelector;
-using IndustryTradeClient.CAManage.Bills.BillsPrintSelector;
-using IndustryTradeClient.CAManage.Bills.BillsPushSelector.CAManage;
 using IndustryTradeClient.CAManage.Bills.BillSelector;
-using IndustryTradeClient.CAManage.Bills.BillsPriceSelector;
-using IndustryTradeClient.CAManage.Bills.BillUpdateRed;
-using IndustryTradeClient.CAManage.Bills.Copy;
-using ClientCommonLibrary.Bills.Common.Proxy;
-using IndustryTradeClient.CAManage.Bills.BillPush.Sale;
 using System.Collections;
 
 namespace IndustryTradeClient.CAManage.Bills

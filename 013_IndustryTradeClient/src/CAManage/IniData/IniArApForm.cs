@@ -15,11 +15,6 @@ namespace IndustryTradeClient.CAManage.IniData
     using IndustryTradeClient.Common;
     using Proxy.CommonServer;
     using Proxy.IndustryTradeServer;
-    using Proxy.IndustryTradeServer.Base;
-    using Proxy.IndustryTradeServer.BusinessManage;
-    using Proxy.IndustryTradeServer.CAManage;
-    using Proxy.IndustryTradeServer.FAManage;
-    using Proxy.IndustryTradeServer.Report;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     #endregion

@@ -1,13 +1,10 @@
 using System;
 using Galbenia.Windows.Controls;
-using IndustryTradeServer.CAManage.IniData.Service;
 using IndustryTradeServer.CAManage.IniData.Proxy;
 using CommonClient.Report;
 using ClientCommonLibrary.Common;
-using CommonClient.Service.Metadata;
 using Carpa.Data.Model;
 using CommonClient.Common;
-using CommonClient.ViewInterFaces;
 using CommonClient.Bills;
 using ClientCommonLibrary.Service;
 

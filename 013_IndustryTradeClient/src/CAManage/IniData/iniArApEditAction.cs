@@ -17,10 +17,7 @@ using ClientCommonLibrary.Common;
 using IndustryTradeServer.CAManage.IniData;
 using IndustryTradeServer.CAManage.IniData.Proxy;
 
-using ClientCommonLibrary.Reports;
-using ClientCommonLibrary.Money;
 using ClientCommonLibrary.Report;
-using IndustryTradeServer.CAManage.IniData.Traits;
 using Grasp.IndustryTrade.Controls;
 
 namespace IndustryTradeClient.CAManage.IniData

@@ -18,7 +18,6 @@ namespace IndustryTradeClient.CAManage.Report {
 	
 	using ClientCommonLibrary.Common;
 	using CommonClient.Common;
-	using CommonClient.Common.Control;
 	using Galbenia.Windows.Controls.Extensions.FixedPanelExtender;
 	
 	/*===========================================

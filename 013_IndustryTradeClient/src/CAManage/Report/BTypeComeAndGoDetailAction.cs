@@ -7,7 +7,6 @@ using Galbenia.Windows.Expressions;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.CAManage.Common;
-using IndustryTradeClient.CAManage.Helper;
 using IndustryTradeServer.CAManage.Report.Proxy;
 
 namespace IndustryTradeClient.CAManage.Report

@@ -6,7 +6,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using Carpa.Silverlight.Controls;
 using Galbenia.Windows.Controls;
-using ClientCommonLibrary.Filters;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls.XWFilter;
 using Grasp.IndustryTrade.Controls;
@@ -21,7 +20,6 @@ using CommonServer;
 using System.IO.IsolatedStorage;
 using Carpa.Silverlight;
 using ClientCommonLibrary.Common;
-using CommonClient.CFManage.Report;
 using ClientCommonLibrary.Bills.Common;
 
 namespace IndustryTradeClient.CAManage.Report

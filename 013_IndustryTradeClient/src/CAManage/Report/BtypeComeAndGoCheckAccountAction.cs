@@ -1,7 +1,6 @@
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.CAManage.BillManager;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using Galbenia.Windows.Gaml;
 

@@ -4,7 +4,6 @@ using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.QueryCond;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

@@ -15,7 +15,6 @@ using IndustryTradeServer;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using CommonClient.Common.Control;
 using Galbenia.Windows.Controls.Extensions.FixedPanelExtender;
 using Galbenia.Windows.Controls.XiWa;
 

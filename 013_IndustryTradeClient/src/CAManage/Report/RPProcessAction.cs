@@ -10,11 +10,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using CommonClient.Report;
-using IndustryTradeClient.CAManage.Report.FindData;
-using CommonClient.UserInfo;
-using IndustryTradeServer.SAManage.Business.Proxy;
-using ClientCommonLibrary.Common.Session;
-using ClientCommonLibrary.Common.AppConfig;
 using System.Windows.Controls;
 using Carpa.Reflection;
 

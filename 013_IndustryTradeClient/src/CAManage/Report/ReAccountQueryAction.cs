@@ -8,12 +8,9 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.Report;
-using IndustryTradeClient.Base.Common;
-using IndustryTradeClient.Base.ExAction.View;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using Galbenia.Windows.Common;
 using CommonClient.Bills;
-using IndustryTradeClient.Base.FmtView;
 using System.Windows.Controls;  
 
 namespace IndustryTradeClient.CAManage.Report

@@ -4,7 +4,6 @@ namespace IndustryTradeClient.CAManage.Report
     using Carpa.Soa.Client;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Proxy.IndustryTradeServer.FinanceReportSrvRef;
 
     /// <summary>
     /// Reconciliation query form. It declares its controls but overrides nothing, so in this form

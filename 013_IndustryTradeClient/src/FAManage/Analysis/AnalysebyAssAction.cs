@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.FAManage.Analysis.Proxy;
 using ClientCommonLibrary.Common;

@@ -1,6 +1,5 @@
 using Galbenia.Windows.Controls;
 using GraspCommon;
-using IndustryTradeClientDataCore.Analysis.FixedAsset;
 using Carpa.Silverlight.Json;
 
 namespace IndustryTradeClient.FAManage.Analysis

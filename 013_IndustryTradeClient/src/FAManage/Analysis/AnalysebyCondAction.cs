@@ -20,7 +20,6 @@ namespace IndustryTradeClient.FAManage.Analysis {
 	
 	using ClientCommonLibrary.Common;
 	using CommonClient.Common;
-	using CommonClient.Common.Control;
 	using Galbenia.Windows.Controls.Extensions.FixedPanelExtender;
 	
 	/// <summary>

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using IndustryTradeClient.FAManage.Common;
 using Carpa.Net;
 using Galbenia.Windows.Control;

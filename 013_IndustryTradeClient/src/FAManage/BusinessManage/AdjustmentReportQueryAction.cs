@@ -7,7 +7,6 @@ using Galbenia.Windows.Common;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using System;
 using Galbenia.Windows.Common.SelectPages;
-using IndustryTradeClient.Common.Pages;
 using Galbenia.Windows.Common.Pages;
 using Galbenia.Windows.Gaml;
 using IndustryTradeClient.Common;

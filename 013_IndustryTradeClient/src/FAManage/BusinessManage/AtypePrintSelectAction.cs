@@ -13,7 +13,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Interfaces;
 
 using ClientCommonLibrary.Common;
-using CommonClient.TreeParser;
 
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
@@ -24,7 +23,6 @@ using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using IndustryTradeServer.FAManage.Report.Proxy;
 
 using CommonClient.Selector;
-using CommonClient.UserInfo;
 
 using Newtonsoft.Json;
 

@@ -7,7 +7,6 @@ using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using Galbenia.Windows.Gaml;
 using Carpa.Net;
 using IndustryTradeClient.FAManage.Common;
-using CommonClient.TreeParser;
 using ClientCommonLibrary.Common;
 using System.Windows.Browser;
 using Galbenia.Windows.Common.Input;
@@ -16,8 +15,6 @@ using CommonClient.Cache;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Selector;
-using CommonClient.UserInfo;
-using IndustryTradeClient.SAManage.Common;
 
 
 

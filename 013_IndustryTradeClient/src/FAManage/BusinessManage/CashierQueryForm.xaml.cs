@@ -2,9 +2,6 @@ using System;
 using Galbenia.Windows.Controls;
 using GraspCommon;
 using Galbenia.Windows.Controls.Primitives;
-using IndustryTradeClientDataCore.FAManage.BusinessManage;
-using CommonClient.DataCenter;
-using CommonClient.Helper;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

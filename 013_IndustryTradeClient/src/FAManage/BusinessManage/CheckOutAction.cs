@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 
-using IndustryTradeClient.FAManage.BusinessManage.Biz;
 using IndustryTradeServer.Biaoen.EnumType;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;

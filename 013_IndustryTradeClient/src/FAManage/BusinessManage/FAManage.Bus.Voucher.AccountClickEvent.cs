@@ -1,6 +1,5 @@
 using Galbenia.Windows.Controls;
 using CommonClient.CommonBox;
-using CommonClient.CommonEnumerate;
 using CommonClient.Common;
 using CommonClient.Selector;
 using IndustryTradeClient.FAManage.Common;

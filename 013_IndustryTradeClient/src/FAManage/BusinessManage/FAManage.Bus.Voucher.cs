@@ -15,8 +15,6 @@ using CommonClient.Selector;
 using Galbenia.Windows.Forms;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeServer.CommonProxyService;
-using IndustryTradeClient.CommonBox;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

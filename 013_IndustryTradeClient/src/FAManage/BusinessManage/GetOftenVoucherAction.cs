@@ -1,6 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using Grasp.PowerControls;
 using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
 using Galbenia.Windows.Extensions;
@@ -8,11 +7,9 @@ using Galbenia.Windows.Extensions;
 using Galbenia.Windows.Common;
 
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManage.CashManagement;
 using ClientCommonLibrary.Common;
 using CommonClient.Report;
 using CommonClient.Common;
-using CommonLibrary.Beans.Common;
 using CommonClient.Message;
 using System.Collections.Generic;
 using System.Windows.Threading;

@@ -1,5 +1,4 @@
 using Galbenia.Windows.Controls;
-using ClientCommon;
 
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;

@@ -5,7 +5,6 @@ using Galbenia.Windows;
 using Carpa.Collections;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.Forms;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Carpa.Net;

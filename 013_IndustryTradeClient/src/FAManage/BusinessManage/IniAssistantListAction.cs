@@ -1,6 +1,5 @@
 using System;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.ClientControl;
 using Carpa.Collections;
 using Carpa.Common.Controls;
 using Galbenia.Windows.Controls;

@@ -5,12 +5,9 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.QML;
 using Grasp.IndustryTrade.SLForm.Base;
 using Galbenia.Windows.Controls.Qml;
-using IndustryTradeClient.BaseDatum;
 using Grasp.IndustryTrade.SLForm.Common;
-using Grasp.IndustryTrade.CMClient;
 using Galbenia.Windows.Controls.Extensions;
 
 namespace IndustryTradeClient.FAManage.BusinessManage

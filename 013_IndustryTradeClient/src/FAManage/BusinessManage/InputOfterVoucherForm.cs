@@ -4,7 +4,6 @@ using System.ServiceModel;
 using Carpa.Silver.Framework.Tasks;
 using Carpa.Silverlight.Data;
 using Grasp.IndustryTrade.Controls;
-using IndustryTradeServer.FAManage.BusinessManage.InputOfterVoucher;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

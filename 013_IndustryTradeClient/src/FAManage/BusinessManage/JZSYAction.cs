@@ -10,7 +10,6 @@ using CommonClient.Message;
 using Galbenia.Windows.Controls.Primitives;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.CommonMethod;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

@@ -12,16 +12,9 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary;
 using Carpa.Net;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
-using IndustryTradeServer.FAManage.BusinessManage.Service;
-using IntegralViewProxy;
-using CommonClient.BusinessBasicManage.SubjectManage.AccountSubjectMaintain;
-using CommonClient.BusinessBasicManage.Common;
 using IndustryTradeClient.FAManage.Common;
 using ClientCommonLibrary.Bills.Common;
 using System.Windows.Controls;
-using CommonClient.GeneralBasics;
-using CommonClientService.GeneralBasics;
-using CommonClientProxy.GeneralBasics;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

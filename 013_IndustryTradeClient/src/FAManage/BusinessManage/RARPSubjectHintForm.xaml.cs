@@ -1,5 +1,4 @@
 using Galbenia.Windows.Controls;
-using IndustryTradeClientDataCore.FAManage.BusinessManage;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

@@ -2,28 +2,9 @@ using System;
 using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Controls;
-using IndustryTradeServer.Common.Proxy;
-using IndustryTradeServer.Common.Service;
 using IndustryTradeServer.FAManage.Common.Proxy;
-using IndustryTradeServer.FAManage.Common.Service;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
-using IndustryTradeServer.FAManage.BusinessManage.Service;
-using IndustryTradeClient.BusinessManage.BasicInfoManage;
-using IndustryTradeClient.BusinessManage.Common;
 using Galbenia.Windows.Gaml;
-using CommonClient.BusinessPublicManage;
-using CommonClientService.BusinessPublicManage;
-using CommonClientProxy.BusinessPublicManage;
-using CommonClient.BusinessBasicManage.SubjectManage;
-using CommonServer.BusinessBasicManage.SubjectManage;
-using CommonClientService.Retail.Manage;
-using CommonClientProxy.Retail.Manage;
-using CommonClientService.BusinessBasicManage.SubjectManage;
-using CommonClientProxy.BusinessBasicManage.SubjectManage;
-using CommonClient.BusinessBasicManage.SubjectManage.AccountSubjectMaintain;
-using IntegralViewProxy;
-using IntegralViewService;
-using CommonClient.Financialallocate;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

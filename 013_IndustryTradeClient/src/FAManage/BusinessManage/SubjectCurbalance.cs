@@ -5,7 +5,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManage.Voucher;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 
 namespace IndustryTradeClient.FAManage.BusinessManage

@@ -17,11 +17,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
     using Carpa.Utility;
     using Galbenia.Windows.Controls.Extensions;
 
-    using IndustryTradeClient.FAManage.BusinessManage.ModesInput;
-    using IndustryTradeClient.FAManage.BusinessManage.TaxDeclaration;
-    using IndustryTradeClient.FAManage.BaseData;
     using IndustryTradeClient.FAManage.Common;
-    using CommonClient.Controls.Windows;
     using CommonClient.CommonBox;
     using CommonClient.Common;
     using CommonClient;
@@ -29,8 +25,6 @@ namespace IndustryTradeClient.FAManage.BusinessManage
     using IndustryTradeServer.FAManage.BusinessManage.Proxy;
     using IndustryTradeServer.FAManage.Common;
     using IndustryTradeServer.FAManage.Common.Proxy;
-    using CommonServer.BA.File.Proxy;
-    using IndustryTradeClient.SystemManage.ParameterManage;
     using ClientCommonLibrary.Common;
     #endregion
 

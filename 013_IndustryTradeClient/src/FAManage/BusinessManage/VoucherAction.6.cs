@@ -14,10 +14,8 @@ using IndustryTradeClient.Common;
 using IndustryTradeServer.FAManage.Common.Proxy;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.Hrm.WageManage;
 using Carpa.Common;
 using CommonClient.Selector;
-using IndustryTradeClient.FAManage.SecondSetting;
 using IndustryTradeClient.FAManage.Report;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

@@ -19,7 +19,6 @@ using System.Windows.Browser;
 using Carpa.Data;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.Software.Common;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {
@@ -28,52 +27,6 @@ namespace IndustryTradeClient.FAManage.BusinessManage
     /// </summary>
 	public partial class VoucherAction : FAManageAction<VoucherForm, VoucherServiceProxy>
     {
-        #region 设置会计科目代码、制单人、审核人、出纳
-
-        /// <summary>
-        /// 回车调用，设置科目代码。
-        /// </summary>
-        protected void OnEnterKeySetInfo(int row, Atype atype)
-        {
-            this.DoEnterKeySetInfo(row, atype);
-        }
-
-        /// <summary>
-        /// 回车调用，设置科目代码。
-        /// </summary>
-        private void DoEnterKeySetInfo(int row, Atype atype)
-        {
-            GetAtypeCodeAction getCode = new GetAtypeCodeAction(atype);
-            getCode.Form.Ok += delegate(object form, EventArgs closedArgs)
-            {
-                this.SetDataAfterSelectAssistant(row, atype);
-            };
-            getCode.Form.ShowModal();
-        }
-
-        /// <summary>
-        /// 按钮调用，设置科目代码。
-        /// </summary>
-        protected void OnButtonClickSetInfo(int row, Atype atype)
-        {
-            this.DoButtonClickSetInfo(row, atype);
-        }
-
-        /// <summary>
-        /// 按钮调用，设置科目代码。
-        /// </summary>
-        private void DoButtonClickSetInfo(int row, Atype atype)
-        {
-            GetAtypeCodeAction getCode = new GetAtypeCodeAction(atype);
-            getCode.Form.Ok += delegate(object form, EventArgs closedArgs)
-            {
-                this.SetDataAfterSelectAssistant(row, atype);
-            };
-            getCode.Form.ShowModal();
-        }
-
-        #endregion
-
         #region 摘要
 
         /// <summary>

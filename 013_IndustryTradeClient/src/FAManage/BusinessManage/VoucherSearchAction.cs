@@ -8,6 +8,7 @@ using Galbenia.Windows.Common;
 using Carpa.Net;
 using CommonClient.Message;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeClient.FAManage.Report;
 using IndustryTradeServer.FAManage.Common.Proxy;

@@ -4,8 +4,6 @@ using Carpa.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using CommonClient.PrintReport;
-using IndustryTradeServer.FAManage.Common.Biz;
 using IndustryTradeServer.FAManage.Common.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Common;

@@ -1,11 +1,9 @@
 using System;
 using Galbenia.Windows.Common;
-using ClientCommon;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using System.Windows;
 using ClientCommonLibrary.Common;
-using IndustryTradeServer.FAManage.Query.Proxy;
 
 
 namespace IndustryTradeClient.FAManage.Common

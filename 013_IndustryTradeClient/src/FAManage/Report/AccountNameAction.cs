@@ -10,8 +10,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 
 using IndustryTradeServer.FAManage.Report.Proxy;
-using ClientCommonLibrary.AppCommonCfg;
-using ClientCommonLibrary.BookInfo;
 
 namespace IndustryTradeClient.FAManage.Report
 {

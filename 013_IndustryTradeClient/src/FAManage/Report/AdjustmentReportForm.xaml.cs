@@ -4,8 +4,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls.Extensions;
-using IndustryTradeServer.Server;
-using IndustryTradeClientDataCore.Action.Report;
 
 namespace IndustryTradeClient.FAManage.Report
 {

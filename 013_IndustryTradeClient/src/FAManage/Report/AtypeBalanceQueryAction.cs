@@ -9,7 +9,6 @@ using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
-using ClientCommonLibrary.Gaml;
 using Galbenia.Windows.Gaml;
 
 namespace IndustryTradeClient.FAManage.Report

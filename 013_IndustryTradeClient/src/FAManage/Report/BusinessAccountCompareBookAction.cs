@@ -10,7 +10,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeServer.FAManage.Report.Model;
 using IndustryTradeServer.FAManage.Report.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report

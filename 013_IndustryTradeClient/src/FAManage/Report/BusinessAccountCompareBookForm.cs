@@ -3,9 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.Utils;
 using CommonClient;
-using ClientLib.CMWindows;
 
 namespace IndustryTradeClient.FAManage.Report
 {

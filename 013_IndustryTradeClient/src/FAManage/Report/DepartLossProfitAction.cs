@@ -14,7 +14,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Verify;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeServer.FAManage.Report.Model;
 using IndustryTradeServer.FAManage.Report.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using IndustryTradeClient.FAManage.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.CMControls.BaseInfo;
 using IndustryTradeClient.CMControls.Editor;
 using Galbenia.Windows.Controls;
 using System.Windows.Graphics;

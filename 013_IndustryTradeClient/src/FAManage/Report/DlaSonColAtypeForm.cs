@@ -16,10 +16,6 @@ namespace IndustryTradeClient.FAManage.Report
     using IndustryTradeClient.Common;
     using Proxy.CommonServer;
     using Proxy.IndustryTradeServer;
-    using Proxy.IndustryTradeServer.Base;
-    using Proxy.IndustryTradeServer.BusinessManage;
-    using Proxy.IndustryTradeServer.FAManage;
-    using Proxy.IndustryTradeServer.Report;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
 

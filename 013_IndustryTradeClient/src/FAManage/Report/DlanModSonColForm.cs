@@ -12,17 +12,7 @@ namespace IndustryTradeClient.FAManage.Report
     using Galbenia.Windows.Controls.Extensions;
     using IndustryTradeClient;
     using IndustryTradeClient.Common;
-    using IndustryTradeClient.CommonRightName;
-    using IndustryTradeClient.WCFService;
 
-    using Grasp.ICClient.Model.Report.AMReport;
-    using Grasp.ICClient.Model.Report.BuyReport;
-    using Grasp.ICClient.Model.Report.FAReport;
-    using Grasp.ICClient.Model.Report.GeneralJournalReport;
-    using Grasp.ICClient.Model.Report.InvReport;
-    using Grasp.ICClient.Model.Report.ProfitReport;
-    using Grasp.ICClient.Model.Report.SaleReport;
-    using Grasp.ICModel;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     #endregion

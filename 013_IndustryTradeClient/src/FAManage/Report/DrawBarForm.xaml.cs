@@ -2,11 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.Tools.Control;
 using Galbenia.Windows.Controls;
 using System.Windows.Controls.DataVisualization.Charting;
 using Visifire.Charts;
-using IndustryTradeClient.CM.Tools;
 
 namespace IndustryTradeClient.FAManage.Report
 {

@@ -13,8 +13,6 @@ using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.FAManage.BusinessManage;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.GeneralManage.DataInit;
-using IndustryTradeClient.GeneralManage.Initialize;
 using IndustryTradeServer.FAManage.Report.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report

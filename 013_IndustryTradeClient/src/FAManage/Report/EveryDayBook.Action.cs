@@ -27,16 +27,12 @@ namespace IndustryTradeClient.FAManage.Report
 	using Galbenia.Windows.Controls.Extensions.Design.Controls;
 
 
-	using ClientCommonLibrary.Data.Proxies;
 	using IndustryTradeClient.Common;
 	using IndustryTradeClient.FAManage.Common;
 	using IndustryTradeClient.FAManage.BusinessManage;
 	using ClientCommonLibrary.Common;
-	using ClientCommonLibrary.BusinessManage;
-	using ClientCommonLibrary.SystemManage;
 	using IndustryTradeServer.FAManage.Report.Proxy;
 	using IndustryTradeServer.FAManage.Common.Proxy;
-	using IndustryTradeClient.FAManage.Common.Supports;
 	using Grasp.IndustryTrade.Controls.CMControls;
 	using System.Windows.Browser;
 	using System.ServiceModel;

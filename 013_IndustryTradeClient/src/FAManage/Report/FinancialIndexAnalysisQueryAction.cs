@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.InterFaces;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows.Common;
 

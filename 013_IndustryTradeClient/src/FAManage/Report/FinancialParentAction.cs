@@ -9,7 +9,6 @@ using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls.CMControls.Extensions;
 using IndustryTradeClient.Common;
-using IndustryTradeClient.Common.CMCell;
 using IndustryTradeServer.FAManage.Report;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Carpa.Silverlight;

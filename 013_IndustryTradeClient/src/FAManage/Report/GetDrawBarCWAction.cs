@@ -5,7 +5,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Carpa.Data;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Gaml;
 using Galbenia.Windows.Controls.Extensions;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;

@@ -7,9 +7,7 @@ using Carpa.Net;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Properties;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManage.ConditionQueryFactory;
 using IndustryTradeServer.FAManage.Report.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report

@@ -5,7 +5,6 @@ using System.Text;
 using Galbenia.Windows;
 using Galbenia.Windows.Gaml;
 using Carpa.DataAquire;
-using IndustryTradeClient.CommonRes;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;

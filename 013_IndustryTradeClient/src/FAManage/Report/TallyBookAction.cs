@@ -6,7 +6,6 @@ using Carpa.Common;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.Action;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.FAManage.Common;

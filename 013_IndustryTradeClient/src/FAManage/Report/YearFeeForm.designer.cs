@@ -7,35 +7,35 @@ namespace IndustryTradeClient.FAManage.Report {
     
     public class YearFeeForm : Form {
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMReportAction printAction;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMReportAction printAction;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnQueryCond;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnQueryCond;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnPre;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnPre;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
         
         internal Label lblCondition;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid grid;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
         
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         protected override void InitializeAction() {
-            this.btnPrint = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
-            this.printAction = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
-            this.btnQueryCond = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnQueryCond");
-            this.btnRefresh = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnRefresh");
-            this.btnPre = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnPre");
-            this.btnHelp = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnHelp");
-            this.btnClose = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
+            this.btnPrint = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
+            this.printAction = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
+            this.btnQueryCond = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnQueryCond");
+            this.btnRefresh = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnRefresh");
+            this.btnPre = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnPre");
+            this.btnHelp = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnHelp");
+            this.btnClose = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
             this.lblCondition = this.GetControl<Label>("lblCondition");
-            this.grid = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
+            this.grid = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
             YearFeeAction action = ((YearFeeAction)(this.Action));
             this.btnQueryCond.Click += new System.EventHandler(action.BtnQueryConditonClick);
             this.btnRefresh.Click += new System.EventHandler(action.DoBtnRefreshClick);

@@ -5,7 +5,6 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
     using Carpa.Net;
     using Carpa.Expression;
     using Carpa.Collections;
-    using ClientCommonLibrary.GeneralManage.BusinessManage;
     using CommonClient.Common;
     using Carpa.Controls;
     using Galbenia.Windows.Controls;

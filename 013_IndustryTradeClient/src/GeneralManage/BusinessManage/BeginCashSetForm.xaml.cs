@@ -8,9 +8,7 @@ using Galbenia.Windows.Controls.Qml;
 using Galbenia.Windows.Controls.Extensions;
 
 using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.QML;
 using Grasp.IndustryTrade.SLForm.Base;
-using IndustryTradeClient.BaseDatum;
 using Grasp.IndustryTrade.SLForm.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 

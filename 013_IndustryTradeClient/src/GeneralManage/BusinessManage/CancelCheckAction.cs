@@ -9,7 +9,6 @@ using Data=Carpa.Collections;
 using Data2=Proxy.IndustryTradeServer.FAManage.WebRef17.Proxy;
 using Com=ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
-using ClientCommonLibrary.BaseInfoManage;
 
 namespace IndustryTradeClient.GeneralManage.BusinessManage
 {

@@ -7,7 +7,6 @@ using Carpa.ComponentModel;
 using Proxy.CommonServer;
 using System.Windows;
 using System.Windows.Controls;
-using Grasp.IndustryTrade.BusinessHandle.IndustryTradeProxy;
 
 namespace IndustryTradeClient.GeneralManage.BusinessManage {
 	/// <summary>

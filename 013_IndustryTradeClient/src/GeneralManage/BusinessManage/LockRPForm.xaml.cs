@@ -1,6 +1,4 @@
 using Galbenia.Windows.Controls;
-using IndustryTradeServer.Server;
-using IndustryTradeClientDataCore.GeneralManage.BusinessManage;
 
 namespace IndustryTradeClient.GeneralManage.BusinessManage
 {

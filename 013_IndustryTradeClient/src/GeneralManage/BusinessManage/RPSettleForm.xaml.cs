@@ -8,16 +8,9 @@ using Galbenia.Windows.Controls.Qml;
 using ClientCommonLibrary.Helper;
 using ClientCommonLibrary.Helper.UI;
 using DataModel.Client;
-using DataModel.Client.Voucher;
-using Grasp.IndustryTrade.CMClient;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.QML;
 using Grasp.IndustryTrade.SLForm.Base;
-using Grasp.IndustryTrade.SLForm.ViewModel;
-using IndustryTradeClient.BaseDatum.AccountPeriod;
-using IndustryTradeClient.GeneralManage.Voucher.DataRuleSource.RuleDataViewModel;
-using IndustryTradeClient.GeneralManage.Voucher.VoucherJournal;
 using Grasp.IndustryTrade.Common;
 using Grasp.IndustryTrade.SLForm.Common;
 

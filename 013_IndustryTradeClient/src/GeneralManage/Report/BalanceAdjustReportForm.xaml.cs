@@ -10,7 +10,6 @@ using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.SLForm.Base;
 using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.CMClient;
 
 using SLVisifire.Charts;
 using Proxy.CommonServer.Return;

@@ -8,7 +8,6 @@ using Carpa.Collections;
 using CommonClient;
 using Carpa.Net;
 using CommonClient.Selector;
-using ClientCommonLibrary.CommonBusiness.OA;
 using System.Windows.Input;
 using ClientCommonLibrary.Common;
 

@@ -7,7 +7,6 @@ using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Grasp.Common.Library;
 using Grasp.Common.Library.Extension;
-using Grasp.Common.Library.DateTimeConverter;
 
 namespace IndustryTradeClient.GeneralManage.Report {
     /// <summary>

@@ -6,12 +6,10 @@ namespace IndustryTradeClient.GeneralManage.Report
 
     using CommonClient.Common;
 
-    using IndustryTradeServer.GeneralManage.Common.Proxy;
 
 
     using Carpa.Collections;
     using Carpa.Expression;
-    using CommonClient.Common.XmlDataTransfer;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Gaml;

@@ -13,7 +13,6 @@ namespace IndustryTradeClient.GeneralManage.Report
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Gaml;
     using Galbenia.Windows.GridView;
-    using CommonClient.BasicInfoManage;
     using CommonClient.CommonBox;
     using CommonClient.Selector;
     using IndustryTradeClient.FAManage.BusinessManage;

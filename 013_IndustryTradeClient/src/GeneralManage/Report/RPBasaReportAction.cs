@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;
-using IndustryTradeServer.GeneralManage.Report.Biz;
 using IndustryTradeServer.GeneralManage.Report.Proxy;
-using CommonServer.Common.Biz;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.CommonBox;

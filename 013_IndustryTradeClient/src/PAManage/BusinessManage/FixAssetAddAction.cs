@@ -11,7 +11,6 @@ using Galbenia.Windows.Gaml;
 using CommonClient.Selector;
 using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
-using CommonClient.CommonStatic;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls.XiWa;
 

@@ -4,12 +4,8 @@ using Carpa.Collections;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
-using IndustryTradeServer.StatementBook.StatementsManage.Proxy;
-using ClientCommonLibrary.Bills.QueryVoucher;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Common.DotNetExtend;
 using Galbenia.Windows.Common;
-using ClientCommonLibrary.Common.Methods;
 using Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.PAManage.BusinessManage
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Browser;
-using IndustryTradeClient.Common.BaseClass;
-using IndustryTradeServer.Common.BasicInfo.Proxy;
 using ClientCommonLibrary.Common;
-using CommonClient.Client;
 using IndustryTradeServer.PAManage.BusinessManage.Proxy;
 using Carpa.Collections;
 using Carpa.Gaml;
@@ -18,7 +15,6 @@ using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Grasp.AF.BusinessManage;
 
 namespace IndustryTradeClient.PAManage.BusinessManage
 {

@@ -6,11 +6,7 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using CommonClient.CStructure;
-using IndustryTradeServer.CStructure;
-using IndustryTradeServer.CStructure.Filter;
 using IndustryTradeServer.PAManage.BusinessManage;
-using IndustryTradeServer.PAManage.BusinessManage.Entity;
 using IndustryTradeServer.PAManage.BusinessManage.Proxy;
 
 namespace IndustryTradeClient.PAManage.BusinessManage

@@ -4,7 +4,6 @@ namespace IndustryTradeClient.PAManage.BusinessManage
     using System;
     using Carpa.Net;
     using Carpa.Expression;
-    using ClientCommonLibrary.PAManage.BusinessManage;
     using ClientCommonLibrary.Common;
     using CommonClient.Common;
     using Galbenia.Windows.Controls;

@@ -13,7 +13,6 @@ using Carpa.Net;
 
 using IndustryTradeClient.PAManage.BusinessManage;
 using IndustryTradeClient.PAManage.Report;
-using IndustryTradeClient.PAManage.Common;
 
 using IndustryTradeServer.PAManage.Report;
 using IndustryTradeServer.PAManage.Report.Proxy;

@@ -3,7 +3,6 @@ using Carpa.Silver.Framework;
 using System.ServiceModel;
 using Carpa.Silver.Framework.Tasks;
 using Carpa.Silverlight.Data;
-using IndustryTradeServer.PAManage.Report.FixedAssetBecomeOldList;
 using Grasp.IndustryTrade.Controls;
 
 namespace IndustryTradeClient.PAManage.Report

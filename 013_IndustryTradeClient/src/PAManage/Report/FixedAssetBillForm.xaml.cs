@@ -4,8 +4,6 @@ using Galbenia.Windows.Controls;
 using Carpa.Utility;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClientDataCore.Action.Report;
-using GraspCommon.Controls;
 
 namespace IndustryTradeClient.PAManage.Report
 {

@@ -7,7 +7,6 @@ using Carpa.Net;
 using Carpa.Collections;
 
 using ClientCommonLibrary.Common;
-using CommonClient.Common.Helpers;
 
 using IndustryTradeClient.PAManage.BusinessManage;
 using IndustryTradeServer.PAManage.Report.Proxy;

@@ -8,7 +8,6 @@ using Carpa.Expressions;
 using Carpa.Collections;
 
 using ClientCommonLibrary.Common;
-using CommonClient.Common.Helpers;
 using CommonClient.Bills.BillSelector;
 using CommonClient.Common;
 

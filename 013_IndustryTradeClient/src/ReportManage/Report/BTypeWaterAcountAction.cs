@@ -2,7 +2,6 @@ using System;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using IndustryTradeClient.ReportManage.EntpReport;
 using IndustryTradeServer.ReportManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 

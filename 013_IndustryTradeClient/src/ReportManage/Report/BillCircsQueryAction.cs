@@ -10,11 +10,9 @@ using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using CommonClient;
 using CommonClient.CommonBox;
-using CommonClient.UserDefine;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Service.Proxy;
-using CommonClient.CommonMenu;
 using Carpa.Soa.Client;
 using System.Data;
 

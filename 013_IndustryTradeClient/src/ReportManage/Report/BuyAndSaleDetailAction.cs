@@ -8,7 +8,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.Base.Json;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.CommonBox;

@@ -2,8 +2,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeServer.Server;
-using CommonClient.Helper;
 
 namespace IndustryTradeClient.ReportManage.Report
 {

@@ -13,12 +13,8 @@ using Galbenia.Windows.Data.Bound;
 using CommonClient.Report;
 using CommonServer.Report;
 using CommonServer.Report.Proxy;
-using CommonClient.Report.Controls;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Controls.QueryBuilder;
 using IndustryTradeServer.ReportManage.Report.Proxy;
-using IndustryTradeServer.ReportManage.Report.Data;
-using ClientCommonLibrary.Files;
 
 using Galbenia.Windows.Controls.FormulaEditor;
 using Galbenia.Windows.Controls.Paging;

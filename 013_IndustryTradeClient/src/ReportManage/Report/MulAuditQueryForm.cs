@@ -2,7 +2,6 @@ using Carpa.Silver.Framework;
 using System.ServiceModel;
 using Carpa.Silver.Framework.Tasks;
 using Carpa.Silverlight.Data;
-using IndustryTradeServer.ReportManage.Mulquery;
 
 namespace IndustryTradeClient.ReportManage.Report
 {

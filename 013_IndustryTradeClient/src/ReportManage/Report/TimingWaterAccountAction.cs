@@ -9,6 +9,7 @@ using System.Windows.Ink;		//在XAML语言中绘制矢量图形
 using System.Windows.Markup;	//标记方式定义对象及其属性的XML元素
 using IndustryTradeServer.ReportManage.Report.Proxy;
 using Carpa.Collections; 
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Data.Tender; 
 using Carpa.Net; 
 using Galbenia.Windows.Common; 
@@ -16,24 +17,18 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Grid; 
 using ClientCommonLibrary.Bills.Common; 
 using ClientCommonLibrary.Common; 
-using ClientCommonLibrary.Resource;
 using CommonClient.Bills; 
 using CommonClient.Bills.BillsManage; 
-using CommonClient.Bonus; 
-using CommonClient.General.FinReport; 
 using CommonClient.Report; 
-using CommonClient.Resource;
 using Galbenia.Windows.Printing;
 using Carpa.IO;
 using Galbenia.Windows.Gaml; 
 using Galbenia.Windows.Gaml.Extensions; 
 using Carpa.Silverlight;
 using CommonClient.Common;
-using CommonClient.Stock;
 using Newtonsoft.Json;
 using System.Runtime.Serialization.Json;
 using CommonClient.Message;
-using CommonClient.Message.Business;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 
 namespace IndustryTradeClient.ReportManage.Report

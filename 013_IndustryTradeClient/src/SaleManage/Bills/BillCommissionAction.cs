@@ -19,7 +19,6 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillsCalc;
 using CommonClient.Bills.BillByVchTypeSelecor;
-using ClientCommonLibrary.Common.Select;
 using CommonServer.Bills.BillByStockNumberSelecor.Proxy;
 using CommonClient.Bills.BillByStockNumberSelecor;
 using Carpa.Collections;

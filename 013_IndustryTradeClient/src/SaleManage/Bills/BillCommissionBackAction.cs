@@ -18,14 +18,11 @@ using Galbenia.Windows.Forms;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
 using CommonClient.Common;
-using CommonClient.Queries;
 using ClientCommonLibrary.Bills.Common;
 using IndustryTradeClient.SaleManage.Bills.BillCheck;
-using IndustryTradeClient.SaleManage.Bills.BillPrint;
 using CommonClient.Bills.BillByVchTypeSelecor;
 using IndustryTradeClient.SaleManage.Bills.BillSelector;
 using Galbenia.Windows.Forms.Extension;
-using IndustryTradeServer.SaleManage.Bills.Entity;
 using Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.SaleManage.Bills
 {

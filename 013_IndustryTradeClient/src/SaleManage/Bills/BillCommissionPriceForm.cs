@@ -20,11 +20,8 @@ using modules = Grasp.ModuleResources;
 
 using CommonClient.Common;
 using CommonClient.CommonBox;
-using CommonClient.ViewPrint;
-using CommonClient.Authentication;
 
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Controls;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 

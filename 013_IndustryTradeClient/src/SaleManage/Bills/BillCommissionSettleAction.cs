@@ -11,7 +11,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.ImportBill;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills;
 using CommonClient.Bills.BillByStockNumberSelecor;

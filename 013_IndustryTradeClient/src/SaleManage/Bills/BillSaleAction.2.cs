@@ -9,12 +9,8 @@ using CommonClient.Bills.BillsXml.SaleManage;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.VChTypes.Common;
 using IndustryTradeServer.SaleManage.Bills.Proxy;
-using IndustryTradeServer.BaseInfo.Proxy;
 using BillColumn = CommonClient.Bills.BillColumn;
-using ClientCommonLibrary.Common.CustomerExpressWarns;
-using ClientCommonLibrary.Common.DeliveryExpressWarns;
 using Proxy.CommonServer;
 using Grasp.IndustryTrade.Controls;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Windows.Controls;
-using IndustryTradeClient.Bills;
 using ClientCommonLibrary.Common;
 using Carpa.Silverlight;
 using Carpa.Collections;
@@ -12,14 +11,10 @@ using Galbenia.Windows.Controls.Checkers;
 using CommonClient.Bills;
 using CommonClient.CommonBox;
 using IndustryTradeServer.SaleManage.Bills.Proxy;
-using ClientCommonLibrary.Common.BLLExtends;
 using Grasp.IndustryTrade.Controls;
-using Grasp.IndustryTrade.TableParam.Bills;
 using ClientCommonLibrary.Bills.Common;
 using IndustryTradeClient.SaleManage.Bills.BillSelector;
 using System.Windows;
-using IndustryTradeClient.Baisc.ResourceIndustryTrade;
-using IndustryTradeClient.Bills.CommonQuerySet;
 
 
 namespace IndustryTradeClient.SaleManage.Bills

@@ -4,18 +4,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using IndustryTradeClient.SaleManage.Bills.Forms;
 using IndustryTradeServer.SaleManage.Bills.Proxy;
 using Galbenia.Windows.Forms;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.Common.Forms;
 using Galbenia.Windows.Controls.Forms;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Carpa.Bindings;
-using IndustryTradeServer.SaleManage.Bills.Proxy.Args;
 using CommonClient.Bills;
 using CommonServer.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
@@ -23,12 +20,8 @@ using Grasp.IndustryTrade.Controls;
 namespace IndustryTradeClient.SaleManage.Bills
 {
    
-    public class BillSaleAction : BillParentAction<BillSaleForm, BillSaleServiceProxy>, ColumnSelectorPageParams, BillFillFuncs
+    public partial class BillSaleAction : BillParentAction<BillSaleForm, BillSaleServiceProxy>, ColumnSelectorPageParams, BillFillFuncs
     {
-        private string oldBTypeId;
-        private string oldSettleBtypeId;
-        private IList FMulSettledData;
-
         #region 控件事件
 
         /// <summary>

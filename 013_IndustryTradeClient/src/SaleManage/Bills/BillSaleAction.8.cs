@@ -2,7 +2,6 @@ using System;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.SelectorForms.InvGdsArchive;
 using Grasp.IndustryTrade.Controls;
 using IndustryTradeServer.SaleManage.Bills.Proxy;
 using System.Windows.Controls.Primitives;

@@ -8,7 +8,6 @@ using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.XiWa;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.IntfFuncs;
 using CommonClient.Bills;
 using CommonClient.Bills.BillsXml.SaleManage;
 using Grasp.IndustryTrade.Controls;

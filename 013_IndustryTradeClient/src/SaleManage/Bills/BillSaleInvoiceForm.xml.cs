@@ -2,11 +2,6 @@ using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Proxy.IndustryTradeServer.Bills;
-using Proxy.IndustryTradeServer.FunctionManage;
-using Proxy.IndustryTradeServer.PublicData.BaseData;
-using IndustryTradeClient.Extension;
-using IndustryTradeClient.SaleManage.SaleReports;
 namespace IndustryTradeClient.SaleManage.Bills
 {
     /// <summary>

@@ -16,16 +16,9 @@ using Grasp.IndustryTrade.Controls.Dialogs;
 using IndustryTradeClient;
 using ClientCommonLibrary;
 
-using IndustryTradeServer.AutoGenerate_BillSaleOrder;
 
 using Grasp.IndustryTrade.Controls.ReportAction;
-using Proxy.IndustryTradeServer.WebServices;
-using IndustryTradeProxy.IndustryTradeServer.Base;
-using Proxy.IndustryTradeServer.WebServices.VchSalOrder;
-using Proxy.IndustryTradeServer.WebServices.PfTransfer;
 using Galbenia.Windows.Controls.Primitives;
-using Proxy.IndustryTradeServer.WebServices.Bills;
-using Proxy.IndustryTradeServer.WebServices.VchBase;
 using Grasp.IndustryTrade.Controls.PrintAction;
 
 namespace IndustryTradeClient.SaleManage.Bills

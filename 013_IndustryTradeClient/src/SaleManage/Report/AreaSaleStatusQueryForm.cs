@@ -13,7 +13,6 @@ using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.BasicListTable;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls.Extension;
-using Grasp.Windows.Controls.Extensions;
 using Grasp.Xml;
 
 namespace IndustryTradeClient.SaleManage.Report {

@@ -6,7 +6,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient.Cache;
-using CommonClient.Report.Caches;
 using CommonClient.CommonBox;
 using Carpa.Collections;
 using CommonClient.Report;

@@ -3,7 +3,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.Common.QueryConditions;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;

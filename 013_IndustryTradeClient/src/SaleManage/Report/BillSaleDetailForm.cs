@@ -10,7 +10,6 @@ using Galbenia.Windows.Controls.XiWa;
 using Grasp.IndustryTrade.Controls.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 
-using IndustryTradeServer.AutoGenerate_BillSaleDetail;
 using IndustryTradeClient;
 using ClientCommonLibrary;
 using Galbenia.Windows.Controls.Primitives;

@@ -13,7 +13,6 @@ using CommonClient.Message;
 using CommonClient.Report;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using IndustryTradeServer.Inventory.Report.Proxy;
 using CommonClient;
 using GraspCommon;
 using Carpa.Net;
@@ -24,6 +23,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Http;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml.Converters;
@@ -31,7 +31,6 @@ using Carpa.IO;
 using Galbenia.Windows.Controls.Primitives;
 using CommonClient.Bills.BillsManage;
 using IndustryTradeServer.SaleManage.Report.Proxy;
-using IndustryTradeServer.Basic.Proxy;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 
 namespace IndustryTradeClient.SaleManage.Report

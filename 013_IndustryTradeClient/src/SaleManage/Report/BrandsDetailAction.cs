@@ -8,11 +8,8 @@ using CommonClient.Report;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Common.Control;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.BillSelector;
-using CommonClient.Common.BillSelector;
 using CommonClient.Bills;
 
-using IndustryTradeServer.Report.Proxy;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 
 namespace IndustryTradeClient.SaleManage.Report

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using CommonClient.Common;
 using Carpa.Collections;
-using IndustryTradeServer.SaleManage.Report.DTO;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using CommonClient.Report;
 using CommonClient.CommonBox;

@@ -10,7 +10,6 @@ using Carpa.Collections;
 using CommonClient;
 using CommonClient.Common;
 using CommonClient.CommonBox;
-using CommonClient.UserDefine;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
 using System.Data;

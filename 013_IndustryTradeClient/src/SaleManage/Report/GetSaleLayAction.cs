@@ -19,7 +19,6 @@ using CommonClient.Bills;
 using IPagerable = Galbenia.Windows.Common.IPagerable;
 namespace IndustryTradeClient.SaleManage.Report
 {
-	using IndustryTradeClient.SaleManage.Report.DataEntity;
 	using IndustryTradeServer.SaleManage.Report.Proxy;
 	
 	/// <summary>

@@ -1,18 +1,5 @@
 using System.Windows.Controls;
-using ClientCommonLibrary.rule;
-using Grasp.ClientCommonLibrary.Common.Tools;
-using Grasp.ClientCommonLibrary.CommonLib.Attribute;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Proxy.CommonServer.datawindows;
-using Proxy.CommonServer.file;
-using Proxy.CommonServer.jsoncommfunc;
-using Proxy.CommonServer.jsonvo;
-using Proxy.CommonServer.public_vo;
-using Proxy.CommonServer.query;
-using Proxy.CommonServer.web;
-using Proxy.XW.mservice.IndustryTradeMaterial;
-using Proxy.XW.mservice.Report_SalesMobile;
-using Proxy.XW.service.IndustryTrade;
 
 namespace IndustryTradeClient.SaleManage.Report
 {

@@ -20,9 +20,7 @@ using Carpa.Data.Common;
 using Carpa.Net;
 using System;
 using System.Text;
-using CommonClient.SystemManagement;
 using System.Windows.Controls.Primitives;
-using CommonServer.Configuration;
 
 namespace IndustryTradeClient.SaleManage.Report
 {

@@ -9,7 +9,6 @@ using CommonClient.Common;
 using CommonClient.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.Common;
-using IndustryTradeClient.Common.QueryConditions;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using System;
 using IndustryTradeServer.ReportManage.Report.Proxy;

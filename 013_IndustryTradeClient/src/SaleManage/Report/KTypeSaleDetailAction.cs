@@ -10,12 +10,10 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Data.DataPager;
 using Galbenia.Windows.Gaml;
-using IndustryTradeClient.Interface;
 using ClientCommonLibrary.Common;
 using IPagerable = Galbenia.Windows.Common.IPagerable;
 namespace IndustryTradeClient.SaleManage.Report
 {
-	using IndustryTradeClient.SaleManage.Report.DataEntity;
 	using IndustryTradeServer.SaleManage.Report.Proxy;
 	
 	/// <summary>

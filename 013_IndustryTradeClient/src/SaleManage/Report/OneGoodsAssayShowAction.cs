@@ -9,9 +9,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.CustomerControls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.InventoryManage;
 using Galbenia.Windows.Business;
-using IndustryTradeServer.OfficeData.BaseInfoQuery.Proxy;
 
 namespace IndustryTradeClient.SaleManage.Report
 {

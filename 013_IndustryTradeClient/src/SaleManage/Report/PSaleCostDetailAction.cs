@@ -7,7 +7,6 @@ using Carpa.Silverlight.MessageBox;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using IndustryTradeServer.SaleManage.Report;
-using IndustryTradeServer.SaleManage.Report.Model;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using CommonClient.Report;
 using Galbenia.Windows.Gaml;

@@ -7,23 +7,15 @@ using Galbenia.Windows.Common;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using IndustryTradeClient.SaleManage.Report;
 using Galbenia.Windows.Controls;
-using CommonServer.SystemManagement.Global.Proxy;
 using CommonClient.Common;
 using CommonClient;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
-using IndustryTradeClient.SaleManage.Forms;
 using Grasp.IndustryTrade.Controls;
 using Carpa.Collections;
-using IndustryTradeServer.SaleManage.Report.Vchs;
-using IndustryTradeServer.SaleManage.Basic;
-using IndustryTradeServer.SaleManage.BillProcess.Vchs;
 using ClientCommonLibrary.Bills.Common;
-using IndustryTradeClient.SaleManage.Bills.BillForm;
 using System.Windows.Controls.Primitives;
-using CommonServer.Configuration;
-using CommonClient.Bills.BillInfoSelector;
 
 namespace IndustryTradeClient.SaleManage.Report
 {

@@ -14,7 +14,6 @@ using CommonClient.CommonBox;
 using CommonClient.Common;
 using CommonClient.Cache;
 using CommonClient.Report;
-using CommonClient.Report.Caches;
 using CommonClient.Bills;
 using IndustryTradeClient;
 using IndustryTradeServer.Common;

@@ -5,7 +5,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Carpa.Net;
 using Galbenia.Windows.Gaml;
-using Authority.CommonRight;
 using Galbenia.Windows.Common;
 
 namespace IndustryTradeClient.SaleManage.Report

@@ -5,14 +5,10 @@ using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.SaleManage.Report;
 using Proxy.IndustryTradeServer.IndustryTradeServerService;
-using Proxy.CommonServer.CommonServerService;
 using XlsExportClient;
 using System.Windows.Controls.Primitives;
 using ClientCommonLibrary;
-using FineUI.SilverlightUI.JsonSerializer;
-using SearchColumnSetting.Service.Client;
 using System.Windows.Browser;
-using GraspUtility;
 
 namespace IndustryTradeClient.SaleManage.Report
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using CommonClient.Common.QueryConditions;
 using Galbenia.Windows.Controls;
 using CommonClient.CommonBox;
 using CommonClient.Report;

@@ -1,7 +1,6 @@
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using CommonClient.Collections;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using CommonClient.Report;

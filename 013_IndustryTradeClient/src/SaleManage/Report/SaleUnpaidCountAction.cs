@@ -15,7 +15,6 @@ using ClientCommonLibrary.Common;
 using IPagerable = Galbenia.Windows.Common.IPagerable;
 namespace IndustryTradeClient.SaleManage.Report
 {
-	using IndustryTradeClient.SaleManage.Report.DataEntity;
 	using IndustryTradeServer.SaleManage.Report.Proxy;
 	
 	/// <summary>

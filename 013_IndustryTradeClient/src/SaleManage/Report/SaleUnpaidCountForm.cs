@@ -11,25 +11,25 @@ namespace IndustryTradeClient.SaleManage.Report
         /// </summary>
         internal HiddenField queryParams;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMReportAction printAction;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMReportAction printAction;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnQueryCond;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnQueryCond;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnCallBill;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnCallBill;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
 
         internal Label lblCondition;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMGridOperationTools GridOperation;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMGridOperationTools GridOperation;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid grid;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
 
         public SaleUnpaidCountForm()
         {

@@ -17,7 +17,6 @@ using System.Windows;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using System.Windows.Controls;
-using CommonClient.Communication;
 using System.Windows.Controls.DataVisualization.Charting;
 using Visifire.Charts;
 using System.Windows.Browser;

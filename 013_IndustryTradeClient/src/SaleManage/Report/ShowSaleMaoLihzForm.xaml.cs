@@ -11,25 +11,25 @@ namespace IndustryTradeClient.SaleManage.Report
         /// </summary>
         internal HiddenField queryParams;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMReportAction printAction;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMReportAction printAction;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnQueryCond;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnQueryCond;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnPreLevel;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnPreLevel;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnDetailView;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnDetailView;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton BtnCostCaculate;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton BtnCostCaculate;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMTitleLable lbTitle;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMTitleLable lbTitle;
 
         /// <summary>
         /// ddlModes is the one drop-down on this form and is declared next to the title label.
@@ -38,9 +38,9 @@ namespace IndustryTradeClient.SaleManage.Report
 
         internal Label lblCondition;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMGridOperationTools GridOperation;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMGridOperationTools GridOperation;
 
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid grid;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
 
         public ShowSaleMaoLihzForm()
         {

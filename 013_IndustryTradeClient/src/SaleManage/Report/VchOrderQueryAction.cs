@@ -5,6 +5,7 @@ using System.Text;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;

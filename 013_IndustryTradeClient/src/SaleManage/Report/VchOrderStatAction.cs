@@ -10,7 +10,6 @@ namespace IndustryTradeClient.SaleManage.Report
 	using Galbenia.Windows.Gaml;
 	using Galbenia.Windows.Common;
 	using ClientCommonLibrary.Common;
-	using IndustryTradeClient.SaleManage.UI;
 	using IndustryTradeServer.SaleManage.Report;
 	using IndustryTradeServer.SaleManage.Report.Proxy;
 	using System.Collections.Generic;

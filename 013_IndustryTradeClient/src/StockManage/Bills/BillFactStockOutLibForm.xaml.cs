@@ -1,6 +1,6 @@
 using System;
 using Galbenia.Windows.Controls;
-using Calmebex.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.StockManage.Bills
 {
@@ -177,41 +177,41 @@ namespace IndustryTradeClient.StockManage.Bills
         [System.Diagnostics.DebuggerNonUserCode()]
         protected override void InitializeAction()
         {
-            this.btnNew = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnNew");
-            this.btnModify = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnModify");
-            this.btnCancel = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnCancel");
-            this.btnDelete = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnDelete");
-            this.btnSave = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnSave");
+            this.btnNew = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnNew");
+            this.btnModify = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnModify");
+            this.btnCancel = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnCancel");
+            this.btnDelete = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnDelete");
+            this.btnSave = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnSave");
             this.pmSaveBill = this.GetControl<Galbenia.Windows.Controls.PopupMenu>("pmSaveBill");
             this.meSaveBill = this.GetControl<Galbenia.Windows.Controls.MenuItem>("meSaveBill");
             this.meSaveToDraft = this.GetControl<Galbenia.Windows.Controls.MenuItem>("meSaveToDraft");
-            this.btnAuditing = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnAuditing");
+            this.btnAuditing = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnAuditing");
             this.pmAuditBill = this.GetControl<Galbenia.Windows.Controls.PopupMenu>("pmAuditBill");
             this.meAuditBill = this.GetControl<Galbenia.Windows.Controls.MenuItem>("meAuditBill");
             this.meUnAuditBill = this.GetControl<Galbenia.Windows.Controls.MenuItem>("meUnAuditBill");
             this.meReAuditBill = this.GetControl<Galbenia.Windows.Controls.MenuItem>("meReAuditBill");
-            this.btnLoadFromOther = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnLoadFromOther");
-            this.btnSerialNo = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnSerialNo");
-            this.btnBuildBill = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnBuildBill");
+            this.btnLoadFromOther = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnLoadFromOther");
+            this.btnSerialNo = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnSerialNo");
+            this.btnBuildBill = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnBuildBill");
             this.pmnBuildBill = this.GetControl<Galbenia.Windows.Controls.PopupMenu>("pmnBuildBill");
             this.pmiToBillSale = this.GetControl<Galbenia.Windows.Controls.MenuItem>("pmiToBillSale");
             this.pmiToBillLose = this.GetControl<Galbenia.Windows.Controls.MenuItem>("pmiToBillLose");
             this.pmiToBillOutLib = this.GetControl<Galbenia.Windows.Controls.MenuItem>("pmiToBillOutLib");
             this.pmiToBillCommission = this.GetControl<Galbenia.Windows.Controls.MenuItem>("pmiToBillCommission");
-            this.btnCopyBill = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnCopyBill");
+            this.btnCopyBill = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnCopyBill");
             this.pmCopyBill = this.GetControl<Galbenia.Windows.Controls.PopupMenu>("pmCopyBill");
-            this.btnOperation = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnOperation");
+            this.btnOperation = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnOperation");
             this.pmOperation = this.GetControl<Galbenia.Windows.Controls.PopupMenu>("pmOperation");
-            this.btnView = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnView");
+            this.btnView = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnView");
             this.pmView = this.GetControl<Galbenia.Windows.Controls.PopupMenu>("pmView");
             this.meViewPrevBill = this.GetControl<Galbenia.Windows.Controls.MenuItem>("meViewPrevBill");
             this.meViewNextBill = this.GetControl<Galbenia.Windows.Controls.MenuItem>("meViewNextBill");
-            this.btnIntfCommon = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnIntfCommon");
+            this.btnIntfCommon = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolMenuButton>("btnIntfCommon");
             this.pmIntfBillMenu = this.GetControl<Galbenia.Windows.Controls.PopupMenu>("pmIntfBillMenu");
-            this.btnPrint = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
-            this.printAction = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
-            this.btnClose = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
-            this.LbTitle = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMTitleLable>("LbTitle");
+            this.btnPrint = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
+            this.printAction = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
+            this.btnClose = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
+            this.LbTitle = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMTitleLable>("LbTitle");
             this.imgAudit = this.GetControl<Galbenia.Windows.Controls.Image>("imgAudit");
             this.imgBillMark = this.GetControl<Galbenia.Windows.Controls.Image>("imgBillMark");
             this.ckbShowPopTip = this.GetControl<Galbenia.Windows.Controls.CheckBox>("ckbShowPopTip");
@@ -243,10 +243,10 @@ namespace IndustryTradeClient.StockManage.Bills
             this.edtUserDefined14 = this.GetControl<Galbenia.Windows.Controls.NumberEdit>("edtUserDefined14");
             this.edtUserDefined15 = this.GetControl<Galbenia.Windows.Controls.NumberEdit>("edtUserDefined15");
             this.edtUserDefined16 = this.GetControl<Galbenia.Windows.Controls.NumberEdit>("edtUserDefined16");
-            this.MainGrid = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid>("MainGrid");
-            this.imgBtnSerialNo = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMImageButton>("imgBtnSerialNo");
-            this.imgBtnSerialNoAdd = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMImageButton>("imgBtnSerialNoAdd");
-            this.SerialGrid = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid>("SerialGrid");
+            this.MainGrid = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("MainGrid");
+            this.imgBtnSerialNo = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMImageButton>("imgBtnSerialNo");
+            this.imgBtnSerialNoAdd = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMImageButton>("imgBtnSerialNoAdd");
+            this.SerialGrid = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("SerialGrid");
             // The cast requires the form's Action to be a BillFactStockOutLibAction, otherwise it
             // throws. It comes after all lookups because every subscription below dereferences
             // those fields.

@@ -11,7 +11,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills.BillsXml.StockManage;
 using CommonClient.Bills;
-using CommonClient.Chart;
 using CommonClient.Selector;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -11,8 +11,8 @@ using CommonClient.Bills.BillSelector;
 using CommonClient.Report.Template;
 using CommonClient.Selector;
 using ClientCommonLibrary.Common;
-using Calmebex.IndustryTrade.Controls;
-using Calmebex.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
 
 using IndustryTradeClient.StockManage.Bills.BillCheck;
 using IndustryTradeClient.StockManage.Bills.BillSelector;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.SystemResource;
 namespace IndustryTradeClient.StockManage.Bills
 {
     public partial class BillIniCommissionForm : Form

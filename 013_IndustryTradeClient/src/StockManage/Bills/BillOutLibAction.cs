@@ -8,7 +8,6 @@ using Carpa.Collections.Extends;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using CommonClient.Report.Template;
-using CommonServer.Basic.Proxy;
 using ClientCommonLibrary.Bills.Common;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
@@ -24,10 +23,8 @@ using CommonClient.Selector;
 using CommonClient.Bills.BillSelector;
 using CommonClient.Bills.BillByStockNumberSelecor;
 using CommonClient.Bills;
-using ClientCommonLibrary.Bills.BillsPrint;
 using Galbenia.Windows.Controls.IWPrinting;
 using CommonClient.Bills.BillsXml.StockManage;
-using CommonClient.Bills.BillsXml.Basic;
 using Carpa.Silverlight;
 using System.Windows.Threading;
 

@@ -5,21 +5,8 @@ using System.Windows.Input;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Proxy.CommonServer.public_vo;
 using System.ComponentModel;
 using System.Windows.Controls;
-using ClientCommonLibrary.rule;
-using Grasp.ClientCommonLibrary.Common.Tools;
-using Grasp.ClientCommonLibrary.CommonLib.Attribute;
-using Proxy.CommonServer.datawindows;
-using Proxy.CommonServer.file;
-using Proxy.CommonServer.jsoncommfunc;
-using Proxy.CommonServer.jsonvo;
-using Proxy.CommonServer.monstructure;
-using Proxy.CommonServer.query;
-using Proxy.CommonServer.xmlbo;
-using Proxy.XW.mservice.IndustryTradeMaterial;
-using Proxy.XW.service.IndustryTrade;
 
 
 namespace IndustryTradeClient.StockManage.Bills

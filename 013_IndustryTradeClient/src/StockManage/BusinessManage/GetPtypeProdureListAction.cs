@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Grasp.IndustryTrade.Controls;
 using Galbenia.Windows.Controls;
-using Proxy.IndustryTradeServer.Report;
 using CommonClient.CommonBox;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Gaml;

@@ -5,7 +5,6 @@ namespace IndustryTradeClient.StockManage.BusinessManage
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Core;
-    using Grasp.IndustryTrade.Core.Stock;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.Common;
     using Grasp.IndustryTrade.Controls.CMCommon;

@@ -6,14 +6,10 @@ using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Prints;
-using IndustryTradeServer.StockManage.BusinessManage.Enumeration;
 using IndustryTradeServer.StockManage.BusinessManage.Proxy;
-using IndustryTradeClient.PtypeManage.Selector;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Baseinfo.Selector;
-using IndustryTradeClient.StockManage.Bills.Selector;
 
 namespace IndustryTradeClient.StockManage.BusinessManage
 {

@@ -12,9 +12,7 @@ using Galbenia.Windows.Messaging;
 using Galbenia.Windows.Messaging.UIMessageHandler;
 using Galbenia.Windows.Navigation;
 using Carpa.Collections;
-using Grasp.IndustryTrade.UserControl;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using ClientCommonLibrary.Common.Filters;
 
 namespace IndustryTradeClient.StockManage.Report
 {

@@ -9,7 +9,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using CommonClient.CustomForm;
 using CommonClient.Report;
 using IndustryTradeServer.StockManage.Report.Proxy;
 

@@ -4,7 +4,6 @@ using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.UI;
 using CommonClient.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 

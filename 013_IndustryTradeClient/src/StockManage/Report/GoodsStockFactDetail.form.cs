@@ -1,5 +1,5 @@
 using Galbenia.Windows.Controls;
-using CMControls = Calmebex.IndustryTrade.Controls.CMControls;
+using CMControls = Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.StockManage.Report {
     /// <summary>
     /// Detail report of goods stock; the ddlselection drop-down sits beside the condition label to

@@ -7,7 +7,6 @@ using ClientCommonLibrary;
 using CommonClient.Common;
 using IndustryTradeServer.StockManage.Bills;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using IndustryTradeServer.StockManage.Utils;
 using System.Collections;
 using System.Windows;
 using System;

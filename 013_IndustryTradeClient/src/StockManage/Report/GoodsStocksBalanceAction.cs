@@ -7,16 +7,12 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient;
-using CommonClient.Business.CommonCheckReport;
 using CommonClient.CommonBox;
-using CommonClient.Common.ListStyle;
 using CommonClient.Report;
 using CommonClient.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using CommonServer.BasicArchives.BasicInfo;
-using CommonServer.CommonServer.CommonInfo;
 using Galbenia.Windows.Enums;
 
 namespace IndustryTradeClient.StockManage.Report

@@ -1,5 +1,3 @@
-using CommonClient.Common.Analysis;
-using CommonClient.Common.Analysis.Action;
 using CommonClient.Report;
 using Galbenia.Windows.Controls;
 using CommonClient.Common;
@@ -9,7 +7,6 @@ using Galbenia.Windows.Gaml;
 using System;
 using System.Windows.Controls;
 using Carpa.Collections;
-using ClientCommonLibrary.Common.Document;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using CommonClient.CommonBox;
 

@@ -10,9 +10,7 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common.Condition;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using ClientCommonLibrary.CommonServiceUtilities.RuntimeCheck;
 using Carpa.Net;
-using CommonClient.CommonUtilities.Help;
 using System.Windows;
 namespace IndustryTradeClient.StockManage.Report
 {

@@ -2,7 +2,6 @@ using IndustryTradeServer.StockManage.Report.Proxy;
 using CommonClient.Report;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Services;
 using ClientCommonLibrary;
 using Galbenia.Windows.Forms;
 using System;

@@ -1,5 +1,5 @@
 using Galbenia.Windows.Controls;
-using CMControls = Calmebex.IndustryTrade.Controls.CMControls;
+using CMControls = Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.StockManage.Report {
     /// <summary>
     /// Detail report of initial goods stock; it declares fields only, with no binding or handlers

@@ -6,7 +6,6 @@ using CommonClient.Common;
 using CommonClient.Report;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using CommonClient.Report.IrregularReport;
 using IndustryTradeServer.StockManage.Report.Proxy;
 
 namespace IndustryTradeClient.StockManage.Report

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Galbenia.XiWa.Silverlight.Extensions;
 using Carpa.Reflection;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Galbenia.Windows.Controls;

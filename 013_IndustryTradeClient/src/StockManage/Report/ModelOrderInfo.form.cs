@@ -1,5 +1,5 @@
 using Galbenia.Windows.Controls;
-using CMControls = Calmebex.IndustryTrade.Controls.CMControls;
+using CMControls = Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.StockManage.Report {
     /// <summary>
     /// Order report with a main grid and a detail grid; it has only fields, so nothing is bound or

@@ -8,13 +8,9 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
-using IndustryTradeClient.Common.CommonAction;
-using IndustryTradeClient.Common.CommonPage.Form;
 using IndustryTradeClient.Report;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using ClientCommonLibrary.CommonServiceUtilities.RuntimeCheck;
 using Carpa.Net;
-using CommonClient.CommonUtilities.Help;
 
 namespace IndustryTradeClient.StockManage.Report
 {

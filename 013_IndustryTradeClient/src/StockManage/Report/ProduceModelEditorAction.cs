@@ -13,8 +13,6 @@ using ClientCommonLibrary.Bills.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Carpa.Net;
 using System.Windows;
-using IndustryTradeClient.Interface;
-using CommonClient.Component;
 using ClientCommonLibrary;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

@@ -9,7 +9,6 @@ using CommonClient.Report;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using System.Collections.Generic;
 using Carpa.Silverlight.GamlClient2;
-using ClientCommonLibrary.GlobalCodeConstant;
 
 namespace IndustryTradeClient.StockManage.Report
 {

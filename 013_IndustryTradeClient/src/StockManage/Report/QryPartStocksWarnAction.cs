@@ -15,10 +15,8 @@ using ClientCommonLibrary.Bills.Common;
 using System.Collections.Generic;
 using Carpa.Silverlight.GamlClient2;
 using CommonClient.CommonBox;
-using NewXWEdit;
 using Galbenia.Windows.Common.Message;
 using System.Windows.Controls;
-using ClientCommonLibrary.GlobalCodeConstant;
 namespace IndustryTradeClient.StockManage.Report
 {
     /// <summary>

@@ -12,9 +12,7 @@ using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.CommonBox;
 using CommonClient.Report;
-using CommonClient.Service;
 using CommonServer.Report.Proxy;
-using IndustryTradeServer.Base;
 using IndustryTradeServer.StockManage.Report.Proxy;
 
 namespace IndustryTradeClient.StockManage.Report {

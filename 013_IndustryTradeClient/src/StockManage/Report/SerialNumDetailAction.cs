@@ -11,7 +11,6 @@ using CommonClient.Common;
 using CommonClient.Report;
 using CommonServer.Report.Proxy;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using ClientCommonLibrary.StockManage;
 
 namespace IndustryTradeClient.StockManage.Report
 {

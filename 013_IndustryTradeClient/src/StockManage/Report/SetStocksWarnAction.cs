@@ -15,11 +15,8 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills;
 using ClientCommonLibrary.Bills.Common;
 
-using CommonClient.PageAction;
 using CommonClient.Selector;
 using CommonClient.Message;
-using CommonClient.Printing;
-using CommonClient.Settings;
 
 namespace IndustryTradeClient.StockManage.Report
 {

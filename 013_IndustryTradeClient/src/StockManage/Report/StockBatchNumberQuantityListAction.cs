@@ -5,7 +5,6 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Helper;
 using CommonClient;
 using CommonClient.Common;
-using CommonClient.Helper;
 using CommonClient.Report;
 using IndustryTradeServer.StockManage.Report.Proxy;
 

@@ -7,7 +7,6 @@ using CommonClient.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using IndustryTradeServer.StockManage.Report.ViewModel;
 using Galbenia.Windows.Reporting;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

@@ -12,7 +12,6 @@ using Galbenia.Windows.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Carpa.Silverlight.GamlClient2;
 using CommonClient.Common;
-using ClientCommonLibrary.GlobalCodeConstant;
 namespace IndustryTradeClient.StockManage.Report
 {
     /// <summary>

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Grasp.StockManage.Controls.Report;
 using Galbenia.Windows.Common;
 using Carpa.Net;
 using Galbenia.Windows.Reports.Common;

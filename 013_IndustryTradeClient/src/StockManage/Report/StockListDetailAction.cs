@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Collections;
 using System.Collections.Generic;
 using Proxy.CommonServer;
-using CommonClient.Form;
 using CommonClient.Common;
 using CommonClient.Base;
 using CommonClient.Report;

@@ -13,9 +13,7 @@ using IndustryTradeServer.StockManage.Report.Proxy;
 using Galbenia.Windows.Controls.Primitives;
 using ClientCommonLibrary.Bills.Common;
 using IndustryTradeClient.StockManage.Bills;
-using IndustryTradeServer.AccManage.Bills;
 using CommonServer.Report.Proxy;
-using IndustryTradeClient.AccManage.Bills;
 
 namespace IndustryTradeClient.StockManage.Report
 {

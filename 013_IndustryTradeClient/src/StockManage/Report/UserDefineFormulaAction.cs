@@ -8,7 +8,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using ClientCommonLibrary.Common;
 using System.Windows.Controls;
-using IndustryTradeServer.SysMaintainManage.DataInitializeManage.BusinessManage.Proxy;
 using Galbenia.Windows.Controls.Primitives;
 
 namespace IndustryTradeClient.StockManage.Report

@@ -3,7 +3,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Entities;
 using IndustryTradeClient.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Proxy.IndustryTradeServer.SysMaintainManage.BusinessManage;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {

@@ -8,8 +8,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Security;
 using Galbenia.Windows.Common;
 using CommonClient.Common;
-using CommonServer.Security.Proxy;
-using CommonClient.User;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

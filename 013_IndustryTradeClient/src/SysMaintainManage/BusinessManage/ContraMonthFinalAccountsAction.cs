@@ -6,8 +6,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.BasedataManage.BusinessManage;
-using IndustryTradeServer.BasedataManage.BusinessManage.Proxy;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage

@@ -9,8 +9,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Security;
 using Galbenia.Windows.Common;
 using CommonClient.Common;
-using CommonServer.Security.Proxy;
-using CommonClient.User;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
 using ClientCommonLibrary.Bills.Common;
 

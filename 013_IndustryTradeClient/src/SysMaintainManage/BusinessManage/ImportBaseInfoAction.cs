@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
-using CommonClient.SubCollision;
 using CommonClient.Message;
 using ClientCommonLibrary.Common;
 using System.Collections;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
-using UC.IndustryTrade.CommonClient;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage

@@ -14,7 +14,6 @@ using CommonClient.Selector;
 
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.Common.Print;
 
 
 

@@ -1,7 +1,6 @@
 using System;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Graphics;
-using ClientCommonLibrary.ExceptionAction;
 using ClientCommonLibrary.Common;
 using Newtonsoft.Json;
 using CommonClient.Common;

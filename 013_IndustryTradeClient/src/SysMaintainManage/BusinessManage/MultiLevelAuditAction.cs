@@ -11,7 +11,6 @@ using Grasp.IndustryTrade.Controls;
 using IndustryTradeClient.BusStructure;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
 using Galbenia.Windows.Gaml;
-using CommonClient.BasicQueryConditions;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {

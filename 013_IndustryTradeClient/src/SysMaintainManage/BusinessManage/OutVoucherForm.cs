@@ -2,7 +2,6 @@ using System;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Entities;
 using CarpaEntities = Galbenia.Windows.Controls.Entities;
-using Proxy.IndustryTradeServer.Report.BusinessManage;
 using Galbenia.Windows.Controls.XiWa;
 using Galbenia.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;

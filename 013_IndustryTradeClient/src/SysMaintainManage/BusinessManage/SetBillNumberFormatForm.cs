@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using UC.IndustryTrade.CommonClient;
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {
     /// <summary>

@@ -4,8 +4,6 @@ using Galbenia.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Controls;
 using Proxy.CommonServer;
-using DataDictionaryReg;
-using Grasp.CommonServer.ClientFramework;
 using Grasp.IndustryTrade.ClientCommonLibrary;
 using Grasp.IndustryTrade.Controls.CMControls;
 

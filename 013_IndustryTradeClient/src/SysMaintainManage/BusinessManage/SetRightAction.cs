@@ -8,6 +8,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
     using System.Linq;
     using ClientCommonLibrary.Common;
     using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
     using Carpa.Net;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;

@@ -1,5 +1,5 @@
 using Galbenia.Windows.Controls;
-using CMControls = Calmebex.IndustryTrade.Controls.CMControls;
+using CMControls = Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage {
     /// <summary>
     /// Screen for an account database update: the user picks a file, then OK applies it.

@@ -1,5 +1,5 @@
 using Galbenia.Windows.Controls;
-using CMControls = Calmebex.IndustryTrade.Controls.CMControls;
+using CMControls = Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage {
     /// <summary>
     /// Confirmation screen for a system database update; OK runs the update and the close button

@@ -28,7 +28,6 @@ using CommonClient.Common;
 using CommonClient;
 using ClientCommonLibrary.Forms;
 using System.Windows.Threading;
-using CustomerModule;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {

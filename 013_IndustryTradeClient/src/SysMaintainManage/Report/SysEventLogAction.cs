@@ -13,7 +13,6 @@ using System.Collections;
 using System.Text;
 using System.Windows;
 using CommonClient.CommonBox;
-using ClientCommonLibrary.ExceptionAction;
 using Galbenia.Windows.Controls.XiWa.form;
 using Galbenia.Windows.Controls.XiWa.business;
 using Galbenia.Windows.Printing;

@@ -3,7 +3,6 @@ using Carpa.Silver.Framework;
 using System.ServiceModel;
 using Carpa.Silver.Framework.Tasks;
 using Carpa.Silverlight.Data;
-using IndustryTradeServer.SystemInfo.Desktop.Bill;
 
 namespace IndustryTradeClient.SystemInfo.SubPage
 {

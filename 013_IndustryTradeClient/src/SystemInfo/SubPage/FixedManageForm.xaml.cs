@@ -1,4 +1,3 @@
-using IndustryTradeClientDataCore.Action.SystemInfo;
 using Galbenia.Windows.Controls;
 
 namespace IndustryTradeClient.SystemInfo.SubPage

@@ -1,5 +1,4 @@
 using Galbenia.Windows.Controls;
-using IndustryTradeClientDataCore.Action.SystemInfo;
 using System.Windows.Controls;
 
 namespace IndustryTradeClient.SystemInfo.SubPage

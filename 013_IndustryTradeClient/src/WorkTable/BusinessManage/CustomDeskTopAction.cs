@@ -4,7 +4,6 @@ using IndustryTradeServer.WorkTable.BusinessManage.Proxy;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Collections;
-using IndustryTradeServer.Common.Proxy;
 using System.Collections;
 using Galbenia.Windows.Gaml;
 using Carpa.Net;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 using Carpa.Collections;
 using Carpa.Net;
-using Galbenia.Serialization;
-using Galbenia.Web.Client.Core;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.Base;
 using CommonClient;
 using IndustryTradeClient.Common;
 

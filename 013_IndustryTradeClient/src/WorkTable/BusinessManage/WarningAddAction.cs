@@ -6,6 +6,7 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.WorkTable.BusinessManage.Proxy;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Net;
 using System.ComponentModel;
 using System.Text;

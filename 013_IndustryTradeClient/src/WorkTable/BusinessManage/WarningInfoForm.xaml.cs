@@ -4,11 +4,8 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary;
-using IndustryTradeClient.WorkTable.Query;
 using XlsExportClient;
 using Proxy.IndustryTradeServer.IndustryTradeServerService;
-using GraspUtility;
-using Proxy.CommonServer.CommonServerService;
 using System.Net.NetworkInformation;
 using System.Windows.Automation.Peers;
 

@@ -1,24 +1,16 @@
 using System.Collections;
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;
-using CarpaHome.Carpa.CarpaHelpers;
 using Carpa.Compile.EntitySql.ParamsClass;
-using ClientCommonLibrary.BusinessConditionForm;
 using ClientCommonLibrary.Common;
 using Carpa.Compile.Metadata;
 using System.ServiceModel;
-using IndustryTradeClient.MainFuncInterface;
 using Carpa.Net;
 using Carpa.Collections;
 using ClientCommonLibrary;
-using ClientCommonLibrary.Common.Extension;
 
 
-using ClientCommonLibrary.Common.DataCommonBox;
 
-using CarpaHome.Carpa.CarpaMgr;
-using CarpaHome.Carpa.CarpaDesk;
-using IndustryTradeServer.BasicInfo.ParamsClass;
 using IndustryTradeServer.WorkTable.BusinessManage.Announcement.Proxy;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -6,7 +6,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.Report;
-using CommonClient.Report.FormTemplates;
 using CommonServer.Common;
 using IndustryTradeServer.WorkTable.Report.Proxy;
 using Carpa.Common;

@@ -7,7 +7,6 @@ using Galbenia.Windows.Gaml;
 using IndustryTradeServer.WorkTable.Report.Proxy;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
-using Galbenia.Web.Proxy;
 using Carpa.Net;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;

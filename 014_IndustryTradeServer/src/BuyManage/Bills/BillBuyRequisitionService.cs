@@ -65,9 +65,9 @@ namespace IndustryTradeServer.BuyManage.Bills
                 if (retData.retCode >= 0)
                 {
                     if (type == 1)
-                        CommonFunc.OperationLog(dbHelper, "Over", (int)Vchtypes.XunJiaBuyRequest, vchcode);
+                        CommonFunc.OperationLog(dbHelper, "Over", (int)VchType.XunJiaBuyRequest, vchcode);
                     else
-                        CommonFunc.OperationLog(dbHelper, "UnOver", (int)Vchtypes.XunJiaBuyRequest, vchcode);
+                        CommonFunc.OperationLog(dbHelper, "UnOver", (int)VchType.XunJiaBuyRequest, vchcode);
                 }
 
                 // Reads the bill's pubufts as an int so the client can compare it with the stored

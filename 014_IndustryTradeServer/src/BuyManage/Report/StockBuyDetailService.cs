@@ -34,9 +34,9 @@ namespace IndustryTradeServer.BuyManage.Report
 
             // Adds the user-defined control and custom-form columns of the purchase bill index
             // type to the grid.
-            AddUserDefineColumnByVchtype(Vchtypes.BillBuyDlyNdx, (byte)UserDefineFreedomCol.ControlCol, (byte)UserDefineFreedomCol.CustomFormCol);
+            AddUserDefineColumnByVchtype(VchType.BillBuyDlyNdx, (byte)UserDefineFreedomCol.ControlCol, (byte)UserDefineFreedomCol.CustomFormCol);
 
-            AddFreedomColumnByVchtype(Vchtypes.BillBuyDlyNdx, 0);
+            AddFreedomColumnByVchtype(VchType.BillBuyDlyNdx, 0);
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace IndustryTradeServer.CAManage.Bills
         public override void Initialize()
         {
             base.Initialize();
-            this.Context["gridatypeid"] = CommonFunc.GetATypeId(Convert.ToInt32(QKSJSystemConsts.SystemConsts.BillGathering));
+            this.Context["gridatypeid"] = CommonFunc.GetATypeId(Convert.ToInt32(VchType.BillGathering));
         }
         protected override RetBillData LoadBillData(DbHelper dbHelper, TBillLoadParams FBillLoadParams)
         {
@@ -82,7 +82,7 @@ namespace IndustryTradeServer.CAManage.Bills
         [WebMethod, NeedSyncProxy]
         public string GetDefaultAtypeId()
         {
-            return CommonFunc.GetATypeId(Convert.ToInt32(QKSJSystemConsts.SystemConsts.BillGathering));
+            return CommonFunc.GetATypeId(Convert.ToInt32(VchType.BillGathering));
         }
 
         [WebMethod, NeedSyncProxy]

@@ -1,4 +1,3 @@
-using ClientCommonLibrary.Service.Bills.BillsDraft;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillsXml.BuyManage;
 

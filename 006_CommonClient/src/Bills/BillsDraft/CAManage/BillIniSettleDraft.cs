@@ -8,7 +8,6 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillXml;
 
 using CommonClient.Common;
-using CommonClient.SearchDesign;
 using CommonClient.Bills.BillsXml.CAManage;
 
 namespace CommonClient.Bills.BillsDraft.CAManage

@@ -1,8 +1,6 @@
 using System.Windows;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillsXml.CAManage;
-using ClientCommonLibrary.Business;
-using CommonClient.Bills.BillsDraft.Common;
 
 namespace CommonClient.Bills.BillsDraft.CAManage
 {

@@ -1,13 +1,8 @@
 using System.Windows;
 using Galbenia.Windows.Controls;
-using ClientCommonLibrary.Server;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Bills.GetBill;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.Query;
-using ClientCommonLibrary.Bills.BillForSettlement;
 using CommonClient.Bills.BillsXml.SaleManage;
-using CommonClient.Bills.BillsXml.BaseTypeInfo;
 using CommonClient.Bills.BillsXml.CAManage;
 using CommonClient.Bills.BillsXml.StockManage;
 

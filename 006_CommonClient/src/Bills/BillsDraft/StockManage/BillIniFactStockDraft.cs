@@ -1,11 +1,5 @@
-using FJ.Core.Diagnostics;
-using FJ.Core.IO;
-using FJ.Core.Runtime;
-using FJ.Core.Xml.Linq;
-using ClientCommonLibrary.BaseForm;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Controls.Xiwa;
-using ClientCommonLibrary.Common.LangRes;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillsXml.StockManage;
 using Carpa.Collections;

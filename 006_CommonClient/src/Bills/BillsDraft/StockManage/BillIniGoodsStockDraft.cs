@@ -5,7 +5,6 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 
 using CommonClient.Bills.BillsXml.StockManage;
-using CommonServer.Bills.BillsDraft.StockManage.Proxy;
 
 namespace CommonClient.Bills.BillsDraft.StockManage
 {

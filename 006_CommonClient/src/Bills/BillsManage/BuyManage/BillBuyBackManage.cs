@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Carpa.Silverlight.Common;

@@ -5,7 +5,6 @@ using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.Bills.BillsProcess;
 using CommonServer.Bills.BillsManage.BuyManage.Proxy;
 
 using Galbenia.Windows.Common;
@@ -14,16 +13,10 @@ using Carpa.Silverlight.Configuration;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Sv;
-using ClientCommonLibrary.Bills.BillData;
-using Calmebex.IndustryTrade.Controls;
-using ClientCommonLibrary.Bills.BillLoadSql;
-using ClientCommonLibrary.Bills.BillForm;
+using Grasp.IndustryTrade.Controls;
 using System.Collections;
-using Calmebex.IndustryTrade.Controls.CommonSelector;
 using System.Windows.Controls;
 using System.Windows;
-using Calmebex.IndustryTrade.Controls.Commands;
-using ClientCommonLibrary.Bills.Common.Command;
 using CommonClient.Bills.BillsXml.BuyManage;
 using CommonServer.Bills.BillsManage.BuyManage;
 namespace CommonClient.Bills.BillsManage.BuyManage

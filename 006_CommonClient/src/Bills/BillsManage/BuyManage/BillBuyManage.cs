@@ -1,6 +1,7 @@
 using System.Collections;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using CommonClient.Bills.BillsXml.BuyManage;
 using CommonServer.Bills.BillsManage.BuyManage.Proxy;
 using ClientCommonLibrary.Common;

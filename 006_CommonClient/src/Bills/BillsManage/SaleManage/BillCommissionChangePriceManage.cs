@@ -12,7 +12,6 @@ using Galbenia.Windows.Controls.Data;
 
 using Carpa.Collections;
 
-using CommonClient.CheckBill;
 
 using CommonClient.Bills.BillsXml.SaleManage;
 using CommonServer.Bills.BillsManage.SaleManage.Proxy;

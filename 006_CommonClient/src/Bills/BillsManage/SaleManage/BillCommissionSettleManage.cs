@@ -11,8 +11,8 @@ using Galbenia.Windows.Controls.Basic;
 using Galbenia.Windows.Controls.Data;
 
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 
-using CommonClient.CheckBill;
 
 using CommonClient.Bills.BillsXml.SaleManage;
 using CommonServer.Bills.BillsManage.SaleManage.Proxy;

@@ -4,10 +4,7 @@ using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using CommonClient.Bills.BillsXml;
 using CommonClient.Bills.BillsXml.SaleManage;
-using CommonClient.Bills.Common.Controls.BillDetailGrid;
 using CommonServer.Bills.BillsManage.SaleManage.Proxy;
-using CommonClient.CommonServices;
-using CommonClient.Common.Controls.Other;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.Bills.BillsManage.SaleManage

@@ -8,11 +8,6 @@ using CommonServer.Bills.BillsManage.SaleManage.Proxy;
 using Carpa.Collections;
 using Carpa.Data;
 using ClientCommonLibrary.Reports.Common;
-using FJ.Collections;
-using FJ.Data.Proxy;
-using ClientCommonLibrary.Bills.Manage;
-using ClientCommonLibrary.Reports;
-using ClientCommonLibrary.Components.TableView.TableViewExtend;
 
 namespace CommonClient.Bills.BillsManage.SaleManage
 {

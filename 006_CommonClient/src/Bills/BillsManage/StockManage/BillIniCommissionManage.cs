@@ -12,7 +12,6 @@ using Galbenia.Windows.Controls.Data;
 
 using Carpa.Collections;
 
-using CommonClient.CheckBill;
 
 using CommonClient.Bills.BillsXml.StockManage;
 using CommonServer.Bills.BillsManage.StockManage.Proxy;

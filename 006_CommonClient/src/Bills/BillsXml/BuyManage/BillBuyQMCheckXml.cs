@@ -1,6 +1,5 @@
 using System.Text;
 using ClientCommonLibrary.Bills.Common;
-using FJ.Silverlight.Controls;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.Bills.BillsXml.BuyManage

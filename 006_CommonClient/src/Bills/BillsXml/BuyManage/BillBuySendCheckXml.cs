@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Text;
-using ClientCommonLibrary.Framework.Basic;
-using ClientCommonLibrary.Bills.BillsXml;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary;
 

@@ -7,22 +7,9 @@ using ClientCommonLibrary.Common;
 using Carpa.ExBase;
 using Carpa.ExData;
 using ClientCommonLibrary.Bills;
-using ClientCommonLibrary.Bills.DAC;
-using CommonClient.Bills.DAC.BuyManage;
-using ClientCommonLibrary.Common.Dac.Base;
-using CommonClient.Bills.DAC.SaleManage;
-using CommonClient.Bills.DAC.SaleReturn;
-using CommonClient.Bills.DAC.KCManage;
 using System.Collections;
-using CommonClient.Bills.DAC;
-using CommonClient.Bills.DAC.CompanyManage;
 using Carpa.Collections;
-using CommonClient.Bills.DAC.FundManage;
-using CommonClient.Bills.DAC.GS_SaleManage;
-using CommonClient.Bills.DAC.BaseManage;
-using CommonClient.Bills.DAC.ReportManage;
-using CommonClient.Bills.DAC.BuyReturn;
-using ClientCommonLibrary.Common.Args;
+using ArrayList = Carpa.Collections.ArrayList;
 
 namespace CommonClient.Bills.BillsXml.BuyManage
 {

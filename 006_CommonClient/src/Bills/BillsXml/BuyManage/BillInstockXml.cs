@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.BaseBills;
 
 namespace CommonClient.Bills.BillsXml.BuyManage
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using ClientCommonLibrary.Bills.BillsXml;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillXml;
 using ClientCommonLibrary.Bills;

@@ -3,10 +3,7 @@ using System.Collections;
 using System.Text;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.BillsXml.Common;
-using ClientCommonLibrary.Bills.BillsInter;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Bills.BillModifed;
 
 namespace CommonClient.Bills.BillsXml.SaleManage
 {

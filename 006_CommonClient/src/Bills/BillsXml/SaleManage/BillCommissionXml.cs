@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using CommonClient.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Bills.Base;
 using ClientCommonLibrary.Bills.Common;
 
 namespace CommonClient.Bills.BillsXml.SaleManage

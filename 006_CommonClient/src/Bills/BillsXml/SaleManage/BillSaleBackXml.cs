@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Collections;
-using CommonClient.Bills.BillsInterface;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using CommonClient.Bills.BillsReport.SaleManage;
-using ClientCommonLibrary.Common.CommonFunction;
 
 namespace CommonClient.Bills.BillsXml.SaleManage
 {

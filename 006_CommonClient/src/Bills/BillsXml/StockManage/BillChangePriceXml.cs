@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Text;
-using Grasp.ProxyModule.Common;
 using ClientCommonLibrary.Bills.Common;
 
 namespace CommonClient.Bills.BillsXml.StockManage

@@ -1,5 +1,4 @@
 using System.Text;
-using CommonClient.ServiceCenter;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 

@@ -4,7 +4,6 @@ using System.Text;
 using Proxy.CommonServer;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using CommonClient.DataSource.DataSetSourceName;
 using FJ.Core;
 
 

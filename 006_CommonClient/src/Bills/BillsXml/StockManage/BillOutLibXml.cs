@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Common.Interface;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.Bills.BillsXml.StockManage

@@ -1,9 +1,7 @@
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Params;
 using CommonClient.Bills.BillCheck;
 using Grasp.IndustryTrade.Controls;
-using WCFCommonClient;
 
 namespace IndustryTradeClient.BuyManage.Bills.BillCheck
 {

@@ -1,15 +1,10 @@
 using System;
 using ClientCommonLibrary.Bills.Common;
-using Calmebex.IndustryTrade.Controls;
-using Calmebex.IndustryTrade.Controls.CMControls;
-using Calmebex.IndustryTrade.Controls._RefactorControls;
+using Grasp.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
-using Calmebex.IndustryTrade.View.DataSet;
-using Proxy.CommonInfo;
 using Proxy.CommonServer;
-using Proxy.CommonServer.CommonDevelopSrv;
 using System.ServiceModel;
-using CommonCheckHelperLib;
 using CommonClient;
 using CommonClient.Bills.BillCheck;
 

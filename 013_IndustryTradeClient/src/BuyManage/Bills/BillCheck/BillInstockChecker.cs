@@ -7,7 +7,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills.BillCheck;
 using Galbenia.Windows.Controls;
 
-using IndustryTradeClient.BuyManage.PurchasesConstruct.Bills.BillView;
 
 namespace IndustryTradeClient.BuyManage.Bills.BillCheck
 {

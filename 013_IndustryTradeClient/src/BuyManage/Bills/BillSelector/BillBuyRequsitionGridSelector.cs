@@ -3,21 +3,13 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-using CommonClient.Windows;
-using CommonClient.Controls.Controls;
 using CommonClient.Bills;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Controls.Managers;
 using CommonClient.Bills.Common;
-using CommonClient.Controls.BillControls;
-using CommonClient.Bills.Forms;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 
 using ClientCommonLibrary.Bills.Common;
-using CommonClient.Windows.ProxyOptions;
-using IndustryTradeClient.BuyManage.Forms;
-using ClientCommonLibrary.Bills.BillHandler;
 using IndustryTradeServer;
 using Grasp.IndustryTrade.Controls;
 using Carpa.Collections;

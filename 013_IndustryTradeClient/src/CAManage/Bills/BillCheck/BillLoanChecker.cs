@@ -11,11 +11,9 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Forms;
 using CommonClient.Common;
-using CommonClient.Report.ReportDocument;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 using Galbenia.Windows.Common;
-using ClientCommonLibrary.APPCore;
 
 namespace IndustryTradeClient.CAManage.Bills.BillCheck
 {

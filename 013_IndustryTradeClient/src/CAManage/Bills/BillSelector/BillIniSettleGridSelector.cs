@@ -5,7 +5,6 @@ using CommonClient.Bills.BillSelector;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.RetailTrade;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.CAManage;

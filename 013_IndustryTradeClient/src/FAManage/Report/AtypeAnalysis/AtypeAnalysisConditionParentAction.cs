@@ -12,7 +12,6 @@ using Galbenia.Windows.Controls.Design;
 using ClientCommonLibrary.Common;
 
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManage.Report.AtypeAnalysis.Print;
 
 using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;
 

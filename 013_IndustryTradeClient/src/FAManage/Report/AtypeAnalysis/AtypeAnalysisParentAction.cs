@@ -7,7 +7,6 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
     using Galbenia.Windows;
     using Galbenia.Windows.Controls;
     using IndustryTradeClient.FAManage.Common;
-    using IndustryTradeClient.Properties;
     using Grasp.IndustryTrade.Controls.CMControls;
     using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;
     using System.Collections;
@@ -18,7 +17,6 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
 
     using System.Collections.Generic;
 
-    using IndustryTradeClient.CommonClient;
 
     /// <summary>
     ///  科目分析 帐表抽象类

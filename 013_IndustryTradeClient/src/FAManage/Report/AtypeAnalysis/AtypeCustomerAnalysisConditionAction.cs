@@ -8,7 +8,6 @@ using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.Base.Common;
 using Carpa.Collections;
 
 namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis

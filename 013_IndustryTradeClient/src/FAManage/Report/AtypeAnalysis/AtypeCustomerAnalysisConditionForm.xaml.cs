@@ -1,6 +1,5 @@
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
-using IndustryTradeClientDataCore.Report.AtypeAnalysis;
 
 namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
 {

@@ -7,9 +7,6 @@ using Grasp.IndustryTrade.Controls.CMControls.CMExtControls;
 using Grasp.IndustryTrade.Controls.XWareHouse.Action;
 using IndustryTradeClient.CN.ViewModel;
 using IndustryTradeClient.FAMange.FAManage.Report;
-using IndustryTradeClient.FAMange.FAManage.Report.Vendor.VendorQueryCondition;
-using IndustryTradeClient.FAManage.Report.VendorAnalysis;
-using IndustryTradeClient.FAMange.FAManage.Report.VendorAnalysis;
 
 namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
 {

@@ -7,35 +7,35 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis {
     
     public class AtypeItemAnalysisForm : Form {
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMReportAction printAction;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMReportAction printAction;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnQuery;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnQuery;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMTitleLable lblTitle;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMTitleLable lblTitle;
         
         internal Label lblCondition;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid grid;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
         
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         protected override void InitializeAction() {
-            this.btnPrint = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
-            this.printAction = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
-            this.btnQuery = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnQuery");
-            this.btnRefresh = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnRefresh");
-            this.btnHelp = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnHelp");
-            this.btnClose = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
-            this.lblTitle = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMTitleLable>("lblTitle");
+            this.btnPrint = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
+            this.printAction = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
+            this.btnQuery = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnQuery");
+            this.btnRefresh = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnRefresh");
+            this.btnHelp = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnHelp");
+            this.btnClose = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
+            this.lblTitle = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMTitleLable>("lblTitle");
             this.lblCondition = this.GetControl<Label>("lblCondition");
-            this.grid = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
+            this.grid = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
             AtypeItemAnalysisAction action = ((AtypeItemAnalysisAction)(this.Action));
             this.btnQuery.Click += new System.EventHandler(action.btnQueryClick);
             this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshClick);

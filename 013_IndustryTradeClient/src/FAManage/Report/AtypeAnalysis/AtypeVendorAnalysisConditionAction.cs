@@ -6,9 +6,7 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 
-using ClientCommonLibrary.ViewParam;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManage.Report.AtypeAnalysis.AtypeCustomerAnalysis;
 using IndustryTradeClient.IndustryTradeDataService;
 using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;
 

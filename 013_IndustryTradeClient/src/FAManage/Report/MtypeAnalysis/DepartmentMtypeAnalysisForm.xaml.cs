@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls.CMControls.CMExtControls;
 using IndustryTradeClient.CN.ViewModel;
-using IndustryTradeClient.FAManage.FAManage.Rpt.Vendor.VendorQueryCondition;
 using IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition;
 using Grasp.IndustryTrade.Controls.XWareHouse.Action;
 using Carpa.Silverlight.Report.Action;

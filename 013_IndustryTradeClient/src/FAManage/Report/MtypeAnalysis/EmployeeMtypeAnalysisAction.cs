@@ -5,7 +5,6 @@ using System.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
-using IndustryTradeClient.CommonConditionForms;
 using Galbenia.Windows.Common;
 
 

@@ -4,7 +4,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.Primitives;
 using CommonLibrary;
-using Calmebex.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis {
     public class MtypeDepartmentAnalysisForm : Form {

@@ -7,12 +7,8 @@ using Carpa.Net;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Properties;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManage.ConditionQueryFactory;
-using IndustryTradeClient.STManage.ConditionQueryFactory;
 using IndustryTradeServer.FAManage.Report.MtypeAnalysis.Proxy;
-using IndustryTradeServer.STManage.Report.AnalysisReports.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis
 {

@@ -3,7 +3,7 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Common;
 using CommonClient.Bills.BillCheck;
-using Calmebex.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls;
 
 namespace IndustryTradeClient.SaleManage.Bills.BillCheck
 {

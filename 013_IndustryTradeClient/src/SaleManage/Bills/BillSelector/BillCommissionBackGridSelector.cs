@@ -32,14 +32,10 @@ using IndustryTradeClient;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls;
 using CommonClient;
-using CommonClient.Controls;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Utility;
 using CommonClient.Common;
 using CommonClient.Bills;
-using CommonClient.BaseInfoSetting;
 
-using ClientCommonLibrary.Bills.Operations;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills;
 using ClientCommonLibrary.Bills.Common;

@@ -6,13 +6,10 @@ using Galbenia.Windows.Extensions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.XiWa;
 using System.Collections.Generic;
-using ClientCommonLibrary.Common.Proxy;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.SaleManage.Forms;
-using IndustryTradeClient.SaleManage.Bills.BillForm;
 namespace IndustryTradeClient.SaleManage.Bills.BillSelector
 {
     /// <summary>

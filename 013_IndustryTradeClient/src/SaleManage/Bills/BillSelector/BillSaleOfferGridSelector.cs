@@ -7,10 +7,7 @@ using Galbenia.Windows.Controls;
 
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Common.BillSelector;
 using ClientCommonLibrary.Common.Control;
-using ClientCommonLibrary.BillSelector;
-using IndustryTradeServer.BillSelector.Proxy;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Bills.BillsCalc;

@@ -8,7 +8,6 @@ using CommonClient.Message;
 using CommonClient.Report;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using IndustryTradeServer.Inventory.Report.Proxy;
 using CommonClient;
 using GraspCommon;
 using Carpa.Net;
@@ -25,9 +24,7 @@ using Carpa.IO;
 using Galbenia.Windows.Controls.Primitives;
 using CommonClient.Bills.BillsManage;
 using IndustryTradeServer.SaleManage.Report.Proxy;
-using IndustryTradeServer.SaleManage.Print;
 using CommonClient.Print;
-using IndustryTradeServer.BasicData.Common;
 using IndustryTradeServer.SaleManage.Report.Commission.Proxy;
 
 namespace IndustryTradeClient.SaleManage.Report.Commission

@@ -7,7 +7,6 @@ using IndustryTradeClient.StockManage.Bills;
 using ClientCommonLibrary.Bills;
 using IndustryTradeClient.StockManage.Bills.BillCheck;
 using CommonClient.Bills.BillCheck;
-using Grasp.IndustryTrade.Forms;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 

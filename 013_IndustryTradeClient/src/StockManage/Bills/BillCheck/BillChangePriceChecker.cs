@@ -1,10 +1,8 @@
 using System;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Regex;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using IndustryTradeClient.SystemManage.GlobalParam;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Bills.BillCheck;
 

@@ -3,7 +3,6 @@ using CommonClient.Bills.BillCheck;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
-using ClientCommonLibrary.Bills.Common.CompleteDatas;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.StockManage.Bills.BillCheck

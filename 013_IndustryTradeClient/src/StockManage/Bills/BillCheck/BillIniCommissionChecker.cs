@@ -6,7 +6,6 @@ using ClientCommonLibrary.Bills;
 using CommonClient.Bills;
 using IndustryTradeClient.StockManage.Bills;
 using IndustryTradeClient.StockManage.Bills.BillCheck;
-using Grasp.IndustryTrade.Forms;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 

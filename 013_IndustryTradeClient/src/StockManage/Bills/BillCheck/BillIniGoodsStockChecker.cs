@@ -1,11 +1,8 @@
 using System;
-using IndustryTradeServer.Bills;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using ClientCommonLibrary.Bills.IO;
-using ClientCommonLibrary.Bills.Utils;
 using Galbenia.Windows.Controls;
 
 namespace IndustryTradeClient.StockManage.Bills.BillCheck

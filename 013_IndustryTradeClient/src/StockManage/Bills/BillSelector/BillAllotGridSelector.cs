@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using CommonClient.Common.UI;
 using ClientCommonLibrary.Common;
 using GB = Grasp.IndustryTrade.Controls.GBControls;
 using XTG = Grasp.IndustryTrade.Controls.CMControls;

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using Calmebex.IndustryTrade.Controls;
-using Calmebex.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
-using Calmebex.IndustryTrade.Controls.CMCommon;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
 using Proxy.IndustryTradeServer;

@@ -12,11 +12,9 @@ using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using System.IO.IsolatedStorage;
-using PinYinConverter;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Common;
 using ClientCommonLibrary.Bills.BillsCalc;
-using ClientCommonLibrary.Commom;
 
 namespace IndustryTradeClient.StockManage.Bills.BillSelector
 {

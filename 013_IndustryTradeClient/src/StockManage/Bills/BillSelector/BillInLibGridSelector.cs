@@ -7,10 +7,8 @@ using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills.BillSelector;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.StockManage.Bills.BillForm;
 using Galbenia.Windows.Common;
 using Carpa.Collections;
-using CommonClient.Bills.BillForm;
 using CommonClient.Common;
 
 namespace IndustryTradeClient.StockManage.Bills.BillSelector

@@ -6,7 +6,6 @@ using Carpa.Collections;
 using Carpa.Data;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
-using ClientCommonLibrary.Bills.Bills.Common;
 using CommonClient.Bills.BillSelector;
 using Grasp.IndustryTrade.Controls.CMControls;
 

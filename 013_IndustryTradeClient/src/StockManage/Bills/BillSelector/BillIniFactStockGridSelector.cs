@@ -5,7 +5,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillsCalc;
-using ClientCommonLibrary.Bills.CalculatorDeclare;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

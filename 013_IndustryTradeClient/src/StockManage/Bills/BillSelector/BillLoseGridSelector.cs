@@ -11,7 +11,6 @@ using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using System.Xml.Linq;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Bills.BillResources;
 using Carpa;
 using Carpa.Collections.Context;
 using ClientCommonLibrary.Bills.BillsCalc;

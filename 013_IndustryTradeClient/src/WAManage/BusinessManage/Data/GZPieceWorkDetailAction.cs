@@ -16,7 +16,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.WAManage.BusinessManage.Data;
 using IndustryTradeServer.WAManage.BusinessManage.Data.Proxy;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Controls;
 
 
 namespace IndustryTradeClient.WAManage.BusinessManage.Data

@@ -1,6 +1,6 @@
 using Galbenia.Windows.Controls;
-using CMControls = Calmebex.IndustryTrade.Controls.CMControls;
-using GIT = Calmebex.IndustryTrade.Controls;
+using CMControls = Grasp.IndustryTrade.Controls.CMControls;
+using GIT = Grasp.IndustryTrade.Controls;
 namespace IndustryTradeClient.WAManage.BusinessManage.Setting {
     /// <summary>
     /// Binds the piece-work template screen: an upper grid of templates and a lower grid of the

@@ -1,6 +1,5 @@
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Grasp.IndustryTrade.BA;
 using Grasp.IndustryTrade.Controls.RichEditor;
 using System.Windows;
 using System.Windows.Controls.Primitives;

@@ -18,10 +18,8 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo {
     using System.Linq;
     using ClientCommonLibrary;
     using ClientCommonLibrary.Common;
-    using ClientCommonLibrary.Message;
     using IndustryTradeServer.WorkTable.BusinessManage.OABaseInfo.Proxy;
     using CommonClient.Message;
-    using ClientCommonLibrary.WorkTable.BusinessManage.BSParameterConfig;
     using CommonClient.Selector;
     using MessageBox = Galbenia.Windows.Common.MessageBox;
     /// <summary>

@@ -3,7 +3,6 @@ using Carpa.Net;
 using Carpa.Xml;
 using Galbenia.Windows.Controls;
 using Galbenia.Web;
-using Galbenia.Web.Imaging;
 using Galbenia.Windows.Gaml;
 
 using IndustryTradeServer.WorkTable.BusinessManage.OABaseInfo.Proxy;

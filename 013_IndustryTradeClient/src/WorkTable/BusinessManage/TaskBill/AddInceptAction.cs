@@ -6,6 +6,7 @@ using System.IO;
 using System.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Collections;
+using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Net;
 using Carpa.Net.Events;
 using Galbenia.Windows.Controls;

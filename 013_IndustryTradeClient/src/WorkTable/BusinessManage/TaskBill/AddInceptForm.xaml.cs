@@ -9,19 +9,14 @@ using Galbenia.Windows.Controls.Extensions;
 using Newtonsoft.Json.Linq;
 using SLVisifire.Charts;
 using IndustryTradeClient.SysMaintainManage.BusinessManage;
-using Proxy.CM;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.WAManage;
 using Proxy.IndustryTradeServer;
 using Galbenia.Windows.Controls.XiWa;
-using IndustryTradeClient.OverheadClient;
 using System.Windows.Browser;
 using Grasp.IndustryTrade.Controls.MultiFileUploadBox;
 using ClientCommonLibrary;
-using Common.Util;
-using Grasp.IndustryTrade.BA;
 using Grasp.IndustryTrade.Controls.RichEditor;
-using IndustryTradeClient.WarningManage;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.TaskBill
 {

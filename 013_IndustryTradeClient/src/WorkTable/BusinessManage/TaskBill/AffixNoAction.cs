@@ -4,7 +4,6 @@ using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using Carpa.Compile.EntitySql.ParamsClass;
 using ClientCommonLibrary.Common;
-using IndustryTradeServer.WorkTable.BusinessManage.Message.Proxy;
 using IndustryTradeServer.WorkTable.BusinessManage.TaskBill.Proxy;
 using Carpa.Net;
 using ClientCommonLibrary;

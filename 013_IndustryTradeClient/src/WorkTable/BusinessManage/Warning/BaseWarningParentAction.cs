@@ -6,10 +6,7 @@ using CommonClient.Common;
 using CommonClient.CommonBox;
 using CommonClient.Bills;
 using Grasp.IndustryTrade.Controls.CMControls;
-using CommonClient.PrintWords;
-using CommonClient.PrintTools;
 using ClientCommonLibrary.Common;
-using CommonClient.Panels;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.Warning
 {

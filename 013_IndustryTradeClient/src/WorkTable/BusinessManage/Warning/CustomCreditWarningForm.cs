@@ -3,7 +3,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Controls;
-using DataGridCommon;
 using System.Windows.Messaging;
 using System.Windows.Graphics;
 using Grasp.IndustryTrade.ClientCommonLibrary;

@@ -9,7 +9,6 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Warning
     using IndustryTradeClient.WorkTable.BusinessManage.Warning;
     using GRWHMonitor.Common;
     using Grasp.IndustryTrade.Controls;
-    using Industry;
     using Galbenia.Windows.Controls.Extensions.XiWa;
 
     /// <summary>

@@ -17,10 +17,6 @@ using Grasp.IndustryTrade.Controls;
 using CarpaControls = Galbenia.Windows.Controls;
 using CommonClient;
 using IndustryTradeServer.WorkTable.BusinessManage.Warning.Proxy;
-using ClientCommonLibrary.WorkTable.BuyManage;
-using IndustryTradeClient.WorkTable.BusinessManage.BasicBussManage;
-using IndustryTradeServer.Params;
-using IndustryTradeServer.WorkTable.Common.Params;
 namespace IndustryTradeClient.WorkTable.BusinessManage.Warning
 {
     /// <summary>

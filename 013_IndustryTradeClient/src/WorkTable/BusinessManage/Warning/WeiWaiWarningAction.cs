@@ -5,7 +5,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.Report;
-using IndustryTradeClient.WorkTable.BusinessManage.Price.ProductPriceFloat;
 using IndustryTradeServer.WorkTable.BusinessManage.Warning.Proxy;
 using System.Windows;
 using System.Windows.Controls;

@@ -77,6 +77,26 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 
 	public class CMMessageButton : Button { }
 
+	public class CMNumberColumn : NumberColumn { }
+
+	public class CMToolBar : HPanel { }
+
+	public class CMDatePanel : HPanel { }
+
+	public class CMNavigationBar1 : Control { }
+
+	public class CMMessagePanel : HPanel { }
+
+	public class CMXWColumnSelect : Control { }
+
+	/// <summary>
+	/// 显示网页的控件；这里不显示，只记着地址
+	/// </summary>
+	public class CMHtmlViewer : Control
+	{
+		public string Url { get; set; }
+	}
+
 	public class CMDateEdit : DateEdit
 	{
 		/// <summary>

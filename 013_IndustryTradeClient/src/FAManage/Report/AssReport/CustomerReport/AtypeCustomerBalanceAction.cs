@@ -5,17 +5,13 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
-using Calmebex.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
-using IndustryTradeServer.Proxy;
 using Carpa.Silverlight.IContract;
 using Carpa.Silverlight.ServiceKit;
 using Carpa.Silverlight.ServiceKit.Method;
 using Carpa.Silverlight.ServiceKit.Proxy;
-using IndustryTradeServer.FAManage.Report.AssReport.Enum;
-using CommonClient.Common.BasicSelector;
-using IndustryTradeServer.Common.Entities;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 

@@ -9,19 +9,19 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport {
         
         internal HiddenField queryParams;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMReportAction printAction;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMReportAction printAction;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnVoucher;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnVoucher;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnSummary;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnSummary;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
         
         internal Label unaccount;
         
@@ -33,24 +33,24 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport {
         
         internal Label lblCondition;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid grid;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
         
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         protected override void InitializeAction() {
             this.queryParams = this.GetControl<HiddenField>("queryParams");
-            this.btnPrint = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
-            this.printAction = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
-            this.btnRefresh = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnRefresh");
-            this.btnVoucher = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnVoucher");
-            this.btnSummary = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnSummary");
-            this.btnHelp = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnHelp");
-            this.btnClose = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
+            this.btnPrint = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
+            this.printAction = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
+            this.btnRefresh = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnRefresh");
+            this.btnVoucher = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnVoucher");
+            this.btnSummary = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnSummary");
+            this.btnHelp = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnHelp");
+            this.btnClose = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
             this.unaccount = this.GetControl<Label>("unaccount");
             this.accounted = this.GetControl<Label>("accounted");
             this.edtAtype = this.GetControl<XWSelectorEdit>("edtAtype");
             this.ddeMode = this.GetControl<DropDownEdit>("ddeMode");
             this.lblCondition = this.GetControl<Label>("lblCondition");
-            this.grid = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
+            this.grid = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
             AtypeCustomerDetailAction action = ((AtypeCustomerDetailAction)(this.Action));
             this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshClick);
             this.btnVoucher.Click += new System.EventHandler(action.btnVoucher_Click);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Server.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls.PageControl;
 using IndustryTradeServer;

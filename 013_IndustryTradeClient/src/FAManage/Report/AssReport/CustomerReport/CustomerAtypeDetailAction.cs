@@ -1,4 +1,3 @@
-using IndustryTradeClient.FA;
 using ClientCommonLibrary.Common;
 
 using Galbenia.Windows.Controls;

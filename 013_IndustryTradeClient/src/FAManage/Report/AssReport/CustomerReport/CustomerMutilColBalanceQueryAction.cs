@@ -8,17 +8,7 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient;
 using CommonClient.Common;
-using CommonClient.Route;
-using CommonClient.Services;
-using IndustryTradeClient.FAManage.Report.AssReport.DetailQuery2;
-using IndustryTradeClient.FAManage.Report.SubjectReport.DetailReport.Client;
-using IndustryTradeClient.FAManage.Report.SubjectReport.DetailReport.Server.Proxy;
-using IndustryTradeClient.FAManage.Report.SubjectReport.DetailReport.Server.ValueObjects;
-using IndustryTradeClient.FAManage.Report.SubjectReport.DetailReport.Server.ValueObjects.Models;
-using IndustryTradeClient.FAManage.Report.SubjectReport.DetailReport.Server.ValueObjects.Params;
-using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Client;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;
-using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.ValueObjects.Params;
 using Newtonsoft.Json;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport

@@ -7,22 +7,11 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls.Extensions;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.DataStruct;
-using ClientCommonLibrary.CommonForm;
 using IndustryTradeServer.FAManage;
 using IndustryTradeServer.FAManage.Report.Proxy;
-using IndustryTradeServer.FAManage.Report.AssReport.VoucherReport.Proxy;
-using IndustryTradeClient.FAManage.Report.AssReport.VoucherReport;
-using IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.ForeignBalance.Form;
-using IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.ThreeColBalance.Form;
-using IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.TwoColBalance.Form;
-using IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.DetailsAccount.Form;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;
-using ClientCommonLibrary.DataStruct.ReportData.FN;
 using CommonClient;
 using CommonServer;
-using CommonServer.CommonData.TABLE;
-using CommonClient.CommonControl;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
 {

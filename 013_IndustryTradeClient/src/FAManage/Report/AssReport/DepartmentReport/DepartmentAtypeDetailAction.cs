@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeServer.FAManage.Report.AssReport.Basic.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.DepartmentReport.Proxy;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.FAManage.Report.AssReport.Basic;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Common.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Browser;
 
-using IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport.Biz;
 using IndustryTradeServer.Biaoen.EnumType;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
@@ -14,7 +13,6 @@ using Galbenia.Windows.Controls;
 using Carpa.Net;
 using System.Collections.Generic;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeServer.Biaoen.Utils;
 using IndustryTradeClient.Common;
 using Grasp.IndustryTrade.Controls.Control;
 using System.Windows.Controls.Primitives;

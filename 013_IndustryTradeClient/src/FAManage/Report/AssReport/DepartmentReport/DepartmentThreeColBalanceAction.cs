@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using ClientCommonLibrary.MessageBox;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManage.Report.AssReport.Base;
-using IndustryTradeClient.FAManage.Report.AssReport.Query;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

@@ -9,19 +9,19 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport {
         
         internal HiddenField queryParams;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMReportAction printAction;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMReportAction printAction;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnQuery;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnQuery;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnRefresh;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnDetail;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnDetail;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
         
         internal DropDownEdit ddeMode;
         
@@ -31,23 +31,23 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport {
         
         internal Label lblCondition;
         
-        internal Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid grid;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
         
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         protected override void InitializeAction() {
             this.queryParams = this.GetControl<HiddenField>("queryParams");
-            this.btnPrint = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
-            this.printAction = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
-            this.btnQuery = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnQuery");
-            this.btnRefresh = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnRefresh");
-            this.btnDetail = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnDetail");
-            this.btnHelp = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnHelp");
-            this.btnClose = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
+            this.btnPrint = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton>("btnPrint");
+            this.printAction = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMReportAction>("printAction");
+            this.btnQuery = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnQuery");
+            this.btnRefresh = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnRefresh");
+            this.btnDetail = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnDetail");
+            this.btnHelp = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnHelp");
+            this.btnClose = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMToolButton>("btnClose");
             this.ddeMode = this.GetControl<DropDownEdit>("ddeMode");
             this.edtDtype = this.GetControl<XWSelectorEdit>("edtDtype");
             this.edtAtype = this.GetControl<XWSelectorEdit>("edtAtype");
             this.lblCondition = this.GetControl<Label>("lblCondition");
-            this.grid = this.GetControl<Calmebex.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
+            this.grid = this.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
             DepartmentThreeColBalanceAction action = ((DepartmentThreeColBalanceAction)(this.Action));
             this.btnQuery.Click += new System.EventHandler(action.DoBtnQueryClick);
             this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshClick);

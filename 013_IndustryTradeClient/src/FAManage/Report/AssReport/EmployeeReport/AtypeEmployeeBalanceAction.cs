@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using CommonClient.UI;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy;
-using IndustryTradeServer.FAManage.Accounting.Common.Proxy;
 using Grasp.IndustryTrade.Controls.Columns;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Common;

@@ -7,7 +7,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.ViewParam;
 using IndustryTradeClient.FAManage.Report.AssReport;
 using IndustryTradeClient.IndustryTradeDataService;
 using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy;

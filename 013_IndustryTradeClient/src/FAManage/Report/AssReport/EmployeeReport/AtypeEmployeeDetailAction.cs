@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Browser;
 
-using IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.Biz;
 using IndustryTradeServer.Biaoen.EnumType;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;

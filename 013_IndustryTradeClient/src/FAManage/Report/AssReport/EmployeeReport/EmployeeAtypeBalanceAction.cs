@@ -3,11 +3,8 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManageData.ClientStringResources;
-using IndustryTradeClient.LocalDatabase;
 using IndustryTradeServer.FAManage.Report.AssReport;
 using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy;
-using IndustryTradeServer.FAManage.Utility;
 using System.Windows;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport

@@ -11,7 +11,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls.XiWa.Print.ManagementReports;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using ClientCommonLibrary.BookInfo;
 using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy;
 using IndustryTradeServer.FAManage.Report.Proxy;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CommonClient.UI;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;

@@ -6,7 +6,6 @@ using IndustryTradeClient.Common;
 using IndustryTradeServer.FAManage.Report;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 using System;
-using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Request;
 using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport

@@ -4,11 +4,8 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using IndustryTradeClient.FAManage.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.CMControls.BaseInfo;
 using Galbenia.Windows.Tools;
-using IndustryTradeClient.CMControls.MainForm;
 using IndustryTradeClient.CMControls.Editor;
-using Proxy_Silverlight.FAManage;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
 {

@@ -9,7 +9,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using ClientCommonLibrary.BookInfo;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows.Controls.Extensions;
 using System.Windows.Browser;

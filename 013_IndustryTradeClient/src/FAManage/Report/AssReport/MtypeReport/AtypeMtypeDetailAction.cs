@@ -2,20 +2,15 @@ using System;
 using System.Collections.Generic;
 
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeServer.FAManage.Report.AssReport.Basic.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.FAManage.Report.AssReport.Basic;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Common.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using System.Windows.Browser;
-using IndustryTradeServer.ModelDefine.DataModels;
-using Proxy.IndustryTradeServer.XWZB;
-using IndustryTradeServer.ModelDefine.BusinessModels;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport

@@ -10,13 +10,10 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.StringTemplate;
-using Grasp.Core.Windows.XmlControls;
 using Galbenia.Windows.Data;   //Export
 
-using IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.ServiceReference;
 using System.Collections.Generic;
 using Galbenia.Windows.Common;
-using CommonClient.Common.SampleInfoQuery;
 using CommonClient.CommonBox;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient;

@@ -9,7 +9,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Reports;
 using Galbenia.Windows.Browser.Service;
 
-using ClientCommonLibrary.ViewParam;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeClient.FAManage.Report.AssReport.MtypeReport;
 using IndustryTradeClient.IndustryTradeDataService;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
-using IndustryTradeClient.InterFaces;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 

@@ -2,7 +2,7 @@ using System;
 using Carpa.Silverlight.Actions;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Calmebex.IndustryTrade.Controls.CMControls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using CommonLibrary;
 using Galbenia.Windows.Controls.Primitives;
 

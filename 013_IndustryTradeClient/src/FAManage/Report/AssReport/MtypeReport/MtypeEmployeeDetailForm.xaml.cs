@@ -10,7 +10,6 @@ using Grasp.IndustryTrade.SLForm.Base;
 using Grasp.IndustryTrade.SLForm.Common;
 using DataModel.Client;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.SLForm.ViewModel;
 using ClientCommonLibrary.Helper;
 using Proxy.CommonServer.Return;
 using ClientCommonLibrary.Helper.UI;

@@ -3,14 +3,10 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.FAManageData.ClientStringResources;
-using IndustryTradeClient.LocalDatabase;
 using IndustryTradeServer.FAManage.Report.AssReport;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
-using IndustryTradeServer.FAManage.Utility;
 using System.Windows;
 using Carpa.Collections;
-using IndustryTradeServer.FAModel;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using IndustryTradeClient.FAManage.Report.AssReport.Proxy;
-using IndustryTradeClient.FAManage.Report.AssReport.Shared.Common.Action;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
 

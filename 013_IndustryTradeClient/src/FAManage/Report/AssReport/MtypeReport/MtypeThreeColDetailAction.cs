@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.LocalDatabase;
 using IndustryTradeServer.FAManage.Report.AssReport;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
-using IndustryTradeServer.FAManage.Utility;
 using IndustryTradeClient.FAManage.Common;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport

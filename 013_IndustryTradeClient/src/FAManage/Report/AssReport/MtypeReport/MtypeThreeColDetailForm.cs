@@ -2,19 +2,10 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using Grasp.IndustryTrade.ClientCommon;
-using Grasp.IndustryTrade.ClientCommon.ClientModel;
-using IndustryTradeClient.CommonServer;
-using Grasp.IndustryTrade.ClientCommon.DataModel;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.GeneralManage.GeneralForm;
-using Grasp.IndustryTrade.Utils;
 using Carpa.Silverlight.Json;
-using Grasp.IndustryTrade.ClientCommon.ClientCommonDataModel;
 using Grasp.IndustryTrade.Controls.Wrappers;
-using Grasp.IndustryTrade.ClientCommon.Factory;
-using Grasp.IndustryTrade.ClientCommon.Wrappers;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
 {

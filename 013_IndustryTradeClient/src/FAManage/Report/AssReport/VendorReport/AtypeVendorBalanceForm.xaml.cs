@@ -2,16 +2,13 @@ using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
 using IndustryTradeClient.CN.ViewModel;
-using IndustryTradeClient.FAManage.FAManage.Rpt.Vendor.VendorQueryCondition;
 using Grasp.IndustryTrade.Controls;
-using IndustryTradeClient.FAManage.FAManage.Rpt.Atype.AtypeQueryCondition;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Silverlight.Report.Action;
 using Carpa.Silverlight.Report;
 using System.Windows.Browser;
 using IndustryTradeClient.FAMange.FAManage.Report;
 using Carpa.Silverlight.SoftBus;
-using IndustryTradeClient.FAManage.FAManage.Rpt.ReportBase;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
 {

@@ -6,8 +6,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy;
 using Galbenia.Windows.Common;
-using IndustryTradeClient.FAManage.Report.AssReport.Proxy;
-using IndustryTradeClient.FAManage.Report.AssReport.Shared.Common.Action;
 using IndustryTradeServer.FAManage.Report.AssReport;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport

@@ -6,8 +6,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.FAManage.Report.AssReport.Proxy;
-using IndustryTradeClient.FAManage.Report.AssReport.Shared.Common.Action;
 using IndustryTradeServer.FAManage.Report.AssReport;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;

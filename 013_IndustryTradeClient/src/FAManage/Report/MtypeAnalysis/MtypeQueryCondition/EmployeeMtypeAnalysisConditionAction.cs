@@ -1,6 +1,4 @@
-using ClientCommonLibrary.C1Controls;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.ExpressionJudge;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

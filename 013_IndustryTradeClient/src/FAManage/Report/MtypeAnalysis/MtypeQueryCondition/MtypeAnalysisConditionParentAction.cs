@@ -4,15 +4,12 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.FAManage.Reageo;
 using Carpa.Common;
 using Grasp.IndustryTrade.Controls.Forms.Picker;
 using Grasp.IndustryTrade.Controls.Services;
-using IndustryTradeClient.Reageo;
 using IndustryTradeServer.FAManage.Report.MtypeAnalysis.MtypeQueryCondition.Proxy;
 using Galbenia.Windows.Controls.Extensions;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.BaseManage.ColSet;
 namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition
 {
     /// <summary>

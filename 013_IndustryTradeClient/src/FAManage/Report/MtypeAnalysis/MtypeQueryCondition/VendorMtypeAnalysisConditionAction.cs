@@ -5,7 +5,6 @@ namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition
     using Carpa.Collections;
 
 
-    using ClientCommonLibrary.FAManage.Report.MtypeAnalysis.MtypeQueryCondition;
     using IndustryTradeClient.FAManage.Common;
     using IndustryTradeServer.FAManage.Report.MtypeAnalysis.MtypeQueryCondition.Proxy;
     using Galbenia.Windows.Controls;

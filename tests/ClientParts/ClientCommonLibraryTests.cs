@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using Carpa.Collections;
+using ClientCommonLibrary.Common;
+using Grasp.IndustryTrade.Controls.CMControls;
+using Xunit;
+
+namespace Tests.ClientParts
+{
+	public class ClientCommonLibraryTests
+	{
+		// A query page's condition label: the period first, hidden-label text before the captioned items.
+		[Fact]
+		public void QueryConditionLabelPutsPeriodFirst()
+		{
+			List<QueryFields> fields = new List<QueryFields>
+			{
+				new QueryFields { labelQueryType = LabelQueryType.Standard, label = "仓库", value = "001", text = "A" },
+				new QueryFields { labelQueryType = LabelQueryType.HideLabel, text = "X" },
+				new QueryFields { labelQueryType = LabelQueryType.BeginDate, text = "B" },
+				new QueryFields { labelQueryType = LabelQueryType.EndDate, text = "E" },
+				new QueryFields { labelQueryType = LabelQueryType.Standard, label = "客户", value = CommonFunc.DefaultTypeValue, text = "all" },
+			};
+
+			Assert.Equal("B--E  X  仓库：A", CommonFunc.GetQueryCond(fields));
+		}
+
+		// Printed amounts in capitals: the print job calls GetUpper with the amount alone.
+		[Fact]
+		public void AmountInCapitalsDropsZeroPlaces()
+		{
+			Assert.StartsWith("壹仟零伍元伍角", Func.GetUpper(1005.5m));
+			Assert.Equal("负壹拾元整", Func.GetUpper(-10m));
+		}
+
+		// Bill calculators ask whether a column is one of several by name.
+		[Fact]
+		public void CheckExistsTakesTheNamesAsArguments()
+		{
+			Assert.True(AppUtils.CheckExists("pfullname", "pusercode", "pfullname"));
+			Assert.False(AppUtils.CheckExists("ptypeid", "pusercode", "pfullname"));
+		}
+
+		// A plug-in's bill hook, registered for its vchtype, takes over the formulas it names; other bills keep their own.
+		[Fact]
+		public void BillHookTakesOverFormulaOfItsBillOnly()
+		{
+			HashObject row = new HashObject();
+			row["vchtype"] = 11;
+			row["typename"] = typeof(QtyFormulaHook).AssemblyQualifiedName;
+			GlobalStaticParams.IniAllBillHook(new Carpa.Collections.ArrayList { row });
+
+			Assert.True(HookObject.HookBillFormulaTakeOverControl(11, 0, null, "qty"));
+			Assert.False(HookObject.HookBillFormulaTakeOverControl(11, 0, null, "price"));
+			Assert.False(HookObject.HookBillFormulaTakeOverControl(34, 0, null, "qty"));
+		}
+	}
+
+	public class QtyFormulaHook
+	{
+		public bool HookBillFormulaTakeOverControl(int billType, CMXWGrid grid, string columnName)
+		{
+			return columnName == "qty";
+		}
+	}
+}
