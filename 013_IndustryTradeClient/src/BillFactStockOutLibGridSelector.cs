@@ -5,11 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
-using Carpa.Data;
 using Carpa.Silverlight;
-using Galbenia.Windows.Forms;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient;

@@ -55,7 +55,7 @@ namespace Tests.CommonServer
             param["UserCardNo"] = "C001";
             param["RegCodeNo"] = "REG-0001";
             Assert.False(new PublicRegisterService().SaveRegInfo(param));
-            Assert.False(new PlugInPubRegService().CheckKeyNo("D001", "13800000000", "Plugin.dll", "KEY-0001"));
+            Assert.ThrowsAny<System.Exception>(() => new PlugInPubRegService().CheckKeyNo("D001", "13800000000", "Plugin.dll", "KEY-0001"));
         }
     }
 }

@@ -91,6 +91,8 @@ namespace Galbenia.Windows.Controls
 		public Form Form { get; private set; }
 
 		public bool FocusNext { get; set; }
+
+		public object Tag { get; set; }
 	}
 
 	public class SelectorEnterPressEventArgs : EnterPressEventArgs
@@ -118,13 +120,21 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public void RaiseButtonClick()
 		{
-			if (IsEnabled && IsReadOnly == false && ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs());
+			if (IsEnabled == false || IsReadOnly) return;
+
+			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs());
+
+			OnButtonClick();
 		}
+
+		protected virtual void OnButtonClick() { }
 	}
 
 	public class SelectorEdit : ButtonEdit
 	{
 		private IHashObject selectorPageParams = new HashObject();
+
+		private XWSelector selector;
 
 		/// <summary>
 		/// 打开选择器时传给它的参数
@@ -132,6 +142,47 @@ namespace Galbenia.Windows.Controls
 		public IHashObject SelectorPageParams
 		{
 			get { return selectorPageParams; }
+			set { selectorPageParams = value ?? new HashObject(); }
+		}
+
+		/// <summary>
+		/// 按钮和回车交给的选择器（gaml 中以 XWSelectorManager 注册的名称给出）
+		/// </summary>
+		public XWSelector Selector
+		{
+			get { return selector; }
+			set
+			{
+				selector = value;
+
+				if (value != null) value.Attach(this, null);
+			}
+		}
+
+		/// <summary>
+		/// 显示文本写入的数据字段
+		/// </summary>
+		public string DisplayField { get; set; }
+
+		/// <summary>
+		/// 上次选定后用户改过文本
+		/// </summary>
+		public bool IsTextChanged { get; set; }
+
+		public override string Text
+		{
+			get { return base.Text; }
+			set
+			{
+				base.Text = value;
+
+				IsTextChanged = true;
+			}
+		}
+
+		protected override void OnButtonClick()
+		{
+			if (selector != null) selector.ButtonClick();
 		}
 
 		public event EventHandler<SelectorInitEventArgs> SelectorInit;
@@ -142,7 +193,11 @@ namespace Galbenia.Windows.Controls
 
 		protected override void OnEnterPress()
 		{
-			if (EnterPress != null) EnterPress(this, new SelectorEnterPressEventArgs(this));
+			SelectorEnterPressEventArgs e = new SelectorEnterPressEventArgs(this);
+
+			if (EnterPress != null) EnterPress(this, e);
+
+			if (selector != null && e.Cancel == false) selector.EnterPress(e);
 		}
 
 		/// <summary>
@@ -164,7 +219,14 @@ namespace Galbenia.Windows.Controls
 		{
 			Value = value;
 
-			if (SelectorSelected != null) SelectorSelected(this, new SelectorSelectedEventArgs(this, selectorForm));
+			RaiseSelectorSelected(new SelectorSelectedEventArgs(this, selectorForm));
+		}
+
+		internal void RaiseSelectorSelected(SelectorSelectedEventArgs e)
+		{
+			IsTextChanged = false;
+
+			if (SelectorSelected != null) SelectorSelected(this, e);
 		}
 	}
 

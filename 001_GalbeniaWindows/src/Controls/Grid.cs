@@ -213,6 +213,22 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public int DisplayIndex { get; set; }
 
+		private XWSelector selector;
+
+		/// <summary>
+		/// 单元格的选择器（gaml 中以 XWSelectorManager 注册的名称给出）；其 OwningEdit 是单元格的编辑框
+		/// </summary>
+		public XWSelector Selector
+		{
+			get { return selector; }
+			set
+			{
+				selector = value;
+
+				if (value != null) value.Attach(new SelectorEdit(), this);
+			}
+		}
+
 		/// <summary>
 		/// 所在的列组（多层表头），顶层的列为 null
 		/// </summary>

@@ -18,19 +18,6 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
-	/// 选择器：gaml 中的选择器名称 → 选择器的类型
-	/// </summary>
-	public static class XWSelectorManager
-	{
-		private static readonly Dictionary<string, Type> selectors = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
-
-		public static void RegisterSelector(string name, Type selectorType)
-		{
-			selectors[name] = selectorType;
-		}
-	}
-
-	/// <summary>
 	/// 主窗体的菜单条
 	/// </summary>
 	public class MenuBar : Control

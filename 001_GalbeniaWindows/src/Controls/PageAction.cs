@@ -38,9 +38,12 @@ namespace Galbenia.Windows.Controls
 		protected abstract Form PageForm { get; }
 
 		/// <summary>
-		/// 页面的服务
+		/// 页面的服务；没有服务的页面（只在客户端）为 null
 		/// </summary>
-		protected abstract PageServiceProxy PageService { get; }
+		protected virtual PageServiceProxy PageService
+		{
+			get { return null; }
+		}
 
 		public IHashObject PageParams
 		{
@@ -83,19 +86,19 @@ namespace Galbenia.Windows.Controls
 
 		void IFormAction.OpenPage()
 		{
-			serverContext = new ServerContext(PageService.OpenPage(PageParams));
+			if (PageService != null) serverContext = new ServerContext(PageService.OpenPage(PageParams));
 
 			Initialize();
 		}
 	}
 
-	public abstract class PageAction<TForm, TService> : PageAction
+	/// <summary>
+	/// 只在客户端的页面：没有服务器端服务
+	/// </summary>
+	public abstract class PageAction<TForm> : PageAction
 		where TForm : Form
-		where TService : PageServiceProxy, new()
 	{
 		private TForm form;
-
-		private TService service;
 
 		protected PageAction()
 		{ }
@@ -120,21 +123,6 @@ namespace Galbenia.Windows.Controls
 			get { return Form; }
 		}
 
-		public TService Service
-		{
-			get
-			{
-				if (service == null) service = new TService();
-
-				return service;
-			}
-		}
-
-		protected override PageServiceProxy PageService
-		{
-			get { return Service; }
-		}
-
 		private void SetForm(TForm value)
 		{
 			form = value;
@@ -151,6 +139,38 @@ namespace Galbenia.Windows.Controls
 			GamlFileAttribute file = (GamlFileAttribute)Attribute.GetCustomAttribute(GetType(), typeof(GamlFileAttribute)) ?? (GamlFileAttribute)Attribute.GetCustomAttribute(typeof(TForm), typeof(GamlFileAttribute));
 
 			return GamlReader.LoadForm<TForm>(file != null ? file.Path : GamlReader.GetDefaultPath(GetType()));
+		}
+	}
+
+	/// <summary>
+	/// 有服务器端服务的页面；TService 是具体的代理类型时由动作创建
+	/// </summary>
+	public abstract class PageAction<TForm, TService> : PageAction<TForm>
+		where TForm : Form
+		where TService : PageServiceProxy
+	{
+		private TService service;
+
+		protected PageAction()
+		{ }
+
+		protected PageAction(TForm form)
+			: base(form)
+		{ }
+
+		public TService Service
+		{
+			get
+			{
+				if (service == null) service = Activator.CreateInstance<TService>();
+
+				return service;
+			}
+		}
+
+		protected override PageServiceProxy PageService
+		{
+			get { return Service; }
 		}
 	}
 }

@@ -21,6 +21,8 @@ namespace Galbenia.Windows.Gaml
 			{
 				if (propertyType == typeof(Type)) return Type.GetType(value, true);
 
+				if (typeof(Galbenia.Windows.Controls.XWSelector).IsAssignableFrom(propertyType)) return Galbenia.Windows.Controls.XWSelectorManager.CreateSelector(value);
+
 				TypeConverter converter = TypeDescriptor.GetConverter(propertyType);
 
 				if (converter != null && converter.CanConvertFrom(typeof(string)) && propertyType.IsPrimitive == false && propertyType.IsEnum == false)

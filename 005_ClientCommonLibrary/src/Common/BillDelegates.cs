@@ -93,4 +93,34 @@ namespace ClientCommonLibrary.Common
 	{
 		IHashObject SelectorPageParams(XWSelectorColumn column, XWSelectorEdit edit);
 	}
+
+	/// <summary>
+	/// 批量消息处理完成: the button the user answered with.
+	/// </summary>
+	public delegate void BatchMessageHandler(TMessageResult result);
+
+	/// <summary>
+	/// 新增完成
+	/// </summary>
+	public delegate void AfterAddEventHandler();
+
+	/// <summary>
+	/// 单据管理: saves, audits or deletes a bill without opening it (BillManage picks one per vchtype,
+	/// or a plug-in's for its own vchtypes).
+	/// </summary>
+	public interface IBillManage
+	{
+		TBillProcessType BillProcessType { get; set; }
+		void Process(BillProcessHanlder OnProcess);
+	}
+
+	/// <summary>
+	/// 单据选择完成: the chosen bills (VchCode, SelectList ...).
+	/// </summary>
+	public delegate void BillSelectedEventHandler(IHashObject result);
+
+	/// <summary>
+	/// 单据加载完成: the state the load ended in.
+	/// </summary>
+	public delegate void BillLoadHanlder(TBillLoadState loadState);
 }

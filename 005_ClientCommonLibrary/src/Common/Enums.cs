@@ -1886,6 +1886,23 @@ namespace ClientCommonLibrary.Common
 	}
 
 	/// <summary>
+	/// The button a message box was answered with.
+	/// </summary>
+	public enum TMessageResult
+	{
+		firstbutton,
+		Yes,
+		OK,
+		Cancel,
+		YES,
+		NO,
+		Ok,
+		mrNone,
+		mrYes,
+		message_onSelectedYes
+	}
+
+	/// <summary>
 	/// The result of settling a bill.
 	/// </summary>
 	public enum TBillSettleState

@@ -49,6 +49,17 @@ namespace ClientCommonLibrary.Common
 		}
 
 		/// <summary>
+		/// 插件单据管理: the bill manager a plug-in registers for its vchtype (GlobalStaticParams.IniAllBillManage),
+		/// made for the bill, or null.
+		/// </summary>
+		public static IBillManage GetPluginBillManage(int vchtype, int vchcode)
+		{
+			string typeName = GlobalStaticParams.GetPluginBillManageTypeName(vchtype);
+			Type type = string.IsNullOrEmpty(typeName) ? null : Type.GetType(typeName);
+			return type == null ? null : Activator.CreateInstance(type, vchtype, vchcode) as IBillManage;
+		}
+
+		/// <summary>
 		/// 公式接管: true when a hook of the bill takes over the formula of the column.
 		/// </summary>
 		public static bool HookBillFormulaTakeOverControl(int vchtype, int billType, CMXWGrid grid, string columnName)

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Carpa.Client.Entry.Page;
 using Carpa.Collections;
 using Carpa.Common;
-using Carpa.Data;
 using Carpa.Net;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;

@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
-using ClientCommonLibrary.Security;
 using ClientCommonLibrary;
 using Carpa.Common;
 using CommonServer.BaseTypeInfo.Proxy;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using Carpa.Common;
 using Carpa.Collections;
-using Carpa.Silverlight.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

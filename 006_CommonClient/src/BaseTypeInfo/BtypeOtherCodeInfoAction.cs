@@ -7,7 +7,6 @@ using System.Text;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using Carpa.Data;
 using CommonClient.BaseTypeInfo;
 using CommonClient.Message;
 using CommonClient.Selector;
@@ -16,7 +15,6 @@ using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Controls;
 using Carpa.Net;
 using CommonServer.BaseTypeInfo.Proxy;
-using Carpa.Collections.Generic;
 using CommonClient.Report;
 using System.Collections;
 

@@ -8,19 +8,13 @@ using System.Linq;
 
 using ClientCommonLibrary.Common;
 using Carpa.Common;
-using Carpa.Common.Data;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Remoting;
-using Galbenia.Windows.Drawing;
 using Galbenia.Windows.Common;
 using Carpa.Net;
 
-using FJ.Core;
 
-using Carpa.ServiceModel;
 
 using System.ServiceModel;
 using CommonServer.BaseTypeInfo.Proxy;

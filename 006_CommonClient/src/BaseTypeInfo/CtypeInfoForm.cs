@@ -8,7 +8,6 @@ using Galbenia.Windows;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using CommonServer.BaseTypeInfo.Proxy;
-using Carpa.CodeRule;
 
 
 

@@ -4,7 +4,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Net;
-using Carpa.Attributes;
 using Carpa.Collections;
 using CommonServer.BaseTypeInfo.Proxy;
 using ClientCommonLibrary.Common;

@@ -2,7 +2,6 @@
 
 using System;
 using System.ComponentModel;
-using Carpa.Runtime;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

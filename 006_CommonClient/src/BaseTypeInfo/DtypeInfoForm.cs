@@ -6,12 +6,9 @@ using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows;
 using Carpa.Collections;
-using Carpa.Data.Model.Query;
 using Carpa.Net;
 using ClientCommonLibrary.Common;
 using CommonServer.BaseTypeInfo.Proxy;
-using Carpa.CodeRule;
-using Carpa.Data.Model;
 using System;
 
 

@@ -5,8 +5,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary;
-using Carpa.Grid;
-using Carpa.Collections.Filter;
 
 namespace CommonClient.BaseTypeInfo
 {

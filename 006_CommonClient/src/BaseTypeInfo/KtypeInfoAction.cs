@@ -1,6 +1,5 @@
 using System;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Client.Common;
 using Galbenia.Windows.Controls;
 using CommonServer.BaseTypeInfo;
 using ClientCommonLibrary.Common;

@@ -7,8 +7,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows;
 using Carpa.Net;
 using Carpa.Common;
-using Grasp.IndustryTrade.Common;
-using Galbenia.Windows.Resources;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
 

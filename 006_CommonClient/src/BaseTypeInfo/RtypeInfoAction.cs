@@ -1,5 +1,4 @@
 using System;
-using Carpa.Client;
 using Carpa.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;

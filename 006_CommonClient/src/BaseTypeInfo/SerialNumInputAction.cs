@@ -5,8 +5,6 @@ using System.Text;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using Carpa.Data;
-using Carpa.Act;
 using Carpa.Collections;
 using CommonClient.Message;
 

@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Globalization;
 using Galbenia.Windows;
-using Galbenia.Windows.Actions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

@@ -1,7 +1,6 @@
 using Galbenia.Windows.Controls;
 using CommonServer.BaseTypeInfo.Proxy;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Graphics;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Carpa.Net;

@@ -4,7 +4,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Carpa.Net;
-using Grasp.IndustryTrade.Controls.RefComboBoxClient;
 using ClientCommonLibrary.Common;
 using Carpa.Common;
 

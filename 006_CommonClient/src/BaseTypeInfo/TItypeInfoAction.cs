@@ -4,7 +4,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.GcmTree;
 using ClientCommonLibrary.Common;
 using CommonServer.BaseTypeInfo.Proxy;
 using Control = Galbenia.Windows.Controls.Control;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Carpa.Linq;
 using Carpa.Collections;
 
 namespace CommonClient.BaseTypeInfo {

@@ -6,10 +6,7 @@ using System.Collections.Generic;
 
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Rtti;
-using Carpa.Reflection;
 using Carpa.Common;
-using Carpa.Linq;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

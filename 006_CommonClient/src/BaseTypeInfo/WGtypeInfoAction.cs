@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Carpa.Collections.Generic;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;

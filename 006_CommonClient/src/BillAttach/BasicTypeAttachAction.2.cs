@@ -1,11 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using Carpa.Collections;
-using Carpa.Collections.Generic;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Data;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows;
 using CommonServer.BillAttach.Proxy;

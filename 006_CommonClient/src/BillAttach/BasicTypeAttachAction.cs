@@ -16,8 +16,6 @@ using System.Threading;
 using System.Windows.Browser;
 using Galbenia.Windows.Gaml;
 using System.Net;
-using Galbenia.Windows.Controls.XiWa;
-using Carpa.Controls.Core;
 
 namespace CommonClient.BillAttach
 {

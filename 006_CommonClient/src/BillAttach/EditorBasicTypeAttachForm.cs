@@ -11,7 +11,6 @@ using Carpa.Collections;
 using System.Collections.Generic;
 using Carpa.Net;
 using CommonServer.BillAttach.Proxy;
-using Galbenia.Windows.Forms;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 

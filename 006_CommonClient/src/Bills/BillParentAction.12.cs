@@ -4,25 +4,19 @@ using System.Linq;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Bills.Common;
-using Galbenia.Windows.Controls.XiWa;
 using CommonServer.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Common;
 using System.ServiceModel;
 using System.Windows.Controls;
-using Galbenia.Windows.Controls.Extensions.CodeFirst;
 using System.Windows.Controls.Primitives;
-using Grasp.IndustryTrade.Controls.Common;
-using Carpa.Data;
 using System.Windows;
-using Carpa.Data.Sql;
 using Carpa.Collections;
 using System.Data.SqlClient;
 using CommonServer;
 using ClientCommonLibrary;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Common;
-using Carpa.Silverlight.Utility;
 using CommonClient.Bills.BillSelector;
 
 namespace CommonClient.Bills

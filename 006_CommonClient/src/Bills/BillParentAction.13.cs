@@ -1,13 +1,9 @@
-using System.Windows.Automation;
 using ClientCommonLibrary.Common;
 using Carpa.Silverlight;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Silverlight.Utils;
-using Carpa.Bills.DataStructure;
 using CommonClient.Bills.BillSelector;
 using CommonServer.Bills.Proxy;
-using Carpa.Bills.Xml;
 using Galbenia.Windows.Controls;
 
 namespace CommonClient.Bills

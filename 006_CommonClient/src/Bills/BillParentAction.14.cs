@@ -1,21 +1,14 @@
 using System.IO.IsolatedStorage;
+using Carpa.Utility;
 using System.Windows;
 using System.Windows.Browser;
-using Carpa.Silverlight.Compression;
-using Carpa.Silverlight.HyperlinkTools;
-using Carpa.Utility;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.Formats;
 using CommonClient.Bills.BillSelector;
 using ClientCommonLibrary.Common;
 using CommonServer.Bills.Proxy;
-using FJ.Core;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Galbenia.Windows.Controls.XiWa;
-using Galbenia.Windows.Controls.XiWa.Callouts;
-using Galbenia.Windows.Controls.XiWa.WebBrowser;
 using CommonClient;
 using CommonClient.Common;
 

@@ -4,17 +4,9 @@ using System.Windows.Browser;
 using CommonClient.Bills.BillSelector;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Controls;
-using Galbenia.Windows.Controls.XiWa;
-using Proxy.CommonServer;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills;
-using Grasp.IndustryTrade.Controls.CMControls.CMCommonBrowse;
-using Grasp.IndustryTrade.Controls.CMControls.Argument;
 using ClientCommonLibrary.Common;
-using Grasp.IndustryTrade.Controls.CMControls.CMPrint;
-using Grasp.IndustryTrade.Controls.CMControls.CMPictureAdd;
-using Galbenia.Windows.Controls.Interface;
 using CommonServer.Bills.Proxy;
 
 namespace CommonClient.Bills

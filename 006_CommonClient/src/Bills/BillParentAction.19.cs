@@ -18,7 +18,6 @@ using Carpa.Silverlight;
 using CommonClient.Selector;
 using CommonClient.CostCalculate;
 using CommonClient.Bills.BillSelector;
-using Carpa.Text;
 
 namespace CommonClient.Bills
 {

@@ -5,10 +5,8 @@ using System.Xml.Serialization;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Common;
 using Carpa.Collections;
-using Galbenia.Windows.Common.Printing;
 using CommonServer.Bills.Proxy;
 using ClientCommonLibrary.Common;
 

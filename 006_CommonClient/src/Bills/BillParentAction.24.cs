@@ -5,11 +5,9 @@ using System.Windows.Controls;
 
 using Galbenia.Windows;
 using Carpa.Collections;
-using Carpa.Silverlight.Support; 
 using Galbenia.Windows.Controls;
 
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Security;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills.BillSelector;

@@ -12,7 +12,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls.ToolTips;
 using CommonServer.Bills.Proxy;
 using Carpa.Collections;
-using Carpa.Validates;
 using System.Windows.Browser;
 
 using ClientCommonLibrary.Common;

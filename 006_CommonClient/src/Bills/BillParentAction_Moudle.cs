@@ -3,7 +3,6 @@ namespace CommonClient.Bills
     using Carpa.Collections;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
-    using Galbenia.Windows.Controls.XiWa;
     using ClientCommonLibrary.Bills.Common;
     using ClientCommonLibrary.Common;
     using CommonClient.Bills.BillSelector;

@@ -8,7 +8,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Carpa.Silverlight;
 using System.Windows;
-using Galbenia.Windows.Controls.XiWa;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.CostCalculate;

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.ServiceModel;
-using FJ.Core;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonServer.Common;
 using CommonServer.Common.Proxy;
-using ClientCommonLibrary.Report;
 
 
 namespace CommonClient.Common

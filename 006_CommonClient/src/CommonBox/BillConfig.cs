@@ -5,7 +5,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using CommonServer.CommonBox.Proxy;
-using Carpa.Grid.MetaData;
 using ClientCommonLibrary.Common;
 using System.Collections;
 

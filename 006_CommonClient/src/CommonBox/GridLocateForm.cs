@@ -1,4 +1,3 @@
-using Grasp.IndustryTrade.Resources;
 using Galbenia.Windows.Controls;
 
 namespace CommonClient.CommonBox

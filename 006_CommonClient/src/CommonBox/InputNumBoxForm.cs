@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Carpa.Client;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -6,7 +6,6 @@ using Carpa.Collections;
 using System.Windows.Controls;
 using CommonClient.Selector;
 using System.Windows;
-using Galbenia.Windows.Controls.PagedGrid;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.CommonBox

@@ -3,11 +3,8 @@ namespace CommonClient.CostCalculate
     using System;
     using System.ComponentModel;
     using System.Windows.Controls;
-    using Carpa.Application;
-    using Carpa.Extensions;
     using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Controls.XiWa;
     using CarpaControls = Galbenia.Windows.Controls;
     using FJ.Core;
     using FJEnums = FJ.Core;

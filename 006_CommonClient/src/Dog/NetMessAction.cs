@@ -1,8 +1,6 @@
 using System;
-using Carpa.Act;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
-using Carpa.Data;
 
 namespace CommonClient.Dog
 {

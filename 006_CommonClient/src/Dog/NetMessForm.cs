@@ -1,4 +1,3 @@
-using Carpa.Act;
 using Galbenia.Windows.Controls;
 
 namespace CommonClient.Dog

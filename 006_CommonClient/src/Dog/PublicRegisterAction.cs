@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CommonClient.Base;
 using Galbenia.Windows.Controls;
 using CommonServer.Dog;
 using Carpa.Collections;

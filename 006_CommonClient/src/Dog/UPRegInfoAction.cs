@@ -8,7 +8,6 @@ using Galbenia.Windows.Controls;
 using CommonClient.Dog;
 using CommonClient.Common;
 using CommonServer.Dog.Proxy;
-using Carpa.Json.Net;
 using Carpa.Net;
 using Carpa.Collections;
 using Galbenia.Windows.Common;

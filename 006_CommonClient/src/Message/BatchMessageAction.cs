@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
-using CommonClient.Base;
-using Carpa.Data;
 using CommonServer.Message.Proxy;
 using ClientCommonLibrary.Common;
 

@@ -12,7 +12,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using CommonServer.PlugIn.Proxy;
 using Galbenia.Windows;
 using System.Windows.Threading;
-using Carpa.Net.Extensions;
 
 namespace CommonClient.PlugIn
 {

@@ -11,7 +11,6 @@ using CommonServer.PtypeBatchPrint.Proxy;
 using Grasp.IndustryTrade.Controls;
 using Carpa.Collections;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CMControls.CMEnums;
 using ClientCommonLibrary.Bills.Common;
 using System.Windows.Controls;
 

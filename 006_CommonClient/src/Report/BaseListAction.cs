@@ -10,7 +10,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Galbenia.Windows.Controls.XiWa;
 
 namespace CommonClient.Report
 {

@@ -9,7 +9,6 @@ namespace CommonClient.Report {
     using CommonClient.CostCalculate;
     using ClientCommonLibrary.Common;
     using System.Collections.Generic;
-    using Carpa.Client.Business;
     using CommonServer.Report.Proxy;
     using ClientCommonLibrary.Bills.Common;
     using Grasp.IndustryTrade.Controls.CMControls;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using Carpa.Silverlight.Common;
 using ClientCommonLibrary.Common;
 using System.Windows.Input;
 using Carpa.Collections;

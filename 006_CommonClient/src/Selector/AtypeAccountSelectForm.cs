@@ -1,6 +1,5 @@
 namespace CommonClient.Selector
 {
-    using Carpa.Runtime;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Gaml;
     using System;

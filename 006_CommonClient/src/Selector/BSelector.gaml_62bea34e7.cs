@@ -5,7 +5,6 @@ using System.Windows;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Docking;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
 

@@ -2,7 +2,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
-using ClientCommonLibrary.Service;
 
 namespace CommonClient.Selector
 {

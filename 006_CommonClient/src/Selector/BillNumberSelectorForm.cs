@@ -1,6 +1,5 @@
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Resources;
 using Galbenia.Windows.Controls;
 
 namespace CommonClient.Selector

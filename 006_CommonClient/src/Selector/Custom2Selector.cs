@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CommonClient.BaseTypeInfo;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.ChannelService;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonServer;

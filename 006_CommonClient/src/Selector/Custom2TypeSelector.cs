@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
 using Carpa.Collections;
-using Grasp.Windows.Controls.CMControls;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace CommonClient.Selector

@@ -1,6 +1,5 @@
 using Galbenia.Windows.Gaml;
 using CommonServer.Selector.Proxy;
-using Carpa.Diagnostics;
 using System.Collections.Generic;
 using ClientCommonLibrary.Common;
 using System;

@@ -5,10 +5,8 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Services;
 using CommonClient.BaseTypeInfo;
 using CommonServer.Selector.Proxy;
-using Carpa.Service.DynamicProxies;
 
 namespace CommonClient.Selector
 {

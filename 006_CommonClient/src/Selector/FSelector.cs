@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Galbenia.Windows;
-using Galbenia.Windows.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

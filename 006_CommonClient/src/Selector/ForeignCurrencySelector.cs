@@ -4,7 +4,6 @@ using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
-using Grasp.Windows.Controls.CMControls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 

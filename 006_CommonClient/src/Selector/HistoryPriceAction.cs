@@ -6,7 +6,6 @@ using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Grasp.IndustryTrade.Controls.ClientService.Selectors;
 using System.Windows;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Carpa.Collections;
 using CommonClient.BaseTypeInfo;
 using CommonServer.Selector.Proxy;
-using Galbenia.Windows.Forms;
 using ClientCommonLibrary.Common;
 using Carpa.Net;
 using Galbenia.Windows.Common;

@@ -1,9 +1,7 @@
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Proxy.CommonServer;
 using System;
-using System.ServiceModel.DomainServices.Client;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;

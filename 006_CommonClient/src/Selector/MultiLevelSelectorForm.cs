@@ -6,16 +6,9 @@ using System.Windows.Browser;
 using System.Xml.Serialization;
 
 using Carpa.Collections;
-using Carpa.Rtti;
-using Carpa.Reflection;
 using Carpa.Common;
-using Carpa.Linq;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
-using Carpa.Data;
-using Carpa.Data.RubyExpression;
-using Carpa.Encoder;
-using Carpa.Json;
 
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Carpa.Core.Expressions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using System.Windows.Controls.Primitives;
@@ -10,7 +9,6 @@ using CommonServer.Selector.Proxy;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using Grasp.IndustryTrade.Resources;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 

@@ -1,5 +1,4 @@
 using Carpa.Collections;
-using Carpa.Core.Expressions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
@@ -7,7 +6,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Resources;
 using System;
 using System.Windows;
 using CommonServer.Selector.Proxy;

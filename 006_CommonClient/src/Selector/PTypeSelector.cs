@@ -3,7 +3,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
-using ClientCommonLibrary.Service;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace CommonClient.Selector

@@ -3,7 +3,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using CommonClient.Common;
-using Galbenia.Windows.GcmTree;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
 

@@ -1,13 +1,10 @@
 using Carpa.Collections;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Events;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Style;
 using CommonServer.Selector;
 using CommonServer.Selector.Proxy;
 using ClientCommonLibrary.Common;
-using System.ComponentModel.Composition;
 using System;
 using System.Windows;
 

@@ -6,7 +6,6 @@ using Carpa.Collections;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Docking;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
 

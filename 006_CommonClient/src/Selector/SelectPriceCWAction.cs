@@ -3,7 +3,6 @@ using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Collections.Generic;
 
 namespace CommonClient.Selector
 {

@@ -1,16 +1,12 @@
 using System;
 using System.Windows;
 
-using Carpa.Controls.Dragables;
 using Carpa.Collections;
 using Carpa.Common;
 using Galbenia.Windows.Gaml;
-using Carpa.Reflection;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.SLMessageBox;
 using Carpa.Net;
-using Carpa.DateUtil;
 
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;

@@ -1,6 +1,5 @@
 using System;
 using Carpa.Collections;
-using Carpa.Collections.Generic;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

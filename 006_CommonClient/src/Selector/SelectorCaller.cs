@@ -1,7 +1,5 @@
 using NCS = Galbenia.Windows.Common;
 using CommonClient.BaseTypeInfo;
-using Galbenia.Windows.Controls.PagedGrid;
-using Grasp.IndustryTrade.Controls.FlexGrid;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.Selector

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Grasp.IndustryTrade.Controls.FlexGrid;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Galbenia.Windows.Controls.PagedGrid;
 using Galbenia.Windows.Controls;
 
 namespace CommonClient.Selector

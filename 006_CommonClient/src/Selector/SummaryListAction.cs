@@ -6,9 +6,7 @@ using System.Windows.Controls;
 
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Net.WCF;
 using Carpa.Silverlight;
-using Carpa.Silverlight.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

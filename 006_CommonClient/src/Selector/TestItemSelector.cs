@@ -2,14 +2,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Linq;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.HtmlResult;
-using Galbenia.Windows.Controls.Internal;
-using Proxy.CommonServer;
 using CommonServer.Selector.Proxy;
-using Grasp.IndustryTrade.AppClient.Commodity;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ namespace CommonClient.Selector
     using System.Diagnostics.CodeAnalysis;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Controls.Data;
     using Galbenia.Windows.Common;
     using CommonClient.Selector;
     using Grasp.IndustryTrade.Controls.CMControls;

@@ -1,14 +1,11 @@
 using System;
 using CommonServer.Selector.Proxy;
-using Galbenia.Windows.Data;
 using ClientCommonLibrary.Common;
-using Galbenia.Windows.Extensions;
 using CommonClient.Common;
 using Galbenia.Windows;
 using Carpa.Collections;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls;
-using Carpa.Controls.Popups;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Bills.Common;
 using CommonServer.Common;

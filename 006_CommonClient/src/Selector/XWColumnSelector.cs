@@ -1,9 +1,7 @@
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
-using FJ.Core;
 using System;
 using System.Collections.Generic;
 

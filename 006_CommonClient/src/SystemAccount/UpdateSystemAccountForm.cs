@@ -6,7 +6,6 @@ namespace CommonClient.SystemAccount
     using System.Diagnostics.CodeAnalysis;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Controls.Data;
     
     
     /// <summary>

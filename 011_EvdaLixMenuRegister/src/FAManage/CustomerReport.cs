@@ -1,7 +1,6 @@
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
-using Galbenia.Web;
 using CommonClient.Common;
 
 namespace EvdaLix.MenuRegister.FAManage

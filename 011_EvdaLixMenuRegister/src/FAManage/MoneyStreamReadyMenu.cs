@@ -6,8 +6,6 @@ using Proxy;
 using System.Windows;
 using CommonClient.Common;
 using Carpa.Collections;
-using Carpa.Data;
-using Galbenia.Web;
 
 namespace EvdaLix.MenuRegister.FAManage
 {

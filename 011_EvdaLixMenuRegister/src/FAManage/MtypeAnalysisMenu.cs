@@ -7,7 +7,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using System.Windows.Controls;
 using System.ComponentModel;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Common;
 using System.Windows;
 

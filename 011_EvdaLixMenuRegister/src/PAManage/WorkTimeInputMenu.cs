@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Carpa.Client.Proxy;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;

@@ -6,11 +6,7 @@ using System.Windows;
 using CommonClient.CommonServiceReference;
 using System.Windows.Controls;
 using CommonClient.Common.ReportTemplate;
-using Carpa.Silverlight.Controls.ExtDataGrid;
-using Carpa.Silverlight.Schema;
-using Carpa.Silverlight.BindingCollection;
 using Galbenia.Windows.Common;
-using Carpa.Silverlight.Data;
 using Carpa;
 
 namespace EvdaLix.MenuRegister.ReportManage

@@ -1,6 +1,5 @@
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using CommonClient.Common;
 using Carpa.Collections;
 

@@ -4,7 +4,6 @@ using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using CommonClient.Common;
 using Galbenia.Windows.Controls;
-using Carpa.Helpers;
 using ClientCommonLibrary;
 using CommonClient.CommonBox;
 namespace EvdaLix.MenuRegister.SaleManage

@@ -2,7 +2,6 @@ using CommonClient.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Carpa.Helpers;
 
 namespace EvdaLix.MenuRegister.SysMaintainManage
 {

@@ -1,12 +1,10 @@
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using CommonClient.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.CommonBox;
 
-using Carpa.Framework.Grid;
 using Proxy.CommonServer;
 
 namespace EvdaLix.MenuRegister.WorkTable

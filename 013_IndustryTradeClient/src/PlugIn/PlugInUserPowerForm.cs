@@ -7,7 +7,6 @@ namespace IndustryTradeClient.PlugIn
     using System.Windows.Browser;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
-    using GRWHMonitor.Common;
 
 
     /// <summary>

@@ -7,7 +7,6 @@ using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.FormWeb;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.PlugIn.Proxy;
 using ClientCommonLibrary.Common;

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.XiWa;
-using IndustryTradeClient.Common.ObjectModel;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CarpaEntities = Galbenia.Windows.Controls.Entities;
 

@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.SystemInfo
 {
     using System.Diagnostics;
-    using Carpa.Caf.UI.Commanding;
     using Galbenia.Windows.Controls;
 
 

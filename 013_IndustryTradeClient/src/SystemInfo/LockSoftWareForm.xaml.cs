@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Galbenia.Windows.Controls;
-using GraspCommon;
 using System.Windows;
 
 namespace IndustryTradeClient.SystemInfo

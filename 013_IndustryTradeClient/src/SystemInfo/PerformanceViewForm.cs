@@ -3,12 +3,8 @@ namespace IndustryTradeClient.SystemInfo
     using System.Windows;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;
     using ClientCommonLibrary;
-    using Grasp.IndustryTrade.Controls.Common;
-    using Grasp.IndustryTrade.Controls.CMCommon;
-    using Proxy.CommonServer;
 
     /// <summary>
     /// Performance view form that holds only a grid block and a background image.

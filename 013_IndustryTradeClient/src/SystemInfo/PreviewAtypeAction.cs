@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using IndustryTradeClient.Common;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Common;

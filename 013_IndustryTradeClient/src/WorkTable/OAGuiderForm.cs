@@ -2,12 +2,7 @@ using System;
 using System.ComponentModel;
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
-using Grasp.Common.Library;
-using Grasp.IndustryTrade.Common.Library;
-using Grasp.IndustryTrade.Common.WI;
-using Grasp.IndustryTrade.Common.WI.Extension;
 using Grasp.IndustryTrade.Controls;
-using Grasp.IndustryTrade.Controls.BasicListTable;
 
 namespace IndustryTradeClient.WorkTable {
     /// <summary>

@@ -1,17 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Galbenia.Windows.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Data;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary;
 using MainFaceServer.SystemInfo.Proxy;
-using Galbenia.Windows.Controls.Extensions.Paginations;
-using Galbenia.Windows.LookupEditor;
-using Galbenia.Windows.Controls.Docking;
 
 namespace MainFaceClient.SystemInfo
 {

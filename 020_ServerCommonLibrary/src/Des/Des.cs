@@ -8,8 +8,8 @@ namespace ServerCommonLibrary.Des
     /// <summary>
     /// DES (CBC, PKCS7) over UTF-8 text, with 8-character ASCII keys and IVs; the cipher text is
     /// Base64. The same text and key always give the same cipher text, so stored values can be
-    /// looked up by their encrypted form. Each kind of stored value (registration key, dog number,
-    /// file name, day, mobile) has its own key and IV; they are this installation's own.
+    /// looked up by their encrypted form. Each kind of plug-in registration value (registration key,
+    /// dog number, file name, day, mobile) has its own key and IV.
     /// </summary>
     public static class Des
     {
@@ -41,15 +41,23 @@ namespace ServerCommonLibrary.Des
             return provider;
         }
 
-        public static string GetKey() { return "GrPlgKey"; }
-        public static string GetIv() { return "GrPlgIv0"; }
-        public static string GetDogNoKey() { return "GrDogKey"; }
-        public static string GetDogNoIv() { return "GrDogIv0"; }
-        public static string GetFileNameKey() { return "GrFilKey"; }
-        public static string GetFileNameIv() { return "GrFilIv0"; }
-        public static string GetDayKey() { return "GrDayKey"; }
-        public static string GetDayIv() { return "GrDayIv0"; }
-        public static string GetMobileKey() { return "GrMobKey"; }
-        public static string GetMobileIv() { return "GrMobIv0"; }
+        // The keys and IVs of the plug-in registration are the vendor's and are not in the first
+        // commit: none is made here, so registration codes can be neither made nor read, and the
+        // plug-in registration stays refused.
+        public static string GetKey() { throw NoRegistrationKey(); }
+        public static string GetIv() { throw NoRegistrationKey(); }
+        public static string GetDogNoKey() { throw NoRegistrationKey(); }
+        public static string GetDogNoIv() { throw NoRegistrationKey(); }
+        public static string GetFileNameKey() { throw NoRegistrationKey(); }
+        public static string GetFileNameIv() { throw NoRegistrationKey(); }
+        public static string GetDayKey() { throw NoRegistrationKey(); }
+        public static string GetDayIv() { throw NoRegistrationKey(); }
+        public static string GetMobileKey() { throw NoRegistrationKey(); }
+        public static string GetMobileIv() { throw NoRegistrationKey(); }
+
+        private static Exception NoRegistrationKey()
+        {
+            return new NotSupportedException("插件注册密钥不可用。");
+        }
     }
 }

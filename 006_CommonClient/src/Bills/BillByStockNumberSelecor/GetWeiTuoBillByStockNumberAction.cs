@@ -6,8 +6,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.ForIndustryTrade;
-using Grasp.IndustryTrade.Common;
 
 namespace CommonClient.Bills.BillByStockNumberSelecor
 {

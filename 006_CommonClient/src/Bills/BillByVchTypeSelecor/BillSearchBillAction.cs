@@ -8,16 +8,11 @@ using CommonClient.Bills;
 using CommonClient.Bills.BillByVchTypeSelecor;
 using CommonClient.Common;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
-using CommonClient.Base;
 using Galbenia.Windows.Common;
 using System.Windows.Browser;
 using CommonServer;
 using CommonServer.Report.Proxy;
 using CommonServer.Report;
-using CommonClient.Bills.BillData;
-using Carpa.Physics.Quantities;
-using Carpa.Physics.Units;
-using Carpa.Extensions;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.Bills.BillByVchTypeSelecor

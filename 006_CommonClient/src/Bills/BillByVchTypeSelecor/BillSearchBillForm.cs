@@ -6,15 +6,9 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Bills.BillByVchTypeSelecor;
 using CommonClient.Common;
-using CommonServer.Reports.Proxy;
 using Galbenia.Windows.Common;
-using Carpa.Physics.Quantities;
-using Carpa.Physics.Units;
-using CommonClient.Bills.BillData;
 using CommonClient.Bills;
-using Carpa.Extensions;
 using CommonClient.PlugIn;
-using Galbenia.Windows.Layouting;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace CommonClient.Bills.BillByVchTypeSelecor

@@ -3,8 +3,6 @@ using System.Windows;
 
 using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;
-using Carpa.Data;
-using Carpa.Data.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 

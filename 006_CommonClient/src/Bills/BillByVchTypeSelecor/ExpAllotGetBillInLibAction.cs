@@ -3,25 +3,20 @@ using System.Collections.Generic;
 
 using Carpa.Collections;  
 using ArrayList = Carpa.Collections.ArrayList;
-using Carpa.Domain;
-using Carpa.Soa.Client;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Sv;
 using CommonClient.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;   
 using CommonServer.Bills.BillsManage.BuyManage.Proxy;
 
-using Carpa.Silverlight.Configuration;
 using ClientCommonLibrary.Bills.Common;
 using System;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using System.Windows.Input;
-using Carpa.Silverlight.Controls;
 using System.Windows.Threading;
 
 namespace CommonClient.Bills.BillByVchTypeSelecor

@@ -8,7 +8,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using Grasp.IndustryTrade.Controls.EditorControls;
 using System.Windows.Threading;
 
 

@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 

@@ -8,7 +8,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Exceptions;
 using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;
 using CommonClient.Common;
@@ -16,8 +15,6 @@ using ClientCommonLibrary.Common;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using Galbenia.Windows.Controls.Primitives;
 using CommonServer.Bills;
-using Carpa.Grid.Expressions;
-using Carpa.Grid.Sql;
 
 namespace CommonClient.Bills.BillByVchTypeSelecor
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Validators;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Collections;
 using Galbenia.Windows.Gaml;

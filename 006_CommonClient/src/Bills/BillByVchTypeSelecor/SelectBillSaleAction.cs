@@ -16,7 +16,6 @@ using CommonClient.Common;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Bills;
-using Galbenia.Windows.Common.Schema;
 namespace CommonClient.Bills.BillByVchTypeSelecor
 {
     /// <summary>

@@ -5,7 +5,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills.BillByVchTypeSelecor;
 using CommonClient.Common;
-using CommonServer.Reports.Proxy;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight.Net;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Selector;

@@ -12,7 +12,6 @@ using CommonServer.Bills.BillsManage.Proxy;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary;
 using Galbenia.Windows;
-using Carpa.Collections.Relational;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.Bills.BillsManage

@@ -5,7 +5,6 @@ using System.Linq;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Proxy.CommonServer;
 using System.Text;
 namespace CommonClient.Bills.BillsXml
 {

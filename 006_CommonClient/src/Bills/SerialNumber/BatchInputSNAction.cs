@@ -10,7 +10,6 @@ using CommonServer.Bills.SerialNumber;
 using CommonServer.Bills.SerialNumber.Proxy;
 using Galbenia.Windows.Gaml;
 using System.Collections.Generic;
-using Galbenia.Windows.Data;
 
 namespace CommonClient.Bills.SerialNumber
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows;
 using Carpa.Collections;
-using Carpa.Json;
 using Carpa.Net;
 using Carpa.Silverlight;
 using Galbenia.Windows.Common;

@@ -2,7 +2,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Data;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System;

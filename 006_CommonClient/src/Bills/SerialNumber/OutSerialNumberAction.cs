@@ -1,14 +1,11 @@
-using Proxy.CommonServer;
 using CommonClient.Message;
 using CommonServer.Bills.SerialNumber.Proxy;
 using Carpa.Collections;
 using Carpa.Net;
-using Galbenia.Windows.Actions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Resources;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using System;
@@ -20,7 +17,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Collections;
 using System.Text;
-using Galbenia.Windows.Reports;
 using CommonClient.Bills;
 namespace CommonClient.Bills.SerialNumber
 {

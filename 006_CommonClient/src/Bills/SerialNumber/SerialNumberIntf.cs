@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using CommonClient.Bills.Common;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;

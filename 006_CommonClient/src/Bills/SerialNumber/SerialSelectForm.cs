@@ -1,6 +1,5 @@
 namespace CommonClient.Bills.SerialNumber
 {
-    using Carpa.Runtime;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Gaml;
     using Grasp.IndustryTrade.Controls.CMControls;

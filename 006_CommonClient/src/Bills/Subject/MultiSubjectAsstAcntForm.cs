@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Galbenia.Windows.Gaml;
-using CommonClient.Bills.Common;
 using CommonServer.Bills.Subject;
 using CommonServer.Bills.Subject.Proxy;
 using ClientCommonLibrary.Common;
@@ -9,7 +8,6 @@ using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using CommonClient.Common;
-using CommonClient.Print;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace CommonClient.Bills.Subject

@@ -3,16 +3,9 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
-using Carpa.XControls;
-using Carpa.XControls.DataBase;
-using Carpa.XControls.Action;
-using Galbenia.Windows.Controls.Tools;
 using System.Windows.Controls;
 using System.Windows.Browser;
-using Carpa.XControls.Action.ToolsAction;
 using CommonClient;
-using Carpa.XControls.Action.ToolsAction.PageUrl;
-using Carpa.XControls.Action.ToolsAction.PopUpWindow;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage
 {

@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using Carpa.Net;
 using System.Windows.Controls;
 using Carpa.Collections;
-using Carpa.Silverlight.Customs.Events;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage
 {

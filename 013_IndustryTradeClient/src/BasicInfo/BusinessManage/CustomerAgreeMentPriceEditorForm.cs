@@ -2,7 +2,6 @@
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage
 {
-    using Carpa.Silverlight.Util;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls;
     using System.Windows;

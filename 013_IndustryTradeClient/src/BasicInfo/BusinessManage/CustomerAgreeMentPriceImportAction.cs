@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Carpa.IO;
 using Carpa.Net;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
@@ -11,8 +10,6 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
-using Carpa.Linq;
-using Galbenia.Windows.Data;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage
 {

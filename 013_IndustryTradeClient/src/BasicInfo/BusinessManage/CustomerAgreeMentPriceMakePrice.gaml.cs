@@ -10,8 +10,6 @@ using Galbenia.Windows.Gaml;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
-using System.Windows.Interactivity;
-using Proxy.IndustryTradeServer;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage

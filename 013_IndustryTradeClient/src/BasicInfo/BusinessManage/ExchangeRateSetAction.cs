@@ -1,7 +1,6 @@
 using System;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Data;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using Carpa.Net;

@@ -2,11 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Data;
-using Galbenia.Windows.DataEntity;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo.BusinessManage;
-using Galbenia.Windows.Tools;
 using System.Windows.Browser;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using System.Windows.Browser;
-using Galbenia.Windows.Tools;
-using Galbenia.Windows.DataEntity;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 

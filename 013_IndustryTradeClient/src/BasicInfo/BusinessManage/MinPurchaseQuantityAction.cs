@@ -15,7 +15,6 @@ using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.Common;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 
 namespace IndustryTradeClient.BasicInfo.BusinessManage

@@ -5,16 +5,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Carpa.Collections;
-using Carpa.Core;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
-using IndustryTradeClient.Common;
 using CommonClient.CommonBox;
 using Grasp.IndustryTrade.Controls;
 

@@ -9,12 +9,10 @@ using System.Windows.Input;
 
 using ClientCommonLibrary.Common;
 using CommonClient.Selector;
-using CommonClient.Base;
 using CommonClient.Message;
 
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
 using Grasp.IndustryTrade.Controls.CMControls;
 using MessageBox = Galbenia.Windows.Common.MessageBox;

@@ -7,7 +7,6 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage {
 	using Galbenia.Windows.Common;
 	using Galbenia.Windows.Gaml;
 	using Carpa.Net;
-	using Carpa.Compilation;
 	using Carpa.Collections;
 	using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 	using MessageBox = Galbenia.Windows.Common.MessageBox;

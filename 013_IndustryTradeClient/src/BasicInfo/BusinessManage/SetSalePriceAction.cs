@@ -10,7 +10,6 @@ using Carpa.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Common.Behaviors;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;

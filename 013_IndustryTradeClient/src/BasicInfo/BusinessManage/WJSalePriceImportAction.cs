@@ -9,9 +9,7 @@ using Carpa.Common;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Media;
 
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;

@@ -8,8 +8,6 @@ using Carpa.Net;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using CommonClient.BaseTypeInfo;
-using Carpa.Net.Json;
-using Galbenia.Windows.Common.Print;
 using System;
 using Galbenia.Windows.Controls;
 

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.Common.Resources;
 namespace IndustryTradeClient.BasicInfo.Report
 {
     /// <summary>

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
 
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.BasicInfo.Report.Proxy;
-using Carpa.Compile.EntitySql.ParamsClass;
 using Carpa.Net;
 using ClientCommonLibrary;
 using Galbenia.Windows.Common;

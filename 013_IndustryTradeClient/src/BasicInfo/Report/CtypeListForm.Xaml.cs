@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Galbenia.Windows.Controls;
-using Proxy.IndustryTradeServer;
 using System.Windows.Browser;
 
 namespace IndustryTradeClient.BasicInfo.Report

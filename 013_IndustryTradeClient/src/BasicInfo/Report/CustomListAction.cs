@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.BasicInfo.Report
 {
     using Carpa.Collections;
-    using Carpa.Components;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Gaml;

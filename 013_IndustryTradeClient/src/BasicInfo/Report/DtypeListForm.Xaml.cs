@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Browser;
 using Galbenia.Windows.Controls;
-using Proxy.IndustryTradeServer;
 
 namespace IndustryTradeClient.BasicInfo.Report
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Data;
 using Carpa.Collections;
 using IndustryTradeServer.BasicInfo.Report.Proxy;
 using Carpa.Net;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Carpa.Collections;
-using Carpa.Globalization;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
@@ -18,7 +17,6 @@ using CommonServer.Report.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 using IndustryTradeServer.BasicInfo.Report.Proxy;
-using Proxy.CommonServer;
 using CommonClient.Common;
 using ClientCommonLibrary;
 

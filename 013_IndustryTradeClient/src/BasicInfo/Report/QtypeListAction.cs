@@ -1,5 +1,4 @@
 using System;
-using Carpa.Client;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 using Carpa.Collections;

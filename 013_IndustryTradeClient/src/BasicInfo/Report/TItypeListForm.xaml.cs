@@ -3,12 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Browser;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.DataAccess;
-using Galbenia.Windows.DataEntity;
-using Galbenia.Windows.Tools;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.CMControls.Editor;
 
 namespace IndustryTradeClient.BasicInfo.Report
 {

@@ -6,7 +6,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 
 using IndustryTradeServer.BasicInfo.Report.Proxy;
-using StdBusTpNetServiceProxy;
 using ClientCommonLibrary.Common;
 using CommonClient.BaseTypeInfo;
 using Carpa.Collections;

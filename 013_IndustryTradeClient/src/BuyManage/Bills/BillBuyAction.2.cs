@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using Carpa.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Bills;
@@ -12,20 +11,15 @@ using ClientCommonLibrary;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Carpa.Reporting.Controls;
 using IndustryTradeServer.BuyManage.Bills.Proxy;
-using Galbenia.Windows.Controls.XiWa;
-using Carpa.ServiceModel;
 
 
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Windows;
 using System.Windows.Controls;
-using Galbenia.Windows.Controls.Extensions.SilverlightDataGridExtended;
 using IndustryTradeClient.BuyManage.Bills.BillSelector;
 using CommonClient.Bills.BillsXml;
-using Grasp.IndustryTrade.Controls.ExRefCols;
 
 namespace IndustryTradeClient.BuyManage.Bills
 {

@@ -1,14 +1,12 @@
 using System;
 using System.Collections;
 using System.Windows.Browser;
-using System.Windows.Messaging;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills;
 using CommonClient.CommonBox;
 using ClientCommonLibrary.Common;
-using CommonClient.Print;
 using System.Collections.Generic;
 using CommonClient.Bills.Subject;
 using IndustryTradeServer.BuyManage.Bills.Proxy;

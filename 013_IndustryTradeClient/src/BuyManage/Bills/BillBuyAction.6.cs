@@ -11,7 +11,6 @@ using ArrayList = Carpa.Collections.ArrayList;
 using CommonClient.Common;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
-using Grasp.IndustryTrade.Controls.Extensions;
 using System.Windows;
 using CommonClient;
 using CommonServer;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using CommonClient.Bills;
 using CommonClient.Bills.BillsXml.BuyManage;
 using Grasp.IndustryTrade.Controls.CMControls;

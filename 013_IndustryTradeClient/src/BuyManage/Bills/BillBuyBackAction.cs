@@ -14,9 +14,7 @@ using CommonClient.Selector;
 using CommonServer.Bills.Proxy;
 using CommonServer.Selector.Proxy;
 using Carpa.Collections;
-using Carpa.CrossObjAssembly;
 using Carpa.Net;
-using Carpa.Services;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
@@ -33,8 +31,6 @@ using CommonClient.Bills.BillByStockNumberSelecor;
 using CommonServer.Bills.BillByStockNumberSelecor.Proxy;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using CommonClient.Bills.Subject;
-using Carpa.GeneralVisualPlatform;
-using Carpa.CrossObjAssembly.RoomService;
 
 namespace IndustryTradeClient.BuyManage.Bills
 {

@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.Common;
-using Proxy.IndustryTradeServer;
 using Galbenia.Windows.Controls.Primitives;
 using System.ComponentModel;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -3,10 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Grasp.IndustryTrade.Controls.BillTools;
 using Grasp.IndustryTrade.Controls.CMControls;
-using CommonClient.CMActionCommand;
-using IndustryTradeClient.Class.Providers;
 
 namespace IndustryTradeClient.BuyManage.Bills {
     /// <summary>

@@ -3,8 +3,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Controls;
-using Proxy.IndustryTradeServer;
-using Proxy.CommonServer;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Windows.Browser;
 namespace IndustryTradeClient.BuyManage.Bills

@@ -4,10 +4,8 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Input;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo;
-using Grasp.IndustryTrade.ClientCommon.Params;
 namespace IndustryTradeClient.BuyManage.Bills
 {
     /// <summary>

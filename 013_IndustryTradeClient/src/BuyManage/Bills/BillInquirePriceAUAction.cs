@@ -8,16 +8,12 @@ using System.Windows.Input;
 using System.Windows.Threading;
 
 using Carpa;
-using Carpa.Core;
 using Carpa.Net;
 using Carpa.Collections;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Events;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.XiWa;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Controls.Extensions;
 
 using CommonClient;

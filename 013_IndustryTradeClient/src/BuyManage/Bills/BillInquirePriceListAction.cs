@@ -6,7 +6,6 @@ using Galbenia.Windows.Gaml;
 using CommonClient.Common;
 using CommonClient.Report;
 using Galbenia.Windows.Controls;
-using Proxy.IndustryTradeServer;
 using IndustryTradeServer.BuyManage.Bills.Proxy;
 using Galbenia.Windows.Common;
 using Carpa.Net;

@@ -6,7 +6,6 @@ using IndustryTradeClient.BuyManage.Bills;
 using Newtonsoft.Json;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Windows.Browser;
-using Proxy.IndustryTradeServer;
 
 namespace IndustryTradeClient.BuyManage.Bills
 {

@@ -5,9 +5,7 @@ using IndustryTradeClient.BuyManage.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Browser;
-using IndustryTradeClient.CMControls.Editor;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Tools;
 
 namespace IndustryTradeClient.BuyManage.Report
 {

@@ -6,17 +6,14 @@ using GrWei = Grasp.IndustryTrade.Controls;
 using Carpa.Collections;
 using Carpa.Net;
 using Carpa.Common;
-using Carpa.Data;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
-using Carpa.Services.ObjectPool;
 using Galbenia.Web;
 
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.BuyManage.Report;
 using IndustryTradeServer.BuyManage.Report.Proxy;
-using ClientCommonLibrary.Report;
 using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Report;

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using CommonClient.Report;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
-using Galbenia.Windows.Activities;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Common;
-using IndustryTradeClient.Common;
 
 namespace IndustryTradeClient.BuyManage.Report
 {

@@ -8,7 +8,6 @@ using CommonClient.Common;
 using IBasicInfo = Carpa.Collections.IHashObject;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;

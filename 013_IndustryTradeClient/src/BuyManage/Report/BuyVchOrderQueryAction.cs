@@ -3,7 +3,6 @@ using CommonClient.Report;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using IndustryTradeClient.Common;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using Carpa.Collections;
@@ -16,8 +15,6 @@ using System.Collections;
 using CommonClient.Bills;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillsManage;
-using CommonClient.Bills.Common;
-using IndustryTradeServer.Common;
 using CommonClient.Message;
 using Grasp.IndustryTrade.Controls.CMControls;
 

@@ -1,8 +1,4 @@
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Entities;
-using IndustryTradeClient.Common.ObjectModel;
-using IndustryTradeClient.WorkTable.ObjectModel;
-using Proxy.IndustryTradeServer.WorkTable.BusinessMessage;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.BuyManage.Report

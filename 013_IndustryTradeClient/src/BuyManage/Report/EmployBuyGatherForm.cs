@@ -3,12 +3,8 @@ namespace IndustryTradeClient.BuyManage.Report
     using System.Windows;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;
-    using Grasp.IndustryTrade.Controls.Common;
-    using Grasp.IndustryTrade.Controls.CMCommon;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Proxy.CommonServer;
 
     /// <summary>
     /// Report form summarising purchases per employee. Hidden fields hold the query parameters and

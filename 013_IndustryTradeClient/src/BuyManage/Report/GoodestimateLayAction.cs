@@ -4,7 +4,6 @@ using CommonClient.Report;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills;
-using CommonClient.Bills.Common;
 using ClientCommonLibrary.Bills.Common;
 
 namespace IndustryTradeClient.BuyManage.Report

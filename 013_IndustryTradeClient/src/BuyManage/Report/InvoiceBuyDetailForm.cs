@@ -3,13 +3,8 @@ namespace IndustryTradeClient.BuyManage.Report
     using System.Windows;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;
-    using Grasp.IndustryTrade.Controls.Common;
-    using Grasp.IndustryTrade.Controls.CMCommon;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Proxy.CommonServer;
-    using Grasp.IndustryTrade.Controls.ContainerItem;
 
     /// <summary>
     /// Report form for purchase invoice detail, with two grids and a hidden field for the query

@@ -13,7 +13,6 @@ using Carpa.Silverlight;
 using CommonClient.Bills.BillsManage;
 using System.Windows.Controls;
 using System.Text;
-using Carpa.Silverlight.Common;
 using Galbenia.Windows.Common;
 using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;

@@ -12,12 +12,10 @@ namespace IndustryTradeClient.BuyManage.Report
     using Galbenia.Windows.Controls.Extensions;
 
     using IndustryTradeClient;
-    using IndustryTradeClient.Common;
 
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     using Galbenia.Windows.Controls.Primitives;
-    using Galbenia.Windows.Controls.XiWa;
 
     #endregion
 

@@ -7,9 +7,7 @@ using CommonClient.Report;
 using CommonClient.Common;
 using Galbenia.Windows.Common;
 using Carpa.Net;
-using Carpa.Resources;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Button;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 

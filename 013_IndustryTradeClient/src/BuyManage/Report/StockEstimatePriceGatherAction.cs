@@ -5,13 +5,11 @@ using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using IndustryTradeServer.BuyManage.Report;
-using Galbenia.Windows.GamlCode;
 using CommonServer.Report.Proxy;
 using Galbenia.Windows.Common;
 using Carpa.Net;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Action;
 using CommonClient.Common;
 
 namespace IndustryTradeClient.BuyManage.Report

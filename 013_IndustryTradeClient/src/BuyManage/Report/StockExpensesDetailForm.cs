@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 
-using Grasp.IndustryTrade.ClientCommonLibrary;
 namespace IndustryTradeClient.BuyManage.Report
 {
 	/// <summary>

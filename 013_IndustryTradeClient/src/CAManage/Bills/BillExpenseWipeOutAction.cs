@@ -7,7 +7,6 @@ using System.Windows.Input;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Resources;
 using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
@@ -21,9 +20,7 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls;
 using IndustryTradeClient.CAManage.Bills.BillCheck;
 using IndustryTradeClient.CAManage.Bills.BillSelector;
-using IndustryTradeClient.Common;
 using IndustryTradeServer.CAManage.Bills.Proxy;
-using IndustryTradeServer.Common;
 
 namespace IndustryTradeClient.CAManage.Bills
 {

@@ -9,7 +9,6 @@ namespace IndustryTradeClient.CAManage.Bills
     using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
-    using Galbenia.Windows.Controls.XiWa;
     using Grasp.IndustryTrade.Controls.CMControls;
 
     /// <summary>

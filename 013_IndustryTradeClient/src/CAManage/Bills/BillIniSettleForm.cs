@@ -8,8 +8,6 @@ namespace IndustryTradeClient.CAManage.Bills
     using Galbenia.Windows.Controls.Extensions;
     using Grasp.IndustryTrade.Controls.CMControls;
     using Grasp.IndustryTrade.Controls;
-    using Galbenia.Windows.Controls.Extensions.XiWa;
-    using GRWHMonitor.Common;
     /// <summary>
     /// Form for opening-balance settlement bills. Controls come from the form's layout by name, and
     /// all behaviour is in BillIniSettleAction, which the form only wires up.

@@ -10,12 +10,7 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
-using Carpa.Json;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Commons;
-using Carpa.Xml;
 
 using CommonClient.Bills;
 using IndustryTradeServer.CAManage.Bills.Proxy;

@@ -7,16 +7,12 @@ using System.Windows.Controls;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Commands;
-using Galbenia.Windows.Extensions;
 
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 using Carpa.Collections;
-using Carpa.Widgets.Forms;
 
-using Carpa.Silverlight.RestServices;
 
 using IndustryTradeServer.CAManage.Bills;
 using IndustryTradeServer.CAManage.Bills.Proxy;

@@ -4,10 +4,7 @@ namespace IndustryTradeClient.CAManage.Bills
     using System.Windows;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;
-    using Grasp.IndustryTrade.Controls.Common;
-    using Grasp.IndustryTrade.Controls.CMCommon;
     using Grasp.IndustryTrade.Controls.CMControls;
 
     /// <summary>

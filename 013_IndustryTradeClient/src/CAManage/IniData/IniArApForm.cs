@@ -10,11 +10,7 @@ namespace IndustryTradeClient.CAManage.IniData
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
     using Galbenia.Windows.Controls.Primitives;
-    using Galbenia.Windows.Controls.XiWa;
 
-    using IndustryTradeClient.Common;
-    using Proxy.CommonServer;
-    using Proxy.IndustryTradeServer;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     #endregion

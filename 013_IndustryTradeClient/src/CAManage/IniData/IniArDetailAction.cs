@@ -3,10 +3,8 @@ using Galbenia.Windows.Controls;
 using IndustryTradeServer.CAManage.IniData.Proxy;
 using CommonClient.Report;
 using ClientCommonLibrary.Common;
-using Carpa.Data.Model;
 using CommonClient.Common;
 using CommonClient.Bills;
-using ClientCommonLibrary.Service;
 
 namespace IndustryTradeClient.CAManage.IniData
 {

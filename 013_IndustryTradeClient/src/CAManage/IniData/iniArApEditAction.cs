@@ -6,18 +6,15 @@ using GrWei = Grasp.IndustryTrade.Controls;
 using Carpa.Collections;
 using Carpa.Net;
 using Carpa.Common;
-using Carpa.Data;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
-using Carpa.Services.ObjectPool;
 using Galbenia.Web;
 
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.CAManage.IniData;
 using IndustryTradeServer.CAManage.IniData.Proxy;
 
-using ClientCommonLibrary.Report;
 using Grasp.IndustryTrade.Controls;
 
 namespace IndustryTradeClient.CAManage.IniData

@@ -8,7 +8,6 @@ namespace IndustryTradeClient.CAManage.Report
     using System.Windows.Markup;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
-    using Galbenia.Windows.Controls.XiWa;
     using Grasp.IndustryTrade.Controls.CMControls;
 
     /// <summary>

@@ -10,7 +10,6 @@ using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using CommonClient;
-using Grasp.IndustryTrade.Controls.Common.Report;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows;
 

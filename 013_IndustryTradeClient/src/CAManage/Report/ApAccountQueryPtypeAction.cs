@@ -4,13 +4,9 @@ namespace IndustryTradeClient.CAManage.Report {
 	using System.Windows.Controls;
 	using Carpa.Collections;
 	using Galbenia.Windows.Controls;
-	using Galbenia.Windows.Controls.XiWa;
 	using Galbenia.Windows.Controls.Extensions;
 	using Galbenia.Windows.Gaml;
-	using Galbenia.Windows.Data;
 	using Carpa.Silverlight;
-	using Carpa.Silverlight.Proxy.WebSvr;
-	using Carpa.Silverlight.Proxy.WebSvr.Json;
 	using Galbenia.Windows.Common;
 	
 	using IndustryTradeServer;
@@ -18,7 +14,6 @@ namespace IndustryTradeClient.CAManage.Report {
 	
 	using ClientCommonLibrary.Common;
 	using CommonClient.Common;
-	using Galbenia.Windows.Controls.Extensions.FixedPanelExtender;
 	
 	/*===========================================
 	 * 文件说明：应付按存货结算查询

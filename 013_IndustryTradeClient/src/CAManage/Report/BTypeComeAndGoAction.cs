@@ -1,12 +1,9 @@
 using System;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Forms;
 using CommonClient.Common;
-using CommonClient.Utils;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.CAManage.Report;
 using IndustryTradeServer.CAManage.Report.Proxy;

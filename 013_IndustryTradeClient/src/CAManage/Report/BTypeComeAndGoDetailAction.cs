@@ -3,7 +3,6 @@ using Carpa.Collections;
 using Carpa.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Expressions;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.CAManage.Common;

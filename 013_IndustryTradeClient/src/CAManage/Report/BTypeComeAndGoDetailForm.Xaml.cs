@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.FAManage.Report;
-using ClientCommonLibrary.Service;
-using Proxy.IndustryTradeServer;
 
 namespace IndustryTradeClient.CAManage.Report
 {

@@ -4,7 +4,6 @@ namespace IndustryTradeClient.CAManage.Report
     using System.Windows.Controls;
     using System.Windows.Browser;
     using Galbenia.Windows.Controls;
-    using GRWHMonitor.Common;
     using Grasp.IndustryTrade.Controls.CMControls;
 
     /// <summary>

@@ -10,7 +10,6 @@ using CommonClient.Bills.BillsManage;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using CommonClient.CommonBox;
 using Carpa.Collections;
-using CommonClient.Bills.Common;
 using ClientCommonLibrary.Bills.Common;
 using CommonServer.Report.Proxy;
 

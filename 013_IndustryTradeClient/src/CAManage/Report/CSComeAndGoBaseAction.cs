@@ -1,21 +1,15 @@
 using System;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls;
-using Carpa.Silverlight.Controls.Primitives;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Forms;
 using CommonClient.Common;
 using CommonClient.Report;
-using CommonClient.Utils;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.CAManage.Report;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using CommonClient.Bills;
-using Carpa.Silverlight.Controls.Extensions;
 using Galbenia.Windows.Common;
 
 namespace IndustryTradeClient.CAManage.Report

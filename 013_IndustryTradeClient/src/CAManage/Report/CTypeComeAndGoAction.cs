@@ -6,17 +6,12 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Data;
 using Carpa.Silverlight;
-using Carpa.Silverlight.Proxy.WebSvr;
-using Carpa.Silverlight.Proxy.WebSvr.Json;
 using Galbenia.Windows.Common;
 using IndustryTradeServer;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using Galbenia.Windows.Controls.Extensions.FixedPanelExtender;
-using Galbenia.Windows.Controls.XiWa;
 
 /*===========================================
  * 文件说明：客户-往来 - 客户往来明细表

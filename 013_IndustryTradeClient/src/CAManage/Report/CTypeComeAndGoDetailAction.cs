@@ -1,13 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using Carpa.Collections;
-using Carpa.Controls.Call;
-using Carpa.Data;
 using Carpa.Net;
-using Carpa.Silverlight.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Carpa.Xml.Serialization;
 using ClientCommonLibrary.Common;
 using CommonClient;
 using IndustryTradeServer.CAManage.Report.Proxy;

@@ -2,7 +2,6 @@ using CommonClient;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Core.Services;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills;
 using Grasp.IndustryTrade.Controls;

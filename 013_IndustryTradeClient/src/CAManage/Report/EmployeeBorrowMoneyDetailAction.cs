@@ -7,7 +7,6 @@ using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using CommonClient.Common;
-using Galbenia.Windows.GamlCode;
 
 namespace IndustryTradeClient.CAManage.Report
 {

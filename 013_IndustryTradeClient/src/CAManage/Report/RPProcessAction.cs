@@ -11,7 +11,6 @@ using Carpa.Net;
 using Galbenia.Windows.Common;
 using CommonClient.Report;
 using System.Windows.Controls;
-using Carpa.Reflection;
 
 namespace IndustryTradeClient.CAManage.Report
 {[ClientComponent(ACCLevel.Full)]

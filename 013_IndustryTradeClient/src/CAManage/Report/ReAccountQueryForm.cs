@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.CAManage.Report
 {
     using System.Windows;
-    using Carpa.Soa.Client;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
 

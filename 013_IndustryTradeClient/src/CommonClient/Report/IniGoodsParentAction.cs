@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Galbenia.Windows.Controls.Extensions;
-using Carpa.DocumentModel;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
 using IndustryTradeServer.StockManage.Report.Proxy;

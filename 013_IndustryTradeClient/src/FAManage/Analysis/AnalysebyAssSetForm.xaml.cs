@@ -1,6 +1,4 @@
 using Galbenia.Windows.Controls;
-using GraspCommon;
-using Carpa.Silverlight.Json;
 
 namespace IndustryTradeClient.FAManage.Analysis
 {

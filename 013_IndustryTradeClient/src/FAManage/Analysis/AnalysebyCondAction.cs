@@ -6,13 +6,9 @@ namespace IndustryTradeClient.FAManage.Analysis {
 	using System.Windows.Controls;
 	using Carpa.Collections;
 	using Galbenia.Windows.Controls;
-	using Galbenia.Windows.Controls.XiWa;
 	using Galbenia.Windows.Controls.Extensions;
 	using Galbenia.Windows.Gaml;
-	using Galbenia.Windows.Data;
 	using Carpa.Silverlight;
-	using Carpa.Silverlight.Proxy.WebSvr;
-	using Carpa.Silverlight.Proxy.WebSvr.Json;
 	using Galbenia.Windows.Common;
 	
 	using IndustryTradeServer;
@@ -20,7 +16,6 @@ namespace IndustryTradeClient.FAManage.Analysis {
 	
 	using ClientCommonLibrary.Common;
 	using CommonClient.Common;
-	using Galbenia.Windows.Controls.Extensions.FixedPanelExtender;
 	
 	/// <summary>
 	/// Dialog that picks the analysis period and the comparison period, then writes the choice back

@@ -6,7 +6,6 @@ using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;
 using IndustryTradeClient.FAManage.Common;
 using Carpa.Net;
-using Galbenia.Windows.Control;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;

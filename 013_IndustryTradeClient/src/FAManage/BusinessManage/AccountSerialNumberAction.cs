@@ -2,11 +2,9 @@ using System;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Threading;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using Carpa.Collections;
-using Galbenia.Windows.Services;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

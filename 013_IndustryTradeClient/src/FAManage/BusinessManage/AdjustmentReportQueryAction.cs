@@ -1,15 +1,10 @@
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using Carpa.Data;
-using Galbenia.Windows.Caps;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using System;
-using Galbenia.Windows.Common.SelectPages;
-using Galbenia.Windows.Common.Pages;
 using Galbenia.Windows.Gaml;
-using IndustryTradeClient.Common;
 using System.Collections.Generic;
 
 namespace IndustryTradeClient.FAManage.BusinessManage

@@ -7,10 +7,8 @@ using System.Windows.Controls;
 using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Common.Input;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Interfaces;
 
 using ClientCommonLibrary.Common;
 

@@ -1,6 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using GraspCommon;
 using Galbenia.Windows.Controls.Primitives;
 
 namespace IndustryTradeClient.FAManage.BusinessManage

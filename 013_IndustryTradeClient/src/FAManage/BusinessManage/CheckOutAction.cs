@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 
-using IndustryTradeServer.Biaoen.EnumType;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;

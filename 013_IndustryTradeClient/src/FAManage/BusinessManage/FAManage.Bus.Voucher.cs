@@ -3,7 +3,6 @@ using System.ServiceModel;
 using System.Windows.Browser;
 
 using Galbenia.Windows.Controls;
-using Carpa.Widgets.Windows.Data;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
@@ -12,7 +11,6 @@ using IndustryTradeClient.FAManage.BusinessManage;
 
 using ClientCommonLibrary.Common;
 using CommonClient.Selector;
-using Galbenia.Windows.Forms;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using IndustryTradeClient.FAManage.Common;
 

@@ -1,10 +1,8 @@
 namespace IndustryTradeClient.FAManage.BusinessManage
 {
     using System.Diagnostics;
-    using Carpa.Caf.UI.Commanding;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Grasp.IndustryTrade.Controls.CMControls.Extensions;
 
 
     /// 获取财务凭证

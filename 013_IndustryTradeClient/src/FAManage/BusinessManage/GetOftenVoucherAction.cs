@@ -1,8 +1,6 @@
 using System;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
-using Galbenia.Windows.Extensions;
 
 using Galbenia.Windows.Common;
 

@@ -1,7 +1,6 @@
 using System;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Carpa.Common.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using IndustryTradeClient.FAManage.Common;

@@ -4,10 +4,6 @@ using System.Windows.Browser;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.SLForm.Base;
-using Galbenia.Windows.Controls.Qml;
-using Grasp.IndustryTrade.SLForm.Common;
 using Galbenia.Windows.Controls.Extensions;
 
 namespace IndustryTradeClient.FAManage.BusinessManage

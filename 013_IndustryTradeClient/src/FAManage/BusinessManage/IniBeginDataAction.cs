@@ -6,8 +6,6 @@ using Carpa.Common;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Chart;
-using Galbenia.Windows.Expressions;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;

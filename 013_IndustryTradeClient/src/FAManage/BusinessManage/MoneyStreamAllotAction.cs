@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 
-using IndustryTradeServer.Biaoen.EnumType;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
@@ -10,7 +9,6 @@ using Galbenia.Windows.Gaml;
 using IndustryTradeClient.FAManage;
 using ClientCommonLibrary;
 using Galbenia.Windows.Controls;
-using Grasp.IndustryTrade.Controls.Control;
 using DataGrid = Galbenia.Windows.Controls.DataGrid;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

@@ -8,7 +8,6 @@ using Carpa.Collections;
 using Carpa.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Deposit;
 
 using Galbenia.Windows.Gaml;
 

@@ -1,5 +1,4 @@
 using System;
-using GraspCommon;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Carpa.Data;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows;

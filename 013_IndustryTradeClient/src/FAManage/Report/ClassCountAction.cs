@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Carpa.Collections;
 using Carpa.Common;
-using Carpa.DynamicExpression;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

@@ -1,9 +1,7 @@
 using System;
 using System.Diagnostics;
-using Carpa.Json;
 using System.Windows;
 using System.Windows.Controls;
-using Carpa.Base;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Newtonsoft.Json;

@@ -3,11 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using IndustryTradeClient.FAManage.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.CMControls.Editor;
 using Galbenia.Windows.Controls;
-using System.Windows.Graphics;
-using Galbenia.Windows.DataEntity;
-using Galbenia.Windows.Tools;
 
 namespace IndustryTradeClient.FAManage.Report
 {

@@ -4,12 +4,9 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using Carpa.Collections;
 using Carpa.Silverlight;
-using Carpa.Gaml;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using Grasp.IndustryTrade.Controls.Common;
-using Grasp.IndustryTrade.Controls.BaseVoucher;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 

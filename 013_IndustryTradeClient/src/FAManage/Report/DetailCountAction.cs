@@ -7,7 +7,6 @@ using System.Windows.Browser;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using IndustryTradeServer.FAManage.Common.Proxy;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
@@ -15,7 +14,6 @@ using Carpa.Common;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa;
-using SLVisifire.Charts;
 
 namespace IndustryTradeClient.FAManage.Report
 {

@@ -7,7 +7,6 @@ using Carpa.Collections;
 using Carpa.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Forms;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.FAManage.Report.Proxy;
 

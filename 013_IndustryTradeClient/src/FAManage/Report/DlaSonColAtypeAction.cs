@@ -8,7 +8,6 @@ using Data2=Proxy.IndustryTradeServer.FAManage.WebRef17.Proxy;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.Primitives;
-using Galbenia.Windows.Controls.XiWa;
 using IndustryTradeClient.FAManage.Common;
 using Galbenia.Windows.Common;
 using System.Collections.Generic;

@@ -11,11 +11,7 @@ namespace IndustryTradeClient.FAManage.Report
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
     using Galbenia.Windows.Controls.Primitives;
-    using Galbenia.Windows.Controls.XiWa;
 
-    using IndustryTradeClient.Common;
-    using Proxy.CommonServer;
-    using Proxy.IndustryTradeServer;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
 

@@ -10,9 +10,7 @@ using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Common.Proxy;
-using Carpa.Data;
 using Carpa.Net;
-using Carpa.Json;
 
 namespace IndustryTradeClient.FAManage.Report
 {

@@ -1,4 +1,3 @@
-using Carpa.Data;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Carpa.Collections;

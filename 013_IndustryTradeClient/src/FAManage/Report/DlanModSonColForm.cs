@@ -11,7 +11,6 @@ namespace IndustryTradeClient.FAManage.Report
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
     using IndustryTradeClient;
-    using IndustryTradeClient.Common;
 
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
-using System.Windows.Controls.DataVisualization.Charting;
-using Visifire.Charts;
 
 namespace IndustryTradeClient.FAManage.Report
 {

@@ -1,13 +1,11 @@
 using System;
+using Carpa.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.SL.Extensions;
-using Carpa.Utility;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Data;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary;
 using ClientCommonLibrary.Common;

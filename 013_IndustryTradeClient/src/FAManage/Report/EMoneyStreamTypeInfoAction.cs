@@ -1,5 +1,4 @@
 using System;
-using Carpa.Data;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Carpa.Collections;

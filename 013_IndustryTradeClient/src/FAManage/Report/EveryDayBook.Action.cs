@@ -5,29 +5,15 @@ namespace IndustryTradeClient.FAManage.Report
 	using System.ComponentModel;
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Responders;
 	using System.Windows.Markup;
-	using System.Windows.Media.Media3D;
-	using System.Windows.Controls.Print;
 	using Carpa.Common;
 	using Carpa.Collections;
-	using Carpa.Data;
-	using Carpa.Gatherer;
 	using Galbenia.Windows.Common;
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Controls.Extensions;
-	using Galbenia.Windows.Controls.XiWa;
-	using Galbenia.Windows.Controls.Common;
-	using Galbenia.Windows.Controls.Print;
-	using Galbenia.Windows.Controls.Specialized;
 	using Galbenia.Windows.Gaml;
-	using Galbenia.Windows.Common.EventHandling;
-	using Galbenia.Windows.Controls.Extensions.Design.Forms.Gaml.FormElements;
-	using Galbenia.Windows.Controls.Extensions.Design.Responders;
-	using Galbenia.Windows.Controls.Extensions.Design.Controls;
 
 
-	using IndustryTradeClient.Common;
 	using IndustryTradeClient.FAManage.Common;
 	using IndustryTradeClient.FAManage.BusinessManage;
 	using ClientCommonLibrary.Common;

@@ -7,8 +7,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CMControls.Extensions;
-using IndustryTradeClient.Common;
 using IndustryTradeServer.FAManage.Report;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Carpa.Silverlight;

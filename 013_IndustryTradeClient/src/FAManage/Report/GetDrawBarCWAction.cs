@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
-using Carpa.Data;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls.Extensions;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Carpa.Collections;
-using Carpa.Service;
 using IndustryTradeServer.FAManage.Common.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report

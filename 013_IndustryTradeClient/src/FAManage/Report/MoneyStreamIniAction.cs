@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 
 using Carpa.Collections;
-using Carpa.Collections.Generic;
 
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.PrintPreview;
 
 using Carpa.Silverlight;
 using Carpa.Net;

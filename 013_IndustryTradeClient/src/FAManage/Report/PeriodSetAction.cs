@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Galbenia.Windows;
 using Galbenia.Windows.Gaml;
-using Carpa.DataAquire;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;

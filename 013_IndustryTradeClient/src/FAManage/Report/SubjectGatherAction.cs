@@ -6,9 +6,7 @@ using Carpa.Net;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using IndustryTradeServer.Common;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.CarpaReportViewer;
 
 
 namespace IndustryTradeClient.FAManage.Report

@@ -5,7 +5,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Forms;
 using Galbenia.Windows.Gaml;
 using IndustryTradeClient.FAManage.Common;
 

@@ -14,7 +14,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using IndustryTradeClient.FAManage.Common;
-using Proxy.CommonServer;
 using ClientCommonLibrary.Bills.Common;
 
 namespace IndustryTradeClient.FAManage.Report

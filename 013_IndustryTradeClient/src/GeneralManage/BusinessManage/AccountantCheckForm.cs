@@ -1,10 +1,8 @@
 namespace IndustryTradeClient.GeneralManage.BusinessManage
 {
     using System.Diagnostics;
-    using Carpa.Caf.UI.Commanding;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Grasp.IndustryTrade.Controls.CMControls.Extensions;
 
 
     /// 单据会计审核

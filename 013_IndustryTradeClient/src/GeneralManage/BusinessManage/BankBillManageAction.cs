@@ -3,10 +3,8 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
     using System;
     using IndustryTradeServer.GeneralManage.BusinessManage.Proxy;
     using Carpa.Net;
-    using Carpa.Expression;
     using Carpa.Collections;
     using CommonClient.Common;
-    using Carpa.Controls;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Gaml;

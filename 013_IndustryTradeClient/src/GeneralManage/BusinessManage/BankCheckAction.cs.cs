@@ -11,7 +11,6 @@ using Grasp.IndustryTrade.Controls;
 using System.ComponentModel;
 using IndustryTradeServer.GeneralManage.BusinessManage.Proxy;
 using Galbenia.Windows.Gaml;
-using Proxy.CommonServer;
 using Galbenia.Windows.Controls.Extensions;
 using ClientCommonLibrary.Common;
 using MessageBox = Galbenia.Windows.Common.MessageBox;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.Primitives;
-using Galbenia.Windows.Controls.XiWa;
 using Data=Carpa.Collections;
 using Data2=Proxy.IndustryTradeServer.FAManage.WebRef17.Proxy;
 using Com=ClientCommonLibrary.Common;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Carpa;
 using Carpa.Collections;
-using Carpa.Data;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

@@ -4,12 +4,8 @@ using System.Windows.Browser;
 using System.Windows.Controls;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Qml;
 using Galbenia.Windows.Controls.Extensions;
 
-using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.SLForm.Base;
-using Grasp.IndustryTrade.SLForm.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.GeneralManage.BusinessManage

@@ -2,7 +2,6 @@ using System;
 
 using Carpa;
 using Carpa.Collections;
-using Carpa.Data;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

@@ -2,9 +2,7 @@ using System;
 using Carpa;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
-using Carpa.ComponentModel;
 
-using Proxy.CommonServer;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -3,10 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Carpa.Collections;
-using Carpa.Collections.Generic;
 
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Controls.PrintPreview;
 using Galbenia.Windows.Controls;
 
 using Carpa.Silverlight;

@@ -4,15 +4,7 @@ using System.Windows.Browser;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.Qml;
-using ClientCommonLibrary.Helper;
-using ClientCommonLibrary.Helper.UI;
-using DataModel.Client;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.SLForm.Base;
-using Grasp.IndustryTrade.Common;
-using Grasp.IndustryTrade.SLForm.Common;
 
 namespace IndustryTradeClient.GeneralManage.BusinessManage
 {

@@ -8,7 +8,6 @@ using Galbenia.Windows.Gaml;
 using CommonClient.Selector;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Carpa.Data;
 using IndustryTradeClient.GeneralManage.Report;
 using Carpa.Net;
 

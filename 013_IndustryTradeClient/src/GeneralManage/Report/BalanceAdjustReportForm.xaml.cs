@@ -4,17 +4,11 @@ using System.Windows.Browser;
 using System.Windows.Controls;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Qml;
 using Galbenia.Windows.Controls.Extensions;
 
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.SLForm.Base;
-using Grasp.IndustryTrade.DataModel;
 
-using SLVisifire.Charts;
-using Proxy.CommonServer.Return;
 using ClientCommonLibrary;
-using DataModel.Client;
 
 namespace IndustryTradeClient.GeneralManage.Report
 {

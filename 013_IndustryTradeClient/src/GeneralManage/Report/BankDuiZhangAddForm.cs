@@ -5,8 +5,6 @@ using System.Windows.Input;
 
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
-using Grasp.Common.Library;
-using Grasp.Common.Library.Extension;
 
 namespace IndustryTradeClient.GeneralManage.Report {
     /// <summary>

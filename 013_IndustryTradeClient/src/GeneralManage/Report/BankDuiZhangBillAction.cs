@@ -9,13 +9,11 @@ namespace IndustryTradeClient.GeneralManage.Report
 
 
     using Carpa.Collections;
-    using Carpa.Expression;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Gaml;
     using ClientCommonLibrary.Common;
     using IndustryTradeServer.GeneralManage.Report.Proxy;
-    using Carpa.Controls;
 
     /// <summary>
     /// 银行对账单分析处理类

@@ -10,7 +10,6 @@ using IndustryTradeServer.GeneralManage.Report.Proxy;
 using Galbenia.Windows.Common;
 using Carpa.Net;
 using Galbenia.Windows.Gaml;
-using Carpa.Text;
 using System.Windows.Threading;
 
 namespace IndustryTradeClient.GeneralManage.Report

@@ -5,7 +5,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.GeneralManage.Report.Proxy;
-using Galbenia.Windows.StandardReport;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.GeneralManage.Report

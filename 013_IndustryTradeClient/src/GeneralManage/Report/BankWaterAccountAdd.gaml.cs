@@ -12,7 +12,6 @@ namespace IndustryTradeClient.GeneralManage.Report
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Gaml;
-    using Galbenia.Windows.GridView;
     using CommonClient.CommonBox;
     using CommonClient.Selector;
     using IndustryTradeClient.FAManage.BusinessManage;

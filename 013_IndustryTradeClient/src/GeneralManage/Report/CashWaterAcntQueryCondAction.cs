@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Carpa.Tasks.Events;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
@@ -8,7 +7,6 @@ using CommonClient.Report;
 using IndustryTradeServer.GeneralManage.Report.Proxy;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using Carpa.Tasks;
 using System.Windows.Browser;
 
 namespace IndustryTradeClient.GeneralManage.Report

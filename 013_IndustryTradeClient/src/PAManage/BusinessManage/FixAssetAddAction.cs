@@ -12,7 +12,6 @@ using CommonClient.Selector;
 using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Galbenia.Windows.Controls.XiWa;
 
 namespace IndustryTradeClient.PAManage.BusinessManage
 {

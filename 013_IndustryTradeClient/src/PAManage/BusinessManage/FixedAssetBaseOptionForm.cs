@@ -3,7 +3,6 @@
 namespace IndustryTradeClient.PAManage.BusinessManage
 {
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Controls.Layout;
     using Grasp.IndustryTrade.Controls.CMControls;
     
     

@@ -6,8 +6,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Carpa.Net;
 using Carpa.Collections;
-using Carpa.Runtime;
-using Carpa.Json;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;

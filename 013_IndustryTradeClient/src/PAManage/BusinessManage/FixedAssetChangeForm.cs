@@ -1,14 +1,8 @@
 using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Event;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.Extensions.UiProcessor;
-using Galbenia.Windows.Controls.Extensions.Services;
-using Galbenia.Windows.Controls.Extensions.Utils;
-using Galbenia.Windows.Controls.Extensions.InvokeWorks;
 using Carpa.Silverlight;
-using Carpa.Silverlight.isolatedstorage;
 
 namespace IndustryTradeClient.PAManage.BusinessManage
 {

@@ -3,7 +3,6 @@ namespace IndustryTradeClient.PAManage.BusinessManage
     using IndustryTradeServer.PAManage.BusinessManage.Proxy;
     using System;
     using Carpa.Net;
-    using Carpa.Expression;
     using ClientCommonLibrary.Common;
     using CommonClient.Common;
     using Galbenia.Windows.Controls;

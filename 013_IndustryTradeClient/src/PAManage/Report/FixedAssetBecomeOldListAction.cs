@@ -2,11 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Carpa.Collections;
-using Carpa.Collections.Generic;
 
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.PrintPreview;
 
 using Carpa.Silverlight;
 using Carpa.Net;

@@ -1,5 +1,4 @@
 using System;
-using GraspCommon;
 using Galbenia.Windows.Controls;
 using Carpa.Utility;
 using Galbenia.Windows.Controls.Extensions;

@@ -10,7 +10,6 @@ using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.GamlTool;
 
 namespace IndustryTradeClient.PAManage.Report
 {

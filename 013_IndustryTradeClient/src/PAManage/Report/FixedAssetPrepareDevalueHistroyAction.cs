@@ -4,7 +4,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Net;
-using Carpa.Expressions;
 using Carpa.Collections;
 
 using ClientCommonLibrary.Common;
@@ -13,7 +12,6 @@ using CommonClient.Common;
 
 using IndustryTradeClient.PAManage.BusinessManage;  // 固定资产当期减值
 using IndustryTradeServer.PAManage.Report.Proxy;
-using ClientCommonLibrary.Common.Control;
 
 namespace IndustryTradeClient.PAManage.Report
 {

@@ -12,7 +12,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.CommonBox;
 using CommonClient.Report;
-using IndustryTradeClient.Common;
 using IndustryTradeServer.ReportManage.Report.Proxy;
 using System.Collections;
 

@@ -5,9 +5,7 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Workbench;
 using CommonClient.Report;
-using Carpa.Tasks;
 
 namespace IndustryTradeClient.ReportManage.Report
 {

@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.ReportManage.Report
 {
     using System.Diagnostics;
-    using Carpa.Caf.UI.Commanding;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
 

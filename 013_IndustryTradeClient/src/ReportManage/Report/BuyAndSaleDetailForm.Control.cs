@@ -2,8 +2,6 @@ namespace IndustryTradeClient.ReportManage.Report {
     using Carpa;
     using Grasp;
     using Galbenia.Windows;
-    using Galbenia.Windows.Automation;
-    using Grasp.IndustryTrade.DataStructure;
     using Grasp.IndustryTrade.Controls.CMControls;
     
     

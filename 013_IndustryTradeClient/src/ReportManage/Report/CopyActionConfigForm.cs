@@ -1,8 +1,5 @@
 using System;
-using Carpa.Silver.Framework;
 using System.ServiceModel;
-using Carpa.Silver.Framework.Tasks;
-using Carpa.Silverlight.Data;
 using Grasp.IndustryTrade.Controls;
 
 namespace IndustryTradeClient.ReportManage.Report

@@ -7,7 +7,6 @@ namespace IndustryTradeClient.ReportManage.Report
     using CommonClient.Report;
     using IndustryTradeServer.ReportManage.Report.Proxy;
     using ClientCommonLibrary.Common;
-    using Galbenia.Windows.Data;
 
     /// <summary>
     /// 销售流水账。

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Galbenia.Windows.Data;
 using Carpa.Collections;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;

@@ -8,7 +8,6 @@ namespace IndustryTradeClient.ReportManage.Report
     using CommonClient.CommonBox;
     using CommonClient.Report;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using IndustryTradeClient.Report;
     using IndustryTradeServer.ReportManage.Report.Proxy;
     using System;
     using System.Collections;

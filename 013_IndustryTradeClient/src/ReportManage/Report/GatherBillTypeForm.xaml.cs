@@ -1,6 +1,5 @@
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.ReportManage.Report

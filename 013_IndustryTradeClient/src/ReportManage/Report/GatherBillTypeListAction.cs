@@ -7,8 +7,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
-using Galbenia.Windows.Layout;
-using Galbenia.Windows.Data.Bound;
 
 using CommonClient.Report;
 using CommonServer.Report;
@@ -16,46 +14,6 @@ using CommonServer.Report.Proxy;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.ReportManage.Report.Proxy;
 
-using Galbenia.Windows.Controls.FormulaEditor;
-using Galbenia.Windows.Controls.Paging;
-using Galbenia.Windows.Controls.Menus;
-using Galbenia.Windows.Controls.Menus.ToolBars;
-using Galbenia.Windows.Controls.Menus.Submit;
-using Galbenia.Windows.Controls.Menus.ContextMenus;
-using Galbenia.Windows.Controls.Combination;
-using Galbenia.Windows.Controls.Operational;
-using Galbenia.Windows.Controls.XapControls;
-using Galbenia.Windows.Controls.Input;
-using Galbenia.Windows.Controls.Validator;
-using Galbenia.Windows.Controls.Validator.Check;
-using Galbenia.Windows.Controls.Submit;
-using Galbenia.Windows.Controls.NavList;
-using Galbenia.Windows.Controls.Choices;
-using Galbenia.Windows.Controls.Internationalization;
-using Galbenia.Windows.Controls.Navigator;
-using Galbenia.Windows.Controls.StateBar;
-using Galbenia.Windows.Controls.Lookup;
-using Galbenia.Windows.Controls.Views.ListView;
-using Galbenia.Windows.Controls.Views.Layouts;
-using Galbenia.Windows.Controls.Images;
-using Galbenia.Windows.Controls.ImageSelect;
-using Galbenia.Windows.Controls.WorkSelector;
-using Galbenia.Windows.Controls.ButtonSelector;
-using Galbenia.Windows.Controls.DataSearch;
-using Galbenia.Windows.Controls.HelpEditor;
-using Galbenia.Windows.Controls.Accordion;
-using Galbenia.Windows.Controls.Access;
-using Galbenia.Windows.Controls.Config;
-using Galbenia.Windows.Controls.Carema;
-using Galbenia.Windows.Controls.BulletinBoard;
-using Galbenia.Windows.Controls.TreeViewLib;
-using Galbenia.Windows.Controls.Charts;
-using Galbenia.Windows.Controls.Menus.Desktop;
-using Galbenia.Windows.Controls.Xwidgets;
-using Galbenia.Windows.Controls.Processor.DataGrid;
-using Galbenia.Windows.Controls.Processor.Stencil;
-using Galbenia.Windows.Controls.GamlEditor;
-using Galbenia.Windows.Controls.GridSelector;
 
 namespace IndustryTradeClient.ReportManage.Report
 {

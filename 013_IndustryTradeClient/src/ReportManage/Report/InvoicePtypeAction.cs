@@ -4,12 +4,9 @@ using System.Collections.Generic;
 
 using Carpa.Collections;
 using Galbenia.Windows;
-using Galbenia.Windows.ApplicationExtensions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Layout;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.Extensions.Dialogs;
 #endregion namespace
 
 namespace IndustryTradeClient.ReportManage.Report {

@@ -10,7 +10,6 @@ namespace IndustryTradeClient.ReportManage.Report
     using CommonClient.Report;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using IndustryTradeClient.Report;
     using IndustryTradeServer.ReportManage.Report.Proxy;
     using System;
     using System.Runtime.CompilerServices;

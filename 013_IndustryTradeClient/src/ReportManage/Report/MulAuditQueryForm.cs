@@ -1,7 +1,4 @@
-using Carpa.Silver.Framework;
 using System.ServiceModel;
-using Carpa.Silver.Framework.Tasks;
-using Carpa.Silverlight.Data;
 
 namespace IndustryTradeClient.ReportManage.Report
 {

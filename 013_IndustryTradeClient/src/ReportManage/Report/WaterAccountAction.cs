@@ -3,7 +3,6 @@ namespace IndustryTradeClient.ReportManage.Report
     using System;
     using System.Windows.Controls;
     using Carpa.Collections;
-    using Carpa.Extensions;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
     using Galbenia.Windows.Gaml;

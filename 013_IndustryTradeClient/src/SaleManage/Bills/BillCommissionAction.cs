@@ -5,7 +5,6 @@ using System.Linq;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Environment;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.SaleManage.Bills.BillSelector;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using CommonClient.Bills;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills;
@@ -14,7 +13,6 @@ using Carpa.Net;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Bills.BillsCalc;
 using CommonClient.Selector;
-using Galbenia.Windows.Forms;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
 using CommonClient.Common;
@@ -22,7 +20,6 @@ using ClientCommonLibrary.Bills.Common;
 using IndustryTradeClient.SaleManage.Bills.BillCheck;
 using CommonClient.Bills.BillByVchTypeSelecor;
 using IndustryTradeClient.SaleManage.Bills.BillSelector;
-using Galbenia.Windows.Forms.Extension;
 using Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.SaleManage.Bills
 {

@@ -8,8 +8,6 @@ namespace IndustryTradeClient.SaleManage.Bills {
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Controls.Extensions;
 	using Galbenia.Windows.Controls.Primitives;
-	using Carpa.Data;
-	using Carpa.Utility.I18N;
 	using Carpa.Silverlight;
 	
 	public class BillCommissionForm : Galbenia.Windows.Controls.Form {

@@ -4,18 +4,13 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using Galbenia.Windows.Services;
-using Galbenia.Windows.Services.HttpProtocol;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Toaster;
 using Grasp.IndustryTrade.Controls;
 
 using Carpa.Collections;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows;
-using Carpa.Silverlight.Gaml;
 using Carpa.Silverlight;
-using Carpa.Silverlight.Authorization;
 using modules = Grasp.ModuleResources;
 
 using CommonClient.Common;

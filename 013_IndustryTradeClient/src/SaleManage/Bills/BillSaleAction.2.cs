@@ -11,7 +11,6 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.SaleManage.Bills.Proxy;
 using BillColumn = CommonClient.Bills.BillColumn;
-using Proxy.CommonServer;
 using Grasp.IndustryTrade.Controls;
 
 namespace IndustryTradeClient.SaleManage.Bills

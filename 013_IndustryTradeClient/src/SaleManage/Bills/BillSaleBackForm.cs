@@ -4,7 +4,6 @@ namespace IndustryTradeClient.SaleManage.Bills
 {
     using System;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Controls.Layout;
     using Grasp.IndustryTrade.Controls.CMControls;
     using IndustryTradeClient.SaleManage.Bills;
     

@@ -15,7 +15,6 @@ using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
-using Grasp.IndustryTrade.Controls.SHControls;
 using System.Windows.Controls;
 using ClientCommonLibrary.Bills.BillsCalc;
 using IndustryTradeClient.SaleManage.Bills.BillCheck;

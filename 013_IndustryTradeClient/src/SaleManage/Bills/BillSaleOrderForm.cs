@@ -3,23 +3,15 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Templating;
-using Galbenia.Windows.Controls.Data;
-using Galbenia.Windows.Controls.Navigation;
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
-using Grasp.IndustryTrade.Controls.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.Dialogs;
 
 using IndustryTradeClient;
 using ClientCommonLibrary;
 
 
-using Grasp.IndustryTrade.Controls.ReportAction;
 using Galbenia.Windows.Controls.Primitives;
-using Grasp.IndustryTrade.Controls.PrintAction;
 
 namespace IndustryTradeClient.SaleManage.Bills
 {

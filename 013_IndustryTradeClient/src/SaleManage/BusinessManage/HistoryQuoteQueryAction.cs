@@ -9,7 +9,6 @@ using CommonClient;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
-using Carpa.Soa.Client;
 using Galbenia.Windows.Common;
 
 namespace IndustryTradeClient.SaleManage.BusinessManage

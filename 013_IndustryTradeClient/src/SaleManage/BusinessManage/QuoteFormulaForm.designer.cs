@@ -7,8 +7,6 @@ namespace IndustryTradeClient.SaleManage.BusinessManage {
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Controls.Extensions;
 	using Galbenia.Windows.Controls.Primitives;
-	using Carpa.Data;
-	using Carpa.Utility.I18N;
 	using Carpa.Silverlight;
 	
 	public class QuoteFormulaForm : Galbenia.Windows.Controls.Form {

@@ -12,7 +12,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows;
 using Carpa.Collections;
-using Carpa.IO;
 
 namespace IndustryTradeClient.SaleManage.Report
 {

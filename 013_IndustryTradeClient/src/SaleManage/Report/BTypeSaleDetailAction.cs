@@ -8,7 +8,6 @@ using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using IndustryTradeClient.Common;
 namespace IndustryTradeClient.SaleManage.Report
 {
     /// <summary>

@@ -1,21 +1,16 @@
 using System;
-using Proxy.CommonServer;
 using Carpa.Net;
-using Carpa.Reporting;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Reports.Common;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
 using CommonClient.Common;
-using CommonClient.Cache;
 using CommonClient.Report;
 using CommonClient.Bills;
 using IndustryTradeClient;
-using IndustryTradeServer.Common;
 using Carpa.Collections;
 namespace IndustryTradeClient.SaleManage.Report
 {

@@ -1,21 +1,14 @@
 using System;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Templating;
-using Galbenia.Windows.Controls.Data;
-using Galbenia.Windows.Controls.Navigation;
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
-using Grasp.IndustryTrade.Controls.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 using IndustryTradeClient;
 using ClientCommonLibrary;
 using Galbenia.Windows.Controls.Primitives;
-using Grasp.IndustryTrade.Controls.ReportAction;
 using System.Windows;
-using Grasp.IndustryTrade.Controls.PrintAction;
 namespace IndustryTradeClient.SaleManage.Report
 {
     /// <summary>

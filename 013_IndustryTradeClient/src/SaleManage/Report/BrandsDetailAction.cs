@@ -6,7 +6,6 @@ using Carpa.Collections;
 using CommonClient.Common;
 using CommonClient.Report;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.Control;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills;
 

@@ -1,9 +1,7 @@
 using System;
 using ClientCommonLibrary.Bills.Common;
-using Galbenia.Windows.Business;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.CustomerControls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;

@@ -1,9 +1,7 @@
 namespace IndustryTradeClient.SaleManage.Report
 {
-    using Carpa.Caf.UI.Commanding;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Grasp.IndustryTrade.Controls.CMControls.Extensions;
 
 
     /// 明细销售安排表

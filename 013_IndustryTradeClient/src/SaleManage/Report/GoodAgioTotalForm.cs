@@ -1,10 +1,8 @@
 namespace IndustryTradeClient.SaleManage.Report
 {
     using System.Diagnostics;
-    using Carpa.Caf.UI.Commanding;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Grasp.IndustryTrade.Controls.CMControls.Extensions;
 
 
     /// 商品优惠统计明细表

@@ -3,7 +3,6 @@ namespace IndustryTradeClient.SaleManage.Report
     using System;
     using Carpa.Collections;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Data;
     using Galbenia.Windows.Gaml;
     using ClientCommonLibrary.Common;
     using CommonClient.Common;

@@ -8,7 +8,6 @@ using Galbenia.Windows.Gaml;
 using CommonClient.Common;
 using CommonClient.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.Common;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using System;
 using IndustryTradeServer.ReportManage.Report.Proxy;

@@ -6,10 +6,8 @@ using IndustryTradeServer.SaleManage.Report.Proxy;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.CustomerControls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using Galbenia.Windows.Business;
 
 namespace IndustryTradeClient.SaleManage.Report
 {

@@ -3,14 +3,12 @@ using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using CommonClient;
-using Carpa.Silverlight.MessageBox;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using IndustryTradeServer.SaleManage.Report;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using CommonClient.Report;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Controls.Extensions;
 
 namespace IndustryTradeClient.SaleManage.Report

@@ -1,22 +1,17 @@
 using System;
 using Carpa.Collections;
-using Proxy.CommonServer;
 using Carpa.Net;
-using Carpa.Reporting;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Reports.Common;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
 using CommonClient.Common;
-using CommonClient.Cache;
 using CommonClient.Report;
 using CommonClient.Bills;
 using IndustryTradeClient;
-using IndustryTradeServer.Common;
 namespace IndustryTradeClient.SaleManage.Report
 {
     /// <summary>

@@ -1,11 +1,9 @@
-using Carpa.Silverlight.Controls.MessageBoxs;
 
 namespace IndustryTradeClient.SaleManage.Report
 {
 	using CommonClient.Common;
 	using CommonClient.CommonBox;
 	using CommonClient.Report;
-	using Galbenia.Windows.Action;
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Gaml;
 	using Galbenia.Windows.Common;
@@ -16,7 +14,6 @@ namespace IndustryTradeClient.SaleManage.Report
 	using IndustryTradeServer.SaleManage.Report.Proxy;
 	using System.Windows;
 	using System;
-	using Galbenia.Windows.FastReport;
 	
 	/// <summary>
 	/// Sales detail report by item, with a title built from the query's filter dimensions.

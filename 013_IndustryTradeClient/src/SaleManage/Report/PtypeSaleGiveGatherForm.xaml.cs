@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.SaleManage.Report;
-using Proxy.IndustryTradeServer.IndustryTradeServerService;
-using XlsExportClient;
 using System.Windows.Controls.Primitives;
 using ClientCommonLibrary;
 using System.Windows.Browser;

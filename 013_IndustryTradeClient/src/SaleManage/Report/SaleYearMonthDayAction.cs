@@ -2,15 +2,12 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using CommonClient.CommonBox;
-using CommonClient.CommonData;
 using CommonClient.Report;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using CommonClient.Common;
-using Galbenia.Windows.Data.DataPager;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using Galbenia.Windows.Util;
 using ClientCommonLibrary;
 using CommonClient.Bills;
 namespace IndustryTradeClient.SaleManage.Report

@@ -5,7 +5,6 @@ namespace IndustryTradeClient.SaleManage.Report
 	using CommonClient.Report;
 	using Carpa.Collections;
 	using Carpa.Net;
-	using Galbenia.Windows.Action;
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Gaml;
 	using Galbenia.Windows.Common;

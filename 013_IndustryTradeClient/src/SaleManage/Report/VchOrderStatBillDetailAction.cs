@@ -11,8 +11,6 @@ using Galbenia.Windows.Common;
 using CommonClient.Bills;
 using ClientCommonLibrary.Common;
 using Carpa.Net;
-using Carpa.Collections.Json;
-using Carpa.CommonServices.DTO;
 using CommonServer.Report.Proxy;
 using ClientCommonLibrary;
 using Galbenia.Windows.Controls.Primitives;

@@ -3,8 +3,6 @@ namespace IndustryTradeClient.SaleManage.Report {
     using Carpa;
     using Grasp;
     using Galbenia.Windows;
-    using Galbenia.Windows.Automation;
-    using Grasp.IndustryTrade.DataStructure;
     using Grasp.IndustryTrade.Controls.CMControls;
     
     

@@ -4,12 +4,10 @@ using System.Collections.Generic;
 
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Data;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls;
-using Grasp.IndustryTrade.Controls.Expressions;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Windows.Interop;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using CommonClient;
 using Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.StockManage.Bills

@@ -1,7 +1,4 @@
-using Carpa.OTA;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Core;
-using Galbenia.Windows.Core;
 using Grasp.IndustryTrade.Controls.CMControls;
 using MenuItem = Galbenia.Windows.Controls.MenuItem;
 using Color = System.Windows.Media.Color;

@@ -14,8 +14,6 @@ using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Carpa.Net;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.GridColumn;
-using Galbenia.Windows.Xwp;
 using CommonClient.Bills.BillsXml.StockManage;
 using IndustryTradeClient.StockManage.Bills.BillSelector;
 using ClientCommonLibrary.Bills.BillsCalc;

@@ -16,7 +16,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Galbenia.Windows.Controls.Base;
 using IndustryTradeClient.StockManage.Bills.BillCheck;
 using IndustryTradeClient.StockManage.Bills.BillSelector;
 using CommonClient.Bills.BillByStockNumberSelecor;

@@ -15,7 +15,6 @@ using Carpa.Net;
 using CommonClient.CostCalculate;
 using IndustryTradeClient.StockManage.Report;
 using IndustryTradeServer.StockManage.BusinessManage.Proxy;
-using Carpa.GaeaBloomClient;
 
 namespace IndustryTradeClient.StockManage.BusinessManage
 {

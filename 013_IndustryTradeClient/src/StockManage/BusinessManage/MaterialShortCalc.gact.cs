@@ -1,16 +1,12 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Browser;
-using Carpa.Services.Messaging;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
-using Galbenia.Windows.Messaging;
-using Galbenia.Windows.Messaging.UIMessageHandler;
-using Galbenia.Windows.Navigation;
 using IndustryTradeServer.StockManage.BusinessManage.Proxy;
 using System.Collections;
 using Carpa.Collections;

@@ -4,13 +4,8 @@ namespace IndustryTradeClient.StockManage.BusinessManage
     using System.Windows;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;
-    using Grasp.IndustryTrade.Controls.Common;
-    using Grasp.IndustryTrade.Controls.CMCommon;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Grasp.IndustryTrade.Controls.ContainerItem;
-    using Proxy.CommonServer;
 
     /// <summary>
     /// Form for calculating material shortages.

@@ -5,7 +5,6 @@ using System.Linq;
 using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Prints;
 using IndustryTradeServer.StockManage.BusinessManage.Proxy;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Browser;
-using Carpa.Services.Messaging;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
@@ -8,9 +7,6 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.Report;
-using Galbenia.Windows.Messaging;
-using Galbenia.Windows.Messaging.UIMessageHandler;
-using Galbenia.Windows.Navigation;
 using Carpa.Collections;
 using IndustryTradeServer.StockManage.Report.Proxy;
 

@@ -1,9 +1,5 @@
 using System.Windows;
-using Carpa.OTA;
-using Carpa.Security;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Core;
-using Galbenia.Windows.Core;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.StockManage.Report

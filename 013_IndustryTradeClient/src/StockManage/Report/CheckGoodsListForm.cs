@@ -3,7 +3,6 @@ using System.Windows;
 using System.Diagnostics;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using CommonClient;
 using Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.StockManage.Report

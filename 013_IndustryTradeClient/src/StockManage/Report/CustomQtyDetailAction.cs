@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using Carpa.Collections;
-using Carpa.Data;
 using Carpa.Net;
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;

@@ -1,4 +1,3 @@
-using IndustryTradeClient.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using CommonClient.Report;
@@ -7,7 +6,6 @@ using CommonClient;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using CommonClient.Common;
-using Grasp.IndustryTrade.Controls.Help;
 using Galbenia.Windows.Gaml;
 using CommonClient.Bills;
 using IndustryTradeClient.StockManage.Bills;

@@ -4,7 +4,6 @@ namespace IndustryTradeClient.StockManage.Report
     using System.Windows.Browser;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using GRWHMonitor.Common;
     using Grasp.IndustryTrade.Controls.CMControls;
     /// <summary>
     /// Stock quantity detail report. Its controls are declared, but this class has no

@@ -13,7 +13,6 @@ using CommonClient.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using Galbenia.Windows.Enums;
 
 namespace IndustryTradeClient.StockManage.Report
 {

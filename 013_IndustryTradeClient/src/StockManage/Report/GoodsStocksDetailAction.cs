@@ -2,7 +2,6 @@ using CommonClient.Report;
 using Galbenia.Windows.Controls;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
-using Grasp.IndustryTrade.Controls.Help;
 using Galbenia.Windows.Gaml;
 using System;
 using System.Windows.Controls;

@@ -4,7 +4,6 @@ using IndustryTradeServer.StockManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient.Common;
-using IndustryTradeClient.BusStructure;
 
 namespace IndustryTradeClient.StockManage.Report
 {

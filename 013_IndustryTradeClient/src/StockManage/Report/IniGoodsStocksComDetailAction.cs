@@ -3,7 +3,6 @@ using Galbenia.Windows.Controls;
 using CommonClient.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using ClientCommonLibrary.Common;
-using Grasp.IndustryTrade.Controls.Help;
 using Galbenia.Windows.Gaml;
 using System;
 

@@ -3,7 +3,6 @@ using CommonClient.Report;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary;
-using Galbenia.Windows.Forms;
 using System;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

@@ -5,10 +5,7 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
-using Galbenia.Windows.Bind;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Businessing;
-using Galbenia.Windows.Events;
 using Carpa.Net;
 using IndustryTradeServer.StockManage.Report.Proxy;
 

@@ -1,12 +1,10 @@
 using System;
 using System.Windows;
-using Carpa.Reflection;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using Carpa.DocumentModel;
 using Carpa.Collections;
 using CommonClient.Report;
 using CommonServer.Report.Proxy;

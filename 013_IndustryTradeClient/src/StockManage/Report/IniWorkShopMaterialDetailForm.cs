@@ -1,8 +1,6 @@
 namespace IndustryTradeClient.StockManage.Report
 {
-	using Carpa.Controls;
 	using Galbenia.Windows.Controls;
-	using Carpa.Data;
 	using Galbenia.Windows;
 
 	/// <summary>

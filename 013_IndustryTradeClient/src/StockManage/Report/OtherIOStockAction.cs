@@ -1,4 +1,3 @@
-using IndustryTradeClient.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using CommonClient.Report;
@@ -10,7 +9,6 @@ using System;
 using Galbenia.Windows.Common;
 using Carpa.Collections;
 using CommonClient.CommonBox;
-using Grasp.IndustryTrade.Controls.Help;
 using Galbenia.Windows.Gaml;
 using System.Windows.Controls;
 using System.Windows;

@@ -1,4 +1,3 @@
-using IndustryTradeClient.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using CommonClient.Report;
@@ -10,7 +9,6 @@ using CommonClient.CommonBox;
 using CommonClient.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
-using Grasp.IndustryTrade.Controls.Help;
 using Galbenia.Windows.Gaml;
 using System;
 using System.Windows.Controls;

@@ -1,10 +1,6 @@
 using System.Windows;
 
-using Carpa.OTA;
-using Carpa.Security;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Core;
-using Galbenia.Windows.Core;
 
 using Grasp.IndustryTrade.Controls.CMControls;
 

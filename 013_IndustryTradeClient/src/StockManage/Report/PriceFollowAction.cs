@@ -8,7 +8,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
-using IndustryTradeClient.Report;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Carpa.Net;
 

@@ -1,9 +1,6 @@
 #pragma warning disable 1591
 
-using Carpa.SilverlightForm;
-using Carpa.SilverlightForm.Template;
 
-using Carpa.Controls;
 
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;

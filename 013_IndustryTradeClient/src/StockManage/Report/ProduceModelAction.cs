@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;

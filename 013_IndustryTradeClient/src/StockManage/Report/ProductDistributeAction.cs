@@ -1,14 +1,12 @@
 using System;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.GamlClient2;
 using Galbenia.Windows.Common;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Report;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using System.Collections.Generic;
-using Carpa.Silverlight.GamlClient2;
 
 namespace IndustryTradeClient.StockManage.Report
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.GamlClient2;
 using CommonClient.Common;
 using CommonClient.Report;
 using ClientCommonLibrary.Common;
@@ -13,9 +12,7 @@ using CommonClient.Bills;
 using CommonClient.Bills.BillsDraft;
 using ClientCommonLibrary.Bills.Common;
 using System.Collections.Generic;
-using Carpa.Silverlight.GamlClient2;
 using CommonClient.CommonBox;
-using Galbenia.Windows.Common.Message;
 using System.Windows.Controls;
 namespace IndustryTradeClient.StockManage.Report
 {

@@ -5,7 +5,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using Carpa.Silverlight;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Common.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;

@@ -7,7 +7,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight.Controls;
 
 using CommonClient.Common;
 using ClientCommonLibrary.Common;

@@ -8,8 +8,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
-using Galbenia.Windows.Controls.XiWa.Bills;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Galbenia.Windows.GamlClient2;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
@@ -8,7 +7,6 @@ using CommonServer.Report.Proxy;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using System.Collections;
 using CommonClient.Report;
-using Carpa.Silverlight.GamlClient2;
 using CommonClient.Common;
 namespace IndustryTradeClient.StockManage.Report
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Helper;
 using CommonClient;
 using CommonClient.Common;
 using CommonClient.Report;

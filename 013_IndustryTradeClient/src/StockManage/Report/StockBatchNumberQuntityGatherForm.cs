@@ -1,8 +1,5 @@
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Entities;
-using IndustryTradeClient.Common.ObjectModel;
-using IndustryTradeClient.WorkTable.ObjectModel;
 using Galbenia.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
 

@@ -1,20 +1,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Proxy.CommonServer;
 using CommonClient.Common;
 using CommonClient.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using Galbenia.Windows.Reporting;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight.Controls;
 using Carpa.Collections;
 using Galbenia.Windows;
 using Galbenia.Windows.Gaml;
-using Carpa.Silverlight.Controls.Export;
 
 namespace IndustryTradeClient.StockManage.Report
 {

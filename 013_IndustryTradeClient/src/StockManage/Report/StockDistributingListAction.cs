@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Carpa.Collections;
-using Galbenia.Windows.GamlClient2;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using CommonServer;
@@ -10,7 +9,6 @@ using CommonClient.Report;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using Carpa.Silverlight.GamlClient2;
 using CommonClient.Common;
 namespace IndustryTradeClient.StockManage.Report
 {

@@ -1,9 +1,7 @@
 namespace IndustryTradeClient.StockManage.Report
 {
-    using Carpa.Caf.UI.Commanding;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Grasp.IndustryTrade.Controls.CMControls.Extensions;
 
 
     /// 库存配货明细表

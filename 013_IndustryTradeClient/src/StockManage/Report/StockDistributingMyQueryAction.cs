@@ -7,7 +7,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Carpa.Net;
-using Galbenia.Windows.Reports.Common;
 using Galbenia.Windows;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;

@@ -3,20 +3,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Collections;
 using System.Collections.Generic;
-using Proxy.CommonServer;
 using CommonClient.Common;
-using CommonClient.Base;
 using CommonClient.Report;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using Galbenia.Windows.Reporting;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight.Controls;
 using Carpa.Collections;
 using Galbenia.Windows;
 using Galbenia.Windows.Gaml;
-using Carpa.Silverlight.Controls.Export;
 namespace IndustryTradeClient.StockManage.Report
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Common;
 using CommonClient.Report;
 using Carpa.Collections;

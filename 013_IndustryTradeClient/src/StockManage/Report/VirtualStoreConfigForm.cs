@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Entities;
-using IndustryTradeClient.Common.ObjectModel;
-using IndustryTradeClient.WorkTable.ObjectModel;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.StockManage.Report

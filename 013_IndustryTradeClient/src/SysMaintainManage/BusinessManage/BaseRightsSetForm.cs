@@ -1,8 +1,6 @@
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {
-	using Carpa.Controls;
 	using Galbenia.Windows.Controls;
-	using Carpa.Data;
 	using Galbenia.Windows;
 	using System;
 

@@ -1,13 +1,9 @@
 using System;
 using Carpa.Collections;
-using Carpa.Data;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Enums;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Resources.Silverlight;
-using Galbenia.Windows.Rules;
 
 using ClientCommonLibrary.Common;
 

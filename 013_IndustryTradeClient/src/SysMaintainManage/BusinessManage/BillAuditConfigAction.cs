@@ -7,10 +7,8 @@ using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.GridTree;
 using Galbenia.Windows.Gaml;
 using Carpa.Net;
-using ClientCommonLibrary.Common.Control;
 
 using CommonClient.Message;
 using CommonClient.Selector;

@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using System.Text.RegularExpressions;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.Primitives;
-using Galbenia.Windows.Controls.odp;
 using System;
 using System.Windows;
 using CheckBox1 = Galbenia.Windows.Controls.CheckBox;

@@ -1,7 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Entities;
-using IndustryTradeClient.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage

@@ -5,7 +5,6 @@ using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.Security;
 using Galbenia.Windows.Common;
 using CommonClient.Common;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;

@@ -1,12 +1,9 @@
 using Carpa.Collections;
-using Carpa.IO;
-using Carpa.Json;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.Primitives;
-using Galbenia.Windows.Controls.odp;
 using System;
 using System.IO;
 using System.Text;

@@ -1,15 +1,12 @@
 using System;
 using Carpa.Collections;
 using Carpa.Net;
-using Galbenia.Windows.Adapters;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Data;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Selector;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
-using Galbenia.Windows.Util;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {

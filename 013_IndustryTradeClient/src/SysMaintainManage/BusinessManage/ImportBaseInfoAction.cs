@@ -10,10 +10,8 @@ using System.Collections;
 using Carpa.Net;
 using Carpa.Common;
 using System.IO;
-using Galbenia.Windows.Serdict;
 using System.Collections.Generic;
 using System.Windows;
-using Carpa.Data;
 using System.Linq;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage

@@ -1,6 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Graphics;
 using ClientCommonLibrary.Common;
 using Newtonsoft.Json;
 using CommonClient.Common;

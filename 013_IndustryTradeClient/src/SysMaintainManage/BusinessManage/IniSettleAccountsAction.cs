@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.ComponentModel;
 using Carpa.Collections;
-using Carpa.EntLib.DataAccess;
 using Carpa.Net;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;

@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 //添加命名空间引用
-using Carpa.Client;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {

@@ -1,5 +1,4 @@
 using System;
-using Carpa.EntLib.DataAccess;
 using Carpa.Net;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using Carpa.Collections;
-using Carpa.Globalization;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Net.Proxy;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using Grasp.IndustryTrade.Controls;
-using IndustryTradeClient.BusStructure;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
 using Galbenia.Windows.Gaml;
 

@@ -3,9 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Proxy.IndustryTradeServer.IndustryTradeServerService;
 using ClientCommonLibrary;
-using XlsExportClient;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {

@@ -6,14 +6,12 @@ using System.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Net.Proxy;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient.Selector;
 using CommonClient.Message;
 using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Bills.Common;
-using IndustryTradeClient.BusStructure;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
 using Galbenia.Windows.Gaml;
 

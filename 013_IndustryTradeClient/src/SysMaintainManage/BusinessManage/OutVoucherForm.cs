@@ -1,8 +1,6 @@
 using System;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Entities;
 using CarpaEntities = Galbenia.Windows.Controls.Entities;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
 

@@ -14,7 +14,6 @@ using ArrayList = Carpa.Collections.ArrayList;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows;
     using Galbenia.Windows.Gaml;
-    using Galbenia.Windows.Table;
 
     /// <summary>
     ///  权限设置.

@@ -3,8 +3,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Controls;
-using Proxy.CommonServer;
-using Grasp.IndustryTrade.ClientCommonLibrary;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage

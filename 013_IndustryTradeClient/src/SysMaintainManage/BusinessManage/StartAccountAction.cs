@@ -3,13 +3,11 @@ using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Grid;
 using Carpa.Common;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
 using Carpa.Collections;
 using System.ComponentModel;
 using System.Windows.Controls;
-using Galbenia.Windows.Controls.Extensions.Chart.DataObject;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {

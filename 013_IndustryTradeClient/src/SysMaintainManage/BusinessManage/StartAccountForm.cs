@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {
     using System.Diagnostics;
-    using Carpa.Caf.UI.Commanding;
     using Galbenia.Windows.Controls;
 
 

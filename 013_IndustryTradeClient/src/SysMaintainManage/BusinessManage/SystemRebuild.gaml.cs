@@ -5,27 +5,14 @@ using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
-using Carpa.Localization;
-using Carpa.Reflection;
-using Carpa.Security;
 using Carpa.Net;
 using ClientCommonLibrary;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
 using IndustryTradeServer;
 using System.Windows.Controls;
 using System.Web;
-using Galbenia.Windows.DataTransfer;
-using Carpa.Silverlight.Reports;
-using Carpa.Silverlight.Reports.DrawTools;
-using Galbenia.Windows.Controls.XiWa;
-using Carpa.Data;
-using Carpa.OfficeReports.NpoiReport;
-using Galbenia.Windows.Controls.Command;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Selector;
-using Galbenia.Windows.Controls.TreeViewUtility;
-using Carpa.Numerical.Components;
-using Carpa.ComponentModel;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 { 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Action;
 using IndustryTradeClient.SysMaintainManage.BusinessManage;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage

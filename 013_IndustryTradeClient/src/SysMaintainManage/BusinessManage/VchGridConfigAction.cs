@@ -7,26 +7,21 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Automation;
 using Carpa;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using Carpa.Business;
 using Carpa.Net;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using Galbenia.Windows.Common.Extensions;
 using IndustryTradeServer.SysMaintainManage.BusinessManage.Proxy;
-using Galbenia.Windows.Controls.XiWa;
 using CMControls = Grasp.IndustryTrade.Controls.CMControls;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 using CommonClient.CommonBox;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using CommonClient;
-using ClientCommonLibrary.Forms;
 using System.Windows.Threading;
 
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage

@@ -1,6 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Graphics;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.SysMaintainManage.Report.Proxy;
 using Newtonsoft.Json;
@@ -13,9 +12,6 @@ using System.Collections;
 using System.Text;
 using System.Windows;
 using CommonClient.CommonBox;
-using Galbenia.Windows.Controls.XiWa.form;
-using Galbenia.Windows.Controls.XiWa.business;
-using Galbenia.Windows.Printing;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 
 namespace IndustryTradeClient.SysMaintainManage.Report

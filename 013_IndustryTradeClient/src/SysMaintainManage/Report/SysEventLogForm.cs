@@ -1,10 +1,8 @@
 using System;
 using System.Windows;
-using IndustryTradeClient.Class.Providers;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
-using CommonClient.CMActionCommand;
 
 namespace IndustryTradeClient.SysMaintainManage.Report
 {

@@ -5,11 +5,9 @@ namespace IndustryTradeClient.SystemInfo.SubPage {
     using Carpa.Collections;
     using Carpa.Common;
     using Carpa.Net;
-    using Carpa.Shell;
     using Galbenia.Windows;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Controls.Chart;
     using Galbenia.Windows.Gaml;
     using IndustryTradeServer.SystemInfo.SubPage.Proxy;
     using System;
@@ -19,7 +17,6 @@ namespace IndustryTradeClient.SystemInfo.SubPage {
     using System.Windows.Controls;
     using System.Linq;
     using CommonClient.Common;
-    using System.Windows.Controls.DataVisualization.Charting;
     using System.Windows.Threading;
     using System.ServiceModel;
     using Image = Galbenia.Windows.Controls.Image;

@@ -1,6 +1,5 @@
 using System;
 
-using Carpa.Client;
 using Galbenia.Windows.Controls;
 
 namespace IndustryTradeClient.SystemInfo.SubPage

@@ -5,10 +5,7 @@ using Galbenia.Windows.Controls;
 
 using IndustryTradeServer.SystemInfo.SubPage.Proxy;
 using Carpa.Collections;
-using Carpa.Silverlight.Data;
 using Carpa.Net;
-using Galbenia.Windows.Controls.Validator;
-using Carpa.IO;
 using ClientCommonLibrary.Common;
 
 

@@ -5,18 +5,15 @@ namespace IndustryTradeClient.SystemInfo.SubPage {
     using Carpa.Collections;
     using Carpa.Common;
     using Carpa.Net;
-    using Carpa.Shell;
     using Galbenia.Windows;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Controls.Chart;
     using Galbenia.Windows.Gaml;
     using IndustryTradeServer.SystemInfo.SubPage.Proxy;
     using System;
     using System.Windows;
     using System.Windows.Controls;
     using CommonClient.Common;
-    using System.Windows.Controls.DataVisualization.Charting;
 
     /// <summary>
     /// Launcher page of image buttons; each button's Tag holds the function number to open.

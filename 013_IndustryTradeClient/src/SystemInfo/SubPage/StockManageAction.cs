@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Sample.Account;
 using CommonClient.Common;
 
 namespace IndustryTradeClient.SystemInfo.SubPage

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Graphics;
 using Carpa.Collections;
 using IndustryTradeServer.SystemInfo.SubPage.Proxy;
 using CommonClient.Common;

@@ -3,8 +3,6 @@
 namespace IndustryTradeClient.SystemInfo.SubPage
 {
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Controls.Decoration;
-    using Galbenia.Windows.Controls.Layout;
     
     
     /// <summary>

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using IndustryTradeClient.Common;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Common;

@@ -4,14 +4,8 @@ using System.Windows.Controls;
 
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
-using Grasp.Common.Library;
-using Grasp.Common.Library.Extension;
-using Grasp.IndustryTrade.Common.Library;
-using Grasp.IndustryTrade.Common.WI;
-using Grasp.IndustryTrade.Common.WI.Extension;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.Xml;
 using System.Windows.Browser;
 using System.Windows.Interop;
 

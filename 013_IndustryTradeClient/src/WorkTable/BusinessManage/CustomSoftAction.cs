@@ -5,7 +5,6 @@ using IndustryTradeServer.WorkTable.BusinessManage.Proxy;
 using Carpa.Collections;
 using System.Windows;
 using Galbenia.Windows.Common;
-using System.Runtime.InteropServices.Automation;
 using System.Windows.Browser;
 using ClientCommonLibrary.Common;
 

@@ -7,11 +7,9 @@ using Carpa.Net;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
-using Carpa.Xml;
 
 using IndustryTradeServer.WorkTable.BusinessManage.Proxy;
 using IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo;
-using IndustryTradeClient.Common;
 using System.Windows;
 using ClientCommonLibrary.Common;
 

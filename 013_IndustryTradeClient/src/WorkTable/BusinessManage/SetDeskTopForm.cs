@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
 using CommonClient;
-using IndustryTradeClient.Common;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage
 {

@@ -2,13 +2,11 @@ using System.IO.IsolatedStorage;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Messaging;
 using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.WAManage;
-using Galbenia.Windows.Controls.XiWa;
 using Newtonsoft.Json.Linq;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage

@@ -12,7 +12,6 @@ using System.ComponentModel;
 using System.Text;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CMControls.CMSelector;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Selector;
 using CommonClient.Message;

@@ -4,10 +4,7 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary;
-using XlsExportClient;
-using Proxy.IndustryTradeServer.IndustryTradeServerService;
 using System.Net.NetworkInformation;
-using System.Windows.Automation.Peers;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage
 {

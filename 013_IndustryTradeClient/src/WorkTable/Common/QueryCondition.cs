@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;
-using Carpa.Compile.EntitySql.ParamsClass;
 using ClientCommonLibrary.Common;
-using Carpa.Compile.Metadata;
 using System.ServiceModel;
 using Carpa.Net;
 using Carpa.Collections;
@@ -14,7 +12,6 @@ using ClientCommonLibrary;
 using IndustryTradeServer.WorkTable.BusinessManage.Announcement.Proxy;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using System.Windows.Automation;
 using System.Windows;
 using Galbenia.Windows.Gaml;
 

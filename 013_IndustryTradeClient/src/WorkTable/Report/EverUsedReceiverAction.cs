@@ -1,6 +1,5 @@
 using System;
 using Carpa.Collections;
-using Carpa.IndustryTrade;
 using Carpa.Net;
 using Carpa.Silverlight;
 using Galbenia.Windows.Common;

@@ -1,7 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Entities;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.XiWa;
 
 namespace IndustryTradeClient.WorkTable.Report

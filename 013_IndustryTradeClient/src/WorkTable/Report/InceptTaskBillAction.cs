@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Editors;
 using System.ComponentModel;
 using Galbenia.Windows.Gaml;
 using CommonClient.Common;

@@ -13,7 +13,6 @@ using CommonClient.Common;
 using CommonClient.CommonBox;
 using CommonClient.OAMessage;
 using CommonClient.Report;
-using Galbenia.Windows.Sample.Account;
 
 namespace IndustryTradeClient.WorkTable.Report
 {

@@ -1,6 +1,5 @@
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillsXml.BuyManage;
-using CommonClient.Bills.Common;
 namespace CommonClient.Bills.BillsDraft.BuyManage
 {
     public class BillBuyInvoiceDraft : BillBaseDraft

@@ -2,10 +2,8 @@ using System.Windows.Controls;
 
 using Carpa.Collections;
 using Carpa.Common;
-using Carpa.DateUtil;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.BillXml;
 
 using CommonClient.Common;
 using CommonClient.Bills.BillsXml.CAManage;

@@ -5,8 +5,6 @@ using CommonClient.Bills.BillsManage.CAManage;
 using CommonClient.Bills.BillsXml.CAManage;
 using CommonServer.Bills.BillsManage.CAManage;
 using CommonServer.Bills.BillsManage.CAManage.Proxy;
-using CommonServer.Bills.Common.Proxy;
-using CommonServer.CommonUtils.Proxy;
 using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;

@@ -5,8 +5,6 @@ using CommonClient.Bills.BillsManage.SaleManage;
 using CommonClient.Bills.BillsXml.SaleManage;
 using CommonServer.Bills.BillsManage.SaleManage;
 using CommonServer.Bills.BillsManage.SaleManage.Proxy;
-using CommonServer.Bills.Common.Proxy;
-using CommonServer.CommonUtils.Proxy;
 using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;

@@ -1,10 +1,8 @@
 using Carpa.Collections;
 using Carpa.Common;
-using Carpa.Common.Serializer;
 
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.BillXml;
 
 using CommonClient.Bills.BillsXml.StockManage;
 

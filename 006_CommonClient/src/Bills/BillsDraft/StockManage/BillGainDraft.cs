@@ -2,11 +2,9 @@ using System.Xml.XPath;
 
 using Carpa.Collections;
 using Carpa.Common;
-using Carpa.Common.Serializer;
 
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.BillXml;
 
 using CommonClient.Bills.BillsXml.StockManage;
 

@@ -1,5 +1,4 @@
 using ClientCommonLibrary.Bills.Common;
-using Galbenia.Windows.Controls.Xiwa;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillsXml.StockManage;
 using Carpa.Collections;

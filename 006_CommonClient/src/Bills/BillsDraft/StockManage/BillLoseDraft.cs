@@ -5,8 +5,6 @@ using CommonClient.Bills.BillsManage.StockManage;
 using CommonClient.Bills.BillsXml.StockManage;
 using CommonServer.Bills.BillsManage.StockManage;
 using CommonServer.Bills.BillsManage.StockManage.Proxy;
-using CommonServer.Bills.Common.Proxy;
-using CommonServer.CommonUtils.Proxy;
 using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;

@@ -7,8 +7,6 @@ using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Carpa.Silverlight.Common;
-using Carpa.Silverlight.Common.Print;
 using Carpa.Common;
 
 using ClientCommonLibrary.Common;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Carpa.Domain;
-using Carpa.Soa.Client;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
@@ -9,10 +7,8 @@ using CommonServer.Bills.BillsManage.BuyManage.Proxy;
 
 using Galbenia.Windows.Common;
 using Carpa.Collections;
-using Carpa.Silverlight.Configuration;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using Galbenia.Windows.Sv;
 using Grasp.IndustryTrade.Controls;
 using System.Collections;
 using System.Windows.Controls;

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 
 using System.ServiceModel;
 
-using ClientCommonLibrary.CommonSettings;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 
 using CommonServer.Bills.BillsManage.BuyManage.Proxy;
 using CommonServer.Bills.BillsManage.BuyManage;
-using CommonServer.Common.Manage;
-using CommonServer.Base.Init.Manage;
-using CommonServer.Base.Init.Models;
-using CommonServer.Bills.BasicData;
-using CommonServer.Bills.Models.NodesDirectory;
 using CommonClient.Bills.BillsXml.BuyManage;
 
 namespace CommonClient.Bills.BillsManage.BuyManage {

@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.Interface;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.StandardUserControl;
 using CommonClient.Bills.BillsXml.CAManage;
 using CommonServer.Bills.BillsManage.CAManage.Proxy;
 

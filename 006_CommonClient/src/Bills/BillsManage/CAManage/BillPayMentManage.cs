@@ -3,18 +3,12 @@ using System.Collections.Generic;
 
 using System.ServiceModel;
 
-using ClientCommonLibrary.CommonSettings;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 
 using CommonServer.Bills.BillsManage.CAManage.Proxy;
 using CommonServer.Bills.BillsManage.CAManage;
-using CommonServer.Common.Manage;
-using CommonServer.Base.Init.Manage;
-using CommonServer.Base.Init.Models;
-using CommonServer.Bills.BasicData;
-using CommonServer.Bills.Models.NodesDirectory;
 using CommonClient.Bills.BillsXml.CAManage;
 
 namespace CommonClient.Bills.BillsManage.CAManage {

@@ -7,8 +7,6 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Basic;
-using Galbenia.Windows.Controls.Data;
 
 using Carpa.Collections;
 

@@ -6,8 +6,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillsXml.SaleManage;
 using CommonServer.Bills.BillsManage.SaleManage.Proxy;
 using Carpa.Collections;
-using Carpa.Data;
-using ClientCommonLibrary.Reports.Common;
 
 namespace CommonClient.Bills.BillsManage.SaleManage
 {

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Text;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using Carpa.ExBase;
-using Carpa.ExData;
 using ClientCommonLibrary.Bills;
 using System.Collections;
 using Carpa.Collections;

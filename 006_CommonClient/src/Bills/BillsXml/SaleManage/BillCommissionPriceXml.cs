@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.BillXml;
 using ClientCommonLibrary.Bills;
 
 namespace CommonClient.Bills.BillsXml.SaleManage

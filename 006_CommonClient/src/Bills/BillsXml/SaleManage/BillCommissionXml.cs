@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using CommonClient.Bills.Common;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 

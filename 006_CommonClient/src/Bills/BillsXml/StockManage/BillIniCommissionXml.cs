@@ -1,10 +1,8 @@
 using System;
 using System.Text;
 
-using Proxy.CommonServer;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using FJ.Core;
 
 
 namespace CommonClient.Bills.BillsXml.StockManage

@@ -3,7 +3,6 @@ using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
-using Proxy.CommonServer;
 using System.ServiceModel;
 using CommonClient;
 using CommonClient.Bills.BillCheck;

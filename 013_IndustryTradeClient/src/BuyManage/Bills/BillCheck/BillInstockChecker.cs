@@ -1,6 +1,4 @@
 using System;
-using Carpa.XControls;
-using Carpa.Library;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 using CommonClient.Bills;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Bills.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 

@@ -4,7 +4,6 @@ using Grasp.IndustryTrade.Controls;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
-using Carpa.Silverlight.Common;
 using Carpa.Collections;
 using CommonClient.Bills;
 using ClientCommonLibrary;

@@ -3,13 +3,10 @@ using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillCheck;
 using CommonClient.Report;
 using IndustryTradeServer.CAManage.Report.Proxy;
-using Carpa.Silverlight.Controls.Extensions;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Forms;
 using CommonClient.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 

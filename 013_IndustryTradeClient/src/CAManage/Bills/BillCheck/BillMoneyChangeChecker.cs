@@ -2,7 +2,6 @@ using System;
 
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Report;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 namespace IndustryTradeClient.CAManage.Bills.BillCheck

@@ -7,7 +7,6 @@ using Carpa;
 using Carpa.Collections;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Design;
 
 using ClientCommonLibrary.Common;
 

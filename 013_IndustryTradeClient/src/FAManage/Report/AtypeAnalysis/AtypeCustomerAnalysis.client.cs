@@ -4,7 +4,6 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
 	using Carpa.Silverlight;
 	using Galbenia.Windows.Controls;
 	using Grasp.IndustryTrade.Controls;
-	using Carpa.Silverlight.Controls;
 
 	using IndustryTradeServer.FAManage.Report.AtypeAnalysis;
 	using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;

@@ -12,7 +12,6 @@ using System.Windows;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
 using CommonClient;
-using Grasp.Carpa.Controls.Control;
 
 #endregion
 

@@ -3,16 +3,8 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Qml;
-using DataModel.Client;
-using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.SLForm.Base;
-using Grasp.IndustryTrade.SLForm.Common;
-using ClientCommonLibrary.Helper;
 using System.ServiceModel;
 using Galbenia.Windows.Controls.Extensions;
-using Proxy.CommonServer.Return;
-using ClientCommonLibrary.Helper.UI;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis

@@ -8,7 +8,6 @@ using Grasp.IndustryTrade.Controls;
 using GridMapper = Galbenia.Windows.Gaml.GridMapper;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;
-using Grasp.Carpa.Controls.Control;
 
 #endregion
 

@@ -7,7 +7,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.IndustryTradeDataService;
 using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis

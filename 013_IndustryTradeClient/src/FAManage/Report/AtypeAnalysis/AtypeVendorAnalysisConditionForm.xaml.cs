@@ -3,10 +3,6 @@ using System.Windows;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CMControls.CMExtControls;
-using Grasp.IndustryTrade.Controls.XWareHouse.Action;
-using IndustryTradeClient.CN.ViewModel;
-using IndustryTradeClient.FAMange.FAManage.Report;
 
 namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
 {

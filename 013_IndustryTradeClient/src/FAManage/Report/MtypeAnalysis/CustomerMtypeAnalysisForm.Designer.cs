@@ -3,7 +3,6 @@ namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis
     #region   using
 
     using System;
-    using Carpa.Reporting;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     using Galbenia.Windows.Controls.Primitives;

@@ -2,13 +2,7 @@ using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CMControls.CMExtControls;
-using IndustryTradeClient.CN.ViewModel;
 using IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition;
-using Grasp.IndustryTrade.Controls.XWareHouse.Action;
-using Carpa.Silverlight.Report.Action;
-using Carpa.Silverlight.Report;
-using IndustryTradeClient.FAMange.FAManage.Report;
 
 namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis
 {

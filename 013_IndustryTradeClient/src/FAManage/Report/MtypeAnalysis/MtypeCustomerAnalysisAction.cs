@@ -6,7 +6,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Forms;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 

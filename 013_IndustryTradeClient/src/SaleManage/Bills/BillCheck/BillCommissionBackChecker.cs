@@ -5,7 +5,6 @@ using Grasp.IndustryTrade.Controls;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills.BillCheck;
 using CommonClient;
-using Carpa.Soa.Client;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.CommonBox;

@@ -9,7 +9,6 @@ using CommonClient.Bills;
 using CommonClient.Bills.BillCheck;
 using Grasp.IndustryTrade.Controls;
 using Newtonsoft.Json;
-using SLVisifire.Charts;
 
 namespace IndustryTradeClient.SaleManage.Bills.BillCheck
 {

@@ -6,26 +6,10 @@ using System.Windows.Browser;
 
 using Carpa;
 using Carpa.Collections;
-using Carpa.IO;
 using Carpa.Silverlight;
-using Carpa.Data;
-using Galbenia.Web;
 using Galbenia.Windows;
-using Galbenia.Windows.Call;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Example;
-using Galbenia.Windows.Data;
-using Galbenia.Windows.Extensions;
-using Galbenia.Windows.Print;
-using Galbenia.Windows.Validation;
-using Galbenia.Windows.RibbonControls;
-using Galbenia.Windows.RibbonControls.Apollo;
-using Galbenia.Windows.FontMapping;
 
-using Galbenia.Windows.Controls.XiWa;
-using Galbenia.Windows.Controls.XiWa.Data;
-using Galbenia.Windows.Controls.XiWa.Helper;
-using Galbenia.Windows.Call.Utility;
 
 using IndustryTradeClient;
 

@@ -6,15 +6,12 @@ using System.Collections.Generic;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using IndustryTradeClient.Common;
 
 
 using System.Windows;
 using Carpa.Collections;
-using Carpa.Silverlight.Extensions;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CurrentRecord;
 using ClientCommonLibrary.Common; using ClientCommonLibrary.Bills.Common; using ClientCommonLibrary.Bills.BillsCalc; using CommonClient.Common; using CommonClient.Compents; using CommonClient.Bills.BillSelector; using CommonClient.Frames.Main;
 #endregion
 

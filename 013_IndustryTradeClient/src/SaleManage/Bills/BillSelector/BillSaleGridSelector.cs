@@ -8,7 +8,6 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillsCalc;
 using Grasp.IndustryTrade.Controls;
-using Proxy.IndustryTradeServer;
 
 namespace IndustryTradeClient.SaleManage.Bills.BillSelector
 {

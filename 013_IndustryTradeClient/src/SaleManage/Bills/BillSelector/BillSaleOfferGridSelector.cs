@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using Carpa.Collections;
-using Carpa.Expressions;
 using Galbenia.Windows.Controls;
 
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
-using ClientCommonLibrary.Common.Control;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Bills.BillsCalc;

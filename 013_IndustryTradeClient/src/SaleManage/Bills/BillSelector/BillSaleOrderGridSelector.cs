@@ -9,7 +9,6 @@ using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills.BillSelector;
-using Galbenia.Windows.Controls.XiWa;
 using System.Windows.Controls;
 using System.Windows;
 using Galbenia.Windows.Controls.Extensions;

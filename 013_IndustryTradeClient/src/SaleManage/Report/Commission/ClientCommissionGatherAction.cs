@@ -3,7 +3,6 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
     using System;
     using System.Windows.Controls;
     using Carpa.Net;
-    using Carpa.Silverlight.Resources;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Primitives;

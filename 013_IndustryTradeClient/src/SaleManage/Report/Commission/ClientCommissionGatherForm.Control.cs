@@ -2,8 +2,6 @@ namespace IndustryTradeClient.SaleManage.Report.Commission {
     using Carpa;
     using Grasp;
     using Galbenia.Windows;
-    using Galbenia.Windows.Automation;
-    using Grasp.IndustryTrade.DataStructure;
     using Grasp.IndustryTrade.Controls.CMControls;
     
     

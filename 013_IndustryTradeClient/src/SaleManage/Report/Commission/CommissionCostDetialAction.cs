@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.Control;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Common;
 using CommonClient.Report;

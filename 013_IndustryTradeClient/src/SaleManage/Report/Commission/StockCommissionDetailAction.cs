@@ -6,13 +6,11 @@ using CommonClient.Report;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Data.DataPager;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary;
 using CommonClient.Bills;
 using System.Windows.Controls;
-using CommonClient.CommonData;
 using IndustryTradeServer.SaleManage.Report.Commission.Proxy;
 
 namespace IndustryTradeClient.SaleManage.Report.Commission

@@ -9,22 +9,16 @@ using CommonClient.Report;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient;
-using GraspCommon;
 using Carpa.Net;
 using Grasp.IndustryTrade.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
-using Carpa.Http;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Gaml.Converters;
-using Carpa.IO;
 using Galbenia.Windows.Controls.Primitives;
 using CommonClient.Bills.BillsManage;
 using IndustryTradeServer.SaleManage.Report.Proxy;
-using CommonClient.Print;
 using IndustryTradeServer.SaleManage.Report.Commission.Proxy;
 
 namespace IndustryTradeClient.SaleManage.Report.Commission

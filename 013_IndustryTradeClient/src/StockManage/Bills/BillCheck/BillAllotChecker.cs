@@ -1,5 +1,4 @@
 using System;
-using Galbenia.Windows.Gaml.Base;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using CommonClient.Bills.BillCheck;

@@ -6,7 +6,6 @@ using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using IndustryTradeClient.Common;
 
 namespace IndustryTradeClient.StockManage.Bills.BillCheck
 {

@@ -9,7 +9,6 @@ using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
-using Proxy.IndustryTradeServer;
 
 namespace IndustryTradeClient.StockManage.Bills.BillSelector {
     public class BillBuildSplitGridSelector : GridColumnSelector {

@@ -3,7 +3,6 @@ using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Carpa.Data;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Bills.BillSelector;

@@ -12,7 +12,6 @@ using ClientCommonLibrary.Bills.Common;
 using System.Xml.Linq;
 using ClientCommonLibrary.Common;
 using Carpa;
-using Carpa.Collections.Context;
 using ClientCommonLibrary.Bills.BillsCalc;
 
 namespace IndustryTradeClient.StockManage.Bills.BillSelector

@@ -11,8 +11,6 @@ using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CMLogic;
-using Galbenia.Windows.Common.Gaml;
 using IndustryTradeServer.WAManage.BusinessManage.Data.Proxy;
 
 using CommonClient;

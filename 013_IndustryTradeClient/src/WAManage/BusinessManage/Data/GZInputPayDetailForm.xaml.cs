@@ -4,9 +4,7 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary;
-using Proxy.IndustryTradeServer.IndustryTradeServerService;
 using System.Net.NetworkInformation;
-using System.Windows.Automation.Peers;
 namespace IndustryTradeClient.WAManage.BusinessManage.Data
 {
     /// <summary>

@@ -5,11 +5,8 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.WAManage.BusinessManage.Pay.Proxy;
 using Carpa.Net;
-using Carpa.Client.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Service;
 using CommonClient.Common;
 using CommonClient.CommonBox;
 

@@ -1,9 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Entities;
-using IndustryTradeClient.Common.ObjectModel;
-using IndustryTradeClient.WorkTable.ObjectModel;
-using Proxy.IndustryTradeServer.WorkTable.BusinessMessage;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 

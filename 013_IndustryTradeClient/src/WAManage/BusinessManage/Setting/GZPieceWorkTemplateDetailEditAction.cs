@@ -4,15 +4,11 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting {
     using System.Windows.Controls;
     using Carpa;
     using Carpa.Collections;
-    using Carpa.Dynamic;
     using Carpa.Net;
-    using Carpa.Shell;
-    using Carpa.Templating;
     using Galbenia.Windows;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
-    using Galbenia.Windows.Controls.XiWa;
     using Galbenia.Windows.Gaml;
     using ClientCommonLibrary;
     using ClientCommonLibrary.Common;

@@ -4,11 +4,8 @@ using System.Windows;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.Extensions.Calendar;
 using Galbenia.Windows.Controls.Primitives;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Controls.Reports;
-using Carpa.Data;
 using IndustryTradeServer.WAManage.BusinessManage.Setting.Proxy;
 
 namespace IndustryTradeClient.WAManage.BusinessManage.Setting

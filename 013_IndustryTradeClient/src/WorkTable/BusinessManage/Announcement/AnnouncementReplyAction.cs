@@ -5,7 +5,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.WorkTable.BusinessManage.Announcement.Proxy;
-using StdBusTpNetServiceProxy;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows;

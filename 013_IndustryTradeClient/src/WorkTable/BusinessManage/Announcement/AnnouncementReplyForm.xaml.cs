@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using IndustryTradeClient.WorkTable.BusinessManage.Announcement;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.RichEditor;
-using Proxy.IndustryTradeServer.IndustryTradeServerService;
 using ClientCommonLibrary;
 using System.Linq.Expressions;
 

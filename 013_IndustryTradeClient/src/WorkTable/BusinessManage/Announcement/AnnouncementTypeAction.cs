@@ -5,9 +5,7 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.WorkTable.BusinessManage.Announcement.Proxy;
-using StdBusTpNetServiceProxy;
 using Carpa.Collections;
-using Galbenia.Windows.Controls.EventArgAdapters;
 using ClientCommonLibrary.Common;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement

@@ -4,10 +4,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Memorandum
     using System.Windows;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;
-    using Grasp.IndustryTrade.Controls.Common;
-    using Grasp.IndustryTrade.Controls.CMCommon;
     using Grasp.IndustryTrade.Controls.CMControls;
     using Proxy.CommonServer;
     using ClientCommonLibrary;

@@ -2,7 +2,6 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo {
     using Carpa;
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Shell;
     using Galbenia.Windows;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;

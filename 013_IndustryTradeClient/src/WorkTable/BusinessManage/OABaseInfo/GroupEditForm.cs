@@ -4,12 +4,8 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo
     using System.Windows;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;
     using ClientCommonLibrary;
-    using Grasp.IndustryTrade.Controls.Common;
-    using Grasp.IndustryTrade.Controls.CMCommon;
-    using Proxy.CommonServer;
 
     /// <summary>
     /// Form for editing a group's full name.

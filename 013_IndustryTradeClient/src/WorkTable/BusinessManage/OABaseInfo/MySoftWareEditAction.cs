@@ -1,6 +1,5 @@
 using System;
 using Carpa.Net;
-using Carpa.Xml;
 using Galbenia.Windows.Controls;
 using Galbenia.Web;
 using Galbenia.Windows.Gaml;

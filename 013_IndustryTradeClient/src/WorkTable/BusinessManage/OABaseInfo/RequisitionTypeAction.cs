@@ -6,9 +6,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using CommonClient.BaseTypeInfo;
 using IndustryTradeServer.WorkTable.BusinessManage.OABaseInfo.Proxy;
-using StdBusTpNetServiceProxy;
 using Carpa.Collections;
-using Galbenia.Windows.Controls.EventArgAdapters;
 namespace IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo
 {
     public partial class RequisitionTypeAction : PageAction<RequisitionTypeForm, RequisitionTypeServiceProxy>

@@ -3,7 +3,6 @@ using Galbenia.Windows.Controls.Extensions;
 using System.Windows;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Silverlight;
-using Galbenia.Windows.Controls.XiWa;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo
 {

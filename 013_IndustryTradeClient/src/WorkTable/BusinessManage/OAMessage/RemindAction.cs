@@ -2,7 +2,6 @@ using System;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
-using Carpa.Compile.EntitySql.ParamsClass;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.WorkTable.BusinessManage.OAMessage;
 using IndustryTradeServer.WorkTable.BusinessManage.OAMessage.Proxy;

@@ -2,7 +2,6 @@ using System;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
-using Carpa.Compile.EntitySql.ParamsClass;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.WorkTable.BusinessManage.TaskBill.Proxy;
 using Carpa.Net;
@@ -10,7 +9,6 @@ using ClientCommonLibrary;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.WorkTable.BusinessManage.TaskBill;
 using IndustryTradeServer.WorkTable.BusinessManage.OAMessage;
-using System.Windows.Automation.Peers;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.TaskBill
 {

@@ -7,7 +7,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.Extensions.Primitives;
 using IndustryTradeServer.WorkTable.BusinessManage.TaskBill.Proxy;
 using Carpa.Net;
 using ClientCommonLibrary.Common;

@@ -4,12 +4,8 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.TaskBill
     using System.Windows;
     using System.Windows.Controls;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Core;
     using Grasp.IndustryTrade.Controls;
     using ClientCommonLibrary;
-    using Grasp.IndustryTrade.Controls.Common;
-    using Grasp.IndustryTrade.Controls.CMCommon;
-    using Proxy.CommonServer;
 
     /// <summary>
     /// Form for adding a comment to a task, with two check boxes and a text field.

@@ -6,7 +6,6 @@ using Galbenia.Windows.Gaml;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills;
-using ClientCommonLibrary.Bills.Interface;
 using Carpa.Silverlight;
 using IndustryTradeClient.StockManage;
 using IndustryTradeClient.WorkTable.Common;

@@ -7,7 +7,6 @@ using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
 using CommonClient;
 using CommonClient.Common;
-using IndustryTradeServer.Common;
 using IndustryTradeServer.WorkTable.BusinessManage.Warning.Proxy;
 
 

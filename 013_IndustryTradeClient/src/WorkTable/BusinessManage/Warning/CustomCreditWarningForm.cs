@@ -3,9 +3,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Messaging;
-using System.Windows.Graphics;
-using Grasp.IndustryTrade.ClientCommonLibrary;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.Warning
 {

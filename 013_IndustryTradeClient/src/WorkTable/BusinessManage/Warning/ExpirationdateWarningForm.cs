@@ -4,9 +4,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Warning
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Browser;
-    using Galbenia.Windows.Controls.Extensions.XiWa;
     using Galbenia.Windows.Controls;
-    using GRWHMonitor.Common;
     using Grasp.IndustryTrade.Controls.CMControls;
     using WorkTable.BusinessManage.Warning;
     using Grasp.IndustryTrade.Controls;

@@ -7,9 +7,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Warning
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     using IndustryTradeClient.WorkTable.BusinessManage.Warning;
-    using GRWHMonitor.Common;
     using Grasp.IndustryTrade.Controls;
-    using Galbenia.Windows.Controls.Extensions.XiWa;
 
     /// <summary>
     /// Sales order warning list. Unlike the expiry warning, it also handles form load and row

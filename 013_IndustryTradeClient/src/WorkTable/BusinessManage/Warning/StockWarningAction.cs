@@ -6,7 +6,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Gaml;
 using CommonClient.Common;
 using Galbenia.Windows.Controls;
-using Proxy.IndustryTradeServer;
 using Galbenia.Windows.Common;
 using Carpa.Net;
 using CommonClient.BaseTypeInfo;

@@ -1,6 +1,5 @@
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Editors;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;

@@ -8,10 +8,6 @@ using CommonClient.CommonBox;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
-using Carpa.Silverlight.IContract;
-using Carpa.Silverlight.ServiceKit;
-using Carpa.Silverlight.ServiceKit.Method;
-using Carpa.Silverlight.ServiceKit.Proxy;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 

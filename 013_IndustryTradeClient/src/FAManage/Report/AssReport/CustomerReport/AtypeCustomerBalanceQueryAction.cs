@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Carpa.Collections;
-using Carpa.Collections.Generic;
 using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Forms;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;

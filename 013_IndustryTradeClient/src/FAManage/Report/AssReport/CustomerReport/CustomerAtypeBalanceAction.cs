@@ -4,7 +4,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.PageControl;
 using IndustryTradeServer;
 using IndustryTradeServer.FAManage;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;
-using Grasp.IndustryTrade.Controls.PageControl;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport

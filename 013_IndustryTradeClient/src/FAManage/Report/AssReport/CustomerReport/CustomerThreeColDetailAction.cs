@@ -10,7 +10,6 @@ using Galbenia.Windows.Gaml;
 
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.FAManage.Report.AssReport;
-using IndustryTradeClient.IndustryTradeDataService;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport

@@ -5,7 +5,6 @@ using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.DepartmentReport.Proxy;
-using Galbenia.Windows.Threading;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
 {

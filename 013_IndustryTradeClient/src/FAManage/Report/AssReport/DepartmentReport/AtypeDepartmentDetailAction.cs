@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using GridMapper = Galbenia.Windows.Gaml.GridMapper;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Windows;
-using Grasp.Carpa.Controls.Control;
 using ClientCommonLibrary.Common;
 using System.Windows.Controls;
 

@@ -7,7 +7,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Common.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;

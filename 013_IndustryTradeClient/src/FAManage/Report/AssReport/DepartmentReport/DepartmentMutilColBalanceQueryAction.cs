@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Browser;
 
-using IndustryTradeServer.Biaoen.EnumType;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
@@ -13,8 +12,6 @@ using Galbenia.Windows.Controls;
 using Carpa.Net;
 using System.Collections.Generic;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.Common;
-using Grasp.IndustryTrade.Controls.Control;
 using System.Windows.Controls.Primitives;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport

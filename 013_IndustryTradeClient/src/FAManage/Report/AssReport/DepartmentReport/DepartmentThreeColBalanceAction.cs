@@ -6,7 +6,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Grid;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.FAManage.Report.AssReport.DepartmentReport.Proxy;
 using ClientCommonLibrary.Common;

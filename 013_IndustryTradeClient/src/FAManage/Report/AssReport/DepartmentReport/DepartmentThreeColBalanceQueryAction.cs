@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Carpa.Collections;
-using Carpa.SL.Extensions;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

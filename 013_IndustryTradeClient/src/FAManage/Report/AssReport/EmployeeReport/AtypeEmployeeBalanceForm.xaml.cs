@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.Common.Resources;
 namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
 {
     /// <summary>

@@ -8,7 +8,6 @@ using Galbenia.Windows.Gaml;
 
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.FAManage.Report.AssReport;
-using IndustryTradeClient.IndustryTradeDataService;
 using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy;
 
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Browser;
 
-using IndustryTradeServer.Biaoen.EnumType;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;

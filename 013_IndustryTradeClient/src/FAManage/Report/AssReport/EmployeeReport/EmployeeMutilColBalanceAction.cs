@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy;
-using Grasp.IndustryTrade.Controls.Columns;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.ComponentModel;

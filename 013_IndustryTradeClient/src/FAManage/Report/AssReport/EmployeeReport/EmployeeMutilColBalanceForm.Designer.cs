@@ -3,7 +3,6 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
     #region   using
 
     using System;
-    using Carpa.Data;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
     using Galbenia.Windows.Controls.Primitives;

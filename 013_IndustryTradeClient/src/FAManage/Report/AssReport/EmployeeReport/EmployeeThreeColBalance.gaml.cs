@@ -2,7 +2,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.Common;
 using IndustryTradeServer.FAManage.Report;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 using System;

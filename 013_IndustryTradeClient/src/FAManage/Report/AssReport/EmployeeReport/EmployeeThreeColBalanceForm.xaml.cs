@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using IndustryTradeClient.FAManage.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Galbenia.Windows.Tools;
-using IndustryTradeClient.CMControls.Editor;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
 {

@@ -6,7 +6,6 @@ using Carpa.Collections;
 using IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport.Proxy;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.Columns;
 using ClientCommonLibrary.Common;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.FAManage.Report;
-using Proxy.IndustryTradeServer;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
 {

@@ -1,4 +1,3 @@
-using Carpa.Client;
 using Carpa.Common;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;

@@ -2,15 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
-using Carpa.Aware;   //Carpa.Aware.Extensions.dll
-using Carpa.Aware.Extensions;
-using Carpa.Silverlight.Operations;
-using Carpa.Silverlight.Operations.Methods;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.StringTemplate;
-using Galbenia.Windows.Data;   //Export
 
 using System.Collections.Generic;
 using Galbenia.Windows.Common;

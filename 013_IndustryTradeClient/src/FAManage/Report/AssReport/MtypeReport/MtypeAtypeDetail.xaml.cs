@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Carpa.Silverlight;
-using IndustryTradeClient.Common;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
 {

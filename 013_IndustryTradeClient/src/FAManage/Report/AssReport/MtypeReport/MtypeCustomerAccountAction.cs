@@ -6,12 +6,9 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Reports;
-using Galbenia.Windows.Browser.Service;
 
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeClient.FAManage.Report.AssReport.MtypeReport;
-using IndustryTradeClient.IndustryTradeDataService;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport

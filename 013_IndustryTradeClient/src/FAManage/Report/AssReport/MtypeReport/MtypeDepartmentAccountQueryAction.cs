@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Core;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
 using Identity = Galbenia.Windows.Controls.Identity;
-using Galbenia.Windows.Client;
 using System.Collections;
 using Galbenia.Windows.Gaml;
-using Carpa.Core;
 using IndustryTradeClient.FAManage.Report.AssReport.VendorReport;
 
 

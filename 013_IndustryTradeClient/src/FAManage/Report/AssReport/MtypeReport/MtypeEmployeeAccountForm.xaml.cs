@@ -3,16 +3,8 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Qml;
 using Galbenia.Windows.Controls.Extensions;
-using Grasp.IndustryTrade.DataModel;
-using Grasp.IndustryTrade.SLForm.Base;
-using Grasp.IndustryTrade.SLForm.Common;
-using DataModel.Client;
 using Grasp.IndustryTrade.Controls.CMControls;
-using ClientCommonLibrary.Helper;
-using Proxy.CommonServer.Return;
-using ClientCommonLibrary.Helper.UI;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
 {

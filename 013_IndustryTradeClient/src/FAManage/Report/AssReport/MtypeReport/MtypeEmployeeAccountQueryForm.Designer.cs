@@ -1,9 +1,7 @@
 using System;
-using Carpa.Silverlight.Actions;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
-using CommonLibrary;
 using Galbenia.Windows.Controls.Primitives;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport {

@@ -1,7 +1,5 @@
 using System;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.SL.Extensions;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary;

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Silverlight.Json;
-using Grasp.IndustryTrade.Controls.Wrappers;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
 {

@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
-using Carpa.Client.Report;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Windows.Controls;
 using System.Windows;

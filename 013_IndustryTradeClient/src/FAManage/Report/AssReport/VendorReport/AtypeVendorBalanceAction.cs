@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using Carpa.Silverlight;
-using Carpa.Silverlight.Printing;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.Extensions.Delta;
 using Galbenia.Windows.Gaml;
 using CommonClient.CommonBox;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Proxy.CommonServer;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport

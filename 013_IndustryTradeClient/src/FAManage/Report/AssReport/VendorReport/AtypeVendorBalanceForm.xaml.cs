@@ -1,14 +1,9 @@
 using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
-using IndustryTradeClient.CN.ViewModel;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Silverlight.Report.Action;
-using Carpa.Silverlight.Report;
 using System.Windows.Browser;
-using IndustryTradeClient.FAMange.FAManage.Report;
-using Carpa.Silverlight.SoftBus;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
 {

@@ -5,13 +5,8 @@ using System.Windows.Controls;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy;
 using Carpa.Silverlight;
-using Carpa.Silverlight.Converters;
-using Carpa.Silverlight.MetaData;
-using Carpa.Silverlight.UIProcess;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.Common;
 using ClientCommonLibrary.Common;
 
 

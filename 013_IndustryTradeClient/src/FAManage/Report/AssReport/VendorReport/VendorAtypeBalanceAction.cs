@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 using Galbenia.Windows.Controls;
-using Carpa.Core;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport

@@ -7,7 +7,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport;
-using Carpa.Silverlight.Controls;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy;
 using Carpa.Collections;
 

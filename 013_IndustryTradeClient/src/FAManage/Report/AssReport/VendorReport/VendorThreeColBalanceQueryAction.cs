@@ -4,13 +4,11 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using Carpa.Collections;
 using Carpa.Silverlight;
-using Carpa.Gaml;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using Grasp.IndustryTrade.Controls.Query;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Gaml.Service;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.FAManage.Report.AssReport;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -1,9 +1,7 @@
 using System;
-using Carpa.Silverlight.Actions;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.Primitives;
-using CommonLibrary;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport {

@@ -3,7 +3,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Utility;
 using CommonClient;
 using IndustryTradeClient.FAManage.Common;
 using System.Collections.Generic;

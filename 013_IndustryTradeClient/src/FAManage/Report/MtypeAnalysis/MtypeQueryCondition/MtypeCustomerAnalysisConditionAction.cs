@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Carpa.Data;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
