@@ -62,6 +62,28 @@ namespace Tests.Client
 		}
 	}
 
+	public class PickForm : Form { }
+
+	public class PickAction : PageAction<PickForm, SampleServiceProxy> { }
+
+	/// <summary>
+	/// Takes the picked record from the selector page's "picked" field.
+	/// </summary>
+	public class PickSelector : XWSelector
+	{
+		protected override void Initialize()
+		{
+			DefaultSelectorPage = "Samples/Client/Pick.gaml";
+		}
+
+		protected override object DoSelectorSelected(SelectorSelectedEventArgs e)
+		{
+			OwningEdit.Value = ((HiddenField)e.Form.FindControl("picked")).Value;
+
+			return OwningEdit.Value;
+		}
+	}
+
 	/// <summary>
 	/// A page as the client opens it by path: the view comes from the web application, the page
 	/// opens on the server with its parameters, and the form's buttons call the service.
@@ -126,6 +148,50 @@ namespace Tests.Client
 				"/Tests/Tests.Client.SampleService.ajax/Save {\"name\":\"甲\"}",
 				""
 			}, requests.Split('\n'));
+		}
+	
+		[Fact]
+		public void SelectorNamedInTheViewPicksThroughItsPage()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				string text = path.EndsWith("Sample.gaml") ? "<SampleForm><Label Name=\"lblGreeting\" /><XWSelectorEdit Name=\"edtName\" Selector=\"pick\" /><Button Name=\"btnSave\" /><HiddenField Name=\"queryParams\" /></SampleForm>"
+					: path.EndsWith("Pick.gaml") ? "<PickForm><HiddenField Name=\"picked\" /></PickForm>"
+					: "{\"result\":{}}";
+
+				return Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+
+				PageManager.RegisterPathMap("Samples", typeof(PageTests).Assembly);
+
+				XWSelectorManager.RegisterSelector("pick", typeof(PickSelector));
+
+				SampleForm sample = (SampleForm)PageManager.ShowPage("Samples/Client/Sample.gaml", null);
+
+				SelectorEdit edit = (SelectorEdit)sample.edtName;
+
+				object selected = null;
+
+				edit.SelectorSelected += delegate(object sender, SelectorSelectedEventArgs e) { selected = edit.Value; };
+
+				edit.RaiseButtonClick();
+
+				Form pick = PageManager.ModalForms[PageManager.ModalForms.Count - 1];
+
+				((HiddenField)pick.FindControl("picked")).Value = "P001";
+
+				pick.DoOk();
+
+				Assert.Equal("P001", selected);
+
+				Assert.False(pick.IsShown);
+			}
 		}
 	}
 }

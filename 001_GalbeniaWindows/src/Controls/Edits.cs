@@ -59,7 +59,18 @@ namespace Galbenia.Windows.Controls
 		public bool IsTrimmingText { get; set; }
 	}
 
-	public class SelectorButtonClickEventArgs : EventArgs { }
+	public class SelectorButtonClickEventArgs : EventArgs
+	{
+		public SelectorButtonClickEventArgs(Control edit)
+		{
+			Edit = edit;
+		}
+
+		/// <summary>
+		/// 点了按钮的编辑框（或列）
+		/// </summary>
+		public Control Edit { get; private set; }
+	}
 
 	/// <summary>
 	/// 打开选择器前；Cancel 为 true 时不打开
@@ -122,7 +133,7 @@ namespace Galbenia.Windows.Controls
 		{
 			if (IsEnabled == false || IsReadOnly) return;
 
-			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs());
+			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs(this));
 
 			OnButtonClick();
 		}
@@ -330,14 +341,20 @@ namespace Galbenia.Windows.Controls
 				}
 
 				selectedIndex = -1;
+
+				OnDataBound();
 			}
 		}
 
 		private object dataSource;
 
+		protected virtual void OnDataBound() { }
+
 		private object ItemValue(object item)
 		{
 			IHashObject hash = item as IHashObject;
+
+			if (item is ListItem) return ((ListItem)item).Value;
 
 			return hash != null && string.IsNullOrEmpty(DataValueField) == false ? hash[DataValueField] : item;
 		}
@@ -363,6 +380,16 @@ namespace Galbenia.Windows.Controls
 
 	public class DropDownEdit : ListEdit
 	{
+		/// <summary>
+		/// 绑定数据后缺省选中第一项
+		/// </summary>
+		public bool DefaultSelIndex0 { get; set; }
+
+		protected override void OnDataBound()
+		{
+			if (DefaultSelIndex0 && Items.Count > 0) SelectedIndex = 0;
+		}
+
 		public string SelectedText
 		{
 			set
@@ -377,6 +404,21 @@ namespace Galbenia.Windows.Controls
 					}
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// 列表中的一项：显示的文本与值
+	/// </summary>
+	public class ListItem
+	{
+		public string Text { get; set; }
+
+		public object Value { get; set; }
+
+		public override string ToString()
+		{
+			return Text;
 		}
 	}
 

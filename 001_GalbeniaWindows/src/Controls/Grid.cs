@@ -209,6 +209,19 @@ namespace Galbenia.Windows.Controls
 		public ColumnSummaryKind SummaryKind { get; set; }
 
 		/// <summary>
+		/// 合计行显示的值
+		/// </summary>
+		public object SummaryValue { get; set; }
+
+		/// <summary>
+		/// 列的字段名
+		/// </summary>
+		public string ColumnName
+		{
+			get { return DataField; }
+		}
+
+		/// <summary>
 		/// 在表格中显示的位置
 		/// </summary>
 		public int DisplayIndex { get; set; }
@@ -277,7 +290,12 @@ namespace Galbenia.Windows.Controls
 
 			RaiseChange(this, e);
 
-			if (e.Cancel == false) row[DataField] = e.Value;
+			if (e.Cancel == false)
+			{
+				row[DataField] = e.Value;
+
+				OwningGrid.RaiseChange(e);
+			}
 		}
 	}
 
@@ -472,7 +490,7 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public bool BeginSelect()
 		{
-			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs());
+			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs(this));
 
 			SelectorInitEventArgs e = new SelectorInitEventArgs(this);
 
@@ -603,6 +621,133 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler<DataGridGetRowNoEventArgs> GetRowNo;
 
 		public event EventHandler<DataGridContextMenuEventArgs> ContextMenu;
+
+		/// <summary>
+		/// 表格中有单元格的值被用户改了
+		/// </summary>
+		public event EventHandler<ColumnChangeEventArgs> Change;
+
+		internal void RaiseChange(ColumnChangeEventArgs e)
+		{
+			if (Change != null) Change(this, e);
+		}
+
+		/// <summary>
+		/// 右键菜单中的“刷新”
+		/// </summary>
+		public event EventHandler RefreshMenuClick;
+
+		public void DoRefreshMenuClick()
+		{
+			if (RefreshMenuClick != null) RefreshMenuClick(this, EventArgs.Empty);
+		}
+
+		public IHashObject FindRowData(int rowIndex)
+		{
+			return GetRowData(rowIndex);
+		}
+
+		/// <summary>
+		/// 没有任何值的行
+		/// </summary>
+		public bool IsEmptyRow(int rowIndex)
+		{
+			IHashObject row = GetRowData(rowIndex);
+
+			if (row == null) return true;
+
+			foreach (KeyValuePair<string, object> pair in row)
+			{
+				if (pair.Value != null && pair.Value is DBNull == false && Convert.ToString(pair.Value).Length > 0) return false;
+			}
+
+			return true;
+		}
+
+		/// <summary>
+		/// 当前行之后的第一个空行；没有时在最后加一个
+		/// </summary>
+		public int GetNextEmptyRow()
+		{
+			for (int i = selectedRowIndex + 1; i < rows.Count; i++)
+			{
+				if (IsEmptyRow(i)) return i;
+			}
+
+			return AppendRowData(new HashObject());
+		}
+
+		/// <summary>
+		/// startIndex 之后第一个 dataField 为空的行；没有时在最后加一个
+		/// </summary>
+		public int GetNextEmptyRow(int startIndex, string dataField)
+		{
+			for (int i = startIndex + 1; i < rows.Count; i++)
+			{
+				if (Convert.ToString(rows[i][dataField]).Length == 0) return i;
+			}
+
+			return AppendRowData(new HashObject());
+		}
+
+		/// <summary>
+		/// 改当前行；改的是最后一行时在后面加一个空行，便于继续录入
+		/// </summary>
+		public void ModifySelRowDataAndAppendRow(IHashObject data)
+		{
+			if (selectedRowIndex < 0) return;
+
+			ModifyRowDataAndAppendRow(selectedRowIndex, data);
+		}
+
+		public void ModifyRowDataAndAppendRow(int rowIndex, IHashObject data)
+		{
+			ModifyRowData(rowIndex, data);
+
+			if (rowIndex == rows.Count - 1) AppendRowData(new HashObject());
+		}
+
+		/// <summary>
+		/// 在 rowIndex 处插入一行
+		/// </summary>
+		public void InsertForceRowData(int rowIndex, IHashObject data)
+		{
+			rows.Insert(Math.Max(0, Math.Min(rowIndex, rows.Count)), data);
+		}
+
+		public void DeleteRow(int rowIndex)
+		{
+			if (rowIndex < 0 || rowIndex >= rows.Count) return;
+
+			selectedRows.Remove(rows[rowIndex]);
+
+			rows.RemoveAt(rowIndex);
+
+			if (selectedRowIndex >= rows.Count) SelectedRowIndex = rows.Count - 1;
+		}
+
+		/// <summary>
+		/// 取消所有行的勾选
+		/// </summary>
+		public void DeselectAll()
+		{
+			selectedRows.Clear();
+		}
+
+		/// <summary>
+		/// 要保存的行：不含空行
+		/// </summary>
+		public IHashObjectList SaveData()
+		{
+			HashObjectList list = new HashObjectList();
+
+			for (int i = 0; i < rows.Count; i++)
+			{
+				if (IsEmptyRow(i) == false) list.Add(rows[i]);
+			}
+
+			return list;
+		}
 
 		public event EventHandler<DataGridCellHintEventArgs> CellHint;
 
@@ -878,6 +1023,35 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class XWGrid : DataGrid
 	{
+		private readonly Dictionary<Column, string> originalCaptions = new Dictionary<Column, string>();
+
+		/// <summary>
+		/// 把 dataField 列标题中的 oldText 换成 newText
+		/// </summary>
+		public void AddReplaceBaseInfoCaption(string dataField, string oldText, string newText)
+		{
+			Column column = FindColumn(dataField);
+
+			if (column == null || column.Caption == null) return;
+
+			if (originalCaptions.ContainsKey(column) == false) originalCaptions[column] = column.Caption;
+
+			column.Caption = column.Caption.Replace(oldText, newText);
+		}
+
+		/// <summary>
+		/// 恢复被替换的列标题
+		/// </summary>
+		public void ClearReplaceBaseInfoCaption()
+		{
+			foreach (KeyValuePair<Column, string> pair in originalCaptions)
+			{
+				pair.Key.Caption = pair.Value;
+			}
+
+			originalCaptions.Clear();
+		}
+
 		public string ConfigID { get; set; }
 
 		public bool AllowExport { get; set; }

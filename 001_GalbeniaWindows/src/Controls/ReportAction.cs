@@ -41,6 +41,14 @@ namespace Galbenia.Windows.Controls
 		public IHashObject MasterData { get; private set; }
 
 		/// <summary>
+		/// 报表表头的字段
+		/// </summary>
+		public Galbenia.Windows.Common.MasterFieldDataCollection MasterFields
+		{
+			get { return Sender.MasterFields; }
+		}
+
+		/// <summary>
 		/// 表格名 → 打印的列
 		/// </summary>
 		public IHashObject DetailFields { get; set; }

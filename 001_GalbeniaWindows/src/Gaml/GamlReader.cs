@@ -62,15 +62,17 @@ namespace Galbenia.Windows.Gaml
 		{
 			string url = typeof(T).Assembly.GetName().Name + "/" + path.TrimStart('/');
 
+			Uri uri = BrowserUtils.ToAbsoluteUri(BrowserUtils.ConvertUrl(url));
+
 			string text;
 
-			if (cache.TryGetValue(url, out text) == false)
+			if (cache.TryGetValue(uri.AbsoluteUri, out text) == false)
 			{
 				using (WebClient client = new BrowserWebClient())
 				{
 					try
 					{
-						text = client.DownloadString(BrowserUtils.ToAbsoluteUri(BrowserUtils.ConvertUrl(url)));
+						text = client.DownloadString(uri);
 					}
 					catch (WebException ex)
 					{
@@ -78,7 +80,7 @@ namespace Galbenia.Windows.Gaml
 					}
 				}
 
-				cache[url] = text;
+				cache[uri.AbsoluteUri] = text;
 			}
 
 			return Load<T>(text, url);

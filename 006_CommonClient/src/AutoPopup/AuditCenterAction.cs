@@ -6,6 +6,7 @@ using CommonClient.Bills;
 using CommonClient.Bills.Common;
 using CommonClient.CommonBox;
 using CommonClient.Common;
+using CommonClient.DataExchanger;
 using CommonClient.Report;
 using CommonServer.AutoPopup.Proxy;
 using Carpa.Collections;
@@ -13,6 +14,8 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
+using ClientCommonLibrary.Gaml;
+using ClientCommonLibrary.Modules.BillAddIn.TaskManageAddIn.Common;
 
 namespace CommonClient.AutoPopup
 {

@@ -169,7 +169,7 @@ namespace CommonClient.BaseTypeInfo
         internal CheckBox chkStop;
 
         [Control]
-        internal Button btnOk;
+        internal Galbenia.Windows.Controls.Button btnOk;
         
         [Control]
         internal CancelButton btnCancel;

@@ -52,7 +52,7 @@ namespace CommonClient.BaseTypeInfo
         internal CheckBox ckbStop;
 
         [Control]
-        internal Button btnOK;
+        internal Galbenia.Windows.Controls.Button btnOK;
 
         [Control]
         internal CancelButton btnCancel;

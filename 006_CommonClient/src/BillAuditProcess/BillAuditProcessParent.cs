@@ -1,5 +1,6 @@
 using Carpa.Collections;
 using CommonClient.CommonBox;
+using CommonServer.BillAuditProcess.Proxy;
 using Galbenia.Windows.Common;
 
 namespace CommonClient.BillAuditProcess

@@ -17,6 +17,10 @@ using CommonClient.Bills.BillSelector;
 using CommonServer.Bills.Proxy;
 using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
+using CommonClient.Bills.BillHelps;
+using CommonClient.Bills.BillSelect;
+using CommonServer.DataContract;
+using CommonClient.Bills.BillAlertPriceOrCompelBasicInformationMaintenanceWindows;
 using Galbenia.Windows.Controls.Color;
 
 namespace CommonClient.Bills

@@ -11,9 +11,12 @@ using Galbenia.Windows.Data;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Common;
+using CommonClient.ContactUnits.Selector;
+using CommonClient.Stock.ItemSelector;
 using CommonServer.Common;
 using Galbenia.Windows.Extensions;
 using Galbenia.Windows.Gaml;
+using CommonClient.Message.Selector;
 using CommonServer.Message.Proxy;
 
 namespace CommonClient.Message

@@ -183,7 +183,7 @@ public abstract class BaseReportAction<TForm, TService> : PageAction<TForm, TSer
             gridOperationTools = (CMGridOperationTools)Form.FindControl("GridOperation");
             if (lblCondition != null) {
                 // The condition label spans the host width less 100.
-                lblCondition.Width = Application.Current.Host.Content.ActualWidth - 100;
+                lblCondition.Width = System.Windows.Application.Current.Host.Content.ActualWidth - 100;
             }
             if (Form.FindControl("BtnCostCaculate") != null) {
                 if (Form.FindControl("BtnCostCaculate") is CMToolButton) {

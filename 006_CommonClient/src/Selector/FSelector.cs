@@ -38,10 +38,10 @@ namespace CommonClient.Selector
         internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
 
         [Control]
-        internal Button btnSelect;
+        internal Galbenia.Windows.Controls.Button btnSelect;
 
         [Control]
-        internal Button btnExit;
+        internal Galbenia.Windows.Controls.Button btnExit;
 
     }
 

@@ -7,6 +7,7 @@ namespace IndustryTradeClient.FAManage
     using Grasp.IndustryTrade.Controls;
     using System.Windows;
     using System.Windows.Controls;
+    using IndustryTradeClient.FAManage.Report;
 
     /// <summary>
     /// Edit dialog for a money-flow type; loading and confirming are both handled by

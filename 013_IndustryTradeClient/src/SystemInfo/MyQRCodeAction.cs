@@ -76,7 +76,7 @@ namespace IndustryTradeClient.SystemInfo
             _field.name = "我的二维码";
             // The URL is resolved one level above the application's host source, where the image
             // handler is served.
-            _field.value = new Uri(Application.Current.Host.Source, "../").ToString() + "GoodsImage.gspx?ImageName=" + fileName;
+            _field.value = new Uri(System.Windows.Application.Current.Host.Source, "../").ToString() + "GoodsImage.gspx?ImageName=" + fileName;
             _field.dataField = _field.name;
             _field.hasValue = true;
 

@@ -5,6 +5,14 @@ namespace Carpa.Common
 	public static class DateUtils
 	{
 		/// <summary>
+		/// 日期部分，如 2026-01-02
+		/// </summary>
+		public static string DateToStr(DateTime date)
+		{
+			return date.ToString("yyyy-MM-dd");
+		}
+
+		/// <summary>
 		/// 时间部分，如 13:05:09
 		/// </summary>
 		public static string TimeToStr(DateTime time)

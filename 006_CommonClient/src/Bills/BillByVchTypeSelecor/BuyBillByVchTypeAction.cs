@@ -8,6 +8,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
 using CommonClient.Common;
+using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using ClientCommonLibrary.Common;
 using System.Windows.Threading;
 using System.Windows.Controls;

@@ -11,6 +11,7 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 
 using Carpa.Net;
+using CommonClient.Component.Selector;
 using System.Collections.Generic;
 
 namespace CommonClient.Bills.Subject

@@ -1,9 +1,11 @@
 using Carpa.IndustryTrade;
 using Carpa.Silverlight;
 using Galbenia.Windows.Common;
+using ComCare.Service.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
+using Silverlight;
 using System;
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;

@@ -9,6 +9,7 @@ using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills;
+using CommonClient.BillUpdate;
 using CommonClient.CommonBox;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
@@ -20,7 +21,16 @@ using Grasp.IndustryTrade.Controls.TreeLib;
 using Grasp.IndustryTrade.Controls.UsLB;
 using Grasp.IndustryTrade.Controls.VchTypeId;
 using Grasp.IndustryTrade.Controls.VmTypeDicBox;
+using IndustryTradeClient.BuyManage.Bills.PurchaseOrder;
+using IndustryTradeClient.BuyManage.Bills.PurchaseRequest;
+using IndustryTradeServer.BuyManage.Bills.BillBuy;
+using IndustryTradeServer.BuyManage.Bills.BillBuy.Entities;
+using IndustryTradeServer.BuyManage.Bills.Entities;
 using IndustryTradeServer.BuyManage.Bills.Proxy;
+using IndustryTradeServer.GeneralAffair.Bills.Entities;
+using IndustryTradeServer.Reports.UserDay.BuyManage.Bills.Entities;
+using XiWa.Loader.WcfAsyncLoader;
+using XiWa.Resources;
 
 #endregion
 

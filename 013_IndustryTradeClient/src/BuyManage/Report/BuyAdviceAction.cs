@@ -14,6 +14,7 @@ using CommonClient.Message;
 using CommonClient.CommonBox;
 using CommonClient.Bills.BillsDraft;
 using ClientCommonLibrary.Bills.Common;
+using CommonClient.Help;
 using CommonServer.Selector.Proxy;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 

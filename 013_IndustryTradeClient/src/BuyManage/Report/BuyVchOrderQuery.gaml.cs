@@ -12,6 +12,7 @@ using CommonClient.CommonBox;
 using Carpa.Net;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls.Primitives;
+using Proxies.IndustryTradeServer.Utils;
 using IndustryTradeClient.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.BuyManage.Report.Proxy;

@@ -5,6 +5,7 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills;
 using ClientCommonLibrary.Bills.Common;
+using CommonClient.Common;
 
 namespace IndustryTradeClient.BuyManage.Report
 {

@@ -19,6 +19,7 @@ using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillsXml.CAManage;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.CAManage.Bills.BillCheck;
+using ClientCommonLibrary.Common.User;
 using IndustryTradeServer.CAManage.Bills.Proxy;
 using CommonClient.Common;
 using CommonClient.CommonBox;

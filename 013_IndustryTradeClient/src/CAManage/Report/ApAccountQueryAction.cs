@@ -10,6 +10,7 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Forms;
 using CommonClient.Common;
 using CommonClient.Report;
+using CommonClient.UserState;
 using CommonClient.Utils;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.CAManage.Report.Proxy;

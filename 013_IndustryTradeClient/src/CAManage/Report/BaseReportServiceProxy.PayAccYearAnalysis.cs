@@ -21,6 +21,7 @@ using System.IO.IsolatedStorage;
 using Carpa.Silverlight;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
+using CommonClient.Report;
 
 namespace IndustryTradeClient.CAManage.Report
 {

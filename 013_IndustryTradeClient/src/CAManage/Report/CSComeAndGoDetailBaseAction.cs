@@ -7,14 +7,19 @@ using Carpa.Collections;
 using Carpa.Controls.Call;
 using Carpa.Data;
 using Carpa.Net;
+using Galbenia.Serialization.Json;
 using Carpa.Silverlight.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Carpa.Xml.Serialization;
 using ClientCommonLibrary.Common;
+using ClientCommonLibrary.Filters;
 using CommonClient;
+using CommonClient.CFManage.Report;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using ClientCommonLibrary.Bills.Common;
+using CommonClient.Report;
+using CommonClient.Bills;
 
 namespace IndustryTradeClient.CAManage.Report
 {

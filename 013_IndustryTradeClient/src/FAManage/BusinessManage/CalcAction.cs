@@ -4,6 +4,7 @@ using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
+using IndustryTradeClient.GeneralManage.BusinessManage;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

@@ -16,8 +16,12 @@ namespace IndustryTradeClient.FAManage.BusinessManage
     using Galbenia.Windows;
     using Carpa.Utility;
     using Galbenia.Windows.Controls.Extensions;
+    using IndustryTradeClient.FAManage.BusinessManage.ModesInput;
+    using IndustryTradeClient.FAManage.BusinessManage.TaxDeclaration;
+    using IndustryTradeClient.FAManage.BaseData;
 
     using IndustryTradeClient.FAManage.Common;
+    using CommonClient.Controls.Windows;
     using CommonClient.CommonBox;
     using CommonClient.Common;
     using CommonClient;
@@ -25,6 +29,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
     using IndustryTradeServer.FAManage.BusinessManage.Proxy;
     using IndustryTradeServer.FAManage.Common;
     using IndustryTradeServer.FAManage.Common.Proxy;
+    using CommonServer.BA.File.Proxy;
+    using IndustryTradeClient.SystemManage.ParameterManage;
     using ClientCommonLibrary.Common;
     #endregion
 

@@ -19,6 +19,7 @@ using System.Windows.Browser;
 using Carpa.Data;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
+using IndustryTradeClient.Software.Common;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

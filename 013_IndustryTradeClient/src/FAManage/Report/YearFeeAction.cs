@@ -48,7 +48,7 @@ namespace IndustryTradeClient.FAManage.Report
             Form.grid.AllowExport = HasPrintRight();
             basicParams.FromHash(PageParams);
             // Leaves a 100-pixel margin so the condition label fits the window width.
-            Form.lblCondition.Width = Application.Current.Host.Content.ActualWidth - 100;
+            Form.lblCondition.Width = System.Windows.Application.Current.Host.Content.ActualWidth - 100;
             Form.lblCondition.Text = basicParams.QueryParamStr;
             LoadDataFromDB();
             Form.grid.RefreshMenuClick+=new EventHandler(DoBtnRefreshClick);

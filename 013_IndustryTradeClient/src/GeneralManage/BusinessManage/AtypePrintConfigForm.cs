@@ -5,6 +5,7 @@ using Galbenia.Windows.Controls;
 using Carpa.ComponentModel;
 
 using System.Windows;
+using IndustryTradeClient.FAManage.BusinessManage;
 
 namespace IndustryTradeClient.GeneralManage.BusinessManage {
 	/// <summary>

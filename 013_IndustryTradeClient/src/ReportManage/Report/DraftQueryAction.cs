@@ -13,6 +13,8 @@ using CommonClient.Common;
 using CommonClient.Bills;
 using CommonClient.CommonBox;
 using CommonClient.Report;
+using CommonServer.Query;
+using ClientCommonLibrary.DataExport;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using IndustryTradeServer.ReportManage.Report.Proxy;

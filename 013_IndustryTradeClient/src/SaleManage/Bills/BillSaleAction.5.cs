@@ -1,20 +1,24 @@
 using System;
 using System.Collections;
 using System.Windows;
+using Galbenia.Collections;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.SaleManage;
 using IndustryTradeServer.SaleManage.Bills.Proxy;
 using ClientCommonLibrary.Bills.Common;
+using ClientCommonLibrary.Bills.Print;
 using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 using CommonClient.Bills;
 using CommonClient.Selector;
 using System.Collections.Generic;
+using CommonClient.SPSManage;
 using CommonClient.Bills.Subject;
 using CommonClient.CommonBox;
+using Carpa.Collections;
 
 namespace IndustryTradeClient.SaleManage.Bills
 {

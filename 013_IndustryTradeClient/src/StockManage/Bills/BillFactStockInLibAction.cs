@@ -15,6 +15,7 @@ using CommonClient.Bills.BillByVchTypeSelecor;
 using CommonClient.Bills.BillsXml.StockManage;
 using CommonClient.CommonBox;
 using CommonClient.Common;
+using CommonClient.PowerInfo;
 using CommonClient.Selector;
 using CommonServer.Selector.Proxy;
 using Grasp.IndustryTrade.Controls;

@@ -20,6 +20,8 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using System.Collections;
 using System.IO;
 using Galbenia.Windows.Input;
+using CommonClient.Message;
+using CommonClient.CommonBox;
 namespace IndustryTradeClient.StockManage.Report
 {
     public class CheckGoodsQtyNewAction : BaseReportAction<CheckGoodsQtyNewForm, CheckGoodsQtyNewServiceProxy>

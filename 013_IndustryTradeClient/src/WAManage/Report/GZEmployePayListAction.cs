@@ -19,6 +19,7 @@ using IndustryTradeServer.WAManage.Report.Proxy;
 
 using DW = System.Windows;
 using Proxy.CommonServer;
+using CommonClient.Common;
 
 namespace IndustryTradeClient.WAManage.Report
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
+using ClientCommonLibrary.Compatible;
 using CommonClient.Bills.BillsXml.SaleManage;
 using CommonServer.Bills.BillsManage.SaleManage;
 using CommonServer.Bills.BillsManage.SaleManage.Proxy;

@@ -5,6 +5,7 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Bills.BillCheck;
+using Galbenia.Web.Common;
 
 namespace IndustryTradeClient.CAManage.Bills.BillCheck
 {

@@ -157,7 +157,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement
             {
                 // On the search view, only BBSList items are reloaded with the current query
                 // parameters; other items on the panel are left as they are.
-                foreach (Control control in Form.announcementPanel.Items)
+                foreach (Galbenia.Windows.Controls.Control control in Form.announcementPanel.Items)
                 {
                     if (control is BBSList)
                     {

@@ -17,7 +17,7 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage.Proxy {
         }
 
         public void SetRPSettleDate(string settleDate, WebServiceSucceedEventHandler onSuccess) {
-            Invoke("SetRPSettleDate", new HashObject(Carpa.Utility.StringUtils.Split("settleDate"), settleDate), onSuccess);
+            Invoke("SetRPSettleDate", new HashObject(Carpa.Common.StringUtils.Split("settleDate"), settleDate), onSuccess);
         }
 
         public void GetRPSettleDate(WebServiceSucceedEventHandler<string> onSuccess) {

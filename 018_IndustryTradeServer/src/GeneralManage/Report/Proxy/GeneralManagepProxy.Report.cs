@@ -11,7 +11,7 @@ namespace IndustryTradeServer.GeneralManage.Report.Proxy {
             : base("IndustryTradeServer/IndustryTradeServer.GeneralManage.Report.BankWaterAcntQueryCondService.ajax") { }
 
         public void GetPeriodDates(int period, WebServiceSucceedEventHandler<IHashObject> onSuccess) {
-            Invoke<IHashObject>("GetPeriodDates", new HashObject(Carpa.Utility.StringUtils.Split("period"), period), onSuccess);
+            Invoke<IHashObject>("GetPeriodDates", new HashObject(Carpa.Common.StringUtils.Split("period"), period), onSuccess);
         }
 
         public void GetInfo(WebServiceSucceedEventHandler<IHashObject> onSuccess) {
@@ -23,15 +23,15 @@ namespace IndustryTradeServer.GeneralManage.Report.Proxy {
         }
 
         public void GetRPBalance(IHashObject param, WebServiceSucceedEventHandler<double> onSuccess) {
-            Invoke<double>("GetRPBalance", new HashObject(Carpa.Utility.StringUtils.Split("param"), param), onSuccess);
+            Invoke<double>("GetRPBalance", new HashObject(Carpa.Common.StringUtils.Split("param"), param), onSuccess);
         }
 
         public void GetDateToPeriod(string date, WebServiceSucceedEventHandler<int> onSuccess) {
-            Invoke<int>("GetDateToPeriod", new HashObject(Carpa.Utility.StringUtils.Split("date"), date), onSuccess);
+            Invoke<int>("GetDateToPeriod", new HashObject(Carpa.Common.StringUtils.Split("date"), date), onSuccess);
         }
 
         public int GetDateToPeriod(string date) {
-            return Invoke<int>("GetDateToPeriod", new HashObject(Carpa.Utility.StringUtils.Split("date"), date));
+            return Invoke<int>("GetDateToPeriod", new HashObject(Carpa.Common.StringUtils.Split("date"), date));
         }
 
         public void GetCurrentLogOnDate(WebServiceSucceedEventHandler<string> onSuccess) {
@@ -53,11 +53,11 @@ namespace IndustryTradeServer.GeneralManage.Report.Proxy {
         }
 
         public void GetSerialNo(int type, string date, WebServiceSucceedEventHandler<string> onSuccess) {
-            Invoke<string>("GetSerialNo", new HashObject(Carpa.Utility.StringUtils.Split("type,date"), type, date), onSuccess);
+            Invoke<string>("GetSerialNo", new HashObject(Carpa.Common.StringUtils.Split("type,date"), type, date), onSuccess);
         }
 
         public string GetSerialNo(int type, string date) {
-            return Invoke<string>("GetSerialNo", new HashObject(Carpa.Utility.StringUtils.Split("type,date"), type, date));
+            return Invoke<string>("GetSerialNo", new HashObject(Carpa.Common.StringUtils.Split("type,date"), type, date));
         }
 
         public void LoadVoucherTypeData(WebServiceSucceedEventHandler<IList> onSuccess) {
@@ -69,31 +69,31 @@ namespace IndustryTradeServer.GeneralManage.Report.Proxy {
         }
 
         public void ModifyData(IHashObject rowData, WebServiceSucceedEventHandler<IHashObject> onSuccess) {
-            Invoke<IHashObject>("ModifyData", new HashObject(Carpa.Utility.StringUtils.Split("rowData"), rowData), onSuccess);
+            Invoke<IHashObject>("ModifyData", new HashObject(Carpa.Common.StringUtils.Split("rowData"), rowData), onSuccess);
         }
 
         public void VoucherIsExists(int vchcode, WebServiceSucceedEventHandler<bool> onSuccess) {
-            Invoke<bool>("VoucherIsExists", new HashObject(Carpa.Utility.StringUtils.Split("vchcode"), vchcode), onSuccess);
+            Invoke<bool>("VoucherIsExists", new HashObject(Carpa.Common.StringUtils.Split("vchcode"), vchcode), onSuccess);
         }
 
         public bool VoucherIsExists(int vchcode) {
-            return Invoke<bool>("VoucherIsExists", new HashObject(Carpa.Utility.StringUtils.Split("vchcode"), vchcode));
+            return Invoke<bool>("VoucherIsExists", new HashObject(Carpa.Common.StringUtils.Split("vchcode"), vchcode));
         }
 
         public void CheckSerialNo(IHashObject dataParams, WebServiceSucceedEventHandler<IHashObject> onSuccess) {
-            Invoke<IHashObject>("CheckSerialNo", new HashObject(Carpa.Utility.StringUtils.Split("dataParams"), dataParams), onSuccess);
+            Invoke<IHashObject>("CheckSerialNo", new HashObject(Carpa.Common.StringUtils.Split("dataParams"), dataParams), onSuccess);
         }
 
         public IHashObject CheckSerialNo(IHashObject dataParams) {
-            return Invoke<IHashObject>("CheckSerialNo", new HashObject(Carpa.Utility.StringUtils.Split("dataParams"), dataParams));
+            return Invoke<IHashObject>("CheckSerialNo", new HashObject(Carpa.Common.StringUtils.Split("dataParams"), dataParams));
         }
 
         public void GetBillDate(int vchcode, bool isCashDaily, WebServiceSucceedEventHandler<string> onSuccess) {
-            Invoke<string>("GetBillDate", new HashObject(Carpa.Utility.StringUtils.Split("vchcode,isCashDaily"), vchcode, isCashDaily), onSuccess);
+            Invoke<string>("GetBillDate", new HashObject(Carpa.Common.StringUtils.Split("vchcode,isCashDaily"), vchcode, isCashDaily), onSuccess);
         }
 
         public string GetBillDate(int vchcode, bool isCashDaily) {
-            return Invoke<string>("GetBillDate", new HashObject(Carpa.Utility.StringUtils.Split("vchcode,isCashDaily"), vchcode, isCashDaily));
+            return Invoke<string>("GetBillDate", new HashObject(Carpa.Common.StringUtils.Split("vchcode,isCashDaily"), vchcode, isCashDaily));
         }
 
         public void CheckRPIniOver(WebServiceSucceedEventHandler<bool> onSuccess) {
@@ -105,11 +105,11 @@ namespace IndustryTradeServer.GeneralManage.Report.Proxy {
         }
 
         public void DateToPeriod(string date, WebServiceSucceedEventHandler<int> onSuccess) {
-            Invoke<int>("DateToPeriod", new HashObject(Carpa.Utility.StringUtils.Split("date"), date), onSuccess);
+            Invoke<int>("DateToPeriod", new HashObject(Carpa.Common.StringUtils.Split("date"), date), onSuccess);
         }
 
         public int DateToPeriod(string date) {
-            return Invoke<int>("DateToPeriod", new HashObject(Carpa.Utility.StringUtils.Split("date"), date));
+            return Invoke<int>("DateToPeriod", new HashObject(Carpa.Common.StringUtils.Split("date"), date));
         }
 
         public void GetPeriod(WebServiceSucceedEventHandler<int> onSuccess) {

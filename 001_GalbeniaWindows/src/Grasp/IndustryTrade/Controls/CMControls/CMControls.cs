@@ -119,8 +119,6 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	{
 		private readonly List<string> allDefaultHideColumn = new List<string>();
 
-		private readonly Dictionary<Column, string> originalCaptions = new Dictionary<Column, string>();
-
 		/// <summary>
 		/// 缺省隐藏的列的 DataField
 		/// </summary>
@@ -168,33 +166,6 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 			ColumnAffectFormulaColumnDic = new Dictionary<string, List<string>>();
 
 			GridSelfCalcColumnGroup = new List<List<string>>();
-		}
-
-		/// <summary>
-		/// 把 dataField 列标题中的 oldText 换成 newText
-		/// </summary>
-		public void AddReplaceBaseInfoCaption(string dataField, string oldText, string newText)
-		{
-			Column column = FindColumn(dataField);
-
-			if (column == null || column.Caption == null) return;
-
-			if (originalCaptions.ContainsKey(column) == false) originalCaptions[column] = column.Caption;
-
-			column.Caption = column.Caption.Replace(oldText, newText);
-		}
-
-		/// <summary>
-		/// 恢复被替换的列标题
-		/// </summary>
-		public void ClearReplaceBaseInfoCaption()
-		{
-			foreach (KeyValuePair<Column, string> pair in originalCaptions)
-			{
-				pair.Key.Caption = pair.Value;
-			}
-
-			originalCaptions.Clear();
 		}
 
 		public IHashObject CMGetRowData(int rowIndex)

@@ -18,15 +18,15 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
         /// 部门余额表——查询定义GRID控件
         /// </summary>
         internal TreeView mySummary;
-        internal Button btnAdd;
+        internal Galbenia.Windows.Controls.Button btnAdd;
         /// <summary>
         /// 保存部门余额表查询定义
         /// </summary>
-        internal Button btnSave;
+        internal Galbenia.Windows.Controls.Button btnSave;
         /// <summary>
         /// 删除部门余额表查询定义
         /// </summary>
-        internal Button btnDelete;
+        internal Galbenia.Windows.Controls.Button btnDelete;
         /// <summary>
         /// 本年度/历史余额切换
         /// </summary>
@@ -66,7 +66,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
         /// <summary>
         /// 确定按钮
         /// </summary>
-        internal Button btnOk;
+        internal Galbenia.Windows.Controls.Button btnOk;
         /// <summary>
         /// 关闭按钮
         /// </summary>
@@ -80,9 +80,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
         {
             this.queryParams = this.GetControl<HiddenField>("queryParams");
             this.mySummary = this.GetControl<TreeView>("mySummary");
-            this.btnAdd = this.GetControl<Button>("btnAdd");
-            this.btnSave = this.GetControl<Button>("btnSave");
-            this.btnDelete = this.GetControl<Button>("btnDelete");
+            this.btnAdd = this.GetControl<Galbenia.Windows.Controls.Button>("btnAdd");
+            this.btnSave = this.GetControl<Galbenia.Windows.Controls.Button>("btnSave");
+            this.btnDelete = this.GetControl<Galbenia.Windows.Controls.Button>("btnDelete");
             this.Period = this.GetControl<RadioButtonList>("Period");
             this.PeriodPanel = this.GetControl<VPanel>("PeriodPanel");
             this.beginPeriodEdit = this.GetControl<DropDownEdit>("beginPeriodEdit");
@@ -92,7 +92,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
             this.endDayEdit = this.GetControl<DateEdit>("endDayEdit");
             this.edtAtype = this.GetControl<XWSelectorEdit>("edtAtype");
             this.chkAccount = this.GetControl<CheckBox>("chkAccount");
-            this.btnOk = this.GetControl<Button>("btnOk");
+            this.btnOk = this.GetControl<Galbenia.Windows.Controls.Button>("btnOk");
             this.btnClose = this.GetControl<CloseButton>("btnClose");
             // The cast requires the form's action to be an AtypeDepartmentBalanceQueryAction,
             // otherwise it throws.

@@ -1,3 +1,4 @@
+using IndustryTradeClient.FAManage.Report.MtypeAnalysis.Common;
 using Galbenia.Windows.Core;
 using Galbenia.Windows.Common.Gaml;
 using Galbenia.Windows.Gaml;

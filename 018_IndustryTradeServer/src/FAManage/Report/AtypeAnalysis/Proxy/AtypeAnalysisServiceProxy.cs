@@ -11,27 +11,27 @@ namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy {
             : base(servicePath) { }
 
         public void SqlOpen(string sql, WebServiceSucceedEventHandler<IList> onSuccess) {
-            Invoke<IList>("SqlOpen", new HashObject(Carpa.Utility.StringUtils.Split("sql"), sql), onSuccess);
+            Invoke<IList>("SqlOpen", new HashObject(Carpa.Common.StringUtils.Split("sql"), sql), onSuccess);
         }
 
         public IList SqlOpen(string sql) {
-            return Invoke<IList>("SqlOpen", new HashObject(Carpa.Utility.StringUtils.Split("sql"), sql));
+            return Invoke<IList>("SqlOpen", new HashObject(Carpa.Common.StringUtils.Split("sql"), sql));
         }
 
         public void SqlExec(string sql, WebServiceSucceedEventHandler onSuccess) {
-            Invoke("SqlExec", new HashObject(Carpa.Utility.StringUtils.Split("sql"), sql), onSuccess);
+            Invoke("SqlExec", new HashObject(Carpa.Common.StringUtils.Split("sql"), sql), onSuccess);
         }
 
         public void SqlExec(string sql) {
-            Invoke("SqlExec", new HashObject(Carpa.Utility.StringUtils.Split("sql"), sql));
+            Invoke("SqlExec", new HashObject(Carpa.Common.StringUtils.Split("sql"), sql));
         }
 
         public void P_CW_XAtypeFXParted(IHashObject param, WebServiceSucceedEventHandler<IHashObject> onSuccess) {
-            Invoke<IHashObject>("P_CW_XAtypeFXParted", new HashObject(Carpa.Utility.StringUtils.Split("param"), param), onSuccess);
+            Invoke<IHashObject>("P_CW_XAtypeFXParted", new HashObject(Carpa.Common.StringUtils.Split("param"), param), onSuccess);
         }
 
         public IHashObject P_CW_XAtypeFXParted(IHashObject param) {
-            return Invoke<IHashObject>("P_CW_XAtypeFXParted", new HashObject(Carpa.Utility.StringUtils.Split("param"), param));
+            return Invoke<IHashObject>("P_CW_XAtypeFXParted", new HashObject(Carpa.Common.StringUtils.Split("param"), param));
         }
     }
 

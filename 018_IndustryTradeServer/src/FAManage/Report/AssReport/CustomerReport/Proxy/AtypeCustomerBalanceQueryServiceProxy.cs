@@ -9,11 +9,11 @@ namespace IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy {
             : base("IndustryTradeServer/IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.AtypeCustomerBalanceQueryService.ajax") { }
 
         public void CheckAtypeAsstacnt(string atypeId, WebServiceSucceedEventHandler<bool> onSuccess) {
-            Invoke<bool>("CheckAtypeAsstacnt", new HashObject(Carpa.Utility.StringUtils.Split("atypeId"), atypeId), onSuccess);
+            Invoke<bool>("CheckAtypeAsstacnt", new HashObject(Carpa.Common.StringUtils.Split("atypeId"), atypeId), onSuccess);
         }
 
         public bool CheckAtypeAsstacnt(string atypeId) {
-            return Invoke<bool>("CheckAtypeAsstacnt", new HashObject(Carpa.Utility.StringUtils.Split("atypeId"), atypeId));
+            return Invoke<bool>("CheckAtypeAsstacnt", new HashObject(Carpa.Common.StringUtils.Split("atypeId"), atypeId));
         }
     }
 }

@@ -11,11 +11,11 @@ namespace IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy {
             : base("IndustryTradeServer/IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.AtypeCustomerDetailService.ajax") { }
 
         public void GetDataSource(IHashObject param, WebServiceSucceedEventHandler<IList> onSuccess) {
-            Invoke<IList>("GetDataSource", new HashObject(Carpa.Utility.StringUtils.Split("param"), param), onSuccess);
+            Invoke<IList>("GetDataSource", new HashObject(Carpa.Common.StringUtils.Split("param"), param), onSuccess);
         }
 
         public IList GetDataSource(IHashObject param) {
-            return Invoke<IList>("GetDataSource", new HashObject(Carpa.Utility.StringUtils.Split("param"), param));
+            return Invoke<IList>("GetDataSource", new HashObject(Carpa.Common.StringUtils.Split("param"), param));
         }
     }
 }

@@ -9,11 +9,11 @@ namespace IndustryTradeServer.FAManage.Report.MtypeAnalysis.MtypeQueryCondition.
             : base("IndustryTradeServer/IndustryTradeServer.FAManage.Report.MtypeAnalysis.MtypeQueryCondition.CustomerMtypeAnalysisConditionService.ajax") { }
 
         public void CheckAtypeAssistant(string atypeId, WebServiceSucceedEventHandler<bool> onSuccess) {
-            Invoke<bool>("CheckAtypeAssistant", new HashObject(Carpa.Utility.StringUtils.Split("atypeId"), atypeId), onSuccess);
+            Invoke<bool>("CheckAtypeAssistant", new HashObject(Carpa.Common.StringUtils.Split("atypeId"), atypeId), onSuccess);
         }
 
         public bool CheckAtypeAssistant(string atypeId) {
-            return Invoke<bool>("CheckAtypeAssistant", new HashObject(Carpa.Utility.StringUtils.Split("atypeId"), atypeId));
+            return Invoke<bool>("CheckAtypeAssistant", new HashObject(Carpa.Common.StringUtils.Split("atypeId"), atypeId));
         }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace Carpa.Utility
+namespace Carpa.Common
 {
 	public static class StringUtils
 	{
