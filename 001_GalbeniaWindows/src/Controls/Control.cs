@@ -213,11 +213,9 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 单选按钮：选中时同一容器中同组的其他按钮取消选中
 	/// </summary>
-	public class RadioButton : Control
+	public class RadioButton : Primitives.ToggleButton
 	{
 		private bool isChecked;
-
-		public string Text { get; set; }
 
 		public string GroupName { get; set; }
 
@@ -299,11 +297,9 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler Change;
 	}
 
-	public class CheckBox : Control
+	public class CheckBox : Primitives.ToggleButton
 	{
 		private bool isChecked;
-
-		public string Text { get; set; }
 
 		public bool IsReadOnly { get; set; }
 
@@ -331,8 +327,6 @@ namespace Galbenia.Windows.Controls
 
 		public event EventHandler Change;
 
-		public event EventHandler Click;
-
 		/// <summary>
 		/// 用户点击：切换选中后引发 Click
 		/// </summary>
@@ -342,7 +336,7 @@ namespace Galbenia.Windows.Controls
 
 			IsChecked = !IsChecked;
 
-			if (Click != null) Click(this, EventArgs.Empty);
+			DoClick();
 		}
 	}
 }
@@ -366,4 +360,9 @@ namespace Galbenia.Windows.Controls.Primitives
 			if (IsEnabled && Click != null) Click(this, EventArgs.Empty);
 		}
 	}
+
+	/// <summary>
+	/// 有选中状态的按钮（复选框、单选按钮）的基类
+	/// </summary>
+	public class ToggleButton : ButtonBase { }
 }

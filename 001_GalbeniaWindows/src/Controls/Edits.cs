@@ -9,7 +9,7 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 编辑框：值与文本，值改变时引发 Change
 	/// </summary>
-	public class EditBase : Control
+	public class EditControl : Control
 	{
 		private object value;
 
@@ -41,7 +41,11 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler Change;
 	}
 
-	public class TextEdit : EditBase
+	public class EditBase : EditControl { }
+
+	public class TextEditBase : EditBase { }
+
+	public class TextEdit : TextEditBase
 	{
 		public int MaxLength { get; set; }
 

@@ -549,6 +549,8 @@ namespace Galbenia.Windows.Controls
 			get { return dataSource; }
 			set
 			{
+				if (BeforeDataBind != null) BeforeDataBind(this, EventArgs.Empty);
+
 				dataSource = value;
 
 				rows.Clear();
@@ -621,6 +623,33 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler<DataGridGetRowNoEventArgs> GetRowNo;
 
 		public event EventHandler<DataGridContextMenuEventArgs> ContextMenu;
+
+		/// <summary>
+		/// 右键菜单弹出前，可改其中的项
+		/// </summary>
+		public event EventHandler<XWGridPopopMenuEventArgs> PopopMenuLoading;
+
+		/// <summary>
+		/// 表格的右键菜单
+		/// </summary>
+		public PopupMenu PopupMenu { get; set; }
+
+		/// <summary>
+		/// 设置数据源之前
+		/// </summary>
+		public event EventHandler BeforeDataBind;
+
+		/// <summary>
+		/// 列的文字颜色与鼠标形状（如可点的列用手形）
+		/// </summary>
+		public void SetColumnTextColorAndCursor(Column column, string textColor, System.Windows.Input.Cursor cursor)
+		{
+			if (column == null) return;
+
+			column.TextColor = textColor;
+
+			column.Cursor = cursor;
+		}
 
 		/// <summary>
 		/// 表格中有单元格的值被用户改了
@@ -769,6 +798,10 @@ namespace Galbenia.Windows.Controls
 		public void DoContextMenu()
 		{
 			if (ContextMenu != null) ContextMenu(this, new DataGridContextMenuEventArgs());
+
+			if (PopupMenu == null) PopupMenu = new PopupMenu();
+
+			if (PopopMenuLoading != null) PopopMenuLoading(this, new XWGridPopopMenuEventArgs(PopupMenu, this));
 		}
 
 		/// <summary>
