@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts the web application as the README says (start.sh) and checks over HTTP on loopback that
-# the start ran to its end, and that a page, a download and .ajax calls are answered; then stops it.
+# the start ran to its end, that a page, a download and .ajax calls are answered and that the client's
+# start loads its configuration from it; then stops it.
 #   bash 012_GalreLix/host/check.sh [PORT]
 set -euo pipefail
 cd "$(dirname "$0")/../.."
@@ -28,4 +29,8 @@ post MainFaceServer/MainFaceServer.MainService.ajax/CheckCurrentUser '{"etypeid"
   | grep -qx '{"result":false}' || fail ".ajax web method"
 echo SN0001 > "$FILE"
 curl -sf "$BASE/DownloadSerialNumber.gspx?url=$FILE" | grep -qx SN0001 || fail "download"
+
+# The client's start (the example that does Silverlight's part) loads the configuration zip served here.
+CLIENT=$(mono stubs/Silverlight/Host/bin/Debug/SilverlightHost.exe "$BASE/Default.gspx") || fail "client start"
+echo "$CLIENT" | grep -q "plugin MainFaceClient" || fail "client configuration"
 echo "web application check passed"

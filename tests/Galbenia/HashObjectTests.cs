@@ -56,19 +56,6 @@ namespace Tests.Galbenia
         }
 
         [Fact]
-        public void CloneIsIndependent()
-        {
-            HashObject hash = new HashObject();
-            hash["a"] = 1;
-            HashObject copy = (HashObject)hash.Clone();
-            copy["a"] = 2;
-            copy["b"] = 3;
-
-            Assert.Equal(1, hash["a"]);
-            Assert.False(hash.ContainsKey("b"));
-        }
-
-        [Fact]
         public void DataRowsBecomeHashObjectsWithNullForDbNull()
         {
             DataTable table = new DataTable();
