@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Carpa.Collections;
+using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Xunit;
@@ -52,6 +53,40 @@ namespace Tests.ClientParts
 			Assert.True(HookObject.HookBillFormulaTakeOverControl(11, 0, null, "qty"));
 			Assert.False(HookObject.HookBillFormulaTakeOverControl(11, 0, null, "price"));
 			Assert.False(HookObject.HookBillFormulaTakeOverControl(34, 0, null, "qty"));
+		}
+
+		// A plug-in's bill hook hands back the data of the bill it builds and the price it picks; bills without a hook keep their own.
+		[Fact]
+		public void BillHookGivesBuildDataAndPriceOfItsBillOnly()
+		{
+			HashObject row = new HashObject();
+			row["vchtype"] = 34;
+			row["typename"] = typeof(BuildPriceHook).AssemblyQualifiedName;
+			GlobalStaticParams.IniAllBillHook(new Carpa.Collections.ArrayList { row });
+
+			IHashObject data;
+			Assert.True(HookObject.HookBillBuildBillGetData(34, 7, 11, 0, out data));
+			Assert.Equal(7, data.GetValue<int>("vchcode"));
+			Assert.False(HookObject.HookBillBuildBillGetData(11, 7, 34, 0, out data));
+			Assert.Null(data);
+
+			Assert.Equal(9.5, HookObject.HookBillSelectPrice(new TBills { vchtype = 34 }, 10));
+			Assert.Equal(10, HookObject.HookBillSelectPrice(new TBills { vchtype = 11 }, 10));
+		}
+	}
+
+	public class BuildPriceHook
+	{
+		public bool HookBillBuildBillGetData(int vchcode, int dvchtype, int billType, out IHashObject data)
+		{
+			data = new HashObject();
+			data["vchcode"] = vchcode;
+			return true;
+		}
+
+		public double HookBillSelectPrice(TBills bills, double price)
+		{
+			return price * 0.95;
 		}
 	}
 

@@ -12,13 +12,13 @@ namespace Galbenia.Windows.Common
 
 		public ReportImageInfo(double width, double height)
 		{
-			Width = width;
-			Height = height;
+			this.width = width;
+			this.height = height;
 		}
 
-		public double Width { get; set; }
+		public double width;
 
-		public double Height { get; set; }
+		public double height;
 	}
 
 	/// <summary>

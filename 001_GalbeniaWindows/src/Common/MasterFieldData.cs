@@ -12,6 +12,16 @@ namespace Galbenia.Windows.Common
 		public string dataField;
 
 		public object value;
+
+		/// <summary>
+		/// value 已给出
+		/// </summary>
+		public bool hasValue;
+
+		/// <summary>
+		/// 图片字段在报表中的大小；不是图片时为 null
+		/// </summary>
+		public ReportImageInfo imageInfo;
 	}
 
 	public class MasterFieldDataCollection : List<MasterFieldData>

@@ -41,6 +41,22 @@ namespace Galbenia.Windows.Common
 			if (condition) throw new Carpa.Common.AbortException(message);
 		}
 
+		/// <summary>
+		/// condition 为 true 时以 string.Format(format, args) 为消息中止
+		/// </summary>
+		public static void CheckError(bool condition, string format, params object[] args)
+		{
+			if (condition) CheckError(true, string.Format(format, args));
+		}
+
+		/// <summary>
+		/// 让用户确认（浏览器的确认框），返回用户是否确定
+		/// </summary>
+		public static bool Confirm(string message)
+		{
+			return System.Windows.Browser.HtmlPage.Window.Confirm(message);
+		}
+
 		public static void ShowMessage(string message)
 		{
 			MessageBox.Show(message);

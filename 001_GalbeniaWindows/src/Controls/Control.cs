@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 
@@ -31,6 +32,55 @@ namespace Galbenia.Windows.Controls
 		public bool CanFocus
 		{
 			get { return IsEnabled && IsVisible && IsTabStop; }
+		}
+
+		/// <summary>
+		/// 焦点移到窗体中（按先后次序）这个控件之后第一个能得到焦点的控件
+		/// </summary>
+		public bool FocusNext()
+		{
+			Form form = Form;
+
+			if (form == null) return false;
+
+			List<Control> order = new List<Control>();
+
+			CollectControls(form, order);
+
+			for (int i = order.IndexOf(this) + 1; i > 0 && i < order.Count; i++)
+			{
+				if (order[i].CanFocus && order[i].Focus()) return true;
+			}
+
+			return false;
+		}
+
+		private static void CollectControls(DependencyObject element, List<Control> order)
+		{
+			Control control = element as Control;
+
+			if (control != null) order.Add(control);
+
+			int count = System.Windows.Media.VisualTreeHelper.GetChildrenCount(element);
+
+			for (int i = 0; i < count; i++)
+			{
+				CollectControls(System.Windows.Media.VisualTreeHelper.GetChild(element, i), order);
+			}
+		}
+
+		/// <summary>
+		/// 得到焦点；selectAll 为 true 时文字编辑框全选其文字
+		/// </summary>
+		public bool Focus(bool selectAll)
+		{
+			if (Focus() == false) return false;
+
+			TextEdit edit = this as TextEdit;
+
+			if (selectAll && edit != null) edit.SelectAll();
+
+			return true;
 		}
 
 		/// <summary>
@@ -316,8 +366,15 @@ namespace Galbenia.Windows.Controls
 				isChecked = value;
 
 				if (Change != null) Change(this, EventArgs.Empty);
+
+				if (CheckedChange != null) CheckedChange(this, EventArgs.Empty);
 			}
 		}
+
+		/// <summary>
+		/// 勾选状态改变之后（在 Change 之后引发）
+		/// </summary>
+		public event EventHandler CheckedChange;
 
 		public object Value
 		{

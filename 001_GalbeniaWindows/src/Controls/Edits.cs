@@ -15,6 +15,11 @@ namespace Galbenia.Windows.Controls
 
 		public bool IsReadOnly { get; set; }
 
+		/// <summary>
+		/// 必须填写
+		/// </summary>
+		public bool Required { get; set; }
+
 		public object Value
 		{
 			get { return value; }
@@ -27,6 +32,8 @@ namespace Galbenia.Windows.Controls
 				OnValueChanged();
 
 				if (Change != null) Change(this, EventArgs.Empty);
+
+				RaiseTextChanged();
 			}
 		}
 
@@ -39,6 +46,16 @@ namespace Galbenia.Windows.Controls
 		protected virtual void OnValueChanged() { }
 
 		public event EventHandler Change;
+
+		/// <summary>
+		/// 显示的文字改变之后
+		/// </summary>
+		public event EventHandler TextChanged;
+
+		protected void RaiseTextChanged()
+		{
+			if (TextChanged != null) TextChanged(this, EventArgs.Empty);
+		}
 	}
 
 	public class EditBase : EditControl { }
@@ -65,15 +82,15 @@ namespace Galbenia.Windows.Controls
 
 	public class SelectorButtonClickEventArgs : EventArgs
 	{
-		public SelectorButtonClickEventArgs(Control edit)
+		public SelectorButtonClickEventArgs(SelectorEdit edit)
 		{
 			Edit = edit;
 		}
 
 		/// <summary>
-		/// 点了按钮的编辑框（或列）
+		/// 点了按钮的选择框（列上点按钮时是该列单元格的编辑框）
 		/// </summary>
-		public Control Edit { get; private set; }
+		public SelectorEdit Edit { get; private set; }
 	}
 
 	/// <summary>
@@ -81,12 +98,12 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class SelectorInitEventArgs : System.ComponentModel.CancelEventArgs
 	{
-		public SelectorInitEventArgs(Control edit)
+		public SelectorInitEventArgs(SelectorEdit edit)
 		{
 			Edit = edit;
 		}
 
-		public Control Edit { get; private set; }
+		public SelectorEdit Edit { get; private set; }
 	}
 
 	/// <summary>
@@ -94,14 +111,14 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class SelectorSelectedEventArgs : EventArgs
 	{
-		public SelectorSelectedEventArgs(Control edit, Form form)
+		public SelectorSelectedEventArgs(SelectorEdit edit, Form form)
 		{
 			Edit = edit;
 			Form = form;
 			FocusNext = true;
 		}
 
-		public Control Edit { get; private set; }
+		public SelectorEdit Edit { get; private set; }
 
 		public Form Form { get; private set; }
 
@@ -112,13 +129,13 @@ namespace Galbenia.Windows.Controls
 
 	public class SelectorEnterPressEventArgs : EnterPressEventArgs
 	{
-		public SelectorEnterPressEventArgs(Control edit)
+		public SelectorEnterPressEventArgs(SelectorEdit edit)
 		{
 			Edit = edit;
 			FocusNext = true;
 		}
 
-		public Control Edit { get; private set; }
+		public SelectorEdit Edit { get; private set; }
 
 		public bool FocusNext { get; set; }
 	}
@@ -137,7 +154,7 @@ namespace Galbenia.Windows.Controls
 		{
 			if (IsEnabled == false || IsReadOnly) return;
 
-			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs(this));
+			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs(this as SelectorEdit));
 
 			OnButtonClick();
 		}
@@ -170,9 +187,14 @@ namespace Galbenia.Windows.Controls
 			{
 				selector = value;
 
-				if (value != null) value.Attach(this, null);
+				if (value != null) value.Attach(this as XWSelectorEdit, null);
 			}
 		}
+
+		/// <summary>
+		/// 可以直接输入文字，而不只从选择器选
+		/// </summary>
+		public bool AllowHandInput { get; set; }
 
 		/// <summary>
 		/// 显示文本写入的数据字段
@@ -184,14 +206,21 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public bool IsTextChanged { get; set; }
 
+		private string text;
+
+		/// <summary>
+		/// 显示的文字（如所选的名称），与值（如所选的编号）分开；没有设过时是值的文字
+		/// </summary>
 		public override string Text
 		{
-			get { return base.Text; }
+			get { return text ?? base.Text; }
 			set
 			{
-				base.Text = value;
+				text = value;
 
 				IsTextChanged = true;
+
+				RaiseTextChanged();
 			}
 		}
 
@@ -245,7 +274,13 @@ namespace Galbenia.Windows.Controls
 		}
 	}
 
-	public class XWSelectorEdit : SelectorEdit { }
+	public class XWSelectorEdit : SelectorEdit
+	{
+		/// <summary>
+		/// 所选基本信息的类别名（如 ptype、btype）
+		/// </summary>
+		public string TypeName { get; set; }
+	}
 
 	public class DateEdit : EditBase
 	{
@@ -279,6 +314,11 @@ namespace Galbenia.Windows.Controls
 
 	public class NumberEdit : EditBase
 	{
+		/// <summary>
+		/// 数值的总长度（位数）
+		/// </summary>
+		public int DecimalPrecision { get; set; }
+
 		public decimal MaxValue { get; set; }
 
 		public decimal MinValue { get; set; }
@@ -384,6 +424,8 @@ namespace Galbenia.Windows.Controls
 
 	public class DropDownEdit : ListEdit
 	{
+		public DropDownStyle DropDownStyle { get; set; }
+
 		/// <summary>
 		/// 绑定数据后缺省选中第一项
 		/// </summary>

@@ -59,9 +59,37 @@ namespace Galbenia.Windows.Controls
 
 			StackPanel root = new StackPanel();
 
+			StackPanel body = new StackPanel();
+
+			TitlePanel = new HPanel();
+
+			root.Children.Add(TitlePanel);
+
+			root.Children.Add(body);
+
 			Content = root;
 
-			Controls = new ControlCollection(root);
+			Controls = new ControlCollection(body);
+
+			DataController = new DataController(this);
+		}
+
+		/// <summary>
+		/// 窗体顶部的标题区
+		/// </summary>
+		public Block TitlePanel { get; private set; }
+
+		/// <summary>
+		/// 窗体的数据：按数据字段读写，写入时同步到绑定该字段的编辑框
+		/// </summary>
+		public DataController DataController { get; private set; }
+
+		/// <summary>
+		/// 动态加入或移除控件之后，重新收集窗体中按数据字段绑定的控件
+		/// </summary>
+		public void ResetControls()
+		{
+			DataController.Reset();
 		}
 
 		/// <summary>
@@ -107,6 +135,11 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler Closed;
 
 		public event CancelEventHandler Ok;
+
+		/// <summary>
+		/// 用户取消（如点“取消”）；没有被取消时关闭窗体
+		/// </summary>
+		public event CancelEventHandler Cancel;
 
 		protected virtual void InitializeAction()
 		{ }
@@ -197,6 +230,18 @@ namespace Galbenia.Windows.Controls
 			CancelEventArgs e = new CancelEventArgs();
 
 			if (Ok != null) Ok(this, e);
+
+			if (e.Cancel == false) Close(true);
+		}
+
+		/// <summary>
+		/// 取消：Cancel 没有取消时关闭
+		/// </summary>
+		public void DoCancel()
+		{
+			CancelEventArgs e = new CancelEventArgs();
+
+			if (Cancel != null) Cancel(this, e);
 
 			if (e.Cancel == false) Close(true);
 		}

@@ -238,14 +238,93 @@ namespace Galbenia.Windows.Controls
 			{
 				selector = value;
 
-				if (value != null) value.Attach(new SelectorEdit(), this);
+				if (value != null) value.Attach(this is SelectorColumn ? ((SelectorColumn)this).Editor : null, this as XWSelectorColumn);
 			}
 		}
+
+		/// <summary>
+		/// 单元格文字的水平对齐
+		/// </summary>
+		public System.Windows.HorizontalAlignment TextAlign { get; set; }
+
+		/// <summary>
+		/// 列标题的水平对齐
+		/// </summary>
+		public System.Windows.HorizontalAlignment HeaderAlign { get; set; }
+
+		/// <summary>
+		/// 打印时这一列的标题
+		/// </summary>
+		public string ReportCaption { get; set; }
+
+		/// <summary>
+		/// 合计的小数位数
+		/// </summary>
+		public int SummaryDecimalScale { get; set; }
+
+		/// <summary>
+		/// 这一列属于哪一类自定义项
+		/// </summary>
+		public CustomType ColumnCustomType { get; set; }
+
+		/// <summary>
+		/// 自定义项的标题取法
+		/// </summary>
+		public CustomCaptionType ColumnCustomCaptionType { get; set; }
 
 		/// <summary>
 		/// 所在的列组（多层表头），顶层的列为 null
 		/// </summary>
 		public new Column Parent { get; internal set; }
+
+		private ColumnChildren children;
+
+		/// <summary>
+		/// 列组（多层表头）下的列
+		/// </summary>
+		public System.Collections.ObjectModel.Collection<Column> Children
+		{
+			get { return children ?? (children = new ColumnChildren(this)); }
+		}
+
+		/// <summary>
+		/// 这一列与其下各层的列
+		/// </summary>
+		internal IEnumerable<Column> SelfAndDescendants()
+		{
+			yield return this;
+
+			if (children == null) yield break;
+
+			foreach (Column child in children)
+			{
+				foreach (Column column in child.SelfAndDescendants()) yield return column;
+			}
+		}
+
+		internal void SetOwningGrid(DataGrid grid)
+		{
+			foreach (Column column in SelfAndDescendants()) column.OwningGrid = grid;
+		}
+
+		private sealed class ColumnChildren : System.Collections.ObjectModel.Collection<Column>
+		{
+			private readonly Column band;
+
+			public ColumnChildren(Column band)
+			{
+				this.band = band;
+			}
+
+			protected override void InsertItem(int index, Column item)
+			{
+				base.InsertItem(index, item);
+
+				item.Parent = band;
+
+				item.SetOwningGrid(band.OwningGrid);
+			}
+		}
 
 		/// <summary>
 		/// 引发 Change，如同用户改了单元格
@@ -314,6 +393,11 @@ namespace Galbenia.Windows.Controls
 	public class NumberColumn : Column
 	{
 		/// <summary>
+		/// 数值的总长度（位数）
+		/// </summary>
+		public int DecimalPrecision { get; set; }
+
+		/// <summary>
 		/// 小数位数
 		/// </summary>
 		public int DecimalScale { get; set; }
@@ -362,6 +446,22 @@ namespace Galbenia.Windows.Controls
 
 		public double Value { get; private set; }
 
+		/// <summary>
+		/// 按内容定宽（Value 为 NaN）
+		/// </summary>
+		public static DataGridLength Auto
+		{
+			get { return new DataGridLength(double.NaN); }
+		}
+
+		/// <summary>
+		/// 按单元格内容定宽（Value 为 NaN）
+		/// </summary>
+		public static DataGridLength SizeToCells
+		{
+			get { return new DataGridLength(double.NaN); }
+		}
+
 		public static implicit operator DataGridLength(double value)
 		{
 			return new DataGridLength(value);
@@ -376,7 +476,12 @@ namespace Galbenia.Windows.Controls
 		public string Expression { get; set; }
 	}
 
-	public class DateColumn : Column { }
+	public class DateColumn : Column
+	{
+		public DateTime MinValue { get; set; }
+
+		public DateTime MaxValue { get; set; }
+	}
 
 	public class CheckBoxColumn : Column { }
 
@@ -485,14 +590,29 @@ namespace Galbenia.Windows.Controls
 
 		public event EventHandler<SelectorButtonClickEventArgs> ButtonClick;
 
+		private XWSelectorEdit editor;
+
+		/// <summary>
+		/// 单元格的编辑框：用户在单元格中输入的文字在它的 Text 中，它与列共用 SelectorPageParams
+		/// </summary>
+		public XWSelectorEdit Editor
+		{
+			get
+			{
+				if (editor == null) editor = new XWSelectorEdit { DataField = DataField, SelectorPageParams = selectorPageParams };
+
+				return editor;
+			}
+		}
+
 		/// <summary>
 		/// 用户点击单元格的按钮：引发 ButtonClick，再引发 SelectorInit；返回能否打开选择器
 		/// </summary>
 		public bool BeginSelect()
 		{
-			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs(this));
+			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs(Editor));
 
-			SelectorInitEventArgs e = new SelectorInitEventArgs(this);
+			SelectorInitEventArgs e = new SelectorInitEventArgs(Editor);
 
 			if (SelectorInit != null) SelectorInit(this, e);
 
@@ -506,7 +626,7 @@ namespace Galbenia.Windows.Controls
 		{
 			SetValue(rowIndex, value);
 
-			if (SelectorSelected != null) SelectorSelected(this, new SelectorSelectedEventArgs(this, selectorForm));
+			if (SelectorSelected != null) SelectorSelected(this, new SelectorSelectedEventArgs(Editor, selectorForm));
 		}
 	}
 
@@ -534,7 +654,63 @@ namespace Galbenia.Windows.Controls
 			Content = panel;
 
 			columns = new ColumnCollection(this, panel);
+
+			pager = new DataPager(this);
+
+			Loaded += delegate { IsInitialized = true; };
+
+			PagerShowRefreshButton = Galbenia.Windows.Common.ClientSettings.GridPagerDefaultShowRefreshButton;
 		}
+
+		private readonly DataPager pager;
+
+		/// <summary>
+		/// 表格的分页器
+		/// </summary>
+		public DataPager Pager
+		{
+			get { return pager; }
+		}
+
+		/// <summary>
+		/// 表格由分页器取数
+		/// </summary>
+		public bool HasPager
+		{
+			get { return pager.DataSource != null; }
+		}
+
+		/// <summary>
+		/// 分页器的数据源；设置后显示第一页
+		/// </summary>
+		public object PagerDataSource
+		{
+			get { return pager.DataSource; }
+			set { pager.Load(value); }
+		}
+
+		/// <summary>
+		/// 分页器一页显示全部行
+		/// </summary>
+		public bool PagerShowAll
+		{
+			get { return pager.ShowAll; }
+			set { pager.ShowAll = value; }
+		}
+
+		/// <summary>
+		/// 分页器每页的行数
+		/// </summary>
+		public int PageSize
+		{
+			get { return pager.PageSize; }
+			set { pager.PageSize = value; }
+		}
+
+		/// <summary>
+		/// 分页器上显示刷新按钮
+		/// </summary>
+		public bool PagerShowRefreshButton { get; set; }
 
 		public ColumnCollection Columns
 		{
@@ -565,9 +741,15 @@ namespace Galbenia.Windows.Controls
 					}
 				}
 
+				PadToDefaultRowCount();
+
 				SelectedRowIndex = rows.Count > 0 ? 0 : -1;
 
 				if (AfterDataBind != null) AfterDataBind(this, EventArgs.Empty);
+
+				LoadSummary();
+
+				if (SummaryLoaded != null) SummaryLoaded(this, EventArgs.Empty);
 			}
 		}
 
@@ -659,7 +841,250 @@ namespace Galbenia.Windows.Controls
 		internal void RaiseChange(ColumnChangeEventArgs e)
 		{
 			if (Change != null) Change(this, e);
+
+			if (e.Column != null && e.Column.SummaryKind == ColumnSummaryKind.Sum)
+			{
+				LoadSummary();
+
+				if (SummaryChanged != null) SummaryChanged(this, EventArgs.Empty);
+			}
 		}
+
+		/// <summary>
+		/// 合计（SummaryKind 为 Sum 的列的 SummaryValue）算好之后，每次绑定数据时引发
+		/// </summary>
+		public event EventHandler SummaryLoaded;
+
+		/// <summary>
+		/// 用户改了合计列的值，合计重算之后
+		/// </summary>
+		public event EventHandler SummaryChanged;
+
+		private void LoadSummary()
+		{
+			foreach (Column band in columns)
+			foreach (Column column in band.SelfAndDescendants())
+			{
+				if (column.SummaryKind != ColumnSummaryKind.Sum || string.IsNullOrEmpty(column.DataField)) continue;
+
+				decimal sum = 0;
+
+				foreach (IHashObject row in rows)
+				{
+					object value;
+
+					decimal number;
+
+					if (row.TryGetValue(column.DataField, out value) && value != null && decimal.TryParse(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out number)) sum += number;
+				}
+
+				column.SummaryValue = sum;
+			}
+		}
+
+		/// <summary>
+		/// 至少显示的行数：绑定数据或删行后不足时补空行
+		/// </summary>
+		public int DefaultRowCount { get; set; }
+
+		/// <summary>
+		/// 最多的行数，0 为不限；满了时 AppendRowData 不再加行（AppendForceRowData 仍加）
+		/// </summary>
+		public int MaxRowCount { get; set; }
+
+		private void PadToDefaultRowCount()
+		{
+			while (rows.Count < DefaultRowCount) rows.Add(CreateRowData());
+		}
+
+		/// <summary>
+		/// 新的空行
+		/// </summary>
+		public IHashObject CreateRowData()
+		{
+			return new HashObject();
+		}
+
+		/// <summary>
+		/// 在最后加一行（行数已到 MaxRowCount 时不加，返回 -1），返回其序号
+		/// </summary>
+		public int AppendRowData(IHashObject data, bool refresh)
+		{
+			if (MaxRowCount > 0 && rows.Count >= MaxRowCount) return -1;
+
+			int index = AppendForceRowData(data);
+
+			if (refresh) Refresh();
+
+			return index;
+		}
+
+		/// <summary>
+		/// 不论 MaxRowCount，在最后加一行
+		/// </summary>
+		public int AppendForceRowData(IHashObject data)
+		{
+			rows.Add(data);
+
+			return rows.Count - 1;
+		}
+
+		/// <summary>
+		/// 在 rowIndex 处插入一行（行数已到 MaxRowCount 时不插入，返回 false）
+		/// </summary>
+		public bool InsertRowData(int rowIndex, IHashObject data)
+		{
+			if (MaxRowCount > 0 && rows.Count >= MaxRowCount) return false;
+
+			InsertForceRowData(rowIndex, data);
+
+			return true;
+		}
+
+		/// <summary>
+		/// field 的值（按文字比较）为 value 的第一行的序号，没有时为 -1
+		/// </summary>
+		public int CMFindSame(string field, object value)
+		{
+			string text = Convert.ToString(value);
+
+			for (int i = 0; i < rows.Count; i++)
+			{
+				object cell;
+
+				if (rows[i].TryGetValue(field, out cell) && Convert.ToString(cell) == text) return i;
+			}
+
+			return -1;
+		}
+
+		/// <summary>
+		/// 在当前行之上插入一个空行并选中它
+		/// </summary>
+		public void CMAddOneRowUp()
+		{
+			int index = Math.Max(selectedRowIndex, 0);
+
+			InsertForceRowData(index, CreateRowData());
+
+			selectedRowIndex = -1;
+
+			SelectedRowIndex = index;
+		}
+
+		/// <summary>
+		/// 在当前行之下插入一个空行并选中它
+		/// </summary>
+		public void CMAddOneRowDown()
+		{
+			int index = selectedRowIndex + 1;
+
+			InsertForceRowData(index, CreateRowData());
+
+			SelectedRowIndex = Math.Min(index, rows.Count - 1);
+		}
+
+		/// <summary>
+		/// 删除当前行
+		/// </summary>
+		public void DeleteSelectedRow()
+		{
+			DeleteRow(selectedRowIndex);
+		}
+
+		/// <summary>
+		/// 删除当前行，再补足 DefaultRowCount 行
+		/// </summary>
+		public void CMDeleteSelectRow()
+		{
+			DeleteSelectedRow();
+
+			PadToDefaultRowCount();
+
+			if (selectedRowIndex < 0 && rows.Count > 0) SelectedRowIndex = 0;
+		}
+
+		/// <summary>
+		/// 勾选所有行
+		/// </summary>
+		public void SelectAll()
+		{
+			selectedRows.Clear();
+
+			selectedRows.AddRange(rows);
+		}
+
+		/// <summary>
+		/// 选中 rowIndex 行（scrollIntoView：滚到可见处；没有绘制）
+		/// </summary>
+		public void SetSelectedRowIndex(int rowIndex, bool scrollIntoView)
+		{
+			SelectedRowIndex = rowIndex;
+		}
+
+		/// <summary>
+		/// 表格已载入窗体
+		/// </summary>
+		public bool IsInitialized { get; private set; }
+
+		/// <summary>
+		/// 用户在行上按回车，可取消
+		/// </summary>
+		public event EventHandler<CancelEventArgs> RowEnterPress;
+
+		/// <summary>
+		/// 右键菜单弹出之后
+		/// </summary>
+		public event EventHandler<XWGridPopopMenuEventArgs> PopopMenuLoaded;
+
+		/// <summary>
+		/// 表格设置被恢复为缺省之后依次引发 ConfigResetted、AfterReset
+		/// </summary>
+		public event EventHandler<EventArgs> ConfigResetted;
+
+		public event EventHandler AfterReset;
+
+		/// <summary>
+		/// 用户把表格设置恢复为缺省
+		/// </summary>
+		public void DoResetConfig()
+		{
+			if (ConfigResetted != null) ConfigResetted(this, EventArgs.Empty);
+
+			if (AfterReset != null) AfterReset(this, EventArgs.Empty);
+		}
+
+		public bool AllowFilter { get; set; }
+
+		public bool AllowSort { get; set; }
+
+		public bool AllowReorder { get; set; }
+
+		public bool AllowExpression { get; set; }
+
+		public bool AllowRefreshGrid { get; set; }
+
+		public bool AllowGrouping { get; set; }
+
+		public bool AllowLocate { get; set; }
+
+		public bool CMAllowMerge { get; set; }
+
+		public bool ShowFooter { get; set; }
+
+		public bool AllowHideColumn { get; set; }
+
+		public bool AllowXiWa { get; set; }
+
+		/// <summary>
+		/// 行数据中基本信息编号的字段名
+		/// </summary>
+		public string TypeIdField { get; set; }
+
+		/// <summary>
+		/// 只能改已有行，不能加行删行
+		/// </summary>
+		public bool IsModifyOnly { get; set; }
 
 		/// <summary>
 		/// 右键菜单中的“刷新”
@@ -766,7 +1191,7 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 要保存的行：不含空行
 		/// </summary>
-		public IHashObjectList SaveData()
+		public HashObjectList SaveData()
 		{
 			HashObjectList list = new HashObjectList();
 
@@ -789,6 +1214,15 @@ namespace Galbenia.Windows.Controls
 		{
 			if (RowKeyDown != null && selectedRowIndex >= 0) RowKeyDown(this, new DataGridRowKeyDownEventArgs(e.Key));
 
+			if (e.Key == System.Windows.Input.Key.Enter && RowEnterPress != null && selectedRowIndex >= 0)
+			{
+				CancelEventArgs args = new CancelEventArgs();
+
+				RowEnterPress(this, args);
+
+				e.Handled = args.Cancel;
+			}
+
 			base.OnKeyDown(e);
 		}
 
@@ -801,7 +1235,11 @@ namespace Galbenia.Windows.Controls
 
 			if (PopupMenu == null) PopupMenu = new PopupMenu();
 
-			if (PopopMenuLoading != null) PopopMenuLoading(this, new XWGridPopopMenuEventArgs(PopupMenu, this));
+			XWGridPopopMenuEventArgs e = new XWGridPopopMenuEventArgs(PopupMenu, this);
+
+			if (PopopMenuLoading != null) PopopMenuLoading(this, e);
+
+			if (PopopMenuLoaded != null) PopopMenuLoaded(this, e);
 		}
 
 		/// <summary>
@@ -825,10 +1263,15 @@ namespace Galbenia.Windows.Controls
 
 			foreach (Column column in columns)
 			{
-				if (column.IsVisible && CellRendering != null) CellRendering(this, new DataGridCellRenderingEventArgs(column, rowIndex, row));
+				if (column.IsVisible) OnCellRendering(new DataGridCellRenderingEventArgs(column, rowIndex, row));
 			}
 
 			return e;
+		}
+
+		protected virtual void OnCellRendering(DataGridCellRenderingEventArgs e)
+		{
+			if (CellRendering != null) CellRendering(this, e);
 		}
 
 		public string GetRowNoText(int rowIndex)
@@ -885,9 +1328,12 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public Column FindColumn(string dataField, bool throwIfNotFound)
 		{
-			foreach (Column column in columns)
+			foreach (Column band in columns)
 			{
-				if (string.Equals(column.DataField, dataField, StringComparison.OrdinalIgnoreCase)) return column;
+				foreach (Column column in band.SelfAndDescendants())
+				{
+					if (string.Equals(column.DataField, dataField, StringComparison.OrdinalIgnoreCase)) return column;
+				}
 			}
 
 			if (throwIfNotFound) throw new InvalidOperationException(string.Format("表格“{0}”中没有列“{1}”", Name, dataField));
@@ -965,9 +1411,7 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public int AppendRowData(IHashObject data)
 		{
-			rows.Add(data);
-
-			return rows.Count - 1;
+			return AppendRowData(data, false);
 		}
 
 		public void Clear()
@@ -982,6 +1426,14 @@ namespace Galbenia.Windows.Controls
 		public void Refresh()
 		{
 			Render();
+		}
+
+		/// <summary>
+		/// 以 dataSource 的行重新显示
+		/// </summary>
+		public void Refresh(IList dataSource)
+		{
+			DataSource = dataSource;
 		}
 
 		/// <summary>
@@ -1018,6 +1470,14 @@ namespace Galbenia.Windows.Controls
 	{
 		private readonly DataGrid grid;
 
+		/// <summary>
+		/// DataField 为 dataField 的列（含列组下的列）；没有时为 null
+		/// </summary>
+		public Column this[string dataField]
+		{
+			get { return grid.FindColumn(dataField); }
+		}
+
 		private readonly System.Windows.Controls.Panel panel;
 
 		internal ColumnCollection(DataGrid grid, System.Windows.Controls.Panel panel)
@@ -1033,7 +1493,7 @@ namespace Galbenia.Windows.Controls
 
 			panel.Children.Insert(index, item);
 
-			item.OwningGrid = grid;
+			item.SetOwningGrid(grid);
 		}
 
 		protected override void RemoveItem(int index)
@@ -1057,6 +1517,17 @@ namespace Galbenia.Windows.Controls
 	public class XWGrid : DataGrid
 	{
 		private readonly Dictionary<Column, string> originalCaptions = new Dictionary<Column, string>();
+
+		/// <summary>
+		/// 去掉列组（有下层列的多层表头列）
+		/// </summary>
+		public void RemoveBands()
+		{
+			for (int i = Columns.Count - 1; i >= 0; i--)
+			{
+				if (Columns[i].Children.Count > 0) Columns.RemoveAt(i);
+			}
+		}
 
 		/// <summary>
 		/// 把 dataField 列标题中的 oldText 换成 newText

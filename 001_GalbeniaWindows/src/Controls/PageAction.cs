@@ -27,7 +27,10 @@ namespace Galbenia.Windows.Controls
 
 		public ActionExecuteParam ExecuteParam { get; set; }
 
-		Form IPageAction.Form
+		/// <summary>
+		/// 动作的窗体
+		/// </summary>
+		public Form Form
 		{
 			get { return PageForm; }
 		}
@@ -108,7 +111,7 @@ namespace Galbenia.Windows.Controls
 			SetForm(form);
 		}
 
-		public TForm Form
+		public new TForm Form
 		{
 			get
 			{

@@ -72,6 +72,18 @@ namespace Galbenia.Windows.Controls
 			form.RaiseLoaded();
 		}
 
+		/// <summary>
+		/// 按 gaml 路径创建动作，整页显示其窗体
+		/// </summary>
+		public static Form Navigate(string path, IHashObject pageParams)
+		{
+			Form form = CreateAction(path, pageParams).Form;
+
+			Navigate(form);
+
+			return form;
+		}
+
 		public static void AddPage(Form form)
 		{
 			if (mdiForms.Contains(form) == false) mdiForms.Add(form);

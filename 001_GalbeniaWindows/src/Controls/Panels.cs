@@ -48,9 +48,14 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
+	/// 面板类控件的基类
+	/// </summary>
+	public class PanelBase : Control { }
+
+	/// <summary>
 	/// 容纳其他控件的块，子控件在 Items 中
 	/// </summary>
-	public class Block : Control
+	public class Block : PanelBase
 	{
 		private readonly StackPanel panel = new StackPanel();
 
@@ -102,10 +107,23 @@ namespace Galbenia.Windows.Controls
 		public UriKind UrlKind { get; set; }
 	}
 
-	public class TabPage : Block { }
+	public class TabPage : Block
+	{
+		/// <summary>
+		/// 这一页被选中之后
+		/// </summary>
+		public event EventHandler Selected;
+
+		internal void RaiseSelected()
+		{
+			if (Selected != null) Selected(this, EventArgs.Empty);
+		}
+	}
 
 	public class ProgressBar : Control
 	{
+		public double Minimum { get; set; }
+
 		public double Maximum { get; set; }
 
 		public double Value { get; set; }
@@ -123,14 +141,29 @@ namespace Galbenia.Windows.Controls
 			get { return selectedTabIndex; }
 			set
 			{
+				bool changed = selectedTabIndex != value;
+
 				selectedTabIndex = value;
 
 				for (int i = 0; i < Items.Count; i++)
 				{
 					Items[i].Visibility = i == value ? Visibility.Visible : Visibility.Collapsed;
 				}
+
+				if (changed == false) return;
+
+				if (Selected != null) Selected(this, EventArgs.Empty);
+
+				TabPage page = SelectedTab;
+
+				if (page != null) page.RaiseSelected();
 			}
 		}
+
+		/// <summary>
+		/// 选中的页改变之后
+		/// </summary>
+		public event EventHandler Selected;
 
 		public TabPage SelectedTab
 		{

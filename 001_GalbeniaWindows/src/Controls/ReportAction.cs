@@ -25,6 +25,18 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
+	/// 报表动作要做的事
+	/// </summary>
+	public enum ReportExecuteAction
+	{
+		Print,
+		PrintDirectly,
+		PreView,
+		Design,
+		PrintBill
+	}
+
+	/// <summary>
 	/// 打印前的检查；检查通过时调用 DoReport 才打印
 	/// </summary>
 	public class BusinessReportInterceptorCheckReportEventArgs : ReportInterceptorEventArgs
@@ -33,12 +45,18 @@ namespace Galbenia.Windows.Controls
 			: base(sender)
 		{
 			MasterData = new HashObject();
+			ExecuteAction = sender.CurrentExecuteAction;
 		}
+
+		/// <summary>
+		/// 这次是打印、直接打印、预览、设计还是打印单据
+		/// </summary>
+		public ReportExecuteAction ExecuteAction { get; private set; }
 
 		/// <summary>
 		/// 报表表头的数据
 		/// </summary>
-		public IHashObject MasterData { get; private set; }
+		public IHashObject MasterData { get; set; }
 
 		/// <summary>
 		/// 报表表头的字段
@@ -155,8 +173,20 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public Galbenia.Windows.Common.MasterFieldDataCollection MasterFields { get; private set; }
 
+		internal ReportExecuteAction CurrentExecuteAction { get; private set; }
+
+		/// <summary>
+		/// 打印
+		/// </summary>
 		public void Execute()
 		{
+			Execute(ReportExecuteAction.Print);
+		}
+
+		public void Execute(ReportExecuteAction action)
+		{
+			CurrentExecuteAction = action;
+
 			MasterFields = new Galbenia.Windows.Common.MasterFieldDataCollection();
 
 			if (GetMasterData != null) GetMasterData(this, new ReportGetMasterDataEventArgs(MasterFields));

@@ -11,7 +11,13 @@ namespace Galbenia.Windows.Controls
 		public TreeNodeRenderingEventArgs(TreeNode node)
 		{
 			Node = node;
+			Icon = node.Icon;
 		}
+
+		/// <summary>
+		/// 节点的图标地址，处理者可改
+		/// </summary>
+		public string Icon { get; set; }
 
 		public TreeNode Node { get; private set; }
 	}
@@ -36,6 +42,11 @@ namespace Galbenia.Windows.Controls
 
 		public bool IsExpanded { get; set; }
 
+		/// <summary>
+		/// 带勾选框的树中，这个节点是否勾选
+		/// </summary>
+		public bool IsChecked { get; set; }
+
 		public TreeNodeCollection ChildNodes { get; private set; }
 
 		public TreeNode ParentNode { get; internal set; }
@@ -43,6 +54,24 @@ namespace Galbenia.Windows.Controls
 		public bool HasChildren
 		{
 			get { return ChildNodes.Count > 0; }
+		}
+
+		/// <summary>
+		/// 所在的节点集合
+		/// </summary>
+		internal TreeNodeCollection Owner { get; set; }
+
+		public void AppendChild(TreeNode node)
+		{
+			ChildNodes.Add(node);
+		}
+
+		/// <summary>
+		/// 从树中去掉这个节点
+		/// </summary>
+		public void Remove()
+		{
+			if (Owner != null) Owner.Remove(this);
 		}
 	}
 
@@ -60,6 +89,15 @@ namespace Galbenia.Windows.Controls
 			base.InsertItem(index, item);
 
 			item.ParentNode = owner;
+
+			item.Owner = this;
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			this[index].Owner = null;
+
+			base.RemoveItem(index);
 		}
 	}
 
@@ -122,8 +160,72 @@ namespace Galbenia.Windows.Controls
 
 				if (data != null) AddNodes(node, data["ChildNodes"] as IEnumerable);
 
-				if (TreeNodeRendering != null) TreeNodeRendering(this, new TreeNodeRenderingEventArgs(node));
+				if (TreeNodeRendering != null)
+				{
+					TreeNodeRenderingEventArgs e = new TreeNodeRenderingEventArgs(node);
+
+					TreeNodeRendering(this, e);
+
+					node.Icon = e.Icon;
+				}
 			}
+		}
+
+		/// <summary>
+		/// 加一个顶层节点
+		/// </summary>
+		public void AppendChild(TreeNode node)
+		{
+			AppendChild(node, null);
+		}
+
+		/// <summary>
+		/// 在 parent 下加一个节点；parent 为 null 时加为顶层节点
+		/// </summary>
+		public void AppendChild(TreeNode node, TreeNode parent)
+		{
+			if (parent != null)
+			{
+				parent.ChildNodes.Add(node);
+
+				return;
+			}
+
+			root.ChildNodes.Add(node);
+
+			node.ParentNode = null;
+		}
+
+		/// <summary>
+		/// 选中数据中 field 的值为 value 的第一个节点并展开其上层，返回它；没有时返回 null
+		/// </summary>
+		public TreeNode LocateNode(string field, object value)
+		{
+			TreeNode node = FindNode(root.ChildNodes, field, Convert.ToString(value));
+
+			if (node == null) return null;
+
+			for (TreeNode parent = node.ParentNode; parent != null; parent = parent.ParentNode) parent.IsExpanded = true;
+
+			SelectedNode = node;
+
+			return node;
+		}
+
+		private static TreeNode FindNode(Collection<TreeNode> nodes, string field, string value)
+		{
+			foreach (TreeNode node in nodes)
+			{
+				IHashObject data = node.Data as IHashObject;
+
+				if (data != null && data.ContainsKey(field) && Convert.ToString(data[field]) == value) return node;
+
+				TreeNode found = FindNode(node.ChildNodes, field, value);
+
+				if (found != null) return found;
+			}
+
+			return null;
 		}
 
 		/// <summary>

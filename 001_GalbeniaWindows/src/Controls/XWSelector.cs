@@ -11,14 +11,19 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public abstract class XWSelector
 	{
-		public SelectorEdit OwningEdit { get; private set; }
+		public XWSelectorEdit OwningEdit { get; private set; }
 
-		public Column OwningColumn { get; private set; }
+		public XWSelectorColumn OwningColumn { get; private set; }
 
-		public DataGrid OwningGrid
+		public XWGrid OwningGrid
 		{
-			get { return OwningColumn == null ? null : OwningColumn.OwningGrid; }
+			get { return OwningColumn == null ? null : OwningColumn.OwningGrid as XWGrid; }
 		}
+
+		/// <summary>
+		/// 最近一次选定时 DoSelectorSelected 取回的所选
+		/// </summary>
+		public object SelectedData { get; private set; }
 
 		/// <summary>
 		/// 选择器页面的 gaml 路径
@@ -30,8 +35,10 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public bool DefaultAutoFocusNext { get; set; }
 
-		internal void Attach(SelectorEdit edit, Column column)
+		internal void Attach(XWSelectorEdit edit, XWSelectorColumn column)
 		{
+			if (edit == null) throw new ArgumentException("选择器只能挂在 XWSelectorEdit 或 XWSelectorColumn 上");
+
 			OwningEdit = edit;
 
 			OwningColumn = column;
@@ -62,9 +69,11 @@ namespace Galbenia.Windows.Controls
 
 				e.FocusNext = DefaultAutoFocusNext;
 
-				DoSelectorSelected(e);
+				SelectedData = DoSelectorSelected(e);
 
 				OwningEdit.RaiseSelectorSelected(e);
+
+				if (e.FocusNext) OwningEdit.FocusNext();
 			};
 		}
 

@@ -14,7 +14,19 @@ namespace ClientCommonLibrary.Common
     /// </summary>
     public static class AppUtils
     {
-      
+        /// <summary>
+        /// 行业版页面路径的前缀: the pages of IndustryTradeClient are opened as
+        /// "IndustryTrade/&lt;area&gt;/....gaml", as the other callers write them.
+        /// </summary>
+        public const string ImportsPrefix = "IndustryTrade";
+
+        /// <summary>
+        /// The text's UTF-8 bytes as Base64.
+        /// </summary>
+        public static string Base64Encode(string value)
+        {
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(value ?? string.Empty));
+        }
 
         /// <summary>
         /// 获得程序版本号

@@ -34,6 +34,7 @@ namespace ClientCommonLibrary.Common
 		public string Caption = ""; //功能名称
 		public bool lbDraft = false; //草稿
 		public string powerDetailStr = ""; //明细权限串
+		public TBillBatch batchType = TBillBatch.Standard; //单据批次控制
 	}
 
 	/// <summary>
@@ -123,4 +124,14 @@ namespace ClientCommonLibrary.Common
 	/// 单据加载完成: the state the load ended in.
 	/// </summary>
 	public delegate void BillLoadHanlder(TBillLoadState loadState);
+
+	/// <summary>
+	/// 单据后续处理完成 (单据编号检查...): the state the step ended in.
+	/// </summary>
+	public delegate void SuccessorFailedHandler(TBillSuccFailState state);
+
+	/// <summary>
+	/// 单据结算完成: the settle page's OnSettled field; gets the state the settlement ended in.
+	/// </summary>
+	public delegate void BillSettledHandler(TBillSettleState state);
 }

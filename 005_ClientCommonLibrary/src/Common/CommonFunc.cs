@@ -622,6 +622,14 @@ namespace ClientCommonLibrary.Common
             return Result;
         }
 
+        /// <summary>
+        /// 财贸双全版 (VersionSystem.PubMainVersion "CMSQ"), as the server's CommonFunc.IsCMSQ.
+        /// </summary>
+        public static bool IsCMSQ()
+        {
+            return VersionSystem.PubMainVersion == "CMSQ";
+        }
+
         public static string GetSYSImageName(string imageName, bool isReadCMImage = true)
         {
             if (isReadCMImage)

@@ -23,4 +23,9 @@ namespace ClientCommonLibrary.Common
 	public delegate void AfterMessageMultiButtonProcess(int selected);
 
 	public delegate void CallAction();
+
+	/// <summary>
+	/// 主页面定时调用: the main page calls it on its timer; the callee calls callAction when done.
+	/// </summary>
+	public delegate void MainTimerCall(object stateInfo, CallAction callAction);
 }

@@ -1939,4 +1939,161 @@ namespace ClientCommonLibrary.Common
 		BillSave,
 		Success
 	}
+
+	/// <summary>
+	/// 标签字色: the tag a page puts on a label or edit to mark its word colour.
+	/// </summary>
+	public enum TLabelWordColor
+	{
+		lwcActive,
+		lwcBlack,
+		Black,
+		AuxiliaryLabelWord,
+		lwBlue,
+		Orange,
+		BillCentral,
+		lwcOther,
+		Blue,
+		LabelWordColorBlue,
+		WorkSpace,
+		BlackColor,
+		lwcRed,
+		editValueWordColor,
+		recBlackBold,
+		Color2,
+		lwcInversion,
+		Color_Orange,
+		TLabelWordColorBillWindow,
+		blue,
+		CL_Color_1,
+		lwWaring,
+		MustInput,
+		TlwcNormal,
+		BLUE,
+		lwcOrdinary,
+		lwcThemeMasLogoColor,
+		lwOrange,
+		LWC_Black,
+		Red,
+		lwcMagenta,
+		lwcSpecial,
+		black,
+		labelwordColorRed,
+		None,
+		lwNone,
+		lwcBillName
+	}
+
+	/// <summary>
+	/// 存货选择方式: how a goods selector page selects (passed in its page parameters).
+	/// </summary>
+	public enum TSelectPStyle
+	{
+		All,
+		CarryOn,
+		stPosition,
+		SinglePtypeSingleKtype,
+		spBlockNo,
+		tspMarket,
+		PTypeOrKType,
+		pdVchTypeAndPType,
+		TSelectPStyleStock,
+		BlockNo,
+		psSaleBuyPlanPriceAdjust,
+		psBlockNo,
+		Commission,
+		stsPQt,
+		Serial,
+		psShowStockBlockNoAll,
+		PS_Block,
+		Stock,
+		ChangeMult,
+		spsBlockNo,
+		eStock,
+		psByPTypeIDWithChangeType,
+		BatchStyle,
+		pt_Edit,
+		GroupByPtype,
+		psRetailOutLib
+	}
+
+	/// <summary>
+	/// 科目选择类型: the kind of account a subject selector offers.
+	/// </summary>
+	public enum TCMSubjectType
+	{
+		TCTransfer,
+		ct_bank,
+		ct_cash,
+		Y,
+		FinAndCash,
+		InOut,
+		csPayAccount,
+		BottomLevel,
+		cstGathering,
+		tyPType,
+		General,
+		Property,
+		CMSTUseBill,
+		CMSTManage,
+		CAOtherPayable,
+		CAExpense,
+		typeNotGroupType,
+		Department,
+		Bank,
+		Branch,
+		A2,
+		CMSubject_CashBank,
+		MainSubject,
+		smt_NonCommon,
+		commissionSettle,
+		CashAndBank,
+		asBank
+	}
+
+	/// <summary>
+	/// 批量消息框的方式 (page parameter "messageMode" of the message pages).
+	/// </summary>
+	public enum MessageMode
+	{
+		Warn,
+		Error,
+		ConfirmYes,
+		ConfirmOk,
+		Warning,
+		QuestionYesNo,
+		Question,
+		Normal,
+		YesNo,
+		OkCancel,
+		Information,
+		FullEdit
+	}
+
+	/// <summary>
+	/// 菜单功能类型.
+	/// </summary>
+	public enum FunType
+	{
+		Dynamic,
+		All,
+		PlugIn
+	}
+
+	/// <summary>
+	/// 选择页面参数名: the page parameters a base info selector page reads ("SelectOption", "ParID",
+	/// "filterStr", ...); each name is its own key (page parameters ignore case).
+	/// </summary>
+	public static class BasicSelectOption
+	{
+		public const string SelectOption = "SelectOption";
+		public const string ParID = "ParID";
+		public const string AddType = "AddType";
+		public const string FilterStr = "FilterStr";
+		public const string IsSelect = "IsSelect";
+		public const string Enterflag = "Enterflag";
+		public const string filterStr = "filterStr";
+		public const string NotTc = "NotTc";
+		public const string isFilter = "isFilter";
+	}
 }

@@ -17,6 +17,14 @@ namespace ClientCommonLibrary.Common
 		double LeftBarWidth();
 		void CloseAllPage(AfterPageClose afterPageClose);
 		void CloseAllBillPage(AfterPageClose afterPageClose);
+		void RefreshAllData();
+		void SetCurrUserIdChange(bool changed);
+		void SetFeedbackCount(int count);
+		void ReadMessageCount();
+		double MDIWidth();
+		double MDIHeight();
+		void AddMainTimerCall(MainTimerCall timerCall);
+		void DeleteMainTimerCall(MainTimerCall timerCall);
 	}
 
 	/// <summary>

@@ -35,6 +35,28 @@ namespace ClientCommonLibrary.Common
             return name;
         }
         /// <summary>
+        /// 表头打印数据: each master field the report asked for (GetMasterData) goes into MasterData
+        /// under its name, a repeated name under the next free one (FindSameFieldName). A field
+        /// without its own value takes the text of the form's control named by its dataField.
+        /// </summary>
+        /// <param name="e"></param>
+        public static void LoadPrintMasterData(ref BusinessReportInterceptorCheckReportEventArgs e)
+        {
+            if (e.MasterFields == null)
+                return;
+            foreach (MasterFieldData field in e.MasterFields)
+            {
+                object value = field.value;
+                if (value == null && !string.IsNullOrEmpty(field.dataField))
+                {
+                    EditControl edit = e.Sender.Form.FindControl(field.dataField) as EditControl;
+                    if (edit != null)
+                        value = edit.Text;
+                }
+                e.MasterData[FindSameFieldName(field.name, e)] = value;
+            }
+        }
+        /// <summary>
         /// 旧模式的打印方式
         /// </summary>
         /// <param name="e"></param>

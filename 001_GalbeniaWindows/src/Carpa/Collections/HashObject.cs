@@ -20,6 +20,16 @@ namespace Carpa.Collections
 		/// 浅复制：新的映射，值不复制
 		/// </summary>
 		IHashObject Clone();
+
+		/// <summary>
+		/// deep 为 true 时其中的 IHashObject 值也各自深复制，否则同 Clone()
+		/// </summary>
+		IHashObject Clone(bool deep);
+
+		/// <summary>
+		/// 把各项写进 target（同名的覆盖）
+		/// </summary>
+		void CopyTo(IHashObject target);
 	}
 
 	public interface IHashObjectList : IList<IHashObject>
@@ -95,6 +105,30 @@ namespace Carpa.Collections
 		public IHashObject Clone()
 		{
 			return new HashObject(this);
+		}
+
+		public IHashObject Clone(bool deep)
+		{
+			HashObject copy = new HashObject(this);
+
+			if (deep == false) return copy;
+
+			foreach (KeyValuePair<string, object> pair in this)
+			{
+				IHashObject value = pair.Value as IHashObject;
+
+				if (value != null) copy[pair.Key] = value.Clone(true);
+			}
+
+			return copy;
+		}
+
+		public void CopyTo(IHashObject target)
+		{
+			foreach (KeyValuePair<string, object> pair in this)
+			{
+				target[pair.Key] = pair.Value;
+			}
 		}
 	}
 

@@ -28,6 +28,22 @@ namespace Carpa.Common
 		}
 
 		/// <summary>
+		/// 把 text 编码为地址中的参数值
+		/// </summary>
+		public static string UrlEncode(string text)
+		{
+			return Uri.EscapeDataString(text ?? string.Empty);
+		}
+
+		/// <summary>
+		/// 在本窗口打开 url
+		/// </summary>
+		public static void Navigate(string url)
+		{
+			Navigate(url, "_self", null);
+		}
+
+		/// <summary>
 		/// 让浏览器打开 url（相对于应用程序根，可带 ~/）；空地址是重新打开宿主页面
 		/// </summary>
 		public static void Navigate(string url, string target, string targetFeatures)

@@ -37,6 +37,21 @@ namespace Carpa.Common
 		/// <summary>
 		/// 四舍五入到 decimals 位小数（0.5 进位）
 		/// </summary>
+		/// <summary>
+		/// text 非空且全是 0~9
+		/// </summary>
+		public static bool IsDecimal(string text)
+		{
+			if (string.IsNullOrEmpty(text)) return false;
+
+			foreach (char c in text)
+			{
+				if (c < '0' || c > '9') return false;
+			}
+
+			return true;
+		}
+
 		public static decimal Round(decimal value, int decimals)
 		{
 			return Math.Round(value, decimals, MidpointRounding.AwayFromZero);

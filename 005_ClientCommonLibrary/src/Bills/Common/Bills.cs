@@ -513,6 +513,16 @@ namespace ClientCommonLibrary.Bills.Common
 		public bool autoNumber = false; //单据自动生成编号
 		public bool modifyJxcPrice = false;//进销存成本单价能修改
 		public bool showPopTip = false;//单据是否弹窗提示 保存 审核 结算
+		public bool PType = false; //单据是否存货类单据
+		public bool IsNew = false; //新单
+		public bool isViewAble = false; //单据只能查看
+		public string auditor = ""; //审核人
+		public string auditortm = ""; //审核时间
+		public string ct1FullName = ""; //自定义项1名称
+		public string ct2FullName = ""; //自定义项2名称
+		public IHashObject HBillMain = new HashObject(); //单据主表数据
+		public IHashObject HBillTitle = new HashObject(); //单头数据
+		public object VchDataBaseItem = null; //单据数据项
 
 		/// <summary>
 		/// The seven layout dictionaries are filled in the constructor. Assigning through a
@@ -1225,5 +1235,39 @@ namespace ClientCommonLibrary.Bills.Common
 		{
 			if (obj.ContainsKey(str)) obj.Remove(str);
 		}
+	}
+
+	/// <summary>
+	/// 多账户结算记录: one account row of a bill's settlement (科目 and amount, with the row's
+	/// free columns), kept in the bill's settle list and sent as a hash.
+	/// </summary>
+	public class TSettledRecord : HashStructure
+	{
+		public string ATypeId = "";
+		public string AUserCode = "";
+		public string AFullName = "";
+		public string ANamePy = "";
+		public string AComment = "";
+		public double Total = 0;
+		public int RowNo = 0;
+		public int DlyOrder = 0;
+		public string freedom01 = ""; // freedom01 nvarchar(50),      /*自定义列1*/                  (string)
+		public string freedom02 = ""; // freedom02 nvarchar(50),      /*自定义列2*/                  (string)
+		public string freedom03 = ""; // freedom03 nvarchar(50),      /*自定义列3*/                  (string)
+		public string freedom04 = ""; // freedom04 nvarchar(50),      /*自定义列4*/                  (string)
+		public string freedom05 = ""; // freedom05 nvarchar(50),      /*自定义列5*/                  (string)
+		public string freedom06 = ""; // freedom06 nvarchar(50),      /*自定义列6*/                  (string)
+		public string freedom07 = ""; // freedom07 nvarchar(50),      /*自定义列7*/                  (string)
+		public string freedom08 = ""; // freedom08 nvarchar(50),      /*自定义列8*/                  (string)
+		public string freedom09 = ""; // freedom09 nvarchar(50),      /*自定义列9*/                  (string)
+		public string freedom10 = ""; // freedom10 nvarchar(50),      /*自定义列10*/                 (string)
+		public string freedom11 = ""; // freedom11 nvarchar(50),      /*自定义列11*/                 (string)
+		public string freedom12 = ""; // freedom12 nvarchar(50),      /*自定义列12*/                 (string)
+		public string freedom13 = ""; // freedom13 nvarchar(50),      /*自定义列13*/                 (string)
+		public double freedom14 = 0; // freedom14 float,             /*自定义列14*/                 (float)
+		public double freedom15 = 0; // freedom15 float,             /*自定义列15*/                 (float)
+		public double freedom16 = 0; // freedom16 float,             /*自定义列16*/                 (float)
+		public int freedomdatedif = 0; // freedomdatedif smallint,     /*自由保质期*/                 (int)
+		public string blockno = ""; // blockno nvarchar(50),        /*批次*/                       (string)
 	}
 }

@@ -47,7 +47,13 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 
 	public class CMCheckBox : CheckBox { }
 
-	public class CMXWNumberColumn : XWNumberColumn { }
+	public class CMXWNumberColumn : XWNumberColumn
+	{
+		/// <summary>
+		/// 列不显示时，依它计算的表达式列也不显示
+		/// </summary>
+		public bool HideExpressColumnByIsVisible { get; set; }
+	}
 
 	public class CMXWExpressionNumberColumn : XWExpressionNumberColumn { }
 
@@ -56,6 +62,7 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	/// </summary>
 	public class CMXWExpressionTextColumn : TextColumn
 	{
+
 		public string Expression { get; set; }
 	}
 
@@ -100,6 +107,11 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	public class CMDateEdit : DateEdit
 	{
 		/// <summary>
+		/// 可以不填（日期为空）
+		/// </summary>
+		public bool CanBlackText { get; set; }
+
+		/// <summary>
 		/// 按当前值重新显示文本
 		/// </summary>
 		public void RefreshText()
@@ -108,7 +120,18 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		}
 	}
 
-	public class CMXWSelectorEdit : XWSelectorEdit { }
+	public class CMXWSelectorEdit : XWSelectorEdit
+	{
+		public CMXWSelectorEdit()
+		{
+			FocusNextControl = true;
+		}
+
+		/// <summary>
+		/// 选定后焦点移到下一个控件
+		/// </summary>
+		public bool FocusNextControl { get; set; }
+	}
 
 	public class CMPopupMenu : PopupMenu { }
 
@@ -117,6 +140,23 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	/// </summary>
 	public class CMXWGrid : XWGrid
 	{
+		/// <summary>
+		/// 单据表格至少的行数
+		/// </summary>
+		public int CMMinRowCount { get; set; }
+
+		/// <summary>
+		/// 单元格显示时，在 CellRendering 之后引发
+		/// </summary>
+		public event EventHandler<DataGridCellRenderingEventArgs> CMCellRending;
+
+		protected override void OnCellRendering(DataGridCellRenderingEventArgs e)
+		{
+			base.OnCellRendering(e);
+
+			if (CMCellRending != null) CMCellRending(this, e);
+		}
+
 		private readonly List<string> allDefaultHideColumn = new List<string>();
 
 		/// <summary>

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
+using Carpa.Collections;
+
+namespace Galbenia.Windows.Controls
+{
+	/// <summary>
+	/// 窗体的数据：字段名 → 值。写入一个字段时，窗体中 DataField 为该字段的编辑框取得这个值
+	/// </summary>
+	public class DataController
+	{
+		private readonly Form form;
+
+		private readonly HashObject data = new HashObject();
+
+		private Dictionary<string, List<EditControl>> editors;
+
+		internal DataController(Form form)
+		{
+			this.form = form;
+		}
+
+		public IHashObject Data
+		{
+			get { return data; }
+		}
+
+		public object GetValue(string dataField)
+		{
+			object value;
+
+			return data.TryGetValue(dataField, out value) ? value : null;
+		}
+
+		public void SetValue(string dataField, object value)
+		{
+			data[dataField] = value;
+
+			if (editors == null) Reset();
+
+			List<EditControl> bound;
+
+			if (editors.TryGetValue(dataField, out bound) == false) return;
+
+			foreach (EditControl editor in bound)
+			{
+				editor.Value = value;
+			}
+		}
+
+		/// <summary>
+		/// 重新收集窗体中有 DataField 的编辑框
+		/// </summary>
+		internal void Reset()
+		{
+			editors = new Dictionary<string, List<EditControl>>();
+
+			Collect(form);
+		}
+
+		private void Collect(DependencyObject element)
+		{
+			EditControl editor = element as EditControl;
+
+			if (editor != null && string.IsNullOrEmpty(editor.DataField) == false)
+			{
+				List<EditControl> bound;
+
+				if (editors.TryGetValue(editor.DataField, out bound) == false) editors[editor.DataField] = bound = new List<EditControl>();
+
+				bound.Add(editor);
+			}
+
+			int count = VisualTreeHelper.GetChildrenCount(element);
+
+			for (int i = 0; i < count; i++)
+			{
+				Collect(VisualTreeHelper.GetChild(element, i));
+			}
+		}
+	}
+}
