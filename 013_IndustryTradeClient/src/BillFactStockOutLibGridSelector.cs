@@ -6,7 +6,6 @@ using System.Windows.Controls;
 
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
-using Carpa.Silverlight;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient;

@@ -94,5 +94,29 @@ namespace Galbenia.Windows.Common
 		{
 			openBoxes.Add(new MessageBox(text, buttons, onClosed));
 		}
+
+		/// <summary>
+		/// usePageBorder：消息框显示在页面的范围内（而不是整个窗口）
+		/// </summary>
+		public static void Ask(string text, string[] buttons, bool usePageBorder, MessageBoxAskClosedHandler onClosed)
+		{
+			MessageBox box = new MessageBox(text, buttons, onClosed);
+
+			box.UsePageBorder = usePageBorder;
+
+			openBoxes.Add(box);
+		}
+
+		public static void Ask(string text, string button1, string button2, MessageBoxAskClosedHandler onClosed)
+		{
+			Ask(text, new string[] { button1, button2 }, onClosed);
+		}
+
+		public static void Ask(string text, string button1, string button2, string button3, MessageBoxAskClosedHandler onClosed)
+		{
+			Ask(text, new string[] { button1, button2, button3 }, onClosed);
+		}
+
+		public bool UsePageBorder { get; private set; }
 	}
 }

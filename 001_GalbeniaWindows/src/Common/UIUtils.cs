@@ -36,6 +36,22 @@ namespace Galbenia.Windows.Common
 		/// <summary>
 		/// 条件成立时中止当前操作，消息显示给用户
 		/// </summary>
+		/// <summary>
+		/// condition 为 true 时显示 message（不中止）
+		/// </summary>
+		public static void CheckAlert(bool condition, string message)
+		{
+			if (condition) MessageBox.Show(message);
+		}
+
+		/// <summary>
+		/// condition 为 true 时不显示消息地中止
+		/// </summary>
+		public static void CheckError(bool condition)
+		{
+			if (condition) throw new Carpa.Common.AbortException();
+		}
+
 		public static void CheckError(bool condition, string message)
 		{
 			if (condition) throw new Carpa.Common.AbortException(message);

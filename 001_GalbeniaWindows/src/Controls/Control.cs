@@ -20,6 +20,24 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class Control : System.Windows.Controls.ContentControl, IControl
 	{
+		public Control()
+		{
+			base.KeyDown += delegate(object sender, KeyEventArgs e) { if (KeyDown != null) KeyDown(this, e); };
+
+			base.GotFocus += delegate { if (GotFocus != null) GotFocus(this, EventArgs.Empty); };
+
+			base.LostFocus += delegate { if (LostFocus != null) LostFocus(this, EventArgs.Empty); };
+		}
+
+		/// <summary>
+		/// 按键（在 KeyPress、EnterPress 之后）
+		/// </summary>
+		public new event EventHandler<KeyEventArgs> KeyDown;
+
+		public new event EventHandler GotFocus;
+
+		public new event EventHandler LostFocus;
+
 		public bool IsVisible
 		{
 			get { return Visibility == Visibility.Visible; }
@@ -87,6 +105,11 @@ namespace Galbenia.Windows.Controls
 		/// 编辑框前面的标签文字
 		/// </summary>
 		public string Label { get; set; }
+
+		/// <summary>
+		/// 打印时这个控件的值在报表中的字段名
+		/// </summary>
+		public string ReportField { get; set; }
 
 		public string Hint { get; set; }
 
@@ -192,6 +215,11 @@ namespace Galbenia.Windows.Controls
 	public class EnterPressEventArgs : EventArgs
 	{
 		public bool Cancel { get; set; }
+
+		/// <summary>
+		/// 处理后焦点移到下一个控件
+		/// </summary>
+		public bool FocusNext { get; set; }
 	}
 
 	public class IntEventArgs : EventArgs
@@ -265,6 +293,8 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class RadioButton : Primitives.ToggleButton
 	{
+		public bool IsReadOnly { get; set; }
+
 		private bool isChecked;
 
 		public string GroupName { get; set; }

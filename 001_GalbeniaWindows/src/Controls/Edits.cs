@@ -48,6 +48,14 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler Change;
 
 		/// <summary>
+		/// 不改值，引发 Change（让处理者按当前值重做）
+		/// </summary>
+		public void RaiseChange()
+		{
+			if (Change != null) Change(this, EventArgs.Empty);
+		}
+
+		/// <summary>
 		/// 显示的文字改变之后
 		/// </summary>
 		public event EventHandler TextChanged;
@@ -66,6 +74,21 @@ namespace Galbenia.Windows.Controls
 	{
 		public int MaxLength { get; set; }
 
+		/// <summary>
+		/// 取文本时去掉首尾空白
+		/// </summary>
+		public bool IsTrimmingText { get; set; }
+
+		/// <summary>
+		/// 不许输入的字符
+		/// </summary>
+		public string FilterChars { get; set; }
+
+		/// <summary>
+		/// 按字节计的最大长度（汉字算两个字节）；0 表示不限，此时看 MaxLength
+		/// </summary>
+		public int MaxByteLength { get; set; }
+
 		public int SelectionStart { get; set; }
 
 		public void SelectAll() { }
@@ -75,10 +98,7 @@ namespace Galbenia.Windows.Controls
 
 	public class XWTextEdit : TextEdit { }
 
-	public class MemoEdit : TextEdit
-	{
-		public bool IsTrimmingText { get; set; }
-	}
+	public class MemoEdit : TextEdit { }
 
 	public class SelectorButtonClickEventArgs : EventArgs
 	{
@@ -136,8 +156,6 @@ namespace Galbenia.Windows.Controls
 		}
 
 		public SelectorEdit Edit { get; private set; }
-
-		public bool FocusNext { get; set; }
 	}
 
 	/// <summary>
@@ -160,6 +178,27 @@ namespace Galbenia.Windows.Controls
 		}
 
 		protected virtual void OnButtonClick() { }
+
+		/// <summary>
+		/// 这次 ButtonClick 是否由回车引发（回车也当作点击按钮）
+		/// </summary>
+		public bool IsEnterPressed { get; private set; }
+
+		protected override void OnEnterPress()
+		{
+			base.OnEnterPress();
+
+			IsEnterPressed = true;
+
+			try
+			{
+				RaiseButtonClick();
+			}
+			finally
+			{
+				IsEnterPressed = false;
+			}
+		}
 	}
 
 	public class SelectorEdit : ButtonEdit
@@ -197,6 +236,16 @@ namespace Galbenia.Windows.Controls
 		public bool AllowHandInput { get; set; }
 
 		/// <summary>
+		/// 只能从选择器选，不能手工输入
+		/// </summary>
+		public bool IsSelectOnly { get; set; }
+
+		/// <summary>
+		/// 所选基本信息的类别名（如 ptype、btype）
+		/// </summary>
+		public string TypeName { get; set; }
+
+		/// <summary>
 		/// 显示文本写入的数据字段
 		/// </summary>
 		public string DisplayField { get; set; }
@@ -227,6 +276,20 @@ namespace Galbenia.Windows.Controls
 		protected override void OnButtonClick()
 		{
 			if (selector != null) selector.ButtonClick();
+		}
+
+		public event EventHandler<System.ComponentModel.CancelEventArgs> DoubleClick;
+
+		/// <summary>
+		/// 用户双击编辑框；返回处理者是否取消了它
+		/// </summary>
+		public bool DoDoubleClick()
+		{
+			System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
+
+			if (DoubleClick != null) DoubleClick(this, e);
+
+			return e.Cancel;
 		}
 
 		public event EventHandler<SelectorInitEventArgs> SelectorInit;
@@ -277,9 +340,9 @@ namespace Galbenia.Windows.Controls
 	public class XWSelectorEdit : SelectorEdit
 	{
 		/// <summary>
-		/// 所选基本信息的类别名（如 ptype、btype）
+		/// 选定的基本信息记录
 		/// </summary>
-		public string TypeName { get; set; }
+		public object Records { get; set; }
 	}
 
 	public class DateEdit : EditBase
@@ -394,7 +457,7 @@ namespace Galbenia.Windows.Controls
 
 		protected virtual void OnDataBound() { }
 
-		private object ItemValue(object item)
+		protected object ItemValue(object item)
 		{
 			IHashObject hash = item as IHashObject;
 
@@ -424,6 +487,49 @@ namespace Galbenia.Windows.Controls
 
 	public class DropDownEdit : ListEdit
 	{
+		public int MaxLength { get; set; }
+
+		/// <summary>
+		/// 列表中的一项显示之前，可改显示的文字
+		/// </summary>
+		public event EventHandler<ListItemRenderingEventArgs> ListItemRendering;
+
+		/// <summary>
+		/// 选中的项变了
+		/// </summary>
+		public event EventHandler SelectedItemChanged;
+
+		private object lastSelectedItem;
+
+		protected override void OnValueChanged()
+		{
+			base.OnValueChanged();
+
+			if (Equals(SelectedItem, lastSelectedItem)) return;
+
+			lastSelectedItem = SelectedItem;
+
+			if (SelectedItemChanged != null) SelectedItemChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// 第 index 项在列表中显示的文字
+		/// </summary>
+		public string GetItemDisplayText(int index)
+		{
+			object item = Items[index];
+
+			IHashObject hash = item as IHashObject;
+
+			string text = hash != null && string.IsNullOrEmpty(DataTextField) == false ? Convert.ToString(hash[DataTextField]) : Convert.ToString(item);
+
+			ListItemRenderingEventArgs e = new ListItemRenderingEventArgs(text ?? string.Empty);
+
+			if (ListItemRendering != null) ListItemRendering(this, e);
+
+			return e.Text;
+		}
+
 		public DropDownStyle DropDownStyle { get; set; }
 
 		/// <summary>
@@ -462,6 +568,11 @@ namespace Galbenia.Windows.Controls
 
 		public object Value { get; set; }
 
+		/// <summary>
+		/// 项是否选中（列表首次显示时）
+		/// </summary>
+		public bool IsSelected { get; set; }
+
 		public override string ToString()
 		{
 			return Text;
@@ -477,5 +588,81 @@ namespace Galbenia.Windows.Controls
 
 	public class RadioButtonList : ListEdit { }
 
-	public class CheckBoxList : ListEdit { }
+	/// <summary>
+	/// 多选列表：Value 是勾选项的值（object[]，按项的顺序）
+	/// </summary>
+	public class CheckBoxList : ListEdit
+	{
+		/// <summary>
+		/// 勾选项的值
+		/// </summary>
+		public IList SelectedItems
+		{
+			get { return (Value as IList) ?? new object[0]; }
+			set
+			{
+				if (value == null)
+				{
+					Value = null;
+
+					return;
+				}
+
+				object[] values = new object[value.Count];
+
+				value.CopyTo(values, 0);
+
+				Value = values;
+			}
+		}
+
+		/// <summary>
+		/// 用户最近勾选或取消的项的序号
+		/// </summary>
+		public int SelectedItemIndex { get; private set; }
+
+		/// <summary>
+		/// 最近勾选或取消的项现在是否勾选；设为 false 即取消它
+		/// </summary>
+		public bool SelectedItemChecked
+		{
+			get { return IsItemChecked(SelectedItemIndex); }
+			set { SetItemChecked(SelectedItemIndex, value); }
+		}
+
+		public bool IsItemChecked(int index)
+		{
+			if (index < 0 || index >= Items.Count) return false;
+
+			string itemValue = Convert.ToString(ItemValue(Items[index]));
+
+			foreach (object v in SelectedItems)
+			{
+				if (Convert.ToString(v) == itemValue) return true;
+			}
+
+			return false;
+		}
+
+		/// <summary>
+		/// 用户勾选或取消第 index 项
+		/// </summary>
+		public void SetItemChecked(int index, bool isChecked)
+		{
+			SelectedItemIndex = index;
+
+			if (index < 0 || index >= Items.Count || IsItemChecked(index) == isChecked) return;
+
+			List<object> values = new List<object>();
+
+			for (int i = 0; i < Items.Count; i++)
+			{
+				if (i == index ? isChecked : IsItemChecked(i)) values.Add(ItemValue(Items[i]));
+			}
+
+			Value = values.ToArray();
+		}
+
+		protected override void OnValueChanged() { }
+	}
 }

@@ -130,5 +130,8 @@ namespace Galbenia.Windows.Controls
 		public IHashObject DataValues { get; private set; }
 	}
 
-	public enum ColumnSummaryKind { None, Sum }
+	/// <summary>
+	/// 列的合计方式：Sum 与 Total 都是求和
+	/// </summary>
+	public enum ColumnSummaryKind { None, Sum, Total }
 }

@@ -55,6 +55,8 @@ namespace Galbenia.Windows.Controls
 
 		public Form()
 		{
+			base.Loaded += delegate { if (Loaded != null) Loaded(this, EventArgs.Empty); };
+
 			ShowCloseButton = true;
 
 			StackPanel root = new StackPanel();
@@ -116,6 +118,23 @@ namespace Galbenia.Windows.Controls
 
 		public string Title { get; set; }
 
+		/// <summary>
+		/// 是否是当前的页面（整页、最上面的对话框或当前的 MDI 页面）；设为 true 即切换到这个 MDI 页面
+		/// </summary>
+		public bool IsActive
+		{
+			get
+			{
+				if (PageManager.ModalForms.Count > 0) return PageManager.ModalForms[PageManager.ModalForms.Count - 1] == this;
+
+				return PageManager.ActiveMDIForm == this || PageManager.MainForm == this && PageManager.ActiveMDIForm == null;
+			}
+			set
+			{
+				if (value) PageManager.ActivateMDIForm(this);
+			}
+		}
+
 		public bool ShowCloseButton { get; set; }
 
 		/// <summary>
@@ -130,7 +149,12 @@ namespace Galbenia.Windows.Controls
 
 		public event EventHandler Loading;
 
-		public event CancelEventHandler Closing;
+		public event EventHandler<CancelEventArgs> Closing;
+
+		/// <summary>
+		/// 窗体显示出来之后
+		/// </summary>
+		public new event EventHandler Loaded;
 
 		public event EventHandler Closed;
 
@@ -225,13 +249,22 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 确定：Ok 没有取消时关闭
 		/// </summary>
+		/// <summary>
+		/// 对话框怎样关闭的：确定为 true，取消为 false，还没关闭为 null
+		/// </summary>
+		public bool? DialogResult { get; set; }
+
 		public void DoOk()
 		{
 			CancelEventArgs e = new CancelEventArgs();
 
 			if (Ok != null) Ok(this, e);
 
-			if (e.Cancel == false) Close(true);
+			if (e.Cancel) return;
+
+			DialogResult = true;
+
+			Close(true);
 		}
 
 		/// <summary>
@@ -243,7 +276,11 @@ namespace Galbenia.Windows.Controls
 
 			if (Cancel != null) Cancel(this, e);
 
-			if (e.Cancel == false) Close(true);
+			if (e.Cancel) return;
+
+			DialogResult = false;
+
+			Close(true);
 		}
 
 		public void Close()

@@ -173,8 +173,6 @@ namespace Galbenia.Windows.Controls
 
 		public bool IsReadOnly { get; set; }
 
-		public string ReportField { get; set; }
-
 		public bool ReportVisible { get; set; }
 
 		public bool DesignVisible { get; set; }
@@ -205,6 +203,20 @@ namespace Galbenia.Windows.Controls
 		public string DesignCaption { get; set; }
 
 		public string SummaryText { get; set; }
+
+		/// <summary>
+		/// 表尾文字的颜色
+		/// </summary>
+		public string FooterTextColor { get; set; }
+
+		/// <summary>
+		/// 表尾（合计行）显示的文字，同 SummaryText
+		/// </summary>
+		public string Footer
+		{
+			get { return SummaryText; }
+			set { SummaryText = value; }
+		}
 
 		public ColumnSummaryKind SummaryKind { get; set; }
 
@@ -378,16 +390,23 @@ namespace Galbenia.Windows.Controls
 		}
 	}
 
-	public class TextColumn : Column { }
+	public class TextColumn : Column
+	{
+		public int MaxLength { get; set; }
+	}
 
 	/// <summary>
 	/// 数字列可输入的范围
 	/// </summary>
 	public enum NumberType
 	{
-		Any,
+		All,
+		None,
 		GreaterThanOrEqualtoZero,
-		GreaterThanZero
+		Integer,
+		Double,
+		Redundant,
+		Sequence
 	}
 
 	public class NumberColumn : Column
@@ -474,6 +493,11 @@ namespace Galbenia.Windows.Controls
 	public class XWExpressionNumberColumn : XWNumberColumn
 	{
 		public string Expression { get; set; }
+
+		/// <summary>
+		/// 表达式中只替换变量，不计算
+		/// </summary>
+		public bool ReplaceExpressionVariableOnly { get; set; }
 	}
 
 	public class DateColumn : Column
@@ -563,6 +587,11 @@ namespace Galbenia.Windows.Controls
 	public class XWBaseInfoColumn : Column
 	{
 		/// <summary>
+		/// 展开时不显示的字段（逗号分隔）
+		/// </summary>
+		public string DisableFields { get; set; }
+
+		/// <summary>
 		/// 可展开显示基本信息的其他字段
 		/// </summary>
 		public bool AllowExpand { get; set; }
@@ -589,6 +618,20 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler<SelectorSelectedEventArgs> SelectorSelected;
 
 		public event EventHandler<SelectorButtonClickEventArgs> ButtonClick;
+
+		public new event EventHandler<SelectorEnterPressEventArgs> EnterPress;
+
+		/// <summary>
+		/// 单元格中回车：引发 EnterPress（参数带单元格的编辑框），没有取消时交给列的选择器
+		/// </summary>
+		protected override void OnEnterPress()
+		{
+			SelectorEnterPressEventArgs e = new SelectorEnterPressEventArgs(Editor);
+
+			if (EnterPress != null) EnterPress(this, e);
+
+			if (Selector != null && e.Cancel == false) Selector.EnterPress(e);
+		}
 
 		private XWSelectorEdit editor;
 
@@ -824,6 +867,14 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 列的文字颜色与鼠标形状（如可点的列用手形）
 		/// </summary>
+		/// <summary>
+		/// 去掉所有列的文字颜色与鼠标形状
+		/// </summary>
+		public void ClearColumnTextColorAndCursor()
+		{
+			foreach (Column column in columns) SetColumnTextColorAndCursor(column, null, null);
+		}
+
 		public void SetColumnTextColorAndCursor(Column column, string textColor, System.Windows.Input.Cursor cursor)
 		{
 			if (column == null) return;
@@ -842,7 +893,7 @@ namespace Galbenia.Windows.Controls
 		{
 			if (Change != null) Change(this, e);
 
-			if (e.Column != null && e.Column.SummaryKind == ColumnSummaryKind.Sum)
+			if (e.Column != null && (e.Column.SummaryKind == ColumnSummaryKind.Sum || e.Column.SummaryKind == ColumnSummaryKind.Total))
 			{
 				LoadSummary();
 
@@ -865,7 +916,7 @@ namespace Galbenia.Windows.Controls
 			foreach (Column band in columns)
 			foreach (Column column in band.SelfAndDescendants())
 			{
-				if (column.SummaryKind != ColumnSummaryKind.Sum || string.IsNullOrEmpty(column.DataField)) continue;
+				if (column.SummaryKind != ColumnSummaryKind.Sum && column.SummaryKind != ColumnSummaryKind.Total || string.IsNullOrEmpty(column.DataField)) continue;
 
 				decimal sum = 0;
 
@@ -987,9 +1038,57 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 删除当前行
 		/// </summary>
+		/// <summary>
+		/// 删除第 rowIndex 行，再补足 DefaultRowCount 行
+		/// </summary>
+		public void CMDeleteRow(int rowIndex)
+		{
+			DeleteRow(rowIndex);
+
+			PadToDefaultRowCount();
+		}
+
+		/// <summary>
+		/// 交换两行（如上移、下移）；当前行跟着行走
+		/// </summary>
+		public void SwapRowData(int rowIndex1, int rowIndex2)
+		{
+			if (rowIndex1 < 0 || rowIndex2 < 0 || rowIndex1 >= rows.Count || rowIndex2 >= rows.Count) return;
+
+			IHashObject row = rows[rowIndex1];
+
+			rows[rowIndex1] = rows[rowIndex2];
+
+			rows[rowIndex2] = row;
+
+			if (selectedRowIndex == rowIndex1) SelectedRowIndex = rowIndex2;
+			else if (selectedRowIndex == rowIndex2) SelectedRowIndex = rowIndex1;
+		}
+
+		public int GetCurrentRowIndex()
+		{
+			return selectedRowIndex;
+		}
+
+		/// <summary>
+		/// 数据源已按需要的顺序排好（刷新时不再排序）
+		/// </summary>
+		public bool DataSourceOrdered { get; set; }
+
+		/// <summary>
+		/// 删除当前行之前；Cancel 则不删
+		/// </summary>
+		public event EventHandler<CancelEventArgs> SelectedRowDeleting;
+
 		public void DeleteSelectedRow()
 		{
-			DeleteRow(selectedRowIndex);
+			if (selectedRowIndex < 0) return;
+
+			CancelEventArgs e = new CancelEventArgs();
+
+			if (SelectedRowDeleting != null) SelectedRowDeleting(this, e);
+
+			if (e.Cancel == false) DeleteRow(selectedRowIndex);
 		}
 
 		/// <summary>
@@ -1087,6 +1186,11 @@ namespace Galbenia.Windows.Controls
 		public bool IsModifyOnly { get; set; }
 
 		/// <summary>
+		/// 列配置在服务器上的编号
+		/// </summary>
+		public int ConfigID { get; set; }
+
+		/// <summary>
 		/// 右键菜单中的“刷新”
 		/// </summary>
 		public event EventHandler RefreshMenuClick;
@@ -1104,6 +1208,64 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 没有任何值的行
 		/// </summary>
+		/// <summary>
+		/// 行按某列排好之后
+		/// </summary>
+		public event EventHandler AfterProcessSort;
+
+		/// <summary>
+		/// 用户按 dataField 列排序：有数据的行按该列的值排（数字按大小，其余按文本），空行留在最后；然后引发 AfterProcessSort
+		/// </summary>
+		public void DoSort(string dataField, bool descending)
+		{
+			List<IHashObject> filled = new List<IHashObject>();
+
+			List<IHashObject> empty = new List<IHashObject>();
+
+			for (int i = 0; i < rows.Count; i++) (IsEmptyRow(i) ? empty : filled).Add(rows[i]);
+
+			// 稳定排序：值相同的行保持原来的先后
+			List<KeyValuePair<int, IHashObject>> keyed = new List<KeyValuePair<int, IHashObject>>();
+
+			for (int i = 0; i < filled.Count; i++) keyed.Add(new KeyValuePair<int, IHashObject>(i, filled[i]));
+
+			keyed.Sort(delegate(KeyValuePair<int, IHashObject> a, KeyValuePair<int, IHashObject> b)
+			{
+				int result = CompareCellValues(a.Value[dataField], b.Value[dataField]);
+
+				if (descending) result = -result;
+
+				return result != 0 ? result : a.Key.CompareTo(b.Key);
+			});
+
+			IHashObject selected = SelectedRowData;
+
+			rows.Clear();
+
+			foreach (KeyValuePair<int, IHashObject> pair in keyed) rows.Add(pair.Value);
+
+			rows.AddRange(empty);
+
+			selectedRowIndex = selected == null ? -1 : rows.IndexOf(selected);
+
+			if (AfterProcessSort != null) AfterProcessSort(this, EventArgs.Empty);
+		}
+
+		private static int CompareCellValues(object a, object b)
+		{
+			bool aEmpty = a == null || a is DBNull, bEmpty = b == null || b is DBNull;
+
+			if (aEmpty || bEmpty) return aEmpty == bEmpty ? 0 : (aEmpty ? -1 : 1);
+
+			double x, y;
+
+			if (double.TryParse(Convert.ToString(a), out x) && double.TryParse(Convert.ToString(b), out y)) return x.CompareTo(y);
+
+			if (a is DateTime && b is DateTime) return ((DateTime)a).CompareTo((DateTime)b);
+
+			return string.CompareOrdinal(Convert.ToString(a), Convert.ToString(b));
+		}
+
 		public bool IsEmptyRow(int rowIndex)
 		{
 			IHashObject row = GetRowData(rowIndex);
@@ -1306,6 +1468,14 @@ namespace Galbenia.Windows.Controls
 		public Column FocusedColumn { get; set; }
 
 		/// <summary>
+		/// 当前单元格所在的列（同 FocusedColumn）
+		/// </summary>
+		public Column SelectedColumn
+		{
+			get { return FocusedColumn; }
+		}
+
+		/// <summary>
 		/// 焦点移到当前行的 dataField 列
 		/// </summary>
 		public void FocusSelectedRowColumn(string dataField)
@@ -1365,9 +1535,12 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 勾选的行
 		/// </summary>
-		public IList<IHashObject> SelectedItems
+		/// <summary>
+		/// 勾选的行（新的列表，改它不改勾选）
+		/// </summary>
+		public HashObjectList SelectedItems
 		{
-			get { return selectedRows.AsReadOnly(); }
+			get { return new HashObjectList(selectedRows); }
 		}
 
 		/// <summary>
@@ -1512,7 +1685,15 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
-	/// 可配置的表格，ConfigID 是其列配置在服务器上的名称
+	/// 表格的状态（报表的显示方式）
+	/// </summary>
+	public enum XWGridState
+	{
+		Normal, Total, Summary, SummaryView, SortNoCalcView, Master, Detail, Primary, Group, Right, SearchFromResult, XW_BROWSE, XW_QUERY, allread, inited
+	}
+
+	/// <summary>
+	/// 可配置的表格，ConfigID 是其列配置在服务器上的编号
 	/// </summary>
 	public class XWGrid : DataGrid
 	{
@@ -1556,11 +1737,47 @@ namespace Galbenia.Windows.Controls
 			originalCaptions.Clear();
 		}
 
-		public string ConfigID { get; set; }
-
 		public bool AllowExport { get; set; }
 
 		public bool AllowDistributingReport { get; set; }
+
+		public bool AllowDistributing { get; set; }
+
+		public bool AllowCollapse { get; set; }
+
+		public bool AllowResetConfig { get; set; }
+
+		public bool AllowFrozen { get; set; }
+
+		public bool AllowBaseInfoFilter { get; set; }
+
+		/// <summary>
+		/// 按显示的数据排序（不向服务器重新取数）
+		/// </summary>
+		public bool IsClientSort { get; set; }
+
+		/// <summary>
+		/// 表格当前的状态（报表的各种显示方式），由设置它的页面解释
+		/// </summary>
+		public XWGridState XWGridState { get; set; }
+
+		/// <summary>
+		/// 用户调整后的列显示顺序（列的 DataField）；没调整过时为空，按 Columns 的顺序
+		/// </summary>
+		public IList<string> ColumnsDisplayOrder
+		{
+			get { return columnsDisplayOrder; }
+		}
+
+		private readonly List<string> columnsDisplayOrder = new List<string>();
+
+		/// <summary>
+		/// 按当前状态重新显示各行：每行重新引发 RowRendering 与 CellRendering，使颜色、光标等设置生效
+		/// </summary>
+		public void ApplyGridState()
+		{
+			for (int i = 0; i < RowCount; i++) RenderRow(i);
+		}
 
 		public event EventHandler<XWGridLayerChangeEventArgs> LayerChange;
 
@@ -1570,6 +1787,14 @@ namespace Galbenia.Windows.Controls
 		public void DoLayerChange()
 		{
 			if (LayerChange != null) LayerChange(this, new XWGridLayerChangeEventArgs());
+		}
+
+		/// <summary>
+		/// 进入当前行的下一级：引发 LayerChange，由处理者按当前行重新取数
+		/// </summary>
+		public void NextLayer()
+		{
+			DoLayerChange();
 		}
 	}
 }

@@ -87,6 +87,14 @@ namespace Galbenia.Windows.Controls
 			PageForm.Show();
 		}
 
+		/// <summary>
+		/// 作为模式对话框显示窗体
+		/// </summary>
+		public void ExecuteModal()
+		{
+			PageForm.ShowModal();
+		}
+
 		void IFormAction.OpenPage()
 		{
 			if (PageService != null) serverContext = new ServerContext(PageService.OpenPage(PageParams));

@@ -70,6 +70,8 @@ namespace Galbenia.Windows.Controls
 
 		public string Caption { get; set; }
 
+		public HorizontalAlignment HAlign { get; set; }
+
 		protected System.Windows.Controls.Orientation Orientation
 		{
 			get { return panel.Orientation; }
@@ -87,10 +89,7 @@ namespace Galbenia.Windows.Controls
 		}
 	}
 
-	public class VBlock : Block
-	{
-		public HorizontalAlignment HAlign { get; set; }
-	}
+	public class VBlock : Block { }
 
 	public class HBlock : Block
 	{
@@ -135,6 +134,16 @@ namespace Galbenia.Windows.Controls
 	public class PageControl : Block
 	{
 		private int selectedTabIndex;
+
+		/// <summary>
+		/// 显示页签头
+		/// </summary>
+		public bool ShowTabHeader { get; set; } = true;
+
+		public void SetSelectedTabIndex(int index)
+		{
+			SelectedTabIndex = index;
+		}
 
 		public int SelectedTabIndex
 		{

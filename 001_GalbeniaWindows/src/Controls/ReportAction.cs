@@ -84,7 +84,12 @@ namespace Galbenia.Windows.Controls
 
 	public class BusinessReportInterceptorAfterReportEventArgs : ReportInterceptorEventArgs
 	{
-		public BusinessReportInterceptorAfterReportEventArgs(ReportAction sender) : base(sender) { }
+		public BusinessReportInterceptorAfterReportEventArgs(ReportAction sender) : base(sender)
+		{
+			ExecuteAction = sender.CurrentExecuteAction;
+		}
+
+		public ReportExecuteAction ExecuteAction { get; private set; }
 	}
 
 	public class BusinessReportInterceptorNoReportEventArgs : ReportInterceptorEventArgs
@@ -181,6 +186,14 @@ namespace Galbenia.Windows.Controls
 		public void Execute()
 		{
 			Execute(ReportExecuteAction.Print);
+		}
+
+		/// <summary>
+		/// 不预览，直接打印
+		/// </summary>
+		public void PrintDirectly()
+		{
+			Execute(ReportExecuteAction.PrintDirectly);
 		}
 
 		public void Execute(ReportExecuteAction action)

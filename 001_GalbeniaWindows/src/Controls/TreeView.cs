@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Carpa.Collections;
@@ -21,8 +22,6 @@ namespace Galbenia.Windows.Controls
 
 		public TreeNode Node { get; private set; }
 	}
-
-	public delegate void TreeNodeRenderingEventHandler(object sender, TreeNodeRenderingEventArgs e);
 
 	/// <summary>
 	/// 树的节点：文字、数据和子节点
@@ -83,6 +82,11 @@ namespace Galbenia.Windows.Controls
 		{
 			this.owner = owner;
 		}
+
+		/// <summary>
+		/// 不属于节点的集合（如交给 TreeView.UpdateChildNodes 的顶层节点）
+		/// </summary>
+		public TreeNodeCollection() { }
 
 		protected override void InsertItem(int index, TreeNode item)
 		{
@@ -172,6 +176,20 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 以 nodes 作为顶层节点重新显示树
+		/// </summary>
+		public void UpdateChildNodes(TreeNodeCollection nodes)
+		{
+			List<TreeNode> list = new List<TreeNode>(nodes);
+
+			selectedNode = null;
+
+			ChildNodes.Clear();
+
+			foreach (TreeNode node in list) AppendChild(node);
+		}
+
+		/// <summary>
 		/// 加一个顶层节点
 		/// </summary>
 		public void AppendChild(TreeNode node)
@@ -199,6 +217,14 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 选中数据中 field 的值为 value 的第一个节点并展开其上层，返回它；没有时返回 null
 		/// </summary>
+		/// <summary>
+		/// 数据中 field 的值为 value 的第一个节点；没有时返回 null
+		/// </summary>
+		public TreeNode FindNode(string field, object value)
+		{
+			return FindNode(root.ChildNodes, field, Convert.ToString(value));
+		}
+
 		public TreeNode LocateNode(string field, object value)
 		{
 			TreeNode node = FindNode(root.ChildNodes, field, Convert.ToString(value));
@@ -250,7 +276,7 @@ namespace Galbenia.Windows.Controls
 			}
 		}
 
-		public event TreeNodeRenderingEventHandler TreeNodeRendering;
+		public event EventHandler<TreeNodeRenderingEventArgs> TreeNodeRendering;
 
 		public event EventHandler SelectionChanged;
 

@@ -146,7 +146,12 @@ namespace ClientCommonLibrary.Common
 		/// </summary>
 		public bool CheckBtype = false;
 
-		public override string GetTableName() { return "atypecw"; }
+		/// <summary>
+		/// 会计科目的表名 (the server's Atype.GetTableName)
+		/// </summary>
+		public const string TableName = "atypecw";
+
+		public override string GetTableName() { return TableName; }
 		public override string ToString() { return "会计科目"; }
 	}
 

@@ -134,4 +134,24 @@ namespace ClientCommonLibrary.Common
 	/// 单据结算完成: the settle page's OnSettled field; gets the state the settlement ended in.
 	/// </summary>
 	public delegate void BillSettledHandler(TBillSettleState state);
+
+	/// <summary>
+	/// 单据检查完成: the state BillBaseChecker.Check ended in.
+	/// </summary>
+	public delegate void BillCheckerHanlder(TBillCheckerState state);
+
+	/// <summary>
+	/// 单据数据已修改时的处理完成 (保存/存为草稿/否/取消): the state the user's choice led to.
+	/// </summary>
+	public delegate void ProcessStateHandler(TBillProcessState state);
+
+	/// <summary>
+	/// 多账户结算完成: the page's parameters (BillModifyState, MulSettledRecord).
+	/// </summary>
+	public delegate void MultiSelectedEventHandler(HashObject result);
+
+	/// <summary>
+	/// 基本信息新增或修改保存后刷新列表: the new (or saved) type id.
+	/// </summary>
+	public delegate void RefreshGridAfterAddORUpdateEventHandler(string newTypeID);
 }

@@ -630,6 +630,19 @@ namespace ClientCommonLibrary.Common
             return VersionSystem.PubMainVersion == "CMSQ";
         }
 
+        /// <summary>
+        /// 标准版页面所在的目录 (CommonClient's pages, as "{0}/BaseTypeInfo/PtypeInfo.gaml")
+        /// </summary>
+        public const string StandardPath = "Common";
+
+        /// <summary>
+        /// 将基本信息新增页面的数据初始化：窗体上绑定的编辑框回到初始值（调用方随后再设各自的默认值）
+        /// </summary>
+        public static void InitBasicFormData(Form form)
+        {
+            form.ResetControls();
+        }
+
         public static string GetSYSImageName(string imageName, bool isReadCMImage = true)
         {
             if (isReadCMImage)

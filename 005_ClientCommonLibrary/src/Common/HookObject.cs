@@ -25,6 +25,20 @@ namespace ClientCommonLibrary.Common
 			billHooks.Clear();
 		}
 
+		/// <summary>
+		/// 单据窗体的表格失去焦点 (the bill's data-changed prompt was cancelled): runs
+		/// HookGridsLostFocus on every hook made so far, whatever its vchtype.
+		/// </summary>
+		public static void HookGridsLostFocus()
+		{
+			foreach (object hook in new List<object>(billHooks.Values))
+			{
+				MethodInfo method = hook == null ? null : hook.GetType().GetMethod("HookGridsLostFocus", Type.EmptyTypes);
+				if (method != null)
+					method.Invoke(hook, null);
+			}
+		}
+
 		private static List<object> GetBillHooks(int vchtype)
 		{
 			List<object> hooks = new List<object>();

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using Carpa.Utility;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary;

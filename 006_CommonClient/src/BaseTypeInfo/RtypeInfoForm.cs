@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows;
-using Carpa.Utility;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.ServiceModel;
 using System.Windows;
 using System.Windows.Browser;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills.BillSelector;
 using CommonServer;

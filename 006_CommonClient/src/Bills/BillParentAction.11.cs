@@ -15,7 +15,6 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Utility;
 
 namespace CommonClient.Bills
 {

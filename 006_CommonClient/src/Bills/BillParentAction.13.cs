@@ -1,5 +1,4 @@
 using ClientCommonLibrary.Common;
-using Carpa.Silverlight;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills.BillSelector;

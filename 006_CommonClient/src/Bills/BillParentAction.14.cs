@@ -1,5 +1,4 @@
 using System.IO.IsolatedStorage;
-using Carpa.Utility;
 using System.Windows;
 using System.Windows.Browser;
 using Galbenia.Windows.Controls;

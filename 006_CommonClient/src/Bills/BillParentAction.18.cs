@@ -1,7 +1,6 @@
 using System;
 using Carpa.Collections;
 using Carpa.Client;
-using Carpa.Silverlight;
 using Carpa.Services;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

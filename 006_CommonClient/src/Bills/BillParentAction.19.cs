@@ -14,7 +14,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using CommonClient.BaseTypeInfo;
 using CommonClient.CommonBox;
-using Carpa.Silverlight;
 using CommonClient.Selector;
 using CommonClient.CostCalculate;
 using CommonClient.Bills.BillSelector;

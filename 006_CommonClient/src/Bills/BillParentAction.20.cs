@@ -10,7 +10,6 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Carpa;
 using Carpa.Collections;
-using Carpa.Silverlight;
 using Carpa.Silverlight.Controls;
 using Galbenia.Windows.Controls;
 using System.Windows;

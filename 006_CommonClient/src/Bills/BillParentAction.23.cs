@@ -11,6 +11,7 @@ using ClientCommonLibrary.Bills.Common.Web;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
 using CommonServer.Bills.Proxy;
+using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Proxy.Web.ServiceImplements.UserConfig;
 using GlobalStaticParams = ClientCommonLibrary.Common.GlobalStaticParams;

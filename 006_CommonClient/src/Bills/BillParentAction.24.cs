@@ -9,6 +9,7 @@ using Galbenia.Windows.Controls;
 
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
+using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills.BillSelector;
 

@@ -11,7 +11,6 @@ using Carpa.Abstractions;
 using Carpa.Collections;
 using Carpa.Collections.Generic;
 using Carpa.Core;
-using Carpa.Utility;
 using Galbenia.Windows;
 using Galbenia.Windows.Actions;
 using Galbenia.Windows.Controls;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Carpa.Silverlight;
 using Carpa.Silverlight.ObjectModel;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

@@ -11,7 +11,6 @@ using CommonClient.Common;
 using CommonServer.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Silverlight;
 
 namespace CommonClient.Bills
 {

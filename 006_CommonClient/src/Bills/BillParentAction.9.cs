@@ -1,6 +1,5 @@
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
-using Carpa.Silverlight;
 using Carpa.Silverlight.Common;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills;

@@ -6,7 +6,6 @@ using System.Reflection;
 using CommonClient.CommonBox;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight;
 using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

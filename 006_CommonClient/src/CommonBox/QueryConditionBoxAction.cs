@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
-using Carpa.Silverlight;
 
 namespace CommonClient.CommonBox {
     /// <summary>

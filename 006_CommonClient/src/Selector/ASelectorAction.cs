@@ -7,7 +7,6 @@ using System.Windows.Input;
 using Carpa.Collections;
 using CommonServer.Selector.Proxy;
 using Carpa.Net;
-using Carpa.Silverlight;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary;
 using CommonClient.BaseTypeInfo;

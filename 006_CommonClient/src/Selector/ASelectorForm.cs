@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 namespace CommonClient.Selector{

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using ClientCommonLibrary.Common;
 using CommonServer.Selector.Proxy;
 using Carpa.Collections;
+using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace CommonClient.Selector

@@ -44,7 +44,7 @@ namespace CommonClient.Selector
             multiSelectColumn1.Change += new System.EventHandler<Galbenia.Windows.Controls.ColumnChangeEventArgs>(action.DoSelectChange);
             // Editing a quantity raises its own change event, apart from the row tick handled by
             // DoSelectChange.
-            xWNumberColumn1.Change += new System.EventHandler<Galbenia.Windows.Controls.ColumnChangeEventArgs>(action.DoInputQtyChange);
+            xWNumberColumn1.Change += new System.EventHandler<Galbenia.Windows.Controls.ColumnChangeEventArgs>(action.DoInputQtychange);
             __button1.Click += new System.EventHandler(action.DoBtnSeleceClick);
         }
         

@@ -1,7 +1,6 @@
 using System;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Utility;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

@@ -1,4 +1,3 @@
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System;

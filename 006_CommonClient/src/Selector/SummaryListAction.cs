@@ -6,7 +6,6 @@ using System.Windows.Controls;
 
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Carpa.Collections;
-using Carpa.Utility;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 

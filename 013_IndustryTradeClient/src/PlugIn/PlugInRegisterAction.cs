@@ -18,7 +18,6 @@ using IndustryTradeServer.CStructure.Filter;
 using IndustryTradeServer.PlugIn;
 using IndustryTradeServer.PlugIn.Entity;
 using IndustryTradeServer.PlugIn.Proxy;
-using Carpa.Silverlight;
 using System.Windows.Browser;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 

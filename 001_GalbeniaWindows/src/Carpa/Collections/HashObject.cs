@@ -154,4 +154,15 @@ namespace Carpa.Collections
 			: base(items)
 		{ }
 	}
+
+	public static class HashObjectExtensions
+	{
+		/// <summary>
+		/// 设置 name 的值（同 hash[name] = value）
+		/// </summary>
+		public static void SetValues(this IHashObject hash, string name, object value)
+		{
+			hash[name] = value;
+		}
+	}
 }

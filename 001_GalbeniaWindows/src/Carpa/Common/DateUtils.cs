@@ -5,9 +5,6 @@ namespace Carpa.Common
 	public static class DateUtils
 	{
 		/// <summary>
-		/// 日期部分，如 2026-01-02
-		/// </summary>
-		/// <summary>
 		/// 日期文字转为日期；不是日期时为 null
 		/// </summary>
 		public static DateTime? StrToDate(string text)
@@ -19,6 +16,17 @@ namespace Carpa.Common
 			return null;
 		}
 
+		/// <summary>
+		/// date1 比 date2 晚的天数（只算日期；早时为负）
+		/// </summary>
+		public static int GetDaysBetween(DateTime date1, DateTime date2)
+		{
+			return (date1.Date - date2.Date).Days;
+		}
+
+		/// <summary>
+		/// 日期部分，如 2026-01-02
+		/// </summary>
 		public static string DateToStr(DateTime date)
 		{
 			return date.ToString("yyyy-MM-dd");

@@ -2217,6 +2217,30 @@ namespace ClientCommonLibrary.Bills.Common
 	}
 
 	/// <summary>
+	/// 单据检查结果: Normal/Actived when the check ends without or after the error dialog,
+	/// Success/Failed and CheckCanSaveSucceed/CheckCanSaveFailed for the checks before a save.
+	/// </summary>
+	public enum TBillCheckerState
+	{
+		Normal,
+		Actived,
+		Success,
+		Failed,
+		CheckCanSaveSucceed,
+		CheckCanSaveFailed
+	}
+
+	/// <summary>
+	/// 单据的数据区: the main grid, the other (detail) grid, or the service area.
+	/// </summary>
+	public enum TDataArea
+	{
+		Main,
+		Other,
+		Service
+	}
+
+	/// <summary>
 	/// 单据后续处理结果: the state a successor step of a bill reports.
 	/// </summary>
 	public enum TBillSuccFailState

@@ -1,6 +1,5 @@
 using System;
 
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Proxy = CommonServer.Bills.BillByVchTypeSelecor.Proxy;

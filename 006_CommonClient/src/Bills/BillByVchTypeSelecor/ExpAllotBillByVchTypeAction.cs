@@ -199,7 +199,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
                 }
             }
         }
-        public override void DetailSortDataBind(CMControls.CMXWGrid grid, EventArgs e)
+        public override void DetailSortDataBind(Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid, EventArgs e)
         {
             SetDetailCheck();
         }

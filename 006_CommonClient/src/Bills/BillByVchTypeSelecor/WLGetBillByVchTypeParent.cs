@@ -12,7 +12,6 @@ using CommonClient.Common;
 using CommonClient.CommonBox;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Silverlight;
 using System.ComponentModel;
 
 namespace CommonClient.Bills.BillByVchTypeSelecor

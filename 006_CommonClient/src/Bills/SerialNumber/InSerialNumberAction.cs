@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

@@ -6,7 +6,6 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
-using Carpa.Silverlight;
 
 namespace CommonClient.Bills.SerialNumber
 {

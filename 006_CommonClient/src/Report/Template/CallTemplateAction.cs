@@ -7,7 +7,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Carpa.Silverlight;
 using ClientCommonLibrary.Common;
 
 namespace CommonClient.Report.Template

@@ -1,5 +1,4 @@
 using Carpa.IndustryTrade;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using ComCare.Service.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -1,4 +1,3 @@
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using CommonClient.Report;
 using IndustryTradeClient.BasicInfo.Report;

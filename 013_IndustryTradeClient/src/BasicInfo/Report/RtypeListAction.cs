@@ -1,5 +1,4 @@
 using System;
-using Carpa.Utility;
 using Carpa.Collections;
 using CommonClient.Common;
 using IndustryTradeServer.BasicInfo.Report.Proxy;

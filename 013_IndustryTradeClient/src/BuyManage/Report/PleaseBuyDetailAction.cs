@@ -9,7 +9,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
-using Carpa.Silverlight;
 using CommonClient.Bills.BillsManage;
 using System.Windows.Controls;
 using System.Text;

@@ -9,7 +9,6 @@ using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillUtils;
 using ClientCommonLibrary.Common;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using Carpa.Silverlight;
 using Carpa.Silverlight.ControlsEx.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

@@ -18,7 +18,6 @@ using Carpa.Xml.Serialization;
 using IndustryTradeServer.CAManage.Report.Proxy;
 using CommonServer;
 using System.IO.IsolatedStorage;
-using Carpa.Silverlight;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Report;

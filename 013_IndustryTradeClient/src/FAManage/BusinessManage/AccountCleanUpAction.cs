@@ -10,7 +10,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Carpa.Utility;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;

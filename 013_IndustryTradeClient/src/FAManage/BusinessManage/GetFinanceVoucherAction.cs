@@ -1,6 +1,5 @@
 using System;
 using Carpa.Collections;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

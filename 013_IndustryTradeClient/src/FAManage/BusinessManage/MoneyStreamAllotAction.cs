@@ -4,7 +4,6 @@ using System.Windows;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
-using Carpa.Utility;
 using Galbenia.Windows.Gaml;
 using IndustryTradeClient.FAManage;
 using ClientCommonLibrary;

@@ -6,7 +6,6 @@ using System.Text;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using System.Windows;
-using Carpa.Silverlight;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Carpa.Silverlight;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Grasp.IndustryTrade.Controls;
 

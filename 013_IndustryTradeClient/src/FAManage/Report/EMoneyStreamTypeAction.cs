@@ -1,5 +1,4 @@
 using System;
-using Carpa.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using Carpa.Collections;

@@ -9,7 +9,6 @@ using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.FAManage.Report;
 using IndustryTradeServer.FAManage.Report.Proxy;
-using Carpa.Silverlight;
 
 namespace IndustryTradeClient.FAManage.Report
 {

@@ -7,7 +7,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 
-using Carpa.Silverlight;
 using Carpa.Net;
 
 using IndustryTradeServer.GeneralManage.BusinessManage;

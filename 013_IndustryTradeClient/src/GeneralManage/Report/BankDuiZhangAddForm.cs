@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 
 namespace IndustryTradeClient.GeneralManage.Report {

@@ -5,7 +5,6 @@ using ClientCommonLibrary.Common;
 using IndustryTradeServer.PAManage.BusinessManage.Proxy;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Silverlight;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

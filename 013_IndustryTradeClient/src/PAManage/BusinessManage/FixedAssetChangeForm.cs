@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Carpa.Silverlight;
 
 namespace IndustryTradeClient.PAManage.BusinessManage
 {

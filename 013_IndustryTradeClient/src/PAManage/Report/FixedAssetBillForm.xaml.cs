@@ -1,6 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using Carpa.Utility;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 

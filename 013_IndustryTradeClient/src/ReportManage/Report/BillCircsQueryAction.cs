@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using IndustryTradeServer.ReportManage.Report.Proxy;
 using Galbenia.Windows.Gaml;

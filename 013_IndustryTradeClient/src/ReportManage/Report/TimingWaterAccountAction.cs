@@ -28,7 +28,6 @@ using Galbenia.Windows.Printing;
 using Carpa.IO;
 using Galbenia.Windows.Gaml; 
 using Galbenia.Windows.Gaml.Extensions; 
-using Carpa.Silverlight;
 using CommonClient.Common;
 using CommonClient.Stock;
 using Newtonsoft.Json;

@@ -10,7 +10,6 @@ using Grasp.IndustryTrade.Controls;
 using Carpa.Collections;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows;
-using Carpa.Silverlight;
 using modules = Grasp.ModuleResources;
 
 using CommonClient.Common;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
-using Carpa.Silverlight;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills;

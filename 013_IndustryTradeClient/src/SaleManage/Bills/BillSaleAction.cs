@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Carpa;
 using Carpa.Collections;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using ClientCommonLibrary.Bills.Common;

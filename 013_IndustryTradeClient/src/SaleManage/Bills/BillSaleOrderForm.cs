@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Carpa.Silverlight;
 using IndustryTradeServer.SaleManage.BusinessManage.Proxy;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;

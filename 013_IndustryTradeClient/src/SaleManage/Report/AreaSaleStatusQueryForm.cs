@@ -1,7 +1,6 @@
 using System.IO.IsolatedStorage;
 using System.Windows;
 using System.Windows.Controls;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls;

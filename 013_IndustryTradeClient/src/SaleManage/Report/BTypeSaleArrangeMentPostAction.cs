@@ -11,7 +11,6 @@ using CommonClient.Common;
 using System.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Net;
-using Carpa.Utility;
 using IndustryTradeServer;
 using System.Windows.Browser;
 namespace IndustryTradeClient.SaleManage.Report

@@ -1,7 +1,6 @@
 using System;
 
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 

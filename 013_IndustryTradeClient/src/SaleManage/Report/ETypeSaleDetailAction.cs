@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using Galbenia.Windows.Gaml;

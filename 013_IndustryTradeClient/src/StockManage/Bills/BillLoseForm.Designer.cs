@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.StockManage.Bills
 {
 using System;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -22,7 +22,6 @@ using CommonClient.Bills.BillSelector;
 using CommonClient.Bills.BillByStockNumberSelecor;
 using CommonClient.Bills;
 using CommonClient.Bills.BillsXml.StockManage;
-using Carpa.Silverlight;
 using System.Windows.Threading;
 
 namespace IndustryTradeClient.StockManage.Bills

@@ -1,5 +1,4 @@
 using System.Windows;
-using Carpa.Utility;
 using CommonClient;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

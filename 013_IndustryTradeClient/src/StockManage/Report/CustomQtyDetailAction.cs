@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;

@@ -1,6 +1,5 @@
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;

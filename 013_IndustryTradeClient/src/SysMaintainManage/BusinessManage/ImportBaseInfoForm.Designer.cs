@@ -2,7 +2,6 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {
 using System;
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.CMControls;
 

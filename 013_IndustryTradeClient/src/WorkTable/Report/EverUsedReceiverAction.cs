@@ -1,7 +1,6 @@
 using System;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;

@@ -4,7 +4,6 @@ using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Silverlight;
 
 namespace CommonClient.Bills.BillsDraft.SaleManage
 {

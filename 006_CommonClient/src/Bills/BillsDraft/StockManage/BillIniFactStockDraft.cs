@@ -2,7 +2,6 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillsXml.StockManage;
 using Carpa.Collections;
-using Carpa.Utility;
 
 namespace CommonClient.Bills.BillsDraft.StockManage
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using Carpa.Collections;
-using Carpa.Utility;
 using CommonServer.Bills.BillsManage.SaleManage.Proxy;
 
 namespace CommonClient.Bills.BillsManage.SaleManage

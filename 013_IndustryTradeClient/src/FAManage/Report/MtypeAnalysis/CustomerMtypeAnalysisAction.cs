@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Utility;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

@@ -6,7 +6,6 @@ using System.Windows.Browser;
 
 using Carpa;
 using Carpa.Collections;
-using Carpa.Silverlight;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 

@@ -5,7 +5,6 @@ using CommonClient.Bills.BillCheck;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Bills;
 using ClientCommonLibrary;

@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement
 {
 using System;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 

@@ -2,7 +2,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using System.Windows;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Carpa.Silverlight;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo
 {

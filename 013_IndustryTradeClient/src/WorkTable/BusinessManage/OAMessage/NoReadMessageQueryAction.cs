@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using Carpa.Collections;
 using Carpa.Net;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

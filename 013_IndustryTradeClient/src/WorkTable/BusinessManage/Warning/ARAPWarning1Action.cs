@@ -6,7 +6,6 @@ using Galbenia.Windows.Gaml;
 using CommonClient.Common;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills;
-using Carpa.Silverlight;
 using IndustryTradeClient.StockManage;
 using IndustryTradeClient.WorkTable.Common;
 using IndustryTradeClient.WorkTable.BusinessManage.Warning;

@@ -1,6 +1,5 @@
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using Carpa.Utility;
 using Carpa.Collections;
 using CommonClient.Common;
 using CommonClient.CommonBox;

@@ -64,6 +64,11 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	{
 
 		public string Expression { get; set; }
+
+		/// <summary>
+		/// 表达式中只替换变量，不计算
+		/// </summary>
+		public bool ReplaceExpressionVariableOnly { get; set; }
 	}
 
 	/// <summary>
@@ -84,7 +89,13 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 
 	public class CMMessageButton : Button { }
 
-	public class CMNumberColumn : NumberColumn { }
+	public class CMNumberColumn : NumberColumn
+	{
+		/// <summary>
+		/// 列不显示时，依它计算的表达式列也不显示
+		/// </summary>
+		public bool HideExpressColumnByIsVisible { get; set; }
+	}
 
 	public class CMToolBar : HPanel { }
 
@@ -112,6 +123,11 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		public bool CanBlackText { get; set; }
 
 		/// <summary>
+		/// 显示标题标签
+		/// </summary>
+		public bool ShowLabel { get; set; }
+
+		/// <summary>
 		/// 按当前值重新显示文本
 		/// </summary>
 		public void RefreshText()
@@ -131,6 +147,15 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		/// 选定后焦点移到下一个控件
 		/// </summary>
 		public bool FocusNextControl { get; set; }
+
+		/// <summary>
+		/// 同 FocusNextControl
+		/// </summary>
+		public bool AutoFocusNext
+		{
+			get { return FocusNextControl; }
+			set { FocusNextControl = value; }
+		}
 	}
 
 	public class CMPopupMenu : PopupMenu { }
@@ -144,6 +169,11 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		/// 单据表格至少的行数
 		/// </summary>
 		public int CMMinRowCount { get; set; }
+
+		/// <summary>
+		/// 表达式文本列的值已标记（替换过变量）
+		/// </summary>
+		public bool IsExpressTextValueMarked { get; set; }
 
 		/// <summary>
 		/// 单元格显示时，在 CellRendering 之后引发
@@ -255,6 +285,13 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	/// </summary>
 	public class CMReportAction : ReportAction
 	{
+		/// <summary>
+		/// 主从报表中主表与明细表相连的字段（“主表字段,明细字段”）
+		/// </summary>
+		public string MasterDetailKeyFields { get; set; }
+
+		public bool MasterDetailKeyFieldVisible { get; set; }
+
 		public string CMReportName { get; set; }
 
 		public string OldGrid { get; set; }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Carpa.Collections;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

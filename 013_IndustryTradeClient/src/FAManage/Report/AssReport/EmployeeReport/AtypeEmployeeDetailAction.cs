@@ -5,7 +5,6 @@ using System.Windows.Browser;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
-using Carpa.Utility;
 using Galbenia.Windows.Gaml;
 using IndustryTradeClient.FAManage;
 using Galbenia.Windows.Controls;

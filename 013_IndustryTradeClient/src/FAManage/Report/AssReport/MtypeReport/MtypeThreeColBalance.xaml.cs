@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
 {

@@ -8,7 +8,6 @@ using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
-using Carpa.Silverlight;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
 {

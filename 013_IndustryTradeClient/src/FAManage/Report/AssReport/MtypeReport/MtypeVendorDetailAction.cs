@@ -7,7 +7,6 @@ using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Windows.Controls;
 using System.Windows;
-using Carpa.Silverlight;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
 {

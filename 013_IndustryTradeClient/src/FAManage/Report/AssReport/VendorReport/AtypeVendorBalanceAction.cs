@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Browser;
 using System.Windows.Controls;
-using Carpa.Silverlight;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;

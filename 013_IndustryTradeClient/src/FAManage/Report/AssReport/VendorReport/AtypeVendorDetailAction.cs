@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy;
-using Carpa.Silverlight;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;

@@ -11,7 +11,6 @@ using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.FAManage.Report.AssReport.VendorReport.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
-using Carpa.Silverlight;
 using Carpa.Collections;
 using System.Windows.Media.Effects;
 using IndustryTradeClient.FAManage.Report.AssReport.VendorReport;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using Carpa.Collections;
-using Carpa.Silverlight;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
