@@ -37,6 +37,13 @@ namespace System.Windows.Browser
 		/// The page's address; the host sets it.
 		/// </summary>
 		public Uri DocumentUri { get; set; }
+
+		private readonly HtmlElement body = new HtmlElement();
+
+		public HtmlElement Body
+		{
+			get { return body; }
+		}
 	}
 
 	public class HtmlEventArgs : EventArgs { }
@@ -71,13 +78,92 @@ namespace System.Windows.Browser
 		}
 	}
 
+	/// <summary>
+	/// An element of the page: its attributes, style, children and the handlers attached to its
+	/// events. The page's script is the host's: it fires an event through RaiseEvent.
+	/// </summary>
 	public class HtmlElement : ScriptObject
 	{
+		private readonly Dictionary<string, string> attributes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		private readonly Dictionary<string, string> style = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		private readonly Dictionary<string, EventHandler<HtmlEventArgs>> handlers = new Dictionary<string, EventHandler<HtmlEventArgs>>(StringComparer.OrdinalIgnoreCase);
+
+		private readonly List<HtmlElement> children = new List<HtmlElement>();
+
 		public bool HasFocus { get; private set; }
 
 		public void Focus()
 		{
 			HasFocus = true;
+		}
+
+		public HtmlElement Parent { get; private set; }
+
+		/// <summary>
+		/// The host's part: builds the page.
+		/// </summary>
+		public void AppendChild(HtmlElement element)
+		{
+			if (element.Parent != null) element.Parent.RemoveChild(element);
+
+			children.Add(element);
+
+			element.Parent = this;
+		}
+
+		public void RemoveChild(HtmlElement element)
+		{
+			if (children.Remove(element)) element.Parent = null;
+		}
+
+		/// <summary>
+		/// The attribute's value; null when it is not set.
+		/// </summary>
+		public string GetAttribute(string name)
+		{
+			string value;
+
+			return attributes.TryGetValue(name, out value) ? value : null;
+		}
+
+		public void SetAttribute(string name, string value)
+		{
+			attributes[name] = value;
+		}
+
+		public void SetStyleAttribute(string name, string value)
+		{
+			style[name] = value;
+		}
+
+		public bool AttachEvent(string eventName, EventHandler<HtmlEventArgs> handler)
+		{
+			EventHandler<HtmlEventArgs> attached;
+
+			handlers.TryGetValue(eventName, out attached);
+
+			handlers[eventName] = attached + handler;
+
+			return true;
+		}
+
+		public void DetachEvent(string eventName, EventHandler<HtmlEventArgs> handler)
+		{
+			EventHandler<HtmlEventArgs> attached;
+
+			if (handlers.TryGetValue(eventName, out attached)) handlers[eventName] = attached - handler;
+		}
+
+		/// <summary>
+		/// The host's part: the page's script fires eventName on the element.
+		/// </summary>
+		public void RaiseEvent(string eventName)
+		{
+			EventHandler<HtmlEventArgs> attached;
+
+			if (handlers.TryGetValue(eventName, out attached) && attached != null) attached(this, new HtmlEventArgs());
 		}
 	}
 

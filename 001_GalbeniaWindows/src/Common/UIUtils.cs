@@ -34,9 +34,6 @@ namespace Galbenia.Windows.Common
 		}
 
 		/// <summary>
-		/// 条件成立时中止当前操作，消息显示给用户
-		/// </summary>
-		/// <summary>
 		/// condition 为 true 时显示 message（不中止）
 		/// </summary>
 		public static void CheckAlert(bool condition, string message)
@@ -52,7 +49,10 @@ namespace Galbenia.Windows.Common
 			if (condition) throw new Carpa.Common.AbortException();
 		}
 
-		public static void CheckError(bool condition, string message)
+		/// <summary>
+		/// 条件成立时中止当前操作，消息显示给用户
+		/// </summary>
+		public static void CheckError(this bool condition, string message)
 		{
 			if (condition) throw new Carpa.Common.AbortException(message);
 		}

@@ -111,6 +111,24 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public string ReportField { get; set; }
 
+		/// <summary>
+		/// 在所在面板中的水平对齐（同 HorizontalAlignment）
+		/// </summary>
+		public HorizontalAlignment HAlign
+		{
+			get { return HorizontalAlignment; }
+			set { HorizontalAlignment = value; }
+		}
+
+		/// <summary>
+		/// 在所在面板中的垂直对齐（同 VerticalAlignment）
+		/// </summary>
+		public VerticalAlignment VAlign
+		{
+			get { return VerticalAlignment; }
+			set { VerticalAlignment = value; }
+		}
+
 		public string Hint { get; set; }
 
 		/// <summary>

@@ -50,6 +50,37 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 以 source 的值填各编辑框（source 中没有的字段清空）
+		/// </summary>
+		internal void Load(IHashObject source)
+		{
+			data.Clear();
+
+			if (source != null) source.CopyTo(data);
+
+			Reset();
+
+			foreach (KeyValuePair<string, List<EditControl>> pair in editors)
+			{
+				foreach (EditControl editor in pair.Value) editor.Value = GetValue(pair.Key);
+			}
+		}
+
+		/// <summary>
+		/// 各编辑框的值（按 DataField；同一字段有几个编辑框时取第一个）
+		/// </summary>
+		internal HashObject Save()
+		{
+			Reset();
+
+			HashObject result = new HashObject();
+
+			foreach (KeyValuePair<string, List<EditControl>> pair in editors) result[pair.Key] = pair.Value[0].Value;
+
+			return result;
+		}
+
+		/// <summary>
 		/// 重新收集窗体中有 DataField 的编辑框
 		/// </summary>
 		internal void Reset()

@@ -144,6 +144,30 @@ namespace Galbenia.Windows.Controls
 
 		public bool FocusNext { get; set; }
 
+		/// <summary>
+		/// 同 FocusNext
+		/// </summary>
+		public bool NeedFocusForward
+		{
+			get { return FocusNext; }
+			set { FocusNext = value; }
+		}
+
+		/// <summary>
+		/// 处理者自己移了焦点：不再移到下一个控件
+		/// </summary>
+		public bool Handled { get; set; }
+
+		/// <summary>
+		/// 选择器取回的所选（DoSelectorSelected 的返回值）
+		/// </summary>
+		public object ReturnObject { get; set; }
+
+		/// <summary>
+		/// 在表格中选择时所在的列
+		/// </summary>
+		public Column Column { get; set; }
+
 		public object Tag { get; set; }
 	}
 
@@ -163,7 +187,10 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class ButtonEdit : TextEdit
 	{
-		public event EventHandler<SelectorButtonClickEventArgs> ButtonClick;
+		/// <summary>
+		/// 用户点击按钮（参数是 SelectorButtonClickEventArgs）
+		/// </summary>
+		public event EventHandler ButtonClick;
 
 		/// <summary>
 		/// 用户点击按钮
@@ -390,7 +417,7 @@ namespace Galbenia.Windows.Controls
 	public class SpinEdit : NumberEdit { }
 
 	/// <summary>
-	/// 列表类控件：Items 中的项，当前选中的序号与项
+	/// 列表类控件：Items 中的项（ListItem），当前选中的序号与项
 	/// </summary>
 	public class ListEdit : EditBase
 	{
@@ -398,10 +425,10 @@ namespace Galbenia.Windows.Controls
 
 		public ListEdit()
 		{
-			Items = new List<object>();
+			Items = new ListItemCollection();
 		}
 
-		public IList<object> Items { get; private set; }
+		public ListItemCollection Items { get; private set; }
 
 		public int ItemCount
 		{
@@ -419,9 +446,12 @@ namespace Galbenia.Windows.Controls
 			}
 		}
 
+		/// <summary>
+		/// 选中的项：绑定数据源的是数据源中的那一项，否则是 ListItem
+		/// </summary>
 		public object SelectedItem
 		{
-			get { return selectedIndex < 0 ? null : Items[selectedIndex]; }
+			get { return selectedIndex < 0 ? null : Items[selectedIndex].Data ?? Items[selectedIndex]; }
 		}
 
 		public string DataTextField { get; set; }
@@ -429,7 +459,8 @@ namespace Galbenia.Windows.Controls
 		public string DataValueField { get; set; }
 
 		/// <summary>
-		/// 数据源的每一项成为 Items 中的一项
+		/// 数据源的每一项成为 Items 中的一项：文字与值取 DataTextField、DataValueField（IHashObject 的），
+		/// 没有时是该项本身；Data 是该项
 		/// </summary>
 		public object DataSource
 		{
@@ -444,7 +475,7 @@ namespace Galbenia.Windows.Controls
 
 				if (items != null)
 				{
-					foreach (object item in items) Items.Add(item);
+					foreach (object item in items) Items.Add(item as ListItem ?? CreateItem(item));
 				}
 
 				selectedIndex = -1;
@@ -457,13 +488,20 @@ namespace Galbenia.Windows.Controls
 
 		protected virtual void OnDataBound() { }
 
-		protected object ItemValue(object item)
+		private ListItem CreateItem(object data)
 		{
-			IHashObject hash = item as IHashObject;
+			IHashObject hash = data as IHashObject;
 
-			if (item is ListItem) return ((ListItem)item).Value;
+			object text = hash != null && string.IsNullOrEmpty(DataTextField) == false ? hash[DataTextField] : data;
 
-			return hash != null && string.IsNullOrEmpty(DataValueField) == false ? hash[DataValueField] : item;
+			object value = hash != null && string.IsNullOrEmpty(DataValueField) == false ? hash[DataValueField] : data;
+
+			return new ListItem { Text = Convert.ToString(text), Value = value, Data = data };
+		}
+
+		protected static object ItemValue(ListItem item)
+		{
+			return item.Value;
 		}
 
 		/// <summary>
@@ -517,13 +555,7 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public string GetItemDisplayText(int index)
 		{
-			object item = Items[index];
-
-			IHashObject hash = item as IHashObject;
-
-			string text = hash != null && string.IsNullOrEmpty(DataTextField) == false ? Convert.ToString(hash[DataTextField]) : Convert.ToString(item);
-
-			ListItemRenderingEventArgs e = new ListItemRenderingEventArgs(text ?? string.Empty);
+			ListItemRenderingEventArgs e = new ListItemRenderingEventArgs(Items[index].Text ?? string.Empty);
 
 			if (ListItemRendering != null) ListItemRendering(this, e);
 
@@ -548,7 +580,7 @@ namespace Galbenia.Windows.Controls
 			{
 				for (int i = 0; i < Items.Count; i++)
 				{
-					if (Convert.ToString(Items[i]) == value)
+					if (Items[i].Text == value)
 					{
 						SelectedIndex = i;
 
@@ -559,6 +591,8 @@ namespace Galbenia.Windows.Controls
 		}
 	}
 
+	public class ListItemCollection : List<ListItem> { }
+
 	/// <summary>
 	/// 列表中的一项：显示的文本与值
 	/// </summary>
@@ -567,6 +601,11 @@ namespace Galbenia.Windows.Controls
 		public string Text { get; set; }
 
 		public object Value { get; set; }
+
+		/// <summary>
+		/// 绑定数据源时，数据源中的这一项
+		/// </summary>
+		public object Data { get; set; }
 
 		/// <summary>
 		/// 项是否选中（列表首次显示时）

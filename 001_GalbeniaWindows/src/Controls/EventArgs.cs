@@ -14,7 +14,28 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 单元格将显示提示
 	/// </summary>
-	public class DataGridCellHintEventArgs : EventArgs { }
+	/// <summary>
+	/// 单元格的提示：处理者（可异步地）填好文字与外观后调用 OnSuccess，提示才显示
+	/// </summary>
+	public class DataGridCellHintEventArgs : EventArgs
+	{
+		public System.Windows.Media.Brush TitleBrush { get; set; }
+
+		public System.Windows.Media.Brush BackBrush { get; set; }
+
+		public System.Windows.Media.Brush TextBrush { get; set; }
+
+		public System.Windows.Media.Brush BorderBrush { get; set; }
+
+		public string Text { get; set; }
+
+		/// <summary>
+		/// 显示几秒后自动消失
+		/// </summary>
+		public int HideTimeout { get; set; }
+
+		public EventHandler<DataGridCellHintEventArgs> OnSuccess { get; set; }
+	}
 
 	public class DataGridRowKeyDownEventArgs : EventArgs
 	{
@@ -131,7 +152,7 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
-	/// 列的合计方式：Sum 与 Total 都是求和
+	/// 列的合计：None 以外都在合计行求和（SummaryByDatabase：是否合计由数据库中的配置定）
 	/// </summary>
-	public enum ColumnSummaryKind { None, Sum, Total }
+	public enum ColumnSummaryKind { None, Sum, Total, Summary, SummaryByDatabase }
 }

@@ -86,6 +86,38 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public DataController DataController { get; private set; }
 
+		private object dataSource;
+
+		/// <summary>
+		/// 窗体的数据源：设置时以其中（IHashObject 的）各字段的值填按 DataField 绑定的编辑框
+		/// </summary>
+		public object DataSource
+		{
+			get { return dataSource; }
+			set
+			{
+				dataSource = value;
+
+				DataController.Load(value as IHashObject);
+			}
+		}
+
+		/// <summary>
+		/// 按数据源重新填各编辑框（放弃用户的改动）
+		/// </summary>
+		public void Refresh()
+		{
+			DataController.Load(dataSource as IHashObject);
+		}
+
+		/// <summary>
+		/// 窗体中按 DataField 绑定的编辑框的值
+		/// </summary>
+		public IHashObject SaveData()
+		{
+			return DataController.Save();
+		}
+
 		/// <summary>
 		/// 动态加入或移除控件之后，重新收集窗体中按数据字段绑定的控件
 		/// </summary>
@@ -158,12 +190,12 @@ namespace Galbenia.Windows.Controls
 
 		public event EventHandler Closed;
 
-		public event CancelEventHandler Ok;
+		public event EventHandler<CancelEventArgs> Ok;
 
 		/// <summary>
 		/// 用户取消（如点“取消”）；没有被取消时关闭窗体
 		/// </summary>
-		public event CancelEventHandler Cancel;
+		public event EventHandler<CancelEventArgs> Cancel;
 
 		protected virtual void InitializeAction()
 		{ }
@@ -185,11 +217,63 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 按名称取控件；没有时抛出异常
+		/// </summary>
+		public object GetControl(string name)
+		{
+			return GetControl<object>(name);
+		}
+
+		/// <summary>
 		/// 按名称找控件，没有时返回 null
 		/// </summary>
 		public object FindControl(string name)
 		{
 			return FindName(name);
+		}
+
+		/// <summary>
+		/// 按名称找控件，没有或类型不符时返回 null
+		/// </summary>
+		public T FindControl<T>(string name) where T : class
+		{
+			return FindControl(name) as T;
+		}
+
+		private string activeControl;
+
+		/// <summary>
+		/// 当前控件的名称（如右键菜单要处理的表格）；设置时焦点移到该控件
+		/// </summary>
+		public string ActiveControl
+		{
+			get { return activeControl; }
+			set
+			{
+				activeControl = value;
+
+				Control control = string.IsNullOrEmpty(value) ? null : FindControl(value) as Control;
+
+				if (control != null) control.Focus();
+			}
+		}
+
+		/// <summary>
+		/// 窗体中有焦点的控件；焦点不在窗体中时为 null
+		/// </summary>
+		public Control FocusedControl
+		{
+			get
+			{
+				Control control = System.Windows.Input.FocusManager.GetFocusedElement() as Control;
+
+				for (DependencyObject parent = control; parent != null; parent = parent is FrameworkElement ? ((FrameworkElement)parent).Parent : null)
+				{
+					if (parent == this) return control;
+				}
+
+				return null;
+			}
 		}
 
 		public override void OnApplyTemplate()
@@ -247,13 +331,13 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
-		/// 确定：Ok 没有取消时关闭
-		/// </summary>
-		/// <summary>
 		/// 对话框怎样关闭的：确定为 true，取消为 false，还没关闭为 null
 		/// </summary>
 		public bool? DialogResult { get; set; }
 
+		/// <summary>
+		/// 确定：Ok 没有取消时关闭
+		/// </summary>
 		public void DoOk()
 		{
 			CancelEventArgs e = new CancelEventArgs();

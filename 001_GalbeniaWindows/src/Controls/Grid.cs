@@ -225,12 +225,15 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public object SummaryValue { get; set; }
 
+		private string columnName;
+
 		/// <summary>
-		/// 列的字段名
+		/// 列的名称；没有设过时是 DataField
 		/// </summary>
 		public string ColumnName
 		{
-			get { return DataField; }
+			get { return columnName ?? DataField; }
+			set { columnName = value; }
 		}
 
 		/// <summary>
@@ -284,10 +287,23 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public CustomCaptionType ColumnCustomCaptionType { get; set; }
 
+		private Column parent;
+
 		/// <summary>
-		/// 所在的列组（多层表头），顶层的列为 null
+		/// 所在的列组（多层表头），顶层的列为 null；设置即把这一列移到该列组的 Children 中
 		/// </summary>
-		public new Column Parent { get; internal set; }
+		public new Column Parent
+		{
+			get { return parent; }
+			set
+			{
+				if (parent == value) return;
+
+				if (parent != null) parent.Children.Remove(this);
+
+				if (value != null) value.Children.Add(this);
+			}
+		}
 
 		private ColumnChildren children;
 
@@ -332,9 +348,16 @@ namespace Galbenia.Windows.Controls
 			{
 				base.InsertItem(index, item);
 
-				item.Parent = band;
+				item.parent = band;
 
 				item.SetOwningGrid(band.OwningGrid);
+			}
+
+			protected override void RemoveItem(int index)
+			{
+				this[index].parent = null;
+
+				base.RemoveItem(index);
 			}
 		}
 
@@ -669,7 +692,14 @@ namespace Galbenia.Windows.Controls
 		{
 			SetValue(rowIndex, value);
 
-			if (SelectorSelected != null) SelectorSelected(this, new SelectorSelectedEventArgs(Editor, selectorForm));
+			RaiseSelectorSelected(new SelectorSelectedEventArgs(Editor, selectorForm));
+		}
+
+		internal void RaiseSelectorSelected(SelectorSelectedEventArgs e)
+		{
+			e.Column = this;
+
+			if (SelectorSelected != null) SelectorSelected(this, e);
 		}
 	}
 
@@ -865,9 +895,6 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler BeforeDataBind;
 
 		/// <summary>
-		/// 列的文字颜色与鼠标形状（如可点的列用手形）
-		/// </summary>
-		/// <summary>
 		/// 去掉所有列的文字颜色与鼠标形状
 		/// </summary>
 		public void ClearColumnTextColorAndCursor()
@@ -875,6 +902,9 @@ namespace Galbenia.Windows.Controls
 			foreach (Column column in columns) SetColumnTextColorAndCursor(column, null, null);
 		}
 
+		/// <summary>
+		/// 列的文字颜色与鼠标形状（如可点的列用手形）
+		/// </summary>
 		public void SetColumnTextColorAndCursor(Column column, string textColor, System.Windows.Input.Cursor cursor)
 		{
 			if (column == null) return;
@@ -885,15 +915,15 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
-		/// 表格中有单元格的值被用户改了
+		/// 表格中有单元格的值被用户改了（参数是 ColumnChangeEventArgs）
 		/// </summary>
-		public event EventHandler<ColumnChangeEventArgs> Change;
+		public event EventHandler Change;
 
 		internal void RaiseChange(ColumnChangeEventArgs e)
 		{
 			if (Change != null) Change(this, e);
 
-			if (e.Column != null && (e.Column.SummaryKind == ColumnSummaryKind.Sum || e.Column.SummaryKind == ColumnSummaryKind.Total))
+			if (e.Column != null && e.Column.SummaryKind != ColumnSummaryKind.None)
 			{
 				LoadSummary();
 
@@ -916,7 +946,7 @@ namespace Galbenia.Windows.Controls
 			foreach (Column band in columns)
 			foreach (Column column in band.SelfAndDescendants())
 			{
-				if (column.SummaryKind != ColumnSummaryKind.Sum && column.SummaryKind != ColumnSummaryKind.Total || string.IsNullOrEmpty(column.DataField)) continue;
+				if (column.SummaryKind == ColumnSummaryKind.None || string.IsNullOrEmpty(column.DataField)) continue;
 
 				decimal sum = 0;
 
@@ -1036,9 +1066,6 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
-		/// 删除当前行
-		/// </summary>
-		/// <summary>
 		/// 删除第 rowIndex 行，再补足 DefaultRowCount 行
 		/// </summary>
 		public void CMDeleteRow(int rowIndex)
@@ -1080,6 +1107,9 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public event EventHandler<CancelEventArgs> SelectedRowDeleting;
 
+		/// <summary>
+		/// 删除当前行
+		/// </summary>
 		public void DeleteSelectedRow()
 		{
 			if (selectedRowIndex < 0) return;
@@ -1206,9 +1236,6 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
-		/// 没有任何值的行
-		/// </summary>
-		/// <summary>
 		/// 行按某列排好之后
 		/// </summary>
 		public event EventHandler AfterProcessSort;
@@ -1266,6 +1293,9 @@ namespace Galbenia.Windows.Controls
 			return string.CompareOrdinal(Convert.ToString(a), Convert.ToString(b));
 		}
 
+		/// <summary>
+		/// 没有任何值的行
+		/// </summary>
 		public bool IsEmptyRow(int rowIndex)
 		{
 			IHashObject row = GetRowData(rowIndex);
@@ -1405,11 +1435,20 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 显示着的单元格提示（处理者调用了 OnSuccess 的）
+		/// </summary>
+		public DataGridCellHintEventArgs ShownHint { get; private set; }
+
+		/// <summary>
 		/// 鼠标停在单元格上
 		/// </summary>
 		public void DoCellHint()
 		{
-			if (CellHint != null) CellHint(this, new DataGridCellHintEventArgs());
+			DataGridCellHintEventArgs e = new DataGridCellHintEventArgs();
+
+			e.OnSuccess = delegate(object sender, DataGridCellHintEventArgs hint) { ShownHint = hint; };
+
+			if (CellHint != null) CellHint(this, e);
 		}
 
 		/// <summary>
@@ -1532,9 +1571,6 @@ namespace Galbenia.Windows.Controls
 			if (selected) selectedRows.Add(row);
 		}
 
-		/// <summary>
-		/// 勾选的行
-		/// </summary>
 		/// <summary>
 		/// 勾选的行（新的列表，改它不改勾选）
 		/// </summary>

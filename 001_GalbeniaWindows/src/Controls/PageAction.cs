@@ -56,6 +56,7 @@ namespace Galbenia.Windows.Controls
 
 				return PageForm.PageParams;
 			}
+			set { PageForm.PageParams = value; }
 		}
 
 		public IHashObject FormParams

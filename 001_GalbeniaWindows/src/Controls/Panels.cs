@@ -70,8 +70,6 @@ namespace Galbenia.Windows.Controls
 
 		public string Caption { get; set; }
 
-		public HorizontalAlignment HAlign { get; set; }
-
 		protected System.Windows.Controls.Orientation Orientation
 		{
 			get { return panel.Orientation; }
@@ -215,7 +213,10 @@ namespace Galbenia.Windows.Controls
 
 		public bool IsOpen { get; private set; }
 
-		public event System.ComponentModel.CancelEventHandler Opening;
+		/// <summary>
+		/// 弹出之前（参数是 CancelEventArgs，可取消）
+		/// </summary>
+		public event EventHandler Opening;
 
 		public event EventHandler Opened;
 

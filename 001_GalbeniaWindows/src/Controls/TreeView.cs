@@ -215,9 +215,6 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
-		/// 选中数据中 field 的值为 value 的第一个节点并展开其上层，返回它；没有时返回 null
-		/// </summary>
-		/// <summary>
 		/// 数据中 field 的值为 value 的第一个节点；没有时返回 null
 		/// </summary>
 		public TreeNode FindNode(string field, object value)
@@ -225,6 +222,9 @@ namespace Galbenia.Windows.Controls
 			return FindNode(root.ChildNodes, field, Convert.ToString(value));
 		}
 
+		/// <summary>
+		/// 选中数据中 field 的值为 value 的第一个节点并展开其上层，返回它；没有时返回 null
+		/// </summary>
 		public TreeNode LocateNode(string field, object value)
 		{
 			TreeNode node = FindNode(root.ChildNodes, field, Convert.ToString(value));

@@ -7,7 +7,7 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 选择器：挂在选择编辑框（OwningEdit）或表格的选择列（OwningColumn，其单元格编辑框是
 	/// OwningEdit）上。按钮点击时以模式对话框打开 DefaultSelectorPage（参数是编辑框的
-	/// SelectorPageParams），用户确定后由 DoSelectorSelected 取回所选，再由编辑框引发 SelectorSelected
+	/// SelectorPageParams），用户确定后由 DoSelectorSelected 取回所选，再由编辑框（与所在的列）引发 SelectorSelected
 	/// </summary>
 	public abstract class XWSelector
 	{
@@ -71,9 +71,13 @@ namespace Galbenia.Windows.Controls
 
 				SelectedData = DoSelectorSelected(e);
 
+				e.ReturnObject = SelectedData;
+
 				OwningEdit.RaiseSelectorSelected(e);
 
-				if (e.FocusNext) OwningEdit.FocusNext();
+				if (OwningColumn != null) OwningColumn.RaiseSelectorSelected(e);
+
+				if (e.FocusNext && e.Handled == false) OwningEdit.FocusNext();
 			};
 		}
 

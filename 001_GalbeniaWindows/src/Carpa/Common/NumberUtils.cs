@@ -35,9 +35,6 @@ namespace Carpa.Common
 		}
 
 		/// <summary>
-		/// 四舍五入到 decimals 位小数（0.5 进位）
-		/// </summary>
-		/// <summary>
 		/// text 非空且全是 0~9
 		/// </summary>
 		public static bool IsDecimal(string text)
@@ -52,6 +49,9 @@ namespace Carpa.Common
 			return true;
 		}
 
+		/// <summary>
+		/// 四舍五入到 decimals 位小数（0.5 进位）
+		/// </summary>
 		public static decimal Round(decimal value, int decimals)
 		{
 			return Math.Round(value, decimals, MidpointRounding.AwayFromZero);

@@ -45,7 +45,15 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		}
 	}
 
-	public class CMCheckBox : CheckBox { }
+	public class CMCheckBox : CheckBox
+	{
+		/// <summary>
+		/// 查询条件的编号与参数名（查询条件框按它们保存所填的值）
+		/// </summary>
+		public int ParamsId { get; set; }
+
+		public string ParamName { get; set; }
+	}
 
 	public class CMXWNumberColumn : XWNumberColumn
 	{
@@ -78,12 +86,101 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 
 	public class CMDynamicCheckBox : CMCheckBox { }
 
-	public class CMTextEdit : TextEdit { }
+	public class CMTextEdit : TextEdit
+	{
+		/// <summary>
+		/// 查询条件的编号与参数名（查询条件框按它们保存所填的值）
+		/// </summary>
+		public int ParamsId { get; set; }
+
+		public string ParamName { get; set; }
+	}
+
+	public class CMDropDownEdit : DropDownEdit
+	{
+		/// <summary>
+		/// 查询条件的编号与参数名（查询条件框按它们保存所填的值）
+		/// </summary>
+		public int ParamsId { get; set; }
+
+		public string ParamName { get; set; }
+	}
+
+	public class CMNumberEdit : NumberEdit
+	{
+		/// <summary>
+		/// 查询条件的编号与参数名（查询条件框按它们保存所填的值）
+		/// </summary>
+		public int ParamsId { get; set; }
+
+		public string ParamName { get; set; }
+	}
 
 	/// <summary>
 	/// 显示数据库中保存的图片
 	/// </summary>
-	public class CMDBImage : Image { }
+	/// <summary>
+	/// 存在数据库中的图片（如存货图片）：双击和右键菜单（预览、添加、另存、删除）交给页面处理；
+	/// 不在修改状态时添加与删除不起作用
+	/// </summary>
+	public class CMDBImage : Image
+	{
+		/// <summary>
+		/// 图片的地址（同 Url）
+		/// </summary>
+		public new string Image
+		{
+			get { return Url; }
+			set { Url = value; }
+		}
+
+		/// <summary>
+		/// 图片的名称（如“图片1”），用于提示
+		/// </summary>
+		public string VersionTag { get; set; }
+
+		public bool IsModifyState { get; private set; } = true;
+
+		public void SetModifyState(bool isModifyState)
+		{
+			IsModifyState = isModifyState;
+		}
+
+		public event EventHandler DoubleClick;
+
+		public event EventHandler PreviewClick;
+
+		public event EventHandler AddClick;
+
+		public event EventHandler SaveAsClick;
+
+		public event EventHandler DelClick;
+
+		public void DoDoubleClick()
+		{
+			if (DoubleClick != null) DoubleClick(this, EventArgs.Empty);
+		}
+
+		public void DoPreviewClick()
+		{
+			if (PreviewClick != null) PreviewClick(this, EventArgs.Empty);
+		}
+
+		public void DoAddClick()
+		{
+			if (IsModifyState && AddClick != null) AddClick(this, EventArgs.Empty);
+		}
+
+		public void DoSaveAsClick()
+		{
+			if (SaveAsClick != null) SaveAsClick(this, EventArgs.Empty);
+		}
+
+		public void DoDelClick()
+		{
+			if (IsModifyState && DelClick != null) DelClick(this, EventArgs.Empty);
+		}
+	}
 
 	public class CMCustomButton2 : CMToolButton { }
 
@@ -118,6 +215,18 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	public class CMDateEdit : DateEdit
 	{
 		/// <summary>
+		/// 查询条件的编号与参数名（查询条件框按它们保存所填的值）
+		/// </summary>
+		public int ParamsId { get; set; }
+
+		public string ParamName { get; set; }
+
+		/// <summary>
+		/// 日期区间中的开始或结束
+		/// </summary>
+		public DateIntervalType DateInterval { get; set; }
+
+		/// <summary>
 		/// 可以不填（日期为空）
 		/// </summary>
 		public bool CanBlackText { get; set; }
@@ -138,6 +247,13 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 
 	public class CMXWSelectorEdit : XWSelectorEdit
 	{
+		/// <summary>
+		/// 查询条件的编号与参数名（查询条件框按它们保存所填的值）
+		/// </summary>
+		public int ParamsId { get; set; }
+
+		public string ParamName { get; set; }
+
 		public CMXWSelectorEdit()
 		{
 			FocusNextControl = true;
