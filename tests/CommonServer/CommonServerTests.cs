@@ -17,21 +17,10 @@ namespace Tests.CommonServer
     /// </summary>
     public class CommonServerTests
     {
-        private class Session : ISessionGateway
-        {
-            private readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-            public object this[string name]
-            {
-                get { object value; return values.TryGetValue(name, out value) ? value : null; }
-                set { values[name] = value; }
-            }
-        }
-
         [Fact]
         public void BatchSerialNumbersFollowTheFormatFromTheNextNumber()
         {
-            var session = new Session();
+            var session = new Tests.ServerCommonLibrary.MemorySession();
             session["CurrentLoginDate"] = "2024-03-05";
             session["CurrentUserName"] = "张三";
             AppUtils.CurrentSession = session;

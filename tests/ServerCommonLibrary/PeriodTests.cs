@@ -11,17 +11,6 @@ namespace Tests.ServerCommonLibrary
     /// </summary>
     public class PeriodTests
     {
-        private class Session : ISessionGateway
-        {
-            private readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-            public object this[string name]
-            {
-                get { object value; return values.TryGetValue(name, out value) ? value : null; }
-                set { values[name] = value; }
-            }
-        }
-
         [Fact]
         public void PeriodsAreShownAsYearAndMonth()
         {
@@ -33,7 +22,7 @@ namespace Tests.ServerCommonLibrary
         [Fact]
         public void BillNumbersFollowTheirFormat()
         {
-            var session = new Session();
+            var session = new Tests.ServerCommonLibrary.MemorySession();
             session["CurrentUserName"] = "张三";
             AppUtils.CurrentSession = session;
             GlobalStaticParams.HostName = "PC01";
