@@ -12,10 +12,10 @@ namespace Galbenia.Web.Handlers
 {
     /// <summary>
     /// The ".ajax" handler. "&lt;Assembly&gt;/&lt;Namespace.Type&gt;.ajax/&lt;Method&gt;" creates the
-    /// service (a WebService, most a PageService) Namespace.Type of that assembly and calls its [WebMethod] Method with the
-    /// values that the request's JSON object names by parameter name. Without a method the
-    /// service opens as a page: the object is its PageParams, it runs Initialize and answers its
-    /// Context. The answer is {"result": value}, or {"error": {"message", "type"}}.
+    /// WebService (most often a PageService) Namespace.Type of that assembly and calls its
+    /// [WebMethod] Method with the values that the request's JSON object names by parameter name.
+    /// Without a method the service opens as a page: the object is its PageParams (of a
+    /// PageService), it runs Initialize and answers its Context. The answer is {"result": value}, or {"error": {"message", "type"}}.
     /// </summary>
     public class AjaxHandlerFactory : IHttpHandlerFactory
     {
@@ -143,14 +143,7 @@ namespace Galbenia.Web.Handlers
             service.Attach(context);
             if (Method == null)
             {
-                HashObject pageParams = AjaxJson.ToHashObject(values);
-                PageService page = service as PageService;
-                if (page != null)
-                {
-                    page.PageParams = pageParams;
-                    page.CheckCanOpen(pageParams);
-                }
-                service.Initialize();
+                PageHandler.Open(service, AjaxJson.ToHashObject(values));
                 return service.Context;
             }
 

@@ -58,20 +58,13 @@ namespace Galbenia.Web.Handlers
             Page page = (Page)Activator.CreateInstance(PageType);
             page.Attach(context);
 
-            PageService service = page as PageService;
-            if (service != null)
+            HashObject pageParams = new HashObject();
+            NameValueCollection query = context.Request.QueryString;
+            foreach (string name in query.AllKeys)
             {
-                HashObject pageParams = new HashObject();
-                NameValueCollection query = context.Request.QueryString;
-                foreach (string name in query.AllKeys)
-                {
-                    if (name != null) pageParams[name] = query[name];
-                }
-                service.PageParams = pageParams;
-                service.CheckCanOpen(pageParams);
+                if (name != null) pageParams[name] = query[name];
             }
-
-            page.Initialize();
+            Open(page, pageParams);
 
             if (!page.IsEnded)
             {
@@ -79,6 +72,21 @@ namespace Galbenia.Web.Handlers
                 context.Response.ContentEncoding = System.Text.Encoding.UTF8;
                 context.Response.Write(AjaxJson.Serialize(page.Context));
             }
+        }
+
+        /// <summary>
+        /// Opens an attached page: a service page takes the parameters as its PageParams and may
+        /// refuse to open; then the page runs Initialize.
+        /// </summary>
+        internal static void Open(Page page, HashObject pageParams)
+        {
+            PageService service = page as PageService;
+            if (service != null)
+            {
+                service.PageParams = pageParams;
+                service.CheckCanOpen(pageParams);
+            }
+            page.Initialize();
         }
     }
 }
