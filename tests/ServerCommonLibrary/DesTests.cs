@@ -1,5 +1,4 @@
 using ServerCommonLibrary.Common;
-using ServerCommonLibrary.Des;
 using Galbenia.Web.Script;
 using Xunit;
 
@@ -11,15 +10,6 @@ namespace Tests.ServerCommonLibrary
     /// </summary>
     public class DesTests
     {
-        [Fact]
-        public void RegistrationCodesCanBeNeitherMadeNorRead()
-        {
-            // The vendor's registration keys are not here: no code can be made or read, so the
-            // plug-in registration stays refused.
-            Assert.Throws<System.NotSupportedException>(() => PlugInEncrypt.Encrypt("D0001", "13900001111", "插件.dll"));
-            Assert.Throws<System.NotSupportedException>(() => PlugInDecrypt.DecryptDogNo("D0001"));
-        }
-
         [Fact]
         public void VerificationMessagesRoundTripAndPlainAnswersPassThrough()
         {

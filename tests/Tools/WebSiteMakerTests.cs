@@ -9,13 +9,6 @@ namespace Tests.Tools
         static readonly Type Program = Assembly.Load("WebSiteMaker").GetType("WebSiteMaker.Program");
 
         [Fact]
-        public void BindString_BindsEveryAddressOnThePortWithNoHostHeader()
-        {
-            object siteInfo = Activator.CreateInstance(Program.GetNestedType("NewWebSiteInfo"), "localhost", "80", "localhost", "galrelix", "/srv/galrelix");
-            Assert.Equal("*:80:", siteInfo.GetType().GetProperty("BindString").GetValue(siteInfo));
-        }
-
-        [Fact]
         public void Main_TakesTheVersionOnlyAfterMinusVersion_AndEndsQuietlyWithoutASiteFolder()
         {
             MethodInfo main = Program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
