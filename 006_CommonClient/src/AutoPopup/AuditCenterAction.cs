@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using CommonClient.Bills;
-using CommonClient.Bills.Common;
 using CommonClient.CommonBox;
 using CommonClient.Common;
-using CommonClient.DataExchanger;
 using CommonClient.Report;
 using CommonServer.AutoPopup.Proxy;
 using Carpa.Collections;
@@ -14,8 +12,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Gaml;
-using ClientCommonLibrary.Modules.BillAddIn.TaskManageAddIn.Common;
 
 namespace CommonClient.AutoPopup
 {

@@ -9,7 +9,6 @@ using CommonServer;
 using CommonServer.Bills.Proxy;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.BillsCalc;
-using Galbenia.Windows.Controls.XiWa;
 
 using Galbenia.Windows.Controls.Extensions;
 using System.Windows.Controls;

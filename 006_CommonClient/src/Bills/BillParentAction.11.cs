@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using CommonClient.Bills;
 using CommonClient.Bills.BillSelector;
 using System.ServiceModel;
-using Proxy.CommonServer;
 using CommonServer.Bills.Proxy;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;

@@ -4,13 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Carpa.Net;
 using Carpa.Collections;
-using CommonServer.Appr;
-using CommonServer.Basic;
-using CommonServer.Assist;
-using CommonServer.Account;
-using CommonServer.Spare;
-using CommonServer.Log;
-using CommonServer.XmlBillService;
 
 using CommonServer.Bills;
 using CommonServer.Bills.Proxy;
@@ -20,22 +13,11 @@ using Galbenia.Windows.Controls;
 
 using ClientCommonLibrary;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.Operation;
 using ClientCommonLibrary.Common;
 
 using CommonClient;
-using CommonClient.Print;
-using CommonClient.Security;
 using CommonClient.Message;
-using CommonClient.Upload;
-using CommonClient.Email;
-using CommonClient.Reference.Spare;
-using CommonClient.Reference.Batch;
-using CommonClient.Reference.BarCode;
-using CommonClient.Reference.Serial;
-using CommonClient.Reference.CCC;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Reference.QRCode;
 
 namespace CommonClient.Bills
 {

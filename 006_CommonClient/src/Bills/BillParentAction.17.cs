@@ -12,13 +12,11 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillsFill;
 using Grasp.IndustryTrade.Controls.CMControls;
-using FJ.Common;
 using Grasp.IndustryTrade.Controls.ToolTips;
 using CommonClient.BillAuditProcess;
 using CommonClient.Message;
 using CommonClient.Selector;
 using CommonClient.Bills.BillSelector;
-using CommonNeedServer.TemplatePrint;
 
 namespace CommonClient.Bills
 {

@@ -1,7 +1,5 @@
 using System;
 using Carpa.Collections;
-using Carpa.Client;
-using Carpa.Services;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
@@ -11,10 +9,8 @@ using CommonClient.Bills.BillSelector;
 using CommonClient.Bills.SerialNumber;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.Toolbar;
 using Grasp.IndustryTrade.Controls.ToolTips;
 using System.Collections.Generic;
-using Grasp.IndustryTrade.Controls.Operation;
 using CommonServer.Bills.Proxy;
 
 namespace CommonClient.Bills

@@ -10,18 +10,10 @@ using CommonServer.Bills;
 using System.Windows.Input;
 using ClientCommonLibrary.Bills.BillsFill;
 using ClientCommonLibrary.Common;
-using CommonClient.Bills.BillAuditer;
-using ClientCommonLibrary.Bills.ExecuteClass;
-using System.ServiceModel.PollingDuplex;
-using CommonClient.Bills.BillsINetMeg;
 using ClientCommonLibrary.Formula;
 using System.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Carpa.Collections;
-using CommonClient.Bills.BillsPrint;
-using Galbenia.Windows.Controls.XiWa;
-using System.ServiceModel.Extensions;
-using ClientCommonLibrary.Bills.Windows;
 
 namespace CommonClient.Bills
 {

@@ -10,32 +10,13 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Carpa;
 using Carpa.Collections;
-using Carpa.Silverlight.Controls;
 using Galbenia.Windows.Controls;
 using System.Windows;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Galbenia.Windows.Controls.XiWa;
-using ClientCommonLibrary.Bills.Common.PropertyColumn;
-using CommonClient.Odbc;
 using System.IO;
-using Carpa.Extension.MultiLanguage;
-using Grasp.IndustryTrade.Controls.TraceSource;
-using Grasp.IndustryTrade.Controls.Address;
-using ClientCommonLibrary.Bills.Iface;
-using ClientCommonLibrary.Bills.Service;
-using CommonClient.Base.Searching;
-using CommonClient.LabelPrint;
-using CommonServer.QueryLabel.Service;
-using ClientCommonLibrary.Common.DataCheck;
-using CommonClient.FormCollection;
-using ClientCommonLibrary.Base.UExtForm;
 using CommonClient.Common;
-using ClientCommonLibrary.WS.ReportPrint.Service;
 using Galbenia.Windows.Controls.Extensions;
-using NW.AccountingSystem.Json;
-using NW.AccountingSystem.Json.Functions;
-using CommonServer.Token;
 namespace CommonClient.Bills {
     public abstract partial class BillParentAction<TForm, TService> : PageAction<TForm, TService>, BillForm, IPrintReportInterceptor, IPrintReportCheckRight, ISelectorParentForm, ClientCommonLibrary.Common.IBillCheckColumnCanModify, ClientCommonLibrary.Common.IPrintGetPtypeImage, ICheckKRight, ICheckFormCanOpen where TForm : Form where TService : BillParentServiceProxy {
         /// <summary>

@@ -3,7 +3,6 @@ using System.Text;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using System.Windows;
-using Carpa.Data;
 using ClientCommonLibrary.Bills;
 using ClientCommonLibrary.Bills.Common;
 using CommonServer.Bills.Proxy;

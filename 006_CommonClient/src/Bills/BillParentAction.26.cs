@@ -7,18 +7,10 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 
 using Carpa;
-using Carpa.Abstractions;
 using Carpa.Collections;
-using Carpa.Collections.Generic;
-using Carpa.Core;
 using Galbenia.Windows;
-using Galbenia.Windows.Actions;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
-using Galbenia.Windows.FrameworkElement;
-using Galbenia.Windows.Actions.ExportXls;
-using Galbenia.Windows.Actions.ImportXls;
 
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

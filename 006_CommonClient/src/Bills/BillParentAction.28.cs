@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using Carpa.Collections;
 using CommonClient.Bills.BillSelector;
 using CommonClient.BillAuditProcess;
-using CommonClient.Selector.PositionSelector;
 using CommonClient.Selector;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;

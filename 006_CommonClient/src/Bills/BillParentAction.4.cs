@@ -5,18 +5,13 @@ using System.Windows;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using ClientCommonLibrary.Common;
-using CommonClient.Bills.Common;
-using CommonClient.Bills.PrintUnitForm;
 using CommonClient.Bills.BillSelector;
-using CommonClient.Bills.BillErrorCheck;
 using CommonServer.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Bills;
 using ClientCommonLibrary.Bills.Common;
-using FJ.Core.Extensions;
 using System.Collections;
 
 namespace CommonClient.Bills

@@ -6,41 +6,18 @@ using System.Windows.Controls;
 
 
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.PageExtension;
-using ClientCommonLibrary.Bills.DBAccess;
-using ClientCommonLibrary.Bills.GridExtension;
-using ClientCommonLibrary.Bills.GridExtensions.CMHTML;
-using ClientCommonLibrary.Bills.GridExtensions.CMXWGridExtensions;
-using ClientCommonLibrary.Bills.GridExtensions.CMXiWa;
-using ClientCommonLibrary.Bills.BillsXWRight;
 using ClientCommonLibrary.Bills.BillsCalc;
-using ClientCommonLibrary.Bills.Utils;
-using ClientCommonLibrary.Bills.BillsCalcForms;
-using ClientCommonLibrary.Bills.CacheConst;
-using ClientCommonLibrary.VBChainUser;
-using ClientCommonLibrary.Bills.CZGuiJia;
-using ClientCommonLibrary.Bills.BillsOtherMoneysMap;
-using ClientCommonLibrary.Bills.NewCangKu;
-using ClientCommonLibrary.Bills.OrderReceive;
-using ClientCommonLibrary.Bills.BillsColorSize;
-using ClientCommonLibrary.Bills.ImageForm;
-using ClientCommonLibrary.Bills.Attachments;
-using ClientCommonLibrary.Bills.PrePrint;
-using ClientCommonLibrary.Bills.StoreType;
 
 using CommonServer.Bills.Proxy;
 
-using GraspCommon;
 
 using CommonClient.Bills.BillSelector;
-using CommonClient.Bills.PrintExtension;
 using Proxy = CommonServer.Bills.Proxy;
 
 namespace CommonClient.Bills

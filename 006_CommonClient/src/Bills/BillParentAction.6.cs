@@ -3,24 +3,15 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Carpa.Silverlight.ObjectModel;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.SelectorControls;
-using Galbenia.Windows.Controls.XiWa.Controls;
-using Galbenia.Windows.Controls.XiWa.Designer;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillSelector;
 using CommonServer.Bills.Proxy;
 using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
-using CommonClient.Bills.BillHelps;
-using CommonClient.Bills.BillSelect;
-using CommonServer.DataContract;
-using CommonClient.Bills.BillAlertPriceOrCompelBasicInformationMaintenanceWindows;
-using Galbenia.Windows.Controls.Color;
 
 namespace CommonClient.Bills
 {

@@ -6,16 +6,10 @@ using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Bills.BillsCalc;
-using ClientCommonLibrary.Controllers;
 using CommonServer.Bills.Proxy;
-using ClientCommonLibrary.Bills.BillEntries;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillSelector;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.CommonBasicDataService.CommBasicDataUtility;
-using ClientCommonLibrary.SystemParams.SysAccs;
-using ClientCommonLibrary.Common.PrintReport;
-using ClientCommonLibrary.CommonBasicDataService;
 
 namespace CommonClient.Bills
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;

@@ -1,15 +1,9 @@
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
-using Carpa.Silverlight.Common;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills;
 using CommonServer.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
-using Grasp.IndustryTrade.Controls.CommonBase;
-using Grasp.IndustryTrade.Controls.CommonBase.CommonSelector;
-using Grasp.IndustryTrade.Controls.CommonBase.CommonSelector.Security;
-using Grasp.IndustryTrade.Controls.DataChange;
-using Grasp.IndustryTrade.Controls.PurchaseBills;
 using Galbenia.Windows.Controls.Extensions;
 
 namespace CommonClient.Bills

@@ -2,28 +2,20 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.ServiceModel;
-using System.ServiceModel.Dispatcher;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills.BillsFill;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.LanguageProcess;
-using ClientCommonLibrary.Common.TypeDataRelations;
 using ClientCommonLibrary.Formula;
-using ClientCommonLibrary.ConditionSetting;
 using Galbenia.Windows.Controls;
 using System.Windows;
 using CommonServer.Bills.Proxy;
-using ClientCommonLibrary.Bills.BillCheck;
 using CommonClient.Bills.BillSelector;
 using CommonClient.Bills.BillsXml;
 using CommonClient.Bills.BillsPopInfo;
-using CommonClient.Bills.BillsPublicCheckColumn;
 using CommonClient.BillAuditProcess;
-using CommonClient.Bills.BillsPublicCheckValue;
 using ClientCommonLibrary.Bills;
-using Galbenia.Windows.Controls.Data;
 
 namespace CommonClient.Bills
 {

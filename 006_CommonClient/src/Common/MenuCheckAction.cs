@@ -1,4 +1,3 @@
-using CommonServer.ReportForms.Proxy;
 using Grasp.IndustryTrade.Controls;
 using CommonServer.Common.Proxy;
 using CommonClient.Common;
@@ -6,7 +5,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
-using CommonServer.AccountMlr;
 using CommonClient;
 using Galbenia.Windows.Gaml;
 

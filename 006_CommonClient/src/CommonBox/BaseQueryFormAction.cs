@@ -8,7 +8,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Proxy.CommonServer;
 using CommonServer;
 using CommonServer.CommonBox.Proxy;
 using ClientCommonLibrary.Common;

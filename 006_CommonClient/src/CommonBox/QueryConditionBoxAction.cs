@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using System.Windows;
-using FJ.CML.Gaml;
-using FJ.Core;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;

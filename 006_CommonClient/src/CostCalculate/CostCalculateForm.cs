@@ -3,13 +3,8 @@ namespace CommonClient.CostCalculate
     using System;
     using System.ComponentModel;
     using System.Windows.Controls;
-    using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
     using CarpaControls = Galbenia.Windows.Controls;
-    using FJ.Core;
-    using FJEnums = FJ.Core;
-    using FJReference = Grasp.IndustryTrade.References;
-    using Proxy.CommonServer;
     using Grasp.IndustryTrade.Controls;
 
     /// <summary>

@@ -1,22 +1,15 @@
 using System;
 using System.Collections.Generic;
 using Carpa.Collections;
-using Carpa.Controls.Popups;
-using Carpa.Data;
 using Carpa.Net;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Data;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Common;
-using CommonClient.ContactUnits.Selector;
-using CommonClient.Stock.ItemSelector;
 using CommonServer.Common;
-using Galbenia.Windows.Extensions;
 using Galbenia.Windows.Gaml;
-using CommonClient.Message.Selector;
 using CommonServer.Message.Proxy;
 
 namespace CommonClient.Message

@@ -1,14 +1,9 @@
 using System;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.BaseExpand;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Services;
-using CommonClient.Common.BaseExpand;
 using CommonServer.Selector.Proxy;
-using CommonServer.BaseTypeInfo.DataContract;
-using Carpa.Service.DynamicProxies;
 using Carpa.Net;
 using System.Collections.Generic;
 

@@ -6,8 +6,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Login;
-using FJ.Core.Diagnostics;
 using CommonServer.Selector.Proxy;
 
 namespace CommonClient.Selector

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using CommonServer.Selector.Proxy;
 using ClientCommonLibrary.Common;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

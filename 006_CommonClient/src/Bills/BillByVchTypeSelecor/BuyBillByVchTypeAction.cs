@@ -5,7 +5,6 @@ using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
 using CommonClient.Common;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
@@ -13,7 +12,6 @@ using ClientCommonLibrary.Common;
 using System.Windows.Threading;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Carpa.Silverlight.Config.Ria.Sys;
 using System.Collections;
 
 namespace CommonClient.Bills.BillByVchTypeSelecor

@@ -11,7 +11,6 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 
 using Carpa.Net;
-using CommonClient.Component.Selector;
 using System.Collections.Generic;
 
 namespace CommonClient.Bills.Subject

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Compatible;
 using CommonClient.Bills.BillsXml.StockManage;
 using CommonServer.Bills.BillsManage.StockManage;
 using CommonServer.Bills.BillsManage.StockManage.Proxy;

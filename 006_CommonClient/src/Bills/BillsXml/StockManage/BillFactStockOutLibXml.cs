@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using ClientCommonLibrary.Common;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
 using System.Windows;
 using ClientCommonLibrary.Bills.Common;
 
