@@ -4,7 +4,6 @@ using Galbenia.Windows.Controls.Extensions;
 using CommonClient.CommonBox;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
-using Proxy.CommonServer;
 
 namespace EvdaLix.MenuRegister.BuyManage
 {

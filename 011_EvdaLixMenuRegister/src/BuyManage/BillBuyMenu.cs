@@ -3,7 +3,6 @@ using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Controls.Extensions;
-using Proxy.CommonServer;
 
 namespace EvdaLix.MenuRegister.BuyManage
 {

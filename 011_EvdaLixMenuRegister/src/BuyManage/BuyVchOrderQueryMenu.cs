@@ -2,7 +2,6 @@ using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using CommonClient.Common;
-using Proxy.CommonServer;
 
 namespace EvdaLix.MenuRegister.BuyManage
 {

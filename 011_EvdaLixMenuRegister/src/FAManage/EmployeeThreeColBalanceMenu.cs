@@ -1,5 +1,4 @@
 using System.Windows;
-using EvdaLix.FAManage.Report;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;

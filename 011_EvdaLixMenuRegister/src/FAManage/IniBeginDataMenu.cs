@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using EvdaLix.FAManage.Report;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;

@@ -1,8 +1,6 @@
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
-using Proxy.CommonServer;
-using Proxy;
 using System.Windows;
 using CommonClient.Common;
 using Carpa.Collections;

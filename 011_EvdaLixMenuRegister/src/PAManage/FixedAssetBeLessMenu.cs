@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using EvdaLix.FAManage.Report;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using EvdaLix.FAManage.Report;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;

@@ -1,7 +1,6 @@
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using Carpa.Collections;
-using CommonClient.CommonServiceReference;
 
 namespace EvdaLix.MenuRegister.ReportManage
 {

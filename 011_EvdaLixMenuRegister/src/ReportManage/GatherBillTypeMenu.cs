@@ -3,9 +3,7 @@ using CommonClient.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using System.Windows;
-using CommonClient.CommonServiceReference;
 using System.Windows.Controls;
-using CommonClient.Common.ReportTemplate;
 using Galbenia.Windows.Common;
 using Carpa;
 

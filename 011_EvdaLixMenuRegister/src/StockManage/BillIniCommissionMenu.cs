@@ -3,7 +3,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
-using ClientManage;
 using CommonClient.Common;
 namespace EvdaLix.MenuRegister.StockManage
 {

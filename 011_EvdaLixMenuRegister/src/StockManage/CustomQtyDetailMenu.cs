@@ -1,7 +1,6 @@
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using Galbenia.Windows.Controls;
-using ClientManage;
 namespace EvdaLix.MenuRegister.StockManage
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using ClientCommonLibrary.Common;
 using CommonClient.Common;
 using Galbenia.Windows.Controls;
-using ClientManage;
 using Carpa.Collections;
 
 namespace EvdaLix.MenuRegister.StockManage

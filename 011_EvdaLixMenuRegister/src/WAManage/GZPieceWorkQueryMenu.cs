@@ -2,7 +2,6 @@ using System.Windows;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
-using ClientManage;
 using CommonClient.Common;
 
 namespace EvdaLix.MenuRegister.WAManage

@@ -2,7 +2,6 @@ using System.Windows;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
-using ClientManage;
 using CommonClient.Common;
 namespace EvdaLix.MenuRegister.WAManage
 {

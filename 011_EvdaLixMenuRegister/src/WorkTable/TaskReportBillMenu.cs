@@ -5,7 +5,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls.Extensions;
 using CommonClient.CommonBox;
 
-using Proxy.CommonServer;
 
 namespace EvdaLix.MenuRegister.WorkTable
 {

@@ -2,7 +2,6 @@
 
 namespace IndustryTradeClient.FAManage
 {
-    using Carpa.Silverlight.Util;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls;
     using System.Windows;

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
-using Carpa.Services;
 
 using IndustryTradeServer.SystemInfo.Proxy;
 using Carpa.Net;
-using Carpa.Silverlight.Data;
 
 
-using Carpa.Services.Security;
 using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls;

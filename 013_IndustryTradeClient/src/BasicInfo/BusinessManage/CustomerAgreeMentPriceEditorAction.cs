@@ -18,7 +18,6 @@ using ClientCommonLibrary.Common;
 using CommonClient.Message;
 using CommonClient.Selector;
 
-using Proxy.CommonServer;
 
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 

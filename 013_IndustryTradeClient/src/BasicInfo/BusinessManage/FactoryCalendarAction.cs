@@ -1,10 +1,7 @@
-using Carpa.IndustryTrade;
 using Galbenia.Windows.Common;
-using ComCare.Service.Proxy;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
-using Silverlight;
 using System;
 using System.Collections.Generic;
 using Galbenia.Windows.Controls;
@@ -12,7 +9,6 @@ using System.ComponentModel;
 using System.Collections;
 using Carpa.Collections;
 using Galbenia.Windows.Gaml;
-using Carpa.Net.Json;
 using Carpa.Net;
 using System.Windows.Controls;
 using System.Windows.Threading;

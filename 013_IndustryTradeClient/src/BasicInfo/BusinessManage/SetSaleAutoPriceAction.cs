@@ -7,9 +7,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.BasicInfo.BusinessManage.Proxy;
 using System.Windows.Controls;
-using Carpa.SilverlightExtensions;
 using Carpa.Net;
-using Galbenia.Windows.Utility;
 using System.Windows;
 using System.Collections;
 

@@ -12,7 +12,6 @@ using IndustryTradeServer.BasicInfo.Report.Proxy;
 using IndustryTradeClient.BasicInfo.BusinessManage;
 
 using ClientCommonLibrary.Common;
-using Galbenia.Windows.Controls.Events;
 using Galbenia.Windows.Gaml;
 using CommonClient.BaseTypeInfo;
 using System.Windows.Controls;

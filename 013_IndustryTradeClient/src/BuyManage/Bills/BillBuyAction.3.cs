@@ -10,13 +10,10 @@ using ClientCommonLibrary.Bills.BillsCalc;
 using Newtonsoft.Json;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
-using ClientCommonLibrary.Bills.Forms.FiltrateForm;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.PrintInfoSetting;
 using CommonClient.CommonBox;
 using CommonClient.Bills;
 using CommonServer.CommonBox.Proxy;
-using ClientCommonLibrary.SellLockHelper;
 
 namespace IndustryTradeClient.BuyManage.Bills
 {

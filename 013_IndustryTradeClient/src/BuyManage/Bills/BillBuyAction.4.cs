@@ -7,7 +7,6 @@ using Carpa.Collections;
 using ClientCommonLibrary;
 using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.DataAccess;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Galbenia.Windows.Controls;

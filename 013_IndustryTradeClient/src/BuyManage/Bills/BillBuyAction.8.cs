@@ -2,35 +2,15 @@
 
 using System;
 using Carpa.Collections;
-using Carpa.Data;
-using Carpa.Data.Library;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills;
-using CommonClient.BillUpdate;
 using CommonClient.CommonBox;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.Common;
-using Grasp.IndustryTrade.Controls.GLDicBox;
-using Grasp.IndustryTrade.Controls.PGDicBox;
-using Grasp.IndustryTrade.Controls.Reports;
-using Grasp.IndustryTrade.Controls.TreeLib;
-using Grasp.IndustryTrade.Controls.UsLB;
-using Grasp.IndustryTrade.Controls.VchTypeId;
-using Grasp.IndustryTrade.Controls.VmTypeDicBox;
-using IndustryTradeClient.BuyManage.Bills.PurchaseOrder;
-using IndustryTradeClient.BuyManage.Bills.PurchaseRequest;
-using IndustryTradeServer.BuyManage.Bills.BillBuy;
-using IndustryTradeServer.BuyManage.Bills.BillBuy.Entities;
-using IndustryTradeServer.BuyManage.Bills.Entities;
 using IndustryTradeServer.BuyManage.Bills.Proxy;
-using IndustryTradeServer.GeneralAffair.Bills.Entities;
-using IndustryTradeServer.Reports.UserDay.BuyManage.Bills.Entities;
-using XiWa.Loader.WcfAsyncLoader;
-using XiWa.Resources;
 
 #endregion
 

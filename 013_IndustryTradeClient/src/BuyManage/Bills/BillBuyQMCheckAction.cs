@@ -15,7 +15,6 @@ using CommonClient.CommonBox;
 using IndustryTradeClient.BuyManage.Bills.BillCheck;
 using IndustryTradeServer.BuyManage.Bills.Proxy;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.Common.BillBase;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

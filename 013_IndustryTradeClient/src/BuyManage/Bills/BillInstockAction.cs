@@ -7,7 +7,6 @@ using System.Collections;
 using Carpa.Collections;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Common;
 using IndustryTradeClient.BuyManage.Bills.BillSelector;
 using Grasp.IndustryTrade.Controls;

@@ -5,7 +5,6 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Controls.XiWa;
 using CommonClient.Report;
 using CommonClient.Selector;
 using Galbenia.Windows.Controls.Extensions;
@@ -14,7 +13,6 @@ using CommonClient.Message;
 using CommonClient.CommonBox;
 using CommonClient.Bills.BillsDraft;
 using ClientCommonLibrary.Bills.Common;
-using CommonClient.Help;
 using CommonServer.Selector.Proxy;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 

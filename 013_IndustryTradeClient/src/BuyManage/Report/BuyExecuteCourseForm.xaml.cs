@@ -1,6 +1,5 @@
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.ClientCommon.Params;
 using System;
 namespace IndustryTradeClient.BuyManage.Report
 {

@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using CommonClient.Report;
-using Galbenia.Windows.Serializer;
-using Carpa.Data;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Patterns;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using Galbenia.Windows.Common;
@@ -12,8 +9,6 @@ using CommonClient.CommonBox;
 using Carpa.Net;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls.Primitives;
-using Proxies.IndustryTradeServer.Utils;
-using IndustryTradeClient.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.BuyManage.Report.Proxy;
 

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
-using Carpa.NetForSilverlight2.NetOperate;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls.VisifireChart;

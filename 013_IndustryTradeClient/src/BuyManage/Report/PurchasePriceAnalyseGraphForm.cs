@@ -7,7 +7,6 @@ namespace IndustryTradeClient.BuyManage.Report
     using System.Windows.Browser;
     using System.Windows.Controls;
 
-    using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.ClientCommon.Params;
 
 namespace IndustryTradeClient.BuyManage.Report
 {

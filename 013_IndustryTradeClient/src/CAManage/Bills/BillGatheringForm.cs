@@ -6,7 +6,6 @@ namespace IndustryTradeClient.CAManage.Bills
     using System.Windows.Browser;
     using System.Windows.Controls;
     using System.Windows.Markup;
-    using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
     using Grasp.IndustryTrade.Controls.CMControls;

@@ -4,17 +4,14 @@ using System.Collections.Generic;
 using Carpa.Collections;
 using CommonClient.Bills;
 using CommonClient.Bills.BillsXml.CAManage;
-using ClientCommonLibrary.Accesser;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
-using ClientCommonLibrary.Common.Extend;
 using IndustryTradeServer.CAManage.Bills.Proxy;
 using IndustryTradeClient.CAManage.Bills.BillCheck;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using System.Windows;
-using CommonClient.Bills.Common;
 using System.Windows.Controls;
 
 namespace IndustryTradeClient.CAManage.Bills

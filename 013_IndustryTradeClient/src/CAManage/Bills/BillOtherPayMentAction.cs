@@ -21,7 +21,6 @@ using Grasp.IndustryTrade.Controls;
 using IndustryTradeClient.CAManage.Bills.BillCheck;
 using IndustryTradeClient.CAManage.Bills.BillSelector;
 using IndustryTradeServer.CAManage.Bills.Proxy;
-using Galbenia.Windows.Controls.XiWa;
 using ClientCommonLibrary.Common;
 using System.Windows.Browser;
 

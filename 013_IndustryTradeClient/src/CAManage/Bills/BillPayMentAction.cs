@@ -7,26 +7,22 @@ using Carpa.Collections;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
-using ClientCommonLibrary.Bills.BillUtils;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills;
 using CommonClient.Bills.BillsXml.CAManage;
-using CommonClient.Bills.CMBasicInfoDataSelector;
 using CommonClient.CommonBox;
 using CommonClient.Common;
 using CommonClient.Bills.BillByVchTypeSelecor;
 using CommonServer.Bills.BillByVchTypeSelecor.Proxy;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Galbenia.Windows.Controls.Extensions.Datagrid.Cell;
 using IndustryTradeClient.CAManage.Bills.BillCheck;
 using IndustryTradeClient.CAManage.Bills.BillSelector;
 using IndustryTradeServer.CAManage.Bills.Proxy;
 using Galbenia.Windows.Controls.Primitives;
 using CommonServer.Bills.Proxy;
-using CommonClient.Common.BillFillModule;
 
 namespace IndustryTradeClient.CAManage.Bills
 {

@@ -6,7 +6,6 @@ namespace IndustryTradeClient.CAManage.IniData
     using System.Windows.Browser;
     using System.Windows.Controls;
 
-    using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Controls.Extensions;
     using Galbenia.Windows.Controls.Primitives;

@@ -6,7 +6,6 @@ namespace IndustryTradeClient.CAManage.Report {
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Controls.Extensions;
 	using Galbenia.Windows.Gaml;
-	using Carpa.Silverlight;
 	using Galbenia.Windows.Common;
 	
 	using IndustryTradeServer;

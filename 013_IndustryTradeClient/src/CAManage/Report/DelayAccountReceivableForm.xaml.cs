@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.ClientCommon.Params;
 
 namespace IndustryTradeClient.CAManage.Report
 {

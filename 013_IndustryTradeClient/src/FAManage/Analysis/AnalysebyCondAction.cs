@@ -8,7 +8,6 @@ namespace IndustryTradeClient.FAManage.Analysis {
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Controls.Extensions;
 	using Galbenia.Windows.Gaml;
-	using Carpa.Silverlight;
 	using Galbenia.Windows.Common;
 	
 	using IndustryTradeServer;

@@ -2,7 +2,6 @@ using System;
 using Galbenia.Windows.Controls;
 using IndustryTradeClient.FAManage.Common;
 using Galbenia.Windows.Common;
-using Proxy.IndustryTradeServer;
 using IndustryTradeServer.FAManage.Common.Proxy;
 using IndustryTradeServer.FAManage.Analysis.Proxy;
 using ClientCommonLibrary.DalteLin;

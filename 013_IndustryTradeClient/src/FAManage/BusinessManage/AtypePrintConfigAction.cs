@@ -6,7 +6,6 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using System.Windows;
 using Galbenia.Windows.Gaml;
-using CommonClient.TreeParser;
 using CommonClient.Selector;
 using Carpa.Collections;
 using IndustryTradeClient.GeneralManage.BusinessManage;

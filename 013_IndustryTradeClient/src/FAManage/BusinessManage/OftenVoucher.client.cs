@@ -1,6 +1,5 @@
 namespace IndustryTradeClient.FAManage.BusinessManage
 {
-	using Carpa.Silverlight;
 	using Galbenia.Windows.Common;
 	using Galbenia.Windows.Controls;
 	using IndustryTradeServer.FAManage.BusinessManage.OftenVoucherService;

@@ -8,20 +8,11 @@ namespace IndustryTradeClient.FAManage.BusinessManage
     using System.Collections.Generic;
 
     using Carpa.Collections;
-    using Carpa.Common.Parameters;
-    using Galbenia.Windows.Utils;
     using Galbenia.Windows.Controls;
-    using Galbenia.Windows.Controls.Grid;
-    using Carpa.DataAccess;
     using Galbenia.Windows;
-    using Carpa.Utility;
     using Galbenia.Windows.Controls.Extensions;
-    using IndustryTradeClient.FAManage.BusinessManage.ModesInput;
-    using IndustryTradeClient.FAManage.BusinessManage.TaxDeclaration;
-    using IndustryTradeClient.FAManage.BaseData;
 
     using IndustryTradeClient.FAManage.Common;
-    using CommonClient.Controls.Windows;
     using CommonClient.CommonBox;
     using CommonClient.Common;
     using CommonClient;
@@ -29,8 +20,6 @@ namespace IndustryTradeClient.FAManage.BusinessManage
     using IndustryTradeServer.FAManage.BusinessManage.Proxy;
     using IndustryTradeServer.FAManage.Common;
     using IndustryTradeServer.FAManage.Common.Proxy;
-    using CommonServer.BA.File.Proxy;
-    using IndustryTradeClient.SystemManage.ParameterManage;
     using ClientCommonLibrary.Common;
     #endregion
 

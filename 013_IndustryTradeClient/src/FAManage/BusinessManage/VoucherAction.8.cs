@@ -9,17 +9,7 @@ using ClientCommonLibrary.Common;
 using CommonClient.CommonBox;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
-using IndustryTradeClient.FAManage.Base;
-using ERPCommon.Common;
-using Carpa.Ancestor;
-using CommonClient.BillAtt.BillDataAtt;
-using CommonClient.BillAtt;
-using CommonClient.BillApprovalWork;
-using CommonClient.BillAtt.BillDataAtt.AttForm;
-using CommonClient.BillAtt.BillDataAtt.AttDo;
-using CommonClient.BillAtt.CommDo;
 using CommonClient.BillAttach;
-using CommonClient.BillSendMail;
 
 
 namespace IndustryTradeClient.FAManage.BusinessManage

@@ -16,10 +16,8 @@ using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using IndustryTradeServer.FAManage.Common;
 using Carpa.Net;
 using System.Windows.Browser;
-using Carpa.Data;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.Software.Common;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using Galbenia.Windows.Controls;
 using IndustryTradeServer.FAManage.Report.Proxy;
 using Galbenia.Windows.Gaml;
-using IndustryTradeServer.FAManage.JournalLedger.Proxy;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using CommonClient.Selector;

@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.FAManage.Report {
     using System;
     using System.Diagnostics;
-    using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
     
     

@@ -2,7 +2,6 @@ using System;
 using Carpa;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;
-using Carpa.ComponentModel;
 
 using System.Windows;
 using IndustryTradeClient.FAManage.BusinessManage;

@@ -11,8 +11,6 @@ using CommonClient;
 using CommonClient.CommonBox;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
-using Carpa.Service.Proxy;
-using Carpa.Soa.Client;
 using System.Data;
 
 namespace IndustryTradeClient.ReportManage.Report

@@ -6,20 +6,16 @@ using System.Windows.Browser;
 using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.Controls.XiWa;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
 using CommonClient.Common;
 using CommonClient.Bills;
 using CommonClient.CommonBox;
 using CommonClient.Report;
-using CommonServer.Query;
-using ClientCommonLibrary.DataExport;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using IndustryTradeServer.ReportManage.Report.Proxy;
 using Galbenia.Windows.Controls.Extensions;
-using Carpa.Linq;
 
 namespace IndustryTradeClient.ReportManage.Report
 {

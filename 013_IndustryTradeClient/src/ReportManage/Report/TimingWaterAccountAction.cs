@@ -10,30 +10,19 @@ using System.Windows.Markup;	//标记方式定义对象及其属性的XML元素
 using IndustryTradeServer.ReportManage.Report.Proxy;
 using Carpa.Collections; 
 using ArrayList = Carpa.Collections.ArrayList;
-using Carpa.Data.Tender; 
 using Carpa.Net; 
 using Galbenia.Windows.Common; 
 using Galbenia.Windows.Controls; 
-using Galbenia.Windows.Grid; 
 using ClientCommonLibrary.Bills.Common; 
 using ClientCommonLibrary.Common; 
-using ClientCommonLibrary.Resource;
 using CommonClient.Bills; 
 using CommonClient.Bills.BillsManage; 
-using CommonClient.Bonus; 
-using CommonClient.General.FinReport; 
 using CommonClient.Report; 
-using CommonClient.Resource;
-using Galbenia.Windows.Printing;
-using Carpa.IO;
 using Galbenia.Windows.Gaml; 
-using Galbenia.Windows.Gaml.Extensions; 
 using CommonClient.Common;
-using CommonClient.Stock;
 using Newtonsoft.Json;
 using System.Runtime.Serialization.Json;
 using CommonClient.Message;
-using CommonClient.Message.Business;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 
 namespace IndustryTradeClient.ReportManage.Report

@@ -4,11 +4,9 @@ namespace IndustryTradeClient.SaleManage.Bills {
 	using System.Windows.Controls;
 	using System.Windows.Input;
 	using Grasp.IndustryTrade.Controls.CMControls;
-	using Carpa.Utility;
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Controls.Extensions;
 	using Galbenia.Windows.Controls.Primitives;
-	using Carpa.Silverlight;
 	
 	public class BillCommissionForm : Galbenia.Windows.Controls.Form {
 		internal Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnNew;

@@ -3,7 +3,6 @@
 using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Services;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -19,7 +19,6 @@ using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
 
-using IndustryTradeClient.Report;
 using IndustryTradeClient.SaleManage.Bills.BillSelector;
 #endregion
 

@@ -3,12 +3,7 @@ using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls.Primitives;
-using IndustryTrade.Common.DataItems;
 using System.Windows;
-using IndustryTrade.Common.Common;
-using IndustryTradeClient.CommonClasses;
-using IndustryTradeClient.ArAp.Bills;
-using ClientCommon;
 
 namespace IndustryTradeClient.SaleManage.Bills
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
 using Carpa.Collections;
 
 using ClientCommonLibrary.Bills.Common;

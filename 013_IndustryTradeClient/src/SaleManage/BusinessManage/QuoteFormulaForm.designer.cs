@@ -3,11 +3,9 @@ namespace IndustryTradeClient.SaleManage.BusinessManage {
 	using System.Windows;
 	using System.Windows.Controls;
 	using Grasp.IndustryTrade.Controls.CMControls;
-	using Carpa.Utility;
 	using Galbenia.Windows.Controls;
 	using Galbenia.Windows.Controls.Extensions;
 	using Galbenia.Windows.Controls.Primitives;
-	using Carpa.Silverlight;
 	
 	public class QuoteFormulaForm : Galbenia.Windows.Controls.Form {
 		internal Galbenia.Windows.Controls.HPanel ButtonsPanel;

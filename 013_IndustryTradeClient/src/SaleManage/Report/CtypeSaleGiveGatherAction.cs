@@ -3,25 +3,18 @@ using System.Windows;
 using System.Windows.Controls;
 using Carpa;
 using Carpa.Collections;
-using Carpa.Composition;
-using Carpa.Gaml;
 using Carpa.Net;
-using Carpa.Resources;
 using Galbenia.Serialization;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Primitives;
 using Galbenia.Windows.Gaml;
-using IndustryTradeClient.Compiled;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using CommonClient.Common;
 using CommonClient.CommonBox;
 using CommonClient.Report;
-using IndustryTradeServer.Common.ReportService.Proxy;
-using CommonClient.CommonBox.QueryCondition;
 using ClientCommonLibrary.Common;
-using CommonClient.Common.Components;
 
 namespace IndustryTradeClient.SaleManage.Report {
 	/// <summary>

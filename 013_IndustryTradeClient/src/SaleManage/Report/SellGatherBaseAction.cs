@@ -1,7 +1,5 @@
 using Carpa.Collections;
-using Carpa.Data;
 using Carpa.Net;
-using Carpa.Resources;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;

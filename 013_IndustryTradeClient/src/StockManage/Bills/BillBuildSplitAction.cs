@@ -8,14 +8,10 @@ using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
-using Galbenia.Windows.Controls.XiWa;
-using Galbenia.Windows.Browser;
-using Carpa.Data;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills;
-using ClientCommonLibrary.Bills.DisposeBillData;
 using IndustryTradeClient.StockManage.Bills.BillCheck;
 using CommonClient.Selector;
 using CommonClient.Bills;
@@ -23,14 +19,9 @@ using CommonClient.Bills.BillsXml.StockManage;
 using CommonServer.Selector;
 using IndustryTradeServer.StockManage.Bills;
 using IndustryTradeServer.StockManage.Bills.Proxy;
-using IndustryTradeServer.StockManage.Data;
-using Grasp.IndustryTrade.Select;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using Grasp.IndustryTrade.Controls.CMControls.CMStatusBar;
-using Grasp.IndustryTrade.Controls.CMControls.CMToolMenuButton;
 using IndustryTradeClient.StockManage.Bills.BillSelector;
-using IndustryTradeServer.StockManage.Data.Proxy;
 namespace IndustryTradeClient.StockManage.Bills
 {
     /// <summary>

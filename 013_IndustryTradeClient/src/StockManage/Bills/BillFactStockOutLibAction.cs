@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Carpa.Collections;
-using Carpa.Data;
 using Carpa.Net;
 using Galbenia.Windows;
 using Galbenia.Windows.Controls;

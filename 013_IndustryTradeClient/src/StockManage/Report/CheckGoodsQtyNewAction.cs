@@ -19,7 +19,6 @@ using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Collections;
 using System.IO;
-using Galbenia.Windows.Input;
 using CommonClient.Message;
 using CommonClient.CommonBox;
 namespace IndustryTradeClient.StockManage.Report

@@ -8,7 +8,6 @@ using CommonClient.Report;
 using CommonServer.Report.Proxy;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
-using ClientCommonLibrary.Common.Condition;
 using IndustryTradeServer.StockManage.Report.Proxy;
 using Carpa.Net;
 using System.Windows;

@@ -1,6 +1,5 @@
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {
-    using Carpa.Silverlight;
     using Galbenia.Windows.Controls;
 
     public partial class IniSettleAccountsHintForm : Form

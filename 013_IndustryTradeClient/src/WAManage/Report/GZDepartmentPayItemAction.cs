@@ -4,7 +4,6 @@ namespace IndustryTradeClient.WAManage.Report
     using System.Collections.Generic;
     using Carpa.Collections;
     using Carpa.Net;
-    using Carpa.Silverlight;
     using Galbenia.Windows;
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;

@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using Carpa.Compsvc;
 using Carpa.Collections;
 using Galbenia.Windows;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
-using Galbenia.Windows.MultiColumnComboBox;
 using Grasp.IndustryTrade.Controls;
 using Galbenia.Windows.Common;
 
@@ -18,7 +16,6 @@ using CommonClient.CommonBox;
 using IndustryTradeServer.WAManage.Report.Proxy;
 
 using DW = System.Windows;
-using Proxy.CommonServer;
 using CommonClient.Common;
 
 namespace IndustryTradeClient.WAManage.Report

@@ -9,8 +9,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Carpa.Net;
-using Carpa.Jade;
-using Carpa.Jade.Protocol;
 using Carpa.Collections;
 using Carpa;
 

@@ -1,7 +1,6 @@
 namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
 {
 	using System;
-	using Carpa.Silverlight;
 	using Galbenia.Windows.Controls;
 	using Grasp.IndustryTrade.Controls;
 

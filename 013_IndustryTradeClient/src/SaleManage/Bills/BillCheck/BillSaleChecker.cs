@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using IndustryTradeClient.Bills.BillForm;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;

@@ -8,7 +8,6 @@ using CommonClient.Bills.BillCheck;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
-using IndustryTradeClient.Bills.BillForm;
 
 namespace IndustryTradeClient.SaleManage.Bills.BillCheck
 {

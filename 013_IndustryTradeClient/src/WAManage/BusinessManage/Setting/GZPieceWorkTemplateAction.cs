@@ -4,8 +4,6 @@ using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
-using Carpa.Silverlight.Data;
-using Galbenia.Windows.Controls.Validator;
 
 using IndustryTradeServer.WAManage.BusinessManage.Setting.Proxy;
 using System.Json;

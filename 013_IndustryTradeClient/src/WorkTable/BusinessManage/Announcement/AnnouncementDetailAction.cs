@@ -8,8 +8,6 @@ using Carpa.Common;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
-using Grasp.IndustryTrade.Controls.BBS.BBSDetail;
-using Grasp.IndustryTrade.Controls.BBS.Core;
 
 namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement
 {

@@ -6,8 +6,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary;
 using Grasp.IndustryTrade.Controls.BBS;
-using Grasp.IndustryTrade.Controls.BBS.Core;
-using Grasp.IndustryTrade.Controls.BBS.Entity;
 using CommonClient;
 using CommonClient.CommonBox;
 using ClientCommonLibrary.Common;

@@ -6,7 +6,6 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Memorandum
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using Proxy.CommonServer;
     using ClientCommonLibrary;
     
     /// <summary>

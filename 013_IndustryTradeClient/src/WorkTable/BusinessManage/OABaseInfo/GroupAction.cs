@@ -6,7 +6,6 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo {
     using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Gaml;
-    using Carpa.Utility;
     using Galbenia.Windows.Controls.Extensions;
     using System;
     using System.ComponentModel;

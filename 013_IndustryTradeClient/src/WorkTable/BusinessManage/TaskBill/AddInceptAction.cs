@@ -8,7 +8,6 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;
 using Carpa.Net;
-using Carpa.Net.Events;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;

@@ -6,7 +6,6 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Warning
     using System.Windows.Browser;
     using Galbenia.Windows.Controls;
     using Grasp.IndustryTrade.Controls.CMControls;
-    using WorkTable.BusinessManage.Warning;
     using Grasp.IndustryTrade.Controls;
 
     /// <summary>

@@ -6,10 +6,8 @@ using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls.CMControls;
-using IndustryTradeClient.AccountReport;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;
 using IndustryTradeServer.FAManage.Report.AssReport.Proxy;
-using ReportControlLibrary;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
 {

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 using Galbenia.Windows.Controls;
 using Galbenia.Windows;
-using IndustryTradeClient.Common;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
 {

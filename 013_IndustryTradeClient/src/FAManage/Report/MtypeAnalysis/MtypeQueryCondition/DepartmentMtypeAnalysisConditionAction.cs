@@ -1,15 +1,8 @@
-using IndustryTradeClient.FAManage.Report.MtypeAnalysis.Common;
-using Galbenia.Windows.Core;
-using Galbenia.Windows.Common.Gaml;
 using Galbenia.Windows.Gaml;
-using Galbenia.Windows.Controls.Events;
-using Galbenia.Windows.Common.Extensions;
 using System.Collections.Generic;
 using Galbenia.Windows.Common;
-using Galbenia.Windows.Exception;
 using Galbenia.Windows.Controls.Extensions;
 using IndustryTradeClient.FAManage.Common;
-using IndustryTradeClient.Common;
 using Galbenia.Windows.Controls;
 
 

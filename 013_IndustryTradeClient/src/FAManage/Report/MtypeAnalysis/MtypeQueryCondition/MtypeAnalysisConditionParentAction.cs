@@ -5,8 +5,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
 using Carpa.Common;
-using Grasp.IndustryTrade.Controls.Forms.Picker;
-using Grasp.IndustryTrade.Controls.Services;
 using IndustryTradeServer.FAManage.Report.MtypeAnalysis.MtypeQueryCondition.Proxy;
 using Galbenia.Windows.Controls.Extensions;
 using IndustryTradeClient.FAManage.Common;
