@@ -394,6 +394,10 @@ namespace Galbenia.Web.Handlers
             {
                 WriteWebLog((WebLogItem)item, db, isBatch);
             }
+            else if (item is SqlLogItem)
+            {
+                WriteSqlLog((SqlLogItem)item, db, isBatch);
+            }
             else if (item is ClientSpeedLogItem)
             {
                 WriteClientSpeedLog((ClientSpeedLogItem)item, db);
@@ -801,6 +805,27 @@ namespace Galbenia.Web.Handlers
             data["userid"] = item.UserId;
             data["extra"] = item.Extra;
             db.Insert("explainlog", data);
+        }
+
+        /// <summary>
+        /// The statement and its parameters are cut to the sqllog column lengths; the optional
+        /// columns are filled only where the SQL Server log table has them.
+        /// </summary>
+        private static void WriteSqlLog(SqlLogItem item, DbHelper db, bool isBatch)
+        {
+            HashObject data = item.Data == null ? new HashObject() : item.Data;
+            data["dateTime"] = item.DateTime;
+            data["elapsed"] = item.ElapsedMilliseconds;
+            data["_sql"] = CheckStr(item.Sql, maxSqlLen);
+            data["params"] = CheckStr(item.Params, sqlLogParamsLen);
+            LogTableInfo info;
+            if (db.DbType == DbType.MsSql
+                && profileLogTableInfo.TryGetValue(db.Connection.Database.ToLower(), out info) && info != null
+                && info.SqlLogHasProcedureNameField)
+            {
+                data["procedureName"] = item.ProcedureName;
+            }
+            WriteSql(db, data, isBatch);
         }
 
         /// <summary>

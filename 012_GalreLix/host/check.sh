@@ -29,6 +29,8 @@ post MainFaceServer/MainFaceServer.MainService.ajax/CheckCurrentUser '{"etypeid"
   | grep -qx '{"result":false}' || fail ".ajax web method"
 echo SN0001 > "$FILE"
 curl -sf "$BASE/DownloadSerialNumber.gspx?url=$FILE" | grep -qx SN0001 || fail "download"
+# The print client's setup download: no installer ships in setup/, so it answers 404 with its message.
+curl -s "$BASE/_FW/UI/Report/SetupDownload.gspx" | grep -q "setup/任我行打印管理器.exe 文件不存在" || fail "setup download"
 
 # The client's start (the example that does Silverlight's part) loads the configuration zip served here.
 CLIENT=$(mono stubs/Silverlight/Host/bin/Debug/SilverlightHost.exe "$BASE/Default.gspx") || fail "client start"

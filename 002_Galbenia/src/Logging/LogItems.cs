@@ -40,6 +40,15 @@ namespace Galbenia.Logging
         public string FormGuid;
     }
 
+    /// <summary>One statement the framework's DbHelper ran while the log module is started.</summary>
+    public class SqlLogItem : LogItem
+    {
+        public string Sql;
+        public string Params;
+        public string ProcedureName;
+        public long ElapsedMilliseconds;
+    }
+
     /// <summary>How long the client took to open a form, as the client reports it.</summary>
     public class ClientSpeedLogItem : LogItem
     {

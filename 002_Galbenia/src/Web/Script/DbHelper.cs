@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using Galbenia.Common;
+using Galbenia.Logging;
 
 namespace Galbenia.Web.Script
 {
@@ -23,6 +25,7 @@ namespace Galbenia.Web.Script
         readonly SqlConnection connection;
         readonly SqlCommand command;
         SqlTransaction transaction;
+        readonly bool writeSqlLog;
 
         public DbHelper(string connectionString)
             : this(connectionString, false, true)
@@ -35,11 +38,12 @@ namespace Galbenia.Web.Script
         {
         }
 
-        /// <param name="writeSqlLog">false for the log module's own statements.</param>
+        /// <param name="writeSqlLog">false for the log module's own statements; else each statement is queued for the log while the log module is started.</param>
         public DbHelper(string connectionString, bool keepConnection, bool writeSqlLog)
         {
             connection = new SqlConnection(connectionString);
             command = connection.CreateCommand();
+            this.writeSqlLog = writeSqlLog;
         }
 
         public Galbenia.Common.DbType DbType
@@ -166,14 +170,36 @@ namespace Galbenia.Web.Script
         T Run<T>(string text, CommandType type, Func<T> run)
         {
             Prepare(text, type);
+            Stopwatch watch = writeSqlLog && LogQueue.LogModuleStarted ? Stopwatch.StartNew() : null;
             try
             {
                 return run();
             }
             finally
             {
+                if (watch != null)
+                {
+                    QueueSqlLog(text, type, watch.ElapsedMilliseconds);
+                }
                 ClearParameters();
             }
+        }
+
+        /// <summary>Queues the statement, its parameters ("@name=value, ...") and its time for the log writer.</summary>
+        void QueueSqlLog(string text, CommandType type, long elapsed)
+        {
+            StringBuilder values = new StringBuilder();
+            foreach (SqlParameter parameter in command.Parameters)
+            {
+                if (values.Length > 0) values.Append(", ");
+                values.Append(parameter.ParameterName).Append('=').Append(parameter.Value);
+            }
+            SqlLogItem item = new SqlLogItem();
+            item.Sql = text;
+            item.Params = values.ToString();
+            item.ProcedureName = type == CommandType.StoredProcedure ? text : null;
+            item.ElapsedMilliseconds = elapsed;
+            LogQueue.Enqueue(item);
         }
 
         DataTable[] Fill()
