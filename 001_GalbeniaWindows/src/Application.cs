@@ -67,13 +67,13 @@ namespace Galbenia.Windows
 	}
 
 	/// <summary>
-	/// 服务器传给客户端的变量，不存在的变量为 null
+	/// 页面的变量（按名称），不存在的变量为 null
 	/// </summary>
-	public class ServerContext
+	public class GamlContext
 	{
 		private readonly IHashObject values;
 
-		public ServerContext(IHashObject values)
+		public GamlContext(IHashObject values)
 		{
 			this.values = values;
 		}
@@ -87,5 +87,15 @@ namespace Galbenia.Windows
 		{
 			return values.ContainsKey(name);
 		}
+	}
+
+	/// <summary>
+	/// 服务器传给客户端的变量，不存在的变量为 null
+	/// </summary>
+	public class ServerContext : GamlContext
+	{
+		public ServerContext(IHashObject values)
+			: base(values)
+		{ }
 	}
 }

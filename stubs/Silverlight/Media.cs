@@ -50,6 +50,8 @@ namespace System.Windows.Media
 	}
 
 	internal sealed class IdentityTransform : GeneralTransform { }
+
+	public abstract class Transform : GeneralTransform { }
 }
 
 namespace System.Windows.Media.Effects

@@ -132,6 +132,11 @@ namespace Galbenia.Windows.Controls
 		public string Hint { get; set; }
 
 		/// <summary>
+		/// 控件的值（编辑框、隐藏字段、复选框各按自己的值）
+		/// </summary>
+		public virtual object Value { get; set; }
+
+		/// <summary>
 		/// 颜色名或 #RRGGBB
 		/// </summary>
 		public string BackColor { get; set; }
@@ -193,7 +198,12 @@ namespace Galbenia.Windows.Controls
 
 		protected virtual void OnEnterPress()
 		{
-			if (EnterPress != null) EnterPress(this, new EnterPressEventArgs());
+			RaiseEnterPress(new EnterPressEventArgs());
+		}
+
+		protected void RaiseEnterPress(EnterPressEventArgs e)
+		{
+			if (EnterPress != null) EnterPress(this, e);
 		}
 	}
 
@@ -250,7 +260,16 @@ namespace Galbenia.Windows.Controls
 		public int Value { get; private set; }
 	}
 
-	public class Button : Primitives.ButtonBase { }
+	public class Button : Primitives.ButtonBase
+	{
+		/// <summary>
+		/// 在页面中的位置（左上角），如在按钮旁弹出菜单
+		/// </summary>
+		public Point Position
+		{
+			get { return TransformToVisual(null).Transform(new Point(0, 0)); }
+		}
+	}
 
 	/// <summary>
 	/// 动作声明它的窗体中必须有的控件（类型与名称）
@@ -381,7 +400,7 @@ namespace Galbenia.Windows.Controls
 	{
 		private object value;
 
-		public object Value
+		public override object Value
 		{
 			get { return value; }
 			set
@@ -424,7 +443,7 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public event EventHandler CheckedChange;
 
-		public object Value
+		public override object Value
 		{
 			get { return IsChecked; }
 			set { IsChecked = Carpa.Common.ConvertUtils.ChangeType<bool>(value); }

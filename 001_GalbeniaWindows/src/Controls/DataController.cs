@@ -71,11 +71,24 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		internal HashObject Save()
 		{
+			return Save(true, true);
+		}
+
+		/// <summary>
+		/// includeHidden、includeDisabled 为 false 时不取不显示、不可用的编辑框
+		/// </summary>
+		internal HashObject Save(bool includeHidden, bool includeDisabled)
+		{
 			Reset();
 
 			HashObject result = new HashObject();
 
-			foreach (KeyValuePair<string, List<EditControl>> pair in editors) result[pair.Key] = pair.Value[0].Value;
+			foreach (KeyValuePair<string, List<EditControl>> pair in editors)
+			{
+				EditControl editor = pair.Value.Find(e => (includeHidden || e.IsVisible) && (includeDisabled || e.IsEnabled));
+
+				if (editor != null) result[pair.Key] = editor.Value;
+			}
 
 			return result;
 		}

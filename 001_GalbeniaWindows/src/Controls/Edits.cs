@@ -20,7 +20,7 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public bool Required { get; set; }
 
-		public object Value
+		public override object Value
 		{
 			get { return value; }
 			set
@@ -169,6 +169,39 @@ namespace Galbenia.Windows.Controls
 		public Column Column { get; set; }
 
 		public object Tag { get; set; }
+
+		/// <summary>
+		/// 做出选择的选择器（其 Data 是所选）
+		/// </summary>
+		public XWSelector Component { get; set; }
+
+		/// <summary>
+		/// 所选的那一项（如选择器页面表格中选中的行）
+		/// </summary>
+		public object DataContext { get; set; }
+
+		/// <summary>
+		/// 所选的来历：用户选的，或按对照指定的值（此时 TagObject 是对照的参数）
+		/// </summary>
+		public SelectorDataType DataType { get; set; }
+
+		public object TagObject { get; set; }
+	}
+
+	/// <summary>
+	/// 选择器所选的来历
+	/// </summary>
+	public enum SelectorDataType
+	{
+		/// <summary>
+		/// 用户在选择器中选的
+		/// </summary>
+		Normal,
+
+		/// <summary>
+		/// 按对照自动指定的值
+		/// </summary>
+		AppointValue
 	}
 
 	public class SelectorEnterPressEventArgs : EnterPressEventArgs
@@ -323,13 +356,14 @@ namespace Galbenia.Windows.Controls
 
 		public event EventHandler<SelectorSelectedEventArgs> SelectorSelected;
 
-		public new event EventHandler<SelectorEnterPressEventArgs> EnterPress;
-
+		/// <summary>
+		/// 回车：引发 EnterPress（参数是 SelectorEnterPressEventArgs），没有取消时交给选择器
+		/// </summary>
 		protected override void OnEnterPress()
 		{
 			SelectorEnterPressEventArgs e = new SelectorEnterPressEventArgs(this);
 
-			if (EnterPress != null) EnterPress(this, e);
+			RaiseEnterPress(e);
 
 			if (selector != null && e.Cancel == false) selector.EnterPress(e);
 		}
@@ -372,18 +406,27 @@ namespace Galbenia.Windows.Controls
 		public object Records { get; set; }
 	}
 
+	/// <summary>
+	/// 编辑框的值的类型
+	/// </summary>
+	public enum ValueType
+	{
+		/// <summary>
+		/// 编辑框本来的类型（如日期框是 DateTime）
+		/// </summary>
+		Default,
+
+		String
+	}
+
 	public class DateEdit : EditBase
 	{
-		public DateEdit()
-		{
-			MinValue = DateTime.MinValue;
+		/// <summary>
+		/// 可选的最早、最晚日期；没有设时不限
+		/// </summary>
+		public DateTime? MinValue { get; set; }
 
-			MaxValue = DateTime.MaxValue;
-		}
-
-		public DateTime MinValue { get; set; }
-
-		public DateTime MaxValue { get; set; }
+		public DateTime? MaxValue { get; set; }
 
 		public object DefaultValue { get; set; }
 
@@ -412,6 +455,11 @@ namespace Galbenia.Windows.Controls
 		public decimal MaxValue { get; set; }
 
 		public decimal MinValue { get; set; }
+
+		/// <summary>
+		/// 小数位数
+		/// </summary>
+		public int DecimalScale { get; set; }
 	}
 
 	public class SpinEdit : NumberEdit { }
@@ -462,7 +510,7 @@ namespace Galbenia.Windows.Controls
 		/// 数据源的每一项成为 Items 中的一项：文字与值取 DataTextField、DataValueField（IHashObject 的），
 		/// 没有时是该项本身；Data 是该项
 		/// </summary>
-		public object DataSource
+		public IList DataSource
 		{
 			get { return dataSource; }
 			set
@@ -471,11 +519,9 @@ namespace Galbenia.Windows.Controls
 
 				Items.Clear();
 
-				IEnumerable items = value as IEnumerable;
-
-				if (items != null)
+				if (value != null)
 				{
-					foreach (object item in items) Items.Add(item as ListItem ?? CreateItem(item));
+					foreach (object item in value) Items.Add(item as ListItem ?? CreateItem(item));
 				}
 
 				selectedIndex = -1;
@@ -484,7 +530,7 @@ namespace Galbenia.Windows.Controls
 			}
 		}
 
-		private object dataSource;
+		private IList dataSource;
 
 		protected virtual void OnDataBound() { }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using Carpa.Collections;
@@ -119,6 +121,14 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// includeHidden 为 false 时不取不显示的编辑框，includeDisabled 为 false 时不取不可用的
+		/// </summary>
+		public IHashObject SaveData(bool includeHidden, bool includeDisabled = true)
+		{
+			return DataController.Save(includeHidden, includeDisabled);
+		}
+
+		/// <summary>
 		/// 动态加入或移除控件之后，重新收集窗体中按数据字段绑定的控件
 		/// </summary>
 		public void ResetControls()
@@ -142,7 +152,7 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 创建这个窗体的动作
 		/// </summary>
-		public object Action { get; set; }
+		public PageAction Action { get; set; }
 
 		public IHashObject FormParams { get; set; }
 
@@ -229,6 +239,26 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public object FindControl(string name)
 		{
+			// 视图编译器给表格的列起的名称：“__卍表格名卍列名”
+			string[] parts = name == null ? null : name.Split('卍');
+
+			if (parts != null && parts.Length == 3 && parts[0] == "__")
+			{
+				DataGrid grid = FindName(parts[1]) as DataGrid;
+
+				if (grid == null) return null;
+
+				foreach (Column band in grid.Columns)
+				{
+					foreach (Column column in band.SelfAndDescendants())
+					{
+						if (column.Name == parts[2]) return column;
+					}
+				}
+
+				return null;
+			}
+
 			return FindName(name);
 		}
 
@@ -331,6 +361,19 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 作为非模式对话框显示：不挡住打开它的窗体
+		/// </summary>
+		public void ShowModaless()
+		{
+			PageManager.ShowModaless(this);
+		}
+
+		/// <summary>
+		/// 以对话框显示时，打开它的窗体（当时最上面的对话框或当前页面）
+		/// </summary>
+		public Form ParentForm { get; internal set; }
+
+		/// <summary>
 		/// 对话框怎样关闭的：确定为 true，取消为 false，还没关闭为 null
 		/// </summary>
 		public bool? DialogResult { get; set; }
@@ -393,6 +436,40 @@ namespace Galbenia.Windows.Controls
 			PageManager.RemovePage(this);
 
 			if (Closed != null) Closed(this, EventArgs.Empty);
+		}
+
+		private sealed class ContextBinding
+		{
+			public object Control;
+
+			public PropertyInfo Property;
+
+			public string Name;
+		}
+
+		private readonly List<ContextBinding> contextBindings = new List<ContextBinding>();
+
+		/// <summary>
+		/// 视图中写作“${name}”的属性：页面在服务器上打开后以服务器的变量 name 设置
+		/// </summary>
+		internal void AddContextBinding(object control, PropertyInfo property, string name)
+		{
+			contextBindings.Add(new ContextBinding { Control = control, Property = property, Name = name });
+		}
+
+		/// <summary>
+		/// 以服务器的变量设置“${name}”的属性；没有该变量时为 null（文字的转换成属性的类型）
+		/// </summary>
+		internal void ApplyContextBindings(ServerContext context)
+		{
+			foreach (ContextBinding binding in contextBindings)
+			{
+				object value = context.VariableExists(binding.Name) ? context[binding.Name] : null;
+
+				if (value is string && binding.Property.PropertyType != typeof(string)) value = Gaml.GamlUtils.ConvertPropValue((string)value, binding.Property.Name, binding.Property.PropertyType);
+
+				Gaml.GamlUtils.SetControlProp(binding.Control, binding.Property, binding.Property.Name, value);
+			}
 		}
 
 		/// <summary>

@@ -221,9 +221,9 @@ namespace Galbenia.Windows.Controls
 		public ColumnSummaryKind SummaryKind { get; set; }
 
 		/// <summary>
-		/// 合计行显示的值
+		/// 合计行显示的值；没有合计时为 null
 		/// </summary>
-		public object SummaryValue { get; set; }
+		public decimal? SummaryValue { get; set; }
 
 		private string columnName;
 
@@ -392,7 +392,8 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
-		/// 用户在 rowIndex 行的这一列输入了 value：引发 Change，没有取消时写入行数据
+		/// 用户在 rowIndex 行的这一列输入了 value：先写入行数据，再引发 Change（处理者从行中读到新值，
+		/// OldValue 是原来的值）；取消时行中恢复原来的值，处理者改了 e.Value 时写入 e.Value
 		/// </summary>
 		public void SetValue(int rowIndex, object value)
 		{
@@ -402,11 +403,17 @@ namespace Galbenia.Windows.Controls
 
 			ColumnChangeEventArgs e = new ColumnChangeEventArgs(row, rowIndex, this, value, row[DataField]);
 
+			row[DataField] = value;
+
 			RaiseChange(this, e);
 
-			if (e.Cancel == false)
+			if (e.Cancel)
 			{
-				row[DataField] = e.Value;
+				row[DataField] = e.OldValue;
+			}
+			else
+			{
+				if (Equals(e.Value, value) == false) row[DataField] = e.Value;
 
 				OwningGrid.RaiseChange(e);
 			}
@@ -471,7 +478,22 @@ namespace Galbenia.Windows.Controls
 
 	public class XWNumberColumn : NumberColumn
 	{
+		public XWNumberColumn()
+		{
+			IsDistrinbutingContainThisColoum = true;
+		}
+
 		public bool AllowSummary { get; set; }
+
+		/// <summary>
+		/// 分布报表（AllowDistributing）中含这一列
+		/// </summary>
+		public bool IsDistrinbutingContainThisColoum { get; set; }
+
+		/// <summary>
+		/// 显示为大写时的形式（NumberUtils.GetUpperCase）
+		/// </summary>
+		public Carpa.Common.NumberUpperCaseKind UpperCaseKind { get; set; }
 
 		public Galbenia.XiWa.Script.Proxy.XWNumberFormat NumberFormat { get; set; }
 	}
@@ -513,6 +535,24 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 按表达式计算的数字列
 	/// </summary>
+	/// <summary>
+	/// 按表达式得到文本的列
+	/// </summary>
+	public class XWExpressionTextColumn : TextColumn
+	{
+		public string Expression { get; set; }
+
+		/// <summary>
+		/// 表达式中只替换变量，不计算
+		/// </summary>
+		public bool ReplaceExpressionVariableOnly { get; set; }
+
+		/// <summary>
+		/// 保留用户输入的文本，不以表达式的结果覆盖
+		/// </summary>
+		public bool KeepUserInput { get; set; }
+	}
+
 	public class XWExpressionNumberColumn : XWNumberColumn
 	{
 		public string Expression { get; set; }
@@ -636,6 +676,15 @@ namespace Galbenia.Windows.Controls
 			get { return selectorPageParams; }
 		}
 
+		/// <summary>
+		/// 单元格中可以直接输入文字（同单元格编辑框的 AllowHandInput）
+		/// </summary>
+		public bool AllowHandInput
+		{
+			get { return Editor.AllowHandInput; }
+			set { Editor.AllowHandInput = value; }
+		}
+
 		public event EventHandler<SelectorInitEventArgs> SelectorInit;
 
 		public event EventHandler<SelectorSelectedEventArgs> SelectorSelected;
@@ -703,7 +752,16 @@ namespace Galbenia.Windows.Controls
 		}
 	}
 
-	public class XWSelectorColumn : SelectorColumn { }
+	public class XWSelectorColumn : SelectorColumn
+	{
+		/// <summary>
+		/// 单元格编辑框中的文字（如选定的名称）
+		/// </summary>
+		public string Text
+		{
+			get { return Editor.Text; }
+		}
+	}
 
 	/// <summary>
 	/// 表格：行数据是 IHashObject，列按 DataField 取值
@@ -733,6 +791,15 @@ namespace Galbenia.Windows.Controls
 			Loaded += delegate { IsInitialized = true; };
 
 			PagerShowRefreshButton = Galbenia.Windows.Common.ClientSettings.GridPagerDefaultShowRefreshButton;
+		}
+
+		/// <summary>
+		/// 表格的按键是 Silverlight 元素的按键事件（KeyEventHandler）
+		/// </summary>
+		public new event System.Windows.Input.KeyEventHandler KeyDown
+		{
+			add { ((System.Windows.UIElement)this).KeyDown += value; }
+			remove { ((System.Windows.UIElement)this).KeyDown -= value; }
 		}
 
 		private readonly DataPager pager;
@@ -989,11 +1056,11 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 在最后加一行（行数已到 MaxRowCount 时不加，返回 -1），返回其序号
 		/// </summary>
-		public int AppendRowData(IHashObject data, bool refresh)
+		public int AppendRowData(object data, bool refresh)
 		{
 			if (MaxRowCount > 0 && rows.Count >= MaxRowCount) return -1;
 
-			int index = AppendForceRowData(data);
+			int index = AppendForceRowData((IHashObject)data);
 
 			if (refresh) Refresh();
 
@@ -1146,7 +1213,7 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 选中 rowIndex 行（scrollIntoView：滚到可见处；没有绘制）
 		/// </summary>
-		public void SetSelectedRowIndex(int rowIndex, bool scrollIntoView)
+		public void SetSelectedRowIndex(int rowIndex, bool scrollIntoView = true)
 		{
 			SelectedRowIndex = rowIndex;
 		}
@@ -1590,27 +1657,34 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 把 data 中的每个值写入该行
 		/// </summary>
-		public void ModifyRowData(int rowIndex, IHashObject data)
+		public void ModifyRowData(int rowIndex, object data)
 		{
 			ModifyRowData(rowIndex, data, true);
 		}
 
 		/// <summary>
-		/// refresh 为 true 时改后重新显示这一行
+		/// refresh 为 true 时改后重新显示这一行；data 为 null 时清空该行，data 就是该行时不用再写
 		/// </summary>
-		public void ModifyRowData(int rowIndex, IHashObject data, bool refresh)
+		public void ModifyRowData(int rowIndex, object data, bool refresh)
 		{
 			IHashObject row = rows[rowIndex];
 
-			foreach (KeyValuePair<string, object> pair in data)
+			if (data == null)
 			{
-				row[pair.Key] = pair.Value;
+				row.Clear();
+			}
+			else if (data != row)
+			{
+				foreach (KeyValuePair<string, object> pair in new List<KeyValuePair<string, object>>((IHashObject)data))
+				{
+					row[pair.Key] = pair.Value;
+				}
 			}
 
 			if (refresh) RenderRow(rowIndex);
 		}
 
-		public void ModifySelectedRowData(IHashObject data)
+		public void ModifySelectedRowData(object data)
 		{
 			if (selectedRowIndex >= 0) ModifyRowData(selectedRowIndex, data);
 		}
@@ -1618,7 +1692,7 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 在最后加一行，返回其序号
 		/// </summary>
-		public int AppendRowData(IHashObject data)
+		public int AppendRowData(object data)
 		{
 			return AppendRowData(data, false);
 		}

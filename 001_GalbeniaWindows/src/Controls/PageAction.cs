@@ -16,6 +16,22 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
+	/// 动作执行时怎样显示窗体
+	/// </summary>
+	public enum PageActionExecuteKind
+	{
+		/// <summary>
+		/// 多文档页面
+		/// </summary>
+		Normal,
+
+		/// <summary>
+		/// 模式对话框
+		/// </summary>
+		Modal
+	}
+
+	/// <summary>
 	/// 页面的动作：它的窗体（gaml 视图）和服务器端服务的代理。窗体第一次显示时，
 	/// 以 PageParams 打开服务器端页面，得到 ServerContext，然后调用 Initialize
 	/// </summary>
@@ -81,11 +97,17 @@ namespace Galbenia.Windows.Controls
 		{ }
 
 		/// <summary>
-		/// 作为多文档页面显示窗体
+		/// Execute 怎样显示窗体（打开页面的调用方可在窗体创建后、显示前设置）
+		/// </summary>
+		public PageActionExecuteKind ExecuteKind { get; set; }
+
+		/// <summary>
+		/// 作为多文档页面显示窗体；ExecuteKind 为 Modal 时作为模式对话框
 		/// </summary>
 		public virtual void Execute()
 		{
-			PageForm.Show();
+			if (ExecuteKind == PageActionExecuteKind.Modal) PageForm.ShowModal();
+			else PageForm.Show();
 		}
 
 		/// <summary>
@@ -99,6 +121,8 @@ namespace Galbenia.Windows.Controls
 		void IFormAction.OpenPage()
 		{
 			if (PageService != null) serverContext = new ServerContext(PageService.OpenPage(PageParams));
+
+			PageForm.ApplyContextBindings(ServerContext);
 
 			Initialize();
 		}

@@ -102,11 +102,33 @@ namespace Galbenia.Windows.Controls
 
 		public static void ShowModal(Form form)
 		{
+			form.ParentForm = CurrentForm;
+
 			form.IsModal = true;
 
 			form.IsShown = true;
 
 			modalForms.Add(form);
+
+			form.RaiseLoaded();
+		}
+
+		/// <summary>
+		/// 最上面的对话框，没有时是当前的多文档页面或主页面
+		/// </summary>
+		private static Form CurrentForm
+		{
+			get { return modalForms.Count > 0 ? modalForms[modalForms.Count - 1] : ActiveMDIForm ?? MainForm; }
+		}
+
+		/// <summary>
+		/// 非模式对话框：显示出来，不进模式对话框的列表
+		/// </summary>
+		public static void ShowModaless(Form form)
+		{
+			form.ParentForm = CurrentForm;
+
+			form.IsShown = true;
 
 			form.RaiseLoaded();
 		}

@@ -7,9 +7,9 @@ using System.Windows.Controls;
 namespace Galbenia.Windows.Controls
 {
 	/// <summary>
-	/// 容器中的控件；加入的控件以容器为父
+	/// 容器中的控件（gaml 的控件）；加入的控件以容器为父
 	/// </summary>
-	public sealed class ControlCollection : Collection<UIElement>
+	public sealed class ControlCollection : Collection<Control>
 	{
 		private readonly System.Windows.Controls.Panel host;
 
@@ -18,7 +18,7 @@ namespace Galbenia.Windows.Controls
 			this.host = host;
 		}
 
-		protected override void InsertItem(int index, UIElement item)
+		protected override void InsertItem(int index, Control item)
 		{
 			base.InsertItem(index, item);
 
@@ -32,7 +32,7 @@ namespace Galbenia.Windows.Controls
 			host.Children.RemoveAt(index);
 		}
 
-		protected override void SetItem(int index, UIElement item)
+		protected override void SetItem(int index, Control item)
 		{
 			base.SetItem(index, item);
 
@@ -55,7 +55,7 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 容纳其他控件的块，子控件在 Items 中
 	/// </summary>
-	public class Block : PanelBase
+	public class Block : Primitives.BlockBase
 	{
 		private readonly StackPanel panel = new StackPanel();
 
@@ -70,6 +70,11 @@ namespace Galbenia.Windows.Controls
 
 		public string Caption { get; set; }
 
+		/// <summary>
+		/// 面板的背景（画刷）
+		/// </summary>
+		public new System.Windows.Media.Brush BackColor { get; set; }
+
 		protected System.Windows.Controls.Orientation Orientation
 		{
 			get { return panel.Orientation; }
@@ -78,6 +83,11 @@ namespace Galbenia.Windows.Controls
 	}
 
 	public class VPanel : Block { }
+
+	/// <summary>
+	/// 窗体最外层的面板
+	/// </summary>
+	public class RootPanel : VPanel { }
 
 	public class HPanel : Block
 	{
@@ -123,7 +133,7 @@ namespace Galbenia.Windows.Controls
 
 		public double Maximum { get; set; }
 
-		public double Value { get; set; }
+		public new double Value { get; set; }
 	}
 
 	/// <summary>
@@ -261,4 +271,12 @@ namespace Galbenia.Windows.Controls
 			if (Closed != null) Closed(this, EventArgs.Empty);
 		}
 	}
+}
+
+namespace Galbenia.Windows.Controls.Primitives
+{
+	/// <summary>
+	/// 块（容纳其他控件的面板）的基类
+	/// </summary>
+	public class BlockBase : PanelBase { }
 }

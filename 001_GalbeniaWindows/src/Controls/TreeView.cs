@@ -66,6 +66,18 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 以 nodes 作为这个节点的子节点
+		/// </summary>
+		public void UpdateChildNodes(TreeNodeCollection nodes)
+		{
+			List<TreeNode> list = new List<TreeNode>(nodes);
+
+			ChildNodes.Clear();
+
+			foreach (TreeNode node in list) AppendChild(node);
+		}
+
+		/// <summary>
 		/// 从树中去掉这个节点
 		/// </summary>
 		public void Remove()

@@ -26,6 +26,14 @@ namespace Galbenia.Windows.Controls
 		public object SelectedData { get; private set; }
 
 		/// <summary>
+		/// 同 SelectedData
+		/// </summary>
+		public object Data
+		{
+			get { return SelectedData; }
+		}
+
+		/// <summary>
 		/// 选择器页面的 gaml 路径
 		/// </summary>
 		public string DefaultSelectorPage { get; set; }
@@ -72,6 +80,10 @@ namespace Galbenia.Windows.Controls
 				SelectedData = DoSelectorSelected(e);
 
 				e.ReturnObject = SelectedData;
+
+				e.Component = this;
+
+				e.DataContext = SelectedData;
 
 				OwningEdit.RaiseSelectorSelected(e);
 

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using Carpa.Common;
 using Galbenia.Windows.Controls;
+using Control = Galbenia.Windows.Controls.Control;
 
 namespace Galbenia.Windows.Gaml
 {
@@ -92,29 +93,29 @@ namespace Galbenia.Windows.Gaml
 
 			T form = Activator.CreateInstance<T>();
 
-			SetProperties(form, root, source);
+			SetProperties(form, root, source, form);
 
 			foreach (XElement element in root.Elements())
 			{
-				form.Controls.Add(CreateControl(element, source));
+				form.Controls.Add(CreateControl(element, source, form));
 			}
 
 			return form;
 		}
 
-		private static UIElement CreateControl(XElement element, string source)
+		private static Control CreateControl(XElement element, string source, Form form)
 		{
 			Type type = TagLibrary.FindType(element.Name.LocalName);
 
-			if (type == null || typeof(UIElement).IsAssignableFrom(type) == false) throw new InvalidOperationException(string.Format("视图“{0}”中的标签“{1}”不是控件", source, element.Name.LocalName));
+			if (type == null || typeof(Control).IsAssignableFrom(type) == false) throw new InvalidOperationException(string.Format("视图“{0}”中的标签“{1}”不是控件", source, element.Name.LocalName));
 
-			UIElement control = (UIElement)Activator.CreateInstance(type);
+			Control control = (Control)Activator.CreateInstance(type);
 
-			SetProperties(control, element, source);
+			SetProperties(control, element, source, form);
 
 			foreach (XElement child in element.Elements())
 			{
-				UIElement item = CreateControl(child, source);
+				Control item = CreateControl(child, source, form);
 
 				if (control is Block)
 				{
@@ -141,7 +142,10 @@ namespace Galbenia.Windows.Gaml
 			return control;
 		}
 
-		private static void SetProperties(object control, XElement element, string source)
+		/// <summary>
+		/// 写作“${name}”的属性值取自页面打开后服务器给出的变量 name（ServerContext），由窗体记着，打开后再设
+		/// </summary>
+		private static void SetProperties(object control, XElement element, string source, Form form)
 		{
 			Type type = control.GetType();
 
@@ -154,6 +158,15 @@ namespace Galbenia.Windows.Gaml
 				PropertyInfo info = type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
 
 				if (info == null) throw new InvalidOperationException(string.Format("视图“{0}”中：“{1}”没有属性“{2}”", source, type.Name, name));
+
+				string value = attribute.Value;
+
+				if (value.StartsWith("${") && value.EndsWith("}"))
+				{
+					form.AddContextBinding(control, info, value.Substring(2, value.Length - 3));
+
+					continue;
+				}
 
 				GamlUtils.SetControlProp(control, info, name, GamlUtils.ConvertPropValue(attribute.Value, name, info.PropertyType));
 			}

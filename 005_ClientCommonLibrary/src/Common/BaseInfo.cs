@@ -162,7 +162,7 @@ namespace ClientCommonLibrary.Common
 	{
 		public int IsClient = 0;
 		public string SettleBTypeId = "";
-		public int UseQuality = 0;
+		public bool UseQuality = false;
 		public override string GetTableName() { return "btype"; }
 		public override string ToString() { return "往来单位"; }
 	}
@@ -204,6 +204,18 @@ namespace ClientCommonLibrary.Common
 		public string WUserCode = "";
 		public override string GetTableName() { return "workprocess"; }
 		public override string ToString() { return "工序"; }
+	}
+
+	/// <summary>
+	/// 检验项目
+	/// </summary>
+	public class TestItem : BaseInfo
+	{
+		public string TestStandard = "";
+		public string ETypeID = "";
+		public string EFullName = "";
+		public override string GetTableName() { return "testitem"; }
+		public override string ToString() { return "检验项目"; }
 	}
 
 	/// <summary>

@@ -118,7 +118,7 @@ namespace ClientCommonLibrary.Common
 	/// <summary>
 	/// 单据选择完成: the chosen bills (VchCode, SelectList ...).
 	/// </summary>
-	public delegate void BillSelectedEventHandler(IHashObject result);
+	public delegate void BillSelectedEventHandler(HashObject result);
 
 	/// <summary>
 	/// 单据加载完成: the state the load ended in.

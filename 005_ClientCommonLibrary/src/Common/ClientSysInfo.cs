@@ -72,7 +72,7 @@ namespace ClientCommonLibrary.Common
             obj.Invoke("SetFileDataLength", length);
         }
 
-        public void AddFileData(int index, byte data)
+        public void AddFileData(long index, byte data)
         {
             obj.Invoke("AddFileData", index, data);
         }

@@ -393,10 +393,15 @@ namespace ClientCommonLibrary.Common
             for (int i = 0; i <= 150; i++)
             {
                 // Every value from 0 to 150 inclusive (151 entries) starts as granted. The cast
-                // does not need a matching named member of FuncDetailPowers. Values above 150 get
-                // no entry, so reading one through the indexer throws KeyNotFoundException.
+                // does not need a matching named member of FuncDetailPowers.
                 this.powerDetail.Add((FuncDetailPowers)i, true);
 
+            }
+            // The named powers above 150 have no place in the rights string (GetDetailLimit reads
+            // characters 1 to 150), so they keep the same default: granted.
+            foreach (FuncDetailPowers power in System.Enum.GetValues(typeof(FuncDetailPowers)))
+            {
+                if (!this.powerDetail.ContainsKey(power)) this.powerDetail.Add(power, true);
             }
         }
     }

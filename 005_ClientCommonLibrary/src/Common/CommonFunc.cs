@@ -1215,6 +1215,17 @@ namespace ClientCommonLibrary.Common
         }
 
         /// <summary>
+        /// 表格中这一组存货属性（如数量）的列的数据字段：单据表格（CMXWGrid）按单据列设置给出；没有时为空
+        /// </summary>
+        public static string GetPropertyGroupColumnName(DataGrid grid, object rowData, TPtypePropertyGroup group)
+        {
+            CMXWGrid billGrid = grid as CMXWGrid;
+            BillColumn column;
+            if (group != TPtypePropertyGroup.Qty || billGrid == null || billGrid.CMVchNumbers.TryGetValue(TBillColumnNumField.qty, out column) == false) return string.Empty;
+            return column.szDataBaseName;
+        }
+
+        /// <summary>
         /// 返回定长字符串，多余的截取
         /// </summary>
         /// <param name="value"></param>

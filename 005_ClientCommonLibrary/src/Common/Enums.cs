@@ -1679,12 +1679,14 @@ namespace ClientCommonLibrary.Common
 	}
 
 	/// <summary>
-	/// The form of an amount written in Chinese capitals.
+	/// 存货属性组：单据表格中一组列（CommonFunc.GetPropertyGroupColumnName）
 	/// </summary>
-	public enum NumberUpperCaseKind
+	public enum TPtypePropertyGroup
 	{
-		Chinese,
-		ChinessDash
+		/// <summary>
+		/// 数量
+		/// </summary>
+		Qty
 	}
 
 	/// <summary>

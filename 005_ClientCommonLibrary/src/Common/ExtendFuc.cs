@@ -105,6 +105,43 @@ namespace ClientCommonLibrary.Common
         }
 
         /// <summary>
+        /// 转换成整数、布尔 (AppUtils.ToInt32/ToBoolean)
+        /// </summary>
+        public static int ToInt(this object source)
+        {
+            return AppUtils.ToInt32(source);
+        }
+
+        public static bool ToBoolean(this object source)
+        {
+            return AppUtils.ToBoolean(source);
+        }
+
+        /// <summary>
+        /// 转换成文本，null 为空串
+        /// </summary>
+        public static string ToStr(this object source)
+        {
+            return source == null ? string.Empty : source.ToString();
+        }
+
+        /// <summary>
+        /// 按单价精度舍入 (Func.ToBillPrice)
+        /// </summary>
+        public static double ToBillPrice(this double source, int decimalScale)
+        {
+            return Func.ToBillPrice(source, decimalScale);
+        }
+
+        /// <summary>
+        /// 日期文字（如 yyyy-MM-dd）转为日期；空或不是日期时为 DateTime.MinValue
+        /// </summary>
+        public static DateTime ToDateTime(this string source)
+        {
+            return Carpa.Common.DateUtils.StrToDate(source) ?? DateTime.MinValue;
+        }
+
+        /// <summary>
         /// 将树型节点递归成你需要的列表 
         /// </summary>
         /// <param name="rootNode"></param>
@@ -175,6 +212,14 @@ namespace ClientCommonLibrary.Common
         public static bool In(this string source, params string[] dest)
         {
             return dest.Contains(source);
+        }
+
+        /// <summary>
+        /// 数组中有 value
+        /// </summary>
+        public static bool In<T>(this T[] source, T value)
+        {
+            return source.Contains(value);
         }
 
         /// <summary>

@@ -17,4 +17,13 @@ namespace ClientCommonLibrary.Common
 		/// <summary>辅助数量可修改: the same setting as SystemConSettingUsageType.UnitRate_Editable_144 (the unit-rate-1 rule of BillIniCommissionCalc)</summary>
 		public const int tscsCanEditFuzhuqty = SystemConSettingUsageType.UnitRate_Editable_144;
 	}
+
+	/// <summary>
+	/// 系统参数ID (GlobalStaticParams.CheckSysCon, T_Gbl_SysCon.ConId); the number is the one the name carries.
+	/// </summary>
+	public static class SYSCON
+	{
+		/// <summary>关闭批量提示框视为“否”</summary>
+		public const int ZB148 = 148;
+	}
 }

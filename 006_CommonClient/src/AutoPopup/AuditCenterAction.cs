@@ -12,6 +12,7 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Common;
+using ClientCommonLibrary.Bills.Common;
 
 namespace CommonClient.AutoPopup
 {
@@ -63,7 +64,7 @@ namespace CommonClient.AutoPopup
         /// </summary>
         internal void OnGridSelectionChanged(object sender, EventArgs e)
         {
-            HashObject HObj = Form.grid.SelectedRowData;
+            IHashObject HObj = Form.grid.SelectedRowData;
             if (HObj == null)
             {
                 Form.DetailGrid.DataSource = null;
@@ -314,7 +315,7 @@ namespace CommonClient.AutoPopup
 
         internal void btnViewClick(object sender, EventArgs e)
         {
-            HashObject rowData = Form.grid.SelectedRowData;
+            IHashObject rowData = Form.grid.SelectedRowData;
             if (rowData == null || !rowData.ContainsKey("vchcode") || !rowData.ContainsKey("vchtype")) return;
 
             FunParams param = new FunParams();

@@ -57,7 +57,7 @@ namespace CommonClient.BaseTypeInfo
         {
             base.Initialize();
             this.SetGridPropMenu();
-            HashObject param = this.PageParams;
+            IHashObject param = this.PageParams;
             typeId = param.GetValue<string>("typeId");
             this.operateMode = param.GetValue<OperationMode>("cMode");
             this.GetNextUserCode(parId);

@@ -17,7 +17,7 @@ namespace CommonClient.BaseTypeInfo
         /// <param name="typeId"></param>
         /// <param name="PageIndex"></param>
         /// <param name="formClosed"></param>
-        public void ViewBaseInfo(ClientCommonLibrary.Common.BasicType baseType, string typeId, int PageIndex, EventHandler formClosed = null)
+        public void ViewBaseInfo(ClientCommonLibrary.Common.BasicType baseType, string typeId, int PageIndex = 0, EventHandler formClosed = null)
         {
             // The rights check runs first, and the page opens only inside its callback; a denied
             // user never gets a page built.

@@ -495,7 +495,7 @@ namespace CommonClient.Bills
                             string msgText = string.Format("单据编号【{0}】已重复，系统将自动刷新单据编号。", this.billNumberEdit.Text.Trim());
                             // When the number control is shown, a duplicate is replaced by a fresh
                             // number; otherwise the box is cleared for the user to type a new one.
-                            if(OnMsgClose == null) OnMsgClose = (closeType) =>
+                            if(OnMsgClose == null) OnMsgClose = () =>
                             {
                                 SetBillNumber();
                                 if (OnCheckNumber != null) OnCheckNumber(TBillSuccFailState.Success);
@@ -505,7 +505,7 @@ namespace CommonClient.Bills
                         else
                         {
                             string msgText = string.Format("单据编号【{0}】已经存在，请输入新的号码。", this.billNumberEdit.Text.Trim());
-                            MessageBox.Show(msgText, (closeType) =>
+                            MessageBox.Show(msgText, () =>
                             {
                                 this.billNumberEdit.Text = "";
                                 this.billNumberEdit.Focus();
@@ -525,7 +525,7 @@ namespace CommonClient.Bills
         {
             int retCode = result.GetValue<int>("retCode");
             // Only retCode -10, meaning database messages, is handled here. Blocking errors take
-            // priority over confirmations, and both report failure as the New state.
+            // priority over confirmations, and both report failure through failedHandler with the caller's save state.
             if (retCode == -10)
             {
                 BillBatchMessageComm batchMessage = new BillBatchMessageComm();
@@ -537,7 +537,7 @@ namespace CommonClient.Bills
                     batchMessage.OnSettled = null;
                     batchMessage.OnSettled +=  (dialogResult) =>
                     {
-                        if (failedHandler != null) failedHandler(TBillState.New); 
+                        if (failedHandler != null) failedHandler(OnSaveAudited, saveAuditSate); 
                     };
                     //服务器直接返回错误信息支持方式
                     if (FBillChecker.ShowMsgModaless) batchMessage.ShowErrorMsgModaless();
@@ -552,7 +552,7 @@ namespace CommonClient.Bills
                     // failure.
                     batchConfirm.OnSettled += (dialogResult) =>
                     {
-                        if (failedHandler != null) failedHandler(TBillState.New);
+                        if (failedHandler != null) failedHandler(OnSaveAudited, saveAuditSate);
                     };
                 }
             }

@@ -62,10 +62,9 @@ namespace CommonClient.Bills
                             GlobalStaticParams.CheckSysCon(173) &&
                             FBills.realvchtype == Convert.ToInt32(Sv.SaleVchType))
                         {
-                            PrintReportDocument printReport = new PrintReportDocument(CommonClient.Bills.PrintReports.PrintReportObjectCollection);
-                            printReport.obj[0].GetData(FBills.vchcode);
-                            printReport.ShowReport();
-                            printReport.PrintForm.OKClick += new System.EventHandler(PrintForm_OKClick);
+                            // The bill form's own report action (printAction) prints the saved bill.
+                            ReportAction printReport = Form.FindControl("printAction") as ReportAction;
+                            if (printReport != null) printReport.Execute(ReportExecuteAction.Print);
                         }
                     };
                 // With the no-update batch type, the save finishes straight away without the
@@ -83,13 +82,8 @@ namespace CommonClient.Bills
             }
         }
 
-        void SaveErrorMessageShowDone(MessageBoxResult result)
+        void SaveErrorMessageShowDone()
         {
-        }
-
-        void PrintForm_OKClick(object sender, EventArgs e)
-        {
-            (sender as Carpa.Silverlight.UITask).WaitForNextPage(null);
         }
 
         private void ProcessModifyRetData(IHashObject result,
@@ -121,7 +115,7 @@ namespace CommonClient.Bills
             }
         }
 
-        void ModifyErrorMessageShowDone(MessageBoxResult result)
+        void ModifyErrorMessageShowDone()
         {
         }
 
@@ -212,23 +206,12 @@ namespace CommonClient.Bills
             if (FBillAuditer.CheckLevealExistsNull(FBills.realvchtype))
             {
                 // 单据提交审核
-                CheckNumber((result) =>
+                // CheckNumber reports Success once the bill number has been checked (a duplicate is
+                // refreshed or cleared first).
+                CheckNumber((state) =>
                 {
-                    Arguments.CheckNullReference(result, "result");
-
-                    if (result.GetValue<bool>("isExit"))
-                    {
-                        string message = result.GetValue<string>("message");
-                        string messageStr = "请输入" + result.GetValue<string>("title") + "的上一级 " +
-                            message + "，\r\n否则将无法进行审核!";
-                        MessageBox.Show(messageStr, null);
-                        return;
-                    }
-                    else
-                    {
-                        if (OnSaveAudited != null)
-                            OnSaveAudited(TBillSaveAuditState.tbAuditing);
-                    }
+                    if (state == TBillSuccFailState.Success && OnSaveAudited != null)
+                        OnSaveAudited(TBillSaveAuditState.tbAuditing);
                 });
             }
             else

@@ -365,7 +365,7 @@ namespace CommonClient.Bills
             List<IHashObject> rows = new List<IHashObject>();
             if (action.BillGridData != null && action.BillGridData.Count != 0)
             {
-                foreach (var item in action.BillGridData)
+                foreach (IHashObject item in action.BillGridData)
                 {
                     if (item == null || string.IsNullOrEmpty(item.GetValue<string>("ptypeid")))
                         continue;

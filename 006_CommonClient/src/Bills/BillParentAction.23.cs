@@ -415,9 +415,9 @@ namespace CommonClient.Bills
                     // When saving is required, a bill still being added, modified or temporarily
                     // saved does not print here; the return stops the print, and the user's choice
                     // only saves or not before AfterPrintSave runs.
-                    MessageBox.Ask("打印前请先保存单据，按[保存]键开始保存，按[取消]键将不做任何处理返回到录入窗口。", new string[] { "保存", "取消" }, (o, p) =>
+                    MessageBox.Ask("打印前请先保存单据，按[保存]键开始保存，按[取消]键将不做任何处理返回到录入窗口。", new string[] { "保存", "取消" }, index =>
                     {
-                        if (p.ResultText == "保存") DoSave();
+                        if (index == 0) DoSave();
                         // AfterPrintSave runs whether the user picked save or cancel, so overrides
                         // must cope with an unsaved bill.
                         AfterPrintSave();
@@ -461,7 +461,7 @@ namespace CommonClient.Bills
                     // The success handler reloads the print data and runs the report only after
                     // the password is accepted; the plain path further down is skipped by the
                     // return below, so the report is never produced twice.
-                    action.OnSuccessed += (sender1, e1) =>
+                    action.OnSuccessed += () =>
                     {
                         LoadPrintData(ref e);
                         e.DoReport();

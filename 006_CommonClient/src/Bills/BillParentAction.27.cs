@@ -254,10 +254,10 @@ namespace CommonClient.Bills
             }
 
             //取到数据之后，再一一处理输入框的数值，现在默认已经加载了第一个通用物料单位
-            Service.LoadPtypeRefPrice(ptypeids, (result, message) =>
+            Service.LoadPtypeRefPrice(ptypeids, list =>
             {
-                if (result)
-                    SetPriceFromList(tempgrid, message);
+                if (list != null)
+                    SetPriceFromList(tempgrid, list);
             });
         }
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using DataGridColumn = Galbenia.Windows.Controls.Column;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Grasp.IndustryTrade.Controls;

@@ -1405,7 +1405,7 @@ namespace CommonClient.CommonBox {
 					outName = "";
 				}
 				else {
-                    HashObject retVal = Service.GetFeeName(flag.ToString());
+                    IHashObject retVal = Service.GetFeeName(flag.ToString());
                     outName = retVal.GetValue<string>("fullname");
 				}
 				if (AQueryParam.Required && outValue.Equals("00000")) {
@@ -1431,7 +1431,7 @@ namespace CommonClient.CommonBox {
 				ADefaultValue = "";
 				outName = "";
 			} else {
-				HashObject retVal = Service.GetFeeName(flag.ToString());
+				IHashObject retVal = Service.GetFeeName(flag.ToString());
 				outName = retVal.GetValue<string>("fullname");
 			}
             if (AQueryParam.Required && outValue.Equals("00000")) {

@@ -45,6 +45,13 @@ namespace CommonClient.Selector
             }
             return retQty;
         }
+        /// <summary>
+        /// 确认的数量（基本单位），即确认后的 PageParams["qty"]
+        /// </summary>
+        public double ResultParent
+        {
+            get { return this.PageParams.GetValue<double>("qty"); }
+        }
         internal void OnSelectedClick(object sender, EventArgs e)
         {
             // The result overwrites the incoming "qty", so the caller reads the total from the

@@ -31,7 +31,7 @@ namespace CommonClient.Selector
             base.Initialize();
             // Page parameters double as query parameters, so pfullname, cMode, bfullname and
             // bwbfullname are read from what the caller passed.
-            queryParams = PageParams;
+            queryParams = (Carpa.Collections.HashObject)PageParams;
             Form.lblCondition.Text =string.Format("存    货：{0}", queryParams.GetValue<string>("pfullname"))  ;
             // Mode S labels the second line as a workshop and mode W as a subcontractor; any other
             // mode leaves that label unchanged.

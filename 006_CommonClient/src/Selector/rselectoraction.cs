@@ -126,7 +126,7 @@ namespace CommonClient.Selector
             R.PageParams["typeId"] = typeId;
             // The new entry is placed under the parent currently shown in the selector, not under
             // the selected row.
-            R.PageParams["parId"] = Form.queryParams["parID"].ToString();
+            R.PageParams["parId"] = queryParams["parID"].ToString();
             R.PageParams["baseData"] = GetBaseInfo(typeId);
             R.PageParams["BaseMode"] = "R";
             R.PageParams["isAddChild"] = false;

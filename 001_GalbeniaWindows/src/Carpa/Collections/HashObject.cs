@@ -8,13 +8,21 @@ namespace Carpa.Collections
 	/// <summary>
 	/// 名称到值的映射，名称不区分大小写；取不到的名称返回 null
 	/// </summary>
-	public interface IHashObject : IDictionary<string, object>
+	/// <summary>
+	/// 只读的名称到值的映射（如选择器带回的行）
+	/// </summary>
+	public interface IReadOnlyHashObject
 	{
-		new object this[string name] { get; set; }
+		object this[string name] { get; }
 
 		T GetValue<T>(string name);
 
 		T GetValue<T>(string name, T defaultValue);
+	}
+
+	public interface IHashObject : IDictionary<string, object>, IReadOnlyHashObject
+	{
+		new object this[string name] { get; set; }
 
 		/// <summary>
 		/// 浅复制：新的映射，值不复制
@@ -32,8 +40,18 @@ namespace Carpa.Collections
 		void CopyTo(IHashObject target);
 	}
 
-	public interface IHashObjectList : IList<IHashObject>
+	/// <summary>
+	/// 行的列表；也是 System.Collections.IList（可作表格的数据源）
+	/// </summary>
+	public interface IHashObjectList : IList<IHashObject>, IList
 	{
+		new int Count { get; }
+
+		new IHashObject this[int index] { get; set; }
+
+		new void Clear();
+
+		new void RemoveAt(int index);
 	}
 
 	public class HashObject : Dictionary<string, object>, IHashObject
@@ -163,6 +181,14 @@ namespace Carpa.Collections
 		public static void SetValues(this IHashObject hash, string name, object value)
 		{
 			hash[name] = value;
+		}
+
+		/// <summary>
+		/// 深复制（同 Clone(true)）
+		/// </summary>
+		public static IHashObject CloneEntity(this IHashObject hash)
+		{
+			return hash.Clone(true);
 		}
 	}
 }

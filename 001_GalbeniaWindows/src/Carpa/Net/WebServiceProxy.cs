@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Net;
 using System.Text;
 using System.Windows;
@@ -43,6 +44,45 @@ namespace Carpa.Net
 		public WebServiceProxy(string path)
 		{
 			this.path = path;
+
+			EnableShowWaiting = true;
+		}
+
+		/// <summary>
+		/// 调用服务器时显示等待框（这里不显示，只记着）
+		/// </summary>
+		public bool EnableShowWaiting { get; set; }
+
+		/// <summary>
+		/// 等待框的文字；没有显示时为 null
+		/// </summary>
+		public string WaitingText { get; private set; }
+
+		/// <summary>
+		/// 显示等待框（owner 是盖住的窗体，为 null 时盖住整个页面），直到 HideWaiting
+		/// </summary>
+		public void ShowWaiting(object owner, string text)
+		{
+			WaitingText = text ?? string.Empty;
+		}
+
+		public void HideWaiting()
+		{
+			WaitingText = null;
+		}
+
+		private readonly List<WebClient> pendingClients = new List<WebClient>();
+
+		/// <summary>
+		/// 取消还没有返回的异步调用：它们的回调不再执行
+		/// </summary>
+		public void Abort()
+		{
+			WebClient[] clients;
+
+			lock (pendingClients) clients = pendingClients.ToArray();
+
+			foreach (WebClient client in clients) client.CancelAsync();
 		}
 
 		/// <summary>
@@ -137,9 +177,15 @@ namespace Carpa.Net
 		{
 			WebClient client = CreateClient();
 
+			lock (pendingClients) pendingClients.Add(client);
+
 			client.UploadStringCompleted += delegate(object sender, UploadStringCompletedEventArgs e)
 			{
+				lock (pendingClients) pendingClients.Remove(client);
+
 				client.Dispose();
+
+				if (e.Cancelled) return;
 
 				Deployment.Current.Dispatcher.BeginInvoke(delegate
 				{

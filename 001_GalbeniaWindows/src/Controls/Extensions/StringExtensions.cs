@@ -30,13 +30,5 @@ namespace Galbenia.Windows.Controls.Extensions
 		{
 			return string.IsNullOrEmpty(value);
 		}
-
-		/// <summary>
-		/// 日期文字（如 yyyy-MM-dd）转为日期；空或不是日期时为 DateTime.MinValue
-		/// </summary>
-		public static DateTime ToDateTime(this string value)
-		{
-			return Carpa.Common.DateUtils.StrToDate(value) ?? DateTime.MinValue;
-		}
 	}
 }

@@ -73,6 +73,16 @@ namespace ClientCommonLibrary.Bills.Common
 
 		public bool CheckBill = false;//审查时不做些操作
 
+		/// <summary>
+		/// 批量保存（不更新）之后打印单据：由 OnPrintReport 引发（事件不是公有字段，不随参数传给服务器）
+		/// </summary>
+		public event System.EventHandler PrintReport;
+
+		public void OnPrintReport()
+		{
+			if (PrintReport != null) PrintReport(this, System.EventArgs.Empty);
+		}
+
 		public TBillProcessParam()
 		{
 		}

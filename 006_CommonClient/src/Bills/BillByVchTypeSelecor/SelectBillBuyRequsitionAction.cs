@@ -4,6 +4,7 @@ using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using ArrayList = Carpa.Collections.ArrayList;

@@ -419,7 +419,7 @@ namespace CommonClient.Bills.BillSelector
             {
                 // The picked value is cut to at most 200 characters before being stored in the
                 // row.
-                value = value.CutMaxString(200);
+                value = CommonFunc.CutMaxString(value, 200);
                 data[column.DataField] = value;
                 grid.ModifyRowData(grid.SelectedRowIndex, data, true);
                 // Formulas are recalculated only when the form is a BillForm, so dependent columns

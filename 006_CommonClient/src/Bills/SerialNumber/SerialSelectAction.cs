@@ -1,5 +1,6 @@
 namespace CommonClient.Bills.SerialNumber
 {
+    using Galbenia.Windows.Common;
     using Galbenia.Windows.Controls;
     using Galbenia.Windows.Gaml;
     using ClientCommonLibrary.Bills.Common;

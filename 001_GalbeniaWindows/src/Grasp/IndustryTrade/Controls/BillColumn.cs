@@ -23,6 +23,17 @@ namespace Grasp.IndustryTrade.Controls
 	}
 
 	/// <summary>
+	/// 单据字段：每个值是该字段所在的列（TBillColumnNumField）
+	/// </summary>
+	public enum TBillColumnField
+	{
+		/// <summary>
+		/// 批号
+		/// </summary>
+		BtfBatch = TBillColumnNumField.blockno
+	}
+
+	/// <summary>
 	/// 公式信息: the formula of one grid column (CMXWGrid.FormulaColumnDic).
 	/// </summary>
 	public class TFormulaInfo

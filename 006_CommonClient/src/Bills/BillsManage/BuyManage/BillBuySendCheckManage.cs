@@ -6,6 +6,7 @@ using System.ServiceModel;
 using ClientCommonLibrary.Bills.Common;
 using Carpa.Collections;
 using ClientCommonLibrary.Common;
+using Galbenia.Windows.Controls.Extensions;
 
 using CommonServer.Bills.BillsManage.BuyManage.Proxy;
 using CommonServer.Bills.BillsManage.BuyManage;

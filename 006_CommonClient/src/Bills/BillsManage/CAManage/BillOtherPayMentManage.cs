@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
+using Galbenia.Windows.Controls.Extensions;
 using CommonClient.Bills.BillsXml.CAManage;
 using CommonServer.Bills.BillsManage.CAManage.Proxy;
 

@@ -16,7 +16,7 @@ namespace CommonClient.Bills.BillsManage.SaleManage
     public class BillCommissionPriceManage : BillBaseManage
     {
         /// <summary>
-        /// Loads a consignment price document. The service is cast to IBillMarkPriceManageService,
+        /// Loads a consignment price document.
         /// and FBillXml and Service must be set before DoLoad.
         /// </summary>
         public BillCommissionPriceManage(int AVchType, int AVchCode)
@@ -24,7 +24,7 @@ namespace CommonClient.Bills.BillsManage.SaleManage
         {
             FBillXml = new BillCommissionPriceXml(AVchType);
             //WCF 代理服务
-            Service = new BillCommissionPriceManageServiceProxy() as IBillMarkPriceManageService;
+            Service = new BillCommissionPriceManageServiceProxy();
             DoLoad();
         }
 

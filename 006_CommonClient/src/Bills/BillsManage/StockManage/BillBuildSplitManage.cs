@@ -24,7 +24,7 @@ namespace CommonClient.Bills.BillsManage.StockManage
         {
             FBillXml = new BillBuildSplitXml(AVchType);
             //WCF 代理服务
-            Service = new BillBuildSplitManageServiceProxy() as IBillBuildSplitManageService;
+            Service = new BillBuildSplitManageServiceProxy();
             DoLoad();
         }
 

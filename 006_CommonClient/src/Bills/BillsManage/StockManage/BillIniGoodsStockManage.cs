@@ -25,7 +25,7 @@ namespace CommonClient.Bills.BillsManage.StockManage
         {
             FBillXml = new BillIniGoodsStockXml(AVchType);
             //WCF 代理服务
-            Service = new BillIniGoodsStockManageServiceProxy() as IBillGSIniManageService;
+            Service = new BillIniGoodsStockManageServiceProxy();
             // Must stay the last step: DoLoad reaches the Load overrides, which call
             // Service.LoadBillData.
             DoLoad();

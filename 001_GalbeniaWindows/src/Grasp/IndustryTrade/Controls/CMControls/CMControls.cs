@@ -47,6 +47,16 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 
 	public class CMCheckBox : CheckBox
 	{
+		public CMCheckBox()
+		{
+			CanPrint = true;
+		}
+
+		/// <summary>
+		/// 打印单据时打印这个复选框
+		/// </summary>
+		public bool CanPrint { get; set; }
+
 		/// <summary>
 		/// 查询条件的编号与参数名（查询条件框按它们保存所填的值）
 		/// </summary>
@@ -65,19 +75,7 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 
 	public class CMXWExpressionNumberColumn : XWExpressionNumberColumn { }
 
-	/// <summary>
-	/// 按表达式得到文本的列
-	/// </summary>
-	public class CMXWExpressionTextColumn : TextColumn
-	{
-
-		public string Expression { get; set; }
-
-		/// <summary>
-		/// 表达式中只替换变量，不计算
-		/// </summary>
-		public bool ReplaceExpressionVariableOnly { get; set; }
-	}
+	public class CMXWExpressionTextColumn : XWExpressionTextColumn { }
 
 	/// <summary>
 	/// 单据自由项中的日期列
@@ -180,6 +178,19 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		{
 			if (IsModifyState && DelClick != null) DelClick(this, EventArgs.Empty);
 		}
+
+		/// <summary>
+		/// 显示边框（标出选中的图片）
+		/// </summary>
+		public void ShowBorder()
+		{
+			BorderThickness = new System.Windows.Thickness(1);
+		}
+
+		public void HideBorder()
+		{
+			BorderThickness = new System.Windows.Thickness(0);
+		}
 	}
 
 	public class CMCustomButton2 : CMToolButton { }
@@ -242,6 +253,16 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		public void RefreshText()
 		{
 			Render();
+		}
+
+		/// <summary>
+		/// 值的类型：String 时值是“yyyy-MM-dd”的文字
+		/// </summary>
+		public Galbenia.Windows.Controls.ValueType ValueType { get; set; }
+
+		protected override void OnValueChanged()
+		{
+			if (ValueType == Galbenia.Windows.Controls.ValueType.String && Value is DateTime) Value = ((DateTime)Value).ToString("yyyy-MM-dd");
 		}
 	}
 
@@ -357,6 +378,48 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		public IHashObject CMGetRowData(int rowIndex)
 		{
 			return GetRowData(rowIndex);
+		}
+
+		/// <summary>
+		/// 选中行中这个单据字段的值（字段所在的列由 CMVchNumbers 给出；没有这一列或没有选中行时为空）
+		/// </summary>
+		public string this[Grasp.IndustryTrade.Controls.TBillColumnField field]
+		{
+			get
+			{
+				Grasp.IndustryTrade.Controls.BillColumn column;
+
+				if (SelectedRowData == null || CMVchNumbers.TryGetValue((Grasp.IndustryTrade.Controls.TBillColumnNumField)field, out column) == false) return string.Empty;
+
+				return SelectedRowData.GetValue<string>(column.szDataBaseName) ?? string.Empty;
+			}
+		}
+
+		/// <summary>
+		/// 单元格正在编辑（没有绘制时不会进入编辑，总是 false，除非页面设了它）
+		/// </summary>
+		public bool EditingMode { get; set; }
+
+		/// <summary>
+		/// 行加入表格之前：页面（BeforeInitRow 的处理者）给行填初值；sender 是 row
+		/// </summary>
+		public event EventHandler<ObjectEventArgs> BeforeInitRow;
+
+		public void BeforeInitRowData(object row, object args)
+		{
+			if (BeforeInitRow != null) BeforeInitRow(row, new ObjectEventArgs(args));
+		}
+
+		/// <summary>
+		/// 把编辑好的一行（如从选择器带来的）加入表格：填在当前行之后第一个空行，没有空行时加在最后；返回行号
+		/// </summary>
+		public int AddOtherEditRow(IHashObject rowData)
+		{
+			int rowIndex = GetNextEmptyRow();
+
+			ModifyRowData(rowIndex, rowData);
+
+			return rowIndex;
 		}
 	}
 

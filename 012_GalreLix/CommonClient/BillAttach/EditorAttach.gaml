@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- CommonClient.BillAttach.EditorAttachForm / EditorAttachAction -->
+<Form>
+  <SelectorEdit Name="lbeFileName" />
+  <MemoEdit Name="lbeComment" />
+  <Button Name="btnOK" />
+  <CancelButton Name="btnCancel" />
+</Form>

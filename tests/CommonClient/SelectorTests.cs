@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Windows.Browser;
+using ClientCommonLibrary.Common;
+using CommonClient.Selector;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Framework;
+using Galbenia.Windows.Gaml;
+using Grasp.IndustryTrade.Controls.CMControls;
+using Tests.Client;
+using Xunit;
+
+namespace Tests.CommonClient
+{
+	/// <summary>
+	/// The stock selector as a bill's stock edit opens it: the view shipped with the web application,
+	/// the page opened on KSelectorService, then the filter box.
+	/// </summary>
+	[Collection("Client UI thread")]
+	public class SelectorTests
+	{
+		// The web application's folder, whose files (the views) the local server hands out.
+		private static string SiteRoot([CallerFilePath] string thisFile = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
+		}
+
+		// Filtering asks for the typed text at every level, without adding or going up; an empty
+		// filter goes back to the top level and brings the add button back.
+		[Fact]
+		public void StockSelectorFiltersByTheTypedText()
+		{
+			string site = SiteRoot();
+			string requests = string.Empty;
+
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + " " + body + "\n";
+				string file = Path.Combine(site, path.TrimStart('/'));
+				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				string text = path.EndsWith("KSelectorService.ajax/GetClientConfig") ? "{\"result\":\"1\"}"
+					: path.EndsWith("KSelectorService.ajax") ? "{\"result\":{\"queryParams\":{\"parID\":\"00001\",\"filterStr\":\"\",\"isFilter\":false},\"ShowTree\":false,\"CheckSelectedValidProc\":\"\"}}"
+					: null;
+				return text == null ? null : Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+
+				// What the client application registers at its start.
+				PageManager.RegisterPathMap("Common", typeof(KSelectorAction).Assembly);
+				XWSelectorManager.RegisterSelector("ktype", typeof(KTypeSelector));
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				XWSelectorEdit edit = new XWSelectorEdit();
+				edit.Selector = XWSelectorManager.CreateSelector("ktype");
+				edit.SelectorPageParams["SelectOption"] = new List<BaseSelectOption> { BaseSelectOption.CanAdd };
+				edit.RaiseButtonClick();
+
+				Form form = PageManager.ModalForms[PageManager.ModalForms.Count - 1];
+				Assert.IsType<KSelectorForm>(form);
+				SelectorEdit filter = form.FindControl<SelectorEdit>("edtFilter");
+				Button add = form.FindControl<Button>("btnAdd");
+				Assert.True(form.FindControl<CheckBox>("chkMatch").IsChecked);
+				Assert.True(add.IsVisible);
+
+				filter.Text = "A01";
+				filter.RaiseButtonClick();
+
+				Carpa.Collections.IHashObject query = form.FindControl<CMXWGrid>("grid").Pager.QueryParams;
+				Assert.Equal("A01", query.GetValue<string>("filterStr"));
+				Assert.True(query.GetValue<bool>("isFilter"));
+				Assert.Equal(1, query.GetValue<int>("IsMatch"));
+				Assert.Equal("00001", query.GetValue<string>("parID"));
+				Assert.False(add.IsVisible);
+				Assert.False(form.FindControl<Button>("btnPreLevel").IsEnabled);
+
+				filter.Text = " ";
+				filter.RaiseButtonClick();
+
+				Assert.Equal("00000", query.GetValue<string>("parID"));
+				Assert.False(query.GetValue<bool>("isFilter"));
+				Assert.True(add.IsVisible);
+
+				form.DoCancel();
+			}
+
+			// The selector's page opened on its service with the stock mode and the top level.
+			Assert.Contains("/CommonServer/CommonServer.Selector.KSelectorService.ajax {", requests);
+			Assert.Contains("\"modeType\":\"K\"", requests);
+			Assert.Contains("\"ParID\":\"00000\"", requests);
+		}
+	}
+}
