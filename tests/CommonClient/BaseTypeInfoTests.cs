@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Windows;
+using System.Windows.Browser;
+using Carpa.Collections;
+using ClientCommonLibrary.Common;
+using CommonClient.BaseTypeInfo;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Framework;
+using Galbenia.Windows.Gaml;
+using Grasp.IndustryTrade.Controls.CMControls;
+using Tests.Client;
+using Xunit;
+
+namespace Tests.CommonClient
+{
+	/// <summary>
+	/// The warehouse page as the stock menu opens it to add a warehouse: the view shipped with the
+	/// web application, the page opened on KtypeInfoService, then the OK button.
+	/// </summary>
+	[Collection("Client UI thread")]
+	public class BaseTypeInfoTests
+	{
+		private static string SiteRoot([CallerFilePath] string thisFile = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
+		}
+
+		// A new warehouse takes the next code under its parent; saving fills the short name and
+		// the pinyin code from the trimmed full name, then grants the rights on the new id.
+		[Fact]
+		public void NewWarehouseIsSavedWithItsShortNameAndPinyin()
+		{
+			string site = SiteRoot();
+			string requests = string.Empty;
+
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + " " + body + "\n";
+				string file = Path.Combine(site, path.TrimStart('/'));
+				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				string text = path.EndsWith("/GetNextUserCode") ? "{\"result\":\"003\"}"
+					: path.EndsWith("/Ktype") ? "{\"result\":{\"result\":0,\"@NewTypeID\":\"00003\"}}"
+					: path.EndsWith("KtypeInfoService.ajax") ? "{\"result\":{}}"
+					: "{\"result\":null}";
+				return Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("Common", typeof(KtypeInfoAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowModal("Common/BaseTypeInfo/KtypeInfo.gaml",
+					new HashObject(new[] { "cMode", "parId", "copyId" }, new object[] { OperationMode.Add, "00000", "00000" }));
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				Assert.Equal("003", ((TextEdit)form.FindControl("edtUserCode")).Text);
+
+				((TextEdit)form.FindControl("edtFullName")).Text = " 北京仓库 ";
+				((Button)form.FindControl("btnOK")).DoClick();
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				form.DoCancel();
+			}
+
+			Assert.Contains("/CommonServer/CommonServer.BaseTypeInfo.KtypeInfoService.ajax/Ktype {\"typeid\":\"00000\",\"parid\":\"00000\",\"usercode\":\"003\",\"fullName\":\" 北京仓库 \",\"name\":\"北京仓库\",\"namepy\":\"BJCK\",\"comment\":\"\",\"deleted\":false,\"isAdd\":true,\"bPosition\":false}", requests);
+			Assert.Contains("/CommonServer/CommonServer.BaseTypeInfo.SetRightGroupService.ajax/SetBaseRight {\"cMode\":\"K\",\"typeId\":\"00003\"}", requests);
+		}
+	}
+}
