@@ -65,7 +65,7 @@ namespace IndustryTradeClient
                                 if (rowIndex > -1)
                                 {
                                     rowData = grid.FindRowData(rowIndex);
-                                    if (!FindSameSerialNo(grid, rowData.GetValue<string>(grid.CMVchNumbers[(Int32)TBillColumnNumField.FilterSerialNo].szDataBaseName)
+                                    if (!FindSameSerialNo(grid, rowData.GetValue<string>(grid.CMVchNumbers[TBillColumnNumField.FilterSerialNo].szDataBaseName)
                                         , pType.FitlerSN))
                                     {
                                         // Snapshot taken before the quantity is raised, so
@@ -74,15 +74,15 @@ namespace IndustryTradeClient
                                         // example, a quantity going from 3 to 4 is reported as 4
                                         // with old value 3.
                                         IHashObject previousData = rowData.Clone();
-                                        rowData[grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName] = (double)rowData.GetValue<double>(grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName) + 1;
+                                        rowData[grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName] = (double)rowData.GetValue<double>(grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName) + 1;
                                         grid.ModifyRowData(rowIndex, rowData, true);
-                                        Column column = grid.FindColumn(grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName);
+                                        Column column = grid.FindColumn(grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName);
 
                                         double curValue = rowData.GetValue<double>(column.DataField);
                                         BillCalc.GridQtyColumnChange(column, 
                                         new ColumnChangeEventArgs(rowData, rowIndex, column, curValue, curValue - 1),
                                         rowIndex, true, previousData);
-                                        (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName, rowIndex, false);
+                                        (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName, rowIndex, false);
                                         AddOneSerialNo(rowData, pType.FitlerSN, pType.FitlerSNComment);
                                     }
                                     // Focus stays on the current column after a merged serial
@@ -104,15 +104,15 @@ namespace IndustryTradeClient
                                 {
                                     rowData = grid.FindRowData(rowIndex);
                                     IHashObject previousData = rowData.Clone();
-                                    rowData[FBills.BillMainFields[(Int32)TBillColumnNumField.Qty].szDataBaseName] = (double)rowData.GetValue<double>(FBills.BillMainFields[(Int32)TBillColumnNumField.Qty].szDataBaseName) + 1;
+                                    rowData[FBills.BillMainFields[TBillColumnNumField.Qty].szDataBaseName] = (double)rowData.GetValue<double>(FBills.BillMainFields[TBillColumnNumField.Qty].szDataBaseName) + 1;
                                     grid.ModifyRowData(rowIndex, rowData, true);
-                                    Column column = grid.FindColumn(FBills.BillMainFields[(Int32)TBillColumnNumField.Qty].szDataBaseName);
+                                    Column column = grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.Qty].szDataBaseName);
 
                                     double curValue = rowData.GetValue<double>(column.DataField);
                                     BillCalc.GridQtyColumnChange(column,
                                     new ColumnChangeEventArgs(rowData, rowIndex, column, curValue, curValue - 1),
                                     rowIndex, true, previousData);
-                                    (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName, rowIndex, false);
+                                    (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName, rowIndex, false);
                                     needFocusNextColumn = false;
                                     continue;
                                 }
@@ -264,14 +264,14 @@ namespace IndustryTradeClient
                             // picker.
                             if (pType.IsFitlerSN)
                             {
-                                data[FBills.BillMainFields[(Int32)TBillColumnNumField.Qty].szDataBaseName] = 1;
+                                data[FBills.BillMainFields[TBillColumnNumField.Qty].szDataBaseName] = 1;
                                 AddOneSerialNo(data, pType.FitlerSN, pType.FitlerSNComment);
                             }
                             else
                                 if (pType.isScan && pType.CostMode != 3) //成本法
-                                    data[FBills.BillMainFields[(Int32)TBillColumnNumField.Qty].szDataBaseName] = 1;
+                                    data[FBills.BillMainFields[TBillColumnNumField.Qty].szDataBaseName] = 1;
                                 else
-                                    data[FBills.BillMainFields[(Int32)TBillColumnNumField.Qty].szDataBaseName] = pType.InputQty;
+                                    data[FBills.BillMainFields[TBillColumnNumField.Qty].szDataBaseName] = pType.InputQty;
                             // Built after warehouse, custom fields, batch and date are in data,
                             // because it reads them from there. It must stay below those
                             // assignments.
@@ -304,16 +304,16 @@ namespace IndustryTradeClient
                             // InputQty of 5 is handled as 0 → 5.
                             IHashObject previousData1 = data.Clone();
 
-                            Column qtyColumn = grid.FindColumn(FBills.BillMainFields[(Int32)TBillColumnNumField.Qty].szDataBaseName);
+                            Column qtyColumn = grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.Qty].szDataBaseName);
                             int theRow = rowIndexTmp;
                             if (theRow == 0)
                                 theRow = grid.SelectedRowIndex;
                             BillCalc.GridQtyColumnChange(
                             qtyColumn,new ColumnChangeEventArgs(data, theRow, qtyColumn, data.GetValue<double>(qtyColumn.DataField), 0),
                             theRow, true, previousData1);
-                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName, theRow, false);
+                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName, theRow, false);
 
-                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName, theRow, true);
+                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName, theRow, true);
                             // With system condition 151 for serial scans or 129 for barcode scans,
                             // focus moves to the next empty row after the loop instead of the next
                             // column.
@@ -369,16 +369,16 @@ namespace IndustryTradeClient
                             // quantity as it was. The formula recalculation further down is
                             // skipped in that case too.
                             if(Math.Abs((records[0] as Ptype).Qty) > 0.00001)
-                                 rowData[FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName] = (records[0] as Ptype).Qty;
+                                 rowData[FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName] = (records[0] as Ptype).Qty;
                             grid.ModifySelectedRowData(rowData);
 
-                            Column column = grid.FindColumn(FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName);
+                            Column column = grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName);
                             BillCalc.GridBaseQtyColumnChange(
                                 column, new ColumnChangeEventArgs(rowData, grid.SelectedRowIndex, column, rowData.GetValue<double>(column.DataField), 0),
                                 -1, true, previousData);
 
                             if (Math.Abs((records[0] as Ptype).Qty) > 0.00001)
-                                (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName, grid.SelectedRowIndex, false);
+                                (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName, grid.SelectedRowIndex, false);
 
                             Column nextEditColumn = FindNextEditColumn(grid, grid.FocusedColumn.DataField);
                             if (nextEditColumn != null)
@@ -391,16 +391,16 @@ namespace IndustryTradeClient
                             // user-defined fields. Each picked position is looked up by this key
                             // plus the position itself.
                             TBillPositionInfo catchRowInfo = new TBillPositionInfo();
-                            catchRowInfo.PtypeId = rowData.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.PtypeID].szDataBaseName, "");
-                            catchRowInfo.KtypeId = rowData.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.KtypeID].szDataBaseName, "");
+                            catchRowInfo.PtypeId = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.PtypeID].szDataBaseName, "");
+                            catchRowInfo.KtypeId = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.KtypeID].szDataBaseName, "");
                             if(string.IsNullOrEmpty(catchRowInfo.KtypeId))
                                 catchRowInfo.KtypeId = form.edtKType.Value.ToString();
-                            catchRowInfo.BlockNo = rowData.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.BlockNo].szDataBaseName, "");
-                            catchRowInfo.ProDate = rowData.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.ProDate].szDataBaseName, "");
-                            catchRowInfo.UserDefined01 = rowData.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.UserDefined01].szDataBaseName, "");
-                            catchRowInfo.UserDefined02 = rowData.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.UserDefined02].szDataBaseName, "");
-                            catchRowInfo.UserDefined03 = rowData.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.UserDefined03].szDataBaseName, "");
-                            catchRowInfo.UserDefined04 = rowData.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.UserDefined04].szDataBaseName, "");
+                            catchRowInfo.BlockNo = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.BlockNo].szDataBaseName, "");
+                            catchRowInfo.ProDate = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.ProDate].szDataBaseName, "");
+                            catchRowInfo.UserDefined01 = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.UserDefined01].szDataBaseName, "");
+                            catchRowInfo.UserDefined02 = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.UserDefined02].szDataBaseName, "");
+                            catchRowInfo.UserDefined03 = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.UserDefined03].szDataBaseName, "");
+                            catchRowInfo.UserDefined04 = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.UserDefined04].szDataBaseName, "");
 
                             for (int i = 0; i < records.Count; i++)
                             {
@@ -418,17 +418,17 @@ namespace IndustryTradeClient
                                     if (rowDataTmp == null)
                                         continue;
 
-                                    string ptypeid = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.PtypeID].szDataBaseName, "");
-                                    string ktypeid = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.KtypeID].szDataBaseName, "");
+                                    string ptypeid = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.PtypeID].szDataBaseName, "");
+                                    string ktypeid = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.KtypeID].szDataBaseName, "");
                                     if (string.IsNullOrEmpty(ktypeid))
                                         ktypeid = form.edtKType.Value.ToString();
-                                    string blockno = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.BlockNo].szDataBaseName, "");
-                                    string prodate = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.ProDate].szDataBaseName, "");
-                                    string userDefined01 = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.UserDefined01].szDataBaseName, "");
-                                    string userDefined02 = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.UserDefined02].szDataBaseName, "");
-                                    string userDefined03 = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.UserDefined03].szDataBaseName, "");
-                                    string userDefined04 = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.UserDefined04].szDataBaseName, "");
-                                    string positiongTmp = rowDataTmp.GetValue<string>(FBills.BillMainFields[(Int32)TBillColumnNumField.Position].szDataBaseName, "");
+                                    string blockno = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.BlockNo].szDataBaseName, "");
+                                    string prodate = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.ProDate].szDataBaseName, "");
+                                    string userDefined01 = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.UserDefined01].szDataBaseName, "");
+                                    string userDefined02 = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.UserDefined02].szDataBaseName, "");
+                                    string userDefined03 = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.UserDefined03].szDataBaseName, "");
+                                    string userDefined04 = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.UserDefined04].szDataBaseName, "");
+                                    string positiongTmp = rowDataTmp.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.Position].szDataBaseName, "");
 
                                     if (catchRowInfo.PtypeId.Equals(ptypeid) &&
                                         catchRowInfo.KtypeId.Equals(ktypeid) &&
@@ -442,16 +442,16 @@ namespace IndustryTradeClient
                                     {
                                         IHashObject previousData = rowDataTmp.Clone();
                                         if(Math.Abs((records[i] as Ptype).Qty) > 0.00001)
-                                            rowDataTmp[FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName] = (records[i] as Ptype).Qty;
+                                            rowDataTmp[FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName] = (records[i] as Ptype).Qty;
                                         grid.ModifyRowData(j, rowDataTmp, true);
 
-                                        Column column = grid.FindColumn(FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName);
+                                        Column column = grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName);
                                         BillCalc.GridBaseQtyColumnChange(
                                         column, new ColumnChangeEventArgs(rowDataTmp, j, column, rowDataTmp.GetValue<double>(column.DataField), 0),
                                         j, true, previousData);
 
                                         if (Math.Abs((records[i] as Ptype).Qty) > 0.00001)
-                                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName, j, false);
+                                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName, j, false);
 
                                         hasPosition = true;
                                         // If the original row already carries this position, it
@@ -473,22 +473,22 @@ namespace IndustryTradeClient
                                         IHashObject yuanQuData = grid.GetRowData(originRow);
                                         yuanQuData["psusercode"] = records[i].UserCode;
                                         yuanQuData["psfullname"] = records[i].FullName;
-                                        yuanQuData[FBills.BillMainFields[(Int32)TBillColumnNumField.Position].szDataBaseName] = records[i].TypeId;
+                                        yuanQuData[FBills.BillMainFields[TBillColumnNumField.Position].szDataBaseName] = records[i].TypeId;
                                         // As in the single case, the snapshot holds the new
                                         // position and the old base quantity.
                                         IHashObject previousData = yuanQuData.Clone();
 
                                         if (Math.Abs((records[i] as Ptype).Qty) > 0.00001)
-                                            yuanQuData[FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName] = (records[i] as Ptype).Qty;
+                                            yuanQuData[FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName] = (records[i] as Ptype).Qty;
                                         grid.ModifyRowData(originRow, yuanQuData, true);
 
-                                        Column column = grid.FindColumn(FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName);
+                                        Column column = grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName);
                                         BillCalc.GridBaseQtyColumnChange(
                                         column, new ColumnChangeEventArgs(yuanQuData, originRow, column, yuanQuData.GetValue<double>(column.DataField), 0),
                                         originRow, true, previousData);
 
                                         if (Math.Abs((records[i] as Ptype).Qty) > 0.00001)
-                                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName, originRow, false);
+                                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName, originRow, false);
                                         isFirst = true;
                                     }
                                     else
@@ -498,25 +498,25 @@ namespace IndustryTradeClient
                                         // The clone copies the original row's serialguid, so the
                                         // inserted row needs a new one.
                                         newRowData["serialguid"] = Guid.NewGuid().ToString();
-                                        newRowData[FBills.BillMainFields[(Int32)TBillColumnNumField.Position].szDataBaseName] = records[i].TypeId;
+                                        newRowData[FBills.BillMainFields[TBillColumnNumField.Position].szDataBaseName] = records[i].TypeId;
                                         // Unlike a reused row, an inserted row gets base quantity
                                         // 0 when the picked quantity is near zero.
                                         if (Math.Abs((records[i] as Ptype).Qty) > 0.00001)
-                                            newRowData[FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName] = (records[i] as Ptype).Qty;
+                                            newRowData[FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName] = (records[i] as Ptype).Qty;
                                         else
-                                            newRowData[FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName] = 0;
+                                            newRowData[FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName] = 0;
                                         //强制插入
                                         grid.InsertForceRowData(insertRow, newRowData);
 
                                         IHashObject previousData = newRowData.Clone();
-                                        Column column = grid.FindColumn(FBills.BillMainFields[(Int32)TBillColumnNumField.BaseQty].szDataBaseName);
+                                        Column column = grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.BaseQty].szDataBaseName);
                                         
                                         // The inserted row is addressed as insertRow + 1.
                                         BillCalc.GridBaseQtyColumnChange(
                                         column, new ColumnChangeEventArgs(newRowData, insertRow + 1, column, newRowData.GetValue<double>(column.DataField), 0),
                                         insertRow + 1, true, previousData);
                                         if (Math.Abs((records[i] as Ptype).Qty) > 0.00001)
-                                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[(Int32)TBillColumnNumField.Qty].szDataBaseName, insertRow + 1, false);
+                                            (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.Qty].szDataBaseName, insertRow + 1, false);
 
                                         // Advancing insertRow keeps picked order. With the
                                         // original at row 4, the first inserted row is calculated

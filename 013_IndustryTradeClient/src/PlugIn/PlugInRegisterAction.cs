@@ -19,6 +19,11 @@ using MessageBox = Galbenia.Windows.Common.MessageBox;
 
 namespace IndustryTradeClient.PlugIn
 {
+    /// <summary>
+    /// 插件客户验证结束后的回调：success 为验证是否通过
+    /// </summary>
+    public delegate void AfterCheckPlugInKeyNo(bool success);
+
     public class PlugInRegisterAction : PageAction<PlugInRegisterForm, PlugInRegisterServiceProxy>
     {
         public override void Initialize()

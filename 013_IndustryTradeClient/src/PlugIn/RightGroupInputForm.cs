@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Galbenia.Windows.Controls;
 using Galbenia.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
-using CarpaEntities = Galbenia.Windows.Controls.Entities;
 
 namespace IndustryTradeClient.PlugIn
 {

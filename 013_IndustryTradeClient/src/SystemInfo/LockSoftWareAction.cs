@@ -11,6 +11,7 @@ using Carpa.Net;
 using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls;
+using App = System.Windows.Application;
 
 namespace IndustryTradeClient.SystemInfo
 {

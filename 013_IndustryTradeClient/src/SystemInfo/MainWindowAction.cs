@@ -176,6 +176,21 @@ namespace IndustryTradeClient.SystemInfo
        }
 
         /// <summary>
+        /// 按浏览器窗口大小摆放上导航按钮区，子功能区占去上导航、下导航及（显示时）报表导航之外的高度；
+        /// 启动时 defaultHeight 另留出 20
+        /// </summary>
+        private void SetContorlMargin()
+        {
+            double width = Application.Current.Host.Content.ActualWidth;
+            double height = Application.Current.Host.Content.ActualHeight;
+            topMove.Move(width, ((FrameworkElement)Form.topImage1).Height);
+            double childHeight = height - ((FrameworkElement)Form.topImage1).Height - ((FrameworkElement)Form.bottomBlock).ActualHeight - defaultHeight;
+            if (IsShowRepVBlock)
+                childHeight -= ((FrameworkElement)Form.repVBlock).ActualHeight;
+            ((FrameworkElement)Form.childPanel).Height = Zero(childHeight);
+        }
+
+        /// <summary>
         /// Walks up the visual tree and returns the nearest MDIPanel ancestor, or null when none is
         /// found.
         /// </summary>

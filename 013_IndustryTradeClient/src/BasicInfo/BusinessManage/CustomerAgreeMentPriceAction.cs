@@ -458,7 +458,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         {
             // The form parameters are stored as the head data source before the master data is
             // loaded for printing.
-            IndustryTradeServer.Helpers.ProcessMessage.SetMessage("HeadDataSource", base.Form.Params);
+            IndustryTradeServer.Helpers.ProcessMessage.SetMessage("HeadDataSource", base.Form.PageParams);
             PrintCommon.LoadPrintMasterData(ref e);
             if (e.Sender.IsUsingCarpaReport)
                 PrintCommon.LoadCarpaPrintDetailData(ref e);

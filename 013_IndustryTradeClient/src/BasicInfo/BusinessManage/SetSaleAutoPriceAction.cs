@@ -440,7 +440,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
                 j++;
             }
 
-            Service.SetFormula(obj, result =>
+            Service.SetFormula(obj, () =>
             {
                 fsModify = "";
                 // fsModify gets one digit per formula name in FSysPriceSubNames order: 1 if

@@ -471,4 +471,29 @@ namespace IndustryTradeClient.BasicInfo.Report
         #endregion
     }
 
+    /// <summary>
+    /// How a new account stands to the selected row: on its level (Same) or under it (Next); None when editing or viewing.
+    /// </summary>
+    public enum AddMode
+    {
+        None,
+        Same,
+        Next
+    }
+
+    /// <summary>
+    /// Row colours of the account list: a category, a sealed account, an account with assist accounting,
+    /// a foreign currency or a quantity unit, and a plain account. The first commit gives no values; these
+    /// are the light tones the other lists use.
+    /// </summary>
+    internal static class Atype
+    {
+        public static string CategoryColor() { return "#F1F7F8"; }
+
+        public static string PinkCololr() { return "#FFE4E1"; }
+
+        public static string AssiantColor() { return "#FFFDD9"; }
+
+        public static string NormalColor() { return "#FFFFFF"; }
+    }
 }

@@ -293,7 +293,7 @@ namespace IndustryTradeClient.BasicInfo.Report
             }
             else
             {
-                ShowList(Form.grid);
+                ShowList(Form.grid, 0);
                 ListViewLostChange(ViewMode.Grid);
             }
         }
@@ -310,7 +310,7 @@ namespace IndustryTradeClient.BasicInfo.Report
             }
             else
             {
-                ShowList(Form.grid);
+                ShowList(Form.grid, 0);
                 ListViewLostChange(ViewMode.Grid);
             }
         }

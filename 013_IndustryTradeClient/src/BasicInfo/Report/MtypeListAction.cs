@@ -10,14 +10,12 @@ using Carpa.Net;
 
 using CommonClient.Report;
 using CommonClient.BaseTypeInfo;
-using ProjectInfo = CommonClient.BaseTypeInfo.ProjectInfoAction;
 
 using ClientCommonLibrary;
 using ClientCommonLibrary.Common;
 using IndustryTradeClient.BasicInfo.Report;
 using IndustryTradeServer;
 using Grasp.IndustryTrade.Controls;
-using AddProject = CommonClient.BaseTypeInfo.ProjectInfoAction; 
 
 namespace IndustryTradeClient.BasicInfo.Report
 {

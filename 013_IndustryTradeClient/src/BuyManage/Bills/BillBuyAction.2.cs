@@ -43,38 +43,38 @@ namespace IndustryTradeClient.BuyManage.Bills
             itemMenu.Text = "存货";
             itemMenu.Tag = TBillPopupItem.PType;
             itemMenu.BeginGroup = true;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoPtypeMenuClick);
+            itemMenu.Click += new EventHandler(DoPtypeMenuClick);
             e.PopupMenu.Items.Add(itemMenu);
             //存货图片
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "存货图片";
             itemMenu.Tag = TBillPopupItem.PTypePicture;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoPtypePictureMenuClick);
+            itemMenu.Click += new EventHandler(DoPtypePictureMenuClick);
             e.PopupMenu.Items.Add(itemMenu);
             //序列号
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "序列号";
             itemMenu.Tag = TBillPopupItem.SerialNo;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DobtnSerialNoClick);
+            itemMenu.Click += new EventHandler(DobtnSerialNoClick);
             e.PopupMenu.Items.Add(itemMenu);
             //前插一行
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "前插一行";
             itemMenu.Tag = TBillPopupItem.InsertRowUp;
             itemMenu.BeginGroup = true;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoAddOneRowUp);
+            itemMenu.Click += new EventHandler(DoAddOneRowUp);
             e.PopupMenu.Items.Add(itemMenu);
             //后插一行
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "后插一行";
             itemMenu.Tag = TBillPopupItem.InsertRowDown;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoAddOneRowDown);
+            itemMenu.Click += new EventHandler(DoAddOneRowDown);
             e.PopupMenu.Items.Add(itemMenu);
             //删除一行
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "删除一行";
             itemMenu.Tag = TBillPopupItem.DeleteRow;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoDeleteOneRow);
+            itemMenu.Click += new EventHandler(DoDeleteOneRow);
             e.PopupMenu.Items.Add(itemMenu);
 
             //拆分成两行
@@ -82,39 +82,39 @@ namespace IndustryTradeClient.BuyManage.Bills
             itemMenu.Text = "拆分成两行";
             itemMenu.BeginGroup = true;
             itemMenu.Tag = TBillPopupItem.DivideQtyTwoRow;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoSplitTwoRow);
+            itemMenu.Click += new EventHandler(DoSplitTwoRow);
             e.PopupMenu.Items.Add(itemMenu);
             //拆分成多行
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "拆分成多行";
             itemMenu.Tag = TBillPopupItem.DivideQtyRows;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoSplitRow);
+            itemMenu.Click += new EventHandler(DoSplitRow);
             e.PopupMenu.Items.Add(itemMenu);
             //整列填充
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "整列填充";
             itemMenu.Tag = TBillPopupItem.FillAllRow;
             itemMenu.BeginGroup = true;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoFillAllRow);
+            itemMenu.Click += new EventHandler(DoFillAllRow);
             e.PopupMenu.Items.Add(itemMenu);
             //空白填充
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "空白填充";
             itemMenu.Tag = TBillPopupItem.FillEmptyRow;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoFillEmptyRow);
+            itemMenu.Click += new EventHandler(DoFillEmptyRow);
             e.PopupMenu.Items.Add(itemMenu);
             //整列清空
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "整列清空";
             itemMenu.Tag = TBillPopupItem.ClearColumn;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoClearAllRow);
+            itemMenu.Click += new EventHandler(DoClearAllRow);
             e.PopupMenu.Items.Add(itemMenu);
             //当前库存
             itemMenu = new Galbenia.Windows.Controls.MenuItem();
             itemMenu.Text = "当前库存";
             itemMenu.BeginGroup = true;
             itemMenu.Tag = TBillPopupItem.CurrentStock;
-            itemMenu.Click += new EventHandler<RoutedEventArgs>(DoCurrGoodsStockMenuClick);
+            itemMenu.Click += new EventHandler(DoCurrGoodsStockMenuClick);
             e.PopupMenu.Items.Add(itemMenu);
         }
 

@@ -9,6 +9,7 @@ using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using CommonClient.Bills;

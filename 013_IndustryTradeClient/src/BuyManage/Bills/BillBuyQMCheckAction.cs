@@ -665,12 +665,12 @@ namespace IndustryTradeClient.BuyManage.Bills
                 #region 辅助单位抽检数量
                 if (fieldName.Equals(FBills.BillMainFields[TBillColumnNumField.bcnFzQty].szDataBaseName))
                 {
-                    if (!BillFunction.CheckQtyFuZhu1CanModify((XWGrid)Form.MainGrid, data))
+                    if (!BillFunction.CheckQtyFuZhu1CanModify(Form.MainGrid, data))
                         return false;
                 }
                 if (fieldName.Equals(FBills.BillMainFields[TBillColumnNumField.bcnFzQty2].szDataBaseName))
                 {
-                    if (!BillFunction.CheckQtyFuZhu2CanModify((XWGrid)Form.MainGrid, data))
+                    if (!BillFunction.CheckQtyFuZhu2CanModify(Form.MainGrid, data))
                         return false;
                 }
                 #endregion
@@ -961,7 +961,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             ,string ktypeid, string blockno, string prodate, string custom1, string custom2
             , string custom3,string custom4)
         {
-            Carpa.Collections.ArrayList retdata = (Carpa.Collections.ArrayList)Form.OtherGrid.SaveData();
+            Carpa.Collections.ArrayList retdata = new Carpa.Collections.ArrayList(Form.OtherGrid.SaveData());
             int rowNo = 0;
             foreach (HashObject hashObject in retdata)
             {

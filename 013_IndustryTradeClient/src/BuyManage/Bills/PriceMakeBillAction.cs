@@ -1229,7 +1229,7 @@ namespace IndustryTradeClient.BuyManage.Bills
         /// <param name="rowData"></param>
         public void ModifySelRowDataAndAppendRow(Object rowData)
         {
-            Form.mainGrid.ModifySelRowDataAndAppendRow(rowData);
+            Form.mainGrid.ModifySelRowDataAndAppendRow(rowData as IHashObject);
             // Selecting and then deselecting the current row leaves it without the multi-select
             // tick.
             this.Form.mainGrid.SetRowSelected(this.Form.mainGrid.SelectedRowIndex, true);

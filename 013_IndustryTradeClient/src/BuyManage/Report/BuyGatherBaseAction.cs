@@ -283,6 +283,23 @@ namespace IndustryTradeClient.BuyManage.Report
         }
         #endregion
 
+        #region 转到本模块的其他汇总表
+        /// <summary>
+        /// 有功能 functionNo 的权限时，以选中行为条件打开汇总表 url（cMode 为 cmode），没有时提示 message
+        /// </summary>
+        private void GoToGather(int functionNo, string message, string url, string cmode)
+        {
+            IHashObject parm = CallPage(true);
+            parm["cMode"] = cmode;
+            Service.HasLimit(functionNo, (s) =>
+            {
+                UIUtils.CheckError(!s.GetValue<bool>("hasLimit"), message);
+                parm["powerdetail"] = s.GetValue<string>("detailLimit", "");
+                PageManager.ShowPage(url, parm);
+            });
+        }
+        #endregion
+
 
 
 

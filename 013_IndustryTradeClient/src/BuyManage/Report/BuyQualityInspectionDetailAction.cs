@@ -1,5 +1,6 @@
 using System;
 using Galbenia.Windows.Controls;
+using Galbenia.Windows.Gaml;
 using System.ComponentModel;
 using System.Windows;
 using Galbenia.Windows.Common;

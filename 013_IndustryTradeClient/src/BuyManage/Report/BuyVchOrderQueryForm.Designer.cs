@@ -4,7 +4,7 @@ namespace IndustryTradeClient.BuyManage.Report {
     using Grasp.IndustryTrade.Controls.CMControls;
     
     
-    public partial class BuyVchOrderQueryForm : Galbenia.Windows.Controls.Form {
+    public partial class BuyVchOrderQueryForm {
         
         internal Galbenia.Windows.Controls.HiddenField queryParams;
         

@@ -290,7 +290,7 @@ namespace IndustryTradeClient.BuyManage.Report
 
             string ls_xml = xml.ToString();
 
-             Service.StopOrRestoreOrder(ls_xml, aMode,delegate(HashObject result)
+             Service.StopOrRestoreOrder(ls_xml, aMode,delegate(IHashObject result)
                 {
                     foreach (HashObject f in result.GetValue<IList>("DataTable"))
                     {

@@ -10,7 +10,6 @@ using Carpa.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
-using Galbenia.Web;
 
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.BuyManage.Report;

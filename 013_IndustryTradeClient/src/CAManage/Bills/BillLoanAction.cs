@@ -31,7 +31,7 @@ namespace IndustryTradeClient.CAManage.Bills
         {
             // The voucher type must be set before base.Initialize, because the base setup, the
             // selector parameters and the title lookup below all read FBills.vchtype.
-            FBills.vchtype = (int)(Int32)VchTypeCode.ctLoan;     //单据类型
+            FBills.vchtype = BillBasicConfig.Loan_Vchtype;     //单据类型
 
             base.Initialize();
 
@@ -410,7 +410,7 @@ namespace IndustryTradeClient.CAManage.Bills
         {
             // The voucher type is set again before base.DoFormLoading, so the loading path has the
             // loan type even if it runs before Initialize.
-            FBills.vchtype = (int)(Int32)VchTypeCode.ctLoan;     //单据类型
+            FBills.vchtype = BillBasicConfig.Loan_Vchtype;     //单据类型
             menuViewNextBill = Form.meViewNextBill;
             base.DoFormLoading(sender, e);
         }

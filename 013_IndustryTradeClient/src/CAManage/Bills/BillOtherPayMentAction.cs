@@ -13,6 +13,7 @@ using CommonClient.Bills;
 using CommonClient.Bills.BillsXml;
 using CommonClient.Bills.BillsXml.CAManage;
 using ClientCommonLibrary.Bills;
+using BillsCalc = ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;

@@ -31,6 +31,10 @@ namespace IndustryTradeClient.CAManage.Bills
     /// </summary>
     public class BillPayMentAction : BillParentAction<BillPayMentForm, BillPayMentServiceProxy>, ColumnSelectorPageParams, BillFillFuncs
     {
+        // 付款单的账户表格和结算表格（基类的 billMainGrid/billOtherGrid）
+        private CMXWGrid MainGrid { get { return billMainGrid; } }
+        private CMXWGrid OtherGrid { get { return billOtherGrid; } }
+
         private bool reSettled = false;
 
         #region OldCode

@@ -9,7 +9,6 @@ using Carpa.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
-using Galbenia.Web;
 
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.CAManage.IniData;

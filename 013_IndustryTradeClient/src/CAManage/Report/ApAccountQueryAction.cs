@@ -2,6 +2,7 @@ using System;
 using System.Windows.Controls;
 using CommonClient.Bills;
 using Carpa.Collections;
+using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient.Common;

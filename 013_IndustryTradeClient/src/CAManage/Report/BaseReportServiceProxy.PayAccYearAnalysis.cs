@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Controls;
+using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
 using Grasp.IndustryTrade.Controls;
 using CommonClient;

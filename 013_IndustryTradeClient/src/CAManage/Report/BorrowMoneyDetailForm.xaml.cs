@@ -6,9 +6,7 @@ using Galbenia.Windows.Controls;
 namespace IndustryTradeClient.CAManage.Report
 {
 	/// <summary>
-	/// Binds the staff loan detail form's controls. The handlers are cast to two action types,
-	/// BorrowMoneyBillListAction and BorrowMoneyDetailAction. Both casts succeed only if the form's
-	/// action is or derives from both types.
+	/// Binds the staff loan detail form's controls to BorrowMoneyDetailAction.
 	/// </summary>
 	public class BorrowMoneyDetailForm : Galbenia.Windows.Controls.Form
 	{   
@@ -40,23 +38,21 @@ namespace IndustryTradeClient.CAManage.Report
             lblCondition = base.GetControl<Galbenia.Windows.Controls.Label>("lblCondition");
             GridOperation = base.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMGridOperationTools>("GridOperation");
             grid = base.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
-            // These handlers use the list-action cast. Delete, show-pro, filter, selection, data
-            // context and sort use the detail-action cast.
-            btnQueryCond.Click += new System.EventHandler((this.Action as BorrowMoneyBillListAction).BtnQueryConditonClick);
-            btnRefresh.Click += new System.EventHandler((this.Action as BorrowMoneyBillListAction).BtnRefreshClick);
-            btnListView.Click += new System.EventHandler((this.Action as BorrowMoneyBillListAction).BtnListviewClick);
-            btnDelete.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).DoDelete);
-            btnHelp.Click += new System.EventHandler((this.Action as BorrowMoneyBillListAction).HClick);
+            btnQueryCond.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnQueryConditonClick);
+            btnRefresh.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnRefreshClick);
+            btnListView.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnListviewClick);
+            btnDelete.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnDeleteChick);
+            btnHelp.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).HClick);
             // Checked and UnChecked share DoShowProClick, so the handler must read the checkbox's
             // current state to know which way it turned.
-            ShowPro.Checked += new System.EventHandler((this.Action as BorrowMoneyDetailAction).DoShowProClick);
-            ShowPro.UnChecked += new System.EventHandler((this.Action as BorrowMoneyDetailAction).DoShowProClick);
+            ShowPro.Checked += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnShowPro);
+            ShowPro.UnChecked += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnShowPro);
             GridOperation.GridFilterClick += new System.EventHandler((this.Action as BorrowMoneyDetailAction).DoFilterClick);
-            GridOperation.GridLocateClick += new System.EventHandler((this.Action as BorrowMoneyBillListAction).DoLocateClick);
-            GridOperation.GridRefreshClick += new System.EventHandler((this.Action as BorrowMoneyBillListAction).DoGridRefresh);
+            GridOperation.GridLocateClick += new System.EventHandler((this.Action as BorrowMoneyDetailAction).DoLocateClick);
+            GridOperation.GridRefreshClick += new System.EventHandler((this.Action as BorrowMoneyDetailAction).DoGridRefresh);
             grid.SelectionChanged += new System.EventHandler((this.Action as BorrowMoneyDetailAction).OnGridSelectionChanged);
-            grid.RowDoubleClick += new System.EventHandler((this.Action as BorrowMoneyBillListAction).OnRowDblClick);
-            grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as BorrowMoneyBillListAction).DoGetRowNo);
+            grid.RowDoubleClick += new System.EventHandler((this.Action as BorrowMoneyDetailAction).OnRowDblClick);
+            grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as BorrowMoneyDetailAction).DoGetRowNo);
             // QueryDataContext and SortChanged use delegate types of their own rather than
             // EventHandler.
             grid.QueryDataContext += new Galbenia.Windows.Controls.DataGrid.QueryDataContextEventHandler((this.Action as BorrowMoneyDetailAction).OnQueryDataContext);

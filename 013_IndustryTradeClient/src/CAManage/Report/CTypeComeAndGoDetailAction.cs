@@ -4,6 +4,7 @@ using Carpa.Collections;
 using Carpa.Net;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
+using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using CommonClient;
 using IndustryTradeServer.CAManage.Report.Proxy;

@@ -5,24 +5,24 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 {
     public class AtypePrintForm : Form
     {
-        VPanel checkListBox1;
-        Label atypeNameLabel;
-        Button atypeSelect;
-        Label printNextLabel;
-        Label printBeforeLabel;
-        Label everyPageRowLabel;
-        Label hasPrintPageLabel;
-        Label printNextTotalLabel;
-        Label printBeforeTotalLabel;
-        Label printPageCountLabel;
-        NumberEdit nBeging;
-        NumberEdit nEnd;
-        XWPrintButton btnPrint;
+        internal VPanel checkListBox1;
+        internal Label atypeNameLabel;
+        internal Button atypeSelect;
+        internal Label printNextLabel;
+        internal Label printBeforeLabel;
+        internal Label everyPageRowLabel;
+        internal Label hasPrintPageLabel;
+        internal Label printNextTotalLabel;
+        internal Label printBeforeTotalLabel;
+        internal Label printPageCountLabel;
+        internal NumberEdit nBeging;
+        internal NumberEdit nEnd;
+        internal XWPrintButton btnPrint;
         CMReportAction printAction;
-        Button bReady;
-        Button bConfig;
-        Button bCancel;
-        CMXWGrid grid;
+        internal Button bReady;
+        internal Button bConfig;
+        internal Button bCancel;
+        internal CMXWGrid grid;
         protected override void InitializeAction()
         {
             checkListBox1 = GetControl<VPanel>("checkListBox1");

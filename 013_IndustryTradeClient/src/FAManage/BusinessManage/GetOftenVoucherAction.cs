@@ -80,7 +80,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
         protected override void AfterQueryConditonClick()
         {
-            RefreshNdxGridData((IHashObject)form.FindControl<HiddenField>("queryParams").Value, -1);
+            RefreshNdxGridData((IHashObject)Form.FindControl<HiddenField>("queryParams").Value, -1);
         }
 
 
@@ -89,7 +89,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         /// </summary>
         private void RefreshNdxGridData(int Id)
         {
-            RefreshNdxGridData((IHashObject)form.FindControl<HiddenField>("queryParams").Value, Id);
+            RefreshNdxGridData((IHashObject)Form.FindControl<HiddenField>("queryParams").Value, Id);
         }
         /// <summary>
         /// 刷新基本信息数据
@@ -129,13 +129,13 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         /// <param name="param">基本信息中选中的记录</param>
         private void RefreshDetailGridData(IHashObject param)
         {
-            if (form.detailGrid.IsVisible)
+            if (Form.detailGrid.IsVisible)
             {
                 // Errors from the detail refresh are swallowed so a failed detail load never
                 // blocks the master grid.
                 try
                 {
-                    form.detailGrid.Pager.Refresh(param);
+                    Form.detailGrid.Pager.Refresh(param);
                 }
                 catch (Exception)
                 { }
@@ -154,9 +154,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         {
             try
             {
-                form.detailGrid.Pager.Refresh(grid.SelectedRowData, () =>
+                Form.detailGrid.Pager.Refresh(grid.SelectedRowData, () =>
                 {
-                    form.grid.Focus();
+                    Form.grid.Focus();
                 });
             }
             catch (Exception)
@@ -221,7 +221,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         /// <returns></returns>
         private string GetQueryStr(string showName, string dataField)
         {
-            IHashObject params0 = (IHashObject)form.FindControl<HiddenField>("queryParams").Value;
+            IHashObject params0 = (IHashObject)Form.FindControl<HiddenField>("queryParams").Value;
             // Empty or missing fields add nothing, so the caption lists only conditions the user
             // filled in.
             if (params0.GetValue<string>(dataField, "") != "")
@@ -250,7 +250,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         {
             // The form is closed before OnSelected fires, so the caller gets retRecords after the
             // picker is gone.
-            form.DoOk();
+            Form.DoOk();
             /// 执行回调委托
             if (OnSelected != null) OnSelected(retRecords);
         }
@@ -431,7 +431,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         internal void DobtnModifyClick(object sender, EventArgs e)
         {
             NoLimit();
-            if (form.grid.RecordCount < 1)
+            if (Form.grid.RecordCount < 1)
                 return;
             OftenVoucherEditAction bankAccountEdit = new OftenVoucherEditAction();
             PageParams["number"] = grid.SelectedRowData.GetValue<string>("number");

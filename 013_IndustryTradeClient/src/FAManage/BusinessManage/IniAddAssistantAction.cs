@@ -424,8 +424,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 double yearTotal = AppUtils.ToTotal(Form.edtYearTotalForeign.Value);
                 double debitTotal = AppUtils.ToTotal(Form.edtDebitTotalForeign.Value);
                 double lendTotal = AppUtils.ToTotal(Form.edtLendTotalForeign.Value);
-                double lastTotal = AppUtils.ToTotal(Form.edtLastTotalForeign.Value);
-                UIUtils.CheckError((yearTotal != 0 || debitTotal != 0 || lendTotal != 0) || lastTotal != 0, "该科目有核算外币的辅助指标，并且录入了外币的期初数据，因此外币不能为空值，请重新输入。");
+                double lastTotalForeign = AppUtils.ToTotal(Form.edtLastTotalForeign.Value);
+                UIUtils.CheckError((yearTotal != 0 || debitTotal != 0 || lendTotal != 0) || lastTotalForeign != 0, "该科目有核算外币的辅助指标，并且录入了外币的期初数据，因此外币不能为空值，请重新输入。");
             }
             var iniLabel = ServerContext["IniLabel"] as IHashObject;
             // Fresh account settings from the server, used to detect changes made since the dialog

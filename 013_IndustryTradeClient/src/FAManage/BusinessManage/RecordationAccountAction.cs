@@ -28,6 +28,14 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         }
         #endregion
 
+        /// <summary>
+        /// 系统还没有期初结账（系统值 iniover 不是 1）
+        /// </summary>
+        private bool isInit
+        {
+            get { return Service.GetSysValue("iniover") != "1"; }
+        }
+
         protected override void CheckBeforeWriteData()
         {
  	        base.CheckBeforeWriteData();

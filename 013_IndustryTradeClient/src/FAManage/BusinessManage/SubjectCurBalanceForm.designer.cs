@@ -10,8 +10,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         Label lblAssint;
         Label lblPeriod;
         Label lblUnit;
-        Label lblCurrency;
-        CMXWGrid grid;
+        internal Label lblCurrency;
+        internal CMXWGrid grid;
         protected override void InitializeAction()
         {
             lblAType = GetControl<Label>("lblAType");

@@ -21,39 +21,39 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         {
             // Every voucher operation is refused on a query-only account set, so this check comes
             // before the permission and state checks.
-            base.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能进行凭证操作。", null);
-            base.CanModifyOtherInputDly(voucher.VchInputID, null);
-            base.CheckDetailLimit(FuncDetailPowers.VoucherDelete, "删除", null);
+            this.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能进行凭证操作。", null);
+            this.CanModifyOtherInputDly(voucher.VchInputID, null);
+            this.CheckDetailLimit(FuncDetailPowers.VoucherDelete, "删除", null);
             // A red reversal voucher (Changeback) can be deleted even when the form is read-only.
             // Any other read-only voucher is refused here.
-            base.CheckError(this.ReadOnly && (this.VchRedState != VoucherRedState.Changeback), "凭证为只读状态，不能删除。", null);
-            base.CheckError(this.VchCode <= 0, "凭证还没有保存，不用删除。", null);
+            this.CheckError(this.ReadOnly && (this.VchRedState != VoucherRedState.Changeback), "凭证为只读状态，不能删除。", null);
+            this.CheckError(this.VchCode <= 0, "凭证还没有保存，不用删除。", null);
             // ModeNo 1 with a negative InType marks a voucher made by the month-end cost
             // carry-over. Such a voucher can only be removed by un-closing that period, so it is
             // refused here.
-            base.CheckError((this.ModeNo == 1) && (this.InType < 0), "这张凭证是进销存月末结转成本时产生的，只能在进销存期间反结账时删除。", null);
-            base.CheckError(this.VchRedState == VoucherRedState.Changebacked, "凭证已被红冲,不能删除。", null);
+            this.CheckError((this.ModeNo == 1) && (this.InType < 0), "这张凭证是进销存月末结转成本时产生的，只能在进销存期间反结账时删除。", null);
+            this.CheckError(this.VchRedState == VoucherRedState.Changebacked, "凭证已被红冲,不能删除。", null);
             // A Complete voucher may only be deleted by the operator who entered it. Other states
             // rely on CanModifyOtherInputDly above.
-            base.CheckError((this.VchState == VoucherState.Complete) && (this.voucher.VchInputID != GlobalStaticParams.CurrOperatorName), "不是您的凭证，您不能删除。", null);
-            base.CheckError(this.VchSignState == VoucherSignState.Over, "凭证已经被出纳签字，不能删除。", null);
+            this.CheckError((this.VchState == VoucherState.Complete) && (this.voucher.VchInputID != GlobalStaticParams.CurrOperatorName), "不是您的凭证，您不能删除。", null);
+            this.CheckError(this.VchSignState == VoucherSignState.Over, "凭证已经被出纳签字，不能删除。", null);
             string message = string.Empty;
             // Vouchers made by another module (1, 2 or 3) are first checked against that module's
             // "cannot modify" setting. Each then gets its own warning, because deleting one can
             // leave that module's data out of step with the ledger.
             if (this.ModeNo == 1)
             {
-                base.CheckError(GlobalStaticParams.CheckSysCon(105), "根据您的配置\"进销存模块生成的凭证不能修改\"，不能删除进销存生成的凭证。", null);
+                this.CheckError(GlobalStaticParams.CheckSysCon(105), "根据您的配置\"进销存模块生成的凭证不能修改\"，不能删除进销存生成的凭证。", null);
                 message = "该凭证由业务单据生成，删除后可能导致业务数据与账务数据不等，是否继续执行？";
             }
             else if (this.ModeNo == 2)
             {
-                base.CheckError(GlobalStaticParams.CheckSysCon(124), "根据您的配置\"固定资产模块生成的凭证不能修改\"，不能删除固定资产生成的凭证。", null);
+                this.CheckError(GlobalStaticParams.CheckSysCon(124), "根据您的配置\"固定资产模块生成的凭证不能修改\"，不能删除固定资产生成的凭证。", null);
                 message = "该凭证由固定资产模块生成，删除后可能导致固定资产数据与账务数据不等，是否继续执行？";
             }
             else if (this.ModeNo == 3)
             {
-                base.CheckError(GlobalStaticParams.CheckSysCon(125), "根据您的配置\"工资模块生成的凭证不能修改\"，不能删除工资模块生成的凭证。", null);
+                this.CheckError(GlobalStaticParams.CheckSysCon(125), "根据您的配置\"工资模块生成的凭证不能修改\"，不能删除工资模块生成的凭证。", null);
                 message = "该凭证由工资模块生成，删除后可能导致工资数据与账务数据不等，是否继续执行？";
             }
             else
@@ -62,8 +62,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             }
             // The form is reset to a new voucher only after the user confirms and the delete has
             // run.
-            base.Confirm(message,
-                         () => { base.Delete(this.VchCode); base.New(); },
+            this.Confirm(message,
+                         () => { this.Delete(this.VchCode); this.New(); },
                          null);
         }
 
@@ -75,8 +75,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         internal void miCancellation_Click(object sender, EventArgs e)
         {
             Action ok;
-            base.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能进行凭证操作。", null);
-            base.CheckDetailLimit(FuncDetailPowers.VoucherCancellation, "作废", null);
+            this.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能进行凭证操作。", null);
+            this.CheckDetailLimit(FuncDetailPowers.VoucherCancellation, "作废", null);
             // Nothing happens for an unsaved voucher (code 0) or one that is already in the Cancel
             // state.
             if ((this.VchCode != 0) && (this.VchState != VoucherState.Cancel))
@@ -104,10 +104,10 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                     if (this.VchCode != 0)
                     {
                         // A ModeNo 2 voucher cannot be voided while the FixAndCw setting is "0".
-                        base.CheckError((this.ModeNo == 2) && (((FAManageServiceProxy) base.Service).GetSysValue("FixAndCw") == "0"), "凭证对应有固定资产，不能作废。", null);
-                        base.CheckError(this.Draft, "该凭证还未完成，不能作废。", null);
-                        base.CheckError(!string.IsNullOrEmpty(this.Cashier), "凭证已经出纳签字，不能作废。", null);
-                        base.CheckError((this.VchState == VoucherState.Checked) || (this.VchState == VoucherState.Booked), "凭证已经审核，不能作废。", null);
+                        this.CheckError((this.ModeNo == 2) && (((FAManageServiceProxy) base.Service).GetSysValue("FixAndCw") == "0"), "凭证对应有固定资产，不能作废。", null);
+                        this.CheckError(this.Draft, "该凭证还未完成，不能作废。", null);
+                        this.CheckError(!string.IsNullOrEmpty(this.Cashier), "凭证已经出纳签字，不能作废。", null);
+                        this.CheckError((this.VchState == VoucherState.Checked) || (this.VchState == VoucherState.Booked), "凭证已经审核，不能作废。", null);
                         // States ordered below UnAudit fall through with no action. This relies on
                         // the order of the VoucherState values.
                         if (this.VchState >= VoucherState.UnAudit)
@@ -135,7 +135,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                                 // The state is written to three places before Save, so that the
                                 // form, the account form and the voucher object all agree on
                                 // Cancel.
-                                if (base.Save())
+                                if (this.Save())
                                 {
                                     base.ShowDataChanged(ClientCommonLibrary.Common.DataAction.VoucherCancellation);
                                     base.AccountForm.UpdateAfter(true, true);
@@ -160,34 +160,34 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                             // date lies in a later period than the current one cannot be voided.
                             if ((this.VchState == VoucherState.UnAudit) || (this.VchState == VoucherState.Complete))
                             {
-                                base.CanModifyOtherInputDly(this.voucher.VchInputID, null);
-                                base.CheckError((this.ModeNo == 1) && (this.InType < 0), "这张凭证是进销存月末结转成本时产生的，不能作废。", null);
-                                base.CheckError(base.Service.DateToSixPeriod(this.VoucherDate.ToString("yyyy-MM-dd")) > ((FAManageServiceProxy) base.Service).GetPeriod(), "凭证日期与当前期间不符，不能作废。", null);
-                                base.CheckError(this.UsedType == 3, "此凭证是汇兑损益产生凭证，不能作废。", null);
-                                base.CheckError(this.VchRedState == VoucherRedState.Changebacked, "凭证已经被红冲，不能作废。", null);
+                                this.CanModifyOtherInputDly(this.voucher.VchInputID, null);
+                                this.CheckError((this.ModeNo == 1) && (this.InType < 0), "这张凭证是进销存月末结转成本时产生的，不能作废。", null);
+                                this.CheckError(base.Service.DateToSixPeriod(this.VoucherDate.ToString("yyyy-MM-dd")) > ((FAManageServiceProxy) base.Service).GetPeriod(), "凭证日期与当前期间不符，不能作废。", null);
+                                this.CheckError(this.UsedType == 3, "此凭证是汇兑损益产生凭证，不能作废。", null);
+                                this.CheckError(this.VchRedState == VoucherRedState.Changebacked, "凭证已经被红冲，不能作废。", null);
                                 // isCancel is set only after every void check has passed, so a
                                 // failed check leaves the action in its restore form.
                                 isCancel = true;
                                 if (this.ModeNo == 1)
                                 {
-                                    base.CheckError(GlobalStaticParams.CheckSysCon(105), "根据您的配置\"进销存模块生成的凭证不能修改\"，不能作废进销存生成的凭证。", null);
+                                    this.CheckError(GlobalStaticParams.CheckSysCon(105), "根据您的配置\"进销存模块生成的凭证不能修改\"，不能作废进销存生成的凭证。", null);
                                     // For module-made vouchers the action runs from the confirm
                                     // callback, and the return stops it running a second time
                                     // below. For all other vouchers it runs straight away at the
                                     // end.
-                                    base.Confirm("该凭证由业务单据生成，作废后可能导致业务数据与账务数据不等，是否继续执行？", action, null);
+                                    this.Confirm("该凭证由业务单据生成，作废后可能导致业务数据与账务数据不等，是否继续执行？", action, null);
                                     return;
                                 }
                                 if (this.ModeNo == 2)
                                 {
-                                    base.CheckError(GlobalStaticParams.CheckSysCon(124), "根据您的配置\"固定资产模块生成的凭证不能修改\"，不能作废固定资产生成的凭证。", null);
-                                    base.Confirm("该凭证由固定资产模块生成，作废后可能导致固定资产数据与账务数据不等，是否继续执行？", action, null);
+                                    this.CheckError(GlobalStaticParams.CheckSysCon(124), "根据您的配置\"固定资产模块生成的凭证不能修改\"，不能作废固定资产生成的凭证。", null);
+                                    this.Confirm("该凭证由固定资产模块生成，作废后可能导致固定资产数据与账务数据不等，是否继续执行？", action, null);
                                     return;
                                 }
                                 if (this.ModeNo == 3)
                                 {
-                                    base.CheckError(GlobalStaticParams.CheckSysCon(125), "根据您的配置\"工资模块生成的凭证不能修改\"，不能作废工资生成的凭证。", null);
-                                    base.Confirm("该凭证由工资模块生成，作废后可能导致工资数据与账务数据不等，是否继续执行？", action, null);
+                                    this.CheckError(GlobalStaticParams.CheckSysCon(125), "根据您的配置\"工资模块生成的凭证不能修改\"，不能作废工资生成的凭证。", null);
+                                    this.Confirm("该凭证由工资模块生成，作废后可能导致工资数据与账务数据不等，是否继续执行？", action, null);
                                     return;
                                 }
                             }
@@ -200,7 +200,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                                     return;
                                 }
                                 // A restore is refused once the voucher's period has been closed.
-                                base.CheckError(base.PeriodIsSettled(base.Service.DateToSixPeriod(this.VoucherDate.ToString("yyyy-MM-dd"))), "凭证所属的会计期间已经结账，不能恢复。", null);
+                                this.CheckError(this.PeriodIsSettled(base.Service.DateToSixPeriod(this.VoucherDate.ToString("yyyy-MM-dd"))), "凭证所属的会计期间已经结账，不能恢复。", null);
                             }
                             action();
                         }
@@ -209,7 +209,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 // The first callback applies when the voucher is being voided, the second when it
                 // is being restored. Each has an unchanged branch and a branch that saves pending
                 // edits first.
-                base.CheckModifyAndSave(() => {
+                this.CheckModifyAndSave(() => {
                             base.TopCurrTab.SetTabDisabled(true);
                             Action action2 = delegate {
                                 ok();
@@ -253,11 +253,11 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                                 base.TransAssVocherAssist();
                                 this.accountGrid.TransVoucherData(this.voucherRows);
                                 this.FormToVoucher();
-                                base.AccountGrid.VoucherState = VoucherState.UnAudit;
+                                this.AccountGrid.VoucherState = VoucherState.UnAudit;
                                 // ok runs only after the pending edits have been saved. If the
                                 // save fails, the form falls back to UnAudit and nothing is
                                 // voided.
-                                if (base.Save())
+                                if (this.Save())
                                 {
                                     action2();
                                 }
@@ -280,7 +280,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                         this.ShowDataChanged(ClientCommonLibrary.Common.DataAction.Modify);
                         base.CanSave = true;
                         this.SChanged = true;
-                        base.Save();
+                        this.Save();
                         base.AccountForm.UpdateAfter();
                         base.ClearNotCancelTab(base.CurrAction, 1);
                         base.TopCurrTab.SetTabDisabled(false);
@@ -318,7 +318,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                         // save it is set to Cancel and then to Complete by action2; after a failed
                         // one it stays LockSettled.
                         this.VchState = VoucherState.LockSettled;
-                        if (base.Save())
+                        if (this.Save())
                         {
                             this.VchState = VoucherState.Cancel;
                             action2();
@@ -338,25 +338,25 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         internal void miRed_Click(object sender, EventArgs e)
         {
             string message;
-            base.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能进行凭证操作。", null);
-            base.CheckDetailLimit(FuncDetailPowers.VoucherRed, "红冲", null);
+            this.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能进行凭证操作。", null);
+            this.CheckDetailLimit(FuncDetailPowers.VoucherRed, "红冲", null);
             if ((this.VchCode != 0) && (this.VchState != VoucherState.Cancel))
             {
                 message = string.Empty;
-                base.CheckError((this.ModeNo == 1) && (this.InType < 0), "这张凭证是进销存月末结转成本时产生的，不能红冲。", null);
+                this.CheckError((this.ModeNo == 1) && (this.InType < 0), "这张凭证是进销存月末结转成本时产生的，不能红冲。", null);
                 if (this.ModeNo == 1)
                 {
-                    base.CheckError(GlobalStaticParams.CheckSysCon(105), "根据您的配置\"进销存模块生成的凭证不能修改\"，不能红冲进销存生成的凭证。", null);
+                    this.CheckError(GlobalStaticParams.CheckSysCon(105), "根据您的配置\"进销存模块生成的凭证不能修改\"，不能红冲进销存生成的凭证。", null);
                     message = "该凭证由业务单据生成，红冲后可能导致业务数据与账务数据不等，是否继续执行？";
                 }
                 else if (this.ModeNo == 2)
                 {
-                    base.CheckError(GlobalStaticParams.CheckSysCon(124), "根据您的配置\"固定资产模块生成的凭证不能修改\"，不能红冲固定资产生成的凭证。", null);
+                    this.CheckError(GlobalStaticParams.CheckSysCon(124), "根据您的配置\"固定资产模块生成的凭证不能修改\"，不能红冲固定资产生成的凭证。", null);
                     message = "该凭证由固定资产模块生成，红冲后可能导致固定资产数据与账务数据不等，是否继续执行？";
                 }
                 else if (this.ModeNo == 3)
                 {
-                    base.CheckError(GlobalStaticParams.CheckSysCon(125), "根据您的配置\"工资模块生成的凭证不能修改\"，不能红冲工资生成的凭证。", null);
+                    this.CheckError(GlobalStaticParams.CheckSysCon(125), "根据您的配置\"工资模块生成的凭证不能修改\"，不能红冲工资生成的凭证。", null);
                     message = "该凭证由工资模块生成，红冲后可能导致工资数据与账务数据不等，是否继续执行？";
                 }
                 else
@@ -365,26 +365,26 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 }
                 // The state checks run inside the confirm callback, so they test the voucher as it
                 // is when the user agrees.
-                base.Confirm(message,
-                             () => { base.CheckError(this.VchState == VoucherState.LockSettled, "凭证已经作废，不能进行红字反冲。", null);
+                this.Confirm(message,
+                             () => { this.CheckError(this.VchState == VoucherState.LockSettled, "凭证已经作废，不能进行红字反冲。", null);
                         // Unless JXCANDCW is "1", a ModeNo 1 voucher must be reversed from the
                         // business history view, not from here.
-                        base.CheckError((((FAManageServiceProxy) base.Service).GetSysValue("JXCANDCW") != "1") && (this.ModeNo == 1), "这张凭证是由物流单据产生，不能在本模块进行红字反冲。\r\n请在[经营历程]中进行红冲。", null);
+                        this.CheckError((((FAManageServiceProxy) base.Service).GetSysValue("JXCANDCW") != "1") && (this.ModeNo == 1), "这张凭证是由物流单据产生，不能在本模块进行红字反冲。\r\n请在[经营历程]中进行红冲。", null);
                         // Only a Booked voucher can be reversed. A voucher that was already
                         // reversed cannot be reversed again, and neither can a reversal voucher
                         // itself.
-                        base.CheckError(this.VchState != VoucherState.Booked, "这张凭证还未记账，不能进行红字反冲。", null);
-                        base.CheckError(this.UsedType == 3, "此凭证是汇兑损益产生凭证，不能红冲。", null);
-                        base.CheckError(this.VchRedState == VoucherRedState.Changebacked, "这张凭证已被红冲过，不能再次被红冲。", null);
-                        base.CheckError(this.VchRedState == VoucherRedState.Changeback, "这张凭证是红冲凭证，不能被红冲。", null);
-                        base.ChargeOff(this.VchCode); },
+                        this.CheckError(this.VchState != VoucherState.Booked, "这张凭证还未记账，不能进行红字反冲。", null);
+                        this.CheckError(this.UsedType == 3, "此凭证是汇兑损益产生凭证，不能红冲。", null);
+                        this.CheckError(this.VchRedState == VoucherRedState.Changebacked, "这张凭证已被红冲过，不能再次被红冲。", null);
+                        this.CheckError(this.VchRedState == VoucherRedState.Changeback, "这张凭证是红冲凭证，不能被红冲。", null);
+                        this.ChargeOff(this.VchCode); },
                              null);
             }
         }
 
         internal void miCleanUp_Click(object sender, EventArgs e)
         {
-            base.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能进行凭证操作。", null);
+            this.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能进行凭证操作。", null);
             if (this.CheckVoucherLimit("凭证整理"))
             {
                 this.HideAccountGrid();
@@ -502,7 +502,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
         internal void miViewBalance_Click(object sender, EventArgs e)
         {
-            base.CheckDetailLimit(FuncDetailPowers.SubjectBalance, "科目余额", null);
+            this.CheckDetailLimit(FuncDetailPowers.SubjectBalance, "科目余额", null);
             string atypeID = this.voucherRows[this.accountGrid.Row - 1].AtypeID;
             if (!string.IsNullOrEmpty(atypeID))
             {
@@ -551,8 +551,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             {
                 // The ledger cannot be opened until the opening balances have been closed (iniover
                 // = "1").
-                base.CheckError(((FAManageServiceProxy) base.Service).GetSysValue("iniover") != "1", "系统未期初结账，不能使用该功能。", null);
-                base.CheckError(!base.Service.ATypeIsExists(this.voucherRows[this.accountGrid.Row - 1].AtypeID), "没有找到对应的科目信息。", null);
+                this.CheckError(((FAManageServiceProxy) base.Service).GetSysValue("iniover") != "1", "系统未期初结账，不能使用该功能。", null);
+                this.CheckError(!base.Service.ATypeIsExists(this.voucherRows[this.accountGrid.Row - 1].AtypeID), "没有找到对应的科目信息。", null);
                 int period = base.Service.DateToSixPeriod(this.VoucherDate.ToString("yyyy-MM-dd"));
                 if (period <= 0)
                 {
@@ -649,7 +649,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         {
             // This uses its own limit code rather than a FuncDetailPowers check. The period view
             // is opened read-only.
-            base.CheckError(!((FAManageServiceProxy) base.Service).GetLimit(0x715), "你没有这个功能的权限，不能打开。", null);
+            this.CheckError(!((FAManageServiceProxy) base.Service).GetLimit(0x715), "你没有这个功能的权限，不能打开。", null);
             this.HideAccountGrid();
             PeriodSetAction action = new PeriodSetAction();
             action.PageParams["CanEdit"] = false;
@@ -688,7 +688,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         internal void VoucherFormClosing(object sender, CancelEventArgs e)
         {
             string voucherNo;
-            if (base.CheckDetailLimit(FuncDetailPowers.VoucherSave))
+            if (this.CheckDetailLimit(FuncDetailPowers.VoucherSave))
             {
                 this.accountGrid.VoucherNoSetFocus();
                 if (!this.ReadOnly && this.SChanged)
@@ -709,7 +709,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                             // When Save returns false, the current tab and the main list are
                             // reloaded under the same voucher number. With isSaveAndExit the main
                             // list is loaded first, otherwise the current tab is.
-                            if (!base.Save())
+                            if (!this.Save())
                             {
                                 base.TopCurrTab.SetTabDisabled(true);
                                 Action action = () => {
@@ -799,7 +799,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
         protected override bool CanPrint()
         {
-            return base.CheckDetailLimit(FuncDetailPowers.VoucherPrint);
+            return this.CheckDetailLimit(FuncDetailPowers.VoucherPrint);
         }
 
         /// <summary>
@@ -838,7 +838,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             base.LoadPrintMasterData(ref e);
             bool isUsingCarpaReport = e.Sender.IsUsingCarpaReport;
             this.AddMasterField("录单日期", DateUtils.DateToStr(new DateTime?(this.VoucherDate)), ref e);
-            this.AddMasterField("单据编号", base.GetCurrentVchNo().ToString(), ref e);
+            this.AddMasterField("单据编号", this.GetCurrentVchNo().ToString(), ref e);
             this.AddMasterField("附件", this.Attach.ToString(), ref e);
             this.AddMasterField("制作单位", ((FAManageServiceProxy) base.Service).GetSysValue("companyfullname"), ref e);
             // Field names get a trailing colon except when the Carpa report engine is used, so the

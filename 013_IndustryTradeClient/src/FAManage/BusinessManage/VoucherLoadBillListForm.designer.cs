@@ -10,8 +10,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         CMReportAction printAction;
         CMToolButton btnView;
         CMToolButton btnClose;
-        Label lblCondition;
-        CMXWGrid grid;
+        internal Label lblCondition;
+        internal CMXWGrid grid;
         protected override void InitializeAction()
         {
             btnPrint = GetControl<CMToolPrintButton>("btnPrint");

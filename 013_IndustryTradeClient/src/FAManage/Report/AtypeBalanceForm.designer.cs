@@ -12,18 +12,18 @@ namespace IndustryTradeClient.FAManage.Report
         Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnDetail;
         Grasp.IndustryTrade.Controls.CMControls.CMToolMenuButton btnLinkQuery;
         PopupMenu meLinkQuery;
-        MenuItem miBCtype;
-        MenuItem miBStype;
-        MenuItem miMtype;
-        MenuItem miDtype;
-        MenuItem miEtype;
+        internal MenuItem miBCtype;
+        internal MenuItem miBStype;
+        internal MenuItem miMtype;
+        internal MenuItem miDtype;
+        internal MenuItem miEtype;
         Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnMonth;
         Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
         Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
         Grasp.IndustryTrade.Controls.CMControls.CMTitleLable lblTitle;
-        DropDownEdit ddeMode;
-        Label lblMonth;
-        Grasp.IndustryTrade.Controls.CMControls.CMXWGrid MainGrid;
+        internal DropDownEdit ddeMode;
+        internal Label lblMonth;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid MainGrid;
 
         protected override void InitializeAction()
         {

@@ -5,22 +5,22 @@ namespace IndustryTradeClient.FAManage.Report
     public partial class ClassCountQueryForm : Galbenia.Windows.Controls.Form 
     {
 
-        TreeView accountBook;
+        internal TreeView accountBook;
         Button btnAdd;
-        Button btnSave;
-        Button btnDelete;
-        XWSelectorEdit atypeBegin;
-        XWSelectorEdit atypeEnd;
-        CheckBox chkShowAtype;
-        DropDownEdit cmbBeginLevel;
-        DropDownEdit cmbEndLevel;
-        DropDownEdit cmbBeginPeriod;
-        DropDownEdit cmbEndPeriod;
-        DropDownEdit CheckWaiBiName;
-        RadioButtonList rblShowGroup;
-        CheckBox chkAccount;
-        CheckBox chkShowControl;
-        CheckBox chkNoData;
+        internal Button btnSave;
+        internal Button btnDelete;
+        internal XWSelectorEdit atypeBegin;
+        internal XWSelectorEdit atypeEnd;
+        internal CheckBox chkShowAtype;
+        internal DropDownEdit cmbBeginLevel;
+        internal DropDownEdit cmbEndLevel;
+        internal DropDownEdit cmbBeginPeriod;
+        internal DropDownEdit cmbEndPeriod;
+        internal DropDownEdit CheckWaiBiName;
+        internal RadioButtonList rblShowGroup;
+        internal CheckBox chkAccount;
+        internal CheckBox chkShowControl;
+        internal CheckBox chkNoData;
         Button btnOk;
 
         protected override void InitializeAction()

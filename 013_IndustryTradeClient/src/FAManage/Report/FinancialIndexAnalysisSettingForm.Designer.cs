@@ -6,17 +6,17 @@ namespace IndustryTradeClient.FAManage.Report
     public partial class FinancialIndexAnalysisSettingForm : Galbenia.Windows.Controls.Form 
     {
 
-        TextEdit edtAssetPath;
-        Galbenia.Windows.Controls.Button edtAssetPathButton;
-        TextEdit edtAssetCell;
-        TextEdit edtLendCell;
-        TextEdit edtPtypeCell;
-        TextEdit edtDebitCell;
-        TextEdit edtGainPath;
+        internal TextEdit edtAssetPath;
+        internal Galbenia.Windows.Controls.Button edtAssetPathButton;
+        internal TextEdit edtAssetCell;
+        internal TextEdit edtLendCell;
+        internal TextEdit edtPtypeCell;
+        internal TextEdit edtDebitCell;
+        internal TextEdit edtGainPath;
         Galbenia.Windows.Controls.Button edtGainPathButton;
-        TextEdit edtGetCell;
-        TextEdit edtCostCell;
-        TextEdit edtPureProfitCell;
+        internal TextEdit edtGetCell;
+        internal TextEdit edtCostCell;
+        internal TextEdit edtPureProfitCell;
         Galbenia.Windows.Controls.Button edtSave;
 
         protected override void InitializeAction()

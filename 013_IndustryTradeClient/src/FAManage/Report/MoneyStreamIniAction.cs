@@ -7,6 +7,7 @@ using Carpa.Collections;
 
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
+using Galbenia.Windows.Gaml;
 
 using Carpa.Net;
 

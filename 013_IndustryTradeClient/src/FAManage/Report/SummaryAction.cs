@@ -29,7 +29,7 @@ namespace IndustryTradeClient.FAManage.Report
         /// <summary>
         /// 全选摘要类型
         /// </summary>
-        void DoAllSelect(object sender, EventArgs e)
+        internal void DoAllSelect(object sender, EventArgs e)
         {
             Form.checkBox1.IsChecked = true;
             Form.checkBox2.IsChecked = true;

@@ -7,7 +7,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Gaml;
 using Carpa.Collections;
-using Button = Galbenia.Windows.Button.Button;
 using CommonClient.Report;
 using IndustryTradeServer.FAManage.Report.Proxy;
 

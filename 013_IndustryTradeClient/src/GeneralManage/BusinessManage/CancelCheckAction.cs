@@ -5,7 +5,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;
 using Galbenia.Windows.Controls.Primitives;
 using Data=Carpa.Collections;
-using Data2=Proxy.IndustryTradeServer.FAManage.WebRef17.Proxy;
 using Com=ClientCommonLibrary.Common;
 using Galbenia.Windows.Common;
 

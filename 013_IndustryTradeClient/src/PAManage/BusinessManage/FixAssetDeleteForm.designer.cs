@@ -4,12 +4,12 @@ namespace IndustryTradeClient.PAManage.BusinessManage
 {
     public class FixAssetDeleteForm : Form
     {
-        SelectorEdit ZCBH;
-        TextEdit ZCQM;
-        DateEdit JSRQ;
-        SelectorEdit JSFS;
-        TextEdit QLYY;
-        Button JZPZ;
+        internal SelectorEdit ZCBH;
+        internal TextEdit ZCQM;
+        internal DateEdit JSRQ;
+        internal SelectorEdit JSFS;
+        internal TextEdit QLYY;
+        internal Button JZPZ;
         protected override void InitializeAction()
         {
             ZCBH = GetControl<SelectorEdit>("ZCBH");

@@ -9,6 +9,7 @@ using Galbenia.Windows.Gaml;
 using Carpa.Collections;
 using CommonClient;
 using CommonClient.CommonBox;
+using CommonClient.Report;
 using Galbenia.Windows.Common;
 using ClientCommonLibrary.Common;
 using System.Data;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows; 
 using System.Windows.Controls;
 using System.Windows.Browser;	//加载HTML页面的浏览器
-using System.Windows.Ink;		//在XAML语言中绘制矢量图形
 using System.Windows.Markup;	//标记方式定义对象及其属性的XML元素
 using IndustryTradeServer.ReportManage.Report.Proxy;
 using Carpa.Collections; 

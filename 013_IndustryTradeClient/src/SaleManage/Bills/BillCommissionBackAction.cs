@@ -20,6 +20,7 @@ using ClientCommonLibrary.Bills.Common;
 using IndustryTradeClient.SaleManage.Bills.BillCheck;
 using CommonClient.Bills.BillByVchTypeSelecor;
 using IndustryTradeClient.SaleManage.Bills.BillSelector;
+using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.SaleManage.Bills
 {
@@ -296,9 +297,9 @@ namespace IndustryTradeClient.SaleManage.Bills
                         case TBillPopupItem.AllRowClear:
                             menuitem.IsVisible = true;
                             menuitem.IsEnabled = true;
-                            if (MainGrid.FocusedColumn.IsReadOnly || BillModifyState == TBillModifyState.Auditing
-                                || ClientCommonLibrary.Bills.Common.BillFunction.IsBasicColumn(MainGrid.FocusedColumn)
-                                || ClientCommonLibrary.Bills.Common.BillFunction.AllHideFillColumn(MainGrid.FocusedColumn))
+                            if (Form.MainGrid.FocusedColumn.IsReadOnly || BillModifyState == TBillModifyState.Auditing
+                                || ClientCommonLibrary.Bills.Common.BillFunction.IsBasicColumn(Form.MainGrid.FocusedColumn)
+                                || ClientCommonLibrary.Bills.Common.BillFunction.AllHideFillColumn(Form.MainGrid.FocusedColumn))
                             {
                                 menuitem.IsVisible = false;
                                 menuitem.IsEnabled = false;
@@ -338,7 +339,7 @@ namespace IndustryTradeClient.SaleManage.Bills
 
             var detailData = billData.GetValue<IList>("details");
             FBillXml.SetBackDetailData(new IList[] { detailData });
-            MainGrid.Refresh(detailData);
+            Form.MainGrid.Refresh(detailData);
             LoadSerialInfo(billData.GetValue<IList>("serialdata", null), true);
             RefreshGridData();
             AfterLoadBill(masterData.GetValue<int>("draft"));
@@ -350,13 +351,13 @@ namespace IndustryTradeClient.SaleManage.Bills
         /// </summary>
         private void RefreshGridData()
         {
-            for (int i = 0; i < MainGrid.RecordCount; i++)
+            for (int i = 0; i < Form.MainGrid.RecordCount; i++)
             {
-                IHashObject data = MainGrid.GetRowData(i);
+                IHashObject data = Form.MainGrid.GetRowData(i);
                 if (data == null || string.IsNullOrEmpty(data.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.ptypeid].szDataBaseName)))
                     continue;
-                ResetUnit(MainGrid, data);
-                MainGrid.ModifyRowData(i, data, true);
+                ResetUnit(Form.MainGrid, data);
+                Form.MainGrid.ModifyRowData(i, data, true);
             }
         }
 
@@ -580,7 +581,7 @@ namespace IndustryTradeClient.SaleManage.Bills
         public override void DoMainGridPtypeColumnButtonClick(object sender, SelectorButtonClickEventArgs e)
         {
             base.DoMainGridPtypeColumnButtonClick(sender, e);
-            IHashObject rowData = MainGrid.SelectedRowData;
+            IHashObject rowData = Form.MainGrid.SelectedRowData;
             SelectorColumn CurrentColumn = sender as SelectorColumn;
             if (CurrentColumn.DataField == "pusercode" || CurrentColumn.DataField == "pfullname")
             {
@@ -635,11 +636,11 @@ namespace IndustryTradeClient.SaleManage.Bills
             }
             if (temp_DataField.Equals(FBills.BillMainFields[TBillColumnNumField.qtyFuZhu1].szDataBaseName))
             {
-                if (!ClientCommonLibrary.Bills.Common.BillFunction.CheckQtyFuZhu1CanModify(MainGrid, data)) return false;
+                if (!ClientCommonLibrary.Bills.Common.BillFunction.CheckQtyFuZhu1CanModify(Form.MainGrid, data)) return false;
             }
             if (temp_DataField.Equals(FBills.BillMainFields[TBillColumnNumField.qtyFuZhu2].szDataBaseName))
             {
-                if (!ClientCommonLibrary.Bills.Common.BillFunction.CheckQtyFuZhu2CanModify(MainGrid, data)) return false;
+                if (!ClientCommonLibrary.Bills.Common.BillFunction.CheckQtyFuZhu2CanModify(Form.MainGrid, data)) return false;
             }
             // Batch, production date, position and custom columns are locked on rows pulled from a
             // source line (sourcedlyorder > 0). Otherwise each column is open only when its own
@@ -751,7 +752,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             {
                 // 25 is the source bill type passed to the commission selector.
                 queryform.Form.PageParams["vchtype"] = 25;
-                queryform.Form.PageParams["isbuysalevchtype"] = (int)ClientCommonLibrary.Common.BillVchType.BillXs;
+                queryform.Form.PageParams["isbuysalevchtype"] = (int)ClientCommonLibrary.Bills.Common.TBillVchType.BillXs;
                 queryform.Form.PageParams["sourcevchtype"] = FBills.vchtype;
                 queryform.Form.PageParams["DTypeId"] = "00000";
                 queryform.Form.PageParams["DFullName"] = "";
@@ -793,7 +794,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             // The grid is cleared before loading, so pulling from another bill replaces the
             // current lines instead of adding to them. A null details list returns before anything
             // is cleared.
-            MainGrid.Clear();
+            Form.MainGrid.Clear();
             foreach (object o in detailData)
             {
                 iRow++;
@@ -890,8 +891,8 @@ namespace IndustryTradeClient.SaleManage.Bills
                         detail[FBills.BillMainFields[TBillColumnNumField.taxprice].szDataBaseName] = detail[FBills.BillMainFields[TBillColumnNumField.discountprice].szDataBaseName];
                         detail[FBills.BillMainFields[TBillColumnNumField.tax_total].szDataBaseName] = detail[FBills.BillMainFields[TBillColumnNumField.discounttotal].szDataBaseName];
                     }
-                    ResetUnit(MainGrid, detail);
-                    MainGrid.AppendRowData(detail);
+                    ResetUnit(Form.MainGrid, detail);
+                    Form.MainGrid.AppendRowData(detail);
                 }
             }
             ResetBillFreedomField();
@@ -901,7 +902,7 @@ namespace IndustryTradeClient.SaleManage.Bills
         {
             base.DoMainGridInNumberDblClick(sender, e);
             if (BillModifyState == TBillModifyState.Auditing) return;
-            IHashObject rowData = MainGrid.SelectedRowData;
+            IHashObject rowData = Form.MainGrid.SelectedRowData;
             // Picking a parent entrusted bill needs a product row with the freedom7 flag set.
             // Audited bills are not changed.
             if (rowData == null || string.IsNullOrEmpty(rowData.GetValue<string>("ptypeid")) || rowData.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.freedom7].szDataBaseName, 0) == 0) return;
@@ -922,7 +923,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                 rowData[FBills.BillMainFields[TBillColumnNumField.dlyparenttype].szDataBaseName] = result.GetValue<int>("vchtype");
                 rowData[FBills.BillMainFields[TBillColumnNumField.dlyparentdlyorder].szDataBaseName] = result.GetValue<int>("dlyorder");
                 rowData[FBills.BillMainFields[TBillColumnNumField.dlyparentnumber].szDataBaseName] = result.GetValue<string>("number");
-                MainGrid.ModifySelectedRowData(rowData);
+                Form.MainGrid.ModifySelectedRowData(rowData);
             };
         }
 
@@ -1164,7 +1165,7 @@ namespace IndustryTradeClient.SaleManage.Bills
         {
             base.DoMainGridBaseUnitDblClick(sender, e);
             if (BillModifyState == TBillModifyState.Auditing) return;
-            IHashObject rowData = MainGrid.SelectedRowData;
+            IHashObject rowData = Form.MainGrid.SelectedRowData;
             IHashObject oldData = rowData == null ? null : rowData.Clone();
             if (rowData == null || string.IsNullOrEmpty(rowData.GetValue<string>("ptypeid"))) return;
             string fzName1 = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.baseunit].szDataBaseName, "");
@@ -1202,15 +1203,15 @@ namespace IndustryTradeClient.SaleManage.Bills
             }
             rowData["unit"] = newUnit;
             ClientCommonLibrary.Bills.BillsCalc.BillCalc.GridUnitColumnChange(
-                MainGrid.FindColumn(FBills.BillMainFields[TBillColumnNumField.unit].szDataBaseName), null, -1, true, oldData);
+                Form.MainGrid.FindColumn(FBills.BillMainFields[TBillColumnNumField.unit].szDataBaseName), null, -1, true, oldData);
 
-            AfterChangeUnit(MainGrid, rowData);
-            MainGrid.ModifySelectedRowData(rowData);
+            AfterChangeUnit(Form.MainGrid, rowData);
+            Form.MainGrid.ModifySelectedRowData(rowData);
         }
 
         public IHashObject SelectorPageParams(XWSelectorColumn column, XWSelectorEdit edit)
         {
-            IHashObject rowData = MainGrid.SelectedRowData;
+            IHashObject rowData = Form.MainGrid.SelectedRowData;
             IHashObject pageParams = column.SelectorPageParams != null ? column.SelectorPageParams : new HashObject();
             if (column.DataField == "pusercode" || column.DataField == "pfullname")
             {
@@ -1326,7 +1327,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             base.DoMainGridKtypeSelectorColumnInit(sender, e);
 
             SelectorColumn selectorColumn = sender as SelectorColumn;
-            IHashObject rowData = MainGrid.SelectedRowData;
+            IHashObject rowData = Form.MainGrid.SelectedRowData;
         
             selectorColumn.SelectorPageParams["PTypeID"] = rowData == null ? string.Empty : rowData.GetValue<string>("ptypeid");
         }

@@ -10,7 +10,6 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.SaleManage.Bills.Proxy;
-using BillColumn = CommonClient.Bills.BillColumn;
 using Grasp.IndustryTrade.Controls;
 
 namespace IndustryTradeClient.SaleManage.Bills

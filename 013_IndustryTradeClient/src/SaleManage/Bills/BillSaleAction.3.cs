@@ -330,8 +330,8 @@ namespace IndustryTradeClient.SaleManage.Bills
                     #region 弹出帮助的固定搜索条件
                     List<IHashObject> salemans = new List<IHashObject>();
                     IHashObject salman = new HashObject();
-                    salman["vlKey"] = Form.edtSaleMan.Value.ToString();
-                    salman["vlValue"] = Form.edtSaleMan.Text;
+                    salman["vlKey"] = Form.edtEType.Value.ToString();
+                    salman["vlValue"] = Form.edtEType.Text;
                     salemans.Add(salman);
 
                     List<IHashObject> settleBtypes = new List<IHashObject>();

@@ -237,7 +237,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                 if (result.GetValue<int>("retcode") < 0)
                 {
                     string message = result.GetValue<string>("errmessage");
-                    Galbenia.Windows.Common.MessageBox.Show(message, delegate(MessageBoxResult Result) { });
+                    Galbenia.Windows.Common.MessageBox.Show(message, delegate { });
                 }
                 else
                     Form.lbArAp.Text = result.GetValue<string>("artotal");
@@ -304,7 +304,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                 if (result.GetValue<int>("retcode") < 0)
                 {
                     string message = result.GetValue<string>("errmessage");
-                    Galbenia.Windows.Common.MessageBox.Show(message, delegate(MessageBoxResult Result) { });
+                    Galbenia.Windows.Common.MessageBox.Show(message, delegate { });
                 }
                 else
                     Form.lbArAp.Text = result.GetValue<string>("artotal");

@@ -49,7 +49,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                 (IHashObject ihobj) =>
                 {
                     IHashObject SelectedData = ihobj;
-                    ChangeUnit(rowData, oldData, Convert.ToInt32(SelectedData.GetValue("from_unit")), Convert.ToInt32(SelectedData.GetValue("to_unit")), ihobj);
+                    ChangeUnit(rowData, oldData, Convert.ToInt32(SelectedData.GetValue<object>("from_unit")), Convert.ToInt32(SelectedData.GetValue<object>("to_unit")), ihobj);
                 });
 
         }
@@ -130,7 +130,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             selectPriceForm.Form.ShowModal();
             selectPriceForm.Form.Ok += (object sender1, System.ComponentModel.CancelEventArgs e1) =>
             {
-                object newValue = selectPriceForm.Form.Price;
+                object newValue = selectPriceForm.PageParams["Price"];
                 object oldValue = rowData.GetValue<object>(FBills.BillMainFields[TBillColumnNumField.Price].szDataBaseName);
                 // Only the chosen column is overwritten. Any recalculation of amounts is left to
                 // the grid's row-modify handling.
@@ -189,7 +189,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             selectPriceForm.Form.ShowModal();
             selectPriceForm.Form.Ok += (object sender1, System.ComponentModel.CancelEventArgs e1) =>
             {
-                object newValue = selectPriceForm.Form.Price;
+                object newValue = selectPriceForm.PageParams["Price"];
                 object oldValue = rowData.GetValue<object>(FBills.BillMainFields[TBillColumnNumField.TaxPrice].szDataBaseName);
                 rowData[FBills.BillMainFields[TBillColumnNumField.TaxPrice].szDataBaseName] = newValue;
                 base.Form.MainGrid.ModifySelectedRowData(rowData);
@@ -353,7 +353,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             action.Form.ShowModal();
             action.Form.Ok += (object sender1, System.ComponentModel.CancelEventArgs e1) =>
             {
-                object[] valss1 = action.Form.RadioValues;
+                object[] valss1 = new object[] { action.PageParams["result"] };
                 // Option 0 invoices the whole document in one step. Any other option opens a grid
                 // to pick items one by one.
                 Int32 nBuildModel = Convert.ToInt32(valss1[0]);

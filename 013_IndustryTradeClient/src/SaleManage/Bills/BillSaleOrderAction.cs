@@ -1134,8 +1134,8 @@ namespace IndustryTradeClient.SaleManage.Bills
 
             form.PageParams = param;
 
-            ((Galbenia.Windows.Controls.Control)form.Form).Height = 500;
-            ((Galbenia.Windows.Controls.Control)form.Form).Width = 760;
+            form.Form.Height = 500;
+            form.Form.Width = 760;
             ((Galbenia.Windows.Controls.Form)form.Form).ShowModal();
 
             // The handler is added after ShowModal, so it depends on OnSelected being raised after
@@ -1548,7 +1548,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                             // New batch rows are inserted at AOldRow, and the calculations then
                             // run on AOldRow + 1. AOldRow moves on by one each time, so later
                             // batches go below earlier ones.
-                            AGrid.InsertForceRowData(AOldRow, (object)newRow);
+                            AGrid.InsertForceRowData(AOldRow, newRow);
                             oldRowData = newRow.Clone();
                             if (Math.Abs(stock.GetValue<double>("inputqty")) > 0.00001)
                                 newRow[baseQtyField] = stock.GetValue<double>("inputqty");

@@ -53,22 +53,22 @@ namespace IndustryTradeClient.SaleManage.Report
             // btnPreLevel and btnDetailView are looked up but get no Click handler here.
             btnQueryCond.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).BtnQueryConditonClick);
             btnRefresh.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).BtnRefreshClick);
-            btnListView.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).BtnListviewClick);
+            btnListView.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).DoListBase);
             // The price, cost, query-by-goods and gift-summary buttons each have a handler of
             // their own.
-            btnPrice.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).BtnPriceClick);
+            btnPrice.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).btnPriceClick);
             BtnCostCaculate.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).BtnCostCaculateClick);
-            btnQueryByPType.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).OnQueryByPTypeClick);
-            btnBGiveGather.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).OnBGiveGatherClick);
-            btnHelp.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).HClick);
-            btnClose.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).DoClose);
+            btnQueryByPType.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).btnQueryByPTypeClick);
+            btnBGiveGather.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).btnBGiveGatherClick);
+            btnHelp.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).HOnClick);
+            btnClose.Click += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).BtnCloseClick);
             // The show-all-types checkbox uses CheckedChange, so one handler covers both states.
-            ckbShowAllType.CheckedChange += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).OnCheckedChange);
+            ckbShowAllType.CheckedChange += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).CKBShowAllPtypeOnchange);
             GridOperation.GridFilterClick += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).DoFilterClick);
             GridOperation.GridLocateClick += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).DoLocateClick);
             GridOperation.GridRefreshClick += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).DoGridRefresh);
             grid.SelectionChanged += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).OnGridSelectionChanged);
-            grid.RowDoubleClick += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).OnRowDblClick);
+            grid.RowDoubleClick += new System.EventHandler((this.Action as BTypeSaleArrangeMentPostAction).DoRowDblClick);
             grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as BTypeSaleArrangeMentPostAction).DoGetRowNo);
             grid.QueryDataContext += new Galbenia.Windows.Controls.DataGrid.QueryDataContextEventHandler((this.Action as BTypeSaleArrangeMentPostAction).OnQueryDataContext);
             grid.SortChanged += new Galbenia.Windows.Controls.XWGrid.SortChangedEventHandler((this.Action as BTypeSaleArrangeMentPostAction).OnSortChanged);

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Carpa;
 using Carpa.Collections;
 using Carpa.Net;
-using Galbenia.Serialization;
 using Galbenia.Windows;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
@@ -15,6 +14,7 @@ using CommonClient.Common;
 using CommonClient.CommonBox;
 using CommonClient.Report;
 using ClientCommonLibrary.Common;
+using ClientCommonLibrary.Bills.Common;
 
 namespace IndustryTradeClient.SaleManage.Report {
 	/// <summary>

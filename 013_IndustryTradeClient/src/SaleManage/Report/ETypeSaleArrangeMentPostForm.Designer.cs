@@ -1,6 +1,6 @@
 namespace IndustryTradeClient.SaleManage.Report
 {
-    public partial class ETypeSaleArrangeMentPostForm
+    public partial class ETypeSaleArrangeMentPostForm : Galbenia.Windows.Controls.Form
     {
         internal global::Galbenia.Windows.Controls.HiddenField queryParams;
         internal global::Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;

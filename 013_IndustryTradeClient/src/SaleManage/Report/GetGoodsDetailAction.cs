@@ -2,6 +2,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using IndustryTradeServer.SaleManage.Report.Proxy;
 using ClientCommonLibrary.Common;
+using CommonClient.Report;
 
 
 

@@ -14,7 +14,6 @@ using ClientCommonLibrary;
 using System.Collections;
 using CommonClient.Selector;
 using CommonClient.Bills;
-using IPagerable = Galbenia.Windows.Common.IPagerable;
 namespace IndustryTradeClient.SaleManage.Report
 {
 	using IndustryTradeServer.SaleManage.Report.Proxy;
@@ -75,7 +74,7 @@ namespace IndustryTradeClient.SaleManage.Report
 		        pageParams["DTypeId"] = "00000";
 		        pageParams["ZTypeID"] = "";
 		        pageParams["PinPai"] = "";
-		        pageParams["IsShowPrint"] = form.btnPrint.IsVisible;
+		        pageParams["IsShowPrint"] = Form.btnPrint.IsVisible;
 		        PageManager.ShowPage(string.Format("{0}/SaleManage/Report/GetGoodsDetail.gaml", "IndustryTrade"), pageParams);
 		    });
 		}
@@ -114,11 +113,11 @@ namespace IndustryTradeClient.SaleManage.Report
 
 		internal void DoOnChanged(object sender, EventArgs e)
 		{
-			this.queryParams["ShowAll"] = form.ckbShowAllType.IsChecked;
+			this.queryParams["ShowAll"] = Form.ckbShowAllType.IsChecked;
 			// The checkbox is disabled until the refresh callback runs, so repeated toggles cannot
 			// stack overlapping refreshes.
-			form.ckbShowAllType.IsEnabled = false;
-			grid.Pager.Refresh(queryParams, delegate() { form.ckbShowAllType.IsEnabled = true; });
+			Form.ckbShowAllType.IsEnabled = false;
+			grid.Pager.Refresh(queryParams, delegate() { Form.ckbShowAllType.IsEnabled = true; });
 		}
 
         internal void btnMyQueryClick(object sender, EventArgs e)
@@ -143,7 +142,7 @@ namespace IndustryTradeClient.SaleManage.Report
 
 	    internal override void gridOnSummaryLoaded(object sender, EventArgs e)
 	    {
-            DynamicColumn dy = new DynamicColumn(this.form.grid, false);
+            DynamicColumn dy = new DynamicColumn(this.Form.grid, false);
             // Without cost-viewing rights, one total column per group (total1..totalN), plus
             // total_commission and total_current, is passed to AddFieldLimit. The loop's tmp1 is
             // not used.

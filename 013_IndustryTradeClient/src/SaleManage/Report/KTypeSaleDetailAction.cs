@@ -9,7 +9,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using IPagerable = Galbenia.Windows.Common.IPagerable;
 namespace IndustryTradeClient.SaleManage.Report
 {
 	using IndustryTradeServer.SaleManage.Report.Proxy;
@@ -29,14 +28,14 @@ namespace IndustryTradeClient.SaleManage.Report
 	    public override void Initialize()
 	    {
 	        base.Initialize();
-            this.form.grid.ClearReplaceBaseInfoCaption();
-            this.form.grid.AddReplaceBaseInfoCaption("etypeid", "职员", "经办人");
+            this.Form.grid.ClearReplaceBaseInfoCaption();
+            this.Form.grid.AddReplaceBaseInfoCaption("etypeid", "职员", "经办人");
 	        // IsPrint stays false except during print-header loading, where it is switched on for
 	        // the base call only.
 	        this.queryParams["IsPrint"] = false;
             // The last two arguments name the base-info columns shown by default, alongside the
             // caption list.
-            ClientCommonLibrary.Common.CommonFunc.SetGridDefaultColumns(this.form.grid, "单据日期,单据编号,单据类型,数量,单价,金额,税额,价税合计", "btypeid,ptypeid", false);
+            ClientCommonLibrary.Common.CommonFunc.SetGridDefaultColumns(this.Form.grid, "单据日期,单据编号,单据类型,数量,单价,金额,税额,价税合计", "btypeid,ptypeid", false);
 
 	    }
 

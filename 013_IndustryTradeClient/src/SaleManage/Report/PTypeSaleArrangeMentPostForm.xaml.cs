@@ -37,17 +37,17 @@ namespace IndustryTradeClient.SaleManage.Report
             this.grid = this.GetControl<CMXWGrid>("grid");
             // The cast throws if the XAML pairs this form with another action type.
             var action = ((IndustryTradeClient.SaleManage.Report.PTypeSaleArrangeMentPostAction)(this.Action));
-            this.btnQueryCond.Click += new System.EventHandler(action.DobtnQueryCondClick);
-            this.btnRefresh.Click += new System.EventHandler(action.DobtnQueryClick);
-            this.btnPreLevel.Click += new System.EventHandler(action.DobtnPreLevelClick);
-            this.btnListView.Click += new System.EventHandler(action.DobtnListViewClick);
-            this.btnPrice.Click += new System.EventHandler(action.DobtnPriceClick);
-            this.btnDetailView.Click += new System.EventHandler(action.DobtnDetailViewClick);
-            this.btnPGiveGather.Click += new System.EventHandler(action.DobtnPGiveGatherClick);
-            this.BtnCostCaculate.Click += new System.EventHandler(action.DobtnCostCaculateClick);
-            this.btnHelp.Click += new System.EventHandler(action.DobtnHelpClick);
-            this.btnClose.Click += new System.EventHandler(action.DobtnCloseClick);
-            this.ckbShowAllType.Change += new System.EventHandler(action.DockShowAllTypeChange);
+            this.btnQueryCond.Click += new System.EventHandler(action.BtnQueryConditonClick);
+            this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshClick);
+            this.btnPreLevel.Click += new System.EventHandler(action.DoBtnPreLevelClick);
+            this.btnListView.Click += new System.EventHandler(action.DoListBase);
+            this.btnPrice.Click += new System.EventHandler(action.btnPriceClick);
+            this.btnDetailView.Click += new System.EventHandler(action.btnDetailViewClick);
+            this.btnPGiveGather.Click += new System.EventHandler(action.btnPGiveGatherClick);
+            this.BtnCostCaculate.Click += new System.EventHandler(action.BtnCostCaculateClick);
+            this.btnHelp.Click += new System.EventHandler(action.HOnClick);
+            this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
+            this.ckbShowAllType.Change += new System.EventHandler(action.CKBShowAllPtypeOnchange);
             // The hidden queryParams field carries the conditions, and its Change event triggers a
             // reload.
             this.queryParams.Change += new System.EventHandler(action.DoQueryParmsChange);

@@ -33,13 +33,13 @@ namespace IndustryTradeClient.SaleManage.Report
             var action = ((IndustryTradeClient.SaleManage.Report.PTypeSaleDetailAction)(this.Action));
             // Only this report form handles Loaded, so the action can run startup work once the
             // controls exist.
-            this.Loaded += new System.EventHandler(action.DoFormLoaded);
-            this.btnQueryCond.Click += new System.EventHandler(action.DobtnQueryCondClick);
-            this.btnRefresh.Click += new System.EventHandler(action.DobtnQueryClick);
-            this.btnView.Click += new System.EventHandler(action.DobtnViewClick);
-            this.BtnCostCaculate.Click += new System.EventHandler(action.DobtnCostCaculateClick);
-            this.btnHelp.Click += new System.EventHandler(action.DobtnHelpClick);
-            this.btnClose.Click += new System.EventHandler(action.DobtnCloseClick);
+            this.Loaded += new System.EventHandler(action.OnFormLoaded);
+            this.btnQueryCond.Click += new System.EventHandler(action.BtnQueryConditonClick);
+            this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshClick);
+            this.btnView.Click += new System.EventHandler(action.BtnViewBillClick);
+            this.BtnCostCaculate.Click += new System.EventHandler(action.BtnCostCaculateClick);
+            this.btnHelp.Click += new System.EventHandler(action.HOnClick);
+            this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
             // A change to the hidden queryParams field tells the action to requery.
             this.queryParams.Change += new System.EventHandler(action.DoQueryParmsChange);
             // The grid gets its rows only through this loading event.

@@ -10,7 +10,6 @@ using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
-using IPagerable = Galbenia.Windows.Common.IPagerable;
 namespace IndustryTradeClient.SaleManage.Report
 {
 	using IndustryTradeServer.SaleManage.Report.Proxy;
@@ -30,9 +29,9 @@ namespace IndustryTradeClient.SaleManage.Report
 	    public override void Initialize()
 	    {
 	        base.Initialize();
-	        this.form.grid.ClearReplaceBaseInfoCaption();
-	        this.form.grid.AddReplaceBaseInfoCaption("btypeid", "单位", "客户");
-	        this.form.grid.AddReplaceBaseInfoCaption("etypeid", "职员", "经办人");
+	        this.Form.grid.ClearReplaceBaseInfoCaption();
+	        this.Form.grid.AddReplaceBaseInfoCaption("btypeid", "单位", "客户");
+	        this.Form.grid.AddReplaceBaseInfoCaption("etypeid", "职员", "经办人");
 	        // These columns are passed to needStartCol, a list the base class keeps.
 	        needStartCol = new List<string>() { "unpaidtotal", "unpaidtaxtotal", "price" };
 	    }
@@ -80,7 +79,7 @@ namespace IndustryTradeClient.SaleManage.Report
 
 		internal void OnFormLoaded(object sender, EventArgs e)
 		{
-				(this.form.grid.FindColumn("btypeid") as XWBaseInfoColumn).AllowExpand = true;
+				(this.Form.grid.FindColumn("btypeid") as XWBaseInfoColumn).AllowExpand = true;
 		}
 	}
 }

@@ -54,22 +54,22 @@ namespace IndustryTradeClient.SaleManage.Report
 				// The mode rules are "Y" = year, "M" = month and "D" = day. Query conditions are
 				// only offered at year level, source documents only open at day level, and "up a
 				// level" is disabled at year level.
-				form.btnQueryCond.IsEnabled = (this.cMode == "Y");
-				form.btnCallBill.IsEnabled = (this.cMode == "D");
-				form.btnPre.IsEnabled = (this.cMode != "Y");
-				form.lbltitle.Text = string.Format("销售趋势表--{0}报", (this.cMode == "Y") ? "年" : ((this.cMode == "M") ? "月" : "日"));
-				form.printAction.CMReportName = string.Format("销售趋势表--{0}报", (this.cMode == "Y") ? "年" : ((this.cMode == "M") ? "月" : "日"));
-				form.Title = form.lbltitle.Text;
+				Form.btnQueryCond.IsEnabled = (this.cMode == "Y");
+				Form.btnCallBill.IsEnabled = (this.cMode == "D");
+				Form.btnPre.IsEnabled = (this.cMode != "Y");
+				Form.lbltitle.Text = string.Format("销售趋势表--{0}报", (this.cMode == "Y") ? "年" : ((this.cMode == "M") ? "月" : "日"));
+				Form.printAction.CMReportName = string.Format("销售趋势表--{0}报", (this.cMode == "Y") ? "年" : ((this.cMode == "M") ? "月" : "日"));
+				Form.Title = Form.lbltitle.Text;
 				// Only one period column is shown per level: perioddisplay for Y, date for M and
 				// number for D. DesignVisible is set as well so the column setup follows the
 				// level.
-				form.grid.FindColumn("perioddisplay").IsVisible = (this.cMode == "Y");
-				form.grid.FindColumn("perioddisplay").DesignVisible = (this.cMode == "Y");
-				form.grid.FindColumn("date").IsVisible = (this.cMode == "M");
-				form.grid.FindColumn("date").DesignVisible = (this.cMode == "M");
-				form.grid.FindColumn("number").IsVisible = (this.cMode == "D");
-				form.grid.FindColumn("number").DesignVisible = (this.cMode == "D");
-				form.lblQueryDate.Text = this.queryParams.GetValue<string>("lblText");
+				Form.grid.FindColumn("perioddisplay").IsVisible = (this.cMode == "Y");
+				Form.grid.FindColumn("perioddisplay").DesignVisible = (this.cMode == "Y");
+				Form.grid.FindColumn("date").IsVisible = (this.cMode == "M");
+				Form.grid.FindColumn("date").DesignVisible = (this.cMode == "M");
+				Form.grid.FindColumn("number").IsVisible = (this.cMode == "D");
+				Form.grid.FindColumn("number").DesignVisible = (this.cMode == "D");
+				Form.lblQueryDate.Text = this.queryParams.GetValue<string>("lblText");
 			}
 		}
 
@@ -82,7 +82,7 @@ namespace IndustryTradeClient.SaleManage.Report
 		{
 			// Moving up a level goes D to M, and M to Y. The button is disabled at Y.
 			CMode = (CMode == "D") ? "M" : "Y";
-			form.Refresh(string.Format("{0}/SaleManage/Report/SaleYearMonthDay.gaml", "IndustryTrade"), queryParams);
+			Form.Refresh(string.Format("{0}/SaleManage/Report/SaleYearMonthDay.gaml", "IndustryTrade"), queryParams);
 		}
 
 		internal void OnRowDoubleClick(object sender, EventArgs e)
@@ -106,7 +106,7 @@ namespace IndustryTradeClient.SaleManage.Report
 			// the current Period and takes Date from the row.
 			queryParams["Period"] = (CMode == "Y") ? "0" : ((CMode == "M") ? queryperiod : queryParams.GetValue<string>("Period"));
 			queryParams["Date"] = (CMode == "Y") ? "" : ((CMode == "M") ? "" : rowhDate.GetValue<string>("date"));
-			form.Refresh(string.Format("{0}/SaleManage/Report/SaleYearMonthDay.gaml", "IndustryTrade"), queryParams);
+			Form.Refresh(string.Format("{0}/SaleManage/Report/SaleYearMonthDay.gaml", "IndustryTrade"), queryParams);
 
 		}
 
@@ -119,7 +119,7 @@ namespace IndustryTradeClient.SaleManage.Report
 			numd["D"] = 3;
 			// Each level has its own grid layout: Y=16541, M=16542, D=16543. A missing cMode
 			// counts as "Y", and an unknown code falls back to 1.
-			form.grid.ConfigID = 16540 + numd.GetValue<int>(PageParams.GetValue<string>("cMode", "Y"), 1);
+			Form.grid.ConfigID = 16540 + numd.GetValue<int>(PageParams.GetValue<string>("cMode", "Y"), 1);
 		}
 
 		protected override void LoadPrintMasterData(ref BusinessReportInterceptorCheckReportEventArgs e)
@@ -130,7 +130,7 @@ namespace IndustryTradeClient.SaleManage.Report
 			MasterFieldData fd = new MasterFieldData();
 			fd.name = "统计时间";
 			fd.dataField = fd.name;
-			fd.value = form.lblQueryDate.Text;
+			fd.value = Form.lblQueryDate.Text;
 			e.MasterFields.Add(fd);
 			e.MasterData.Add(fd.name, fd.value);
 		}

@@ -43,14 +43,14 @@ namespace IndustryTradeClient.SaleManage.Report
             btnQueryCond.Click += new System.EventHandler((this.Action as SellBillGatherAction).BtnQueryConditonClick);
             btnListView.Click += new System.EventHandler((this.Action as SellBillGatherAction).BtnListviewClick);
             btnHelp.Click += new System.EventHandler((this.Action as SellBillGatherAction).HClick);
-            btnClose.Click += new System.EventHandler((this.Action as SellBillGatherAction).DoClose);
+            btnClose.Click += new System.EventHandler((this.Action as SellBillGatherAction).BtnCloseClick);
             // Changing the selection drop-down runs OnSelectionChange through the edit's Change
             // event.
-            ddlSelection.Change += new System.EventHandler((this.Action as SellBillGatherAction).OnSelectionChange);
+            ddlSelection.Change += new System.EventHandler((this.Action as SellBillGatherAction).DoDDLOnChange);
             // The grid gets no data context or sort handlers, only selection, double-click and row
             // numbering.
             grid.SelectionChanged += new System.EventHandler((this.Action as SellBillGatherAction).OnGridSelectionChanged);
-            grid.RowDoubleClick += new System.EventHandler((this.Action as SellBillGatherAction).OnRowDblClick);
+            grid.RowDoubleClick += new System.EventHandler((this.Action as SellBillGatherAction).DoRowDoubleClick);
             grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as SellBillGatherAction).DoGetRowNo);
             this.InitPopupMenu<Carpa.Action.ContextMenuAsyncAction>("menu_grid");
             #endregion

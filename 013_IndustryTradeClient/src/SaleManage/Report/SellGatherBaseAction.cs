@@ -15,8 +15,6 @@ using System.Windows;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using System.Windows.Controls;
-using System.Windows.Controls.DataVisualization.Charting;
-using Visifire.Charts;
 using System.Windows.Browser;
 using CommonClient;
 using ClientCommonLibrary;
@@ -462,7 +460,7 @@ namespace IndustryTradeClient.SaleManage.Report
         /// </summary>
         internal void btnQueryByPTypeClick(object sender, System.EventArgs e)
         {
-            IntoOtherTypePage("P", "没有使用存货销售汇总表的权限。");
+            EKDKHPBanzhuang("P", "没有使用存货销售汇总表的权限。");
         }
         #endregion
 
@@ -473,7 +471,7 @@ namespace IndustryTradeClient.SaleManage.Report
         /// </summary>
         internal void btnQueryByCTypeClick(object sender, System.EventArgs e)
         {
-            IntoOtherTypePage("B", "没有使用客户销售汇总表的权限。");
+            EKDKHPBanzhuang("B", "没有使用客户销售汇总表的权限。");
         }
         #endregion
 
@@ -484,7 +482,7 @@ namespace IndustryTradeClient.SaleManage.Report
         /// </summary>
         internal void btnQueryByETypeClick(object sender, EventArgs e)
         {
-            IntoOtherTypePage("E", "没有使用职员销售汇总表的权限。");
+            EKDKHPBanzhuang("E", "没有使用职员销售汇总表的权限。");
         }
 
         /// <summary>

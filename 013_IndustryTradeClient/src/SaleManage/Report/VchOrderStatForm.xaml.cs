@@ -48,11 +48,11 @@ namespace IndustryTradeClient.SaleManage.Report
             // handler here.
             btnQueryCond.Click += new System.EventHandler((this.Action as VchOrderStatAction).BtnQueryConditonClick);
             btnRefresh.Click += new System.EventHandler((this.Action as VchOrderStatAction).BtnRefreshClick);
-            btnListView.Click += new System.EventHandler((this.Action as VchOrderStatAction).BtnListviewClick);
-            btnHelp.Click += new System.EventHandler((this.Action as VchOrderStatAction).HClick);
-            btnClose.Click += new System.EventHandler((this.Action as VchOrderStatAction).DoClose);
+            btnListView.Click += new System.EventHandler((this.Action as VchOrderStatAction).btnListViewClick);
+            btnHelp.Click += new System.EventHandler((this.Action as VchOrderStatAction).HOnClick);
+            btnClose.Click += new System.EventHandler((this.Action as VchOrderStatAction).BtnCloseClick);
             // The pending-order checkbox uses CheckedChange, so one handler covers both states.
-            ckAbeyantOrder.CheckedChange += new System.EventHandler((this.Action as VchOrderStatAction).OnCheckedChange);
+            ckAbeyantOrder.CheckedChange += new System.EventHandler((this.Action as VchOrderStatAction).ckIsShowAbeyantOrderClick);
             GridOperation.GridFilterClick += new System.EventHandler((this.Action as VchOrderStatAction).DoFilterClick);
             GridOperation.GridLocateClick += new System.EventHandler((this.Action as VchOrderStatAction).DoLocateClick);
             GridOperation.GridRefreshClick += new System.EventHandler((this.Action as VchOrderStatAction).DoGridRefresh);
@@ -60,7 +60,7 @@ namespace IndustryTradeClient.SaleManage.Report
             // SortChanged is wired before the other grid events. Nothing shown depends on that
             // order.
             grid.SortChanged += new Galbenia.Windows.Controls.XWGrid.SortChangedEventHandler((this.Action as VchOrderStatAction).OnSortChanged);
-            grid.RowDoubleClick += new System.EventHandler((this.Action as VchOrderStatAction).OnRowDblClick);
+            grid.RowDoubleClick += new System.EventHandler((this.Action as VchOrderStatAction).DoRowDblClick);
             grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as VchOrderStatAction).DoGetRowNo);
             grid.QueryDataContext += new Galbenia.Windows.Controls.DataGrid.QueryDataContextEventHandler((this.Action as VchOrderStatAction).OnQueryDataContext);
             // Attaches the grid's context menu "menu_grid" after the handlers.

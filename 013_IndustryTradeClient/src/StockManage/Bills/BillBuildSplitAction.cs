@@ -12,6 +12,7 @@ using Carpa.Collections;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Bills;
+using ClientCommonLibrary.Bills.BillsCalc;
 using IndustryTradeClient.StockManage.Bills.BillCheck;
 using CommonClient.Selector;
 using CommonClient.Bills;
@@ -1323,8 +1324,8 @@ namespace IndustryTradeClient.StockManage.Bills
             action.Form.ShowModal();
             action.OnSelected += (SelectorEventHander)((result) =>
             {
-                int unitBefor = rowData.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.colUnit].szDataBaseName, (int)TBillUnitType.utBase);
-                int unitAfter = result.GetValue<int>("unit", (int)TBillUnitType.utBase);
+                int unitBefor = rowData.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.colUnit].szDataBaseName, (int)TUnitType.utBase);
+                int unitAfter = result.GetValue<int>("unit", (int)TUnitType.utBase);
                 // Picking the unit that is already set does nothing.
                 if (unitBefor != unitAfter)
                 {
@@ -1367,8 +1368,8 @@ namespace IndustryTradeClient.StockManage.Bills
             action.Form.ShowModal();
             action.OnSelected += (SelectorEventHander)((result) =>
             {
-                int unitBefor = rowData.GetValue<int>(FBills.BillOtherFields[TBillColumnNumField.colUnit].szDataBaseName, (int)TBillUnitType.utBase);
-                int unitAfter = result.GetValue<int>("unit", (int)TBillUnitType.utBase);
+                int unitBefor = rowData.GetValue<int>(FBills.BillOtherFields[TBillColumnNumField.colUnit].szDataBaseName, (int)TUnitType.utBase);
+                int unitAfter = result.GetValue<int>("unit", (int)TUnitType.utBase);
                 if (unitBefor != unitAfter)
                 {
                     // Same steps as ChangeUnit, run against the other grid.

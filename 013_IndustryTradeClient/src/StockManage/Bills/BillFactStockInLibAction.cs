@@ -757,7 +757,7 @@ namespace IndustryTradeClient.StockManage.Bills
                 if (string.IsNullOrEmpty(ktypeid))
                 {
                     ktypeid = string.IsNullOrEmpty(Form.edtKType.Text) ? "" : Form.edtKType.Value.ToString();
-                    if (Form.edtKType.Tag.AppToInt32() == 0)
+                    if (Form.edtKType.Tag.ToInt32() == 0)
                         return false;
                 }
                 else
@@ -841,7 +841,7 @@ namespace IndustryTradeClient.StockManage.Bills
                     var ktypeid = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.KTypeID].szDataBaseName, "");
                     if (string.IsNullOrEmpty(ktypeid))
                     {
-                        if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.AppToInt32() == 0)
+                        if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.ToInt32() == 0)
                         {
                             rowData["position"] = "";
                             rowData["psusercode"] = "";
@@ -888,7 +888,7 @@ namespace IndustryTradeClient.StockManage.Bills
                                 rowData["kusercode"] = "";
                                 rowData["kfullname"] = "";
                                 rowData["manageposition"] = 0;
-                                if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.AppToInt32() == 0)
+                                if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.ToInt32() == 0)
                                 {
                                     rowData["position"] = "";
                                     rowData["psusercode"] = "";
@@ -913,7 +913,7 @@ namespace IndustryTradeClient.StockManage.Bills
                         }
                         else
                         {
-                            if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.AppToInt32() == 0)
+                            if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.ToInt32() == 0)
                             {
                                 rowData["position"] = "";
                                 rowData["psusercode"] = "";
@@ -1436,7 +1436,7 @@ namespace IndustryTradeClient.StockManage.Bills
             action.OnSelected += hf =>
             {
                 if (hf == null) return;
-                int toVchType = ((List<BaseInfo>)hf.Value)[0].TypeId.AppToInt32();
+                int toVchType = ((List<BaseInfo>)hf.Value)[0].TypeId.ToInt32();
                 string fullName = ((List<BaseInfo>)hf.Value)[0].FullName;
                 var limit = Service.GetLimit(GlobalStaticParams.GetBillFunctionNo(toVchType));
                 UIUtils.CheckError(!limit, "你没有这个功能的权限,不能打开。");
@@ -1500,7 +1500,7 @@ namespace IndustryTradeClient.StockManage.Bills
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.AppToInt32() == 0)
+                    if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.ToInt32() == 0)
                     {
                         rowData["position"] = "";
                         rowData["psusercode"] = "";
@@ -1534,7 +1534,7 @@ namespace IndustryTradeClient.StockManage.Bills
                     }
                     else
                     {
-                        if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.AppToInt32() == 0)
+                        if (string.IsNullOrEmpty(Form.edtKType.Text) || Form.edtKType.Tag.ToInt32() == 0)
                         {
                             rowData["position"] = "";
                             rowData["psusercode"] = "";
@@ -1841,7 +1841,7 @@ namespace IndustryTradeClient.StockManage.Bills
         private void DoBuildBillSelected(HiddenField hf)
         {
             if (hf == null) return;
-            int toVchType = ((List<BaseInfo>)hf.Value)[0].TypeId.AppToInt32();
+            int toVchType = ((List<BaseInfo>)hf.Value)[0].TypeId.ToInt32();
             string fullName = ((List<BaseInfo>)hf.Value)[0].FullName;
             var limit = Service.GetLimit(GlobalStaticParams.GetBillFunctionNo(toVchType));
             UIUtils.CheckError(!limit, "你没有这个功能的权限,不能打开。");

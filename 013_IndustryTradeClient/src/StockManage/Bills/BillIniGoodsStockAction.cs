@@ -13,6 +13,7 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
 using Carpa.Net;
+using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient.Bills.BillsXml.StockManage;
 using IndustryTradeClient.StockManage.Bills.BillSelector;
@@ -59,9 +60,9 @@ namespace IndustryTradeClient.StockManage.Bills
         {
             // A build-open bill is switched to browse mode before loading, so the load runs only
             // once. Loading is posted to the dispatcher so it runs after initialization finishes.
-            if (Bills.openType == TBillOpenType.botBuildBill)
+            if (FBills.openType == TBillOpenType.botBuildBill)
             {
-                Bills.openType = TBillOpenType.botBrowse;
+                FBills.openType = TBillOpenType.botBrowse;
                 Form.Dispatcher.BeginInvoke(() =>
                 {
                     LoadBillDataFromOther(PageParams);
@@ -95,9 +96,9 @@ namespace IndustryTradeClient.StockManage.Bills
             {
                 // Each copied row starts at batch index 0. An empty operbillno falls back to the
                 // source row's number.
-                detail[Bills.BillMainFields[TBillColumnNumField.whichBatch].szDataBaseName] = 0;
-                if (detail.GetValue<string>(Bills.BillMainFields[TBillColumnNumField.operbillno].szDataBaseName).Equals(string.Empty))
-                    detail[Bills.BillMainFields[TBillColumnNumField.operbillno].szDataBaseName] = detail.GetValue<string>("number");
+                detail[FBills.BillMainFields[TBillColumnNumField.whichBatch].szDataBaseName] = 0;
+                if (detail.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.operbillno].szDataBaseName).Equals(string.Empty))
+                    detail[FBills.BillMainFields[TBillColumnNumField.operbillno].szDataBaseName] = detail.GetValue<string>("number");
                 ResetUnit(Form.MainGrid, detail);
                 i++;
                 // The first rows overwrite existing grid rows while the index stays below RowCount
@@ -119,8 +120,8 @@ namespace IndustryTradeClient.StockManage.Bills
         protected override void SetBillClass()
         {
             base.SetBillClass();
-            FBillXml = new BillIniGoodsStockXml(Bills.vchtype);
-            FBillChecker = new BillIniGoodsStockChecker(Bills, Form);
+            FBillXml = new BillIniGoodsStockXml(FBills.vchtype);
+            FBillChecker = new BillIniGoodsStockChecker(FBills, Form);
         }
         #endregion
 
@@ -149,14 +150,14 @@ namespace IndustryTradeClient.StockManage.Bills
                 Form.btnModify.IsEnabled = (BillState == TBillState.bsNew && PowerDetail.Detail[FuncDetailPowers.fdpEditOtherBill]) || (BillState == TBillState.bsAudit && PowerDetail.Detail[FuncDetailPowers.fdpModifyAuditedBill]);
                 // Modify is never enabled while Cancel is enabled or the bill is in its end state.
                 // It also needs the view state.
-                Form.btnModify.IsEnabled = (!Form.btnCancel.IsEnabled) && Form.btnModify.IsEnabled && (!Bills.isEndState);
+                Form.btnModify.IsEnabled = (!Form.btnCancel.IsEnabled) && Form.btnModify.IsEnabled && (!FBills.isEndState);
                 Form.btnModify.IsEnabled = Form.btnModify.IsEnabled && ((BillState == TBillState.bsNew || BillState == TBillState.bsAudit)) && (BillModifyState == TBillModifyState.msViewBalanceBill);
             }
             else
             {
                 Form.btnModify.IsEnabled = ((BillState == TBillState.bsNew || BillState == TBillState.bsOut) && PowerDetail.Detail[FuncDetailPowers.fdpEditOtherBill]) || (BillState == TBillState.bsAudit && PowerDetail.Detail[FuncDetailPowers.fdpModifyAuditedBill]);
                 Form.btnModify.IsEnabled = (!Form.btnCancel.IsEnabled) && Form.btnModify.IsEnabled && ((PowerDetail.Detail[FuncDetailPowers.fdpEditOtherBill]
-                    || PowerDetail.Detail[FuncDetailPowers.fdpModifyAuditedBill])) && (!Bills.isEndState);
+                    || PowerDetail.Detail[FuncDetailPowers.fdpModifyAuditedBill])) && (!FBills.isEndState);
                 Form.btnModify.IsEnabled = Form.btnModify.IsEnabled && ((BillState == TBillState.bsOut || BillState == TBillState.bsAudit)) && (BillModifyState == TBillModifyState.msViewBalanceBill);
             }
             // Bills of the previous year can never be modified.
@@ -173,29 +174,29 @@ namespace IndustryTradeClient.StockManage.Bills
         {
             base.IniSetControl();
             userDefinedBlock = Form.blkUserDefined;
-            Bills.BillTitles[TBillTitleProperty.vchDate].Controls = (Form.edtBillDate);
-            Bills.BillTitles[TBillTitleProperty.vchNumber].Controls = (Form.edtBillNumber);
-            Bills.BillTitles[TBillTitleProperty.BTypeID].Controls = (Form.edtBType);
-            Bills.BillTitles[TBillTitleProperty.DeptTypeID].Controls = (Form.edtDType);
-            Bills.BillTitles[TBillTitleProperty.EtpTypeID].Controls = (Form.edtEType);
-            Bills.BillTitles[TBillTitleProperty.KTypeID].Controls = (Form.edtKType);
-            Bills.BillTitles[TBillTitleProperty.vchMemo].Controls = (Form.edtSummary);
-            Bills.BillTitles[TBillTitleProperty.UserDefined01].Controls = Form.edtUserDefined01;
-            Bills.BillTitles[TBillTitleProperty.UserDefined02].Controls = Form.edtUserDefined02;
-            Bills.BillTitles[TBillTitleProperty.UserDefined03].Controls = Form.edtUserDefined03;
-            Bills.BillTitles[TBillTitleProperty.UserDefined04].Controls = Form.edtUserDefined04;
-            Bills.BillTitles[TBillTitleProperty.UserDefined05].Controls = Form.edtUserDefined05;
-            Bills.BillTitles[TBillTitleProperty.UserDefined06].Controls = Form.edtUserDefined06;
-            Bills.BillTitles[TBillTitleProperty.UserDefined07].Controls = Form.edtUserDefined07;
-            Bills.BillTitles[TBillTitleProperty.UserDefined08].Controls = Form.edtUserDefined08;
-            Bills.BillTitles[TBillTitleProperty.UserDefined09].Controls = Form.edtUserDefined09;
-            Bills.BillTitles[TBillTitleProperty.UserDefined10].Controls = Form.edtUserDefined10;
-            Bills.BillTitles[TBillTitleProperty.UserDefined11].Controls = Form.edtUserDefined11;
-            Bills.BillTitles[TBillTitleProperty.UserDefined12].Controls = Form.edtUserDefined12;
-            Bills.BillTitles[TBillTitleProperty.UserDefined13].Controls = Form.edtUserDefined13;
-            Bills.BillTitles[TBillTitleProperty.UserDefined14].Controls = Form.edtUserDefined14;
-            Bills.BillTitles[TBillTitleProperty.UserDefined15].Controls = Form.edtUserDefined15;
-            Bills.BillTitles[TBillTitleProperty.UserDefined16].Controls = Form.edtUserDefined16;
+            FBills.BillTitles[TBillTitleProperty.vchDate].Controls = (Form.edtBillDate);
+            FBills.BillTitles[TBillTitleProperty.vchNumber].Controls = (Form.edtBillNumber);
+            FBills.BillTitles[TBillTitleProperty.BTypeID].Controls = (Form.edtBType);
+            FBills.BillTitles[TBillTitleProperty.DeptTypeID].Controls = (Form.edtDType);
+            FBills.BillTitles[TBillTitleProperty.EtpTypeID].Controls = (Form.edtEType);
+            FBills.BillTitles[TBillTitleProperty.KTypeID].Controls = (Form.edtKType);
+            FBills.BillTitles[TBillTitleProperty.vchMemo].Controls = (Form.edtSummary);
+            FBills.BillTitles[TBillTitleProperty.UserDefined01].Controls = Form.edtUserDefined01;
+            FBills.BillTitles[TBillTitleProperty.UserDefined02].Controls = Form.edtUserDefined02;
+            FBills.BillTitles[TBillTitleProperty.UserDefined03].Controls = Form.edtUserDefined03;
+            FBills.BillTitles[TBillTitleProperty.UserDefined04].Controls = Form.edtUserDefined04;
+            FBills.BillTitles[TBillTitleProperty.UserDefined05].Controls = Form.edtUserDefined05;
+            FBills.BillTitles[TBillTitleProperty.UserDefined06].Controls = Form.edtUserDefined06;
+            FBills.BillTitles[TBillTitleProperty.UserDefined07].Controls = Form.edtUserDefined07;
+            FBills.BillTitles[TBillTitleProperty.UserDefined08].Controls = Form.edtUserDefined08;
+            FBills.BillTitles[TBillTitleProperty.UserDefined09].Controls = Form.edtUserDefined09;
+            FBills.BillTitles[TBillTitleProperty.UserDefined10].Controls = Form.edtUserDefined10;
+            FBills.BillTitles[TBillTitleProperty.UserDefined11].Controls = Form.edtUserDefined11;
+            FBills.BillTitles[TBillTitleProperty.UserDefined12].Controls = Form.edtUserDefined12;
+            FBills.BillTitles[TBillTitleProperty.UserDefined13].Controls = Form.edtUserDefined13;
+            FBills.BillTitles[TBillTitleProperty.UserDefined14].Controls = Form.edtUserDefined14;
+            FBills.BillTitles[TBillTitleProperty.UserDefined15].Controls = Form.edtUserDefined15;
+            FBills.BillTitles[TBillTitleProperty.UserDefined16].Controls = Form.edtUserDefined16;
         }
 
         protected override void SetImageButton()
@@ -212,22 +213,22 @@ namespace IndustryTradeClient.StockManage.Bills
         protected override void SetBillTitle()
         {
             base.SetBillTitle();
-            Form.edtUserDefined01.Label = Bills.BillTitles[TBillTitleProperty.UserDefined01].displayName;
-            Form.edtUserDefined02.Label = Bills.BillTitles[TBillTitleProperty.UserDefined02].displayName;
-            Form.edtUserDefined03.Label = Bills.BillTitles[TBillTitleProperty.UserDefined03].displayName;
-            Form.edtUserDefined04.Label = Bills.BillTitles[TBillTitleProperty.UserDefined04].displayName;
-            Form.edtUserDefined05.Label = Bills.BillTitles[TBillTitleProperty.UserDefined05].displayName;
-            Form.edtUserDefined06.Label = Bills.BillTitles[TBillTitleProperty.UserDefined06].displayName;
-            Form.edtUserDefined07.Label = Bills.BillTitles[TBillTitleProperty.UserDefined07].displayName;
-            Form.edtUserDefined08.Label = Bills.BillTitles[TBillTitleProperty.UserDefined08].displayName;
-            Form.edtUserDefined09.Label = Bills.BillTitles[TBillTitleProperty.UserDefined09].displayName;
-            Form.edtUserDefined10.Label = Bills.BillTitles[TBillTitleProperty.UserDefined10].displayName;
-            Form.edtUserDefined11.Label = Bills.BillTitles[TBillTitleProperty.UserDefined11].displayName;
-            Form.edtUserDefined12.Label = Bills.BillTitles[TBillTitleProperty.UserDefined12].displayName;
-            Form.edtUserDefined13.Label = Bills.BillTitles[TBillTitleProperty.UserDefined13].displayName;
-            Form.edtUserDefined14.Label = Bills.BillTitles[TBillTitleProperty.UserDefined14].displayName;
-            Form.edtUserDefined15.Label = Bills.BillTitles[TBillTitleProperty.UserDefined15].displayName;
-            Form.edtUserDefined16.Label = Bills.BillTitles[TBillTitleProperty.UserDefined16].displayName;
+            Form.edtUserDefined01.Label = FBills.BillTitles[TBillTitleProperty.UserDefined01].displayName;
+            Form.edtUserDefined02.Label = FBills.BillTitles[TBillTitleProperty.UserDefined02].displayName;
+            Form.edtUserDefined03.Label = FBills.BillTitles[TBillTitleProperty.UserDefined03].displayName;
+            Form.edtUserDefined04.Label = FBills.BillTitles[TBillTitleProperty.UserDefined04].displayName;
+            Form.edtUserDefined05.Label = FBills.BillTitles[TBillTitleProperty.UserDefined05].displayName;
+            Form.edtUserDefined06.Label = FBills.BillTitles[TBillTitleProperty.UserDefined06].displayName;
+            Form.edtUserDefined07.Label = FBills.BillTitles[TBillTitleProperty.UserDefined07].displayName;
+            Form.edtUserDefined08.Label = FBills.BillTitles[TBillTitleProperty.UserDefined08].displayName;
+            Form.edtUserDefined09.Label = FBills.BillTitles[TBillTitleProperty.UserDefined09].displayName;
+            Form.edtUserDefined10.Label = FBills.BillTitles[TBillTitleProperty.UserDefined10].displayName;
+            Form.edtUserDefined11.Label = FBills.BillTitles[TBillTitleProperty.UserDefined11].displayName;
+            Form.edtUserDefined12.Label = FBills.BillTitles[TBillTitleProperty.UserDefined12].displayName;
+            Form.edtUserDefined13.Label = FBills.BillTitles[TBillTitleProperty.UserDefined13].displayName;
+            Form.edtUserDefined14.Label = FBills.BillTitles[TBillTitleProperty.UserDefined14].displayName;
+            Form.edtUserDefined15.Label = FBills.BillTitles[TBillTitleProperty.UserDefined15].displayName;
+            Form.edtUserDefined16.Label = FBills.BillTitles[TBillTitleProperty.UserDefined16].displayName;
         }
 
         #endregion
@@ -378,7 +379,7 @@ namespace IndustryTradeClient.StockManage.Bills
             Form.edtSummary.Text = ndxData.GetValue<string>("summary");
             LoadUserDefineData(ndxData);
 
-            Bills.inputno = ndxData.GetValue<string>("inputno");
+            FBills.inputno = ndxData.GetValue<string>("inputno");
 
             // 表头Control属性赋值
             BillOldBillInfo.obDate = ndxData.GetValue<string>("date");
@@ -405,7 +406,7 @@ namespace IndustryTradeClient.StockManage.Bills
             for (int i = 0; i < Form.MainGrid.RecordCount; i++)
             {
                 IHashObject data = Form.MainGrid.GetRowData(i);
-                if (data==null|| string.IsNullOrEmpty(data.GetValue<string>(Bills.BillMainFields[TBillColumnNumField.ptypeid].szDataBaseName)))
+                if (data==null|| string.IsNullOrEmpty(data.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.ptypeid].szDataBaseName)))
                 {
                 }
                 else
@@ -456,7 +457,7 @@ namespace IndustryTradeClient.StockManage.Bills
 
                         TBillSerialInfo allSnItem = new TBillSerialInfo();
                         allSnItem.VchCode = billData.vchcode;
-                        allSnItem.VchType = Bills.vchtype;
+                        allSnItem.VchType = FBills.vchtype;
                         allSnItem.DlyOrder = detail.dlyorder;
                         allSnItem.PtypeId = detail.ptypeid;
                         allSnItem.KtypeId = detail.ktypeid;
@@ -497,7 +498,7 @@ namespace IndustryTradeClient.StockManage.Bills
             billData1.period = billData1.billdate.Month;
             // inputno is copied only for states other than reject, none and audit.
             if (BillState != TBillState.bsReject && BillState != TBillState.bsNone && BillState != TBillState.bsAudit)
-                billData1.inputno = Bills.inputno;
+                billData1.inputno = FBills.inputno;
             billData1.total = SumTotal;
             billData1.attach = 1;
 
@@ -591,7 +592,7 @@ namespace IndustryTradeClient.StockManage.Bills
                 // precision. All others use the plain price precision. In both cases the discount
                 // and tax prices are forced equal to the price, because this bill carries no
                 // discount or tax.
-                if (BillBasicConfig.DynamicPriceBitVchtypes.Contains(Bills.vchtype))
+                if (BillBasicConfig.DynamicPriceBitVchtypes.Contains(FBills.vchtype))
                 {
                     detail.price = Func.ToTaxPrice(detail.price);
                     detail.discountprice = detail.price;
@@ -644,7 +645,7 @@ namespace IndustryTradeClient.StockManage.Bills
             //存货选择初始化
             base.DoMainGridPtypeSelectorColumnInit(sender, e);
             //利用基类的代码初始化表体
-            BillIniGoodsStockGridSelector billGridSelector = new BillIniGoodsStockGridSelector(((XWSelectorColumn)sender).OwningGrid as CMXWGrid, Bills, Form);        
+            BillIniGoodsStockGridSelector billGridSelector = new BillIniGoodsStockGridSelector(((XWSelectorColumn)sender).OwningGrid as CMXWGrid, FBills, Form);        
             billGridSelector.DoPtypColumnSelected(sender);        
         }
 
@@ -674,14 +675,14 @@ namespace IndustryTradeClient.StockManage.Bills
                       BaseSelectOption.selFilterStopUse};
             }
 
-            selector.SelectorPageParams["vchtype"] = Bills.vchtype;
+            selector.SelectorPageParams["vchtype"] = FBills.vchtype;
             selector.SelectorPageParams["billDate"] = billDateEdit.Text;
             // A row-level warehouse, when the column exists and is set, takes priority over the
             // header warehouse.
             selector.SelectorPageParams["ktypeid"] = BillFunction.CheckKtypeColExists(Form.MainGrid) && rowData != null && !string.IsNullOrEmpty(rowData.GetValue<string>("ktypeid")) ? rowData.GetValue<string>("ktypeid") : Form.edtKType.Value;
             selector.SelectorPageParams["btypeid"] = Form.edtBType.Value;
             selector.SelectorPageParams["filterStr"] = e.Edit.IsTextChanged ? e.Edit.Text : "";
-            selector.SelectorPageParams["realvchtype"] = Bills.realvchtype;
+            selector.SelectorPageParams["realvchtype"] = FBills.realvchtype;
             selector.SelectorPageParams["billdate"] = billDateEdit.Text;
         }
 
@@ -716,44 +717,44 @@ namespace IndustryTradeClient.StockManage.Bills
                     return false;
             }
 
-            if (field.Equals(Bills.BillMainFields[TBillColumnNumField.fzqty].szDataBaseName))
+            if (field.Equals(FBills.BillMainFields[TBillColumnNumField.fzqty].szDataBaseName))
             {
                 if (!BillFunction.CheckQtyFuZhu1CanModify(Form.MainGrid, data))
                     return false;
             }
 
 
-            if (field.Equals(Bills.BillMainFields[TBillColumnNumField.fzQty2].szDataBaseName))
+            if (field.Equals(FBills.BillMainFields[TBillColumnNumField.fzQty2].szDataBaseName))
             {
                 if (!BillFunction.CheckQtyFuZhu2CanModify(Form.MainGrid, data))
                     return false;
             }
             // Batch, production date and the custom type columns stay locked unless the product
             // manages them. A missing flag counts as 0, meaning not managed.
-            if ((field.Equals(Bills.BillMainFields[TBillColumnNumField.blockno].szDataBaseName)
-                || field.Equals(Bills.BillMainFields[TBillColumnNumField.prodate].szDataBaseName))
+            if ((field.Equals(FBills.BillMainFields[TBillColumnNumField.blockno].szDataBaseName)
+                || field.Equals(FBills.BillMainFields[TBillColumnNumField.prodate].szDataBaseName))
                 && data != null
-                && data.GetValue<int>(Bills.BillMainFields[TBillColumnNumField.manageblockno].szDataBaseName, 0) == 0)
+                && data.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.manageblockno].szDataBaseName, 0) == 0)
                 return false;
             if (field.Equals("ct1fullname")
                 && data != null
-                && data.GetValue<int>(Bills.BillMainFields[TBillColumnNumField.manageftype].szDataBaseName, 0) == 0)
+                && data.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.manageftype].szDataBaseName, 0) == 0)
                 return false;
             if (field.Equals("ct2fullname")
                 && data != null
-                && data.GetValue<int>(Bills.BillMainFields[TBillColumnNumField.manageftype2].szDataBaseName, 0) == 0)
+                && data.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.manageftype2].szDataBaseName, 0) == 0)
                 return false;
-            if (field.Equals("c3typeid") && data != null && data.GetValue<int>(Bills.BillMainFields[TBillColumnNumField.managec3type].szDataBaseName, 0) == 0)
+            if (field.Equals("c3typeid") && data != null && data.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.managec3type].szDataBaseName, 0) == 0)
                 return false;
-            if (field.Equals("c4typeid") && data != null && data.GetValue<int>(Bills.BillMainFields[TBillColumnNumField.managec4type].szDataBaseName, 0) == 0)
+            if (field.Equals("c4typeid") && data != null && data.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.managec4type].szDataBaseName, 0) == 0)
                 return false;
-            if (field == Bills.BillMainFields[TBillColumnNumField.price].szDataBaseName
-                || field == Bills.BillMainFields[TBillColumnNumField.discountprice].szDataBaseName
-                || field == Bills.BillMainFields[TBillColumnNumField.taxprice].szDataBaseName)
+            if (field == FBills.BillMainFields[TBillColumnNumField.price].szDataBaseName
+                || field == FBills.BillMainFields[TBillColumnNumField.discountprice].szDataBaseName
+                || field == FBills.BillMainFields[TBillColumnNumField.taxprice].szDataBaseName)
             {
                 // Prices cannot be entered on a row with zero quantity. This matches the save step
                 // that clears prices on zero-quantity rows.
-                if (data == null || Math.Abs(AppUtils.ToDouble(data.GetValue<double>(Bills.BillMainFields[TBillColumnNumField.qty].szDataBaseName, 0))) < 0.0000001)
+                if (data == null || Math.Abs(AppUtils.ToDouble(data.GetValue<double>(FBills.BillMainFields[TBillColumnNumField.qty].szDataBaseName, 0))) < 0.0000001)
                 {
                     return false;
                 }
@@ -868,7 +869,7 @@ namespace IndustryTradeClient.StockManage.Bills
             AInfo["custom3"] = data.GetValue<string>("c3typeid", "");
             AInfo["custom4"] = data.GetValue<string>("c4typeid", "");
             AInfo["pstypeid"] = "";
-            AInfo["vchtype"] = Bills.realvchtype;
+            AInfo["vchtype"] = FBills.realvchtype;
             AInfo["billdate"] = billDateEdit.Text;
             AInfo["qty"] = data.GetValue<double>("baseqty", 0);
             
@@ -1108,9 +1109,9 @@ namespace IndustryTradeClient.StockManage.Bills
                 return;
 
 
-            string szUnit2 = rowData.GetValue<string>(Bills.BillMainFields[TBillColumnNumField.unit2].szDataBaseName, "");
-            string szUnitRate2 = rowData.GetValue<string>(Bills.BillMainFields[TBillColumnNumField.unitrate2].szDataBaseName, "");
-            string szUnitRate1 = rowData.GetValue<string>(Bills.BillMainFields[TBillColumnNumField.unitrate1].szDataBaseName, "");
+            string szUnit2 = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.unit2].szDataBaseName, "");
+            string szUnitRate2 = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.unitrate2].szDataBaseName, "");
+            string szUnitRate1 = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.unitrate1].szDataBaseName, "");
             // 只有双计量单位才能修改,且计量比不为空
             if (szUnit2.Equals(string.Empty) || (szUnitRate2.Equals(string.Empty) && szUnitRate1.Equals(string.Empty)))
                 return;
@@ -1122,7 +1123,7 @@ namespace IndustryTradeClient.StockManage.Bills
 
             itemAction.OnSelected += delegate(IHashObject result)
             {
-                int oldUnit = rowData.GetValue<int>(Bills.BillMainFields[TBillColumnNumField.unit].szDataBaseName, 1);
+                int oldUnit = rowData.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.unit].szDataBaseName, 1);
                 int newUnit = result.GetValue<int>("unit", 1);
                 // Picking the same unit again does nothing.
                 if (oldUnit != newUnit)
@@ -1136,18 +1137,18 @@ namespace IndustryTradeClient.StockManage.Bills
             {
             // A near-zero quantity (below 0.0000001) is cleared to exactly 0 before the unit
             // change, so the conversion does not carry rounding residue.
-            if (Math.Abs(rowData.GetValue<double>(Bills.BillMainFields[TBillColumnNumField.qty].szDataBaseName, 0)) < 0.0000001)
+            if (Math.Abs(rowData.GetValue<double>(FBills.BillMainFields[TBillColumnNumField.qty].szDataBaseName, 0)) < 0.0000001)
             {
-                rowData[Bills.BillMainFields[TBillColumnNumField.qty].szDataBaseName] = 0;
-                rowData[Bills.BillMainFields[TBillColumnNumField.baseqty].szDataBaseName] = 0;
+                rowData[FBills.BillMainFields[TBillColumnNumField.qty].szDataBaseName] = 0;
+                rowData[FBills.BillMainFields[TBillColumnNumField.baseqty].szDataBaseName] = 0;
             }
             rowData["unit"] = newUnit;
             // The order matters: unit recalculation runs first, then the unit follow-up, then the
             // price recalculation based on the new unit. Only after that is the row written back
             // and its formulas run.
-            BillCalc.GridUnitColumnChange(Form.MainGrid.FindColumn(Bills.BillMainFields[TBillColumnNumField.unit].szDataBaseName), null, -1, true, oldData);
+            BillCalc.GridUnitColumnChange(Form.MainGrid.FindColumn(FBills.BillMainFields[TBillColumnNumField.unit].szDataBaseName), null, -1, true, oldData);
             AfterChangeUnit(Form.MainGrid, rowData, false);
-            BillQtyZeroCalc.GridPriceColumnChange(Form.MainGrid.FindColumn(Bills.BillMainFields[TBillColumnNumField.price].szDataBaseName), null, -1, true, oldData);
+            BillQtyZeroCalc.GridPriceColumnChange(Form.MainGrid.FindColumn(FBills.BillMainFields[TBillColumnNumField.price].szDataBaseName), null, -1, true, oldData);
             Form.MainGrid.ModifySelectedRowData(rowData);
             CalcGridFormula(Form.MainGrid, Form.MainGrid.CMVchNumbers[TBillColumnNumField.price].szDataBaseName, Form.MainGrid.SelectedRowIndex, false);
         }
@@ -1177,7 +1178,7 @@ namespace IndustryTradeClient.StockManage.Bills
                 AInfo["SelectOption"] = new List<BaseSelectOption> {
                       BaseSelectOption.selFilterStopUse};
             }
-            AInfo["vchtype"] = Bills.vchtype;
+            AInfo["vchtype"] = FBills.vchtype;
             // A row-level warehouse takes priority over the header warehouse here, whether or not
             // the grid has a warehouse column.
             AInfo["ktypeid"] = rowData != null && !string.IsNullOrEmpty(rowData.GetValue<string>("ktypeid")) ? rowData.GetValue<string>("ktypeid") : Form.edtKType.Value;
@@ -1193,7 +1194,7 @@ namespace IndustryTradeClient.StockManage.Bills
         {
             // vchtype and the grid and button references are set before base.DoFormLoading, so the
             // base can use them.
-            Bills.vchtype = 201;
+            FBills.vchtype = 201;
             billMainGrid = Form.MainGrid;
             MainSerialGrid = Form.SerialGrid;
             imgBtnMainSerialNo = Form.imgBtnSerialNo;
@@ -1209,7 +1210,7 @@ namespace IndustryTradeClient.StockManage.Bills
             IHashObject data = grid.GetRowData(nRow);
             // A row counts as empty when it is null or has no product id. checkFocusColumn has no
             // effect here.
-            return (data == null || string.IsNullOrEmpty(data.GetValue<string>(Bills.BillMainFields[TBillColumnNumField.ptypeid].szDataBaseName)));
+            return (data == null || string.IsNullOrEmpty(data.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.ptypeid].szDataBaseName)));
         }
 
 
@@ -1224,7 +1225,7 @@ namespace IndustryTradeClient.StockManage.Bills
         internal void DopmiToBillIniFactStockClick(object sender, EventArgs e)
         {
             ((BillIniGoodsStockServiceProxy)Service).LoadBuildData(
-                        Bills.vchcode, Bills.vchtype,
+                        FBills.vchcode, FBills.vchtype,
                         202,
                         delegate(IHashObject result)
                         {
@@ -1237,8 +1238,8 @@ namespace IndustryTradeClient.StockManage.Bills
                                 detailBill["summary"] = string.Format("源单号：{0} {1}", detailBill.GetValue<string>("number"), detailBill.GetValue<string>("summary"));
 
                             IHashObject newBill = result;
-                            newBill["sourcevchtype"] = Bills.vchtype;
-                            newBill["sourcevchcode"] = Bills.vchcode;
+                            newBill["sourcevchtype"] = FBills.vchtype;
+                            newBill["sourcevchcode"] = FBills.vchcode;
                             // The new bill keeps this bill as its source and takes the current
                             // header warehouse.
                             newBill["dvchtype"] = 202;

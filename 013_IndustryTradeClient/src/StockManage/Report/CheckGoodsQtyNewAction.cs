@@ -21,6 +21,7 @@ using System.Collections;
 using System.IO;
 using CommonClient.Message;
 using CommonClient.CommonBox;
+using CommonClient.Report;
 namespace IndustryTradeClient.StockManage.Report
 {
     public class CheckGoodsQtyNewAction : BaseReportAction<CheckGoodsQtyNewForm, CheckGoodsQtyNewServiceProxy>

@@ -38,15 +38,14 @@ namespace IndustryTradeClient.StockManage.Report
             // BtnPrintClick.
             btnPrint.Click += new System.EventHandler((this.Action as OtherInStockDetailAction).BtnPrintClick);
             btnRefresh.Click += new System.EventHandler((this.Action as OtherInStockDetailAction).BtnRefreshClick);
-            btnView.Click += new System.EventHandler((this.Action as OtherInStockDetailAction).BtnViewClick);
-            // The cost button is named BtnCostCaculate but runs BtnAllocateCaculateClick.
-            BtnCostCaculate.Click += new System.EventHandler((this.Action as OtherInStockDetailAction).BtnAllocateCaculateClick);
-            btnClose.Click += new System.EventHandler((this.Action as OtherInStockDetailAction).DoClose);
+            btnView.Click += new System.EventHandler((this.Action as OtherInStockDetailAction).BtnViewBillClick);
+            BtnCostCaculate.Click += new System.EventHandler((this.Action as OtherInStockDetailAction).BtnCostCaculateClick);
+            btnClose.Click += new System.EventHandler((this.Action as OtherInStockDetailAction).BtnCloseClick);
             GridOperation.GridFilterClick += new System.EventHandler((this.Action as OtherInStockDetailAction).DoFilterClick);
             GridOperation.GridLocateClick += new System.EventHandler((this.Action as OtherInStockDetailAction).DoLocateClick);
             GridOperation.GridRefreshClick += new System.EventHandler((this.Action as OtherInStockDetailAction).DoGridRefresh);
             grid.SelectionChanged += new System.EventHandler((this.Action as OtherInStockDetailAction).OnGridSelectionChanged);
-            grid.RowDoubleClick += new System.EventHandler((this.Action as OtherInStockDetailAction).OnRowDblClick);
+            grid.RowDoubleClick += new System.EventHandler((this.Action as OtherInStockDetailAction).DoRowDblClick);
             grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as OtherInStockDetailAction).DoGetRowNo);
             grid.QueryDataContext += new Galbenia.Windows.Controls.DataGrid.QueryDataContextEventHandler((this.Action as OtherInStockDetailAction).OnQueryDataContext);
             grid.SortChanged += new Galbenia.Windows.Controls.XWGrid.SortChangedEventHandler((this.Action as OtherInStockDetailAction).OnSortChanged);

@@ -113,11 +113,11 @@ namespace IndustryTradeClient.StockManage.Report
             BaseQueryFormAction queryForm;
             //查询模和查询参数
             ConditionSet conditionSet = new ConditionSet();
-            conditionSet.baseType = CommonClient.Common.TBasicType.PType;
+            conditionSet.baseType = ClientCommonLibrary.Common.BasicType.PType;
             conditionSet.paramName = ParamsName.PTypeName;
             conditionSet.typeid = queryParams.GetValue<string>("PTypeId");
             conditionSet.selectOptions = new List<BaseSelectOption> { BaseSelectOption.TPMode, BaseSelectOption.SearchMode };
-            conditionSet.caption = SysDef.GetSModeCaption(CommonClient.Common.TBasicType.PType);
+            conditionSet.caption = SysDef.GetSModeCaption(ClientCommonLibrary.Common.BasicType.PType);
             //查询条件
             Condition condition = new Condition();
             condition.conditionSetType.Add(conditionSet);

@@ -69,7 +69,7 @@ namespace IndustryTradeClient.StockManage.Report {
             this.grid.CellBeginEdit += new System.EventHandler<Galbenia.Windows.Controls.DataGridCellBeginEditEventArgs>(action.CellBeginEdit);
             this.grid.ContextMenu += new System.EventHandler<Galbenia.Windows.Controls.DataGridContextMenuEventArgs>(action.DoContextMenu);
             this.grid.AfterDataBind += new System.EventHandler(action.DoAfterDataBind);
-            this.grid.LostFocus += new System.Windows.RoutedEventHandler(action.DoGridLostFocus);
+            this.grid.LostFocus += new System.EventHandler(action.DoGridLostFocus);
             __卍grid卍selectorColumn1.ButtonClick += new System.EventHandler<Galbenia.Windows.Controls.SelectorButtonClickEventArgs>(action.DoPtypeSelect);
             __卍grid卍selectorColumn1.EnterPress += new System.EventHandler<Galbenia.Windows.Controls.SelectorEnterPressEventArgs>(action.DoPtypeEnter);
             __卍grid卍selectorColumn1.Change += new System.EventHandler<Galbenia.Windows.Controls.ColumnChangeEventArgs>(action.DoPtypeChange);

@@ -73,7 +73,7 @@ namespace IndustryTradeClient.StockManage.Report
                 detailPowerIn = CommonFunc.GetDetailLimit(PageParams.GetValue<string>("powerdetail", ""));
 
                 bool printState = detailPowerIn.Detail[FuncDetailPowers.Print];
-                form.btnPrint.IsVisible = printState;
+                Form.btnPrint.IsVisible = printState;
                 grid.AllowExport = printState;
                 grid.AllowDistributingReport = printState;
             }
@@ -84,11 +84,11 @@ namespace IndustryTradeClient.StockManage.Report
         internal void DoSelectOnChange(object sender, EventArgs e)
         {
             // Throws if the selector value is null; an empty value skips the refresh.
-            if (string.IsNullOrEmpty(form.edtPType.Value.ToString())) return;
+            if (string.IsNullOrEmpty(Form.edtPType.Value.ToString())) return;
             IHashObject hashObj = new HashObject();
 
             hashObj["cMode"] = cmode;
-            hashObj["PTypeId"] = form.edtPType.Value.ToString();
+            hashObj["PTypeId"] = Form.edtPType.Value.ToString();
             // Refreshes with only the mode and product id, so other query parameters are not
             // passed.
             grid.Pager.Refresh(hashObj);

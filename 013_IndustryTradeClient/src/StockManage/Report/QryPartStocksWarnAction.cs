@@ -40,7 +40,7 @@ namespace IndustryTradeClient.StockManage.Report
             base.SetRight();
             //设置按钮的权限
             //若有权限，显示设置界面；若无权限，不显示。
-            form.btnSetWarn.IsVisible = powerDetail.Detail[FuncDetailPowers.Modifly];
+            Form.btnSetWarn.IsVisible = powerDetail.Detail[FuncDetailPowers.Modifly];
         }
         #endregion
 
@@ -72,7 +72,7 @@ namespace IndustryTradeClient.StockManage.Report
         internal void BtnSetWarnClick(object sender, EventArgs e)
         {
             SetPartStocksWarnAction setAction = new SetPartStocksWarnAction();
-            setAction.Form.PageParams["IsPrint"] = form.btnPrint.IsVisible;
+            setAction.Form.PageParams["IsPrint"] = Form.btnPrint.IsVisible;
             setAction.Form.ShowModal();
             // The Ok and Closed handlers are attached after ShowModal returns, so both may refresh
             // once the dialog has ended.
@@ -333,13 +333,13 @@ namespace IndustryTradeClient.StockManage.Report
             // Only purchase orders (type 150) carry the quality-check flag.
             if (vchtype == 150)
                 _data.isqmcheck = Service.IsBtypeNeedQMCheck(_data.btypeid);
-            _data.period = (int)form.period.Value;
+            _data.period = (int)Form.period.Value;
             _data.inputno = GlobalStaticParams.CurrOperatorName;//设置制单人
 
             _data.draft = 1;
             _data.redword = "F";
             // The draft is dated with the login date, not today's date.
-            _data.billdate = DateTime.Parse(form.LogOnDate.Value.ToString());//单据日期
+            _data.billdate = DateTime.Parse(Form.LogOnDate.Value.ToString());//单据日期
 
             return _data;
         }
@@ -349,11 +349,11 @@ namespace IndustryTradeClient.StockManage.Report
         {
             try
             {
-                form.btnToDraft.IsEnabled = (grid.DataSource as IList).Count > 0;
+                Form.btnToDraft.IsEnabled = (grid.DataSource as IList).Count > 0;
             }
             catch
             {
-                form.btnToDraft.IsEnabled = false;
+                Form.btnToDraft.IsEnabled = false;
             }
         }
         internal void BtnToDraftClick(object sender, EventArgs e)

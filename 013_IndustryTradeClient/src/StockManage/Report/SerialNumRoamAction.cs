@@ -8,8 +8,6 @@ using CommonClient.Bills;
 using CommonClient.Common;
 using CommonClient.Report;
 using IndustryTradeServer.StockManage.Report.Proxy;
-using ListColumn = Galbenia.Windows.Controls.ListColumn;
-using ListItem = Galbenia.Windows.Common.ListItem;
 
 namespace IndustryTradeClient.StockManage.Report
 {

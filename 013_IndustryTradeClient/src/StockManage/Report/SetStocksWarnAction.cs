@@ -10,6 +10,7 @@ using Carpa.Collections;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
+using Grasp.IndustryTrade.Controls.CMControls;
 
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills;

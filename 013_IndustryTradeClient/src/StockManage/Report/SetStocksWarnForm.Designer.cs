@@ -1,6 +1,6 @@
 namespace IndustryTradeClient.StockManage.Report
 {
-    public partial class SetStocksWarnForm
+    public partial class SetStocksWarnForm : global::Galbenia.Windows.Controls.Form
     {
         internal global::Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;
         internal global::Grasp.IndustryTrade.Controls.CMControls.CMReportAction printAction;

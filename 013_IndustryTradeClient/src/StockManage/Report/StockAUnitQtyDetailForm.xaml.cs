@@ -43,16 +43,16 @@ namespace IndustryTradeClient.StockManage.Report
             // BtnCallBillClick, alongside the query, refresh, help and close buttons.
             btnQueryCond.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).BtnQueryConditonClick);
             btnRefresh.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).BtnRefreshClick);
-            btnCallBill.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).BtnCallBillClick);
+            btnCallBill.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).BtnViewBillClick);
             btnHelp.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).HClick);
-            btnClose.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).DoClose);
+            btnClose.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).BtnCloseClick);
             GridOperation.GridFilterClick += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).DoFilterClick);
             GridOperation.GridLocateClick += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).DoLocateClick);
             GridOperation.GridRefreshClick += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).DoGridRefresh);
             // Grid selection, double-click, row numbering, data context and sort are all handled
             // by the same action.
             grid.SelectionChanged += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).OnGridSelectionChanged);
-            grid.RowDoubleClick += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).OnRowDblClick);
+            grid.RowDoubleClick += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).OnRowDoubleClick);
             grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as StockAUnitQtyDetailAction).DoGetRowNo);
             grid.QueryDataContext += new Galbenia.Windows.Controls.DataGrid.QueryDataContextEventHandler((this.Action as StockAUnitQtyDetailAction).OnQueryDataContext);
             grid.SortChanged += new Galbenia.Windows.Controls.XWGrid.SortChangedEventHandler((this.Action as StockAUnitQtyDetailAction).OnSortChanged);

@@ -1,6 +1,6 @@
 namespace IndustryTradeClient.StockManage.Report
 {
-    public partial class StockBatchNumberListForm
+    public partial class StockBatchNumberListForm : global::Galbenia.Windows.Controls.Form
     {
         internal global::Galbenia.Windows.Controls.HiddenField queryParams;
         internal global::Grasp.IndustryTrade.Controls.CMControls.CMToolPrintButton btnPrint;

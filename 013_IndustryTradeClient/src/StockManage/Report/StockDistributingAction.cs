@@ -100,7 +100,7 @@ namespace IndustryTradeClient.StockManage.Report
                 FunParams funparams = new FunParams();
                 funparams.powerDetailStr = limit.GetValue<string>("detailLimit");
 
-                MenuFunc.LoadDynamicCondReport("库存数量明细表", false, String.Format("{0}/StockManage/Report/StockQtyDetail.gaml", GlobalResources.getInstance().module), param, funparams, false, false);        
+                MenuFunc.LoadDynamicCondReport("库存数量明细表", false, String.Format("{0}/StockManage/Report/StockQtyDetail.gaml", AppUtils.ImportsPrefix), param, funparams, false, false);        
             });
         }
 
@@ -224,7 +224,7 @@ namespace IndustryTradeClient.StockManage.Report
                     SetLabelQuery(basicParams, BasicType.截止日期, "00001", queryParams.GetValue<string>("EndDate").Substring(0, 10), "截止日期");
                     string QueryParamStr = CommonFunc.GetQueryCond(basicParams.queryFields);
                     obj["QueryParamStr"] = QueryParamStr;
-                    MenuFunc.ShowPage(string.Format("{0}/StockManage/Report/StockDistributingList.gaml", GlobalResources.getInstance().module), obj, true);
+                    MenuFunc.ShowPage(string.Format("{0}/StockManage/Report/StockDistributingList.gaml", AppUtils.ImportsPrefix), obj, true);
                 }
                 if (select == 1)
                 {
@@ -248,7 +248,7 @@ namespace IndustryTradeClient.StockManage.Report
                         SetLabelQuery(basicParams, BasicType.截止日期, "00001", queryParams.GetValue<string>("EndDate").Substring(0, 10), "截止日期");
                         string QueryParamStr = CommonFunc.GetQueryCond(basicParams.queryFields);
                         obj["QueryParamStr"] = QueryParamStr;
-                        PageManager.ShowPage(string.Format("{0}/StockManage/Report/StockDistributingList.gaml", GlobalResources.getInstance().module), obj);
+                        PageManager.ShowPage(string.Format("{0}/StockManage/Report/StockDistributingList.gaml", AppUtils.ImportsPrefix), obj);
                     }
                 }
                 return;

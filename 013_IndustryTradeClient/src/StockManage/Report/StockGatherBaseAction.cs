@@ -240,7 +240,7 @@ namespace IndustryTradeClient.StockManage.Report
             }
         }
 
-        protected override void ShowDetailAction()
+        protected void ShowDetailAction()
         {
             CallPage();
         }
@@ -279,7 +279,7 @@ namespace IndustryTradeClient.StockManage.Report
             if (record.GetValue<int>(sonnumname) > 0)
                 DoRowDblClick(sender, e);
             else
-                btnDetailViewClick(sender, e);
+                DoBtnDetailClick(sender, e);
         }
 
         internal override void BtnCloseClick(object sender, System.EventArgs e)

@@ -181,11 +181,11 @@ namespace IndustryTradeClient.StockManage.Report
 
             //构造行条件——filtderfield满足条件
 
-            fQueryField = SetLabelQuery(fBasicParams, CommonClient.Common.TBasicType.KType, ktypeId, Form.grid.SelectedRowData.GetValue<string>("ktypeid_kfullname", ""), "仓   库");
+            fQueryField = SetLabelQuery(fBasicParams, ClientCommonLibrary.Common.BasicType.KType, ktypeId, Form.grid.SelectedRowData.GetValue<string>("ktypeid_kfullname", ""), "仓   库");
             // Slots 0 and 1 are set by index after the Clear, so queryFields must allow indexed
             // assignment with no entries present.
             fBasicParams.queryFields[0] = fQueryField;
-            fQueryField = SetLabelQuery(fBasicParams, CommonClient.Common.TBasicType.PType, ptypeId, Form.grid.SelectedRowData.GetValue<string>("ptypeid_pfullname", ""), "存   货");
+            fQueryField = SetLabelQuery(fBasicParams, ClientCommonLibrary.Common.BasicType.PType, ptypeId, Form.grid.SelectedRowData.GetValue<string>("ptypeid_pfullname", ""), "存   货");
             fBasicParams.queryFields[1] = fQueryField;
             fBasicParams.QueryParamStr = CommonFunc.GetQueryCond(fBasicParams.queryFields);
             String strBeginDate = fBasicParams.BeginDate + "--" + fBasicParams.EndDate;

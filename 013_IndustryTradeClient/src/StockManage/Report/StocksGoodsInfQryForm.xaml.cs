@@ -56,24 +56,24 @@ namespace IndustryTradeClient.StockManage.Report
             btnRefresh.Click += new System.EventHandler((this.Action as StocksGoodsInfQryAction).BtnRefreshClick);
             btnListView.Click += new System.EventHandler((this.Action as StocksGoodsInfQryAction).BtnListviewClick);
             btnHelp.Click += new System.EventHandler((this.Action as StocksGoodsInfQryAction).HClick);
-            btnClose.Click += new System.EventHandler((this.Action as StocksGoodsInfQryAction).DoClose);
+            btnClose.Click += new System.EventHandler((this.Action as StocksGoodsInfQryAction).BtnCloseClick);
             // The group-by-goods checkbox uses CheckedChange, so one handler sees both checking
             // and unchecking.
-            chkGroupByGoods.CheckedChange += new System.EventHandler((this.Action as StocksGoodsInfQryAction).OnGroupByGoodsChange);
+            chkGroupByGoods.CheckedChange += new System.EventHandler((this.Action as StocksGoodsInfQryAction).DoClickChkBox);
             GridOperation.GridFilterClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).DoFilterClick);
             GridOperation.GridLocateClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).DoLocateClick);
             GridOperation.GridRefreshClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).DoGridRefresh);
             // Clicking a tree node runs OnSubTreeNodeClick, which works with the grids below.
-            tvParRec.TreeNodeClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).OnSubTreeNodeClick);
+            tvParRec.TreeNodeClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).TVSelectChanged);
             grid.SelectionChanged += new System.EventHandler((this.Action as StocksGoodsInfQryAction).OnGridSelectionChanged);
-            grid.RowDoubleClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).OnRowDblClick);
+            grid.RowDoubleClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).DoRowDblClick);
             grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as StocksGoodsInfQryAction).DoGetRowNo);
             grid.QueryDataContext += new Galbenia.Windows.Controls.DataGrid.QueryDataContextEventHandler((this.Action as StocksGoodsInfQryAction).OnQueryDataContext);
             grid.SortChanged += new Galbenia.Windows.Controls.XWGrid.SortChangedEventHandler((this.Action as StocksGoodsInfQryAction).OnSortChanged);
             // Both grids share the SelectionChanged, RowDoubleClick and GetRowNo handlers, so each
             // handler must tell from its sender which grid fired.
             grid2.SelectionChanged += new System.EventHandler((this.Action as StocksGoodsInfQryAction).OnGridSelectionChanged);
-            grid2.RowDoubleClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).OnRowDblClick);
+            grid2.RowDoubleClick += new System.EventHandler((this.Action as StocksGoodsInfQryAction).DoRowDblClick);
             // Only grid2 reports cell edits. Only grid gets the data context and sort handlers.
             grid2.CellValueChanged += new System.EventHandler<Galbenia.Windows.Controls.CellValueChangedEventArgs>((this.Action as StocksGoodsInfQryAction).OnGrid2CellValueChange);
             grid2.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as StocksGoodsInfQryAction).DoGetRowNo);

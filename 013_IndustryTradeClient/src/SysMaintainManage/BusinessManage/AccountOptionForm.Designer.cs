@@ -1,6 +1,6 @@
 namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 {
-    public partial class AccountOptionForm
+    public partial class AccountOptionForm : global::Galbenia.Windows.Controls.Form
     {
         internal global::Galbenia.Windows.Controls.HPanel hAllBack;
         internal global::Galbenia.Windows.Controls.VBlock vPageItem;

@@ -126,7 +126,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
             for (int i = 0; i < Form.grid2.RecordCount; i++)
             {
-                HashObject hashRi = Form.grid2.CMGetRowData(i);
+                HashObject hashRi = (HashObject)Form.grid2.CMGetRowData(i);
 
                 if (string.IsNullOrEmpty(hashRi.GetValue<string>("factor")))
                 {
@@ -150,7 +150,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
             CheckData();
             // PageParams is cloned, so vchtype and leveal go to the server with the form values
             // and the page's own params are not changed.
-            HashObject param = this.PageParams.Clone();
+            HashObject param = (HashObject)this.PageParams.Clone();
             param["fullname"] = Form.txtAuditName.Text;
             // audittype is 0 when rbAudit1 is checked and 1 otherwise.
             param["audittype"] = Form.rbAudit1.IsChecked ? 0 : 1;
@@ -232,7 +232,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
             for (int i = 0; i < Form.grid2.RowCount; i++)
             {
                 HashObject rowData = null;
-                rowData = Form.grid2.GetRowData(i);
+                rowData = (HashObject)Form.grid2.GetRowData(i);
                 if (rowData == null || rowData.Keys.Count == 0)
                 {
                     continue;

@@ -7,8 +7,6 @@ using Galbenia.Windows.Controls.Primitives;
 using System;
 using System.Windows;
 using CheckBox1 = Galbenia.Windows.Controls.CheckBox;
-using DataGridColumn = Galbenia.Windows.Controls.DataGridColumn;
-using WindowStartupLocation = Galbenia.Windows.Controls.WindowStartupLocation;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Bills;

@@ -9,8 +9,6 @@ using System.IO;
 using System.Text;
 using System.Windows;
 using CheckBox1 = Galbenia.Windows.Controls.CheckBox;
-using DataGridColumn = Galbenia.Windows.Controls.DataGridColumn;
-using WindowStartupLocation = Galbenia.Windows.Controls.WindowStartupLocation;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Report;
 

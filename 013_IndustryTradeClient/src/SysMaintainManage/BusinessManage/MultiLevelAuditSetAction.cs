@@ -94,7 +94,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
             int row = Form.grid.SelectedRowIndex;
             // Takes the row selected when the button was clicked; the callback writes back to that
             // same row index even if the selection changes meanwhile.
-            HashObject hash = Form.grid.GetRowData(row);
+            HashObject hash = (HashObject)Form.grid.GetRowData(row);
             PageParams["etypeid"] = hash.GetValue<string>("usercode");
             PageParams["ename"] = hash.GetValue<string>("aduitors");
             PageParams["max"] = cdetailmaxlen;

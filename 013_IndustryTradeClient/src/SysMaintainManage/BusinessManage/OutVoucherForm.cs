@@ -1,6 +1,5 @@
 using System;
 using Galbenia.Windows.Controls;
-using CarpaEntities = Galbenia.Windows.Controls.Entities;
 using Galbenia.XiWa;
 using Grasp.IndustryTrade.Controls.CMControls;
 

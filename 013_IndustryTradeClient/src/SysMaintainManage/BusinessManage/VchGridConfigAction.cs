@@ -1,6 +1,7 @@
 #pragma warning disable 109
 
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

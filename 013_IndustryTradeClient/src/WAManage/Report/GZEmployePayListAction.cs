@@ -7,6 +7,7 @@ using Galbenia.Windows;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Common;
 
 using ClientCommonLibrary.Common;

@@ -9,4 +9,34 @@ using IndustryTradeClient.WAManage;
 
 namespace IndustryTradeClient.WAManage.Report
 {
+    /// <summary>
+    /// 工资条（GZPayBarForm.xaml）
+    /// </summary>
+    public class GZPrintPayBarForm : Form
+    {
+        internal HiddenField queryParams;
+        internal CMToolPrintButton btnPrint;
+        internal CMReportAction printAction;
+        internal CMToolButton btnQueryCond;
+        internal CMToolButton btnHelp;
+        internal CMToolButton btnClose;
+        internal Label lblCondition;
+        internal CMXWGrid grid;
+
+        protected override void InitializeAction()
+        {
+            queryParams = this.GetControl<HiddenField>("queryParams");
+            btnPrint = this.GetControl<CMToolPrintButton>("btnPrint");
+            printAction = this.GetControl<CMReportAction>("printAction");
+            btnQueryCond = this.GetControl<CMToolButton>("btnQueryCond");
+            btnHelp = this.GetControl<CMToolButton>("btnHelp");
+            btnClose = this.GetControl<CMToolButton>("btnClose");
+            lblCondition = this.GetControl<Label>("lblCondition");
+            grid = this.GetControl<CMXWGrid>("grid");
+            var action = (GZPrintPayBarAction)this.Action;
+            btnQueryCond.Click += action.BtnQueryConditonClick;
+            btnHelp.Click += action.BtnHelpClick;
+            btnClose.Click += action.BtnCloseClick;
+        }
+    }
 }

@@ -59,7 +59,7 @@ namespace IndustryTradeClient.WorkTable.Report
             UIUtils.CheckError(JudgeVchcode(Form.grid.SelectedRowData.GetValue<int>("vchcode")) == false, string.Format("单据号为【{0}】的任务单可能已被删除，请刷新后重试。", Form.grid.SelectedRowData.GetValue<string>("number")));
             HashObject hashObject = new HashObject();
             // The row is cloned so the edit form cannot change the grid's row in place.
-            hashObject = Form.grid.SelectedRowData.Clone();
+            hashObject = (HashObject)Form.grid.SelectedRowData.Clone();
             var returnForm = PageManager.ShowModal(string.Format("{0}/WorkTable/BusinessManage/TaskBill/QueryGetTask.gaml", "IndustryTrade"), hashObject);
             // The selected row is saved so the same position can be selected again after the
             // refresh, if it is still in range.
@@ -85,7 +85,7 @@ namespace IndustryTradeClient.WorkTable.Report
             // refresh and select the same row again.
             UIUtils.CheckError(JudgeVchcode(Form.grid.SelectedRowData.GetValue<int>("vchcode")) == false, string.Format("单据号为【{0}】的任务单可能已被删除，请刷新后重试。", Form.grid.SelectedRowData.GetValue<string>("number")));
             HashObject hashObject = new HashObject();
-            hashObject = Form.grid.SelectedRowData.Clone();
+            hashObject = (HashObject)Form.grid.SelectedRowData.Clone();
             var returnForm = PageManager.ShowModal(string.Format("{0}/WorkTable/BusinessManage/TaskBill/QueryGetTask.gaml", "IndustryTrade"), hashObject);
             int RowIndex = Form.grid.SelectedRowIndex;
             returnForm.Closed += (sender1, e1) =>

@@ -7,6 +7,7 @@ using CommonClient;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
+using CMControls = Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 

@@ -3,6 +3,7 @@ using System;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
+using Grasp.IndustryTrade.Controls;
 using Galbenia.Windows.Common;
 using GrWei = Grasp.IndustryTrade.Controls;
 namespace IndustryTradeClient.CAManage.Bills.BillCheck

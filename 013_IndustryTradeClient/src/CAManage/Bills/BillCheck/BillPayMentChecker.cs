@@ -5,7 +5,6 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using Grasp.IndustryTrade.Controls;
 using CommonClient.Bills.BillCheck;
-using Galbenia.Web.Common;
 
 namespace IndustryTradeClient.CAManage.Bills.BillCheck
 {
@@ -146,5 +145,18 @@ namespace IndustryTradeClient.CAManage.Bills.BillCheck
                     FBatchErrorMsg.AddMsg("请至少录入一行数据。");
             }
         }
+    }
+}
+
+namespace IndustryTradeClient.CAManage.Bills.BillCheck
+{
+    /// <summary>
+    /// 收付款单明细行的类别（BillDetail.usedtype）：1 是账户行（表头项目，主表格），3 是结算单据行（其他项，
+    /// 结算表格），见 BillPayMentAction/BillGatheringAction 按 usedtype 分行
+    /// </summary>
+    internal static class BillDetailUsedType
+    {
+        public const int TitleItem = 1;
+        public const int OtherItem = 3;
     }
 }

@@ -85,3 +85,30 @@ namespace IndustryTradeClient.CAManage.Bills.BillCheck
     }
 
 }
+
+namespace Grasp.IndustryTrade.Controls
+{
+    /// <summary>
+    /// 往来核销单明细行的借贷方向（BillDetail.usedtype）：借方为 1，贷方为 2（BillWlhxChecker）
+    /// </summary>
+    internal enum EDefaultUsedTypes
+    {
+        eduJF = 1,
+        eduDF = 2
+    }
+}
+
+namespace CommonClient.Bills
+{
+    internal static class BillBase
+    {
+        /// <summary>
+        /// 往来核销单的核销类别（BillData.canceltype）：明细类别“00003”（客户与供应商两边都有明细）存为 3，
+        /// 见 BillWlhxAction 保存时由 cbxDetailType 得 canceltype
+        /// </summary>
+        internal enum TWlhxBillTypes
+        {
+            Wlhx_bothJFDW = 3
+        }
+    }
+}

@@ -17,6 +17,8 @@ namespace IndustryTradeClient.FAManage.Report.AssReport
 	{
 		protected const string ListTextField = "fullname";
 		protected const string ListValueField = "typeid";
+		// 图标所在的资源路径（同 FinancialParentAction 的树节点图标）
+		private const string SvrPath = "/ClientCommonLibrary;component/";
 
 		public AssReportQueryParentAction() { }
 
@@ -383,6 +385,15 @@ namespace IndustryTradeClient.FAManage.Report.AssReport
 		}
 		#endregion
 		#endregion
+		/// <summary>
+		/// 确定：检查条件，把条件放进 PageParams，关闭对话框（打开它的菜单再以 PageParams 打开报表）
+		/// </summary>
+		internal void DoBtnOk(object sender, EventArgs e)
+		{
+			CheckQueryParam();
+			SetCondition();
+			Form.DoOk();
+		}
 		protected virtual void CheckQueryParam()
 		{
 		}

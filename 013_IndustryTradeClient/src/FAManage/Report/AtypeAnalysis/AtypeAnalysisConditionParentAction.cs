@@ -641,6 +641,18 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
             }
         }
 
+        /// <summary>
+        /// 日期范围取当前会计期间的起止日期；清空时恢复为它们
+        /// </summary>
+        private void InitDateControls()
+        {
+            currDateRange = Service.CurrPeriodToDate();
+            edtBeginDate.Value = currDateRange.GetValue<object>("StartDate");
+            edtEndDate.Value = currDateRange.GetValue<object>("EndDate");
+            edtBeginDate.Change += edtBeginDate_Change;
+            edtEndDate.Change += edtEndDate_Change;
+        }
+
         private void edtBeginDate_Change(object sender, System.EventArgs e)
         {
             // An empty start date falls back to StartDate from currDateRange, so currDateRange

@@ -7,7 +7,6 @@ using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.FAManage.Report.Proxy;
-using GridMapper = Galbenia.Windows.Gaml.GridMapper;
 using System.Windows;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Galbenia.Windows.Controls;

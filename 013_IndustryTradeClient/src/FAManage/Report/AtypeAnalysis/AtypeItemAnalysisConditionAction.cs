@@ -5,7 +5,6 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using ClientCommonLibrary.Common;
 using Grasp.IndustryTrade.Controls;
-using GridMapper = Galbenia.Windows.Gaml.GridMapper;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.AtypeAnalysis.Proxy;
 

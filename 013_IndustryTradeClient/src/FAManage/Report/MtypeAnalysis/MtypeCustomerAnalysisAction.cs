@@ -49,12 +49,12 @@ namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis
         }
 
 
-		void DoBtnCloseClick(object sender, EventArgs e)
+		internal void DoBtnCloseClick(object sender, EventArgs e)
         {
             Form.Close();
         }
 
-        void BtnRefreshClick(object sender, EventArgs e)
+        internal void BtnRefreshClick(object sender, EventArgs e)
         {
             RefreshGridData();
         }

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Data=Carpa.Collections;
-using Data2=Proxy.IndustryTradeServer.FAManage.WebRef17.Proxy;
 
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

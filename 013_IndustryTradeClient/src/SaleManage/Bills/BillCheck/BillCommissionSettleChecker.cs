@@ -3,6 +3,7 @@ using Galbenia.Windows.Controls;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.Bills.BillCheck;
 using ClientCommonLibrary.Common;
+using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 namespace IndustryTradeClient.SaleManage.Bills.BillCheck

@@ -57,55 +57,55 @@ namespace IndustryTradeClient.SaleManage.Bills.BillCheck
                 // Each numeric field is range-checked, and the grid column caption labels the
                 // error message.
                 CheckMaxMinValue(item.qty, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cInvT0Qty_20].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cInvT0Qty_20].szDataBaseName).Caption);
                 CheckMaxMinValue(item.fzqty, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cInvT1Qty_21].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cInvT1Qty_21].szDataBaseName).Caption);
                 CheckMaxMinValue(item.fzqty2, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cInvT1Qty2_133].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cInvT1Qty2_133].szDataBaseName).Caption);
                 CheckMaxMinValue(item.qtyother, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                  grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowQtyOther_46].szDataBaseName).Caption);
+                  grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowQtyOther_46].szDataBaseName).Caption);
                 CheckMaxMinValue(item.price, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowPrice_1].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowPrice_1].szDataBaseName).Caption);
                 CheckMaxMinValue(item.total, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowMoney_1].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowMoney_1].szDataBaseName).Caption);
                 CheckMaxMinValue(item.discountprice, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowDiscountPrice_1].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowDiscountPrice_1].szDataBaseName).Caption);
                 CheckMaxMinValue(item.discounttotal, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowDiscountTotal_1].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowDiscountTotal_1].szDataBaseName).Caption);
                 CheckMaxMinValue(item.taxprice, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowTaxPrice_1].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowTaxPrice_1].szDataBaseName).Caption);
                 CheckMaxMinValue(item.taxtotal, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowTaxTotal_1].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowTaxTotal_1].szDataBaseName).Caption);
                 CheckMaxMinValue(item.tax_total, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowTax_Total_1].szDataBaseName).Caption);//原币税额合计
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowTax_Total_1].szDataBaseName).Caption);//原币税额合计
                 // The discount must lie between 0 and 10.
                 CheckDiscount(item.discount, 0d, 10d, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowDiscount_1].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowDiscount_1].szDataBaseName).Caption);
                 // The lower bound sits just below zero so that a tax rate of exactly 0 passes
                 // despite floating-point noise.
                 CheckTaxRate(item.tax, -1e-09, 100d, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowTaxRate_1].szDataBaseName).Caption);
-                CheckSpecialCharAndLength(item.comment, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowRemark_1].szDataBaseName).Caption, rowNo, 255);
-                CheckSpecialCharAndLength(item.blockno, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cBillRowBlockNo_1].szDataBaseName).Caption, rowNo, 200);
-                CheckSpecialCharAndLength(item.freedom01, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree1_41].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom02, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree2_42].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom03, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree3_43].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom04, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree4_44].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom05, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree5_45].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom06, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree6_80].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom07, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree7_81].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom08, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree8_82].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom09, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree9_83].szDataBaseName).Caption, rowNo, 60);
-                CheckSpecialCharAndLength(item.freedom10, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFree10_84].szDataBaseName).Caption, rowNo, 60);
-                CheckDate(item.freedom11, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFreeItem11_111].szDataBaseName).Caption, rowNo);
-                CheckDate(item.freedom12, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFreeItem12_112].szDataBaseName).Caption, rowNo);
-                CheckDate(item.freedom13, grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFreeItem13_113].szDataBaseName).Caption, rowNo);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowTaxRate_1].szDataBaseName).Caption);
+                CheckSpecialCharAndLength(item.comment, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowRemark_1].szDataBaseName).Caption, rowNo, 255);
+                CheckSpecialCharAndLength(item.blockno, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cBillRowBlockNo_1].szDataBaseName).Caption, rowNo, 200);
+                CheckSpecialCharAndLength(item.freedom01, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree1_41].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom02, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree2_42].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom03, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree3_43].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom04, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree4_44].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom05, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree5_45].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom06, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree6_80].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom07, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree7_81].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom08, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree8_82].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom09, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree9_83].szDataBaseName).Caption, rowNo, 60);
+                CheckSpecialCharAndLength(item.freedom10, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFree10_84].szDataBaseName).Caption, rowNo, 60);
+                CheckDate(item.freedom11, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFreeItem11_111].szDataBaseName).Caption, rowNo);
+                CheckDate(item.freedom12, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFreeItem12_112].szDataBaseName).Caption, rowNo);
+                CheckDate(item.freedom13, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFreeItem13_113].szDataBaseName).Caption, rowNo);
                 CheckMaxMinValue(item.freedom14, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                  grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFreeValue14_114].szDataBaseName).Caption);
+                  grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFreeValue14_114].szDataBaseName).Caption);
                 CheckMaxMinValue(item.freedom15, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                  grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFreeValue15_115].szDataBaseName).Caption);
+                  grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFreeValue15_115].szDataBaseName).Caption);
                 CheckMaxMinValue(item.freedom16, TGlobalMaxValue.tciMinValue, TGlobalMaxValue.tciMaxValue, rowNo,
-                   grid.FindColumn(FBills.BillMainFields[(int)TBillColumnNumField.cFreeValue16_116].szDataBaseName).Caption);
+                   grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.cFreeValue16_116].szDataBaseName).Caption);
 
                 // Sign and zero rules are skipped when the bill is being deleted.
                 if (this.BillProcessType != TBillProcessType.bptDel)
@@ -143,5 +143,14 @@ namespace IndustryTradeClient.SaleManage.Bills.BillCheck
                 return;
             }
         }
+    }
+
+    /// <summary>
+    /// 单据数值的上下限（正负一亿，与其他单据检查类写的数相同）
+    /// </summary>
+    internal static class TGlobalMaxValue
+    {
+        public const double tciMinValue = -100000000;
+        public const double tciMaxValue = 100000000;
     }
 }

@@ -12,7 +12,7 @@ using System.Windows;
 using Carpa.Collections;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
-using ClientCommonLibrary.Common; using ClientCommonLibrary.Bills.Common; using ClientCommonLibrary.Bills.BillsCalc; using CommonClient.Common; using CommonClient.Compents; using CommonClient.Bills.BillSelector; using CommonClient.Frames.Main;
+using ClientCommonLibrary.Common; using ClientCommonLibrary.Bills.Common; using ClientCommonLibrary.Bills.BillsCalc; using CommonClient.Common; using CommonClient.Bills.BillSelector;
 #endregion
 
 namespace IndustryTradeClient.SaleManage.Bills.BillSelector{

@@ -46,7 +46,7 @@ namespace IndustryTradeClient.SaleManage.Bills.BillSelector
                 {
                     // For a serial-number push, a row already holding this product just gets its
                     // quantity raised by one.
-                    int rowIndex = FindSerialNoSame("ptypeid", record);
+                    int rowIndex = FindSerialNoSame("ptypeid", record, false);
 
                     //单据存在要选择的商品
                     if (rowIndex >= 0)

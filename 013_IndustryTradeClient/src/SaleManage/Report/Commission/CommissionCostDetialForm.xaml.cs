@@ -31,14 +31,14 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
             this.grid = this.GetControl<CMXWGrid>("grid");
             // The cast throws if the XAML pairs this form with another action type.
             var action = ((IndustryTradeClient.SaleManage.Report.Commission.CommissionCostDetialAction)(this.Action));
-            this.btnQueryCond.Click += new System.EventHandler(action.DobtnQueryCondClick);
+            this.btnQueryCond.Click += new System.EventHandler(action.BtnQueryConditonClick);
             // Refresh runs the query handler directly, while btnQueryCond opens the condition step
             // first.
-            this.btnRefresh.Click += new System.EventHandler(action.DobtnQueryClick);
-            this.btnCallBill.Click += new System.EventHandler(action.DobtnViewClick);
-            this.BtnCostCaculate.Click += new System.EventHandler(action.DobtnCostCaculateClick);
-            this.btnHelp.Click += new System.EventHandler(action.DobtnHelpClick);
-            this.btnClose.Click += new System.EventHandler(action.DobtnCloseClick);
+            this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshData);
+            this.btnCallBill.Click += new System.EventHandler(action.DobtnViewBillClick);
+            this.BtnCostCaculate.Click += new System.EventHandler(action.BtnCostCaculateClick);
+            this.btnHelp.Click += new System.EventHandler(action.HClick);
+            this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
             // Query parameters travel through a hidden field, so a change to it is the signal for
             // the action to reload.
             this.queryParams.Change += new System.EventHandler(action.DoQueryParmsChange);

@@ -39,7 +39,7 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
             // characters of QueryParamStr, which the existing comment shows as the date part; a
             // shorter string throws.
             if (this.PageParams.GetValue<string>("ptypeid_pfullname") != null)
-                this.form.lblCondition.Text = string.Format(
+                this.Form.lblCondition.Text = string.Format(
                     "{0}存    货：{1} {2}",
                      this.PageParams.GetValue<string>("QueryParamStr").Substring(0,24),//=>日期： 2011-10-05--2011-10-05
                     this.PageParams.GetValue<string>("ptypeid_pfullname"),
@@ -75,12 +75,12 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
 
         private void DoViewBillClick()
         {
-            if (this.form.grid.SelectedRowData == null) return;
+            if (this.Form.grid.SelectedRowData == null) return;
             // A vchcode of "-1" or a missing vchcode means the row has no source document to open.
-            if (this.form.grid.SelectedRowData.GetValue<string>("vchcode") == "-1" || this.form.grid.SelectedRowData.GetValue<string>("vchcode") == null) return;
+            if (this.Form.grid.SelectedRowData.GetValue<string>("vchcode") == "-1" || this.Form.grid.SelectedRowData.GetValue<string>("vchcode") == null) return;
             FunParams paras = new FunParams();
-            paras.vchcode = this.form.grid.SelectedRowData.GetValue<int>("vchcode");
-            paras.vchtype = this.form.grid.SelectedRowData.GetValue<int>("vchtype");
+            paras.vchcode = this.Form.grid.SelectedRowData.GetValue<int>("vchcode");
+            paras.vchtype = this.Form.grid.SelectedRowData.GetValue<int>("vchtype");
             BillInterFace billInterFace = new BillInterFace();
             billInterFace.AllLoadBill(paras);
         }
@@ -106,9 +106,9 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
             // BeginDate and EndDate must hold at least 10 characters, the date part. The range is
             // only prepended when the label does not already contain the begin date, so it does
             // not repeat on refresh.
-            if (!this.form.lblCondition.Text.Contains(queryParams.GetValue<string>("BeginDate").Substring(0,10)))
+            if (!this.Form.lblCondition.Text.Contains(queryParams.GetValue<string>("BeginDate").Substring(0,10)))
             {
-                this.form.lblCondition.Text = queryParams.GetValue<string>("BeginDate").Substring(0, 10) + "--" + queryParams.GetValue<string>("EndDate").Substring(0,10) + " " + this.form.lblCondition.Text;
+                this.Form.lblCondition.Text = queryParams.GetValue<string>("BeginDate").Substring(0, 10) + "--" + queryParams.GetValue<string>("EndDate").Substring(0,10) + " " + this.Form.lblCondition.Text;
             }
         }
 

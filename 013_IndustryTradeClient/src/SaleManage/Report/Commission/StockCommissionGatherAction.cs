@@ -75,7 +75,7 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
 
             // The permission check is asynchronous, so everything that opens the detail page runs
             // inside the callback.
-            this.Service.GetLimit(successHandler: ok =>
+            this.Service.GetLimit(onSuccess: ok =>
             {
                 UIUtils.CheckError(!ok, "没有使用存货委托代销明细表的权限。");
                 // A non-zero child count means the row is an item class, not a single item, and a

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ClientCommonLibrary.Common;
-using GB = Grasp.IndustryTrade.Controls.GBControls;
 using XTG = Grasp.IndustryTrade.Controls.CMControls;
 using Carpa.Collections;
 using Galbenia.Windows.Controls;

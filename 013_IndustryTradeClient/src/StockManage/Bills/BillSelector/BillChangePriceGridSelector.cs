@@ -4,6 +4,7 @@ using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills.BillSelector;
 using Grasp.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using System;
 using System.Collections.Generic;
 

@@ -9,6 +9,7 @@ using CommonClient.Bills.BillSelector;
 using Galbenia.Windows.Controls;
 using Carpa.Collections;
 using Grasp.IndustryTrade.Controls;
+using Grasp.IndustryTrade.Controls.CMControls;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.Bills.Common;
 using System.IO.IsolatedStorage;

@@ -108,7 +108,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
                             double newValue = oldValue - 1;
                             ColumnChangeEventArgs e = new ColumnChangeEventArgs(newData, rpc, col, oldValue, newValue);
                             BillCalc.GridQtyColumnChange(col, e, rpc, true, oldData);
-                            ((BillLoseAction)((BillForm)form).Action).AutoSetBlockNo(grid, rpc, false);
+                            ((BillLoseAction)form.Action).AutoSetBlockNo(grid, rpc, false);
                             ((BillForm)form.Action).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.quantity].szDataBaseName, rpc, false);
                             AddOneSerialNo(newData, info.FitlerSN, info.FitlerSNComment);
                         }
@@ -141,7 +141,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
                         double newValue = oldValue - 1;
                         ColumnChangeEventArgs e = new ColumnChangeEventArgs(newData, row, col, oldValue, newValue);
                         BillCalc.GridQtyColumnChange(col, e, row, true, oldData);
-                        ((BillLoseAction)((BillForm)form).Action).AutoSetBlockNo(grid, row, false);
+                        ((BillLoseAction)form.Action).AutoSetBlockNo(grid, row, false);
                         ((BillForm)form.Action).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.quantity].szDataBaseName, row, false);
                         needFocusNextColumn = false;
                         records.Remove(info);
@@ -342,7 +342,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
             // from zero.
             ColumnChangeEventArgs e = new ColumnChangeEventArgs(data, row, column, data.GetValue<double>(column.DataField), 0);
             BillCalc.GridQtyColumnChange(column, e, row, true, OldData);
-            ((BillLoseAction)((BillForm)form).Action).AutoSetBlockNo(grid, row, false);
+            ((BillLoseAction)form.Action).AutoSetBlockNo(grid, row, false);
             ((BillForm)form.Action).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.quantity].szDataBaseName, row, false);
             ((BillForm)form.Action).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.quantity].szDataBaseName, row, true);
             // With system option 151 for serial items, or 129 for scanned items, the cursor goes

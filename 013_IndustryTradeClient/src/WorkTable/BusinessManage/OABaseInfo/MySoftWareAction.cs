@@ -3,6 +3,7 @@ using Galbenia.Windows.Controls;
 using Galbenia.Windows.Gaml;
 using Galbenia.Windows.Common;
 using Carpa.Collections;
+using Carpa.Net;
 using ClientCommonLibrary.Common;
 using IndustryTradeServer.WorkTable.BusinessManage.OABaseInfo.Proxy;
 

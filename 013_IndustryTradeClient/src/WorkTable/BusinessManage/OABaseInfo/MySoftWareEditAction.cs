@@ -1,7 +1,6 @@
 using System;
 using Carpa.Net;
 using Galbenia.Windows.Controls;
-using Galbenia.Web;
 using Galbenia.Windows.Gaml;
 
 using IndustryTradeServer.WorkTable.BusinessManage.OABaseInfo.Proxy;

@@ -10,15 +10,15 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
         Galbenia.Windows.Controls.Button btnAdd;
         Galbenia.Windows.Controls.Button btnSave;
         Galbenia.Windows.Controls.Button btnDelete;
-        RadioButtonList Period;
+        internal RadioButtonList Period;
         VPanel PeriodPanel;
         DropDownEdit beginPeriodEdit;
         DropDownEdit endPeriodEdit;
         VPanel DayPanel;
         DateEdit beginDayEdit;
         DateEdit endDayEdit;
-        XWSelectorEdit edtBtype;
-        DropDownEdit edtForeign;
+        internal XWSelectorEdit edtBtype;
+        internal DropDownEdit edtForeign;
         CheckBox chkAccount;
         Galbenia.Windows.Controls.Button btnOk;
         CloseButton btnClose;

@@ -13,10 +13,10 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
         Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnVoucher;
         Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnHelp;
         Grasp.IndustryTrade.Controls.CMControls.CMToolButton btnClose;
-        XWSelectorEdit edtCustomer;
-        XWSelectorEdit edtAtype;
+        internal XWSelectorEdit edtCustomer;
+        internal XWSelectorEdit edtAtype;
         Label lblCondition;
-        Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
+        internal Grasp.IndustryTrade.Controls.CMControls.CMXWGrid grid;
 
         protected override void InitializeAction()
         {

@@ -53,7 +53,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
             {
                 // Throws if is_Xtypeid was never supplied, since Value is then null.
                 Form.edtBtype.Text = Service.GetBasicFullName(
-                                Form.edtBtype.Value.ToString(), "Btype");
+                                Form.edtBtype.Value.ToString(), "Btype", string.Empty);
             });
 
             // Subject selector takes detail subjects with this assist mask only; the mask differs
@@ -64,7 +64,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
             Form.Dispatcher.BeginInvoke(() =>
             {
                 Form.edtAtype.Text = Service.GetBasicFullName(
-                                Form.edtAtype.Value.ToString(), "AtypeCW");
+                                Form.edtAtype.Value.ToString(), "AtypeCW", string.Empty);
             });
         }
 

@@ -6,7 +6,6 @@ using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.DepartmentReport.Proxy;
 using System;
 using System.Collections.Generic;
-using GridMapper = Galbenia.Windows.Gaml.GridMapper;
 using Grasp.IndustryTrade.Controls.CMControls;
 using System.Windows;
 using ClientCommonLibrary.Common;

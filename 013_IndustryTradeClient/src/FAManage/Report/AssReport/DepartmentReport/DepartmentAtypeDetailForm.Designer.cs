@@ -1,6 +1,7 @@
 using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
+using CMControls = Grasp.IndustryTrade.Controls.CMControls;
 using CommonClient;
 
 namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport

@@ -54,7 +54,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
             // assigned here are in place.
             Form.Dispatcher.BeginInvoke(() =>
             {
-                Form.edtDtype.Text = Service.GetBasicFullName(Form.edtDtype.Value.ToString(), "Department");
+                Form.edtDtype.Text = Service.GetBasicFullName(Form.edtDtype.Value.ToString(), "Department", string.Empty);
             });
             // This restricts the account selector to accounts that carry the department auxiliary
             // item.
@@ -62,7 +62,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
             Form.edtAtype.Value = PageParams["is_AtypeId"];
             Form.Dispatcher.BeginInvoke(() =>
             {
-                Form.edtAtype.Text = Service.GetBasicFullName(Form.edtAtype.Value.ToString(), "AtypeCW");
+                Form.edtAtype.Text = Service.GetBasicFullName(Form.edtAtype.Value.ToString(), "AtypeCW", string.Empty);
             });
 
         }
@@ -80,9 +80,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
                 //复制数据。
                 form.PageParams.CopyTo(PageParams);
                 Form.edtDtype.Value = PageParams["is_Xtypeid"];
-                Form.edtDtype.Text = Service.GetBasicFullName(Form.edtDtype.Value.ToString(), "Department");
+                Form.edtDtype.Text = Service.GetBasicFullName(Form.edtDtype.Value.ToString(), "Department", string.Empty);
                 Form.edtAtype.Value = PageParams["is_AtypeId"];
-                Form.edtAtype.Text = Service.GetBasicFullName(Form.edtAtype.Value.ToString(), "AtypeCW");
+                Form.edtAtype.Text = Service.GetBasicFullName(Form.edtAtype.Value.ToString(), "AtypeCW", string.Empty);
                 // The department id is kept under both keys, and the two must stay equal for the
                 // report and its drill-down.
                 PageParams["is_DtypeId"] = PageParams["is_Xtypeid"];

@@ -16,7 +16,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
         VPanel DayPanel;
         DateEdit beginDayEdit;
         DateEdit endDayEdit;
-        XWSelectorEdit edtMtype;
+        internal XWSelectorEdit edtMtype;
         CheckBox chkAccount;
         Button btnOk;
         CloseButton btnClose;

@@ -5,7 +5,6 @@ using Galbenia.Windows.Gaml;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
 using System;
-using GridMapper = Galbenia.Windows.Gaml.GridMapper;
 using Grasp.IndustryTrade.Controls.CMControls;
 
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Common;
 using IndustryTradeServer.FAManage.Report.AssReport.MtypeReport.Proxy;
-using Identity = Galbenia.Windows.Controls.Identity;
 using System.Collections;
 using Galbenia.Windows.Gaml;
 using IndustryTradeClient.FAManage.Report.AssReport.VendorReport;

@@ -22,11 +22,11 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
         private CMToolButton btnSummary;
         private CMToolButton btnHelp;
         private CMToolButton btnClose;
-        private Galbenia.Windows.Controls.Label unaccount;
-        private Galbenia.Windows.Controls.Label accounted;
-        private DropDownEdit ddeMode;
-        private XWSelectorEdit edtMtype;
-        private XWSelectorEdit edtAtype;
+        internal Galbenia.Windows.Controls.Label unaccount;
+        internal Galbenia.Windows.Controls.Label accounted;
+        internal DropDownEdit ddeMode;
+        internal XWSelectorEdit edtMtype;
+        internal XWSelectorEdit edtAtype;
 
         private Galbenia.Windows.Controls.Label lblCondition;
         private CMXWGrid grid;

@@ -43,7 +43,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
             }
             else
             {
-                DoDateQueryCheck();
+                DoDateQueryCheck(false);
                 beginDate.Value = hs.GetValue<System.DateTime>("condition01");
                 endDate.Value = hs.GetValue<System.DateTime>("condition02");
             }

@@ -51,7 +51,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
             // Value.ToString() throws if PageParams gave no is_Xtypeid.
             Form.Dispatcher.BeginInvoke(() =>
             {
-                Form.edtBtype.Text = this.Service.GetBasicFullName(Form.edtBtype.Value.ToString(), "Btype");
+                Form.edtBtype.Text = this.Service.GetBasicFullName(Form.edtBtype.Value.ToString(), "Btype", string.Empty);
             });
 
             //会计科目 100000
@@ -62,7 +62,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
             // when is_AtypeId is absent.
             Form.Dispatcher.BeginInvoke(() =>
             {
-                Form.edtAtype.Text = this.Service.GetBasicFullName(Form.edtAtype.Value.ToString(), "AtypeCW");
+                Form.edtAtype.Text = this.Service.GetBasicFullName(Form.edtAtype.Value.ToString(), "AtypeCW", string.Empty);
             });
         }
         /// <summary>初始化表头</summary>

@@ -116,6 +116,17 @@ namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition
             this.btnOk = Form.FindControl<Button>("btnOk");
         }
         #endregion
+        /// <summary>
+        /// 日期框取服务器给出的缺省起止日期；清空时恢复为它们
+        /// </summary>
+        private void InitDateControls()
+        {
+            edtBeginDate.Value = DefaultBeginDate;
+            edtEndDate.Value = DefaultEndDate;
+            edtBeginDate.Change += edtBeginDate_Change;
+            edtEndDate.Change += edtEndDate_Change;
+        }
+
         private void edtBeginDate_Change(object sender, EventArgs e)
         {
             edtBeginDate.Value = edtBeginDate.Value == null ? DefaultBeginDate : edtBeginDate.Value;
@@ -530,6 +541,19 @@ namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition
             ///会计期间的起始日期输错，给提示！
             UIUtils.CheckError(Convert.ToDateTime(QueryBeginDate) > Convert.ToDateTime(QueryEndDate), AppUtils.ToInt32(rblTimeBy.Value) == 1 ? "开始会计期间不能大于结束会计期间。" : "开始日期不能大于结束日期。");
             CheckSelectedInfoHasRight();
+        }
+
+        /// <summary>
+        /// 查询的起止日期：按会计期间（rblTimeBy 为 1）时取期间的起始、结束日期，否则取日期框
+        /// </summary>
+        protected string QueryBeginDate
+        {
+            get { return AppUtils.ToInt32(rblTimeBy.Value) == 1 ? Service.GetPeriodStartDate(AppUtils.ToInt32(cmbBeginPeriod.Value)) : DateUtils.DateToStr((DateTime)edtBeginDate.Value); }
+        }
+
+        protected string QueryEndDate
+        {
+            get { return AppUtils.ToInt32(rblTimeBy.Value) == 1 ? Service.GetPeriodEndDate(AppUtils.ToInt32(cmbEndPeriod.Value)) : DateUtils.DateToStr((DateTime)edtEndDate.Value); }
         }
 
         private void CheckSelectedInfoHasRight()

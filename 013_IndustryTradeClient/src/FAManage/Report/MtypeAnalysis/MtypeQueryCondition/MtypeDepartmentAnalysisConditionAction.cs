@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-using Data2=Proxy.IndustryTradeServer.FAManage.WebRef17.Proxy;
 
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Controls.Extensions;

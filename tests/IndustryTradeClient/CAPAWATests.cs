@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Windows;
+using System.Windows.Browser;
+using Carpa.Collections;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Framework;
+using Galbenia.Windows.Gaml;
+using Grasp.IndustryTrade.Controls.CMControls;
+using IndustryTradeClient.CAManage.Report;
+using IndustryTradeClient.PAManage.BusinessManage;
+using IndustryTradeClient.WAManage.BusinessManage.Data;
+using Tests.Client;
+using Xunit;
+
+namespace Tests.IndustryTradeClient
+{
+	/// <summary>
+	/// One rule of each of cash and bank (CAManage), fixed assets (PAManage) and wages (WAManage),
+	/// through the modules' own code; the pages open from the views shipped with the web application.
+	/// </summary>
+	[Collection("Client UI thread")]
+	public class CAPAWATests
+	{
+		private static string SiteRoot([CallerFilePath] string thisFile = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
+		}
+
+		// Double-declining balance: the net value over 6 x years (less the months used this year),
+		// and straight-line over what is left in the last 24 months.
+		[Fact]
+		public void DoubleDecliningDepreciationTurnsStraightLineInTheLastTwoYears()
+		{
+			FixAssetAddAction card = new FixAssetAddAction();
+			double rate = 0, amount = 0;
+
+			Assert.True(card.CalcDepreciation("双倍余额递减法", 12000, 0, 9000, 0, 0, 60, 0, 0, ref rate, ref amount));
+			Assert.Equal(300, amount, 6);
+			Assert.Equal(2.5, rate, 6);
+
+			Assert.True(card.CalcDepreciation("双倍余额递减法", 12000, 0, 3000, 0, 200, 60, 40, 0, ref rate, ref amount));
+			Assert.Equal(140, amount, 6);
+
+			// Fully depreciated: nothing more.
+			Assert.False(card.CalcDepreciation("双倍余额递减法", 12000, 0, 0, 0, 0, 60, 60, 0, ref rate, ref amount));
+		}
+
+		// Receivables ageing: a customer's detail runs from the start of the current period to the
+		// ageing cut-off date, and from the cut-off date itself when the cut-off comes before the
+		// period start.
+		[Fact]
+		public void AgeingDetailRunsFromThePeriodStartOrTheCutOff()
+		{
+			string site = SiteRoot();
+			string requests = string.Empty;
+			string periodStart = "2026-03-01";
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + " " + body + "\n";
+				string file = Path.Combine(site, path.TrimStart('/'));
+				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				string text = path.EndsWith("AccountYearAnalysisService.ajax") ? "{\"result\":{\"queryParams\":{\"EndDate\":\"2026-03-15\"},\"dataSource\":[{\"usercode\":\"001\",\"btypeid\":\"00001\",\"fullname\":\"甲公司\"}]}}"
+					: path.EndsWith("/CurrJxcPeriodToStartDate") ? "{\"result\":\"" + periodStart + "\"}"
+					: path.EndsWith("ComeAndGoDetailService.ajax") ? "{\"result\":{\"queryParams\":{},\"IsGM\":false,\"dataSource\":[]}}"
+					: "{\"result\":null}";
+				return Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(AccountYearAnalysisAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/CAManage/Report/AccountYearAnalysis.gaml",
+					new HashObject(new[] { "EndDate", "powerdetail" }, new object[] { "2026-03-15 00:00:00", new string('1', 200) }));
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				((CMXWGrid)form.FindControl("grid")).SelectedRowIndex = 0;
+
+				((Button)form.FindControl("btnDetailView")).DoClick();
+				periodStart = "2026-04-01";
+				((Button)form.FindControl("btnDetailView")).DoClick();
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				foreach (Form page in new List<Form>(PageManager.MDIForms)) page.Close(true);
+			}
+
+			string[] details = Array.FindAll(requests.Split('\n'), r => r.StartsWith("/IndustryTradeServer/IndustryTradeServer.CAManage.Report.CTypeComeAndGoDetailService.ajax {"));
+			Assert.Equal(2, details.Length);
+			Assert.Contains("\"BeginDate\":\"2026-03-01\",\"EndDate\":\"2026-03-15\"", details[0]);
+			Assert.Contains("\"BeginDate\":\"2026-03-15\",\"EndDate\":\"2026-03-15\"", details[1]);
+			Assert.Contains("\"CTypeId\":\"00001\"", details[1]);
+		}
+
+		// The wage sheet: an edited item recomputes the row - taxable base (taxed income less taxed
+		// deductions), the personal tax the server works out from it, gross, deductions and net
+		// pay - and with small change held back (nDetainType 3) pays out in tens, carrying the rest.
+		[Fact]
+		public void WageSheetRecomputesTaxNetPayAndHeldBackChange()
+		{
+			string site = SiteRoot();
+			string requests = string.Empty;
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + " " + body + "\n";
+				string file = Path.Combine(site, path.TrimStart('/'));
+				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				string text = path.EndsWith("GZInputPayDetailService.ajax") ? "{\"result\":{\"nDetainType\":3,\"nOpenPeriod\":1}}"
+					: path.EndsWith("/GetCWPeriod") ? "{\"result\":3}"
+					: path.EndsWith("/GetItemsPubufts") ? "{\"result\":[]}"
+					: path.EndsWith("/GetPaySalaryItem") ? "{\"result\":[{\"id\":2,\"type\":\"I\",\"name\":\"基本工资\",\"tax\":1},{\"id\":5,\"type\":\"I\",\"name\":\"奖金\",\"tax\":1},"
+						+ "{\"id\":1,\"type\":\"D\",\"name\":\"个人所得税\",\"tax\":0},{\"id\":4,\"type\":\"D\",\"name\":\"社保\",\"tax\":1}]}"
+					: path.EndsWith("/GetGZData") ? "{\"result\":[{\"etypeid\":\"00001\",\"salaryitem2\":0,\"salaryitem5\":500,\"salaryitem1\":0,\"salaryitem4\":300,\"ldetaintotal\":4.56}]}"
+					: path.EndsWith("/GetGZPersonTax") ? "{\"result\":111.5}"
+					: "{\"result\":false}";
+				return Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(GZInputPayDetailAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/WAManage/BusinessManage/Data/GZInputPayDetail.gaml",
+					new HashObject(new[] { "SelectIndex" }, new object[] { 3 }));
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+
+				CMXWGrid grid = (CMXWGrid)form.FindControl("grid");
+				grid.Columns["salaryitem2"].SetValue(0, 8000d);
+				IHashObject row = grid.GetRowData(0);
+
+				Assert.Equal(8200, row.GetValue<double>("yjtotal"), 6);
+				Assert.Equal(111.5, row.GetValue<double>("salaryitem1"), 6);
+				Assert.Equal(8500, row.GetValue<double>("yftotal"), 6);
+				Assert.Equal(411.5, row.GetValue<double>("yktotal"), 6);
+				Assert.Equal(8088.5, row.GetValue<double>("sftotal"), 6);
+				Assert.Equal(8090, row.GetValue<double>("klsftotal"), 6);
+				Assert.Equal(3.06, row.GetValue<double>("detaintotal"), 6);
+				form.Close();
+			}
+
+			Assert.Contains("/IndustryTradeServer/IndustryTradeServer.WAManage.BusinessManage.Data.GZInputPayDetailService.ajax/GetGZPersonTax {\"money\":8200.0,\"period\":3}", requests);
+		}
+	}
+}

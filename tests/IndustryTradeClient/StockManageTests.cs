@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Browser;
+using ClientCommonLibrary.Bills.Common;
+using Galbenia.Windows.Controls;
+using Galbenia.Windows.Framework;
+using Galbenia.Windows.Gaml;
+using Grasp.IndustryTrade.Controls.CMControls;
+using IndustryTradeClient.StockManage.Bills;
+using IndustryTradeClient.StockManage.Bills.BillCheck;
+using Tests.Client;
+using Xunit;
+
+namespace Tests.IndustryTradeClient
+{
+	/// <summary>
+	/// The allot bill's form, its view shipped with the web application, bound to BillAllotAction.
+	/// </summary>
+	public class AllotTestForm : BillAllotForm
+	{
+		public void Bind()
+		{
+			InitializeAction();
+		}
+	}
+
+	/// <summary>
+	/// The allot bill's title check (BillAllotChecker.CheckTitle) on a bill's data.
+	/// </summary>
+	public class AllotTitleCheck : BillAllotChecker
+	{
+		public AllotTitleCheck(BillAllotForm form) : base(new TBills(), form) { }
+
+		public bool Refuses(string outStore, string inStore)
+		{
+			FBillData = new BillData { ktypeid = outStore, ktypeid2 = inStore };
+			FBatchErrorMsg.ClearMsg();
+			CheckTitle();
+			return FBatchErrorMsg.HasMsg();
+		}
+	}
+
+	[Collection("Client UI thread")]
+	public class StockManageTests
+	{
+		private static string SiteRoot([CallerFilePath] string thisFile = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
+		}
+
+		// An allot moves goods between two warehouses: the same one out and in is refused.
+		[Fact]
+		public void AllotBillRefusesTheSameWarehouseOutAndIn()
+		{
+			string view = Path.Combine(SiteRoot(), "IndustryTradeClient", "StockManage", "Bills", "BillAllot.gaml");
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				return path.EndsWith("/BillAllot.gaml") ? File.ReadAllBytes(view) : null;
+			};
+
+			AllotTestForm form;
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				TagLibrary.Register(new CMControlTagLibrary());
+				form = GamlReader.LoadForm<AllotTestForm>("StockManage/Bills/BillAllot.gaml");
+			}
+			new BillAllotAction(form);
+			form.Bind();
+			// The bill's configuration names the two warehouse boxes.
+			form.FindControl<XWSelectorEdit>("edtKType").Label = "收货仓库";
+			form.FindControl<XWSelectorEdit>("edtKType2").Label = "发货仓库";
+
+			AllotTitleCheck check = new AllotTitleCheck(form);
+
+			Assert.True(check.Refuses("00001", "00001"));
+			Assert.False(check.Refuses("00001", "00002"));
+			Assert.False(check.Refuses("", ""));
+		}
+	}
+}
