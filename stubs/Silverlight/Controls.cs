@@ -404,3 +404,66 @@ namespace System.Windows.Input
 		}
 	}
 }
+
+namespace System.Windows
+{
+	public enum GridUnitType { Auto, Pixel, Star }
+
+	public struct GridLength
+	{
+		public GridLength(double pixels) : this(pixels, GridUnitType.Pixel) { }
+
+		public GridLength(double value, GridUnitType type) : this()
+		{
+			Value = value;
+			GridUnitType = type;
+		}
+
+		public double Value { get; private set; }
+
+		public GridUnitType GridUnitType { get; private set; }
+
+		public static GridLength Auto
+		{
+			get { return new GridLength(1, GridUnitType.Auto); }
+		}
+	}
+}
+
+namespace System.Windows.Controls
+{
+	public sealed class ColumnDefinition : DependencyObject
+	{
+		public ColumnDefinition()
+		{
+			Width = new GridLength(1, GridUnitType.Star);
+		}
+
+		public GridLength Width { get; set; }
+	}
+
+	/// <summary>
+	/// A panel of columns: each child is in the column set on it (Grid.SetColumn); nothing is laid out.
+	/// </summary>
+	public class Grid : Panel
+	{
+		public static readonly DependencyProperty ColumnProperty = DependencyProperty.RegisterAttached("Column", typeof(int), typeof(Grid), new PropertyMetadata(0));
+
+		public Grid()
+		{
+			ColumnDefinitions = new Collection<ColumnDefinition>();
+		}
+
+		public Collection<ColumnDefinition> ColumnDefinitions { get; private set; }
+
+		public static void SetColumn(UIElement element, int value)
+		{
+			element.SetValue(ColumnProperty, value);
+		}
+
+		public static int GetColumn(UIElement element)
+		{
+			return (int)element.GetValue(ColumnProperty);
+		}
+	}
+}

@@ -24,6 +24,18 @@ namespace System.Windows.Media
 		}
 	}
 
+	/// <summary>
+	/// Named colours, with Silverlight's values.
+	/// </summary>
+	public static class Colors
+	{
+		public static Color Cyan { get { return Color.FromArgb(0xFF, 0x00, 0xFF, 0xFF); } }
+
+		public static Color Red { get { return Color.FromArgb(0xFF, 0xFF, 0x00, 0x00); } }
+
+		public static Color Yellow { get { return Color.FromArgb(0xFF, 0xFF, 0xFF, 0x00); } }
+	}
+
 	public abstract class Brush : DependencyObject
 	{
 		public double Opacity { get; set; }

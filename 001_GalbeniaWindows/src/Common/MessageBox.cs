@@ -64,6 +64,14 @@ namespace Galbenia.Windows.Common
 		}
 
 		/// <summary>
+		/// 盖在 owner 窗体上显示（没有绘制，与不指定窗体相同）
+		/// </summary>
+		public static void Show(string text, Galbenia.Windows.Controls.Form owner, MessageBoxShowClosedHandler onClosed)
+		{
+			Show(text, onClosed);
+		}
+
+		/// <summary>
 		/// “确定”（序号 0）时 isOk 为 true
 		/// </summary>
 		public static void Confirm(string text, MessageBoxConfirmClosedHandler onClosed)

@@ -13,6 +13,8 @@ namespace Galbenia.Windows.Controls
 		string Name { get; }
 
 		bool IsVisible { get; set; }
+
+		bool IsEnabled { get; set; }
 	}
 
 	/// <summary>
@@ -132,6 +134,14 @@ namespace Galbenia.Windows.Controls
 		public string Hint { get; set; }
 
 		/// <summary>
+		/// 在页面中的位置（左上角），如在按钮、标签旁弹出菜单
+		/// </summary>
+		public Point Position
+		{
+			get { return TransformToVisual(null).Transform(new Point(0, 0)); }
+		}
+
+		/// <summary>
 		/// 控件的值（编辑框、隐藏字段、复选框各按自己的值）
 		/// </summary>
 		public virtual object Value { get; set; }
@@ -146,6 +156,11 @@ namespace Galbenia.Windows.Controls
 		public string LabelTextColor { get; set; }
 
 		public int LabelAlignLength { get; set; }
+
+		/// <summary>
+		/// 标签在 LabelAlignLength 的宽度中右对齐
+		/// </summary>
+		public bool LabelIsRightAlign { get; set; }
 
 		/// <summary>
 		/// 绑定的数据字段名
@@ -260,16 +275,7 @@ namespace Galbenia.Windows.Controls
 		public int Value { get; private set; }
 	}
 
-	public class Button : Primitives.ButtonBase
-	{
-		/// <summary>
-		/// 在页面中的位置（左上角），如在按钮旁弹出菜单
-		/// </summary>
-		public Point Position
-		{
-			get { return TransformToVisual(null).Transform(new Point(0, 0)); }
-		}
-	}
+	public class Button : Primitives.ButtonBase { }
 
 	/// <summary>
 	/// 动作声明它的窗体中必须有的控件（类型与名称）
@@ -310,6 +316,11 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public string HoverImage { get; set; }
 	}
+
+	/// <summary>
+	/// 视图中的文字标签
+	/// </summary>
+	public class TextLabel : Label { }
 
 	public class Label : Control
 	{
@@ -379,6 +390,11 @@ namespace Galbenia.Windows.Controls
 
 	public class VSpacer : Control { }
 
+	/// <summary>
+	/// 一条横线
+	/// </summary>
+	public class HLine : Control { }
+
 	public class Image : Control
 	{
 		public string Url { get; set; }
@@ -394,25 +410,9 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
-	/// 不显示的值
+	/// 不显示的值（一种编辑框：值改变时引发 Change）
 	/// </summary>
-	public class HiddenField : Control
-	{
-		private object value;
-
-		public override object Value
-		{
-			get { return value; }
-			set
-			{
-				this.value = value;
-
-				if (Change != null) Change(this, EventArgs.Empty);
-			}
-		}
-
-		public event EventHandler Change;
-	}
+	public class HiddenField : EditControl { }
 
 	public class CheckBox : Primitives.ToggleButton
 	{
@@ -434,6 +434,10 @@ namespace Galbenia.Windows.Controls
 
 				if (Change != null) Change(this, EventArgs.Empty);
 
+				if (value && Checked != null) Checked(this, EventArgs.Empty);
+
+				if (value == false && UnChecked != null) UnChecked(this, EventArgs.Empty);
+
 				if (CheckedChange != null) CheckedChange(this, EventArgs.Empty);
 			}
 		}
@@ -442,6 +446,13 @@ namespace Galbenia.Windows.Controls
 		/// 勾选状态改变之后（在 Change 之后引发）
 		/// </summary>
 		public event EventHandler CheckedChange;
+
+		/// <summary>
+		/// 选中、取消选中之后（在 Change 之后引发）
+		/// </summary>
+		public event EventHandler Checked;
+
+		public event EventHandler UnChecked;
 
 		public override object Value
 		{

@@ -45,6 +45,14 @@ namespace Galbenia.Windows.Controls
 
 		protected virtual void OnValueChanged() { }
 
+		/// <summary>
+		/// 设置过的值（没有设置时为 null）
+		/// </summary>
+		protected object StoredValue
+		{
+			get { return value; }
+		}
+
 		public event EventHandler Change;
 
 		/// <summary>
@@ -72,6 +80,15 @@ namespace Galbenia.Windows.Controls
 
 	public class TextEdit : TextEditBase
 	{
+		/// <summary>
+		/// 文字编辑框的值是其文字：没有输入时是空串，不是 null
+		/// </summary>
+		public override object Value
+		{
+			get { return StoredValue ?? string.Empty; }
+			set { base.Value = value; }
+		}
+
 		public int MaxLength { get; set; }
 
 		/// <summary>
@@ -96,6 +113,11 @@ namespace Galbenia.Windows.Controls
 
 	public class PasswordEdit : TextEdit { }
 
+	/// <summary>
+	/// 时刻（如 08:30）的编辑框：Text 是时刻的文字
+	/// </summary>
+	public class TimeEdit : TextEdit { }
+
 	public class XWTextEdit : TextEdit { }
 
 	public class MemoEdit : TextEdit { }
@@ -114,16 +136,26 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
-	/// 打开选择器前；Cancel 为 true 时不打开
+	/// 选择框的可取消的事件（打开选择器前、回车）：Edit 是该选择框（列上时是单元格的编辑框）
 	/// </summary>
-	public class SelectorInitEventArgs : System.ComponentModel.CancelEventArgs
+	public class SelectorCancelEventArgs : EnterPressEventArgs
 	{
-		public SelectorInitEventArgs(SelectorEdit edit)
+		public SelectorCancelEventArgs(SelectorEdit edit)
 		{
 			Edit = edit;
 		}
 
 		public SelectorEdit Edit { get; private set; }
+	}
+
+	/// <summary>
+	/// 打开选择器前；Cancel 为 true 时不打开
+	/// </summary>
+	public class SelectorInitEventArgs : SelectorCancelEventArgs
+	{
+		public SelectorInitEventArgs(SelectorEdit edit)
+			: base(edit)
+		{ }
 	}
 
 	/// <summary>
@@ -204,65 +236,31 @@ namespace Galbenia.Windows.Controls
 		AppointValue
 	}
 
-	public class SelectorEnterPressEventArgs : EnterPressEventArgs
+	public class SelectorEnterPressEventArgs : SelectorCancelEventArgs
 	{
 		public SelectorEnterPressEventArgs(SelectorEdit edit)
+			: base(edit)
 		{
-			Edit = edit;
 			FocusNext = true;
 		}
-
-		public SelectorEdit Edit { get; private set; }
 	}
 
 	/// <summary>
 	/// 带按钮的编辑框
 	/// </summary>
-	public class ButtonEdit : TextEdit
-	{
-		/// <summary>
-		/// 用户点击按钮（参数是 SelectorButtonClickEventArgs）
-		/// </summary>
-		public event EventHandler ButtonClick;
-
-		/// <summary>
-		/// 用户点击按钮
-		/// </summary>
-		public void RaiseButtonClick()
-		{
-			if (IsEnabled == false || IsReadOnly) return;
-
-			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs(this as SelectorEdit));
-
-			OnButtonClick();
-		}
-
-		protected virtual void OnButtonClick() { }
-
-		/// <summary>
-		/// 这次 ButtonClick 是否由回车引发（回车也当作点击按钮）
-		/// </summary>
-		public bool IsEnterPressed { get; private set; }
-
-		protected override void OnEnterPress()
-		{
-			base.OnEnterPress();
-
-			IsEnterPressed = true;
-
-			try
-			{
-				RaiseButtonClick();
-			}
-			finally
-			{
-				IsEnterPressed = false;
-			}
-		}
-	}
+	public class ButtonEdit : Primitives.ButtonEditBase { }
 
 	public class SelectorEdit : ButtonEdit
 	{
+		/// <summary>
+		/// 所选的值（如编号）；没有选时为 null
+		/// </summary>
+		public override object Value
+		{
+			get { return StoredValue; }
+			set { base.Value = value; }
+		}
+
 		private IHashObject selectorPageParams = new HashObject();
 
 		private XWSelector selector;
@@ -467,7 +465,7 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 列表类控件：Items 中的项（ListItem），当前选中的序号与项
 	/// </summary>
-	public class ListEdit : EditBase
+	public class ListEdit : TextEditBase
 	{
 		private int selectedIndex = -1;
 
@@ -622,6 +620,7 @@ namespace Galbenia.Windows.Controls
 
 		public string SelectedText
 		{
+			get { return SelectedIndex < 0 ? string.Empty : Items[SelectedIndex].Text; }
 			set
 			{
 				for (int i = 0; i < Items.Count; i++)
@@ -661,6 +660,18 @@ namespace Galbenia.Windows.Controls
 		public override string ToString()
 		{
 			return Text;
+		}
+	}
+
+	/// <summary>
+	/// 标签页式的选择条：每个标签是数据源的一项（文字、值取 DataTextField、DataValueField），
+	/// 总有一个标签选中（绑定数据后是第一个），Value 是选中标签的值
+	/// </summary>
+	public class TabList : ListEdit
+	{
+		protected override void OnDataBound()
+		{
+			if (ItemCount > 0) SelectedIndex = 0;
 		}
 	}
 
@@ -749,5 +760,54 @@ namespace Galbenia.Windows.Controls
 		}
 
 		protected override void OnValueChanged() { }
+	}
+}
+
+namespace Galbenia.Windows.Controls.Primitives
+{
+	/// <summary>
+	/// 带按钮的编辑框的基类：按钮点击与回车（回车也当作点击按钮）
+	/// </summary>
+	public class ButtonEditBase : TextEdit
+	{
+		/// <summary>
+		/// 用户点击按钮（参数是 SelectorButtonClickEventArgs）
+		/// </summary>
+		public event EventHandler ButtonClick;
+
+		/// <summary>
+		/// 用户点击按钮
+		/// </summary>
+		public void RaiseButtonClick()
+		{
+			if (IsEnabled == false || IsReadOnly) return;
+
+			if (ButtonClick != null) ButtonClick(this, new SelectorButtonClickEventArgs(this as SelectorEdit));
+
+			OnButtonClick();
+		}
+
+		protected virtual void OnButtonClick() { }
+
+		/// <summary>
+		/// 这次 ButtonClick 是否由回车引发（回车也当作点击按钮）
+		/// </summary>
+		public bool IsEnterPressed { get; private set; }
+
+		protected override void OnEnterPress()
+		{
+			base.OnEnterPress();
+
+			IsEnterPressed = true;
+
+			try
+			{
+				RaiseButtonClick();
+			}
+			finally
+			{
+				IsEnterPressed = false;
+			}
+		}
 	}
 }

@@ -40,6 +40,20 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
+	/// 窗体类上：窗体的动作类
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ActionAttribute : Attribute
+	{
+		public ActionAttribute(Type actionType)
+		{
+			ActionType = actionType;
+		}
+
+		public Type ActionType { get; private set; }
+	}
+
+	/// <summary>
 	/// 窗体第一次显示时由窗体调用：动作打开服务器端页面并初始化
 	/// </summary>
 	internal interface IFormAction
@@ -180,6 +194,11 @@ namespace Galbenia.Windows.Controls
 		public bool ShowCloseButton { get; set; }
 
 		/// <summary>
+		/// 对话框可以拖动（没有绘制，只记着）
+		/// </summary>
+		public bool AllowMove { get; set; }
+
+		/// <summary>
 		/// 以模式对话框显示
 		/// </summary>
 		public bool IsModal { get; internal set; }
@@ -239,8 +258,10 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public object FindControl(string name)
 		{
-			// 视图编译器给表格的列起的名称：“__卍表格名卍列名”
-			string[] parts = name == null ? null : name.Split('卍');
+			object found = FindName(name);
+
+			// 视图编译器给表格的列起的名称“__卍表格名卍列名”：视图中列可以只写“列名”
+			string[] parts = found != null || name == null ? null : name.Split('卍');
 
 			if (parts != null && parts.Length == 3 && parts[0] == "__")
 			{
@@ -255,11 +276,9 @@ namespace Galbenia.Windows.Controls
 						if (column.Name == parts[2]) return column;
 					}
 				}
-
-				return null;
 			}
 
-			return FindName(name);
+			return found;
 		}
 
 		/// <summary>
@@ -436,6 +455,8 @@ namespace Galbenia.Windows.Controls
 			PageManager.RemovePage(this);
 
 			if (Closed != null) Closed(this, EventArgs.Empty);
+
+			if (Action != null) Action.Dispose();
 		}
 
 		private sealed class ContextBinding

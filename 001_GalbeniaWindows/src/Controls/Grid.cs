@@ -31,20 +31,41 @@ namespace Galbenia.Windows.Controls
 		public object Value { get; set; }
 	}
 
-	public class DataGridCellBeginEditEventArgs : CancelEventArgs
+	/// <summary>
+	/// 表格中一行的可取消的事件
+	/// </summary>
+	public class DataGridRowEventArgsBase : CancelEventArgs
 	{
-		public DataGridCellBeginEditEventArgs(IHashObject rowData, int rowIndex, Column column)
+		protected DataGridRowEventArgsBase(IHashObject rowData, int rowIndex)
 		{
-			Column = column;
 			RowIndex = rowIndex;
 			RowData = rowData;
 		}
 
-		public Column Column { get; private set; }
-
 		public int RowIndex { get; private set; }
 
 		public IHashObject RowData { get; private set; }
+	}
+
+	/// <summary>
+	/// 表格中一个单元格的可取消的事件
+	/// </summary>
+	public class DataGridCellEventArgsBase : DataGridRowEventArgsBase
+	{
+		protected DataGridCellEventArgsBase(IHashObject rowData, int rowIndex, Column column)
+			: base(rowData, rowIndex)
+		{
+			Column = column;
+		}
+
+		public Column Column { get; private set; }
+	}
+
+	public class DataGridCellBeginEditEventArgs : DataGridCellEventArgsBase
+	{
+		public DataGridCellBeginEditEventArgs(IHashObject rowData, int rowIndex, Column column)
+			: base(rowData, rowIndex, column)
+		{ }
 	}
 
 	/// <summary>
@@ -565,9 +586,9 @@ namespace Galbenia.Windows.Controls
 
 	public class DateColumn : Column
 	{
-		public DateTime MinValue { get; set; }
+		public DateTime? MinValue { get; set; }
 
-		public DateTime MaxValue { get; set; }
+		public DateTime? MaxValue { get; set; }
 	}
 
 	public class CheckBoxColumn : Column { }
@@ -577,6 +598,13 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class MultiSelectColumn : CheckBoxColumn
 	{
+		/// <summary>
+		/// 列头显示全选的复选框
+		/// </summary>
+		public bool ShowHeaderCheckBox { get; set; }
+
+		public bool AllowSort { get; set; }
+
 		public event EventHandler<MultiSelectColumnAfterToggleSelectAllEventArgs> AfterToggleSelectAll;
 
 		/// <summary>
@@ -665,15 +693,29 @@ namespace Galbenia.Windows.Controls
 		public string DisplayFields { get; set; }
 
 		public string DisplayCaptions { get; set; }
+
+		/// <summary>
+		/// 可以拖动改变列宽
+		/// </summary>
+		public bool AllowResize { get; set; }
 	}
 
 	public class SelectorColumn : Column
 	{
-		private readonly IHashObject selectorPageParams = new HashObject();
+		private IHashObject selectorPageParams = new HashObject();
 
+		/// <summary>
+		/// 打开选择器时传给它的参数（与单元格的编辑框共用）
+		/// </summary>
 		public IHashObject SelectorPageParams
 		{
 			get { return selectorPageParams; }
+			set
+			{
+				selectorPageParams = value ?? new HashObject();
+
+				if (editor != null) editor.SelectorPageParams = selectorPageParams;
+			}
 		}
 
 		/// <summary>
@@ -1450,6 +1492,29 @@ namespace Galbenia.Windows.Controls
 		/// <summary>
 		/// 要保存的行：不含空行
 		/// </summary>
+		private readonly HashSet<IHashObject> disabledRows = new HashSet<IHashObject>();
+
+		/// <summary>
+		/// enabled 为 false 时这一行不能编辑
+		/// </summary>
+		public void SetRowEnabled(int rowIndex, bool enabled)
+		{
+			IHashObject row = GetRowData(rowIndex);
+
+			if (row == null) return;
+
+			if (enabled) disabledRows.Remove(row);
+			else disabledRows.Add(row);
+		}
+
+		/// <summary>
+		/// endEdit 为 true 时先提交正在编辑的单元格（没有绘制，不会有正在编辑的单元格）；同 SaveData()
+		/// </summary>
+		public HashObjectList SaveData(bool endEdit)
+		{
+			return SaveData();
+		}
+
 		public HashObjectList SaveData()
 		{
 			HashObjectList list = new HashObjectList();
@@ -1734,7 +1799,7 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public bool BeginEdit(int rowIndex, Column column)
 		{
-			if (IsEnabled == false || IsReadOnly || column.IsReadOnly) return false;
+			if (IsEnabled == false || IsReadOnly || column.IsReadOnly || disabledRows.Contains(GetRowData(rowIndex))) return false;
 
 			DataGridCellBeginEditEventArgs e = new DataGridCellBeginEditEventArgs(GetRowData(rowIndex), rowIndex, column);
 

@@ -97,6 +97,12 @@ namespace Galbenia.Windows.Controls
 		{ }
 
 		/// <summary>
+		/// 窗体关闭之后：放开动作持有的东西
+		/// </summary>
+		public virtual void Dispose()
+		{ }
+
+		/// <summary>
 		/// Execute 怎样显示窗体（打开页面的调用方可在窗体创建后、显示前设置）
 		/// </summary>
 		public PageActionExecuteKind ExecuteKind { get; set; }

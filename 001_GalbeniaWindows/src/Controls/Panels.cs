@@ -48,6 +48,47 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
+	/// 块中的元素：gaml 的控件，也可以是页面自己创建的 Silverlight 元素（如 Grid）；加入的元素以块为父
+	/// </summary>
+	public sealed class BlockItemCollection : Collection<UIElement>
+	{
+		private readonly System.Windows.Controls.Panel host;
+
+		internal BlockItemCollection(System.Windows.Controls.Panel host)
+		{
+			this.host = host;
+		}
+
+		protected override void InsertItem(int index, UIElement item)
+		{
+			base.InsertItem(index, item);
+
+			host.Children.Insert(index, item);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			base.RemoveItem(index);
+
+			host.Children.RemoveAt(index);
+		}
+
+		protected override void SetItem(int index, UIElement item)
+		{
+			base.SetItem(index, item);
+
+			host.Children[index] = item;
+		}
+
+		protected override void ClearItems()
+		{
+			base.ClearItems();
+
+			host.Children.Clear();
+		}
+	}
+
+	/// <summary>
 	/// 面板类控件的基类
 	/// </summary>
 	public class PanelBase : Control { }
@@ -63,10 +104,10 @@ namespace Galbenia.Windows.Controls
 		{
 			Content = panel;
 
-			Items = new ControlCollection(panel);
+			Items = new BlockItemCollection(panel);
 		}
 
-		public ControlCollection Items { get; private set; }
+		public BlockItemCollection Items { get; private set; }
 
 		public string Caption { get; set; }
 
@@ -188,11 +229,52 @@ namespace Galbenia.Windows.Controls
 		}
 	}
 
+	/// <summary>
+	/// 菜单的项：也是菜单（或上级菜单项）的子元素，视图中的项可按名称找到
+	/// </summary>
+	public sealed class MenuItemCollection : Collection<MenuItem>
+	{
+		private readonly StackPanel host = new StackPanel();
+
+		internal MenuItemCollection(ContentControl owner)
+		{
+			owner.Content = host;
+		}
+
+		protected override void InsertItem(int index, MenuItem item)
+		{
+			base.InsertItem(index, item);
+
+			host.Children.Insert(index, item);
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			base.RemoveItem(index);
+
+			host.Children.RemoveAt(index);
+		}
+
+		protected override void SetItem(int index, MenuItem item)
+		{
+			base.SetItem(index, item);
+
+			host.Children[index] = item;
+		}
+
+		protected override void ClearItems()
+		{
+			base.ClearItems();
+
+			host.Children.Clear();
+		}
+	}
+
 	public class MenuItem : Control
 	{
 		public MenuItem()
 		{
-			Items = new List<MenuItem>();
+			Items = new MenuItemCollection(this);
 		}
 
 		public string Text { get; set; }
@@ -216,7 +298,7 @@ namespace Galbenia.Windows.Controls
 	{
 		public PopupMenu()
 		{
-			Items = new List<MenuItem>();
+			Items = new MenuItemCollection(this);
 		}
 
 		public IList<MenuItem> Items { get; private set; }

@@ -148,7 +148,10 @@ namespace Galbenia.Windows.Controls
 
 				ChildNodes.Clear();
 
-				AddNodes(root, value as IEnumerable);
+				// 服务器的树（TreeNodeData）：根的 ChildNodes 是顶层节点
+				IHashObject tree = value as IHashObject;
+
+				AddNodes(root, tree != null ? tree["ChildNodes"] as IEnumerable : value as IEnumerable);
 			}
 		}
 

@@ -17,7 +17,7 @@ namespace ClientCommonLibrary.Common
         /// characters.
         /// </summary>
         public const string BaseInfoSpecial = "(,%,),&,`,;,',\"";
-        public static bool IsZero(double value)
+        public static bool IsZero(this double value)
         {
             return (Math.Abs(value) < DoubleZero);
         }

@@ -72,6 +72,11 @@ namespace ClientCommonLibrary.Common
         }
 
         /// <summary>
+        /// 编号中不许有的字符（逗号分隔；CheckSpecialChar 用它）
+        /// </summary>
+        public const string SpecialChar = "',~,`,!,@,#,$,%,^,&,*,\",<";
+
+        /// <summary>
         /// 判断当前界面是否有打开单据
         /// </summary>
         /// <returns></returns>
@@ -88,8 +93,18 @@ namespace ClientCommonLibrary.Common
             return false;
         }
 
+        /// <summary>
+        /// After a bill is saved or deleted, the open pages that list bills (NeedRefreshDataForm
+        /// actions) refresh themselves.
+        /// </summary>
         public static void RefreshBillData(BillMode billMode)
         {
+            foreach (Form match in new List<Form>(PageManager.MDIForms))
+            {
+                NeedRefreshDataForm page = match == null ? null : match.Action as NeedRefreshDataForm;
+                if (page != null)
+                    page.RefreshData(billMode);
+            }
         }
 
         /// <summary>

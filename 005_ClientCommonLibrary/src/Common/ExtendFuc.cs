@@ -118,6 +118,30 @@ namespace ClientCommonLibrary.Common
         }
 
         /// <summary>
+        /// 日期文字转为短日期文字（yyyy-MM-dd，AppUtils.ToShortDateString）
+        /// </summary>
+        public static string ToShortDateString(this string source)
+        {
+            return AppUtils.ToShortDateString(source);
+        }
+
+        /// <summary>
+        /// 舍入到 digits 位小数（0.5 进位）
+        /// </summary>
+        public static double Round(this double source, int digits)
+        {
+            return Math.Round(source, digits, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// 作为 T（不是 T 时为 null）
+        /// </summary>
+        public static T As<T>(this object source) where T : class
+        {
+            return source as T;
+        }
+
+        /// <summary>
         /// 转换成文本，null 为空串
         /// </summary>
         public static string ToStr(this object source)

@@ -25,7 +25,7 @@ namespace ClientCommonLibrary.Common
         /// </summary>
         /// <param name="vaule"></param>
         /// <returns></returns>
-        public static double StringToQty(object vaule)
+        public static double StringToQty(this object vaule)
         {
             return StringToDouble(vaule,QtyDigits);
         }
@@ -35,7 +35,7 @@ namespace ClientCommonLibrary.Common
         /// </summary>
         /// <param name="vaule"></param>
         /// <returns></returns>
-        public static double StringToTotal(object vaule)
+        public static double StringToTotal(this object vaule)
         {
             return StringToDouble(vaule, TotalDigits);
         }
@@ -185,7 +185,7 @@ namespace ClientCommonLibrary.Common
         /// </summary>
         /// <param name="sValue"></param>
         /// <returns></returns>
-        public static double ToTaxPrice(object sValue)
+        public static double ToTaxPrice(this object sValue)
         {
             double returnValue = 0;
             try
@@ -231,7 +231,7 @@ namespace ClientCommonLibrary.Common
         /// </summary>
         /// <param name="sValue"></param>
         /// <returns></returns>
-        public static double ToNumFreeDom(object sValue)
+        public static double ToNumFreeDom(this object sValue)
         {
             double returnValue = 0;
             try

@@ -111,4 +111,12 @@ namespace ClientCommonLibrary.Common
 	{
 		void DoBeforePrintExecute(ReportInterceptorBeforeExecuteEventArgs e);
 	}
+
+	/// <summary>
+	/// A page listing bills that refreshes after a bill is saved or deleted (CommonFunc.RefreshBillData).
+	/// </summary>
+	public interface NeedRefreshDataForm
+	{
+		void RefreshData(BillMode billMode);
+	}
 }

@@ -15,6 +15,11 @@ namespace Carpa.Collections
 	{
 		object this[string name] { get; }
 
+		/// <summary>
+		/// 同 this[name]
+		/// </summary>
+		object GetValue(string name);
+
 		T GetValue<T>(string name);
 
 		T GetValue<T>(string name, T defaultValue);
@@ -101,6 +106,11 @@ namespace Carpa.Collections
 				return TryGetValue(name, out value) ? value : null;
 			}
 			set { base[name] = value; }
+		}
+
+		public object GetValue(string name)
+		{
+			return this[name];
 		}
 
 		public T GetValue<T>(string name)

@@ -39,5 +39,13 @@ namespace Carpa.Common
 		{
 			return time.ToString("HH:mm:ss");
 		}
+
+		/// <summary>
+		/// 日期与时间，如 2026-01-02 13:05:09
+		/// </summary>
+		public static string DateTimeToStr(DateTime dateTime)
+		{
+			return dateTime.ToString("yyyy-MM-dd HH:mm:ss");
+		}
 	}
 }

@@ -54,6 +54,11 @@ namespace Carpa.Net
 		public bool EnableShowWaiting { get; set; }
 
 		/// <summary>
+		/// 调用服务器时使拥有它的窗体不可用（这里只记着）
+		/// </summary>
+		public bool AutoDisableOwningForm { get; set; }
+
+		/// <summary>
 		/// 等待框的文字；没有显示时为 null
 		/// </summary>
 		public string WaitingText { get; private set; }
@@ -69,6 +74,14 @@ namespace Carpa.Net
 		public void HideWaiting()
 		{
 			WaitingText = null;
+		}
+
+		/// <summary>
+		/// 调用超过 milliseconds 毫秒仍未返回时显示等待框，直到 HideWaiting（这里记着等待框已显示）
+		/// </summary>
+		public void ShowWaitingDelay(int milliseconds)
+		{
+			WaitingText = string.Empty;
 		}
 
 		private readonly List<WebClient> pendingClients = new List<WebClient>();

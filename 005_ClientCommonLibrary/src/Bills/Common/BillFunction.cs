@@ -13,7 +13,7 @@ namespace ClientCommonLibrary.Bills.Common
     /// <summary>
     /// 单据公用方法
     /// </summary>
-    public class BillFunction
+    public static class BillFunction
     {
         /// <summary>
         /// 格式化单据数据,去掉各列值的前后空格
@@ -39,13 +39,13 @@ namespace ClientCommonLibrary.Bills.Common
         /// Columns are matched by DataField against a comma-separated name list through
         /// AppUtils.CheckExists. The list helpers below work the same way.
         /// </summary>
-        public static bool IsBasicColumn(Column column)
+        public static bool IsBasicColumn(this Column column)
         {
             return AppUtils.CheckExists(column.DataField,
                  "ausercode,afullname,kusercode,kfullname,pusercode,pfullname,dusercode,dfullname,musercode,mfullname,ct1fullname,ct2fullname,ofullname,psusercode,psfullname,psusercode2,psfullname2,wusercode,wfullname");
         }
 
-        public static bool AllHideFillColumn(Column column)
+        public static bool AllHideFillColumn(this Column column)
         {
             return AppUtils.CheckExists(column.DataField, "blockno,prodate,fzqty,fzqty2");
         }

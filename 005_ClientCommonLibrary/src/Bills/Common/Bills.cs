@@ -677,14 +677,13 @@ namespace ClientCommonLibrary.Bills.Common
 		}
 
 		/// <summary>
-		/// Pre-fills every dictionary, so indexer lookups for keys in range never miss. That is 63
-		/// title entries, 140 in each field dictionary and 240 in each column dictionary: 63 +
-		/// 3×140 + 3×240 = 1203 objects per TBills.
+		/// Pre-fills every dictionary, so indexer lookups for keys in range and for every named
+		/// title and field never miss: 63 title entries, 140 in each field dictionary and 240 in
+		/// each column dictionary, plus the named members past those ranges.
 		/// </summary>
 		public TBills()
 		{
-			// Keys 0 to 62 are cast to TBillTitleProperty whether or not the enum names them. A
-			// key outside 0 to 62 is absent, and the indexer throws for it.
+			// Keys 0 to 62 are cast to TBillTitleProperty whether or not the enum names them.
 			for (int i = 0; i < 63; i++)
 			{
 				billTitles.Add((TBillTitleProperty)i, new BillTitle());
@@ -705,6 +704,19 @@ namespace ClientCommonLibrary.Bills.Common
 				billMainColumns.Add(i, new BillColumn());
 				billOtherColumns.Add(i, new BillColumn());
 				billProcessColumns.Add(i, new BillColumn());
+			}
+			// The named titles and fields numbered past those ranges get their entries too, so a
+			// bill that sets or reads one of them finds it.
+			foreach (TBillTitleProperty title in System.Enum.GetValues(typeof(TBillTitleProperty)))
+			{
+				if (!billTitles.ContainsKey(title)) billTitles.Add(title, new BillTitle());
+			}
+			foreach (TBillColumnNumField field in System.Enum.GetValues(typeof(TBillColumnNumField)))
+			{
+				if (billMainFields.ContainsKey(field)) continue;
+				billMainFields.Add(field, new BillColumn());
+				billOtherFields.Add(field, new BillColumn());
+				billProcessFields.Add(field, new BillColumn());
 			}
 		}
 	}

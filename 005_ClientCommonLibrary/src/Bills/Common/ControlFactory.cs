@@ -28,7 +28,7 @@ namespace ClientCommonLibrary.Bills.Common
 
                 if (block != null)
                 {
-                    foreach (Control item in AllControls(block.Items)) yield return item;
+                    foreach (Control item in AllControls(System.Linq.Enumerable.OfType<Control>(block.Items))) yield return item;
                 }
             }
         }

@@ -381,6 +381,16 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		}
 
 		/// <summary>
+		/// 这一数据字段的列在合计行显示 value（没有这一列时不做什么）
+		/// </summary>
+		public void SetColumnSummaryByDataField(string dataField, object value)
+		{
+			Column column = FindColumn(dataField);
+
+			if (column != null) column.SummaryValue = value == null || value is DBNull || value as string == string.Empty ? (decimal?)null : Convert.ToDecimal(value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
 		/// 选中行中这个单据字段的值（字段所在的列由 CMVchNumbers 给出；没有这一列或没有选中行时为空）
 		/// </summary>
 		public string this[Grasp.IndustryTrade.Controls.TBillColumnField field]
