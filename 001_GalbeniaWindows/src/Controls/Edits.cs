@@ -429,16 +429,16 @@ namespace Galbenia.Windows.Controls
 		public object DefaultValue { get; set; }
 
 		/// <summary>
-		/// 值作为日期，空值是 DateTime.MinValue
+		/// 值作为日期，没有填时为 null
 		/// </summary>
-		public DateTime Date
+		public DateTime? Date
 		{
-			get { return Value == null || Value as string == string.Empty ? DateTime.MinValue : Convert.ToDateTime(Value).Date; }
+			get { return Value == null || Value as string == string.Empty ? (DateTime?)null : Convert.ToDateTime(Value).Date; }
 		}
 
 		public override string Text
 		{
-			get { return Value == null || Value as string == string.Empty ? string.Empty : Date.ToString("yyyy-MM-dd"); }
+			get { return Date.HasValue ? Date.Value.ToString("yyyy-MM-dd") : string.Empty; }
 			set { Value = value; }
 		}
 	}

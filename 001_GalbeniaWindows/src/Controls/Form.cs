@@ -210,6 +210,20 @@ namespace Galbenia.Windows.Controls
 
 		public event EventHandler Loading;
 
+		/// <summary>
+		/// 窗体中的按键（先于窗体的 KeyDown 处理者）
+		/// </summary>
+		public event EventHandler<KeyPressEventArgs> KeyPress;
+
+		protected override void OnKeyDown(System.Windows.Input.KeyEventArgs e)
+		{
+			KeyPressEventArgs press = new KeyPressEventArgs(e.Key);
+
+			if (KeyPress != null) KeyPress(this, press);
+
+			if (press.Handled) e.Handled = true;
+		}
+
 		public event EventHandler<CancelEventArgs> Closing;
 
 		/// <summary>

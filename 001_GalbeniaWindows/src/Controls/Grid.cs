@@ -337,6 +337,14 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 加一个下层的列（同 Children.Add）
+		/// </summary>
+		public void AddColumn(Column child)
+		{
+			Children.Add(child);
+		}
+
+		/// <summary>
 		/// 这一列与其下各层的列
 		/// </summary>
 		internal IEnumerable<Column> SelfAndDescendants()
@@ -959,10 +967,25 @@ namespace Galbenia.Windows.Controls
 
 				if (index == selectedRowIndex) return;
 
+				OldSelectedRowIndex = selectedRowIndex;
+
 				selectedRowIndex = index;
 
 				if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
 			}
+		}
+
+		/// <summary>
+		/// 上一次选中的行（选中行改变之前的序号；没有时为 -1）
+		/// </summary>
+		public int OldSelectedRowIndex { get; private set; } = -1;
+
+		/// <summary>
+		/// 清空选中行的数据
+		/// </summary>
+		public void ClearSelectedRowData()
+		{
+			if (selectedRowIndex >= 0) ModifyRowData(selectedRowIndex, null, true);
 		}
 
 		public IHashObject SelectedRowData

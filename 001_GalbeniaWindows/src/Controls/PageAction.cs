@@ -117,6 +117,14 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 作为多文档页面显示窗体
+		/// </summary>
+		public void ExecuteMDI()
+		{
+			PageForm.Show();
+		}
+
+		/// <summary>
 		/// 作为模式对话框显示窗体
 		/// </summary>
 		public void ExecuteModal()

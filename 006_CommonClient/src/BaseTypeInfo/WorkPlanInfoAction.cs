@@ -58,7 +58,7 @@ namespace CommonClient.BaseTypeInfo
             operateMode = PageParams.GetValue<OperationMode>("operateMode");
             if (operateMode == OperationMode.Add || operateMode == OperationMode.Copy)
             {
-                Form.txtNumber.Text = Service.GetFirstTaskNo(Form.InputDate.Date); //设置生产计划的编码
+                Form.txtNumber.Text = Service.GetFirstTaskNo((DateTime)Form.InputDate.Date); //设置生产计划的编码
             }
             else if (operateMode == OperationMode.Modify)
             {
@@ -252,7 +252,7 @@ namespace CommonClient.BaseTypeInfo
         /// <param name="e"></param>
         internal void DoedtBillNumberClick(object sender, System.EventArgs e)
         {
-            Form.txtNumber.Text = Service.GetFirstTaskNo(Form.InputDate.Date);
+            Form.txtNumber.Text = Service.GetFirstTaskNo((DateTime)Form.InputDate.Date);
             isEdited = true;
         }
 

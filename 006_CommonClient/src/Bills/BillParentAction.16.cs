@@ -278,6 +278,20 @@ namespace CommonClient.Bills
         }
         protected virtual void AfterLoadBill(int nDraft)
         {
+            ResetPrevNextBillMenu();
+        }
+
+        /// <summary>
+        /// 载入后单据状态直接给出（不按草稿标志，例如期初单据总按审核状态显示）
+        /// </summary>
+        protected void AfterLoadBill(TBillState billState)
+        {
+            BillState = billState;
+            ResetPrevNextBillMenu();
+        }
+
+        private void ResetPrevNextBillMenu()
+        {
             if (menuViewPrevBill == null && menuViewNextBill == null) return;
 
             if (this.BillState == TBillState.Draft)
@@ -295,6 +309,11 @@ namespace CommonClient.Bills
             }
             else CreatePrevNextBillMenu();
         }
+        protected void ReSetBillState(TBillState billState)
+        {
+            BillState = billState;
+        }
+
         protected void ReSetBillState(int nDraft)
         {
             // Maps the stored draft flag to a display state. Checked bills may show as completely

@@ -223,19 +223,66 @@ namespace CommonClient.Bills
         public virtual void DobtnHelpClick(object sender, EventArgs e) { }
 
         /// <summary>
+        /// 查看凭证：单据生成的凭证（服务器由单据的 vchcode 换成凭证号），同一时间只开一张，凭证窗体关闭后才能再开
+        /// </summary>
+        internal void DobtnViewVoucherClick(object sender, EventArgs e)
+        {
+            if (!canLoadVoucher) return;
+            int voucherCode = Service.LoadVoucher(FBills.vchcode);
+            canLoadVoucher = false;
+            CommonFunc.LoadVoucher(voucherCode, false, true, true, openVoucherForm_Closed);
+        }
+
+        /// <summary>
+        /// 摘要框回车：系统选项 153 打开且框中有字时，按这些字过滤选摘要，选好或取消后到下一个控件
+        /// </summary>
+        internal void DoSummaryKeyDown(object sender, KeyEventArgs e)
+        {
+            XWSelectorEdit edit = sender as XWSelectorEdit;
+            if (e.Key != Key.Enter || !GlobalStaticParams.CheckSysCon(153) || edit == null || string.IsNullOrEmpty(edit.Text)) return;
+            CommonClient.Selector.SummaryListAction summarySelector = new CommonClient.Selector.SummaryListAction();
+            IHashObject param = new HashObject();
+            param["isFilter"] = true;
+            param["isEnter"] = true;
+            param["BaseMode"] = "JTC";
+            param["filterStr"] = edit.Text;
+            summarySelector.PageParams = param;
+            summarySelector.Form.ShowModal();
+            summarySelector.Form.Ok += delegate(object se, System.ComponentModel.CancelEventArgs ee)
+            {
+                HiddenField retRecords = summarySelector.Form.FindControl("retRecords") as HiddenField;
+                if (retRecords != null) edit.Text = ((List<BaseInfo>)retRecords.Value)[0].FullName;
+                edit.FocusNext();
+            };
+            summarySelector.Form.Cancel += delegate(object se, System.ComponentModel.CancelEventArgs ee)
+            {
+                edit.FocusNext();
+            };
+        }
+
+        /// <summary>
         /// 更新对方编码：选中行的存货取往来单位的对方编码
         /// </summary>
         protected virtual void DoRefreshBtypeOtherCode(object sender, EventArgs e)
         {
+            RefreshBtypeOtherCode(billMainGrid);
+        }
+
+        /// <summary>
+        /// 表格各行的存货取往来单位的对方编码（选单、调模板带入行之后，各单据对自己的表格调用）
+        /// </summary>
+        protected void RefreshBtypeOtherCode(CMXWGrid grid)
+        {
+            if (grid == null) return;
             string btypeid = GetTitleValue(TBillTitleProperty.btypeid);
-            for (int i = 0; i < billMainGrid.RowCount; i++)
+            for (int i = 0; i < grid.RowCount; i++)
             {
-                IHashObject row = billMainGrid.GetRowData(i);
+                IHashObject row = grid.GetRowData(i);
                 string ptypeid = row.GetValue<string>("ptypeid", string.Empty);
                 if (string.IsNullOrEmpty(ptypeid)) continue;
                 IList codes = Service.GetBtypeOtherCode(btypeid, ptypeid);
                 row["othercode"] = codes != null && codes.Count > 0 ? (codes[0] as IHashObject).GetValue<string>("othercode", string.Empty) : string.Empty;
-                billMainGrid.ModifyRowData(i, row);
+                grid.ModifyRowData(i, row);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using Carpa.Collections;
@@ -189,6 +190,41 @@ namespace CommonClient.Bills
         /// </summary>
         protected virtual void SetGridCalcGroup(CMXWGrid grid)
         {
+        }
+
+        /// <summary>
+        /// 自算列组加一个字段（表格没有这一列时字段名为空，不加；同一字段只加一次）
+        /// </summary>
+        protected void AddCalcGroupField(string fieldName, ref List<string> group)
+        {
+            if (string.IsNullOrEmpty(fieldName) || group.Contains(fieldName)) return;
+            group.Add(fieldName);
+        }
+
+        /// <summary>
+        /// 选批号之后的下一个编辑列：dataField 之后第一个能编辑的列，选批号带入的批号、生产日期、到期日期列跳过
+        /// </summary>
+        protected Column BlockNoFindNextEditColumn(XWGrid grid, string dataField)
+        {
+            List<string> blockFields = new List<string>();
+            CMXWGrid cmGrid = grid as CMXWGrid;
+            if (cmGrid != null)
+            {
+                foreach (TBillColumnNumField field in new[] { TBillColumnNumField.blockno, TBillColumnNumField.prodate, TBillColumnNumField.validdate })
+                {
+                    BillColumn column;
+                    if (cmGrid.CMVchNumbers.TryGetValue(field, out column) && !string.IsNullOrEmpty(column.szDataBaseName)) blockFields.Add(column.szDataBaseName);
+                }
+            }
+            Column next = FindNextEditColumn(grid, dataField);
+            // FindNextEditColumn 找不到时给最后一列，所以最多走列数那么多步
+            for (int i = 0; next != null && blockFields.Contains(next.DataField) && i < grid.Columns.Count; i++)
+            {
+                Column after = FindNextEditColumn(grid, next.DataField);
+                if (after == next) break;
+                next = after;
+            }
+            return next;
         }
 
         /// <summary>

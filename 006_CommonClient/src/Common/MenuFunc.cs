@@ -270,7 +270,7 @@ namespace CommonClient.Common
         /// <param name="param"></param>
         /// <param name="url"></param>
         /// <param name="isCalPtype"></param>
-        public static void ShowPage(string url, IHashObject param, bool isCalPtype)
+        public static void ShowPage(string url, IHashObject param, bool isCalPtype = false)
         {
             if (isCalPtype)
                 ShowCalculateModal(param, () => PageManager.ShowPage(url, param));

@@ -17,9 +17,25 @@ namespace CommonClient.CommonBox
         /// The labels given here replace the default two-item list that Initialize would otherwise
         /// show.
         /// </summary>
-        public MultiRadioBoxAction(string[] items)
+        public MultiRadioBoxAction(params string[] items)
         {
             PageParams["items"] = items;
+        }
+
+        /// <summary>
+        /// 选中项的位置（确定后的 PageParams["result"]；没有确定时为 -1）
+        /// </summary>
+        public int SelectedIndex
+        {
+            get { return PageParams.GetValue<int>("result", -1); }
+        }
+
+        /// <summary>
+        /// 选项列表
+        /// </summary>
+        public RadioButtonList MultiRadioBox
+        {
+            get { return Form.rbList; }
         }
 
         private void CreateListItem(RadioButtonList rbList, string[] items)

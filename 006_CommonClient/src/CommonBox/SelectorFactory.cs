@@ -27,7 +27,11 @@ namespace CommonClient.CommonBox
         Qty = 5,
         Mtype = 6,
         NotJS = 7,
-        Foreign = 8
+        Foreign = 8,
+        /// <summary>
+        /// 不指定项目：同 All（0），科目启用的辅助项都录入
+        /// </summary>
+        None = All
     }
     /// <summary>
     /// 辅助说明记录

@@ -171,6 +171,29 @@ namespace Carpa.Collections
 		public ArrayList(System.Collections.ICollection items)
 			: base(items)
 		{ }
+
+		/// <summary>
+		/// 按 comparison 排序
+		/// </summary>
+		public void Sort(Comparison<object> comparison)
+		{
+			base.Sort(new ComparisonComparer(comparison));
+		}
+
+		private sealed class ComparisonComparer : System.Collections.IComparer
+		{
+			private readonly Comparison<object> comparison;
+
+			public ComparisonComparer(Comparison<object> comparison)
+			{
+				this.comparison = comparison;
+			}
+
+			public int Compare(object x, object y)
+			{
+				return comparison(x, y);
+			}
+		}
 	}
 
 	public class HashObjectList : List<IHashObject>, IHashObjectList
@@ -181,6 +204,14 @@ namespace Carpa.Collections
 		public HashObjectList(IEnumerable<IHashObject> items)
 			: base(items)
 		{ }
+
+		/// <summary>
+		/// 加一行：names 与 values 按位置一一对应
+		/// </summary>
+		public void Add(string[] names, params object[] values)
+		{
+			Add(new HashObject(names, values));
+		}
 	}
 
 	public static class HashObjectExtensions

@@ -47,5 +47,13 @@ namespace Carpa.Common
 		{
 			return dateTime.ToString("yyyy-MM-dd HH:mm:ss");
 		}
+
+		/// <summary>
+		/// 没有日期时为空
+		/// </summary>
+		public static string DateTimeToStr(DateTime? dateTime)
+		{
+			return dateTime.HasValue ? DateTimeToStr(dateTime.Value) : string.Empty;
+		}
 	}
 }

@@ -406,6 +406,11 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		}
 
 		/// <summary>
+		/// 用户可以加自定义的列
+		/// </summary>
+		public bool AllowAddSelfColumn { get; set; }
+
+		/// <summary>
 		/// 单元格正在编辑（没有绘制时不会进入编辑，总是 false，除非页面设了它）
 		/// </summary>
 		public bool EditingMode { get; set; }
