@@ -13,6 +13,7 @@ using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Bills.Common;
 using CommonClient.CommonBox;
 using CommonClient.Bills;
+using CommonClient.Bills.BillByVchTypeSelecor;
 using CommonServer.CommonBox.Proxy;
 
 namespace IndustryTradeClient.BuyManage.Bills
@@ -334,27 +335,43 @@ namespace IndustryTradeClient.BuyManage.Bills
                 // inspection records (147).
                 if (mutliqueryForm.SelectedIndex == 0)
                 {
-                    BillSelectPageAction selectAction = this.PageManager.AddPage<BillSelectPageAction>("业务单据选择", typeof(BillSelectForm), this);
+                    JxcOrderBillAction selectAction = new JxcOrderBillAction();
 
                     IHashObject initdata = new HashObject();
 
-                    initdata["vchtype"] = new int[] { 150 };
+                    initdata["vchtype"] = 150;
 
-                    initdata["sourceVchtype"] = FBills.vchtype;
+                    initdata["sourcevchtype"] = FBills.vchtype;
 
                     selectAction.PageParams = initdata;
+                    // The chosen order lines are loaded into this bill, as BillBuyAction.7's OnBillSelectToOrder does.
+                    selectAction.Form.ShowModal();
+                    selectAction.OnSelected += result => Service.LoadOtherBillData(billDateEdit.Text, result.GetValue<string>("VchCode"), result.GetValue<string>("SelectList"), loadresult =>
+                    {
+                        ClearGridWhenDifferentSource(billMainGrid, 150, 0);
+                        LoadBillDataFromOther(loadresult, false);
+                        BillModifyState = TBillModifyState.AddOther;
+                    });
                 }
                 if (mutliqueryForm.SelectedIndex == 1)
                 {
-                    BillSelectPageAction selectAction = this.PageManager.AddPage<BillSelectPageAction>("业务单据选择", typeof(BillSelectForm), this);
+                    GetBillQMCheckAction selectAction = new GetBillQMCheckAction();
 
                     IHashObject initdata = new HashObject();
 
-                    initdata["vchtype"] = new int[] { 147 };
+                    initdata["vchtype"] = 147;
 
-                    initdata["sourceVchtype"] = FBills.vchtype;
+                    initdata["sourcevchtype"] = FBills.vchtype;
 
                     selectAction.PageParams = initdata;
+                    // The chosen inspection lines are loaded into this bill, as BillBuyAction.7's OnBillSelectToReturn does.
+                    selectAction.Form.ShowModal();
+                    selectAction.OnSelected += result =>
+                    {
+                        ClearGridWhenDifferentSource(billMainGrid, 150, 147);
+                        LoadBillDataFromOther(Service.LoadBillQMCheckData(billDateEdit.Text, result.GetValue<string>("VchCode"), result.GetValue<string>("SelectList"), true), false);
+                        BillModifyState = TBillModifyState.AddOther;
+                    };
                 }
             };
             #endregion

@@ -403,7 +403,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             action.PageParams = pageparam;
             action.Form.ShowModal();
 
-            action.OnSelected += delegate(ClientCommonLibrary.Common.TSelectedMode mode, IList selectItem)
+            action.OnSelected += delegate(IHashObject selectItem)
             {
                 if (null == selectItem || selectItem.Count == 0)
                     return;
@@ -411,9 +411,9 @@ namespace IndustryTradeClient.BuyManage.Bills
                 // conversion starts from a rounded value.
                 rowData[FBills.BillMainFields[TBillColumnNumField.iQuantity].szDataBaseName] = ClientCommonLibrary.Common.Func.ToQty(rowData.GetValue<double>(FBills.BillMainFields[TBillColumnNumField.iQuantity].szDataBaseName, 0.0));
 
-                int newUnit = Convert.ToInt32((selectItem[0] as IHashObject)[FBills.BillMainFields[TBillColumnNumField.iUnit].szDataBaseName]);
+                int newUnit = Convert.ToInt32(selectItem[FBills.BillMainFields[TBillColumnNumField.iUnit].szDataBaseName]);
                 int oldUnit = rowData.GetValue<int>("unit");
-                ChangeUnit(rowData, oldData, oldUnit,newUnit, action.PageResult as IHashObject);
+                ChangeUnit(rowData, oldData, oldUnit,newUnit, selectItem);
             };
         }
 

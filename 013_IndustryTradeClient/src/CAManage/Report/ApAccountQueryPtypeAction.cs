@@ -77,6 +77,14 @@ namespace IndustryTradeClient.CAManage.Report {
 			Form.grid.Pager.Refresh(queryParams);
 		}
 
+		/// <summary>
+		/// 打印：由窗体的打印动作（printAction）打印表格
+		/// </summary>
+		internal void DoFormPrint(object sender, EventArgs e)
+		{
+			Form.printAction.Execute();
+		}
+
 		internal void HClick(object sender, EventArgs e) {
 			AppUtils.ExecHelp("业务查询/应付按存货结算查询", false);
 		}

@@ -53,21 +53,21 @@ namespace IndustryTradeClient.CAManage.Report
             this.grid = this.GetControl<CMXWGrid>("grid");
 
             //加载窗体
-            this.Loaded += new EventHandler(action.DoFormLoaded);
+            this.Loaded += new EventHandler(action.DoLoading);
             //注册条件查询按钮事件
-            this.btnQueryCond.Click += new EventHandler(action.DoFormQueryCond);
+            this.btnQueryCond.Click += new EventHandler(action.BtnQueryConditonClick);
             //绑定刷新按钮事件
-            this.btnRefrensh.Click += new EventHandler(action.DoFormRefresh);
+            this.btnRefrensh.Click += new EventHandler(action.BtnRefreshClick);
             //查看单据
-            this.btnCallBill.Click += new EventHandler(action.DoCallBill);
+            this.btnCallBill.Click += new EventHandler(action.BtnViewClick);
             //打印
             this.btnPrint.Click += new EventHandler(action.DoFormPrint);
             //帮助
-            this.btnHelp.Click += new EventHandler(action.DoFormHelp);
+            this.btnHelp.Click += new EventHandler(action.HClick);
             //关闭
-            this.btnClose.Click += new EventHandler(action.DoFormClose);
+            this.btnClose.Click += new EventHandler(action.BtnCloseClick);
             //表格事件
-            this.grid.RowDoubleClick += new EventHandler(action.DoFormCallBill);
+            this.grid.RowDoubleClick += new EventHandler(action.BtnViewClick);
 
             //为查询窗体使用的隐藏域赋值:菜单ID号
             this.queryParams.Value = "MenuID:" + this.ClientParams.MenuID;

@@ -224,6 +224,14 @@ namespace IndustryTradeClient.CAManage.Report
             }
         }
 
+        /// <summary>
+        /// 打印：由窗体的打印动作（printAction）打印表格
+        /// </summary>
+        internal void DoFormPrint(object sender, EventArgs e)
+        {
+            Form.printAction.Execute();
+        }
+
         internal void HClick(object sender, EventArgs e)
         {
             AppUtils.ExecHelp("业务查询/超期应收款", false);

@@ -55,21 +55,21 @@ namespace IndustryTradeClient.CAManage.Report
             //加载窗体
             this.Loaded += new EventHandler(action.DoFormLoaded);
             //注册条件查询按钮事件
-            this.btnQueryCond.Click += new EventHandler(action.DoFormQueryCond);
+            this.btnQueryCond.Click += new EventHandler(action.BtnQueryConditonClick);
             //绑定刷新按钮事件
-            this.btnRefresh.Click += new EventHandler(action.DoFormRefresh);
+            this.btnRefresh.Click += new EventHandler(action.BtnRefreshClick);
             //查看单据
-            this.btnCallBill.Click += new EventHandler(action.DoCallBill);
+            this.btnCallBill.Click += new EventHandler(action.BtnViewBillClick);
             //撤销已记录逾期提醒
-            this.btnCancelAlarm.Click += new EventHandler(action.DoCancelAlarm);
+            this.btnCancelAlarm.Click += new EventHandler(action.BtnCancelAlarmClick);
             //打印
             this.btnPrint.Click += new EventHandler(action.DoFormPrint);
             //帮助
-            this.btnHelp.Click += new EventHandler(action.DoFormHelp);
+            this.btnHelp.Click += new EventHandler(action.HClick);
             //关闭
-            this.btnClose.Click += new EventHandler(action.DoFormClose);
+            this.btnClose.Click += new EventHandler(action.BtnCloseClick);
             //表格事件
-            this.grid.RowDoubleClick += new EventHandler(action.DoFormCallBill);
+            this.grid.RowDoubleClick += new EventHandler(action.OnRowDoubleClick);
 
             //为查询窗体使用的隐藏域赋值:菜单ID号
             this.queryParams.Value = "MenuID:" + this.ClientParams.MenuID;

@@ -41,7 +41,7 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
             Form.memo.IsReadOnly = IsView;
         }
 
-		void BtnOKClick(object sender, EventArgs e)
+		internal void BtnOKClick(object sender, EventArgs e)
         {
             UIUtils.CheckError(Form.total.Text.ToDouble() <= 0, "请填写正确的金额。");
             UIUtils.CheckError(Form.ticketno.Text.Trim() == "" || Form.ticketno.Text == null, "请填写票号。");
@@ -80,11 +80,11 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
             });
         }
 
-		void BtnCancelClick(object sender, EventArgs e)
+		internal void BtnCancelClick(object sender, EventArgs e)
         {
             Form.Close();
         }
-		void OnTotalChange(object sender, EventArgs e)
+		internal void OnTotalChange(object sender, EventArgs e)
         {
             // Amounts above 100,000,000 are capped to that value as they are typed.
             if(Form.total.Text.ToDouble() > 1E+8)
@@ -93,7 +93,7 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
             }
         }
 		
-        void OnDateChange(object sender, EventArgs e)
+        internal void OnDateChange(object sender, EventArgs e)
         {
             // Any text that is not exactly 10 characters reverts to the last accepted date.
             if(Form.todate.Text.Trim().Length != 10)

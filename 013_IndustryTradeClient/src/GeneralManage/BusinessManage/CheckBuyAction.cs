@@ -53,7 +53,7 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
             }
         }
 
-        void BtnOKClick(object sender, EventArgs e)
+        internal void BtnOKClick(object sender, EventArgs e)
         {
             UIUtils.CheckError(Form.aTypeId.Value.ToString() == string.Empty, "必须选择银行名称。");
             // A number that parses to zero is cleared so the empty checks below report it as
@@ -85,12 +85,12 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
             Service.CheckBuy(param, () => { Form.Close(); });
         }
 
-        void BtnCancelClick(object sender, EventArgs e)
+        internal void BtnCancelClick(object sender, EventArgs e)
         {
             Form.Close();
         }
 
-        void OnBuyTimeChange(object sender, EventArgs e)
+        internal void OnBuyTimeChange(object sender, EventArgs e)
         {
             if(Form.buytime.Text.Trim().Length < 10 )
             {

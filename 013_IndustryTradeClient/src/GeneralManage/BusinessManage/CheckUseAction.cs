@@ -6,6 +6,7 @@ using Carpa.Collections;
 
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
+using Galbenia.Windows.Gaml;
 
 using Carpa.Net;
 

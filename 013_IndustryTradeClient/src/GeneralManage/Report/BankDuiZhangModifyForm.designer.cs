@@ -5,16 +5,16 @@ namespace IndustryTradeClient.GeneralManage.Report
 {
     public class BankDuiZhangModifyForm : Form
     {
-        DateEdit date;
-        SpinEdit serialNo;
-        XWSelectorEdit jtype;
-        TextEdit settlementno;
-        XWSelectorEdit etype;
-        NumberEdit debittotal;
-        NumberEdit lendtotal;
-        XWSelectorEdit summary;
-        Button btnOK;
-        CancelButton btnCancel;
+        internal DateEdit date;
+        internal SpinEdit serialNo;
+        internal XWSelectorEdit jtype;
+        internal TextEdit settlementno;
+        internal XWSelectorEdit etype;
+        internal NumberEdit debittotal;
+        internal NumberEdit lendtotal;
+        internal XWSelectorEdit summary;
+        internal Button btnOK;
+        internal CancelButton btnCancel;
         protected override void InitializeAction()
         {
             date = GetControl<DateEdit>("date");

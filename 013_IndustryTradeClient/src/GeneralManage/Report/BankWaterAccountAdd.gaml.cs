@@ -645,7 +645,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                     // the whole assistant record.
                     oppositeAssistant = PageParams.GetValue<CommonClient.CommonBox.AssistantRecord>("asstAcnt");
                     onSucceed();
-                });
+                }, -1, null);
             }
             else
                 onSucceed();

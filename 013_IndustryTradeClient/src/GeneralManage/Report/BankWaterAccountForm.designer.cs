@@ -6,18 +6,18 @@ namespace IndustryTradeClient.GeneralManage.Report
 {
     public class BankWaterAccountForm : Form
     {
-        HiddenField queryParams;
-        CMToolPrintButton btnPrint;
-        CMReportAction printAction;
-        CMToolButton btnQueryCond;
-        CMToolButton btnAdd;
-        CMToolButton btnModify;
-        CMToolButton btnDelete;
-        CMToolButton btnViewVoucher;
-        CMToolButton btnHelp;
-        CMToolButton btnClose;
-        Label lblCondition;
-        CMXWGrid grid;
+        internal HiddenField queryParams;
+        internal CMToolPrintButton btnPrint;
+        internal CMReportAction printAction;
+        internal CMToolButton btnQueryCond;
+        internal CMToolButton btnAdd;
+        internal CMToolButton btnModify;
+        internal CMToolButton btnDelete;
+        internal CMToolButton btnViewVoucher;
+        internal CMToolButton btnHelp;
+        internal CMToolButton btnClose;
+        internal Label lblCondition;
+        internal CMXWGrid grid;
         protected override void InitializeAction()
         {
             queryParams = GetControl<HiddenField>("queryParams");

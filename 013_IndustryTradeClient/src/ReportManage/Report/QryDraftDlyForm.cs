@@ -65,24 +65,23 @@ namespace IndustryTradeClient.ReportManage.Report
 
             // The cast fails unless Action is a QryDraftDlyAction.
             QryDraftDlyAction action = (QryDraftDlyAction)Action;
-            this.Loaded += action.FormLoaded; //加载窗体方法
-            this.Loading += action.FormLoading; //加载窗体方法
+            this.Loaded += action.DoLoaded; //加载窗体方法
 
             btnQueryCond.Click += action.BtnQueryConditonClick;//点击查询方法  
             btnRefresh.Click += action.BtnRefreshData;//刷新方法
             // View, Copy and Delete each get their own handler on the selected draft.
-            btnView.Click += action.BtnViewClick;
-            btnCopy.Click += action.BtnCopyClick;
-            btnDelete.Click += action.BtnDeleteClick;
-            btnHelp.Click += action.HClick;//帮助方法
+            btnView.Click += action.BtnViewBillClick;
+            btnCopy.Click += action.btnCopyClick;
+            btnDelete.Click += action.btnDeleClick;
+            btnHelp.Click += action.HOnClick;//帮助方法
             btnClose.Click += action.BtnCloseClick;//关闭方法
 
             GridOperation.GridFilterClick += action.DoFilterClick;//表格过滤点击方法
             GridOperation.GridLocateClick += action.DoLocateClick;//表格定位方法
             GridOperation.GridRefreshClick += action.DoGridRefresh;//表格刷新方法
 
-            grid.AfterDataBind += action.DoAfterDataBind;//表格数据填充方法
-            grid.RowDoubleClick += action.DoRowDoubleClick;//双击跳转方法
+            grid.AfterDataBind += action.DoOnAfterDataBind;//表格数据填充方法
+            grid.RowDoubleClick += action.BtnViewBillClick;//双击跳转方法
         }
     }
 }

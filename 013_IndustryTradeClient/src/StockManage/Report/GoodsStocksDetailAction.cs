@@ -89,7 +89,7 @@ namespace IndustryTradeClient.StockManage.Report
             // Negative values are shown without their sign, e.g. "-5" displays as "5"; the red
             // colour above is what marks them. Text that does not parse is treated as 0 and left
             // unchanged.
-            if ((e.Text).ToDoubleDefault(0) < 0) e.Text = (-(e.Text).ToDoubleDefault(0)).ToString();
+            if (AppUtils.ToDoubleDefault(e.Text, 0) < 0) e.Text = (-AppUtils.ToDoubleDefault(e.Text, 0)).ToString();
         }
         #region 帮助
         internal void HClick(object sender, EventArgs e)

@@ -617,15 +617,15 @@ namespace IndustryTradeClient.StockManage.Report
         sbpara.Append("<Record ");
         // ReplaceSpecialChar fills {0} with the value and {1} with the trailing space that
         // separates the XML attributes.
-        sbpara.Append("PTypeID=\"{0}\"{1}".ReplaceSpecialChar(r.GetValue<string>("ptypeid"), " "));
-        sbpara.Append("PFullName=\"{0}\"{1}".ReplaceSpecialChar(r.GetValue<string>("pfullname"), " "));
-        sbpara.Append("KTypeID=\"{0}\"{1}".ReplaceSpecialChar(r.GetValue<string>("ktypeid"), " "));
-        sbpara.Append("KFullName=\"{0}\"{1}".ReplaceSpecialChar(r.GetValue<string>("kfullname"), " "));
-        sbpara.Append("WarnDown=\"{0}\"{1}".ReplaceSpecialChar(warndown, " "));
-        sbpara.Append("WarnUp=\"{0}\"{1}".ReplaceSpecialChar(warnup, " "));
+        sbpara.Append(CommonFunc.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", r.GetValue<string>("ptypeid"), " "));
+        sbpara.Append(CommonFunc.ReplaceSpecialChar("PFullName=\"{0}\"{1}", r.GetValue<string>("pfullname"), " "));
+        sbpara.Append(CommonFunc.ReplaceSpecialChar("KTypeID=\"{0}\"{1}", r.GetValue<string>("ktypeid"), " "));
+        sbpara.Append(CommonFunc.ReplaceSpecialChar("KFullName=\"{0}\"{1}", r.GetValue<string>("kfullname"), " "));
+        sbpara.Append(CommonFunc.ReplaceSpecialChar("WarnDown=\"{0}\"{1}", warndown, " "));
+        sbpara.Append(CommonFunc.ReplaceSpecialChar("WarnUp=\"{0}\"{1}", warnup, " "));
         // RowNo is the 1-based position in the packed list, including skipped rows. For example,
         // if row 2 has no ptypeid, the records carry RowNo 1 and 3.
-        sbpara.Append("RowNo=\"{0}\"{1}".ReplaceSpecialChar(i + 1, " "));
+        sbpara.Append(CommonFunc.ReplaceSpecialChar("RowNo=\"{0}\"{1}", i + 1, " "));
         sbpara.Append("/>");
       }
 

@@ -47,7 +47,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 		//复制权限
 		internal void OnCopyRightsClick(object sender, EventArgs e)
 		{
-			string eid = Form.treeLeft.SelectedNode.Data.GetValue<string>("id");
+			string eid = ((IHashObject)Form.treeLeft.SelectedNode.Data).GetValue<string>("id");
 			UIUtils.CheckError(eid == "00000", "请先选择一个操作员。");
 			SelectorIntf.SelectOPtype(new SelectorEdit(), new List<ClientCommonLibrary.Common.BaseSelectOption> { }, delegate(List<ClientCommonLibrary.Common.BaseInfo> result)
 			{
@@ -113,7 +113,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 		internal void OnTvLeftChanged(object sender, EventArgs e)
 		{
 			if (Form.treeLeft.SelectedNode == null) { return; }
-			if (Form.treeLeft.SelectedNode.Data.GetValue<string>("id") == "00000")
+			if (((IHashObject)Form.treeLeft.SelectedNode.Data).GetValue<string>("id") == "00000")
 			{
 				Form.lblSelectOper.IsVisible = false;
 			}
@@ -153,7 +153,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 			}
 			else
 			{
-				PageParams["parid"] = Form.treeRight.SelectedNode.Data.GetValue<string>("id");
+				PageParams["parid"] = ((IHashObject)Form.treeRight.SelectedNode.Data).GetValue<string>("id");
 			}
 
 			if (Form.treeLeft.SelectedNode == null)
@@ -200,14 +200,14 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 		internal void OnAllClick(object sender, EventArgs e)
 		{
 			//选择左侧的操作员节点
-			UIUtils.CheckError(Form.treeLeft.SelectedNode == null || Form.treeLeft.SelectedNode.Data.GetValue<string>("id") == "00000", "请选择一个具体的操作员再进行权限设置。");
+			UIUtils.CheckError(Form.treeLeft.SelectedNode == null || ((IHashObject)Form.treeLeft.SelectedNode.Data).GetValue<string>("id") == "00000", "请选择一个具体的操作员再进行权限设置。");
 
 			// Runs only after the check above, so SelectedNode is known to be non-null here.
-			UIUtils.CheckError(Form.treeLeft.SelectedNode.Data.GetValue<int>("isManager") == 1, "会计主管拥有所有基本信息的权限，不能设置。");
+			UIUtils.CheckError(((IHashObject)Form.treeLeft.SelectedNode.Data).GetValue<int>("isManager") == 1, "会计主管拥有所有基本信息的权限，不能设置。");
 
 			// The button's Tag carries the action code and mode 0 applies it to the whole selected
 			// group; the grid is reloaded only on a zero result.
-			Service.RtModifyBaseRights((sender as Button).Tag.ToString(), Form.ddeBaseType.Value.ToString(), Form.treeLeft.SelectedNode.Data.GetValue<string>("id"), Form.treeRight.SelectedNode.Data.GetValue<string>("id"), 0, delegate(int result)
+			Service.RtModifyBaseRights((sender as Button).Tag.ToString(), Form.ddeBaseType.Value.ToString(), ((IHashObject)Form.treeLeft.SelectedNode.Data).GetValue<string>("id"), ((IHashObject)Form.treeRight.SelectedNode.Data).GetValue<string>("id"), 0, delegate(int result)
 			  {
 				  if (result == 0) { GetGridData(); }
 			  });
@@ -233,7 +233,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 			}
 
 			//会计主管具有所有的权限，不能设置
-			if (Form.treeLeft.SelectedNode.Data.GetValue<int>("isManager") == 1)
+			if (((IHashObject)Form.treeLeft.SelectedNode.Data).GetValue<int>("isManager") == 1)
 			{
 				SetRightGridSelect(hash, index, iFlag);
 				Galbenia.Windows.Common.MessageBox.Show("会计主管拥有所有基本信息的权限，不能设置。");
@@ -246,7 +246,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 			// iFlag is the new checkbox state: checked sends "D", unchecked sends "A", with mode 1
 			// for a single item; a nonzero result means the server refused and the row is
 			// reverted.
-			Service.RtModifyBaseRights((iFlag == true ? "D" : "A"), Form.ddeBaseType.Value.ToString(), Form.treeLeft.SelectedNode.Data.GetValue<string>("id"), hash.GetValue<string>("typeid"), 1, delegate(int result)
+			Service.RtModifyBaseRights((iFlag == true ? "D" : "A"), Form.ddeBaseType.Value.ToString(), ((IHashObject)Form.treeLeft.SelectedNode.Data).GetValue<string>("id"), hash.GetValue<string>("typeid"), 1, delegate(int result)
 			  {
 				  if (result != 0)
 				  {

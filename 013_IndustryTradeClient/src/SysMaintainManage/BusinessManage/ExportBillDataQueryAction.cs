@@ -69,7 +69,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
         internal void DoDataChange(object sender, EventArgs e)
         {
-            ((sender as XWSelectorEdit).FocusNext());        
+            (sender as XWSelectorEdit).FocusNext();        
         }
 
         public ExportBillDataQueryAction(ExportBillDataQueryForm form) : base(form)

@@ -21,7 +21,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
         {
             // A negative vchtype marks a tree node that is not a document type; nothing is edited
             // there. A missing value reads as 0 and passes.
-            if (Form.tvList.SelectedNode.Data.GetValue<int>("vchtype", 0) < 0) return;
+            if (((IHashObject)Form.tvList.SelectedNode.Data).GetValue<int>("vchtype", 0) < 0) return;
             var tSelectType = new HashObject();
             tSelectType["VchType"] = Form.grid.SelectedRowData.GetValue<int>("vchtype");
             tSelectType["CMXwColumnNo"] = Form.grid.SelectedRowData.GetValue<int>("cmxwcolumnno");
@@ -56,7 +56,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
         internal void DoOtherVchtypeClick(object sender, EventArgs e)
         {
-            if (Form.tvList.SelectedNode.Data.GetValue<int>("vchtype", 0) < 0) return;
+            if (((IHashObject)Form.tvList.SelectedNode.Data).GetValue<int>("vchtype", 0) < 0) return;
             var tSelectType = Form.grid.SelectedRowData;
             // A missing basictype reads as -1, and any negative value means the field has no basic
             // data list, so there is nothing to copy.
@@ -103,7 +103,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                            });
                        });
 
-                       MessageBox.ConfirmOk(tipStr, action);
+                       MessageBox.ConfirmOk(tipStr, new MessageBoxShowClosedHandler(action));
                    }
                    else
                    {
@@ -168,7 +168,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
         internal void OnTvLeftChanged(object sender, EventArgs e)
         {
-            var nVchType = Form.tvList.SelectedNode.Data.GetValue<int>("vchtype", 0);
+            var nVchType = ((IHashObject)Form.tvList.SelectedNode.Data).GetValue<int>("vchtype", 0);
             if (nVchType > 0)
                 Form.lblSelectVch.Text = string.Format("选择单据：{0}", Form.tvList.SelectedNode.Text);
             else
@@ -210,7 +210,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
         internal void DoClearBasicClick(object sender, EventArgs e)
         {
-            if (Form.tvList.SelectedNode.Data.GetValue<int>("vchtype", 0) < 0) return;
+            if (((IHashObject)Form.tvList.SelectedNode.Data).GetValue<int>("vchtype", 0) < 0) return;
             var tSelectType = new HashObject();
             tSelectType["VchType"] = Form.grid.SelectedRowData.GetValue<int>("vchtype");
             tSelectType["CMXwColumnNo"] = Form.grid.SelectedRowData.GetValue<int>("cmxwcolumnno");

@@ -713,7 +713,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                     this.Form.chkCoverImport.IsChecked = false;
                     action();
                 };
-                MessageBox.ConfirmOk(message, _action);
+                MessageBox.ConfirmOk(message, new MessageBoxShowClosedHandler(_action));
             }
             else
                 action();

@@ -570,7 +570,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                 });
                 PageParams["modified"] = true;
             }
-            else MessageBox.Show(checkStr, (r) =>
+            else MessageBox.Show(checkStr, () =>
             {
                 BaseQueryFormAction actChangeName = ShowModifyForm("显示名称修改为", "显示名称修改为：", param.GetValue("Comment", ""));
                 (actChangeName.Form as BaseQueryFormForm).Ok += new EventHandler<System.ComponentModel.CancelEventArgs>(TitleModifyClickOk);
@@ -800,12 +800,12 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
             //基础信息页签点击修改显示名称
             if (GetActiveTabType() == 0)
             {
-                BaseQueryFormAction actChangeName = ShowModifyForm("显示名称修改为", "显示名称修改为：", selectObject.GetValue("showname"));
+                BaseQueryFormAction actChangeName = ShowModifyForm("显示名称修改为", "显示名称修改为：", selectObject.GetValue<string>("showname"));
                 (actChangeName.Form as BaseQueryFormForm).Ok += new EventHandler<System.ComponentModel.CancelEventArgs>(TitleModifyClickOk);
             }
             else
             {
-                BaseQueryFormAction actChangeName = ShowModifyForm("修改显示名称", "显示名称修改为：", selectObject.GetValue("showname"));
+                BaseQueryFormAction actChangeName = ShowModifyForm("修改显示名称", "显示名称修改为：", selectObject.GetValue<string>("showname"));
                 (actChangeName.Form as BaseQueryFormForm).Ok += new EventHandler<System.ComponentModel.CancelEventArgs>(FieldModifyClickOk);
             }
         }
@@ -863,7 +863,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                 }
                 PageParams["modified"] = true;
             }
-            else MessageBox.Show(checkStr, (r) =>
+            else MessageBox.Show(checkStr, () =>
             {
                 BaseQueryFormAction actChangeName = ShowModifyForm("修改显示名称", "显示名称修改为：", param.GetValue("Comment", ""));
                 (actChangeName.Form as BaseQueryFormForm).Ok += new EventHandler<System.ComponentModel.CancelEventArgs>(FieldModifyClickOk);
