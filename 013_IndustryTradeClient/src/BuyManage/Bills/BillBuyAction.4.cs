@@ -230,12 +230,16 @@ namespace IndustryTradeClient.BuyManage.Bills
             CommonClient.Bills.BillByStockNumberSelecor.GetBookBillByStockNumberAction action = new CommonClient.Bills.BillByStockNumberSelecor.GetBookBillByStockNumberAction();
             action.PageParams = result;
             action.ShowQueryModal();
-            action.OnSelected += delegate(TBillVchType vchtype, int vchcode)
+            action.OnSelected += delegate(HashObject selected)
             {
-                // Once a source bill is picked, the lookup grid is filled with its entries for
-                // this product and warehouse.
-                this.Form.vDataGrid.DataSource = action.Service.GetBookBillByStockNumberList(vchtype, vchcode, -1, result.GetValue<string>("PTypeId"), result.GetValue<string>("KTypeId"));
-                CalcGridFormula(Form.MainGrid, Form.MainGrid.DataGrdiCol.bilPtypeID.szDataBaseName);
+                // The picked stock-number bill becomes the row's source bill, as in
+                // BillBuyBackAction.DoMainGridInNumberDblClick (the form has no lookup grid).
+                rowData[FBills.BillMainFields[TBillColumnNumField.bcfSourceVchCode3].szDataBaseName] = selected.GetValue<int>("vchcode");
+                rowData[FBills.BillMainFields[TBillColumnNumField.bcfSourceVchType3].szDataBaseName] = selected.GetValue<int>("vchtype");
+                rowData[FBills.BillMainFields[TBillColumnNumField.bcfSourcesDlyorder3].szDataBaseName] = selected.GetValue<int>("dlyorder");
+                rowData[FBills.BillMainFields[TBillColumnNumField.bcfSourceVchNumber3].szDataBaseName] = selected.GetValue<string>("number");
+                Form.MainGrid.ModifySelectedRowData(rowData);
+                CalcGridFormula(Form.MainGrid, FBills.BillMainFields[TBillColumnNumField.ilPtypeID].szDataBaseName, Form.MainGrid.SelectedRowIndex);
             };
         }
         #endregion
@@ -285,8 +289,9 @@ namespace IndustryTradeClient.BuyManage.Bills
             action.PageParams = result;
             action.Form.ShowModal();
 
-            action.OnSelected += delegate(IList selectItems)
+            action.OnSelected += delegate(HiddenField result)
             {
+                IList selectItems = (HashObjectList)((EditControl)result).Value;
                 int curRow = ARow;
                 for (int i = 0; i < selectItems.Count; i++)
                 {

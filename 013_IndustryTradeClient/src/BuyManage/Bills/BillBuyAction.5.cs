@@ -157,8 +157,7 @@ namespace IndustryTradeClient.BuyManage.Bills
         {
             UIUtils.CheckError(!Service.CheckUserBRights(Form.edtSettleBType.Value.ToString()), "没有结算单位的基本信息权限，不能生成采购开票。");
 
-            // The index chosen here is added to BILLBUYINVOICE, so option 0 (by bill) asks for the
-            // invoice type itself and option 1 (by goods) asks for the next type code.
+            // The index chosen here (0 by bill, 1 by goods) is the build mode of the invoice.
             MultiRadioBoxAction queryform = new MultiRadioBoxAction(new string[] { "按单据", "按存货" });
             queryform.PageParams["title"] = "请选择开票方式";
             queryform.Form.ShowModal();
@@ -166,35 +165,20 @@ namespace IndustryTradeClient.BuyManage.Bills
             {
                 int result = queryform.MultiRadioBox.SelectedIndex;
 
-                Service.LoadUnclosedRelationBillTreeData(FBills.vchcode, FBills.vchtype, (int)VchType.BILLBUYINVOICE + result, false, (details) =>
-                {
-                    IList records = details.GetValue<IList>("originRecords");
+                // The build data comes from the bill's service, as the repeat in BillBuyAction.8.cs
+                // (OnCreateBillClick) and BillBuyBackAction.DopmiToBillInvoiceClick load it: the
+                // service has no other purchase-invoice build.
+                Service.CheckBeforeInvoice(FBills.vchtype, FBills.vchcode, result);
+                IHashObject details;
+                if (!HookObject.HookBillBuildBillGetData(FBills.vchtype, FBills.vchcode, (int)VchType.BILLBUYINVOICE, result, out details))
+                    details = Service.LoadBuildData(FBills.vchcode, FBills.vchtype, (int)VchType.BILLBUYINVOICE, result);
+                details["sourcevchtype"] = FBills.vchtype;
+                details["sourcevchcode"] = FBills.vchcode;
+                details["dvchtype"] = (int)VchType.BILLBUYINVOICE;
+                details["billtypemode"] = result;
 
-                    UIUtils.CheckError(records.Count == 0, "没有可以转单的数据。");
-
-                    //给dataSrc赋值
-                    IUIControl ctl = FBaseControlHelper.CreateUIControl((VchType)(FBills.vchtype - 100));
-                    IHashObject dataSrc = SubjectCommon.GetDataSrcByDetail(records[0] as IHashObject, true, ctl.DataMaster, ctl.DataMasterFields);
-                    // The loaded header becomes the source reference, and the new invoice starts
-                    // with code 0, so it is saved as a new document.
-                    dataSrc["sourcevchcode"] = Int32.Parse(dataSrc["vchcode"].ToString());
-                    dataSrc["sourcevchtype"] = Int32.Parse(dataSrc["vchtype"].ToString());
-                    dataSrc["vchcode"] = 0;
-                    dataSrc["vchtype"] = (int)VchType.BILLBUYINVOICE;
-                    //对一些字段赋值
-                    dataSrc = GlobalStaticParams.getFilterHashObject(dataSrc, details.GetValue<IList>("ndxData")[0] as IHashObject);
-
-                    // Origin records are cleared once the header has been taken from the first
-                    // one, so the build does not carry them as well.
-                    records.Clear();
-                    details["dataSrc"] = dataSrc;
-
-                    //添加自定义数据
-                    HookObject.HookBillBuildBillDataTable(FBills.vchtype, (int)VchType.BILLBUYINVOICE, 0, details.GetValue<IList>("ndxData")[0] as IHashObject, details.GetValue<IList>("details"));
-
-                    BillInterFace reportForm = new BillInterFace();
-                    reportForm.CommonBuildBill(details, true);
-                });
+                BillInterFace reportForm = new BillInterFace();
+                reportForm.AllBuildBill(details);
             };
         }
 

@@ -100,7 +100,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             IHashObject rowData = Form.MainGrid.SelectedRowData;
             // The stock selector is filtered by the product of the selected row, or by an empty id
             // when no row is selected.
-            column.SelectorPageParams["PTypeID"] = rowData == null ? string.Empty : rowData.GetValue("ptypeid");
+            column.SelectorPageParams["PTypeID"] = rowData == null ? string.Empty : rowData.GetValue<string>("ptypeid");
         }
 
         protected override void ClearBillData()
@@ -440,7 +440,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                 IHashObject rowData = Form.MainGrid.GetRowData(i);
                 // Rows without a product are skipped when units are reapplied, including a
                 // trailing blank row.
-                if (rowData == null || string.IsNullOrEmpty(rowData.GetValue(FBills.BillMainFields[TBillColumnNumField.bcfPtypeid].szDataBaseName)))
+                if (rowData == null || string.IsNullOrEmpty(rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.bcfPtypeid].szDataBaseName)))
                 {
                     continue;
                 }
@@ -674,7 +674,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             {
                 // A row with no product yet gets the wider option set. Both cases then add AddCond
                 // and PopOrder.
-                if (rowData == null || string.IsNullOrEmpty(rowData.GetValue("ptypeid")))
+                if (rowData == null || string.IsNullOrEmpty(rowData.GetValue<string>("ptypeid")))
                     column.SelectorPageParams["SelectOption"] = (new List<BaseSelectOption>() { BaseSelectOption.FixupVchClause, BaseSelectOption.PageByCondition, BaseSelectOption.AttDefined02 });
                 else
                     column.SelectorPageParams["SelectOption"] = (new List<BaseSelectOption>() { BaseSelectOption.PageByCondition });
@@ -691,7 +691,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             // set. Otherwise the header stock is used.
             column.SelectorPageParams["ktypeid"] = BillFunction.CheckKtypeColExists(Form.MainGrid) //列可以编辑
                 && rowData != null
-                && !string.IsNullOrEmpty(rowData.GetValue("ktypeid")) ? rowData.GetValue("ktypeid") : this.Form.edtKType.Value;
+                && !string.IsNullOrEmpty(rowData.GetValue<string>("ktypeid")) ? rowData.GetValue<string>("ktypeid") : this.Form.edtKType.Value;
             column.SelectorPageParams["btypeid"] = Form.edtBType.Value;
             column.SelectorPageParams["filterStr"] = e.Edit.IsTextChanged ? e.Edit.Text : "";
             column.SelectorPageParams["realvchtype"] = FBills.realvchtype;
@@ -730,7 +730,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             // before it can be edited.
             if (columnName != "pusercode" && columnName != "pfullname" && columnName != "kusercode" && columnName != "kfullname")
             {
-                if (data == null || string.IsNullOrEmpty(data.GetValue("ptypeid")))
+                if (data == null || string.IsNullOrEmpty(data.GetValue<string>("ptypeid")))
                     return false;
             }
 
@@ -808,20 +808,20 @@ namespace IndustryTradeClient.BuyManage.Bills
             {
                 case "pusercode":
                 case "pfullname":
-                    if (!String.IsNullOrEmpty(grid.SelectedRowData.GetValue("ptypeid")))
+                    if (!String.IsNullOrEmpty(grid.SelectedRowData.GetValue<string>("ptypeid")))
                     {
                         // Clearing the product text on a row that had a product empties the whole
                         // row.
-                        if (String.IsNullOrEmpty(grid.SelectedRowData.GetValue(column.DataField)))
+                        if (String.IsNullOrEmpty(grid.SelectedRowData.GetValue<string>(column.DataField)))
                             grid.ModifySelectedRowData(null);
                     }
                     break;
 
                 case "kusercode":
                 case "kfullname":
-                    if (!String.IsNullOrEmpty(grid.SelectedRowData.GetValue("ktypeid"))) //有值
+                    if (!String.IsNullOrEmpty(grid.SelectedRowData.GetValue<string>("ktypeid"))) //有值
                     {
-                        if (String.IsNullOrEmpty(grid.SelectedRowData.GetValue(column.DataField))) //选择器清空时
+                        if (String.IsNullOrEmpty(grid.SelectedRowData.GetValue<string>(column.DataField))) //选择器清空时
                         {
                             IHashObject selectRowData = grid.SelectedRowData;
                             selectRowData["ktypeid"] = "";
@@ -829,7 +829,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                             selectRowData["kfullname"] = "";
                             // Clearing the stock keeps the row when it has a product, so the stock
                             // can be chosen again. A row without a product is emptied.
-                            if (!String.IsNullOrEmpty(selectRowData.GetValue("ptypeid")))//之前选中存货之后修改仓库选择器为空，此时如果出现验证则使仓库重新可以编辑
+                            if (!String.IsNullOrEmpty(selectRowData.GetValue<string>("ptypeid")))//之前选中存货之后修改仓库选择器为空，此时如果出现验证则使仓库重新可以编辑
                             {
                                 grid.ModifySelectedRowData(selectRowData);
                             }
@@ -841,9 +841,9 @@ namespace IndustryTradeClient.BuyManage.Bills
                     }
                     break;
                 case "ct1fullname":
-                    if (!String.IsNullOrEmpty(grid.SelectedRowData.GetValue("ftypeid"))) //有值
+                    if (!String.IsNullOrEmpty(grid.SelectedRowData.GetValue<string>("ftypeid"))) //有值
                     {
-                        if (String.IsNullOrEmpty(grid.SelectedRowData.GetValue(column.DataField))) //选择器清空时
+                        if (String.IsNullOrEmpty(grid.SelectedRowData.GetValue<string>(column.DataField))) //选择器清空时
                         {
                             IHashObject selectRowData = grid.SelectedRowData;
                             selectRowData["ftypeid"] = "";
@@ -853,9 +853,9 @@ namespace IndustryTradeClient.BuyManage.Bills
                     }
                     break;
                 case "ct2fullname":
-                    if (!String.IsNullOrEmpty(grid.SelectedRowData.GetValue("stypeid"))) //有值
+                    if (!String.IsNullOrEmpty(grid.SelectedRowData.GetValue<string>("stypeid"))) //有值
                     {
-                        if (String.IsNullOrEmpty(grid.SelectedRowData.GetValue(column.DataField))) //选择器清空时
+                        if (String.IsNullOrEmpty(grid.SelectedRowData.GetValue<string>(column.DataField))) //选择器清空时
                         {
                             IHashObject selectRowData = grid.SelectedRowData;
                             selectRowData["stypeid"] = "";
@@ -1194,7 +1194,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             if (BillModifyState == TBillModifyState.Browse)
                 return;
 
-            if (data == null || string.IsNullOrEmpty(data.GetValue("ptypeid")))
+            if (data == null || string.IsNullOrEmpty(data.GetValue<string>("ptypeid")))
                 return;
             // Rows whose group id is 0 are not batch-managed, so no batch picker is shown.
             if (data.GetValue<int>(AGrid.CMVchNumbers[TBillColumnNumField.bcfGroupId].szDataBaseName) == 0)
@@ -1217,11 +1217,11 @@ namespace IndustryTradeClient.BuyManage.Bills
                 ktypeId = string.IsNullOrEmpty(data.GetValue<string>("ktypeid")) ? ktypeId : data.GetValue<string>("ktypeid");
             IHashObject pageParam = new HashObject();
             pageParam["style"] = TSelectPStyle.SinglePtypeSingleKtype;
-            pageParam["ptypeid"] = data.GetValue(AGrid.CMVchNumbers[TBillColumnNumField.bcfPtypeid].szDataBaseName);
+            pageParam["ptypeid"] = data.GetValue<string>(AGrid.CMVchNumbers[TBillColumnNumField.bcfPtypeid].szDataBaseName);
             pageParam["ktypeid"] = ktypeId;
             pageParam["btypeid"] = "";
-            pageParam["custom1"] = data.GetValue(AGrid.CMVchNumbers[TBillColumnNumField.bcfUserDefined01].szDataBaseName);
-            pageParam["custom2"] = data.GetValue(AGrid.CMVchNumbers[TBillColumnNumField.bcfUserDefined02].szDataBaseName);
+            pageParam["custom1"] = data.GetValue<string>(AGrid.CMVchNumbers[TBillColumnNumField.bcfUserDefined01].szDataBaseName);
+            pageParam["custom2"] = data.GetValue<string>(AGrid.CMVchNumbers[TBillColumnNumField.bcfUserDefined02].szDataBaseName);
             pageParam["custom3"] = data.GetValue("c3typeid", "");
             pageParam["custom4"] = data.GetValue("c4typeid", "");
             pageParam["pstypeid"] = "";
@@ -1468,7 +1468,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             IHashObject rowData = Form.MainGrid.SelectedRowData;
             // The source bill lookup is offered only for rows with a product and a non-zero batch
             // control flag.
-            if (rowData == null || string.IsNullOrEmpty(rowData.GetValue("ptypeid")) || rowData.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.bcfBlockNoCtl].szDataBaseName, 0) == 0)
+            if (rowData == null || string.IsNullOrEmpty(rowData.GetValue<string>("ptypeid")) || rowData.GetValue<int>(FBills.BillMainFields[TBillColumnNumField.bcfBlockNoCtl].szDataBaseName, 0) == 0)
                 return;
             bool ktypeColCanEdit = BillFunction.CheckKtypeColExists(Form.MainGrid);
             IHashObject data = new HashObject();
@@ -1499,7 +1499,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             // The old row is cloned before any check, so the unit change can compare against the
             // prior values.
             IHashObject oldData = rowData == null ? null : rowData.Clone();
-            if (rowData == null || string.IsNullOrEmpty(rowData.GetValue("ptypeid")))
+            if (rowData == null || string.IsNullOrEmpty(rowData.GetValue<string>("ptypeid")))
                 return;
             string baseUnit = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.bcfBaseUnit].szDataBaseName, "");
             string fzUnit = rowData.GetValue<string>(FBills.BillMainFields[TBillColumnNumField.bcfFzUnit].szDataBaseName, "");
@@ -1555,7 +1555,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             IHashObject columnPageParam = column.SelectorPageParams != null ? column.SelectorPageParams : new HashObject();
             if (column.DataField == "pusercode" || column.DataField == "pfullname")
             {
-                if (rowData == null || string.IsNullOrEmpty(rowData.GetValue("ptypeid")))
+                if (rowData == null || string.IsNullOrEmpty(rowData.GetValue<string>("ptypeid")))
                     columnPageParam["SelectOption"] = (new List<BaseSelectOption>() { BaseSelectOption.FixupVchClause, BaseSelectOption.PageByCondition, BaseSelectOption.AttDefined02 });
                 else
                     columnPageParam["SelectOption"] = (new List<BaseSelectOption>() { BaseSelectOption.PageByCondition });
@@ -1567,7 +1567,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             columnPageParam["vchtype"] = FBills.vchtype;
             // Unlike the column button path, the row stock is used whenever it is set, whether or
             // not a stock column exists.
-            columnPageParam["ktypeid"] = (rowData != null && !string.IsNullOrEmpty(rowData.GetValue("ktypeid")) ? rowData.GetValue("ktypeid") : this.Form.edtKType.Value);
+            columnPageParam["ktypeid"] = (rowData != null && !string.IsNullOrEmpty(rowData.GetValue<string>("ktypeid")) ? rowData.GetValue<string>("ktypeid") : this.Form.edtKType.Value);
             columnPageParam["btypeid"] = Form.edtBType.Value;
             columnPageParam["filterStr"] = edit.IsTextChanged ? edit.Text : "";
             return columnPageParam;

@@ -36,21 +36,19 @@ namespace IndustryTradeClient.BuyManage.Report
             this.grid = this.GetControl<CMXWGrid>("grid");
 
             //加载窗体
-            this.Loaded += new System.EventHandler(action.DoFormLoaded);
+            this.Loaded += new System.EventHandler(action.DoLoading);
 
             //绑定刷新按钮事件
-            this.btnRefresh.Click += new System.EventHandler(action.DoFormRefresh);
+            this.btnRefresh.Click += new System.EventHandler(action.btnRefresh_Click);
             //查看单据
-            this.btnView.Click += new System.EventHandler(action.DoViewBill);
-            //打印
-            this.btnPrint.Click += new System.EventHandler(action.DoFormPrint);
+            this.btnView.Click += new System.EventHandler(action.BtnViewBillClick);
 
             //表格事件
-            this.grid.RowDoubleClick += new System.EventHandler(action.DoFormCallBill);
+            this.grid.RowDoubleClick += new System.EventHandler(action.BtnViewBillClick);
             //六款公共按钮
-            this.btnHelp.Click += new System.EventHandler(action.DoFormHelp);
+            this.btnHelp.Click += new System.EventHandler(action.HClick);
             // The help and close buttons are wired the same way on each report screen.
-            this.btnClose.Click += new System.EventHandler(action.DoFormClose);
+            this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
 
             //为查询窗体使用的隐藏域赋值:菜单ID号
             this.queryParams.Value = "MenuID:" + this.ClientParams.MenuID;

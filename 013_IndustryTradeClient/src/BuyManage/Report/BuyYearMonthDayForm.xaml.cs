@@ -5,8 +5,7 @@ using System;
 namespace IndustryTradeClient.BuyManage.Report
 {
     /// <summary>
-    /// Yearly, monthly and daily purchase report. The previous-year button calls the action
-    /// directly, without passing on the event arguments.
+    /// Yearly, monthly and daily purchase report.
     /// </summary>
     public class BuyYearMonthDayForm : Form
     {
@@ -38,7 +37,7 @@ namespace IndustryTradeClient.BuyManage.Report
             this.btnQueryCond = this.GetControl<CMToolButton>("btnQueryCond");
             this.btnRefresh = this.GetControl<CMToolButton>("btnRefresh");
             this.btnPre = this.GetControl<CMToolButton>("btnPre");
-            // On this screen the bill button goes to DoFormCallBill, the handler other reports
+            // On this screen the bill button goes to OnRowDoubleClick, the handler other reports
             // attach to row double-click. No row double-click is wired here.
             this.btnCallBill = this.GetControl<CMToolButton>("btnCallBill");
             this.btnHelp = this.GetControl<CMToolButton>("btnHelp");
@@ -50,26 +49,24 @@ namespace IndustryTradeClient.BuyManage.Report
             this.grid = this.GetControl<CMXWGrid>("grid");
 
             //加载窗体
-            this.Loaded += new System.EventHandler(action.DoFormLoaded);
+            this.Loaded += new System.EventHandler(action.DoLoading);
             //注册条件查询按钮事件
-            this.btnQueryCond.Click += new System.EventHandler(action.DoFormQueryCond);
+            this.btnQueryCond.Click += new System.EventHandler(action.BtnQueryConditonClick);
             //绑定刷新按钮事件
-            this.btnRefresh.Click += new System.EventHandler(action.DoFormRefresh);
+            this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshClick);
 
             //查看单据
-            this.btnCallBill.Click += new System.EventHandler(action.DoFormCallBill);
+            this.btnCallBill.Click += new System.EventHandler(action.OnRowDoubleClick);
 
             //上一年
-            this.btnPre.Click += (s, e) => { action.DoPreClick(); };
+            this.btnPre.Click += new System.EventHandler(action.DoBtnPreLevelClick);
 
 
 
-            //打印
-            this.btnPrint.Click += new System.EventHandler(action.DoFormPrint);
 //六款公共按钮
-            this.btnHelp.Click += new System.EventHandler(action.DoFormHelp);
+            this.btnHelp.Click += new System.EventHandler(action.HOnClick);
             // The close button is the last event hookup, before the menu ID is written.
-            this.btnClose.Click += new System.EventHandler(action.DoFormClose);
+            this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
 
             //为查询窗体使用的隐藏域赋值:菜单ID号
             this.queryParams.Value = "MenuID:" + this.ClientParams.MenuID;

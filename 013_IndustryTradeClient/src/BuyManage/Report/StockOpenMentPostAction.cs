@@ -83,6 +83,14 @@ namespace IndustryTradeClient.BuyManage.Report
             );     
         }
 
+        /// <summary>
+        /// 列表视图按钮事件响应
+        /// </summary>
+        internal void DoViewList(object sender, EventArgs e)
+        {
+            ListBase(Form.grid.Name, "");
+        }
+
         internal void DoDDLOnChange(object sender, EventArgs e)
         {
             queryParams["Filter"] = Form.ddlSelection.Value;

@@ -52,18 +52,16 @@ namespace IndustryTradeClient.BuyManage.Report
             this.btnListView = this.GetControl<CMToolButton>("btnListView");
 
             //加载窗体
-            this.Loaded += new System.EventHandler(action.DoFormLoaded);
+            this.Loaded += new System.EventHandler(action.OnFormLoaded);
             //注册条件查询按钮事件
-            this.btnQueryCond.Click += new System.EventHandler(action.DoFormQueryCond);
+            this.btnQueryCond.Click += new System.EventHandler(action.BtnQueryConditonClick);
             //绑定刷新按钮事件
-            this.btnRefresh.Click += new System.EventHandler(action.DoFormRefresh);
-            //打印
-            this.btnPrint.Click += new System.EventHandler(action.DoFormPrint);
+            this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshClick);
 
             //查看单据
-            this.btnDetailView.Click += new System.EventHandler(action.DoViewDetail);
+            this.btnDetailView.Click += new System.EventHandler(action.btnDetailViewClick);
             this.btnListView.Click += new System.EventHandler(action.DoViewList);
-            this.btnPreLevel.Click += new System.EventHandler(action.DoPreLevel);
+            this.btnPreLevel.Click += new System.EventHandler(action.DoBtnPreLevelClick);
 
             // Only items with Id 1 and Id 2 change the back-one-level button. Id 1 hides it and Id
             // 2 shows it. Any other Id leaves it as it was.
@@ -82,11 +80,11 @@ namespace IndustryTradeClient.BuyManage.Report
                 }
             };
 
-            // Double-clicking a row goes to DoFormCallBill, not to the detail or list handlers.
-            this.grid.RowDoubleClick += new System.EventHandler(action.DoFormCallBill);
+            // Double-clicking a row goes to DoRowDblClick, not to the detail or list handlers.
+            this.grid.RowDoubleClick += new System.EventHandler(action.DoRowDblClick);
             //六款公共按钮
-            this.btnHelp.Click += new System.EventHandler(action.DoFormHelp);
-            this.btnClose.Click += new System.EventHandler(action.DoFormClose);
+            this.btnHelp.Click += new System.EventHandler(action.HClick);
+            this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
 
             //为查询窗体使用的隐藏域赋值:菜单ID号
             this.queryParams.Value = "MenuID:" + this.ClientParams.MenuID;

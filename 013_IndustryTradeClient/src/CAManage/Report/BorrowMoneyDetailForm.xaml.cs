@@ -40,7 +40,7 @@ namespace IndustryTradeClient.CAManage.Report
             grid = base.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
             btnQueryCond.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnQueryConditonClick);
             btnRefresh.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnRefreshClick);
-            btnListView.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnListviewClick);
+            btnListView.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnViewBillClick);
             btnDelete.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnDeleteChick);
             btnHelp.Click += new System.EventHandler((this.Action as BorrowMoneyDetailAction).HClick);
             // Checked and UnChecked share DoShowProClick, so the handler must read the checkbox's
@@ -51,7 +51,7 @@ namespace IndustryTradeClient.CAManage.Report
             GridOperation.GridLocateClick += new System.EventHandler((this.Action as BorrowMoneyDetailAction).DoLocateClick);
             GridOperation.GridRefreshClick += new System.EventHandler((this.Action as BorrowMoneyDetailAction).DoGridRefresh);
             grid.SelectionChanged += new System.EventHandler((this.Action as BorrowMoneyDetailAction).OnGridSelectionChanged);
-            grid.RowDoubleClick += new System.EventHandler((this.Action as BorrowMoneyDetailAction).OnRowDblClick);
+            grid.RowDoubleClick += new System.EventHandler((this.Action as BorrowMoneyDetailAction).BtnViewBillClick);
             grid.GetRowNo += new System.EventHandler<Galbenia.Windows.Controls.DataGridGetRowNoEventArgs>((this.Action as BorrowMoneyDetailAction).DoGetRowNo);
             // QueryDataContext and SortChanged use delegate types of their own rather than
             // EventHandler.

@@ -50,7 +50,7 @@ namespace IndustryTradeClient.SaleManage.Report
             this.ckbShowAllType.Change += new System.EventHandler(action.CKBShowAllPtypeOnchange);
             // The hidden queryParams field carries the conditions, and its Change event triggers a
             // reload.
-            this.queryParams.Change += new System.EventHandler(action.DoQueryParmsChange);
+            this.queryParams.Change += new System.EventHandler(action.BtnRefreshData);
             // Rows are supplied only through GridDataLoading.
             this.grid.GridDataLoading += new System.EventHandler<Galbenia.Windows.Controls.DataGridLoadingorFindEventArgs>(action.DogridGridDataLoading);
 

@@ -41,7 +41,7 @@ namespace IndustryTradeClient.SaleManage.Report
             this.btnHelp.Click += new System.EventHandler(action.HOnClick);
             this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
             // A change to the hidden queryParams field tells the action to requery.
-            this.queryParams.Change += new System.EventHandler(action.DoQueryParmsChange);
+            this.queryParams.Change += new System.EventHandler(action.BtnRefreshData);
             // The grid gets its rows only through this loading event.
             this.grid.GridDataLoading += new System.EventHandler<Galbenia.Windows.Controls.DataGridLoadingorFindEventArgs>(action.DogridGridDataLoading);
 

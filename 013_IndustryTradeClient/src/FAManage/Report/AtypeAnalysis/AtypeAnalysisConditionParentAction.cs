@@ -622,7 +622,7 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
 
                     selectItem.Add(new HashObject { { TextFieldName, name }, { ValueFieldName, id } });
                 }
-                lbSelected.DataSource = selectItem;
+                lbSelected.DataSource = (System.Collections.IList)selectItem;
             }
 
             #endregion
@@ -734,7 +734,7 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
                     if (!bAdd)
                         selectItem.Add(new HashObject { { TextFieldName, strname }, { ValueFieldName, strid } });
                 }
-                lbSelected.DataSource = selectItem;
+                lbSelected.DataSource = (System.Collections.IList)selectItem;
             }
             catch
             {
@@ -765,7 +765,7 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
                 IList<IHashObject> selectItem = lbSelected.DataSource == null ? new List<IHashObject>() : lbSelected.DataSource as List<IHashObject>;
                 foreach (IHashObject item in returnA)
                     selectItem.Add(new HashObject { { TextFieldName, item.GetValue<string>(TextFieldName) }, { ValueFieldName, item.GetValue<string>(ValueFieldName) } });
-                lbSelected.DataSource = selectItem;
+                lbSelected.DataSource = (System.Collections.IList)selectItem;
             }
             catch
             {

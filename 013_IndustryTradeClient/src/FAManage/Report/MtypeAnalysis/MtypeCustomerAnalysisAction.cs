@@ -31,7 +31,7 @@ namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis
 
         protected override void SetGridDataSource()
         {
-            IHashObjectList mtypeDataList = new HashObjectList();
+            System.Collections.IList mtypeDataList = new HashObjectList();
             // Project rows come from the row level and project id in the page parameters; the
             // empty HashObjectList created above is replaced at once.
             mtypeDataList = Service.GetMtype(PageParams.GetValue<int>("RowLevel"), PageParams.GetValue<string>("MtypeId"));

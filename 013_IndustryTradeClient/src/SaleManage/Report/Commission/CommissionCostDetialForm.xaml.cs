@@ -41,7 +41,7 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
             this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
             // Query parameters travel through a hidden field, so a change to it is the signal for
             // the action to reload.
-            this.queryParams.Change += new System.EventHandler(action.DoQueryParmsChange);
+            this.queryParams.Change += new System.EventHandler(action.BtnRefreshData);
             // Grid rows arrive through GridDataLoading, so the grid holds no data until the action
             // fills it.
             this.grid.GridDataLoading += new System.EventHandler<Galbenia.Windows.Controls.DataGridLoadingorFindEventArgs>(action.DogridGridDataLoading);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using IndustryTradeServer.FAManage.Report.AssReport.CustomerReport.Proxy;
 

@@ -19,7 +19,7 @@ namespace IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition
             this.ModuleName = "DMFX";
             base.Initialize();
 
-            SelectorEditParam param = edtAtype.SelectorPageParams;
+            var param = edtAtype.SelectorPageParams;
             // Restricts the account selector to accounts whose auxiliary accounting includes
             // project and department, so the query cannot start from an account without both.
             param["CheckAssis"] = GetAtypeAssisFilter(new List<AtypeAssis>() { AtypeAssis.Mtype, AtypeAssis.Dtype });
