@@ -103,6 +103,11 @@ namespace System.Windows
 			set { SetValue(VisibilityProperty, value); }
 		}
 
+		/// <summary>
+		/// Whether the element takes drops (held; nothing is dragged here).
+		/// </summary>
+		public bool AllowDrop { get; set; }
+
 		public double Opacity
 		{
 			get { return (double)GetValue(OpacityProperty); }

@@ -275,7 +275,55 @@ namespace Galbenia.Windows.Controls
 		public int Value { get; private set; }
 	}
 
-	public class Button : Primitives.ButtonBase { }
+	public class Button : Primitives.ButtonBase
+	{
+		/// <summary>
+		/// 点这个按钮的快捷键：窗体中按该键（没有被别的控件处理时）如同点了按钮
+		/// </summary>
+		public Shortcut Shortcut { get; set; }
+	}
+
+	/// <summary>
+	/// 按钮的快捷键
+	/// </summary>
+	public enum Shortcut
+	{
+		None,
+
+		Enter
+	}
+
+	/// <summary>
+	/// 图片地址的种类：Default 相对于应用程序，Url 与 Absolute 是完整地址，Internal 在客户端程序集中，Resx 是资源
+	/// </summary>
+	public enum UrlKind
+	{
+		Default,
+
+		Url,
+
+		Absolute,
+
+		Internal,
+
+		Resx
+	}
+
+	/// <summary>
+	/// 随所在区域的宽度调整自己的控件
+	/// </summary>
+	public interface IControlAutoWidth
+	{
+		void ResetWidth(double width);
+	}
+
+	/// <summary>
+	/// 随所在区域的高度调整自己的控件
+	/// </summary>
+	public interface IControlAutoHeight
+	{
+		void ResetHeight(double height);
+	}
 
 	/// <summary>
 	/// 动作声明它的窗体中必须有的控件（类型与名称）
@@ -322,9 +370,16 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class TextLabel : Label { }
 
-	public class Label : Control
+	/// <summary>
+	/// 显示文字的控件（标签）的基类
+	/// </summary>
+	public class LabelBase : Control
 	{
 		public string Text { get; set; }
+	}
+
+	public class Label : LabelBase
+	{
 
 		public bool WordWrap { get; set; }
 
@@ -341,7 +396,6 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class RadioButton : Primitives.ToggleButton
 	{
-		public bool IsReadOnly { get; set; }
 
 		private bool isChecked;
 
@@ -371,19 +425,54 @@ namespace Galbenia.Windows.Controls
 					}
 				}
 
-				if (Change != null) Change(this, EventArgs.Empty);
+				RaiseChange();
+
+				RaiseFormChange();
 			}
 		}
 
-		public event EventHandler Change;
+		public override object Value
+		{
+			get { return IsChecked; }
+			set { IsChecked = ToBoolean(value); }
+		}
 	}
 
 	/// <summary>
-	/// 一段文字
+	/// 一段文字；也是窗体中放子页面的区域：Refresh 按 gaml 路径打开页面，其窗体放在这里
 	/// </summary>
 	public class Run : Control
 	{
 		public string Text { get; set; }
+
+		/// <summary>
+		/// 放在这里的子页面的窗体，没有时为 null
+		/// </summary>
+		public Form ChildForm { get; private set; }
+
+		/// <summary>
+		/// 子页面的窗体初始化（动作打开了它的服务器端页面）之后
+		/// </summary>
+		public event EventHandler ChildFormInitialized;
+
+		/// <summary>
+		/// 按 gaml 路径以 pageParams 创建页面的动作，其窗体代替原来的子页面放在这里；
+		/// 区域已显示时子页面随即初始化，否则在区域显示时
+		/// </summary>
+		public void Refresh(string path, Carpa.Collections.IHashObject pageParams)
+		{
+			Form form = PageManager.CreateAction(path, pageParams).Form;
+
+			Form old = ChildForm;
+
+			ChildForm = form;
+
+			form.Loaded += delegate { if (ChildForm == form && ChildFormInitialized != null) ChildFormInitialized(this, EventArgs.Empty); };
+
+			Content = form;
+
+			if (old != null && old.Action != null) old.Action.Dispose();
+		}
 	}
 
 	public class HSpacer : Control { }
@@ -399,7 +488,7 @@ namespace Galbenia.Windows.Controls
 	{
 		public string Url { get; set; }
 
-		public UriKind UrlKind { get; set; }
+		public UrlKind UrlKind { get; set; }
 
 		public event EventHandler Click;
 
@@ -418,8 +507,6 @@ namespace Galbenia.Windows.Controls
 	{
 		private bool isChecked;
 
-		public bool IsReadOnly { get; set; }
-
 		/// <summary>
 		/// 改变时引发 Change
 		/// </summary>
@@ -432,15 +519,22 @@ namespace Galbenia.Windows.Controls
 
 				isChecked = value;
 
-				if (Change != null) Change(this, EventArgs.Empty);
+				RaiseChange();
 
 				if (value && Checked != null) Checked(this, EventArgs.Empty);
 
 				if (value == false && UnChecked != null) UnChecked(this, EventArgs.Empty);
 
 				if (CheckedChange != null) CheckedChange(this, EventArgs.Empty);
+
+				RaiseFormChange();
 			}
 		}
+
+		/// <summary>
+		/// 动态选项的编号等（由页面设、页面读）
+		/// </summary>
+		public object VersionTag { get; set; }
 
 		/// <summary>
 		/// 勾选状态改变之后（在 Change 之后引发）
@@ -457,10 +551,8 @@ namespace Galbenia.Windows.Controls
 		public override object Value
 		{
 			get { return IsChecked; }
-			set { IsChecked = Carpa.Common.ConvertUtils.ChangeType<bool>(value); }
+			set { IsChecked = ToBoolean(value); }
 		}
-
-		public event EventHandler Change;
 
 		/// <summary>
 		/// 用户点击：切换选中后引发 Click
@@ -497,7 +589,33 @@ namespace Galbenia.Windows.Controls.Primitives
 	}
 
 	/// <summary>
-	/// 有选中状态的按钮（复选框、单选按钮）的基类
+	/// 有选中状态的按钮（复选框、单选按钮）的基类：是一种编辑框（值改变时引发 Change），
+	/// Text 是按钮上的文字，用户点击时引发 Click
 	/// </summary>
-	public class ToggleButton : ButtonBase { }
+	public class ToggleButton : EditBase
+	{
+		public override string Text { get; set; }
+
+		/// <summary>
+		/// 选中状态的值：文字“1”“true”为选中，数字非 0 为选中
+		/// </summary>
+		protected static bool ToBoolean(object value)
+		{
+			string text = value as string;
+
+			if (text != null) return text.Trim() == "1" || string.Equals(text.Trim(), "true", StringComparison.OrdinalIgnoreCase);
+
+			return Carpa.Common.ConvertUtils.ChangeType<bool>(value);
+		}
+
+		public event EventHandler Click;
+
+		/// <summary>
+		/// 与用户点击相同：可用时引发 Click
+		/// </summary>
+		public void DoClick()
+		{
+			if (IsEnabled && Click != null) Click(this, EventArgs.Empty);
+		}
+	}
 }

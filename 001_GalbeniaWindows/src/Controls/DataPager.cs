@@ -162,6 +162,8 @@ namespace Galbenia.Windows.Controls
 
 			PageIndex = Math.Max(Math.Min(pageIndex, pageCount - 1), 0);
 
+			queryParams = grid.RaiseDataLoading(queryParams) ?? queryParams;
+
 			Form form = grid.Form;
 
 			bool disable = AutoDisableFormWhenLoading && form != null && form.IsEnabled;

@@ -34,6 +34,8 @@ namespace Galbenia.Windows.Controls
 				if (Change != null) Change(this, EventArgs.Empty);
 
 				RaiseTextChanged();
+
+				RaiseFormChange();
 			}
 		}
 
@@ -54,6 +56,16 @@ namespace Galbenia.Windows.Controls
 		}
 
 		public event EventHandler Change;
+
+		/// <summary>
+		/// 所在窗体的 Change
+		/// </summary>
+		protected void RaiseFormChange()
+		{
+			Form form = Form;
+
+			if (form != null) form.RaiseChange(this);
+		}
 
 		/// <summary>
 		/// 不改值，引发 Change（让处理者按当前值重做）
@@ -570,6 +582,11 @@ namespace Galbenia.Windows.Controls
 	public class DropDownEdit : ListEdit
 	{
 		public int MaxLength { get; set; }
+
+		/// <summary>
+		/// 下拉列表显示的行数（没有绘制，只记着）
+		/// </summary>
+		public int DropDownRows { get; set; }
 
 		/// <summary>
 		/// 列表中的一项显示之前，可改显示的文字

@@ -123,12 +123,15 @@ namespace Galbenia.Windows.Controls
 
 	public class DynamicEventArgs : EventArgs
 	{
-		public DynamicEventArgs(string pageId)
+		public DynamicEventArgs(int pageId)
 		{
 			PageId = pageId;
 		}
 
-		public string PageId { get; private set; }
+		/// <summary>
+		/// 点了的动态页项的页号
+		/// </summary>
+		public int PageId { get; private set; }
 	}
 
 	public class ObjectEventArgs : EventArgs

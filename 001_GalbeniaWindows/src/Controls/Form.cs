@@ -127,6 +127,58 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
+		/// 按 gaml 路径以新的参数重新打开页面：新页面的窗体代替这个窗体（同一多文档位置或对话框），这个窗体关闭
+		/// </summary>
+		public Form Refresh(string path, IHashObject pageParams)
+		{
+			Form form = PageManager.CreateAction(path, pageParams).Form;
+
+			PageManager.ReplacePage(this, form);
+
+			if (Closed != null) Closed(this, EventArgs.Empty);
+
+			if (Action != null) Action.Dispose();
+
+			return form;
+		}
+
+		/// <summary>
+		/// 窗体中编辑框或表格的值改了之后（sender 是改了的控件）
+		/// </summary>
+		public event EventHandler Change;
+
+		internal void RaiseChange(object sender)
+		{
+			if (Change != null) Change(sender, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// 打开窗体的客户端参数：MenuID 是打开它的菜单动作的名称（PageAction.ActionName；不是从菜单打开时为空串）
+		/// </summary>
+		public FormClientParams ClientParams
+		{
+			get { return new FormClientParams(Action != null ? Action.ActionName ?? string.Empty : string.Empty); }
+		}
+
+		/// <summary>
+		/// 窗体的脚本（浏览器版页面的脚本；这里不执行，只记着）
+		/// </summary>
+		public string Script { get; set; }
+
+		/// <summary>
+		/// 把视图中名为 name 的右键菜单交给 T 的动作：菜单成为它所属表格的右键菜单（名称“menu_表格名”，
+		/// 否则是窗体中第一个还没有右键菜单的表格），用户在表格上按右键时弹出
+		/// </summary>
+		public T InitPopupMenu<T>(string name) where T : Carpa.Action.ContextMenuAsyncAction, new()
+		{
+			T action = new T();
+
+			action.Attach(this, GetControl<PopupMenu>(name));
+
+			return action;
+		}
+
+		/// <summary>
 		/// 窗体中按 DataField 绑定的编辑框的值
 		/// </summary>
 		public IHashObject SaveData()
@@ -222,6 +274,36 @@ namespace Galbenia.Windows.Controls
 			if (KeyPress != null) KeyPress(this, press);
 
 			if (press.Handled) e.Handled = true;
+
+			if (e.Handled == false && e.Key == System.Windows.Input.Key.Enter)
+			{
+				Button button = FindShortcutButton(this, Shortcut.Enter);
+
+				if (button != null)
+				{
+					button.DoClick();
+
+					e.Handled = true;
+				}
+			}
+		}
+
+		private static Button FindShortcutButton(DependencyObject element, Shortcut shortcut)
+		{
+			Button button = element as Button;
+
+			if (button != null && button.Shortcut == shortcut && button.IsEnabled && button.IsVisible) return button;
+
+			int count = System.Windows.Media.VisualTreeHelper.GetChildrenCount(element);
+
+			for (int i = 0; i < count; i++)
+			{
+				button = FindShortcutButton(System.Windows.Media.VisualTreeHelper.GetChild(element, i), shortcut);
+
+				if (button != null) return button;
+			}
+
+			return null;
 		}
 
 		public event EventHandler<CancelEventArgs> Closing;
@@ -518,6 +600,35 @@ namespace Galbenia.Windows.Controls
 			{
 				throw new AbortException();
 			}
+		}
+	}
+
+	/// <summary>
+	/// 打开窗体的客户端参数
+	/// </summary>
+	public sealed class FormClientParams
+	{
+		public FormClientParams(string menuID)
+		{
+			MenuID = menuID;
+		}
+
+		public string MenuID { get; private set; }
+	}
+
+	/// <summary>
+	/// 表格的常量：每页行数是框架的缺省（ClientSettings.GridDefaultPagerPageSize）
+	/// </summary>
+	public static class SystemConstant
+	{
+		public static int DEF_PAGESIZE
+		{
+			get { return Galbenia.Windows.Common.ClientSettings.GridDefaultPagerPageSize; }
+		}
+
+		public static int GRID_PAGE_SIZE
+		{
+			get { return Galbenia.Windows.Common.ClientSettings.GridDefaultPagerPageSize; }
 		}
 	}
 }

@@ -7,6 +7,49 @@ using Carpa.Collections;
 namespace Galbenia.Windows.Controls
 {
 	/// <summary>
+	/// 单元格的值改了之后
+	/// </summary>
+	public class CellValueChangedEventArgs : DataGridCellEventArgs
+	{
+		public CellValueChangedEventArgs(IHashObject rowData, int rowIndex, Column column, object oldValue, object newValue)
+			: base(column, rowIndex, rowData)
+		{
+			OldValue = oldValue;
+			NewValue = newValue;
+		}
+
+		public object OldValue { get; private set; }
+
+		public object NewValue { get; private set; }
+	}
+
+	/// <summary>
+	/// 表格要数据上下文：DataContext 是分页器取数用的查询参数，处理者可以改或换掉它
+	/// </summary>
+	public class QueryDataContextEventArgs : EventArgs
+	{
+		public QueryDataContextEventArgs(IHashObject dataContext)
+		{
+			DataContext = dataContext;
+		}
+
+		public IHashObject DataContext { get; set; }
+	}
+
+	/// <summary>
+	/// 分页器取数（取页或查找）之前：QueryParams 是取数用的查询参数
+	/// </summary>
+	public class DataGridLoadingorFindEventArgs : EventArgs
+	{
+		public DataGridLoadingorFindEventArgs(IHashObject queryParams)
+		{
+			QueryParams = queryParams;
+		}
+
+		public IHashObject QueryParams { get; private set; }
+	}
+
+	/// <summary>
 	/// 单元格值改变：Cancel 为 true 时恢复原值
 	/// </summary>
 	public class ColumnChangeEventArgs : CancelEventArgs
@@ -1055,6 +1098,12 @@ namespace Galbenia.Windows.Controls
 		{
 			if (Change != null) Change(this, e);
 
+			if (CellValueChanged != null) CellValueChanged(this, new CellValueChangedEventArgs(e.RowData, e.RowIndex, e.Column, e.OldValue, e.Value));
+
+			Form form = Form;
+
+			if (form != null) form.RaiseChange(this);
+
 			if (e.Column != null && e.Column.SummaryKind != ColumnSummaryKind.None)
 			{
 				LoadSummary();
@@ -1062,6 +1111,11 @@ namespace Galbenia.Windows.Controls
 				if (SummaryChanged != null) SummaryChanged(this, EventArgs.Empty);
 			}
 		}
+
+		/// <summary>
+		/// 单元格的值改了之后（在 Change 之后）
+		/// </summary>
+		public event EventHandler<CellValueChangedEventArgs> CellValueChanged;
 
 		/// <summary>
 		/// 合计（SummaryKind 为 Sum 的列的 SummaryValue）算好之后，每次绑定数据时引发
@@ -1408,7 +1462,40 @@ namespace Galbenia.Windows.Controls
 			selectedRowIndex = selected == null ? -1 : rows.IndexOf(selected);
 
 			if (AfterProcessSort != null) AfterProcessSort(this, EventArgs.Empty);
+
+			OnSortChanged(dataField, descending);
 		}
+
+		/// <summary>
+		/// 行按 dataField 排好之后（AfterProcessSort 之后）
+		/// </summary>
+		protected virtual void OnSortChanged(string dataField, bool descending) { }
+
+		/// <summary>
+		/// 表格向页面要数据上下文（分页器取一页之前，处理者可给出取数用的查询参数）
+		/// </summary>
+		public delegate void QueryDataContextEventHandler(object sender, QueryDataContextEventArgs e);
+
+		public event QueryDataContextEventHandler QueryDataContext;
+
+		/// <summary>
+		/// 分页器取数之前：表格引发 QueryDataContext，再引发 GridDataLoading
+		/// </summary>
+		internal IHashObject RaiseDataLoading(IHashObject queryParams)
+		{
+			QueryDataContextEventArgs context = new QueryDataContextEventArgs(queryParams);
+
+			if (QueryDataContext != null) QueryDataContext(this, context);
+
+			if (GridDataLoading != null) GridDataLoading(this, new DataGridLoadingorFindEventArgs(context.DataContext));
+
+			return context.DataContext;
+		}
+
+		/// <summary>
+		/// 分页器要把一页数据放进表格之前
+		/// </summary>
+		public event EventHandler<DataGridLoadingorFindEventArgs> GridDataLoading;
 
 		private static int CompareCellValues(object a, object b)
 		{
@@ -1891,6 +1978,22 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
+	/// 表格按 DataField 列排好序之后
+	/// </summary>
+	public class SortChangedEventArgs : EventArgs
+	{
+		public SortChangedEventArgs(string dataField, bool descending)
+		{
+			DataField = dataField;
+			Descending = descending;
+		}
+
+		public string DataField { get; private set; }
+
+		public bool Descending { get; private set; }
+	}
+
+	/// <summary>
 	/// 可配置的表格，ConfigID 是其列配置在服务器上的编号
 	/// </summary>
 	public class XWGrid : DataGrid
@@ -1948,6 +2051,50 @@ namespace Galbenia.Windows.Controls
 		public bool AllowFrozen { get; set; }
 
 		public bool AllowBaseInfoFilter { get; set; }
+
+		// 用户可对表格做的设置（没有绘制，只记着）
+		public bool AllowAddColumn { get; set; }
+
+		/// <summary>
+		/// 用户可以加自定义的列
+		/// </summary>
+		public bool AllowAddSelfColumn { get; set; }
+
+		public bool AllowModifySelfColumn { get; set; }
+
+		public bool AllowDeleteSelfColumn { get; set; }
+
+		public bool AllowConfig { get; set; }
+
+		public bool AllowCopyCellText { get; set; }
+
+		public bool AllowCustomization { get; set; }
+
+		public bool AllowDisplayNumberFormat { get; set; }
+
+		public bool AllowModifyProcedure { get; set; }
+
+		public bool AllowResize { get; set; }
+
+		public delegate void SortChangedEventHandler(object sender, SortChangedEventArgs e);
+
+		/// <summary>
+		/// 用户按某列排好序之后
+		/// </summary>
+		public event SortChangedEventHandler SortChanged;
+
+		protected override void OnSortChanged(string dataField, bool descending)
+		{
+			if (SortChanged != null) SortChanged(this, new SortChangedEventArgs(dataField, descending));
+		}
+
+		/// <summary>
+		/// 去掉用户调整过的列设置（列的显示顺序），回到视图中的列
+		/// </summary>
+		public void DeleteConfig()
+		{
+			columnsDisplayOrder.Clear();
+		}
 
 		/// <summary>
 		/// 按显示的数据排序（不向服务器重新取数）

@@ -133,6 +133,37 @@ namespace Galbenia.Windows.Controls
 			form.RaiseLoaded();
 		}
 
+		/// <summary>
+		/// newForm 代替 oldForm：在同一多文档位置、同一层对话框或作为主页面显示
+		/// </summary>
+		internal static void ReplacePage(Form oldForm, Form newForm)
+		{
+			int mdi = mdiForms.IndexOf(oldForm), modal = modalForms.IndexOf(oldForm);
+
+			oldForm.IsShown = false;
+
+			if (MainForm == oldForm)
+			{
+				Navigate(newForm);
+
+				return;
+			}
+
+			newForm.ParentForm = oldForm.ParentForm;
+
+			newForm.IsModal = oldForm.IsModal;
+
+			newForm.IsShown = true;
+
+			if (modal >= 0) modalForms[modal] = newForm;
+			else if (mdi >= 0) mdiForms[mdi] = newForm;
+			else if (oldForm.IsModal == false) mdiForms.Add(newForm);
+
+			if (ActiveMDIForm == oldForm || modal < 0 && mdi < 0 && oldForm.IsModal == false) ActiveMDIForm = newForm;
+
+			newForm.RaiseLoaded();
+		}
+
 		internal static void RemovePage(Form form)
 		{
 			mdiForms.Remove(form);
@@ -173,7 +204,7 @@ namespace Galbenia.Windows.Controls
 			return ShowModal(path, null);
 		}
 
-		private static IPageAction CreateAction(string path, IHashObject pageParams)
+		internal static IPageAction CreateAction(string path, IHashObject pageParams)
 		{
 			Assembly assembly = DefaultAssembly;
 

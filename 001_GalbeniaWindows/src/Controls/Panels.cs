@@ -152,11 +152,16 @@ namespace Galbenia.Windows.Controls
 	{
 		public string BackImage { get; set; }
 
-		public UriKind UrlKind { get; set; }
+		public UrlKind UrlKind { get; set; }
 	}
 
 	public class TabPage : Block
 	{
+		/// <summary>
+		/// 页所属模块的标记（由页面设、页面读）
+		/// </summary>
+		public string ModuleTag { get; set; }
+
 		/// <summary>
 		/// 这一页被选中之后
 		/// </summary>
@@ -223,9 +228,18 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public event EventHandler Selected;
 
+		/// <summary>
+		/// 选中的页；设为其中的一页即选中它
+		/// </summary>
 		public TabPage SelectedTab
 		{
 			get { return selectedTabIndex >= 0 && selectedTabIndex < Items.Count ? Items[selectedTabIndex] as TabPage : null; }
+			set
+			{
+				int index = Items.IndexOf(value);
+
+				if (index >= 0) SelectedTabIndex = index;
+			}
 		}
 	}
 

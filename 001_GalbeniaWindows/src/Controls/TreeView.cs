@@ -48,6 +48,22 @@ namespace Galbenia.Windows.Controls
 
 		public TreeNodeCollection ChildNodes { get; private set; }
 
+		/// <summary>
+		/// 下层（各层）节点中有勾选的
+		/// </summary>
+		public bool ContainsSelection
+		{
+			get
+			{
+				foreach (TreeNode child in ChildNodes)
+				{
+					if (child.IsChecked || child.ContainsSelection) return true;
+				}
+
+				return false;
+			}
+		}
+
 		public TreeNode ParentNode { get; internal set; }
 
 		public bool HasChildren
@@ -124,6 +140,22 @@ namespace Galbenia.Windows.Controls
 	public class TreeView : Control
 	{
 		private readonly TreeNode root = new TreeNode();
+
+		/// <summary>
+		/// 树的右键菜单，null 为没有
+		/// </summary>
+		public PopupMenu PopupMenu { get; set; }
+
+		/// <summary>
+		/// 把 newNode 放在顶层节点 refNode 的位置（refNode 不是顶层节点时放在最后）
+		/// </summary>
+		public void InsertBefore(TreeNode newNode, TreeNode refNode)
+		{
+			int index = ChildNodes.IndexOf(refNode);
+
+			if (index < 0) ChildNodes.Add(newNode);
+			else ChildNodes.Insert(index, newNode);
+		}
 
 		private TreeNode selectedNode;
 

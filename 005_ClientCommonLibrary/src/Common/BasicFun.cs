@@ -151,7 +151,7 @@ namespace ClientCommonLibrary.Common
         /// Round-trips through text so the result equals the formatted value; if parsing fails, the
         /// input is returned unchanged.
         /// </summary>
-        public static double FloatToFloatBit(double value, int digits)
+        public static double FloatToFloatBit(this double value, int digits)
         {
             try
             {

@@ -1339,7 +1339,7 @@ namespace ClientCommonLibrary.Common
             return Result;
         }
 
-        public static string FormatPointPeriod(int nPeriod)
+        public static string FormatPointPeriod(this int nPeriod)
         {
             // Example: year Y and month 3 give "Y.03". A period of 0 gives an empty string.
             string Result = (nPeriod / 100).ToString() + "." + string.Format("{0:D2}", nPeriod % 100);

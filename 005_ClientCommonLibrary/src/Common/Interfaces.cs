@@ -6,6 +6,14 @@ using ClientCommonLibrary.Bills.Common;
 namespace ClientCommonLibrary.Common
 {
 	/// <summary>
+	/// 单据搜索结果页面的动作（主页面的搜索打开它；已打开时按新的关键字刷新）
+	/// </summary>
+	public interface ISearchResultForm
+	{
+		void RefreshSearchResult(IHashObject param);
+	}
+
+	/// <summary>
 	/// 主页面: what the common library asks of the main page's action (PageManager.MainForm.Action).
 	/// </summary>
 	public interface IMainForm

@@ -40,6 +40,30 @@ namespace ClientCommonLibrary.Common
         /// without its own value takes the text of the form's control named by its dataField.
         /// </summary>
         /// <param name="e"></param>
+        /// <summary>
+        /// 同 LoadPrintMasterData(ref e)；T（页面的服务等）不影响取数
+        /// </summary>
+        public static void LoadPrintMasterData<T>(ref BusinessReportInterceptorCheckReportEventArgs e)
+        {
+            LoadPrintMasterData(ref e);
+        }
+
+        /// <summary>
+        /// 同 LoadOldPrintDetailData(ref e)
+        /// </summary>
+        public static void LoadOldPrintDetailData<T>(ref BusinessReportInterceptorCheckReportEventArgs e)
+        {
+            LoadOldPrintDetailData(ref e);
+        }
+
+        /// <summary>
+        /// 同 LoadCarpaPrintDetailData(ref e)
+        /// </summary>
+        public static void LoadCarpaPrintDetailData<T>(ref BusinessReportInterceptorCheckReportEventArgs e)
+        {
+            LoadCarpaPrintDetailData(ref e);
+        }
+
         public static void LoadPrintMasterData(ref BusinessReportInterceptorCheckReportEventArgs e)
         {
             if (e.MasterFields == null)

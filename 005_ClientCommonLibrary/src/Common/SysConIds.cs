@@ -27,3 +27,15 @@ namespace ClientCommonLibrary.Common
 		public const int ZB148 = 148;
 	}
 }
+
+namespace ClientCommonLibrary.Common
+{
+	/// <summary>
+	/// 系统参数ID (GlobalStaticParams.CheckSysCon)
+	/// </summary>
+	public enum SysContsPack
+	{
+		/// <summary>多币种（外币处理）: 88, the option 013's AtypeListAction (waibiname column), SubjectCurbalance (waibitotal) and TallyBookAction ("开启外币处理") check</summary>
+		多币种 = 88
+	}
+}

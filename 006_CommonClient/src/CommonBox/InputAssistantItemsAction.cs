@@ -26,6 +26,9 @@ namespace CommonClient.CommonBox {
         private bool FShowForeign;
         private AssistantRecord asstAcnt;	// 输入、输出的辅助核算信息
         private AssistantItem editItem;
+
+        // editItem 中含有组合项 item（WLDW、YWY、XM、BM）
+        private bool EditsItem(AssistantItem item) { return (editItem & item) != 0; }
         private string subjectID;			// 科目编码
 
         public InputAssistantItemsAction(InputAssistantItemsForm form) : base(form) { }
@@ -86,7 +89,7 @@ namespace CommonClient.CommonBox {
                 Form.Title = title;
 
                 // An editItem of 0 or NotJS shows every panel the account enables. Any other value
-                // shows only the panel that matches it.
+                // shows only the panel that matches it, or those of the WLDW/YWY/XM/BM it combines.
                 if (editItem == AssistantItem.Qty || editItem == 0 || editItem == AssistantItem.NotJS) {
                     Form.cbpQty.IsVisible = item.GetValue<bool>("checkqty");
 
@@ -96,19 +99,19 @@ namespace CommonClient.CommonBox {
                         Form.rdbDebit.IsEnabled = canEditTotal;
                     }
                 }
-                if (editItem == AssistantItem.Department || editItem == 0 || editItem == AssistantItem.NotJS) {
+                if (editItem == AssistantItem.Department || EditsItem(AssistantItem.BM) || editItem == 0 || editItem == AssistantItem.NotJS) {
                     Form.cbpDepartment.IsVisible = item.GetValue<bool>("checkdep");
                     if (Form.cbpDepartment.IsVisible) {
                         Form.cbpDepartment.IsEnabled = canChange;
                     }
                 }
-                if (editItem == AssistantItem.Employee || editItem == 0 || editItem == AssistantItem.NotJS) {
+                if (editItem == AssistantItem.Employee || EditsItem(AssistantItem.YWY) || editItem == 0 || editItem == AssistantItem.NotJS) {
                     Form.cbpEmployee.IsVisible = item.GetValue<bool>("checketype");
                     if (Form.cbpEmployee.IsVisible) {
                         Form.cbpEmployee.IsEnabled = canChange;
                     }
                 }
-                if (editItem == AssistantItem.Supplier || editItem == AssistantItem.Customer || editItem == 0 || editItem == AssistantItem.NotJS) {
+                if (editItem == AssistantItem.Supplier || editItem == AssistantItem.Customer || EditsItem(AssistantItem.WLDW) || editItem == 0 || editItem == AssistantItem.NotJS) {
                     Form.cbpCustomer.IsVisible = item.GetValue<bool>("checkclient");
                     Form.cbpSupplier.IsVisible = item.GetValue<bool>("checkbtype");
                     // IsClient records whether the account is checked against customers.
@@ -122,7 +125,7 @@ namespace CommonClient.CommonBox {
                         Form.cbpSupplier.IsEnabled = canChange;
                     }
                 }
-                if (editItem == AssistantItem.Mtype || editItem == 0 || editItem == AssistantItem.NotJS) {
+                if (editItem == AssistantItem.Mtype || EditsItem(AssistantItem.XM) || editItem == 0 || editItem == AssistantItem.NotJS) {
                     Form.cbpMType.IsVisible = item.GetValue<bool>("checkmtype");
                     if (Form.cbpMType.IsVisible) {
                         Form.cbpMType.IsEnabled = canChange;

@@ -31,7 +31,14 @@ namespace CommonClient.CommonBox
         /// <summary>
         /// 不指定项目：同 All（0），科目启用的辅助项都录入
         /// </summary>
-        None = All
+        None = All,
+        /// <summary>
+        /// 以下四项用 | 组合，一次录入其中几项（如固定资产卡片的科目）：各占一位，不与上面的编号相交
+        /// </summary>
+        WLDW = 0x10,    // 往来单位
+        YWY = 0x20,     // 业务员
+        XM = 0x40,      // 项目
+        BM = 0x80       // 部门
     }
     /// <summary>
     /// 辅助说明记录

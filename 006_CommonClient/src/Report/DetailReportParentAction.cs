@@ -249,6 +249,16 @@ namespace CommonClient.Report
             }
         }
 
+        /// <summary>
+        /// 行号：有下级的行（sonnum 大于 0）行号后加“*”，同汇总报表
+        /// </summary>
+        internal void DoGetRowNo(object sender, DataGridGetRowNoEventArgs e)
+        {
+            IHashObject rowData = e.RowData as IHashObject;
+            if (rowData != null && rowData.GetValue<int>("sonnum", 0) > 0)
+                e.RowNo = string.Format("{0}*", e.RowNo);
+        }
+
         internal virtual void DoAfterExecute1(object sender, EventArgs e)
         {
             isBillStat = false;

@@ -379,6 +379,14 @@ namespace CommonClient.Report
             RefreshGridData();
         }
 
+        /// <summary>
+        /// 列表按钮：分组与列表之间切换（ListBase）
+        /// </summary>
+        internal void BtnListviewClick(object sender, EventArgs e)
+        {
+            ListBase(grid.Name);
+        }
+
         protected internal void ListBase(string gridName, string cMode = "")
         {
             DataGrid grid = Form.GetControl<DataGrid>(gridName);

@@ -231,5 +231,24 @@ namespace Carpa.Collections
 		{
 			return hash.Clone(true);
 		}
+
+		/// <summary>
+		/// 设置 name 的值（同 hash[name] = value）
+		/// </summary>
+		public static void SetValue(this IHashObject hash, string name, object value)
+		{
+			hash[name] = value;
+		}
+
+		/// <summary>
+		/// 把各项写进 target（同名的覆盖）
+		/// </summary>
+		public static void CopyTo(this IHashObject hash, IDictionary<string, object> target)
+		{
+			foreach (KeyValuePair<string, object> pair in hash)
+			{
+				target[pair.Key] = pair.Value;
+			}
+		}
 	}
 }

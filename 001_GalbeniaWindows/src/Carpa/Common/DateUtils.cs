@@ -51,6 +51,16 @@ namespace Carpa.Common
 		/// <summary>
 		/// 没有日期时为空
 		/// </summary>
+		/// <summary>
+		/// 值（如日期编辑框的值）作为日期的文本；空值为空串
+		/// </summary>
+		public static string DateToStr(object value)
+		{
+			if (value == null || value is DBNull || value as string == string.Empty) return string.Empty;
+
+			return DateToStr(Convert.ToDateTime(value, System.Globalization.CultureInfo.InvariantCulture));
+		}
+
 		public static string DateTimeToStr(DateTime? dateTime)
 		{
 			return dateTime.HasValue ? DateTimeToStr(dateTime.Value) : string.Empty;

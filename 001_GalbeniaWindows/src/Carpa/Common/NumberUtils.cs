@@ -106,6 +106,14 @@ namespace Carpa.Common
 			return text;
 		}
 
+		/// <summary>
+		/// 数字的文本：至少 minDigits 位、至多 maxDigits 位小数
+		/// </summary>
+		public static string Format(double value, int minDigits, int maxDigits)
+		{
+			return Format(value, maxDigits, minDigits, false, false);
+		}
+
 		public static string Format(object value, int decimalDigits, int decimalScale, bool thousandSeparator, bool emptyForZero)
 		{
 			return Format(value, decimalDigits, decimalScale, thousandSeparator, emptyForZero, NumberRoundMode.Default);

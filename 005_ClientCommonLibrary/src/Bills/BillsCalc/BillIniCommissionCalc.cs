@@ -55,6 +55,27 @@ namespace ClientCommonLibrary.Bills.BillsCalc
                     break;
             }
         }
+
+        /// <summary>
+        /// 一列的重算（如选择批号后填了数量）：按列的字段分派，同 CalcBillRow；nRow 小于 0 时是 e 的行，
+        /// isCalc 为 true 时即使值没变也重算
+        /// </summary>
+        public static void FieldColumnChange(Column column, ColumnChangeEventArgs e, int nRow, bool isCalc, IHashObject oldData)
+        {
+            int row = nRow >= 0 ? nRow : e.RowIndex;
+            switch (column.DataField)
+            {
+                case "qty": GridQtyColumnChange(column, e, row, isCalc, oldData); break;
+                case "price": GridPriceColumnChange(column, e, row, isCalc, oldData); break;
+                case "total": GridTotalColumnChange(column, e, row, isCalc, oldData); break;
+                case "settleprice": GridSettlePriceColumnChange(column, e, row, isCalc, oldData); break;
+                case "settletotal": GridSettleTotalColumnChange(column, e, row, isCalc, oldData); break;
+                case "fzqty": GridFZQty1ColumnChange(column, e, row, isCalc, oldData); break;
+                case "baseqty": GridBaseQtyColumnChange(column, e, row, isCalc, oldData); break;
+                case "fzqty2": GridFZQty2ColumnChange(column, e, row, isCalc, oldData); break;
+                case "unit": GridUnitColumnChange(column, e, row, isCalc, oldData); break;
+            }
+        }
         #endregion
 
         #region 单元格编辑完成后数据重算

@@ -82,8 +82,6 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	/// </summary>
 	public class CMFreeDomDateColumn : DateColumn { }
 
-	public class CMDynamicCheckBox : CMCheckBox { }
-
 	public class CMTextEdit : TextEdit
 	{
 		/// <summary>
@@ -193,10 +191,6 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		}
 	}
 
-	public class CMCustomButton2 : CMToolButton { }
-
-	public class CMMessageButton : Button { }
-
 	public class CMNumberColumn : NumberColumn
 	{
 		/// <summary>
@@ -206,12 +200,6 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	}
 
 	public class CMToolBar : HPanel { }
-
-	public class CMDatePanel : HPanel { }
-
-	public class CMNavigationBar1 : Control { }
-
-	public class CMMessagePanel : HPanel { }
 
 	public class CMXWColumnSelect : Control { }
 
@@ -406,9 +394,32 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 		}
 
 		/// <summary>
-		/// 用户可以加自定义的列
+		/// 高度随行数变化（没有绘制，只记着）
 		/// </summary>
-		public bool AllowAddSelfColumn { get; set; }
+		public bool AutoHeight { get; set; }
+
+		/// <summary>
+		/// 选中的行是否勾选；设为 false 取消它的勾选
+		/// </summary>
+		public bool SelectedRowSelected
+		{
+			get { return SelectedRowIndex >= 0 && GetRowSelected(SelectedRowIndex); }
+			set { if (SelectedRowIndex >= 0) SetRowSelected(SelectedRowIndex, value); }
+		}
+
+		/// <summary>
+		/// 改名为 bandName 的列组（多层表头列）的标题
+		/// </summary>
+		public void SetBandColumCation(string bandName, string caption)
+		{
+			foreach (Column band in Columns)
+			{
+				foreach (Column column in band.SelfAndDescendants())
+				{
+					if (column.Children.Count > 0 && column.Name == bandName) column.Caption = caption;
+				}
+			}
+		}
 
 		/// <summary>
 		/// 单元格正在编辑（没有绘制时不会进入编辑，总是 false，除非页面设了它）
