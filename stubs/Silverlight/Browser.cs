@@ -38,6 +38,43 @@ namespace System.Windows.Browser
 		/// </summary>
 		public Uri DocumentUri { get; set; }
 
+		private readonly System.Collections.Generic.List<string> cookies = new System.Collections.Generic.List<string>();
+
+		/// <summary>
+		/// The page's cookies as the browser gives them ("a=b; c=d"). Setting "name=value; expires=..."
+		/// adds or replaces the cookie of that name (the attributes after the first ';' are not kept);
+		/// an expiry in the past removes it.
+		/// </summary>
+		public string Cookies
+		{
+			get { return string.Join("; ", cookies.ToArray()); }
+			set
+			{
+				if (string.IsNullOrEmpty(value)) return;
+
+				string[] parts = value.Split(';');
+
+				string pair = parts[0].Trim();
+
+				string name = pair.Split('=')[0];
+
+				cookies.RemoveAll(c => c.Split('=')[0] == name);
+
+				bool expired = false;
+
+				for (int i = 1; i < parts.Length; i++)
+				{
+					string attribute = parts[i].Trim();
+
+					DateTime expires;
+
+					if (attribute.StartsWith("expires=", StringComparison.OrdinalIgnoreCase) && DateTime.TryParse(attribute.Substring(8), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out expires) && expires < DateTime.UtcNow) expired = true;
+				}
+
+				if (expired == false) cookies.Add(pair);
+			}
+		}
+
 		private readonly HtmlElement body = new HtmlElement();
 
 		public HtmlElement Body

@@ -23,6 +23,14 @@ namespace Galbenia.Windows.Common
 		/// </summary>
 		public static int OverlayCount { get; private set; }
 
+		/// <summary>
+		/// 窗体中用的图片：按地址（如“/程序集;component/路径”）的图片源
+		/// </summary>
+		public static System.Windows.Media.ImageSource GetFormImageSource(Galbenia.Windows.Controls.Form form, string url)
+		{
+			return new System.Windows.Media.Imaging.BitmapImage(new Uri(url, UriKind.RelativeOrAbsolute));
+		}
+
 		public static void ShowOverlay(UIElement owner)
 		{
 			OverlayCount++;

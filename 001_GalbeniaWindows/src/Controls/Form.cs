@@ -251,6 +251,11 @@ namespace Galbenia.Windows.Controls
 		public bool AllowMove { get; set; }
 
 		/// <summary>
+		/// 不显示窗体的边框（没有绘制，只记着）
+		/// </summary>
+		public bool HideBorder { get; set; }
+
+		/// <summary>
 		/// 以模式对话框显示
 		/// </summary>
 		public bool IsModal { get; internal set; }
@@ -473,6 +478,16 @@ namespace Galbenia.Windows.Controls
 		public void ShowModal()
 		{
 			PageManager.ShowModal(this);
+		}
+
+		/// <summary>
+		/// 在 owner 之上作为模式对话框显示
+		/// </summary>
+		public void ShowModal(Form owner)
+		{
+			PageManager.ShowModal(this);
+
+			if (owner != null) ParentForm = owner;
 		}
 
 		/// <summary>

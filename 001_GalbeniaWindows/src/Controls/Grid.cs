@@ -1712,6 +1712,35 @@ namespace Galbenia.Windows.Controls
 			return e;
 		}
 
+		private readonly Dictionary<KeyValuePair<IHashObject, Column>, string> cellBackColors = new Dictionary<KeyValuePair<IHashObject, Column>, string>();
+
+		/// <summary>
+		/// 单元格的背景色（颜色名或 #RRGGBB；空为去掉），随行的数据走
+		/// </summary>
+		public void SetRowColumnBackColor(int rowIndex, Column column, string color)
+		{
+			IHashObject row = GetRowData(rowIndex);
+
+			if (row == null || column == null) return;
+
+			KeyValuePair<IHashObject, Column> key = new KeyValuePair<IHashObject, Column>(row, column);
+
+			if (string.IsNullOrEmpty(color)) cellBackColors.Remove(key);
+			else cellBackColors[key] = color;
+		}
+
+		/// <summary>
+		/// SetRowColumnBackColor 设的背景色，没有时为空串
+		/// </summary>
+		public string GetRowColumnBackColor(int rowIndex, Column column)
+		{
+			IHashObject row = GetRowData(rowIndex);
+
+			string color;
+
+			return row != null && column != null && cellBackColors.TryGetValue(new KeyValuePair<IHashObject, Column>(row, column), out color) ? color : string.Empty;
+		}
+
 		protected virtual void OnCellRendering(DataGridCellRenderingEventArgs e)
 		{
 			if (CellRendering != null) CellRendering(this, e);

@@ -31,9 +31,12 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		public static Form MainForm { get; private set; }
 
-		public static IList<Form> MDIForms
+		/// <summary>
+		/// 打开着的多文档页面（一份副本：关闭其中的页面不影响遍历）
+		/// </summary>
+		public static Form[] MDIForms
 		{
-			get { return mdiForms.AsReadOnly(); }
+			get { return mdiForms.ToArray(); }
 		}
 
 		public static int MDIPageCount
@@ -246,6 +249,23 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class MDIPanel : System.Windows.Controls.Panel
 	{
+		/// <summary>
+		/// 切换到另一页之前（可取消）
+		/// </summary>
+		public event EventHandler<System.ComponentModel.CancelEventArgs> PageSelecting;
+
+		/// <summary>
+		/// 用户选了多文档页面 form：PageSelecting 没有取消时切换到它
+		/// </summary>
+		public void SelectPage(Form form)
+		{
+			System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
+
+			if (PageSelecting != null) PageSelecting(this, e);
+
+			if (e.Cancel == false) PageManager.ActivateMDIForm(form);
+		}
+
 		public static readonly DependencyProperty FormActionNameProperty = DependencyProperty.RegisterAttached("FormActionName", typeof(string), typeof(MDIPanel), null);
 
 		public static string GetFormActionName(Form form)

@@ -109,6 +109,11 @@ namespace Galbenia.Windows.Controls
 
 		public BlockItemCollection Items { get; private set; }
 
+		/// <summary>
+		/// 宽度随其中的控件（没有绘制，只记着）
+		/// </summary>
+		public bool AutoWidth { get; set; }
+
 		public string Caption { get; set; }
 
 		/// <summary>

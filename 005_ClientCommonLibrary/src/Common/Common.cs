@@ -121,6 +121,11 @@ namespace ClientCommonLibrary.Common
     /// </summary>
     public static class SysDef
     {
+        /// <summary>
+        /// IndustryTradeClient 页面路径的前缀（同 AppUtils.ImportsPrefix，App 以它登记该程序集）
+        /// </summary>
+        public const string appFilePath = AppUtils.ImportsPrefix;
+
         public const string False = "false";
         public const string True = "true";
 

@@ -1359,7 +1359,30 @@ namespace ClientCommonLibrary.Common
 		Vague,
 		Balance,
 		Both,
-		Enable
+		Enable,
+		// 资产（固定资产科目）、项目：013 FAManage 的辅助账报表按它们选科目、项目
+		Asset,
+		Project,
+		// 存货选择的选项（ROptions 给出的）：可选、选项、全部，显示零售商品、服务项目、委托代销商品
+		roOptional,
+		roOption,
+		roAll,
+		roShowRetailGoods,
+		roShowServiceItem,
+		roShowCommissionGoods
+	}
+
+	/// <summary>
+	/// 存货选择的选项（放进选择框的 SelectOption）
+	/// </summary>
+	public static class ROptions
+	{
+		public const BaseSelectOption roOptional = BaseSelectOption.roOptional;
+		public const BaseSelectOption roOption = BaseSelectOption.roOption;
+		public const BaseSelectOption roAll = BaseSelectOption.roAll;
+		public const BaseSelectOption roShowRetailGoods = BaseSelectOption.roShowRetailGoods;
+		public const BaseSelectOption roShowServiceItem = BaseSelectOption.roShowServiceItem;
+		public const BaseSelectOption roShowCommissionGoods = BaseSelectOption.roShowCommissionGoods;
 	}
 
 	/// <summary>

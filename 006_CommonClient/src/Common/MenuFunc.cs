@@ -14,6 +14,11 @@ namespace CommonClient.Common
 {
 	public class MenuFunc : MenuCheckAction
 	{
+        /// <summary>
+        /// IndustryTradeClient 页面路径的前缀（同 AppUtils.ImportsPrefix，App 以它登记该程序集）
+        /// </summary>
+        public const string VersionFolder = AppUtils.ImportsPrefix;
+
 		public static void ClearMenu()
 		{
 		    menus.Clear();
@@ -316,14 +321,16 @@ namespace CommonClient.Common
         /// <param name="pageName">模块url</param>
         /// <param name="loadParams">菜单传参</param>
         /// <param name="isCalPtype">是否计算成本</param>
+        /// <param name="autoSearch">为 false 时查询框总要显示（MustShowCondition），方案设了立即查询也不直接查</param>
         public static void LoadDynamicCondReport(string reportName, bool firstQuery, string pageName, IHashObject hs, FunParams loadParams,
-            bool isCalPtype = false, bool isPluginLoad = false)
+            bool isCalPtype = false, bool isPluginLoad = false, bool autoSearch = true)
         {
             QueryConditionBoxAction queryForm = new QueryConditionBoxAction();
             if (hs == null)
                 hs = new HashObject();
             hs["ModuleName"] = reportName;
             hs["FirstQuery"] = firstQuery;
+            hs["MustShowCondition"] = !autoSearch;
             //转单查询，参数“PlugInLoad”为true
             hs["PlugInLoad"] = isPluginLoad;
             queryForm.Form.PageParams = hs;

@@ -11,8 +11,73 @@ namespace Carpa.Common
 		public static bool IsRunning { get; set; }
 	}
 
+	/// <summary>
+	/// 宿主页面的 Cookie（HtmlPage.Document.Cookies）
+	/// </summary>
+	public static class CookiesUtils
+	{
+		/// <summary>
+		/// 设置 Cookie，days 天后过期
+		/// </summary>
+		public static void SetCookie(string name, string value, int days)
+		{
+			HtmlPage.Document.Cookies = string.Format("{0}={1}; expires={2}", name, HttpUtility.UrlEncode(value ?? string.Empty), DateTime.UtcNow.AddDays(days).ToString("R"));
+		}
+
+		/// <summary>
+		/// Cookie 的值；没有时为 null
+		/// </summary>
+		public static string GetCookie(string name)
+		{
+			foreach (string item in (HtmlPage.Document.Cookies ?? string.Empty).Split(';'))
+			{
+				string pair = item.Trim();
+
+				int index = pair.IndexOf('=');
+
+				if (index > 0 && pair.Substring(0, index) == name) return HttpUtility.UrlDecode(pair.Substring(index + 1));
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// 有这个 Cookie（value 为空时不论值）
+		/// </summary>
+		public static bool Exists(string name, string value)
+		{
+			string current = GetCookie(name);
+
+			return current != null && (string.IsNullOrEmpty(value) || current == value);
+		}
+	}
+
+	/// <summary>
+	/// 浏览器的屏幕：可用的大小取插件在宿主页面中的大小（宿主不给出屏幕的大小）
+	/// </summary>
+	public static class Browser
+	{
+		public static double AvailableScreenHeight
+		{
+			get { return System.Windows.Application.Current.Host.Content.ActualHeight; }
+		}
+
+		public static double AvailableScreenWidth
+		{
+			get { return System.Windows.Application.Current.Host.Content.ActualWidth; }
+		}
+	}
+
 	public static class BrowserUtils
 	{
+		/// <summary>
+		/// 运行在产品自己的浏览器外壳中（同 CarpaBrowser.IsRunning）
+		/// </summary>
+		public static bool IsRunningInCarpaBrowser
+		{
+			get { return CarpaBrowser.IsRunning; }
+		}
+
 		/// <summary>
 		/// 把相对于应用程序根的地址（可带 ~/）转成以 / 开头的路径；应用程序根是宿主页面所在的目录
 		/// </summary>

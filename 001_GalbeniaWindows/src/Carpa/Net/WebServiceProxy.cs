@@ -106,6 +106,11 @@ namespace Carpa.Net
 			get { return path; }
 		}
 
+		/// <summary>
+		/// 异步调用失败而调用方没有给 onFailure 时的处理者（没有时交给 HandleError）
+		/// </summary>
+		public event WebServiceFailedEventHandler FailedCallback;
+
 		public void Invoke(string methodName, IHashObject parameters, WebServiceSucceedEventHandler onSuccess, WebServiceFailedEventHandler onFailure = null)
 		{
 			BeginInvoke(methodName, parameters, delegate(string answer)
@@ -184,7 +189,7 @@ namespace Carpa.Net
 		}
 
 		/// <summary>
-		/// 回调在 UI 线程上执行；失败时没有 onFailure 则交给 HandleError
+		/// 回调在 UI 线程上执行；失败时没有 onFailure 则交给 FailedCallback，再没有则交给 HandleError
 		/// </summary>
 		private void BeginInvoke(string methodName, IHashObject parameters, Action<string> onAnswer, WebServiceFailedEventHandler onFailure)
 		{
@@ -227,6 +232,10 @@ namespace Carpa.Net
 					if (onFailure != null)
 					{
 						onFailure(error);
+					}
+					else if (FailedCallback != null)
+					{
+						FailedCallback(error);
 					}
 					else
 					{

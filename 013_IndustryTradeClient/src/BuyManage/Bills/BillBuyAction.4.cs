@@ -291,7 +291,7 @@ namespace IndustryTradeClient.BuyManage.Bills
 
             action.OnSelected += delegate(HiddenField result)
             {
-                IList selectItems = (HashObjectList)((EditControl)result).Value;
+                IList selectItems = (HashObjectList)result.Value;
                 int curRow = ARow;
                 for (int i = 0; i < selectItems.Count; i++)
                 {
@@ -316,7 +316,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                         if (!string.IsNullOrEmpty(data.GetValue<string>(AGrid.CMVchNumbers[TBillColumnNumField.ilPtypeID].szDataBaseName)) &&
                             ClientCommonLibrary.Common.Func.ToQty((object)data.GetValue<double>(AGrid.CMVchNumbers[TBillColumnNumField.iQuantity].szDataBaseName)) != 0)
                         {
-                            Form[AGrid.Name].AppendRow();
+                            AGrid.AppendRowData(AGrid.CreateRowData());
                             hasRefreshSelectRow = false;
                         }
                     }
@@ -330,25 +330,24 @@ namespace IndustryTradeClient.BuyManage.Bills
                     tData[AGrid.CMVchNumbers[TBillColumnNumField.ilBarCode].szDataBaseName] = productData.GetValue<string>(AGrid.CMVchNumbers[TBillColumnNumField.ilBarCode].szDataBaseName);
                     tData[AGrid.CMVchNumbers[TBillColumnNumField.ilSoCode].szDataBaseName] = productData.GetValue<string>("tsocode");
                     tData[AGrid.CMVchNumbers[TBillColumnNumField.bkStrGuid].szDataBaseName] = Guid.NewGuid().ToString();
-                    // Stock information is looked up for the chosen product in the resolved
-                    // warehouse, and the line's warehouse code and name are set from it.
-                    IHashObject kData = ClientCommonLibrary.DataAccess.ClientDataCaching.GetPtypeStock(tData.GetValue<string>(AGrid.CMVchNumbers[TBillColumnNumField.ilPtypeID].szDataBaseName), ktypeid);
-                    tData[AGrid.CMVchNumbers[TBillColumnNumField.ilKTypeID].szDataBaseName] = kData.GetValue<string>("ktypeid");
-                    tData[AGrid.CMVchNumbers[TBillColumnNumField.bkKusercode].szDataBaseName] = kData.GetValue<string>("kusercode");
-                    tData[AGrid.CMVchNumbers[TBillColumnNumField.bkKfullname].szDataBaseName] = kData.GetValue<string>("kfullname");
+                    // The line takes the resolved warehouse, its code and name from the local
+                    // base-information cache (as BillBuyGridSelector.SetPtypeColumn does).
+                    tData[AGrid.CMVchNumbers[TBillColumnNumField.ilKTypeID].szDataBaseName] = ktypeid;
+                    tData[AGrid.CMVchNumbers[TBillColumnNumField.bkKusercode].szDataBaseName] = LocalBaseInfo.GetBasicLocalValueByString("stock", "kusercode", ktypeid);
+                    tData[AGrid.CMVchNumbers[TBillColumnNumField.bkKfullname].szDataBaseName] = LocalBaseInfo.GetBasicLocalValueByString("stock", "kfullname", ktypeid);
                     tData[AGrid.CMVchNumbers[TBillColumnNumField.iCostMode].szDataBaseName] = productData.GetValue<int>(AGrid.CMVchNumbers[TBillColumnNumField.iCostMode].szDataBaseName);
 
                     // Units are set up before the after-select hook, so the hook sees the line
                     // with its units filled in.
-                    ClientCommonLibrary.Bills.BillsCalc.BillCalc.UnitInit(ref tData, AGrid, productData);
+                    UnitInit(tData, productData);
                     this.SetAfterSelectPtypeInit(tData, productData);
-                    AGrid.ModifySelectedRowData(tData);
+                    AGrid.ModifyRowData(ARow, tData);
 
                     //回滚到选单之前的行
-                    AGrid.SelectRow(AOldRow);
+                    AGrid.SetSelectedRowIndex(AOldRow);
 
                     //发生了批次、保质期和有效期变化
-                    BillFunction.GridColChanged(AGrid, TBillColumnNumField.iByUnits, data, tData);
+                    CalcGridFormula(AGrid, AGrid.CMVchNumbers[TBillColumnNumField.iByUnits].szDataBaseName, ARow);
 
                     // Each further selected batch goes onto the next row: the first selection
                     // fills the current row, and later ones fill the rows below it or rows
@@ -361,11 +360,61 @@ namespace IndustryTradeClient.BuyManage.Bills
                     curRow += 1;
                 }
                 //选择完存货后，选择当前行
-                AGrid.SelectRow(AOldRow);
+                AGrid.SetSelectedRowIndex(AOldRow);
                 // The after-select handling runs for the row where selection started.
                 this.SetAfterSelectPtype(selectRow, selectRow);
-                this.form.pWizardInfoEdit.BeginEdit(false);
+                // Any pick marks the bill as edited (BillBuyBackAction.SelectGridBlockNo ends the same way).
+                DoDataChange(AGrid, EventArgs.Empty);
             };
+        }
+
+        /// <summary>
+        /// A picked stock line is counted in its product's base unit: the row takes the product's
+        /// units and rates from the local base-information cache under the keys BillCalc reads.
+        /// </summary>
+        private static void UnitInit(IHashObject row, IHashObject product)
+        {
+            string ptypeid = product.GetValue<string>("ptypeid");
+            row["unit1"] = row["baseunit"] = row["billunit"] = LocalBaseInfo.GetBasicLocalValueByString("ptype", "unit1", ptypeid);
+            row["billunitfz"] = LocalBaseInfo.GetBasicLocalValueByString("ptype", "unit2", ptypeid);
+            row["billunitfz2"] = LocalBaseInfo.GetBasicLocalValueByString("ptype", "unit3", ptypeid);
+            row["unitrate1"] = LocalBaseInfo.GetBasicLocalValueByDouble("ptype", "unitrate1", ptypeid);
+            row["unitrate2"] = LocalBaseInfo.GetBasicLocalValueByDouble("ptype", "unitrate2", ptypeid);
+            row["unit"] = 1;
+        }
+
+        /// <summary>
+        /// The row takes the picked stock line's custom items, batch, production date and entered
+        /// quantity, as BillBuyBackAction.SelectGridBlockNo takes them from each picked batch.
+        /// </summary>
+        private void SetAfterSelectPtypeInit(IHashObject row, IHashObject product)
+        {
+            foreach (string field in new string[] { "ftypeid", "stypeid", "c3typeid", "c4typeid" })
+                row[field] = product.GetValue<string>(field);
+            row["ct1fullname"] = product.GetValue<string>("ftypeid_ffullname");
+            row["ct2fullname"] = product.GetValue<string>("stypeid_sfullname");
+            row[FBills.BillMainFields[TBillColumnNumField.blockno].szDataBaseName] = product.GetValue<string>("blockno");
+            row[FBills.BillMainFields[TBillColumnNumField.prodate].szDataBaseName] = product.GetValue<string>("prodate");
+            SetProduceDate(Form.MainGrid, row);
+            // An entered quantity within 0.00001 of zero counts as none: the row keeps its own.
+            if (Math.Abs(product.GetValue<double>("inputqty")) > 0.00001)
+                row[FBills.BillMainFields[TBillColumnNumField.iQuantity].szDataBaseName] = product.GetValue<double>("inputqty");
+        }
+
+        /// <summary>
+        /// The rows fromRow..toRow are recalculated from their quantity and the counterparty's goods
+        /// codes refreshed, as the template rows are finished in DobtnLoadTemplateClick.
+        /// </summary>
+        private void SetAfterSelectPtype(int fromRow, int toRow)
+        {
+            string qtyField = FBills.BillMainFields[TBillColumnNumField.iQuantity].szDataBaseName;
+            for (int row = fromRow; row <= toRow; row++)
+            {
+                BillCalc.GridQtyColumnChange(Form.MainGrid.FindColumn(qtyField), null, row, true, Form.MainGrid.GetRowData(row).Clone());
+                CalcGridFormula(Form.MainGrid, qtyField, row, true);
+                CalcGridFormula(Form.MainGrid, qtyField, row);
+            }
+            RefreshBtypeOtherCode(billMainGrid);
         }
         #endregion
 

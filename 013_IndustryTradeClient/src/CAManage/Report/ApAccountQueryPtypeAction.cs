@@ -80,8 +80,7 @@ namespace IndustryTradeClient.CAManage.Report {
 		/// <summary>
 		/// 打印：由窗体的打印动作（printAction）打印表格
 		/// </summary>
-		internal void DoFormPrint(object sender, EventArgs e)
-		{
+		internal void DoFormPrint(object sender, EventArgs e) {
 			Form.printAction.Execute();
 		}
 

@@ -64,11 +64,11 @@ namespace IndustryTradeServer.FAManage.Report.Proxy
         /// 获取分栏账明细数据
         /// </summary>
         /// <param name="param"></param>
-        public void P_IXVERIX_GetSonColAtype(IHashObject param, WebServiceSucceedEventHandler<IHashObject> onSuccess)
+        public void P_XIWA_GetSonColAtype(IHashObject param, WebServiceSucceedEventHandler<IHashObject> onSuccess)
         {
             // Same payload shape as GetSonColAtype, but it calls a separate server method with its
             // own name; the two are not interchangeable.
-            base.Invoke<IHashObject>("P_IXVERIX_GetSonColAtype", new HashObject(new string[] { "param" }, new object[] { param }), onSuccess);
+            base.Invoke<IHashObject>("P_XIWA_GetSonColAtype", new HashObject(new string[] { "param" }, new object[] { param }), onSuccess);
         }
 
         /// <summary>
@@ -76,9 +76,9 @@ namespace IndustryTradeServer.FAManage.Report.Proxy
         /// </summary>
         /// <param name="param"></param>
         /// <returns></returns>
-        public IHashObject P_IXVERIX_GetSonColAtype(IHashObject param)
+        public IHashObject P_XIWA_GetSonColAtype(IHashObject param)
         {
-            return base.Invoke<IHashObject>("P_IXVERIX_GetSonColAtype", new HashObject(new string[] { "param" }, new object[] { param }));
+            return base.Invoke<IHashObject>("P_XIWA_GetSonColAtype", new HashObject(new string[] { "param" }, new object[] { param }));
         }
 
         #endregion

@@ -15,14 +15,6 @@ namespace Grasp.IndustryTrade.Controls.MultiFileUploadBox
 		{ }
 	}
 
-	public static class Constants
-	{
-		/// <summary>
-		/// 文件的总体状态：没有文件、都传完、有待传的、有正在传的
-		/// </summary>
-		public enum AllFileStates { NO_ONES, ALL_THE_END, SOME_PEDDINGS, SOME_UPLOADINGS }
-	}
-
 	/// <summary>
 	/// 附件上传框：用户加入文件（AddFile），上传，按“确定”（DoOk）或“关闭”（DoClose）
 	/// </summary>
@@ -62,30 +54,50 @@ namespace Grasp.IndustryTrade.Controls.MultiFileUploadBox
 
 namespace Grasp.IndustryTrade.Controls.MultiFileUploadBox.Classes
 {
-	public enum FileStates { Pending, Uploading, Finished }
+	public static class Constants
+	{
+		/// <summary>
+		/// 文件的总体状态：没有文件、都传完、有待传的、有正在传的
+		/// </summary>
+		public enum AllFileStates { NO_ONES, ALL_THE_END, SOME_PEDDINGS, SOME_UPLOADINGS }
+
+		/// <summary>
+		/// 一个文件的状态：待传、正在传、已传（服务器上已有的附件也是已传）
+		/// </summary>
+		public enum FileStates { Pending, Uploading, Uploaded }
+	}
 
 	/// <summary>
-	/// 一个附件：上传后 FilePath 是它在服务器上的名称
+	/// 一个附件：上传后 FilePath 是它在服务器上的名称；服务器上已有的附件由页面按其记录创建（Id 是记录号，新加的为 0）
 	/// </summary>
 	public class UserFile
 	{
+		public UserFile()
+		{ }
+
 		public UserFile(FileInfo file)
 		{
-			Id = Guid.NewGuid().ToString("N");
 			FileName = file.Name;
 			FileSize = file.Length;
 			LocalFile = file;
 		}
 
-		public string Id { get; set; }
+		public int Id { get; set; }
 
 		public string FileName { get; set; }
 
 		public string FilePath { get; set; }
 
-		public long FileSize { get; set; }
+		public double FileSize { get; set; }
 
-		public FileStates State { get; internal set; }
+		/// <summary>
+		/// 已传的百分比与字节数
+		/// </summary>
+		public double Percentage { get; set; }
+
+		public double BytesUploaded { get; set; }
+
+		public Constants.FileStates State { get; set; }
 
 		internal FileInfo LocalFile { get; private set; }
 	}
@@ -112,9 +124,9 @@ namespace Grasp.IndustryTrade.Controls.MultiFileUploadBox.Classes
 
 				foreach (UserFile file in this)
 				{
-					if (file.State == FileStates.Uploading) return Constants.AllFileStates.SOME_UPLOADINGS;
+					if (file.State == Constants.FileStates.Uploading) return Constants.AllFileStates.SOME_UPLOADINGS;
 
-					if (file.State == FileStates.Pending) pending = true;
+					if (file.State == Constants.FileStates.Pending) pending = true;
 				}
 
 				return pending ? Constants.AllFileStates.SOME_PEDDINGS : Constants.AllFileStates.ALL_THE_END;
@@ -139,15 +151,19 @@ namespace Grasp.IndustryTrade.Controls.MultiFileUploadBox.Classes
 
 			foreach (UserFile file in this)
 			{
-				if (file.State != FileStates.Pending) continue;
+				if (file.State != Constants.FileStates.Pending || file.LocalFile == null) continue;
 
 				UserFile current = file;
 
-				current.State = FileStates.Uploading;
+				current.State = Constants.FileStates.Uploading;
 
 				new MultiFileUploader().Upload(new[] { current.LocalFile }, delegate
 				{
-					current.State = FileStates.Finished;
+					current.State = Constants.FileStates.Uploaded;
+
+					current.Percentage = 100;
+
+					current.BytesUploaded = current.FileSize;
 
 					current.FilePath = current.FileName;
 
@@ -165,7 +181,7 @@ namespace Grasp.IndustryTrade.Controls.MultiFileUploadBox.Classes
 		{
 			for (int i = Count - 1; i >= 0; i--)
 			{
-				if (this[i].State == FileStates.Pending) RemoveAt(i);
+				if (this[i].State == Constants.FileStates.Pending) RemoveAt(i);
 			}
 		}
 	}

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Windows.Browser;
+using ClientCommonLibrary.Common;
+using CommonClient.Common;
+using Galbenia.Windows.Controls;
+using IndustryTradeClient.SystemInfo;
+using Tests.Client;
+using Xunit;
+
+namespace Tests.MainFaceClient
+{
+	/// <summary>
+	/// The client's application class (EvdaLix.App): the menus it registers, and a menu opening its
+	/// page through MenuFunc with the view that the web application ships.
+	/// </summary>
+	[Collection("Client UI thread")]
+	public class AppTests
+	{
+		// MenuFunc's table of registered menus, read as a derived class may.
+		private class RegisteredMenus : MenuFunc
+		{
+			public static Dictionary<string, Type> Types
+			{
+				get { return menuTypes; }
+			}
+		}
+
+		private static string SiteRoot([CallerFilePath] string thisFile = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
+		}
+
+		// App registers the menus of every module's register (one menu of each here) before any page opens.
+		[Fact]
+		public void AppRegistersTheMenusOfEveryModule()
+		{
+			RuntimeHelpers.RunClassConstructor(typeof(EvdaLix.App).TypeHandle);
+
+			Dictionary<string, Type> expected = new Dictionary<string, Type>
+			{
+				{ "基本信息导入", typeof(EvdaLix.MenuRegister.BasicInfo.ImportBaseInfoMenu) },
+				{ "请购单", typeof(EvdaLix.MenuRegister.BuyManage.BillBuyRequisitionMenu) },
+				{ "期初未结算单", typeof(EvdaLix.MenuRegister.CAManage.BillIniSettleMenu) },
+				{ "期初账务数据", typeof(EvdaLix.MenuRegister.FAManage.IniBeginDataMenu) },
+				{ "设置启用期间", typeof(EvdaLix.MenuRegister.GeneralManage.CashPeriodSetMenu) },
+				{ "固定资产类别", typeof(EvdaLix.MenuRegister.PAManage.FixedAssetBaseOptionMenu) },
+				{ "草稿查询", typeof(EvdaLix.MenuRegister.ReportManage.DraftQueryMenu) },
+				{ "销售报价单", typeof(EvdaLix.MenuRegister.SaleManage.BillSaleOfferMenu) },
+				{ "库存期初", typeof(EvdaLix.MenuRegister.StockManage.BillIniGoodsStockMenu) },
+				{ "退出", typeof(EvdaLix.MenuRegister.SysMaintainManage.QuiteAppMenu) },
+				{ "工票工资汇总表", typeof(EvdaLix.MenuRegister.WAManage.GZWorkTicketGatherListMenu) },
+				{ "申请类型", typeof(EvdaLix.MenuRegister.WorkTable.RequisitionTypeMenu) },
+				{ "在线帮助", typeof(EvdaLix.MenuRegister.HelpMenu) },
+				{ "锁定软件", typeof(EvdaLix.MenuRegister.LockSoftWareMenu) }
+			};
+
+			foreach (KeyValuePair<string, Type> menu in expected)
+			{
+				Assert.True(RegisteredMenus.Types.ContainsKey(menu.Key), menu.Key + " is not registered");
+				Assert.Equal(menu.Value, RegisteredMenus.Types[menu.Key]);
+			}
+		}
+
+		// The lock menu shows the lock page once; while the software is locked, it opens nothing more.
+		[Fact]
+		public void LockMenuOpensTheLockPageOnlyOnce()
+		{
+			string site = SiteRoot();
+			string requests = string.Empty;
+
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + "\n";
+				string file = Path.Combine(site, path.TrimStart('/'));
+				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				return Encoding.UTF8.GetBytes("{\"result\":null}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new EvdaLix.App();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				int modal = PageManager.ModalForms.Count;
+
+				try
+				{
+					new MenuFunc().LoadModule(FunType.All, new FunParams(), "锁定软件");
+
+					Assert.Equal(modal + 1, PageManager.ModalForms.Count);
+					Assert.IsType<LockSoftWareForm>(PageManager.ModalForms[modal]);
+					Assert.Contains("IndustryTradeClient/SystemInfo/LockSoftWare.gaml", requests);
+					Assert.True(SysDef.SoftWareHasLock);
+
+					new MenuFunc().LoadModule(FunType.All, new FunParams(), "锁定软件");
+
+					Assert.Equal(modal + 1, PageManager.ModalForms.Count);
+				}
+				finally
+				{
+					while (PageManager.ModalForms.Count > modal) PageManager.ModalForms[PageManager.ModalForms.Count - 1].Close(true);
+					SysDef.SoftWareHasLock = false;
+				}
+			}
+		}
+	}
+}
