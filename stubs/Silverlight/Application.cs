@@ -98,13 +98,25 @@ namespace System.Windows
 	{
 		public string Source { get; set; }
 
+		/// <summary>
+		/// As in Silverlight, an assembly already loaded under the same name is handed back instead of a second copy.
+		/// </summary>
 		public Assembly Load(Stream assemblyStream)
 		{
 			MemoryStream memory = new MemoryStream();
 
 			assemblyStream.CopyTo(memory);
 
-			return Assembly.Load(memory.ToArray());
+			byte[] bytes = memory.ToArray();
+
+			string name = Assembly.ReflectionOnlyLoad(bytes).FullName;
+
+			foreach (Assembly loaded in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				if (loaded.ReflectionOnly == false && loaded.FullName == name) return loaded;
+			}
+
+			return Assembly.Load(bytes);
 		}
 	}
 

@@ -245,9 +245,9 @@ namespace Galbenia.Windows.Controls
 	}
 
 	/// <summary>
-	/// 多文档面板，其中每个窗体记着打开它的动作名
+	/// 多文档面板（视图中的控件），其中每个窗体记着打开它的动作名
 	/// </summary>
-	public class MDIPanel : System.Windows.Controls.Panel
+	public class MDIPanel : Control
 	{
 		/// <summary>
 		/// 切换到另一页之前（可取消）

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
-using System.Windows.Graphics;
 using System.Windows.Input;
-using System.Windows.Messaging;
 
 using Carpa;
 using Carpa.Collections;
@@ -21,6 +19,7 @@ using Galbenia.Windows.Framework;
 using Galbenia.Windows.Gaml;
 using CommonClient;
 using CommonClient.Dog;
+using CommonClient.SystemAccount;
 using IndustryTradeClient.SystemInfo;
 using ClientCommonLibrary.Common;
 using MainFaceServer.SystemInfo.Proxy;

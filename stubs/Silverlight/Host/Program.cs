@@ -1,12 +1,11 @@
 // Stand-in for the Silverlight plug-in in the browser: the start example. It does the host's part
-// and no more: it loads the web application's page (its answer is the server's context), creates
-// BootLoaderApplication, hands it the page's address and that context and starts it, then runs the
-// UI thread's queue until the client has loaded its configuration (with --main: until it is idle),
-// and prints the plug-ins that the client loaded.
+// and no more: it loads the web application's page (its answer is the server's context), creates the
+// application class that the client ships (EvdaLix.App, a BootLoaderApplication), hands it the page's
+// address and that context and starts it, then runs the UI thread's queue until the client has loaded
+// its configuration (with --main: until it is idle), and prints the plug-ins that the client loaded.
 //   SilverlightHost.exe URL [--main]
-// URL is the web application's start page, e.g. http://127.0.0.1:8080/Default.gspx. BootLoaderApplication
-// leaves InitPlugin to the application class (App in 011_EvdaLixMenuRegister calls it from its
-// DoStartup); until that part is built, the example calls InitPlugin the same way after Startup.
+// URL is the web application's start page, e.g. http://127.0.0.1:8080/Default.gspx. App's DoStartup
+// calls InitPlugin, which loads the configuration and runs the sign-in action.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -52,7 +51,7 @@ namespace SilverlightHost
 
 			int exitCode = 0;
 
-			BootLoaderApplication app = new BootLoaderApplication();
+			BootLoaderApplication app = new EvdaLix.App();
 
 			HtmlPage.Document.DocumentUri = new Uri(values[0]);
 
@@ -62,14 +61,14 @@ namespace SilverlightHost
 			{
 				Console.Error.WriteLine("error: {0}: {1}", e.ExceptionObject.GetType().FullName, e.ExceptionObject.Message);
 
-				exitCode = 1;
+				// Without --main the start is done once the configuration is loaded: an error of the sign-in
+				// action, which App runs after it, does not fail it.
+				if (showMain || BootLoaderApplication.PluginManager == null) exitCode = 1;
 
 				e.Handled = true;
 
 				app.Shutdown();
 			};
-
-			app.Startup += delegate { app.InitPlugin(showMain); };
 
 			app.Start();
 
