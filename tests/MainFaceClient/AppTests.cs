@@ -65,6 +65,71 @@ namespace Tests.MainFaceClient
 			}
 		}
 
+		// One menu of each module opens its page the way the program does: the page's view comes from
+		// the web application and the page asks its own service. The answers here are empty, so a page
+		// may fail after that first call; a condition box in front of the page is confirmed as it is.
+		[Theory]
+		[InlineData("仓    库", "IndustryTradeClient/BasicInfo/Report/KtypeList.gaml", "IndustryTradeServer.BasicInfo.Report.KtypeListService.ajax")]
+		[InlineData("采购单", "IndustryTradeClient/BuyManage/Bills/BillBuy.gaml", "IndustryTradeServer.BuyManage.Bills.BillBuyService.ajax")]
+		[InlineData("销售订单", "IndustryTradeClient/SaleManage/Bills/BillSaleOrder.gaml", "IndustryTradeServer.SaleManage.Bills.BillSaleOrderService.ajax")]
+		[InlineData("调拨单", "IndustryTradeClient/StockManage/Bills/BillAllot.gaml", "IndustryTradeServer.StockManage.Bills.BillAllotService.ajax")]
+		[InlineData("银行存取款", "IndustryTradeClient/CAManage/Bills/BillMoneyChange.gaml", "IndustryTradeServer.CAManage.Bills.BillMoneyChangeService.ajax")]
+		[InlineData("总分类账", "IndustryTradeClient/FAManage/Report/ClassCountQuery.gaml", "IndustryTradeServer.FAManage.Report.ClassCountQueryService.ajax")]
+		[InlineData("固定资产增加", "IndustryTradeClient/PAManage/BusinessManage/FixAssetAdd.gaml", "IndustryTradeServer.PAManage.BusinessManage.FixAssetAddService.ajax")]
+		[InlineData("工资发放明细表", "IndustryTradeClient/WAManage/BusinessManage/Data/GZInputPayDetail.gaml", "IndustryTradeServer.WAManage.BusinessManage.Data.GZInputPayDetailService.ajax")]
+		[InlineData("我接收的任务", "IndustryTradeClient/WorkTable/Report/GetTaskBill.gaml", "IndustryTradeServer.WorkTable.Report.GetTaskBillService.ajax")]
+		[InlineData("进销存期末结账", "IndustryTradeClient/SysMaintainManage/BusinessManage/MonthFinalSettleAccounts.gaml", "IndustryTradeServer.SysMaintainManage.BusinessManage.MonthFinalSettleAccountsService.ajax")]
+		public void MenuOpensItsPageFromTheSiteView(string menu, string view, string service)
+		{
+			string site = SiteRoot();
+			List<string> requests = new List<string>();
+
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				lock (requests) requests.Add(path);
+				string file = Path.Combine(site, path.TrimStart('/'));
+				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				// Opening balances are closed and there are no periods yet.
+				string text = path.EndsWith("IniOver") ? "{\"result\":true}" : path.EndsWith("/GetPeriodList") ? "{\"result\":[]}" : "{\"result\":null}";
+				return Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new EvdaLix.App();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				int modal = PageManager.ModalForms.Count;
+				int pages = PageManager.MDIForms.Length;
+
+				try
+				{
+					try
+					{
+						new MenuFunc().LoadModule(FunType.All, new FunParams(), menu);
+						bool viewAsked;
+						lock (requests) viewAsked = requests.Contains("/" + view);
+						if (!viewAsked && PageManager.ModalForms.Count > modal) PageManager.ModalForms[PageManager.ModalForms.Count - 1].DoOk();
+					}
+					catch (Exception)
+					{
+						// Past the page's first call the empty answers may stop it.
+					}
+
+					lock (requests)
+					{
+						int viewAt = requests.IndexOf("/" + view);
+						Assert.True(viewAt >= 0, view + " was not asked for");
+						Assert.Contains("/IndustryTradeServer/" + service, requests.GetRange(viewAt, requests.Count - viewAt));
+					}
+				}
+				finally
+				{
+					while (PageManager.ModalForms.Count > modal) PageManager.ModalForms[PageManager.ModalForms.Count - 1].Close(true);
+					while (PageManager.MDIForms.Length > pages) PageManager.MDIForms[PageManager.MDIForms.Length - 1].Close(true);
+				}
+			}
+		}
+
 		// The lock menu shows the lock page once; while the software is locked, it opens nothing more.
 		[Fact]
 		public void LockMenuOpensTheLockPageOnlyOnce()
