@@ -79,6 +79,7 @@ namespace Tests.MainFaceClient
 		[InlineData("工资发放明细表", "IndustryTradeClient/WAManage/BusinessManage/Data/GZInputPayDetail.gaml", "IndustryTradeServer.WAManage.BusinessManage.Data.GZInputPayDetailService.ajax")]
 		[InlineData("我接收的任务", "IndustryTradeClient/WorkTable/Report/GetTaskBill.gaml", "IndustryTradeServer.WorkTable.Report.GetTaskBillService.ajax")]
 		[InlineData("进销存期末结账", "IndustryTradeClient/SysMaintainManage/BusinessManage/MonthFinalSettleAccounts.gaml", "IndustryTradeServer.SysMaintainManage.BusinessManage.MonthFinalSettleAccountsService.ajax")]
+		[InlineData("银行对账", "IndustryTradeClient/GeneralManage/BusinessManage/BankCheck.gaml", "IndustryTradeServer.GeneralManage.BusinessManage.BankCheckService.ajax")]
 		public void MenuOpensItsPageFromTheSiteView(string menu, string view, string service)
 		{
 			string site = SiteRoot();
