@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 
@@ -64,6 +65,16 @@ namespace Tests.Client
 		}
 
 		public string Url { get; private set; }
+
+		/// <summary>
+		/// The view at path as the web application ships it (012_GalreLix/...), or null where none is.
+		/// </summary>
+		public static byte[] SiteView(string path, [CallerFilePath] string thisFile = "")
+		{
+			string file = Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix", path.TrimStart('/'));
+
+			return File.Exists(file) ? File.ReadAllBytes(file) : null;
+		}
 
 		public void Dispose()
 		{

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Browser;
@@ -23,24 +21,17 @@ namespace Tests.CommonClient
 	[Collection("Client UI thread")]
 	public class BaseTypeInfoTests
 	{
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		// A new warehouse takes the next code under its parent; saving fills the short name and
 		// the pinyin code from the trimmed full name, then grants the rights on the new id.
 		[Fact]
 		public void NewWarehouseIsSavedWithItsShortNameAndPinyin()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + " " + body + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				string text = path.EndsWith("/GetNextUserCode") ? "{\"result\":\"003\"}"
 					: path.EndsWith("/Ktype") ? "{\"result\":{\"result\":0,\"@NewTypeID\":\"00003\"}}"
 					: path.EndsWith("KtypeInfoService.ajax") ? "{\"result\":{}}"

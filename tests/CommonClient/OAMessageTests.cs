@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Browser;
@@ -20,25 +18,17 @@ namespace Tests.CommonClient
 	[Collection("Client UI thread")]
 	public class OAMessageTests
 	{
-		// The web application's folder, whose files (the views) the local server hands out.
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		// The receiver passed in is looked up by name; an empty text stops the send; the send posts
 		// the receivers with the text and the bill that the message names.
 		[Fact]
 		public void SendMessagePostsTheReceiversWithTheText()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + " " + body + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				string text = path.EndsWith("SendMessageService.ajax") ? "{\"result\":{\"AllGroup\":[{\"id\":0,\"groupname\":\"全部操作员\",\"etypeid\":\"00000\"}],\"CurrentUserName\":\"管理员\",\"ShowClose\":true}}"
 					: path.EndsWith("/GetReceiverList") ? "{\"result\":[{\"typeid\":\"0001\",\"usercode\":\"01\",\"fullname\":\"张三\"}]}"
 					: path.EndsWith("/GetMemberList") ? "{\"result\":[{\"typeid\":\"0002\",\"usercode\":\"\",\"fullname\":\"李四\"}]}"

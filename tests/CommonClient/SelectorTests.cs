@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Browser;
 using ClientCommonLibrary.Common;
@@ -22,25 +20,17 @@ namespace Tests.CommonClient
 	[Collection("Client UI thread")]
 	public class SelectorTests
 	{
-		// The web application's folder, whose files (the views) the local server hands out.
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		// Filtering asks for the typed text at every level, without adding or going up; an empty
 		// filter goes back to the top level and brings the add button back.
 		[Fact]
 		public void StockSelectorFiltersByTheTypedText()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + " " + body + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				string text = path.EndsWith("KSelectorService.ajax/GetClientConfig") ? "{\"result\":\"1\"}"
 					: path.EndsWith("KSelectorService.ajax") ? "{\"result\":{\"queryParams\":{\"parID\":\"00001\",\"filterStr\":\"\",\"isFilter\":false},\"ShowTree\":false,\"CheckSelectedValidProc\":\"\"}}"
 					: null;

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Browser;
@@ -19,24 +17,17 @@ namespace Tests.CommonClient
 	[Collection("Client UI thread")]
 	public class SystemAccountTests
 	{
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		// A missing system account is created before the update runs; the window stays open
 		// while they run and closes when the update is done.
 		[Fact]
 		public void MissingSystemAccountIsCreatedThenUpdated()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				string text = path.EndsWith("/HasSystemAccount") ? "{\"result\":false}" : "{\"result\":null}";
 				return Encoding.UTF8.GetBytes(text);
 			};

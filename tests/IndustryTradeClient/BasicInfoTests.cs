@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Browser;
@@ -23,23 +21,16 @@ namespace Tests.IndustryTradeClient
 	[Collection("Client UI thread")]
 	public class BasicInfoTests
 	{
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		// The warehouse's position column is shown only in versions after 2680.
 		[Fact]
 		public void WarehouseListShowsThePositionColumnOnlyAfterVersion2680()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + " " + body + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				string text = path.EndsWith("/IsDBToPager") ? "{\"result\":false}"
 					: path.EndsWith("KtypeListService.ajax") ? "{\"result\":{\"baseInfoCaption\":\"仓  库\",\"treeList\":{\"ChildNodes\":[{\"Text\":\"仓库\",\"Data\":{\"typeid\":\"00000\",\"BaseMode\":\"K\",\"BasicTable\":\"stock\"}}]}}}"
 					: "{\"result\":null}";

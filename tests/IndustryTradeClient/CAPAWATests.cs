@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Browser;
@@ -25,11 +23,6 @@ namespace Tests.IndustryTradeClient
 	[Collection("Client UI thread")]
 	public class CAPAWATests
 	{
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		// Double-declining balance: the net value over 6 x years (less the months used this year),
 		// and straight-line over what is left in the last 24 months.
 		[Fact]
@@ -55,14 +48,12 @@ namespace Tests.IndustryTradeClient
 		[Fact]
 		public void AgeingDetailRunsFromThePeriodStartOrTheCutOff()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 			string periodStart = "2026-03-01";
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + " " + body + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				string text = path.EndsWith("AccountYearAnalysisService.ajax") ? "{\"result\":{\"queryParams\":{\"EndDate\":\"2026-03-15\"},\"dataSource\":[{\"usercode\":\"001\",\"btypeid\":\"00001\",\"fullname\":\"甲公司\"}]}}"
 					: path.EndsWith("/CurrJxcPeriodToStartDate") ? "{\"result\":\"" + periodStart + "\"}"
 					: path.EndsWith("ComeAndGoDetailService.ajax") ? "{\"result\":{\"queryParams\":{},\"IsGM\":false,\"dataSource\":[]}}"
@@ -102,13 +93,11 @@ namespace Tests.IndustryTradeClient
 		[Fact]
 		public void WageSheetRecomputesTaxNetPayAndHeldBackChange()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + " " + body + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				string text = path.EndsWith("GZInputPayDetailService.ajax") ? "{\"result\":{\"nDetainType\":3,\"nOpenPeriod\":1}}"
 					: path.EndsWith("/GetCWPeriod") ? "{\"result\":3}"
 					: path.EndsWith("/GetItemsPubufts") ? "{\"result\":[]}"

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -23,23 +21,16 @@ namespace Tests.IndustryTradeClient
 	[Collection("Client UI thread")]
 	public class FAManageTests
 	{
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		// The first item of a period list stands for the current period: a begin period after the
 		// end period is refused, and the ledger is asked for the dates of the periods resolved.
 		[Fact]
 		public void GeneralLedgerQueryResolvesTheCurrentPeriodAndRefusesAReversedRange()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + " " + body + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				Match period = Regex.Match(body, "\"period\":(\\d+)");
 				string text = path.EndsWith("ClassCountQueryService.ajax") ? "{\"result\":{\"CheckWaiBiName\":[]}}"
 					: path.EndsWith("/GetAllAccountBook") ? "{\"result\":[]}"

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Browser;
 using Carpa.Collections;
@@ -26,26 +24,19 @@ namespace Tests.IndustryTradeClient
 	[Collection("Client UI thread")]
 	public class OfficeTests
 	{
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		/// <summary>
 		/// Runs test with the page's views served from the site and its service calls answered by
 		/// answer (method name, as the end of the .ajax path, to the JSON result); returns the requests.
 		/// </summary>
 		private static string WithServer(Func<string, string> answer, Action test)
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 			Func<string, string, byte[]> reply = delegate(string path, string body)
 			{
 				requests += path + "\n";
 				if (path.EndsWith(".gaml"))
 				{
-					string file = Path.Combine(site, path.TrimStart('/'));
-					return File.Exists(file) ? File.ReadAllBytes(file) : null;
+					return LocalServer.SiteView(path);
 				}
 				string method = path.EndsWith(".ajax") ? string.Empty : path.Substring(path.LastIndexOf('/') + 1);
 				return Encoding.UTF8.GetBytes("{\"result\":" + answer(method) + "}");

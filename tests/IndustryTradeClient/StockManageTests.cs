@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Windows.Browser;
 using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Controls;
@@ -44,19 +42,13 @@ namespace Tests.IndustryTradeClient
 	[Collection("Client UI thread")]
 	public class StockManageTests
 	{
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		// An allot moves goods between two warehouses: the same one out and in is refused.
 		[Fact]
 		public void AllotBillRefusesTheSameWarehouseOutAndIn()
 		{
-			string view = Path.Combine(SiteRoot(), "IndustryTradeClient", "StockManage", "Bills", "BillAllot.gaml");
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
-				return path.EndsWith("/BillAllot.gaml") ? File.ReadAllBytes(view) : null;
+				return path.EndsWith("/BillAllot.gaml") ? LocalServer.SiteView("IndustryTradeClient/StockManage/Bills/BillAllot.gaml") : null;
 			};
 
 			AllotTestForm form;

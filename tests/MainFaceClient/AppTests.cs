@@ -1,7 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Runtime.CompilerServices;
+using System.Collections.Generic;
 using System.Text;
 using System.Windows.Browser;
 using ClientCommonLibrary.Common;
@@ -27,11 +26,6 @@ namespace Tests.MainFaceClient
 			{
 				get { return menuTypes; }
 			}
-		}
-
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
 		}
 
 		// App registers the menus of every module's register (one menu of each here) before any page opens.
@@ -82,14 +76,12 @@ namespace Tests.MainFaceClient
 		[InlineData("银行对账", "IndustryTradeClient/GeneralManage/BusinessManage/BankCheck.gaml", "IndustryTradeServer.GeneralManage.BusinessManage.BankCheckService.ajax")]
 		public void MenuOpensItsPageFromTheSiteView(string menu, string view, string service)
 		{
-			string site = SiteRoot();
 			List<string> requests = new List<string>();
 
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				lock (requests) requests.Add(path);
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				// Opening balances are closed and there are no periods yet.
 				string text = path.EndsWith("IniOver") ? "{\"result\":true}" : path.EndsWith("/GetPeriodList") ? "{\"result\":[]}" : "{\"result\":null}";
 				return Encoding.UTF8.GetBytes(text);
@@ -135,14 +127,12 @@ namespace Tests.MainFaceClient
 		[Fact]
 		public void LockMenuOpensTheLockPageOnlyOnce()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				return Encoding.UTF8.GetBytes("{\"result\":null}");
 			};
 

@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Browser;
 using Galbenia.Windows.Controls;
@@ -20,23 +18,16 @@ namespace Tests.MainFaceClient
 	[Collection("Client UI thread")]
 	public class LogOnTests
 	{
-		private static string SiteRoot([CallerFilePath] string thisFile = "")
-		{
-			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
-		}
-
 		[Fact]
 		public void SignInReachesLogOnServiceOnlyWithAnAccountChosen()
 		{
-			string site = SiteRoot();
 			string requests = string.Empty;
 			string pushService = null;
 
 			Func<string, string, byte[]> answer = delegate(string path, string body)
 			{
 				requests += path + " " + body + "\n";
-				string file = Path.Combine(site, path.TrimStart('/'));
-				if (path.EndsWith(".gaml")) return File.Exists(file) ? File.ReadAllBytes(file) : null;
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
 				// The account's database is looked up in the database: that call ends the sign-in here.
 				if (path.EndsWith("/GetDBNameFromAccountName")) return null;
 				string text = path.EndsWith("LogOnService.ajax") ? "{\"result\":{\"serverid\":\"\",\"OnlineVerify\":false,\"servicePath\":\"" + pushService + "\"}}"
