@@ -49,9 +49,6 @@ namespace Carpa.Common
 		}
 
 		/// <summary>
-		/// 没有日期时为空
-		/// </summary>
-		/// <summary>
 		/// 值（如日期编辑框的值）作为日期的文本；空值为空串
 		/// </summary>
 		public static string DateToStr(object value)
@@ -61,6 +58,9 @@ namespace Carpa.Common
 			return DateToStr(Convert.ToDateTime(value, System.Globalization.CultureInfo.InvariantCulture));
 		}
 
+		/// <summary>
+		/// 没有日期时为空
+		/// </summary>
 		public static string DateTimeToStr(DateTime? dateTime)
 		{
 			return dateTime.HasValue ? DateTimeToStr(dateTime.Value) : string.Empty;
