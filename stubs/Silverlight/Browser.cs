@@ -29,6 +29,25 @@ namespace System.Windows.Browser
 		}
 
 		private static readonly HtmlElement plugin = new HtmlElement();
+
+		private static readonly Dictionary<string, object> scriptableObjects = new Dictionary<string, object>();
+
+		/// <summary>
+		/// The page's script may call the object's [ScriptableMember]s under scriptKey (kept by key; the
+		/// host's script reaches it through ScriptableObjects).
+		/// </summary>
+		public static void RegisterScriptableObject(string scriptKey, object instance)
+		{
+			scriptableObjects[scriptKey] = instance;
+		}
+
+		/// <summary>
+		/// The host's part: the objects registered for the page's script, by key.
+		/// </summary>
+		public static IDictionary<string, object> ScriptableObjects
+		{
+			get { return scriptableObjects; }
+		}
 	}
 
 	public sealed class HtmlDocument
@@ -75,7 +94,15 @@ namespace System.Windows.Browser
 			}
 		}
 
-		private readonly HtmlElement body = new HtmlElement();
+		private readonly HtmlElement body = new HtmlElement { TagName = "body" };
+
+		/// <summary>
+		/// A new element of the page, not yet in it.
+		/// </summary>
+		public HtmlElement CreateElement(string tagName)
+		{
+			return new HtmlElement { TagName = tagName };
+		}
 
 		public HtmlElement Body
 		{
@@ -128,6 +155,8 @@ namespace System.Windows.Browser
 		private readonly Dictionary<string, EventHandler<HtmlEventArgs>> handlers = new Dictionary<string, EventHandler<HtmlEventArgs>>(StringComparer.OrdinalIgnoreCase);
 
 		private readonly List<HtmlElement> children = new List<HtmlElement>();
+
+		public string TagName { get; internal set; }
 
 		public bool HasFocus { get; private set; }
 
@@ -210,6 +239,19 @@ namespace System.Windows.Browser
 		/// What the user answers to Confirm; the host sets it (no user: false).
 		/// </summary>
 		public bool ConfirmAnswer { get; set; }
+
+		/// <summary>
+		/// The page's script functions; the host sets it. Invoke(name, args) hands the call to it and
+		/// returns its answer (unset: the call is only recorded and answers null).
+		/// </summary>
+		public Func<string, object[], object> Script { get; set; }
+
+		public override object Invoke(string name, params object[] args)
+		{
+			object answer = base.Invoke(name, args);
+
+			return Script == null ? answer : Script(name, args);
+		}
 
 		/// <summary>
 		/// The questions asked through Confirm.

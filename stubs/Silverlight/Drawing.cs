@@ -28,6 +28,20 @@ namespace System.Windows.Media.Imaging
 		}
 
 		public Uri UriSource { get; set; }
+
+		/// <summary>
+		/// The image's encoded bytes (kept, not decoded: nothing is drawn).
+		/// </summary>
+		public void SetSource(IO.Stream streamSource)
+		{
+			IO.MemoryStream copy = new IO.MemoryStream();
+
+			streamSource.CopyTo(copy);
+
+			source = copy.ToArray();
+		}
+
+		private byte[] source;
 	}
 }
 

@@ -41,5 +41,41 @@ namespace Tests.IndustryTradeClient
 			Assert.True(bill.ColumnCanModify(qty, 1, withProduct));
 			Assert.True(bill.ColumnCanModify(warehouse, 1, withProduct));
 		}
+
+		// With the query cache on (system option 159) the order execution report pages at the framework's page size.
+		[Fact]
+		public void OrderExecutionReportPagesAtTheFrameworkSizeWithTheQueryCache()
+		{
+			System.Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return Tests.Client.LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("BuyExecuteCourseService.ajax")
+					? "{\"result\":{\"queryParams\":{},\"IsGM\":false,\"dataSource\":[]}}" : "{\"result\":null}");
+			};
+			bool useCache = ApplicationSet.QueryAutoUseCache;
+			int pageSize = global::Galbenia.Windows.Common.ClientSettings.GridDefaultPagerPageSize;
+			ApplicationSet.QueryAutoUseCache = true;
+			global::Galbenia.Windows.Common.ClientSettings.GridDefaultPagerPageSize = 37;
+			try
+			{
+				using (Tests.Client.LocalServer server = new Tests.Client.LocalServer(answer))
+				{
+					new global::Galbenia.Windows.Framework.BootLoaderApplication();
+					System.Windows.Browser.HtmlPage.Document.DocumentUri = new System.Uri(server.Url + "Default.gspx");
+					PageManager.RegisterPathMap("IndustryTrade", typeof(BillBuyAction).Assembly);
+					global::Galbenia.Windows.Gaml.TagLibrary.Register(new Grasp.IndustryTrade.Controls.CMControls.CMControlTagLibrary());
+
+					Form form = PageManager.ShowPage("IndustryTrade/BuyManage/Report/BuyExecuteCourse.gaml",
+						new HashObject(new[] { "number", "powerdetail" }, new object[] { "CG-1", new string('1', 200) }));
+					Assert.Equal(37, ((DataGrid)form.FindControl("grid")).PageSize);
+					form.Close();
+				}
+			}
+			finally
+			{
+				ApplicationSet.QueryAutoUseCache = useCache;
+				global::Galbenia.Windows.Common.ClientSettings.GridDefaultPagerPageSize = pageSize;
+			}
+		}
 	}
 }

@@ -136,5 +136,37 @@ namespace Tests.IndustryTradeClient
 
 			Assert.Contains("/IndustryTradeServer/IndustryTradeServer.WAManage.BusinessManage.Data.GZInputPayDetailService.ajax/GetGZPersonTax {\"money\":8200.0,\"period\":3}", requests);
 		}
+
+		// The borrowing detail's grid pages with the report's own query: the grid's data context is the query.
+		[Fact]
+		public void BorrowingDetailPagesWithTheReportQuery()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return Encoding.UTF8.GetBytes(path.EndsWith("BorrowMoneyDetailService.ajax")
+					? "{\"result\":{\"queryParams\":{\"ETypeId\":\"00002\"},\"IsGM\":false,\"dataSource\":[{\"vchcode\":3,\"vchtype\":45}]}}"
+					: "{\"result\":null}");
+			};
+
+			IHashObject loading = null;
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(BorrowMoneyDetailAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/CAManage/Report/BorrowMoneyDetail.gaml",
+					new HashObject(new[] { "powerdetail" }, new object[] { new string('1', 200) }));
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				CMXWGrid grid = (CMXWGrid)form.FindControl("grid");
+				grid.GridDataLoading += delegate(object sender, DataGridLoadingorFindEventArgs e) { loading = e.QueryParams; };
+				grid.Pager.RefreshPage(0, null);
+				form.Close();
+			}
+
+			Assert.Equal("00002", loading.GetValue<string>("ETypeId"));
+		}
 	}
 }

@@ -9,6 +9,7 @@ using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.GeneralManage.BusinessManage;
 using IndustryTradeClient.PlugIn;
+using IndustryTradeClient.ReportManage.Report;
 using IndustryTradeClient.SysMaintainManage.BusinessManage;
 using IndustryTradeClient.SystemInfo;
 using IndustryTradeClient.WorkTable.Report;
@@ -62,6 +63,40 @@ namespace Tests.IndustryTradeClient
 			Assert.False(action.Form.FindControl<Button>("btnCalcCost").IsVisible);
 			Assert.Equal(123, action.Form.FindControl<HSpacer>("hspacer").Width);
 			Assert.Contains("/IndustryTradeServer/IndustryTradeServer.SysMaintainManage.BusinessManage.MonthFinalSettleAccountsService.ajax/GetCostCaculateRight\n", requests);
+		}
+
+		// Bill type statistics list: the grid takes the saved layout of the bill type it lists (sales, 11).
+		[Fact]
+		public void BillTypeListTakesTheLayoutOfItsBillType()
+		{
+			GatherBillTypeListAction action = new GatherBillTypeListAction();
+			WithServer(method => method == string.Empty ? "{\"queryParams\":{\"ChoiceType\":11}}" : method == "IsDBToPager" ? "false" : "{}", delegate
+			{
+				action.PageParams = new HashObject(new[] { "ChoiceType" }, new object[] { 11 });
+				action.Execute();
+			});
+
+			Assert.Equal(162403, action.Form.FindControl<CMXWGrid>("grid").ConfigID);
+		}
+
+		// System rebuild on the 880 edition (QINHAI): the data-clearing group and the draft box are hidden.
+		[Fact]
+		public void SystemRebuildHidesTheDataGroupOnThe880Edition()
+		{
+			CMSystemRebuildAction action = new CMSystemRebuildAction();
+			int version = VersionSystem.PubVersion2;
+			VersionSystem.PubVersion2 = 880;
+			try
+			{
+				WithServer(method => "{}", () => action.Execute());
+			}
+			finally
+			{
+				VersionSystem.PubVersion2 = version;
+			}
+
+			Assert.False(action.Form.FindControl<VPanel>("GmManager").IsVisible);
+			Assert.False(action.Form.FindControl<CheckBox>("chkDraft").IsVisible);
 		}
 
 		// Plug-ins: the uninstall button shows only on the installed plug-ins' tab.

@@ -1,10 +1,45 @@
+using System;
+using System.Windows.Browser;
 using Carpa.Collections;
+using ClientCommonLibrary.Bills.Common;
 using Galbenia.Windows.Controls;
+using Galbenia.Windows.Framework;
+using Galbenia.Windows.Gaml;
+using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.SaleManage.Bills;
+using IndustryTradeClient.SaleManage.Bills.BillCheck;
+using Tests.Client;
 using Xunit;
 
 namespace Tests.IndustryTradeClient
 {
+	/// <summary>
+	/// The sale bill's form, its view shipped with the web application, bound to BillSaleAction.
+	/// </summary>
+	public class SaleTestForm : BillSaleForm
+	{
+		public void Bind()
+		{
+			InitializeAction();
+		}
+	}
+
+	/// <summary>
+	/// The sale bill's title check (BillSaleChecker.CheckTitle) on a form's rounding boxes.
+	/// </summary>
+	public class SaleTitleCheck : BillSaleChecker
+	{
+		public SaleTitleCheck(BillSaleForm form) : base(new TBills(), form) { }
+
+		public bool Refuses()
+		{
+			FBillData = new BillData();
+			FBatchErrorMsg.ClearMsg();
+			CheckTitle();
+			return FBatchErrorMsg.HasMsg();
+		}
+	}
+
 	/// <summary>
 	/// The sale order's own column rule (BillSaleOrderAction.ColumnCanModify).
 	/// </summary>
@@ -24,6 +59,70 @@ namespace Tests.IndustryTradeClient
 			Assert.False(order.ColumnCanModify(new NumberColumn { DataField = "qty" }, 1, empty));
 			Assert.False(order.ColumnCanModify(new NumberColumn { DataField = "price" }, 1, null));
 			Assert.True(order.ColumnCanModify(new NumberColumn { DataField = "qty" }, 1, withGoods));
+		}
+
+		// The commission cost detail loads a page with its own query filled up from the report's: what the pager's query lacks comes from the report, what it has stays.
+		[Fact]
+		public void CommissionCostDetailLoadsWithTheReportQuery()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("CommissionCostDetailService.ajax")
+					? "{\"result\":{\"queryParams\":{\"PTypeId\":\"00007\",\"EndDate\":\"2026-03-31\"},\"IsGM\":false,\"dataSource\":[]}}"
+					: "{\"result\":null}");
+			};
+
+			IHashObject own = new HashObject(new[] { "PTypeId" }, new object[] { "00009" });
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(BillSaleOrderAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/SaleManage/Report/Commission/CommissionCostDetail.gaml",
+					new HashObject(new[] { "powerdetail" }, new object[] { new string('1', 200) }));
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				((CMXWGrid)form.FindControl("grid")).Pager.Refresh(own, null);
+				form.Close();
+			}
+
+			Assert.Equal("2026-03-31", own.GetValue<string>("EndDate"));
+			Assert.Equal("00009", own.GetValue<string>("PTypeId"));
+		}
+
+		// The sale bill's page from its view, with the rounding amount and type filled in before the
+		// page binds its controls (an edit afterwards would go to the page's change handling).
+		private static SaleTitleCheck SaleBill(string rasureTotal, string roundingType)
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				return path.EndsWith("/BillSale.gaml") ? LocalServer.SiteView("IndustryTradeClient/SaleManage/Bills/BillSale.gaml") : null;
+			};
+
+			SaleTestForm form;
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				TagLibrary.Register(new CMControlTagLibrary());
+				form = GamlReader.LoadForm<SaleTestForm>("SaleManage/Bills/BillSale.gaml");
+			}
+			form.FindControl<NumberEdit>("edtRasureTotal").Text = rasureTotal;
+			form.FindControl<XWSelectorEdit>("edtOType").Value = roundingType;
+			new BillSaleAction(form);
+			form.Bind();
+			return new SaleTitleCheck(form);
+		}
+
+		// A sale bill with a rounding amount (抹零) must name the rounding type; without an amount none is needed.
+		[Fact]
+		public void SaleBillWithARoundingAmountNeedsARoundingType()
+		{
+			Assert.True(SaleBill("0.5", "").Refuses());
+			Assert.False(SaleBill("0.5", "00001").Refuses());
+			Assert.False(SaleBill("0", "").Refuses());
 		}
 	}
 }

@@ -71,5 +71,42 @@ namespace Tests.IndustryTradeClient
 			Assert.False(check.Refuses("00001", "00002"));
 			Assert.False(check.Refuses("", ""));
 		}
+
+		// The other stock-in/out detail: its view-bill button is open only while the selected row is a bill; its print button prints.
+		[Fact]
+		public void OtherStockDetailViewsABillOnlyFromABillRowAndPrints()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("OtherInStockDetailService.ajax")
+					? "{\"result\":{\"queryParams\":{\"cMode\":\"I\"},\"IsGM\":false,\"dataSource\":[{\"vchcode\":12,\"vchtype\":17},{\"vchcode\":0,\"vchtype\":0}]}}"
+					: "{\"result\":null}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(global::IndustryTradeClient.StockManage.Report.OtherInStockDetailAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/StockManage/Report/OtherInStockDetail.gaml",
+					new Carpa.Collections.HashObject(new[] { "cMode", "powerdetail" }, new object[] { "I", new string('1', 200) }));
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				CMXWGrid grid = (CMXWGrid)form.FindControl("grid");
+				Button view = (Button)form.FindControl("btnView");
+
+				grid.SelectedRowIndex = 1;
+				Assert.False(view.IsEnabled);
+				grid.SelectedRowIndex = 0;
+				Assert.True(view.IsEnabled);
+
+				// Its print button prints the grid through the page's print action.
+				((Button)form.FindControl("btnPrint")).DoClick();
+				Assert.NotNull(((CMReportAction)form.FindControl("printAction")).LastReport);
+				form.Close();
+			}
+		}
 	}
 }

@@ -519,6 +519,8 @@ namespace Galbenia.Windows.Controls
 
 				isChecked = value;
 
+				if (SettingInitialValue) return;
+
 				RaiseChange();
 
 				if (value && Checked != null) Checked(this, EventArgs.Empty);
@@ -547,6 +549,16 @@ namespace Galbenia.Windows.Controls
 		public event EventHandler Checked;
 
 		public event EventHandler UnChecked;
+
+		/// <summary>
+		/// 从窗体的数据（DataSource、DataController.SetValue，按 DataField）取得值之后
+		/// </summary>
+		public event EventHandler DataBind;
+
+		internal void RaiseDataBind()
+		{
+			if (DataBind != null) DataBind(this, EventArgs.Empty);
+		}
 
 		public override object Value
 		{

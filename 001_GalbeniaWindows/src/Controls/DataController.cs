@@ -45,8 +45,20 @@ namespace Galbenia.Windows.Controls
 
 			foreach (EditControl editor in bound)
 			{
-				editor.Value = value;
+				Bind(editor, value);
 			}
+		}
+
+		/// <summary>
+		/// 编辑框取得数据的值；复选框随后引发 DataBind
+		/// </summary>
+		private static void Bind(EditControl editor, object value)
+		{
+			editor.Value = value;
+
+			CheckBox box = editor as CheckBox;
+
+			if (box != null) box.RaiseDataBind();
 		}
 
 		/// <summary>
@@ -62,7 +74,7 @@ namespace Galbenia.Windows.Controls
 
 			foreach (KeyValuePair<string, List<EditControl>> pair in editors)
 			{
-				foreach (EditControl editor in pair.Value) editor.Value = GetValue(pair.Key);
+				foreach (EditControl editor in pair.Value) Bind(editor, GetValue(pair.Key));
 			}
 		}
 

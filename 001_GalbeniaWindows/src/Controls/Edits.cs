@@ -31,6 +31,8 @@ namespace Galbenia.Windows.Controls
 
 				OnValueChanged();
 
+				if (SettingInitialValue) return;
+
 				if (Change != null) Change(this, EventArgs.Empty);
 
 				RaiseTextChanged();
@@ -46,6 +48,14 @@ namespace Galbenia.Windows.Controls
 		}
 
 		protected virtual void OnValueChanged() { }
+
+		/// <summary>
+		/// 值是视图给的初值（窗体正设置“${name}”的属性）：不引发 Change
+		/// </summary>
+		protected bool SettingInitialValue
+		{
+			get { Form form = Form; return form != null && form.ApplyingContext; }
+		}
 
 		/// <summary>
 		/// 设置过的值（没有设置时为 null）
@@ -660,6 +670,11 @@ namespace Galbenia.Windows.Controls
 	/// </summary>
 	public class ListItem
 	{
+		/// <summary>
+		/// 项的编号（视图中 ListItem 的 Id）
+		/// </summary>
+		public int Id { get; set; }
+
 		public string Text { get; set; }
 
 		public object Value { get; set; }

@@ -594,6 +594,8 @@ namespace Galbenia.Windows.Controls
 		/// </summary>
 		internal void ApplyContextBindings(ServerContext context)
 		{
+			ApplyingContext = true;
+
 			foreach (ContextBinding binding in contextBindings)
 			{
 				object value = context.VariableExists(binding.Name) ? context[binding.Name] : null;
@@ -602,7 +604,14 @@ namespace Galbenia.Windows.Controls
 
 				Gaml.GamlUtils.SetControlProp(binding.Control, binding.Property, binding.Property.Name, value);
 			}
+
+			ApplyingContext = false;
 		}
+
+		/// <summary>
+		/// 正以服务器的变量设置“${name}”的属性：这是控件的初值（如服务器给出的视图中的值），不算改动
+		/// </summary>
+		internal bool ApplyingContext { get; private set; }
 
 		/// <summary>
 		/// 动作实现了 ICheckFormCanOpen 且需要检查而检查不通过时，中止打开
@@ -629,6 +638,17 @@ namespace Galbenia.Windows.Controls
 		}
 
 		public string MenuID { get; private set; }
+	}
+
+	/// <summary>
+	/// 应用程序的设置
+	/// </summary>
+	public static class ApplicationSet
+	{
+		/// <summary>
+		/// 查询使用缓存：报表的结果留在服务器的查询缓存中分页（系统参数 159，GlobalStaticParams.IniGlobalSysCon 载入时设置）
+		/// </summary>
+		public static bool QueryAutoUseCache { get; set; }
 	}
 
 	/// <summary>

@@ -53,7 +53,7 @@ namespace Galbenia.Windows.Gaml
 
 	/// <summary>
 	/// 读取 gaml 视图：根元素是窗体，每个子元素按标签名创建控件，属性设置到控件的同名属性，
-	/// 子元素放进容器的 Items。视图由 Web 应用程序提供，地址是“程序集名/路径”
+	/// 子元素放进容器的 Items（列表控件的 ListItem 子元素是它的项）。视图由 Web 应用程序提供，地址是“程序集名/路径”
 	/// </summary>
 	public static class GamlReader
 	{
@@ -115,6 +115,17 @@ namespace Galbenia.Windows.Gaml
 
 			foreach (XElement child in element.Elements())
 			{
+				if (control is ListEdit && child.Name.LocalName == "ListItem")
+				{
+					ListItem listItem = new ListItem();
+
+					SetProperties(listItem, child, source, form);
+
+					((ListEdit)control).Items.Add(listItem);
+
+					continue;
+				}
+
 				Control item = CreateControl(child, source, form);
 
 				if (control is Block)

@@ -117,6 +117,26 @@ namespace ClientCommonLibrary.Common
     }
 
     /// <summary>
+    /// 发布版本号（VersionSystem.PubVersion2）中有名字的版本
+    /// </summary>
+    public enum EnumVersion2
+    {
+        /// <summary>青海版：系统重建不显示 GmManager 和草稿选项（CMSystemRebuildAction；同一页的 SystemRebuild 以 880 作同样的判断）</summary>
+        QINHAI = 880
+    }
+
+    /// <summary>
+    /// 系统参数号（GlobalStaticParams.CheckSysCon 的参数）
+    /// </summary>
+    public static class SysConsID
+    {
+        /// <summary>
+        /// 草稿过账后询问是否删除已过账的草稿（DraftQueryAction）；没有文件给出这个号，取未用的 313（301-312 已用）
+        /// </summary>
+        public const int DraftSettleofConfirmDelete = 313;
+    }
+
+    /// <summary>
     /// 系统级常量
     /// </summary>
     public static class SysDef

@@ -14,6 +14,23 @@ namespace ClientCommonLibrary.Common
     /// </summary>
     public static class GlobalStaticParams
     {
+        /// <summary>
+        /// 系统参数号（CheckSysCon 的参数）；没有文件给出这些号，取未用的 314-318（301-313 已用）
+        /// </summary>
+        public static class SysParams
+        {
+            /// <summary>凭证中只读的分录（产成品入库单等生成的）不能修改</summary>
+            public const int Invputmodify = 314;
+            /// <summary>销售单据生成的凭证，分录不能修改</summary>
+            public const int OFvchStuffinvout = 315;
+            /// <summary>销售单据生成的凭证，存货科目的分录不能修改</summary>
+            public const int OFvchStuffoutfin = 316;
+            /// <summary>采购单据生成的凭证，分录不能修改</summary>
+            public const int OFvchStuffBuyout = 317;
+            /// <summary>ModeNo 为 3 的单据生成的凭证，分录不能修改</summary>
+            public const int OFvchStuffinadjust = 318;
+        }
+
         #region 方法定义
         /// <summary>
         /// 全局使用的静态变量初始化
@@ -466,6 +483,8 @@ namespace ClientCommonLibrary.Common
                 // null and fails here.
                 globalSysCon.Add(temp.GetValue<int>("conid"), temp.GetValue<int>("stats") == 1);
             }
+            // 系统参数 159：报表查询使用缓存（服务器 BaseReportService.IsDBToPager 为 false）
+            Galbenia.Windows.Controls.ApplicationSet.QueryAutoUseCache = CheckSysCon(159);
         }
 
         /// <summary>

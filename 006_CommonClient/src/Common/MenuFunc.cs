@@ -334,9 +334,8 @@ namespace CommonClient.Common
             //转单查询，参数“PlugInLoad”为true
             hs["PlugInLoad"] = isPluginLoad;
             queryForm.Form.PageParams = hs;
-            queryForm.Form.ShowModal();
             // The query dialog stays open until OnSettled; only the draft branch closes it before
-            // opening the page.
+            // opening the page. OnSettled is hooked before ShowModal: an instant query settles in Loaded.
             queryForm.OnSettled += () =>
                 {
                     IHashObject param = queryForm.Form.PageParams;
@@ -386,6 +385,7 @@ namespace CommonClient.Common
                         
                     }
                 };
+            queryForm.Form.ShowModal();
         }
 
         /// <summary>

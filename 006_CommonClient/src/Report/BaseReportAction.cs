@@ -858,6 +858,54 @@ public abstract class BaseReportAction<TForm, TService> : PageAction<TForm, TSer
         }
 
         /// <summary>
+        /// 选中行改变：调单据按钮（btnView、btnCallBill、btnViewBill）只在选中行是一张单据（vchcode、vchtype 大于 0）时可用，
+        /// 明细按钮（btnDetailView）只在选中了一行且不是分组合计行时可用
+        /// </summary>
+        internal virtual void OnGridSelectionChanged(object sender, EventArgs e) {
+            XWGrid selectGrid = sender as XWGrid ?? grid;
+            IHashObject rowData = selectGrid.SelectedRowData;
+            bool isBill = rowData != null && AppUtils.ToInt32(rowData.GetValue<int>("vchcode", 0)) > 0 && AppUtils.ToInt32(rowData.GetValue<int>("vchtype", 0)) > 0;
+            foreach (string name in new string[] { "btnView", "btnCallBill", "btnViewBill" }) {
+                CMToolButton button = Form.FindControl(name) as CMToolButton;
+                if (button != null) button.IsEnabled = isBill;
+            }
+            CMToolButton btnDetailView = Form.FindControl("btnDetailView") as CMToolButton;
+            if (btnDetailView != null) btnDetailView.IsEnabled = rowData != null && !CheckSelectRowDataIsGroupingSummaryRow(selectGrid, rowData);
+        }
+
+        /// <summary>
+        /// 表格要数据上下文（分页器取页之前）：分页器还没有查询参数时，给出报表当前的查询参数
+        /// </summary>
+        internal virtual void OnQueryDataContext(object sender, QueryDataContextEventArgs e) {
+            if (queryParams != null && (e.DataContext == null || e.DataContext.Count == 0)) e.DataContext = queryParams;
+        }
+
+        /// <summary>
+        /// 分页器取数之前：取数参数里没有的报表查询参数补进去，翻页、查找都按报表当前的查询条件
+        /// </summary>
+        internal virtual void DogridGridDataLoading(object sender, DataGridLoadingorFindEventArgs e) {
+            if (queryParams == null || e.QueryParams == null || ReferenceEquals(e.QueryParams, queryParams)) return;
+            foreach (string key in queryParams.Keys) {
+                if (!e.QueryParams.ContainsKey(key)) e.QueryParams[key] = queryParams[key];
+            }
+        }
+
+        /// <summary>
+        /// 排序之后：行的次序变了，按选中行重设调单据、明细按钮
+        /// </summary>
+        internal virtual void OnSortChanged(object sender, SortChangedEventArgs e) {
+            OnGridSelectionChanged(sender, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// 打印：由窗体的打印动作（printAction）打印表格
+        /// </summary>
+        internal virtual void BtnPrintClick(object sender, EventArgs e) {
+            CMReportAction printAction = Form.FindControl("printAction") as CMReportAction;
+            if (printAction != null) printAction.Execute();
+        }
+
+        /// <summary>
         /// 检查选中行的国年内是合计行
         /// </summary>
         /// <param name="grid"></param>

@@ -67,7 +67,7 @@ namespace IndustryTradeClient.BuyManage.Report
             // 2 shows it. Any other Id leaves it as it was.
             this.ddlSelection.SelectedItemChanged += (s, e) =>
             {
-                var item = this.ddlSelection.SelectedItem;
+                var item = this.ddlSelection.SelectedItem as ListItem;
 
                 switch (item.Id) 
                 {

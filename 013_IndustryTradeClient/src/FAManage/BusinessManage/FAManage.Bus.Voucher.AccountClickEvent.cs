@@ -34,7 +34,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         }
 
         /// <summary>
-        /// Callback for the assistant dialog: the Acnt item replaces the whole record, while every
+        /// Callback for the assistant dialog: the All item replaces the whole record, while every
         /// other item copies only its own fields into the existing record.
         /// </summary>
         private void InputAssistantSucceed(int row)
@@ -44,37 +44,38 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             var newAsstAcnt = Form.PageParams.GetValue<AssistantRecord>("asstAcnt");
             switch (FAssistantItem)
             {
-                case AssistantItem.Acnt:
+                case AssistantItem.All:
                     asstAcnt = newAsstAcnt;
                     break;
-                case AssistantItem.B:
+                case AssistantItem.Customer:
+                case AssistantItem.Supplier:
                     asstAcnt.BTypeID = newAsstAcnt.BTypeID;
                     asstAcnt.BFullName = newAsstAcnt.BFullName;
                     break;
-                case AssistantItem.D:
+                case AssistantItem.Department:
                     asstAcnt.DTypeID = newAsstAcnt.DTypeID;
                     asstAcnt.DFullName = newAsstAcnt.DFullName;
                     break;
-                case AssistantItem.E:
+                case AssistantItem.Employee:
                     asstAcnt.ETypeID = newAsstAcnt.ETypeID;
                     asstAcnt.EFullName = newAsstAcnt.EFullName;
                     break;
-                case AssistantItem.M:
+                case AssistantItem.Mtype:
                     asstAcnt.MTypeID = newAsstAcnt.MTypeID;
                     asstAcnt.MFullName = newAsstAcnt.MFullName;
                     break;
-                case AssistantItem.JE:
+                case AssistantItem.Qty:
                     asstAcnt.Qty = newAsstAcnt.Qty;
                     asstAcnt.Price = newAsstAcnt.Price;
                     asstAcnt.Total = newAsstAcnt.Total;
                     asstAcnt.JTypeID = newAsstAcnt.JTypeID;
                     asstAcnt.JFullName = newAsstAcnt.JFullName;
                     break;
-                case AssistantItem.Btype:
+                case AssistantItem.WLDW:
                     asstAcnt.BTypeID = newAsstAcnt.BTypeID;
                     asstAcnt.BFullName = newAsstAcnt.BFullName;
                     break;
-                case AssistantItem.WaiBi:
+                case AssistantItem.Foreign:
                     asstAcnt.WaibiId = newAsstAcnt.WaibiId;
                     asstAcnt.WaibiName = newAsstAcnt.WaibiName;
                     break;
@@ -99,9 +100,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             // and shows the grid again.
             HideAccountGrid();
             SetSubjectAssint(accountGrid.Row);
-            FAssistantItem = AssistantItem.Acnt;
+            FAssistantItem = AssistantItem.All;
             InputAssistantItems.InputAsstAcnt(Form, voucherRows[row].AtypeID,
-                !ReadOnly, true, asstAcnt, AssistantItem.Acnt, ModeNo,
+                !ReadOnly, true, asstAcnt, AssistantItem.All, ModeNo,
                 InputAssistantSucceed, accountGrid.Row, delegate(object form, System.EventArgs closedArgs)
                     {
                         ResetVoucherCol();
@@ -141,9 +142,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
             HideAccountGrid();
             SetSubjectAssint(accountGrid.Row);
-            FAssistantItem = AssistantItem.Btype;
+            FAssistantItem = AssistantItem.WLDW;
             InputAssistantItems.InputAsstAcnt(Form, voucherRows[row].AtypeID,
-                !ReadOnly, true, asstAcnt, AssistantItem.Btype, ModeNo,
+                !ReadOnly, true, asstAcnt, AssistantItem.WLDW, ModeNo,
                 InputAssistantSucceed, accountGrid.Row, delegate(object form, System.EventArgs closedArgs)
                 {
                     ResetVoucherCol();

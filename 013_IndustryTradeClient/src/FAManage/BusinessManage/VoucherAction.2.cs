@@ -64,9 +64,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 return;
             HideAccountGrid();
             SetSubjectAssint(accountGrid.Row);
-            FAssistantItem = AssistantItem.Personnel;
+            FAssistantItem = AssistantItem.Employee;
             InputAssistantItems.InputAsstAcnt(Form, voucherRows[index].AtypeID, !ReadOnly, true, asstAcnt,
-                AssistantItem.Personnel, ModeNo, InputAssistantSucceed, accountGrid.Row,
+                AssistantItem.Employee, ModeNo, InputAssistantSucceed, accountGrid.Row,
                 (form, closedArgs) =>
                     {
                         ResetVoucherCol();
@@ -88,9 +88,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 return;
             HideAccountGrid();
             SetSubjectAssint(accountGrid.Row);
-            FAssistantItem = AssistantItem.Item;
+            FAssistantItem = AssistantItem.Mtype;
             InputAssistantItems.InputAsstAcnt(Form, voucherRows[index].AtypeID, !ReadOnly, true, asstAcnt,
-                AssistantItem.Item, ModeNo, InputAssistantSucceed, accountGrid.Row,
+                AssistantItem.Mtype, ModeNo, InputAssistantSucceed, accountGrid.Row,
                 (form, closedArgs) =>
                     {
                         ResetVoucherCol();
@@ -143,9 +143,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 return;
             HideAccountGrid();
             SetSubjectAssint(accountGrid.Row);
-            FAssistantItem = AssistantItem.Count;
+            FAssistantItem = AssistantItem.Qty;
             InputAssistantItems.InputAsstAcnt(Form, voucherRows[index].AtypeID, !ReadOnly, true, asstAcnt,
-                AssistantItem.Count, ModeNo, InputAssistantSucceed, accountGrid.Row,
+                AssistantItem.Qty, ModeNo, InputAssistantSucceed, accountGrid.Row,
                 (form, closedArgs) =>
                     {
                         ResetVoucherCol();
@@ -684,7 +684,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 form.OnSettled += (r) =>
                 {
                     ShowAccountGrid();
-                    if (r == MessageResult.Yes)
+                    if (r == TMessageResult.Ok)
                         ok();
                     else
                         failed();
@@ -735,6 +735,17 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             else
                 if (final != null)
                     final();
+        }
+
+        /// <summary>
+        /// 修改操作：执行operate；save为true时随后保存凭证（确认“是否要保存”后走这里）
+        /// </summary>
+        private void ModifyOperate(Action operate, bool save)
+        {
+            if (operate != null)
+                operate();
+            if (save)
+                Save(null);
         }
 
         /// <summary>

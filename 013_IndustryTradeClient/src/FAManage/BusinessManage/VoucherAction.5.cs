@@ -323,6 +323,90 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
 
         /// <summary>
+        /// 保存前：把表头、分录写入传统凭证表（P_CW_insertdlyndxcw / P_CW_insertbakdlycw），
+        /// voucher.VchCode 换成新表头的编号，原编号留给 AfterSave
+        /// </summary>
+        private void PreSave(Voucher voucher)
+        {
+            savedVchCode = voucher.VchCode;
+            string date = Carpa.Common.DateUtils.DateToStr(VoucherDate);
+            HashObject head = new HashObject();
+            head["Date"] = date;
+            head["modeno"] = ModeNo;
+            head["OriginVchcode"] = OriginVchCode;
+            head["VchType"] = VchType;
+            head["Summary"] = Summary ?? string.Empty;
+            head["counttype"] = (int)CountType;
+            head["VoucherNO"] = VoucherNo;
+            head["redword"] = VchRedState == VoucherRedState.RedWord ? "T" : "F";
+            head["redold"] = "F";
+            head["Period"] = Period;
+            head["checke"] = voucher.VchCheckID ?? string.Empty;
+            head["accounte"] = voucher.VchAccountID ?? string.Empty;
+            head["inputno"] = voucher.VchInputID ?? string.Empty;
+            head["draft"] = Draft ? 1 : 0;
+            head["attach"] = Attach;
+            int vchCode = Service.SaveVoucher(head);
+            CheckError(vchCode <= 0, "凭证保存失败。");
+            for (int i = 0; i < voucherRows.Count; i++)
+            {
+                VoucherRow row = voucherRows[i];
+                if (string.IsNullOrEmpty(row.AtypeID))
+                    continue;
+                HashObject dly = new HashObject();
+                dly["vchcode"] = vchCode;
+                dly["date"] = date;
+                dly["period"] = Period;
+                dly["atypeid"] = row.AtypeID;
+                dly["btypeid"] = row.BtypeID ?? string.Empty;
+                dly["etypeid"] = row.ETypeID ?? string.Empty;
+                dly["projectid"] = row.PtypeID ?? string.Empty;
+                dly["debittotal"] = row.DebitTotal;
+                dly["lendtotal"] = row.LendTotal;
+                dly["total"] = row.DebitTotal - row.LendTotal;
+                dly["qty"] = row.Qty;
+                dly["comment"] = accountGrid.Get_Cells_Abstract(i + 1);
+                dly["usedtype"] = row.Usedtype ?? string.Empty;
+                dly["vchtype"] = VchType;
+                dly["redword"] = head["redword"];
+                dly["readonly"] = row.ReadOnly ? "T" : "F";
+                dly["memo"] = row.Memo ?? string.Empty;
+                dly["MTypeid"] = row.Mtypeid ?? string.Empty;
+                dly["Jtypeid"] = row.Jtypeid ?? string.Empty;
+                dly["JBillNo"] = row.BillNo ?? string.Empty;
+                dly["JDate"] = row.Jdate ?? string.Empty;
+                dly["DebitForeignTotal"] = row.DebitForeignTotal;
+                dly["LendForeignTotal"] = row.LendForeignTotal;
+                dly["RateForeign"] = row.RateForeign;
+                dly["foreignid"] = row.ForeignId;
+                string[] items = { row.CustomItem1, row.CustomItem2, row.CustomItem3, row.CustomItem4, row.CustomItem5, row.CustomItem6, row.CustomItem7, row.CustomItem8, row.CustomItem9, row.CustomItem10, null, null, null, null, row.CustomItem15, row.CustomItem16 };
+                for (int n = 0; n < items.Length; n++)
+                    if (items[n] != null) dly["CustomItem" + (n + 1)] = items[n];
+                dly["CustomItem11"] = row.CustomItem11;
+                dly["CustomItem12"] = row.CustomItem12;
+                dly["CustomItem13"] = row.CustomItem13;
+                dly["CustomItem14"] = row.CustomItem14;
+                Service.SaveVoucherRow(dly);
+            }
+            voucher.VchCode = vchCode;
+        }
+
+        /// <summary>
+        /// PreSave 前的凭证编号：0 为新凭证
+        /// </summary>
+        private int savedVchCode;
+
+        /// <summary>
+        /// 保存后：由传统凭证表生成标准凭证（新凭证 VoucherCreateDly，修改的凭证 VoucherCreateDlyAgain 替换原凭证）
+        /// </summary>
+        private void AfterSave()
+        {
+            IHashObject result = savedVchCode > 0 ? Service.VoucherCreateDlyAgain(savedVchCode, VchCode) : Service.VoucherCreateDly(VchCode, ModeNo);
+            if (result != null)
+                CheckError(result.GetValue<int>("@errorcode", 0) < 0, "凭证保存失败：" + result.GetValue<string>("@errormessage", string.Empty));
+        }
+
+        /// <summary>
         /// 载入非新增凭证
         /// </summary>
         private void Load()
@@ -405,7 +489,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         /// </summary>
         /// <param name="ok">保存完成</param>
         /// <param name="failed">保存失败</param>
-        private void Save(Action ok, Action failed)
+        private void Save(Action ok, Action failed = null)
         {
             // Each check hands failed to CheckError. The order is: query-only account set, then
             // ownership, then read-only, then edit right, then settlement, then data check.
@@ -426,7 +510,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                    Alert("保存前检查通过，正在保存数据...");
                    PreSave(voucher);
                    // A voucher with no maker id yet is saved under the current user.
-                   string vchInputId = voucher.VchInputID ?? ClientInfo.UserID;
+                   string vchInputId = voucher.VchInputID ?? GlobalStaticParams.CurrOperatorName;
                    voucher.VchInputID = vchInputId;
                    Alert("正在保存数据...");
                    // VchCode is taken from the saved voucher before Load, because Load reloads by
@@ -749,11 +833,11 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             if (Service.CheckSubject(atype.TypeId, res))             
             {
                 SetSubjectAssint(row);
-                FAssistantItem = AssistantItem.asstacnt;
+                FAssistantItem = AssistantItem.All;
                 // When the account has assistant items, SetDataAfterSelectAssistant runs from the
                 // dialog callback. Otherwise it runs directly. Either way it runs after the
                 // selection.
-                InputAssistantItems.InputAsstAcnt(Form, atype.TypeId, CanModifyStates.IndexOf(VchState) >= 0, true, this.asstAcnt, AssistantItem.asstacnt, ModeNo, (row1) =>  
+                InputAssistantItems.InputAsstAcnt(Form, atype.TypeId, CanModifyStates.IndexOf(VchState) >= 0, true, this.asstAcnt, AssistantItem.All, ModeNo, (row1) =>  
                 {
                     asstAcnt = PageParams.GetValue<AssistantRecord>("asstAcnt");
                     GetSubjectAssint(row1);
@@ -859,8 +943,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             if (Service.CheckSubject(atype.TypeId, res))
             {
                 SetSubjectAssint(row);
-                FAssistantItem = AssistantItem.asstacnt;
-                InputAssistantItems.InputAsstAcnt(Form, atype.TypeId, CanModifyStates.IndexOf(VchState) >= 0, true, this.asstAcnt, AssistantItem.asstacnt, ModeNo, (row1) =>  
+                FAssistantItem = AssistantItem.All;
+                InputAssistantItems.InputAsstAcnt(Form, atype.TypeId, CanModifyStates.IndexOf(VchState) >= 0, true, this.asstAcnt, AssistantItem.All, ModeNo, (row1) =>  
                 {
                     asstAcnt = PageParams.GetValue<AssistantRecord>("asstAcnt");
                     GetSubjectAssint(row1);

@@ -209,7 +209,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
             // The server's signer record decides whether the voucher is really signed. The local
             // VchSignState may be out of date.
-            HashObject casherHash = Service.VoucherCashed(VchCode);
+            IHashObject casherHash = Service.VoucherCashed(VchCode);
 
             // 进行出纳签字操作
             if (VchSignState == VoucherSignState.WaitCashSign)
@@ -462,7 +462,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             {
                 ModifyOperate(() =>
                 {
-                    DeleteRow(row);
+                    DeleteVoucherRow(row);
                 }, true);
 
             });
@@ -650,6 +650,31 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 Alert("提取数据出现错误。");
                 return false;
             }
+        }
+
+        /// <summary>
+        /// 取得指定类型、号码的凭证，把它的数据填入当前凭证（作为新凭证）
+        /// </summary>
+        private void LoadOtherVoucher(int voucherNo, int vchType)
+        {
+            int vchCode = VoucherCommon.GetVoucherOtherVchcode((VoucherType)vchType, voucherNo, 0, 0, DateUtils.DateToStr(VoucherDate));
+            IList voucher = null;
+            IList vouchers = null;
+            if (vchCode <= 0 || !LoadVoucherData(vchCode, ref voucher, ref vouchers))
+            {
+                Alert("没有找到该凭证。", ShowAccountGrid);
+                return;
+            }
+            DateTime date = accountGrid.VoucherDate;
+            string inputId = this.voucher.VchInputID;
+            int fVoucherNo = FVoucherNo;
+            ClearData();
+            FVoucherNo = fVoucherNo;
+            OriginVchCode = 0;
+            VchType = 0;
+            WriteData(date, inputId, ref voucher, ref vouchers);
+            SChanged = true;
+            ShowAccountGrid();
         }
  
         internal void btnFirst_Click(object sender, EventArgs e)

@@ -67,6 +67,12 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                          null);
         }
 
+        // Kept out of the build (VOUCHER_WORKBENCH is never defined): it works on the tabbed voucher
+        // workbench that hosts this page (VoucherMainAction, VchMainForm, TopCurrTab, AccountForm,
+        // CurrAction, TabLoading, ClearNotCancelTab, BeforeNewCondition/Conditional, ...), on a
+        // Save() that answers bool and on Voucher fields (VchAkbnm, VchMggnm, ..., VoucherRowList)
+        // that no file, proxy or server holds; the workbench's types can't be known from these calls.
+#if VOUCHER_WORKBENCH
         /// <summary>
         /// The same command both voids and restores a voucher. The ok delegate decides which from
         /// the current VchState, and the two callbacks of CheckModifyAndSave handle the screen
@@ -334,6 +340,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 });
             }
         }
+#endif
 
         internal void miRed_Click(object sender, EventArgs e)
         {
@@ -460,8 +467,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             {
                 this.HideAccountGrid();
                 this.SetSubjectAssint(this.accountGrid.Row);
-                this.FAssistantItem = AssistantItem.Invoice;
-                InputAssistantItems.InputAsstAcnt(base.Form, this.voucherRows[index].AtypeID, !this.ReadOnly, true, this.asstAcnt, AssistantItem.Invoice, this.ModeNo, new InputAssistantItems.OnInputAssistantItemsSuccess(this.InputAssistantSucceed), this.accountGrid.Row, (sender2, closedArgs) => {
+                this.FAssistantItem = AssistantItem.None;
+                InputAssistantItems.InputAsstAcnt(base.Form, this.voucherRows[index].AtypeID, !this.ReadOnly, true, this.asstAcnt, AssistantItem.None, this.ModeNo, new InputAssistantItems.OnInputAssistantItemsSuccess(this.InputAssistantSucceed), this.accountGrid.Row, (sender2, closedArgs) => {
                     this.ShowAccountGrid();
                 }, true, isControlRestrict);
             }
@@ -681,6 +688,12 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             AppUtils.ExecHelp("账务处理/凭证录入", true);
         }
 
+        // Kept out of the build (VOUCHER_WORKBENCH is never defined): it works on the tabbed voucher
+        // workbench that hosts this page (VoucherMainAction, VchMainForm, TopCurrTab, AccountForm,
+        // CurrAction, TabLoading, ClearNotCancelTab, BeforeNewCondition/Conditional, ...), on a
+        // Save() that answers bool and on Voucher fields (VchAkbnm, VchMggnm, ..., VoucherRowList)
+        // that no file, proxy or server holds; the workbench's types can't be known from these calls.
+#if VOUCHER_WORKBENCH
         /// <summary>
         /// This asks to save only for an editable, changed, loaded voucher when the save permission
         /// holds. The voucher number is grabbed before the dialog as sign_number.
@@ -796,6 +809,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 }
             }
         }
+#endif
 
         protected override bool CanPrint()
         {

@@ -50,7 +50,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         /// </summary>
         private string redWord = "";
         private string redOld = "";
-        private AssistantItem FAssistantItem = AssistantItem.imNone;
+        private AssistantItem FAssistantItem = AssistantItem.None;
         private int messageBoxCount = 0;
         #endregion
 
@@ -338,8 +338,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 getVoucher.Form.Ok += (voucherForm, formArgs) =>
                 {
                     // Focus goes to column 3 before the chosen template is loaded into the grid.
-                    this.accountGrid.FocusToCol(3);
-                    LoadOtherVoucher(getVoucher.Form.VoucherCode, getVoucher.Form.VchType);
+                    this.accountGrid.Col = 3;
+                    LoadOtherVoucher(getVoucher.PageParams.GetValue<int>("VoucherNo"), getVoucher.PageParams.GetValue<int>("AccountType"));
                 };
                 getVoucher.Form.Cancel += (voucherForm, formArgs) =>
                 {
@@ -377,7 +377,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
             System.Action doPrint = () =>
             {
-                this.ReportAction.PrintReport(ReportEntry, ReportTitle, this.BuildReportInterceptor(e));
+                base.DoBeforePrint(e);
             };
             // With option 10 on and unsaved edits, printing waits for the save and runs from its
             // callback; if the user declines, nothing is printed at all.
@@ -386,7 +386,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 this.Confirm("是否保存当前的数据？",
                          () =>
                          {
-                             this.SaveAction(null, new System.EventArgs(), doPrint);
+                             this.Save(doPrint);
                          }, null);
             }
             else
@@ -439,7 +439,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
                 //设置需要改变(新增)的属性
                 this.voucher.VchInputID = GlobalStaticParams.CurrOperatorName;
-                this.voucher.ModeNo = (int)AccountGridEditMode.emFromInput;
+                this.voucher.ModeNo = (int)ModeType.GeneralVoucher;
                 // The copy is dated with the current logon date and stamped with the current
                 // operator, while bookkeeper, checker and cashier are cleared because none of them
                 // has acted on the new voucher yet.
@@ -491,8 +491,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 this.Confirm(message,
                          delegate
                          {
-                             this.SaveAction(null, new System.EventArgs(),
-                                             delegate
+                             this.Save(delegate
                                              {
                                                  ok();
                                              });

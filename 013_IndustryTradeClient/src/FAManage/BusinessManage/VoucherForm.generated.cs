@@ -141,7 +141,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             VoucherAction action = ((VoucherAction)(this.Action));
             // Closing passes CancelEventArgs, so the handler can stop the form from closing;
             // Closed is only raised once closing has gone ahead.
+#if VOUCHER_WORKBENCH
             base.Closing += new System.EventHandler<System.ComponentModel.CancelEventArgs>(action.VoucherFormClosing);
+#endif
             base.Closed += new System.EventHandler(action.VoucherFormClosed);
             // Toolbar buttons and their popup menu items share one handler, so a click on either
             // does the same thing. Change them together or the two entry points drift apart.
@@ -171,7 +173,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             // Items on the Operation and View menus have no toolbar twin, so the menu item is
             // their only entry point.
             this.miRed.Click += new System.EventHandler(action.miRed_Click);
+#if VOUCHER_WORKBENCH
             this.miCancellation.Click += new System.EventHandler(action.miCancellation_Click);
+#endif
             this.miCheckError.Click += new System.EventHandler(action.btnCheckError_Click);
             this.miCashFlow.Click += new System.EventHandler(action.btnCashFlow_Click);
             this.miAssDetail.Click += new System.EventHandler(action.miAssDetail_Click);

@@ -19,6 +19,7 @@ using CommonClient.CommonBox;
 using IndustryTradeClient.FAManage.Common;
 using IndustryTradeServer.FAManage.BusinessManage.Proxy;
 using IndustryTradeServer.FAManage.Common.Proxy;
+using Image = System.Windows.Controls.Image;
 using MessageBox = Galbenia.Windows.Common.MessageBox;
 
 namespace IndustryTradeClient.FAManage.BusinessManage
@@ -332,7 +333,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             // is non-zero, so the grid cannot reappear over an open box. Anything that closes a
             // box must lower the count again, or the grid stays hidden for good.
             messageBoxCount++;
-            MessageBox.Show(msg, (resutl) =>
+            MessageBox.Show(msg, () =>
             {
                 if (failed != null)
                     failed();
@@ -344,32 +345,26 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         {
             HideAccountGrid();
             messageBoxCount++;
-            MessageBox.Show(msg, (resutl) =>
+            MessageBox.Show(msg, () =>
             {
                 if (action != null)
                     action();
             });
         }
 
-        private void Confirm(string msg, System.Action ok, System.Action failed)
+        private void Confirm(string msg, System.Action ok, System.Action failed = null)
         {
             HideAccountGrid();
             messageBoxCount++;
-            MessageCommonBox.ConfirmOKCancel(msg, (resutl) =>
+            MessageCommonBox.ConfirmOKCancel(msg, (isOk) =>
             {
-                switch (resutl)
+                if (isOk)
                 {
-                    case AfterCloseResult.OK:
-                        if (ok != null)
-                            ok();
-                        break;
-                    case AfterCloseResult.Cancel:
-                        if (failed != null)
-                            failed();
-                        break;
-                    default:
-                        break;
+                    if (ok != null)
+                        ok();
                 }
+                else if (failed != null)
+                    failed();
             });
         }
 

@@ -79,4 +79,15 @@ namespace IndustryTradeClient.FAManage.Common
     public delegate void OnFailed();
 
     public delegate void OnSucceed();
+
+    /// <summary>
+    /// 凭证的生成模式（ModeNo）：1 进销存、2 固定资产、3 工资模块生成；手工录入的凭证为 0
+    /// </summary>
+    public enum ModeType
+    {
+        /// <summary>
+        /// 手工凭证
+        /// </summary>
+        GeneralVoucher = 0
+    }
 }

@@ -26,12 +26,12 @@ namespace IndustryTradeClient.ReportManage.Report
             this.grid = this.GetControl<CMXWGrid>("grid");
             // The cast throws if the XAML pairs this form with another action type.
             var action = ((IndustryTradeClient.ReportManage.Report.BillDetailQueryAction)(this.Action));
-            // btn is wired to DobtnClick, and its name must stay equal to its XAML key.
-            this.btn.Click += new System.EventHandler(action.DobtnClick);
-            this.btnCallBill.Click += new System.EventHandler(action.DobtnViewClick);
-            this.btnClose.Click += new System.EventHandler(action.DobtnCloseClick);
+            // btn opens the stock detail of the selected bill (BtnStockClick).
+            this.btn.Click += new System.EventHandler(action.BtnStockClick);
+            this.btnCallBill.Click += new System.EventHandler(action.BtnViewBillClick);
+            this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
             // A change to the hidden queryParams field starts a new query.
-            this.queryParams.Change += new System.EventHandler(action.DoQueryParmsChange);
+            this.queryParams.Change += new System.EventHandler(action.BtnRefreshData);
             // Rows are loaded only through GridDataLoading.
             this.grid.GridDataLoading += new System.EventHandler<Galbenia.Windows.Controls.DataGridLoadingorFindEventArgs>(action.DogridGridDataLoading);
 

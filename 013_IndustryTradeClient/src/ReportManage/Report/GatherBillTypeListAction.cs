@@ -471,6 +471,23 @@ namespace IndustryTradeClient.ReportManage.Report
 
 
         /// <summary>
+        /// The list opens under the class it was asked for (PTypeId "00000" for the whole list);
+        /// the previous-level button follows that class.
+        /// </summary>
+        internal void FormLoad(object sender, EventArgs e)
+        {
+            CheckPrevButton(queryParams.GetValue<string>(parIdName, ""), isGroup);
+        }
+
+        /// <summary>
+        /// A double click on a row without sub-classes opens its detail, as the detail button does.
+        /// </summary>
+        internal override void DoBtnDetailClick(object sender, EventArgs e)
+        {
+            BtnDetailView(sender, e);
+        }
+
+        /// <summary>
         /// Opens the built-in help page for this report.
         /// </summary>
         internal void HClick(object sender, EventArgs e)

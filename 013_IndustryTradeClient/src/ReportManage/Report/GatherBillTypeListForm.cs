@@ -52,16 +52,16 @@ namespace IndustryTradeClient.ReportManage.Report
             // The cast fails unless Action is a GatherBillTypeListAction.
             GatherBillTypeListAction action = (GatherBillTypeListAction)Action;
             this.Loaded += action.FormLoad; //加载窗体方法
-            this.Loading += action.FormLoading; //加载窗体方法
+            this.Loading += action.OnLoading; //加载窗体方法
 
             btnQueryCond.Click += action.BtnQueryConditonClick;//点击查询方法  
             btnRefresh.Click += action.BtnRefreshData;//刷新方法
 
             // Previous level, list view and detail view let the report move between summary levels
             // and the bills beneath them; each step is handled by the action.
-            btnPreLevel.Click += action.BtnPreLevelClick;//返回上层方法
-            btnListView.Click += action.BtnListViewClick;//转到联查方法
-            btnDetailView.Click += action.BtnDetailViewClick;//转到查看方法
+            btnPreLevel.Click += action.DoBtnPreLevelClick;//返回上层方法
+            btnListView.Click += action.BtnListviewClick;//转到联查方法
+            btnDetailView.Click += action.BtnDetailView;//转到查看方法
             btnHelp.Click += action.HClick;//帮助方法
             btnClose.Click += action.BtnCloseClick;//关闭方法
 
@@ -69,10 +69,9 @@ namespace IndustryTradeClient.ReportManage.Report
             GridOperation.GridLocateClick += action.DoLocateClick;//表格定位方法
             GridOperation.GridRefreshClick += action.DoGridRefresh;//表格刷新方法
 
-            grid.AfterDataBind += action.DoAfterDataBind;//表格数据填充方法
-            // A row double click uses DoDoubleClick here, not DoRowDoubleClick as on the other
-            // report forms, so the handler names differ between these actions.
-            grid.RowDoubleClick += action.DoDoubleClick;//双击跳转方法
+            grid.AfterDataBind += action.OnAfterDataBind1;//表格数据填充方法
+            // A row double click drills into a class, or opens the detail of a leaf row.
+            grid.RowDoubleClick += action.DoRowDblClick;//双击跳转方法
 
         }
         #endregion

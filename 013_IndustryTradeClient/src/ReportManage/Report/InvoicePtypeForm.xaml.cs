@@ -41,9 +41,9 @@ namespace IndustryTradeClient.ReportManage.Report
             // presumably driven through printAction.
             btnQueryCond.Click += new System.EventHandler((this.Action as InvoicePtypeAction).BtnQueryConditonClick);
             btnRefresh.Click += new System.EventHandler((this.Action as InvoicePtypeAction).BtnRefreshClick);
-            btnCallBill.Click += new System.EventHandler((this.Action as InvoicePtypeAction).BtnCallBillClick);
-            btnHelp.Click += new System.EventHandler((this.Action as InvoicePtypeAction).HClick);
-            btnClose.Click += new System.EventHandler((this.Action as InvoicePtypeAction).DoClose);
+            btnCallBill.Click += new System.EventHandler((this.Action as InvoicePtypeAction).BtnViewBillClick);
+            btnHelp.Click += new System.EventHandler((this.Action as InvoicePtypeAction).HOnClick);
+            btnClose.Click += new System.EventHandler((this.Action as InvoicePtypeAction).BtnCloseClick);
             GridOperation.GridFilterClick += new System.EventHandler((this.Action as InvoicePtypeAction).DoFilterClick);
             GridOperation.GridLocateClick += new System.EventHandler((this.Action as InvoicePtypeAction).DoLocateClick);
             GridOperation.GridRefreshClick += new System.EventHandler((this.Action as InvoicePtypeAction).DoGridRefresh);

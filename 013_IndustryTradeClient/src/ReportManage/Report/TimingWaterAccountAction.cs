@@ -197,7 +197,7 @@ namespace IndustryTradeClient.ReportManage.Report
 
 		internal void BtnDeleteVch(object sender, EventArgs e)
 		{
-			if (((WcfEntityList)Form.grid.DataSource).Count == 0)
+			if (((IList)Form.grid.DataSource).Count == 0)
 				return;
 
 			var nSelected = Form.grid.SelectedItems.Count;
@@ -266,7 +266,7 @@ namespace IndustryTradeClient.ReportManage.Report
 
 		internal void BtnDoRed(object sender, EventArgs e)
 		{  
-			if (((WcfEntityList)Form.grid.DataSource).Count == 0)
+			if (((IList)Form.grid.DataSource).Count == 0)
 				return;
 
 			var dataRow = Form.grid.SelectedRowData;
@@ -594,6 +594,14 @@ namespace IndustryTradeClient.ReportManage.Report
 			if (queryParams.GetValue<string>("VchType").Equals(""))
 				Form.grid.ShowFooter = false;
 
+		}
+
+		/// <summary>
+		/// 表格右键：右键菜单的操作作用于 ActiveControl 所指的表格
+		/// </summary>
+		internal void DogridContextMenu(object sender, DataGridContextMenuEventArgs e)
+		{
+			Form.ActiveControl = (sender as DataGrid).Name;
 		}
 
 		internal void HOnClick(object sender, EventArgs e)

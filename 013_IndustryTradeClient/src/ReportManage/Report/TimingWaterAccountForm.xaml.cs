@@ -27,22 +27,22 @@ namespace IndustryTradeClient.ReportManage.Report
             this.btnDelete = this.GetControl<CMToolButton>("btnDelete");
             this.btnHelp = this.GetControl<CMToolButton>("btnHelp");
             this.btnClose = this.GetControl<CMToolButton>("btnClose");
-            // ddlTypes is fetched but has no handler here; the action reads its value when it
-            // needs it.
+            // ddlTypes picks the bill type shown (DoOnChang); its first item is all types.
             this.ddlTypes = this.GetControl<DropDownEdit>("ddlTypes");
             this.lblCondition = this.GetControl<Label>("lblCondition");
             this.GridOperation = this.GetControl<CMGridOperationTools>("GridOperation");
             this.grid = this.GetControl<CMXWGrid>("grid");
             // The cast throws if the XAML pairs this form with another action type.
             var action = ((IndustryTradeClient.ReportManage.Report.TimingWaterAccountAction)(this.Action));
-            this.btnQueryCond.Click += new System.EventHandler(action.DobtnQueryCondClick);
-            this.btnRefresh.Click += new System.EventHandler(action.DobtnQueryClick);
-            this.btnView.Click += new System.EventHandler(action.DobtnViewClick);
-            this.btnCopy.Click += new System.EventHandler(action.DobtnCopyClick);
-            this.btnDelete.Click += new System.EventHandler(action.DobtnDeleteClick);
-            this.btnHelp.Click += new System.EventHandler(action.DobtnHelpClick);
-            this.btnClose.Click += new System.EventHandler(action.DobtnCloseClick);
-            this.queryParams.Change += new System.EventHandler(action.DoQueryParmsChange);
+            this.btnQueryCond.Click += new System.EventHandler(action.BtnQueryConditonClick);
+            this.btnRefresh.Click += new System.EventHandler(action.BtnRefreshData);
+            this.btnView.Click += new System.EventHandler(action.BtnViewBillClick);
+            this.btnCopy.Click += new System.EventHandler(action.btnCopyClick);
+            this.btnDelete.Click += new System.EventHandler(action.BtnDeleteVch);
+            this.btnHelp.Click += new System.EventHandler(action.HOnClick);
+            this.btnClose.Click += new System.EventHandler(action.BtnCloseClick);
+            this.queryParams.Change += new System.EventHandler(action.BtnRefreshData);
+            this.ddlTypes.Change += new System.EventHandler(action.DoOnChang);
             // The grid has its own context menu handler, so row actions can be offered on right
             // click.
             this.grid.ContextMenu += new System.EventHandler<Galbenia.Windows.Controls.DataGridContextMenuEventArgs>(action.DogridContextMenu);

@@ -7,6 +7,7 @@ using Carpa.Collections;
 using Galbenia.Windows.Controls;
 using CommonClient.Bills;
 using CommonClient.CommonBox;
+using CommonClient.Bills.BillByVchTypeSelecor;
 using IndustryTradeServer.SaleManage.Bills.Proxy;
 using Grasp.IndustryTrade.Controls;
 using ClientCommonLibrary.Bills.Common;
@@ -327,42 +328,22 @@ namespace IndustryTradeClient.SaleManage.Bills
             // the dialog is confirmed.
             queryform.Form.Ok += delegate(object sender1, System.ComponentModel.CancelEventArgs e1)
                 {
-                    #region 弹出帮助的固定搜索条件
-                    List<IHashObject> salemans = new List<IHashObject>();
-                    IHashObject salman = new HashObject();
-                    salman["vlKey"] = Form.edtEType.Value.ToString();
-                    salman["vlValue"] = Form.edtEType.Text;
-                    salemans.Add(salman);
-
-                    List<IHashObject> settleBtypes = new List<IHashObject>();
-                    IHashObject settleBtype = new HashObject();
-                    settleBtype["vlKey"] = Form.edtSettleBType.Value.ToString();
-                    settleBtype["vlValue"] = Form.edtSettleBType.Text;
-                    settleBtypes.Add(settleBtype);
-                    #endregion
-
-                    Carpa.Net.Packet req = new Carpa.Net.Packet("loadDataFromOthers");
-                    req["vchtype"] = FBills.vchtype;
-                    req["realvchtype"] = FBills.realvchtype;
-                    req["btypeid"] = string.IsNullOrEmpty(Form.edtBType.Value.ToString()) ? "" : Form.edtBType.Value.ToString();
-                    req["settleBtypeid"] = string.IsNullOrEmpty(Form.edtSettleBType != null ? Form.edtSettleBType.Value.ToString() : "") ? "" : Form.edtSettleBType.Value.ToString();
-                    req["paramsField"] = null;
-                    req["paramsValue"] = salemans;
-                    req["bindCol"] = "vlKey";   //要绑定的列
-                    req["priceCol"] = "c3";     //对应的价格列  
-                    req["bstypeids"] = settleBtypes;
-                    req["reqType"] = (queryform.Form as CommonClient.CommonBox.BaseQueryFormForm).comboBoxReqType.SelectedIndex;
-                    req["vchtypeBO"] = (queryform.Form as CommonClient.CommonBox.BaseQueryFormForm).comboBoxBillType.SelectedIndex;
-                    WaitStart("正在读取订单数据...");
-                    Service.UsedtoAddBillQueryAccrodingCond(req, delegate(Carpa.Net.Packet ret)
+                    // 按查询条件选销售订单（同委托销售单、采购单的拉单），再由服务取回所选订单行
+                    queryform.Form.PageParams["vchtype"] = VchType.SaleOrderBill;
+                    queryform.Form.PageParams["isbuysalevchtype"] = 1;
+                    queryform.Form.PageParams["sourcevchtype"] = FBills.vchtype;
+                    queryform.Form.PageParams["resulttype"] = ResultType.Detail;
+                    queryform.Form.PageParams["BTypeId"] = baseParam.CTypeId;
+                    JxcOrderBillAction selectord = new JxcOrderBillAction();
+                    selectord.PageParams = queryform.Form.PageParams;
+                    selectord.Form.ShowModal();
+                    selectord.OnSelected += delegate(HashObject result)
                     {
-                        WaitStop();
-                        LoadBillDataFromOther(ret["others"] as IHashObject, (byte)ret["isBuild"] == 1);
-
-                        // When the load was started by a button function, its callback runs only
-                        // after the grid has been filled.
-                        if (btnClickFuncFlag) BtnFuncClickCallBack();//保存后调用回调
-                    });
+                        Service.LoadOtherBillData(billDateEdit.Text, result.GetValue<string>("VchCode"), result.GetValue<string>("SelectList"), delegate(IHashObject loadresult)
+                        {
+                            LoadBillDataFromOther(loadresult, false);
+                        });
+                    };
                 };
         }
 

@@ -389,7 +389,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             pageParams["custom4"] = data.GetValue<string>("c4typeid", "");
             // Production dates are capped at the bill date only when the UsePDate system setting
             // is on.
-            pageParams["maxprodate"] = Service.GetSysCon(SysConstant.UsePDate) ? billDateEdit.Text : string.Empty;
+            pageParams["maxprodate"] = Service.GetSysCon(177) ? billDateEdit.Text : string.Empty;
             pageParams["pstypeid"] = "";
             pageParams["isAuto"] = isAuto;
             pageParams["qty"] = data.GetValue<double>("baseqty");
@@ -399,10 +399,70 @@ namespace IndustryTradeClient.SaleManage.Bills
             StocksGoodsAction selectorAction = new StocksGoodsAction();
             selectorAction.PageParams = pageParams;
             selectorAction.Form.ShowModal();
-            selectorAction.OnSelected += delegate(IHashObject result, bool selectFinished)
+            selectorAction.OnSelected += delegate(HiddenField result)
             {
-                DoGridColumnSelected3(result, AGrid, AOldRow, ref selectRow, ref hasRefreshSelectRow, ASelectNextCol, selectFinished);
+                // 选择器一次返回所选的全部批次，逐个交给 DoGridColumnSelected3，最后一个结束选择
+                HashObjectList selectList = (HashObjectList)result.Value;
+                for (int i = 0; i < selectList.Count; i++)
+                    DoGridColumnSelected3(selectList[i], AGrid, AOldRow, ref selectRow, ref hasRefreshSelectRow, ASelectNextCol, i == selectList.Count - 1);
             };
+        }
+
+        /// <summary>
+        /// 选中一个批次：第一个批次填入当前行，其后的批次复制当前行插在上一行之后；选择结束时跳到下一个可编辑列
+        /// </summary>
+        private void DoGridColumnSelected3(IHashObject result, CMXWGrid AGrid, int AOldRow, ref int selectRow, ref bool hasRefreshSelectRow, bool ASelectNextCol, bool selectFinished)
+        {
+            IHashObject rowData = AGrid.GetRowData(AOldRow).Clone();
+            if (hasRefreshSelectRow)
+            {
+                rowData["dlyorder"] = 0;
+                rowData[AGrid.CMVchNumbers[TBillColumnNumField.col_AutoID].szDataBaseName] = Guid.NewGuid().ToString();
+                AGrid.InsertForceRowData(selectRow, rowData);
+                selectRow++;
+            }
+            if (BillFunction.CheckKtypeColExists(AGrid))
+            {
+                rowData["ktypeid"] = result.GetValue<string>("ktypeid");
+                rowData["kusercode"] = result.GetValue<string>("ktypeid_kusercode");
+                rowData["kfullname"] = result.GetValue<string>("ktypeid_kfullname");
+            }
+            if (!string.IsNullOrEmpty(AGrid.CMVchNumbers[TBillColumnNumField.col_Custom1].szDataBaseName))
+            {
+                rowData["ftypeid"] = result.GetValue<string>("ftypeid");
+                rowData["ct1fullname"] = result.GetValue<string>("ftypeid_ffullname");
+            }
+            if (!string.IsNullOrEmpty(AGrid.CMVchNumbers[TBillColumnNumField.col_Custom2].szDataBaseName))
+            {
+                rowData["stypeid"] = result.GetValue<string>("stypeid");
+                rowData["ct2fullname"] = result.GetValue<string>("stypeid_sfullname");
+            }
+            rowData[AGrid.CMVchNumbers[TBillColumnNumField.BlockNo].szDataBaseName] = result.GetValue<string>("blockno");
+            rowData[AGrid.CMVchNumbers[TBillColumnNumField.ProDate].szDataBaseName] = result.GetValue<string>("prodate");
+
+            IHashObject oldData = rowData.Clone();
+            bool qtyChanged = Math.Abs(result.GetValue<double>("inputqty")) > 0.00001;
+            if (qtyChanged) rowData[AGrid.CMVchNumbers[TBillColumnNumField.col_Qty].szDataBaseName] = result.GetValue<double>("inputqty");
+            AGrid.ModifyRowData(selectRow, rowData, true);
+            hasRefreshSelectRow = true;
+
+            Column column = AGrid.FindColumn(AGrid.CMVchNumbers[TBillColumnNumField.col_Qty].szDataBaseName);
+            if (qtyChanged && column != null && rowData.GetValue<double>(column.DataField) != oldData.GetValue<double>(column.DataField))
+            {
+                ColumnChangeEventArgs e = new ColumnChangeEventArgs(rowData, selectRow, column, rowData.GetValue<double>(column.DataField), oldData.GetValue<double>(column.DataField));
+                BillCalc.GridBaseQtyColumnChange(column, e, selectRow, true, oldData);
+                SetPriceByQty(AGrid, selectRow);
+                CalcGridFormula(AGrid, column.DataField, selectRow);
+            }
+            CalcGridFormula(AGrid, AGrid.CMVchNumbers[TBillColumnNumField.BlockNo].szDataBaseName, selectRow);
+            CalcGridFormula(AGrid, AGrid.CMVchNumbers[TBillColumnNumField.ProDate].szDataBaseName, selectRow);
+
+            if (selectFinished && ASelectNextCol)
+            {
+                Column nextColumn = BlockNoFindNextEditColumn(AGrid, AGrid.FocusedColumn.DataField);
+                if (nextColumn != null)
+                    nextColumn.Focus();
+            }
         }
 
         /// <summary>
@@ -435,9 +495,14 @@ namespace IndustryTradeClient.SaleManage.Bills
             GetBookBillByStockNumberAction action = new GetBookBillByStockNumberAction();
             action.PageParams = pageParams;
             action.ShowQueryModal();
-            action.OnSelected += delegate(List<BaseGeneralBillSelectDetail> details)
+            action.OnSelected += delegate(HashObject result)
             {
-                SelectDetail<GetBookBillByStockNumberServiceProxy>(details);
+                // 所选入库单据作为该行的来源单据（同销售退货单）
+                rowData[FBills.BillMainFields[TBillColumnNumField.fldSoruceRowVchcode].szDataBaseName] = result.GetValue<int>("vchcode");
+                rowData[FBills.BillMainFields[TBillColumnNumField.fldSoruceRowVchtype].szDataBaseName] = result.GetValue<int>("vchtype");
+                rowData[FBills.BillMainFields[TBillColumnNumField.fldSourceRowDlyorder].szDataBaseName] = result.GetValue<int>("dlyorder");
+                rowData[FBills.BillMainFields[TBillColumnNumField.fldSourceRowBillCode].szDataBaseName] = result.GetValue<string>("number");
+                Form.MainGrid.ModifySelectedRowData(rowData);
             };
         }
     }

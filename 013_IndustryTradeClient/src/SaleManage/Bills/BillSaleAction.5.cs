@@ -374,15 +374,18 @@ namespace IndustryTradeClient.SaleManage.Bills
                 }
                 else
                 {
-                    String szTitle = String.Format("单据转换[{0}]→[{1}]", ClientCommonLibrary.Common.GlobalStaticParams.GetBillName(FBills.vchtype),
-                        ClientCommonLibrary.Common.GlobalStaticParams.GetBillName((Int32)TBillTypeNumber.XSFP));
-                    SelectGridAction actionSelectGrid0 = new SelectGridAction();
-                    actionSelectGrid0.PageParams["vchtype"] = FBills.vchtype;
-                    actionSelectGrid0.PageParams["RelationBillTypeNumber"] = (Int32)TBillTypeNumber.XSFP;
-                    actionSelectGrid0.PageParams["vchcode"] = FBills.vchcode;
-                    actionSelectGrid0.PageParams["title"] = szTitle;
-                    actionSelectGrid0.Form.ShowModal();
-                    actionSelectGrid0.OnSelected += Form_OnSelected;
+                    // 按存货：同销售退货单、采购单，由服务按开票方式取生成开票的明细
+                    base.Service.LoadBuildData(FBills.vchcode, FBills.vchtype, (Int32)TBillTypeNumber.XSFP, nBuildModel, result =>
+                    {
+                        IHashObject buildBillProperty = result;
+                        buildBillProperty["sourcevchtype"] = FBills.vchtype;
+                        buildBillProperty["sourcevchcode"] = FBills.vchcode;
+                        buildBillProperty["dvchtype"] = (Int32)TBillTypeNumber.XSFP;
+                        buildBillProperty["billtypemode"] = nBuildModel;
+                        UIUtils.CheckError(result.GetValue<IList>("details").Count == 0, "该单据已全部生成销售开票。");
+                        BillInterFace form = new BillInterFace();
+                        form.AllBuildBill(buildBillProperty);
+                    });
                 }
             };
         }

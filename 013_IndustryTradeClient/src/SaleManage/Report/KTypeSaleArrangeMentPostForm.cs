@@ -4,8 +4,7 @@ using Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.SaleManage.Report
 {
 	/// <summary>
-	/// Declares report controls as fields, but the shown code has no InitializeAction to bind them,
-	/// so each field stays null unless assigned elsewhere.
+	/// 仓库销售汇总表
 	/// </summary>
 	public class KTypeSaleArrangeMentPostForm : Form
 	{
@@ -43,5 +42,45 @@ namespace IndustryTradeClient.SaleManage.Report
 
 		internal CMXWGrid grid;
 
+		/// <summary>
+		/// 同客户销售汇总表（BTypeSaleArrangeMentPostForm）：从视图取控件，接上 KTypeSaleArrangeMentPostAction 的处理
+		/// </summary>
+		protected override void InitializeAction()
+		{
+			KTypeSaleArrangeMentPostAction action = (KTypeSaleArrangeMentPostAction)this.Action;
+			queryParams = GetControl<HiddenField>("queryParams");
+			btnPrint = GetControl<CMToolPrintButton>("btnPrint");
+			printAction = GetControl<CMReportAction>("printAction");
+			btnQueryCond = GetControl<CMToolButton>("btnQueryCond");
+			btnRefresh = GetControl<CMToolButton>("btnRefresh");
+			btnPreLevel = GetControl<CMToolButton>("btnPreLevel");
+			btnListView = GetControl<CMToolButton>("btnListView");
+			btnDetailView = GetControl<CMToolButton>("btnDetailView");
+			btnPrice = GetControl<CMToolButton>("btnPrice");
+			BtnCostCaculate = GetControl<CMToolButton>("BtnCostCaculate");
+			btnQueryByPType = GetControl<CMToolButton>("btnQueryByPType");
+			btnHelp = GetControl<CMToolButton>("btnHelp");
+			btnClose = GetControl<CMToolButton>("btnClose");
+			ckbShowAllType = GetControl<CheckBox>("ckbShowAllType");
+			lblCondition = GetControl<Label>("lblCondition");
+			GridOperation = GetControl<CMGridOperationTools>("GridOperation");
+			grid = GetControl<CMXWGrid>("grid");
+			btnQueryCond.Click += action.BtnQueryConditonClick;
+			btnRefresh.Click += action.BtnRefreshClick;
+			btnPreLevel.Click += action.DoBtnPreLevelClick;
+			btnListView.Click += action.DoListBase;
+			btnPrice.Click += action.btnPriceClick;
+			BtnCostCaculate.Click += action.BtnCostCaculateClick;
+			btnQueryByPType.Click += action.btnQueryByPTypeClick;
+			btnHelp.Click += action.HOnClick;
+			btnClose.Click += action.BtnCloseClick;
+			ckbShowAllType.CheckedChange += action.CKBShowAllPtypeOnchange;
+			GridOperation.GridFilterClick += action.DoFilterClick;
+			GridOperation.GridLocateClick += action.DoLocateClick;
+			GridOperation.GridRefreshClick += action.DoGridRefresh;
+			grid.SelectionChanged += action.OnGridSelectionChanged;
+			grid.RowDoubleClick += action.DoRowDblClick;
+			grid.GetRowNo += action.DoGetRowNo;
+		}
 	}
 }

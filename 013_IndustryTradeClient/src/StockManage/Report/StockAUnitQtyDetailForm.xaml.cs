@@ -41,6 +41,8 @@ namespace IndustryTradeClient.StockManage.Report
             grid = base.GetControl<Grasp.IndustryTrade.Controls.CMControls.CMXWGrid>("grid");
             // The call-bill button opens the source bill of the selected row through
             // BtnCallBillClick, alongside the query, refresh, help and close buttons.
+            // As in StockListDetailForm: DoLoading finds the grid before the action's Initialize uses it.
+            this.Loading += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).DoLoading);
             btnQueryCond.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).BtnQueryConditonClick);
             btnRefresh.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).BtnRefreshClick);
             btnCallBill.Click += new System.EventHandler((this.Action as StockAUnitQtyDetailAction).BtnViewBillClick);

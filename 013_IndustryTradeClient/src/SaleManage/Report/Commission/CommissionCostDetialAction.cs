@@ -20,14 +20,14 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
     /// <summary>
     /// 委托结算明细表
     /// </summary>
-    public class CommissionCostDetialAction : DetailReportParentAction<CommissionCostDetialForm, CommissionCostDetailServiceProxy>
+    public class CommissionCostDetailAction : DetailReportParentAction<CommissionCostDetialForm, CommissionCostDetailServiceProxy>
     {
-        public CommissionCostDetialAction(CommissionCostDetialForm form)
+        public CommissionCostDetailAction(CommissionCostDetialForm form)
             : base(form)
         {
         }
 
-        public CommissionCostDetialAction()
+        public CommissionCostDetailAction()
         {
         }
 

@@ -6,7 +6,7 @@ using Grasp.IndustryTrade.Controls.CMControls;
 namespace IndustryTradeClient.SaleManage.Report.Commission
 {
     /// <summary>
-    /// Form for the commission cost detail report; all behaviour is in CommissionCostDetialAction.
+    /// Form for the commission cost detail report; all behaviour is in CommissionCostDetailAction.
     /// </summary>
     public class CommissionCostDetialForm : Form
     {
@@ -30,7 +30,7 @@ namespace IndustryTradeClient.SaleManage.Report.Commission
             this.GridOperation = this.GetControl<CMGridOperationTools>("GridOperation");
             this.grid = this.GetControl<CMXWGrid>("grid");
             // The cast throws if the XAML pairs this form with another action type.
-            var action = ((IndustryTradeClient.SaleManage.Report.Commission.CommissionCostDetialAction)(this.Action));
+            var action = ((IndustryTradeClient.SaleManage.Report.Commission.CommissionCostDetailAction)(this.Action));
             this.btnQueryCond.Click += new System.EventHandler(action.BtnQueryConditonClick);
             // Refresh runs the query handler directly, while btnQueryCond opens the condition step
             // first.

@@ -229,6 +229,14 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
 
         }
 
+        // Kept out of the build (CARPA_PRINT_DESIGNER is never defined): these three loaders are
+        // written against a print-designer API that no file, framework part or registry holds
+        // (CMDataSource, CMTableItem, CMAssistantTableCollection, CMXWGridDataSource, CMXWGridColumn,
+        // ReportAction.Report/CreateTableStemData/SetSingleData/SetMasterTableDetailText/
+        // AssistantTableObject, e.PrintData, PrintCommon.GetCompanyComplexInfo, ...; the framework
+        // answered NO). DoBeforePrint loads the print data through 005's PrintCommon instead, as the
+        // other wage pages do (GZTaxSetAction).
+#if CARPA_PRINT_DESIGNER
         protected virtual void LoadOldPrintDetailData(ref BusinessReportInterceptorCheckReportEventArgs e)
         {
             Grasp.IndustryTrade.Controls.CMControls.CMXWGridDataSource dataSource;
@@ -318,6 +326,7 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
                 e.Sender.SetSingleData(tablestem);
             }
         }
+#endif
         /// <summary>
         /// 重构打印数据格
         /// </summary>
@@ -343,11 +352,11 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
             // The grid rows are refreshed with their local base names before the print data is
             // built, so the printout shows the current names.
             ReSetPrintDataGrid();
-            LoadPrintMasterData(ref e);
+            PrintCommon.LoadPrintMasterData(ref e);
             if (e.Sender.IsUsingCarpaReport)
-                LoadCarpaPrintDetailData(ref e);
+                PrintCommon.LoadCarpaPrintDetailData(ref e);
             else
-                LoadOldPrintDetailData(ref e);
+                PrintCommon.LoadOldPrintDetailData(ref e);
 
             // Printing goes ahead only after the master and detail data have both been set.
             e.DoReport();

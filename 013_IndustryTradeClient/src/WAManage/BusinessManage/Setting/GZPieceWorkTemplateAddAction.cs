@@ -67,7 +67,8 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
         internal void DoCheckBoxDataBind(object sender, EventArgs e)
         {
             CheckBox cb = sender as CheckBox;
-            // The click flips the checkbox state by hand.
+            // The stored use flag (1 = 在用) is the inverse of the box (checked is saved as 0), so the
+            // bound value is flipped.
             cb.IsChecked = !cb.IsChecked;
         }
 

@@ -12,6 +12,7 @@ using IndustryTradeServer.WorkTable.BusinessManage.Announcement.Proxy;
 using IndustryTradeServer;
 using System.Linq;
 using Constants = Grasp.IndustryTrade.Controls.MultiFileUploadBox.Classes.Constants;
+using Application = System.Windows.Application;
 namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement
 {
     /*************************************************

@@ -431,8 +431,8 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement
             // Updates the local copy of setting 130 right away. The server is updated separately
             // and nothing is done once that call completes.
             GlobalStaticParams.SetOneSysCon(130,
-                    chk.IsChecked.Value ? 1 : 0);
-            Service.SetSysCon(chk.IsChecked.Value, () =>
+                    chk.IsChecked ? 1 : 0);
+            Service.SetSysCon(chk.IsChecked, () =>
             {
             });
         }

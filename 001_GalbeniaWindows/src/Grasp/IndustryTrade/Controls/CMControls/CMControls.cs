@@ -206,9 +206,51 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	/// <summary>
 	/// 显示网页的控件；这里不显示，只记着地址
 	/// </summary>
+	/// <summary>
+	/// 显示 html 的控件：载入时在宿主页面的 body 中放一个 div，其中的 iframe（IFrame）显示 Url 或 html 文本 Value；
+	/// iframe 载入完（它的 onload）时引发 FrameLoaded
+	/// </summary>
 	public class CMHtmlViewer : Control
 	{
+		public CMHtmlViewer()
+		{
+			Loaded += delegate { ShowFrame(); };
+		}
+
 		public string Url { get; set; }
+
+		/// <summary>
+		/// 页面中的 iframe，它的 Parent 是放它的 div；控件载入前为 null
+		/// </summary>
+		public System.Windows.Browser.HtmlElement IFrame { get; private set; }
+
+		public event EventHandler FrameLoaded;
+
+		private void ShowFrame()
+		{
+			if (IFrame != null) return;
+
+			System.Windows.Browser.HtmlDocument document = System.Windows.Browser.HtmlPage.Document;
+
+			System.Windows.Browser.HtmlElement div = document.CreateElement("div"), frame = document.CreateElement("iframe");
+
+			div.SetStyleAttribute("position", "absolute");
+
+			div.SetStyleAttribute("width", Width + "px");
+
+			div.SetStyleAttribute("height", Height + "px");
+
+			if (string.IsNullOrEmpty(Url)) frame.SetAttribute("srcdoc", Convert.ToString(Value));
+			else frame.SetAttribute("src", Url);
+
+			frame.AttachEvent("onload", delegate { if (FrameLoaded != null) FrameLoaded(this, EventArgs.Empty); });
+
+			div.AppendChild(frame);
+
+			document.Body.AppendChild(div);
+
+			IFrame = frame;
+		}
 	}
 
 	public class CMDateEdit : DateEdit

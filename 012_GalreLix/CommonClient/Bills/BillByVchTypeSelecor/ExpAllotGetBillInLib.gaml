@@ -1,0 +1,15 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (CommonClient.Bills.BillByVchTypeSelecor.ExpAllotGetBillInLibForm / ExpAllotGetBillInLibAction; opened by ExpAllotGetBillInLibAction) -->
+<Form>
+  <HiddenField Name="retRecords" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnPitch" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="ndxGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+  <CMXWGrid Name="detailGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+</Form>

@@ -1,0 +1,16 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 根据单据类型选单 (CommonClient.Bills.BillByVchTypeSelecor.GatheringGetBillByVchTypeForm / GatheringGetBillByVchTypeAction; opened by GatheringGetBillByVchTypeAction) -->
+<Form>
+  <HiddenField Name="retRecords" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnPitch" />
+  <CMToolButton Name="btnClose" />
+  <CheckBox Name="chkAdditional" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="ndxGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+  <CMXWGrid Name="detailGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+</Form>

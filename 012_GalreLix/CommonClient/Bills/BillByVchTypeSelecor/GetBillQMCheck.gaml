@@ -1,0 +1,17 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 获取入库单数据 (CommonClient.Bills.BillByVchTypeSelecor.GetBillQMCheckForm / GetBillQMCheckAction; opened by GetBillQMCheckAction) -->
+<Form>
+  <HiddenField Name="retRecords" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnPitch" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnClose" />
+  <CheckBox Name="chkAdditional" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="ndxGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+  <CMXWGrid Name="detailGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+</Form>

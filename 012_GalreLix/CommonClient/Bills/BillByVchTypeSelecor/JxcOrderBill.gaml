@@ -1,0 +1,17 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (CommonClient.Bills.BillByVchTypeSelecor.JxcOrderBillForm / JxcOrderBillAction; opened by JxcOrderBillAction) -->
+<Form>
+  <HiddenField Name="retRecords" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnPitch" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnClose" />
+  <CheckBox Name="chkAdditional" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="ndxGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+  <CMXWGrid Name="detailGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+</Form>

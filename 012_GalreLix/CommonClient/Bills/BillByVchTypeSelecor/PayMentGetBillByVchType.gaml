@@ -1,0 +1,17 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 货款单据控制器 (CommonClient.Bills.BillByVchTypeSelecor.PayMentGetBillByVchTypeForm / PayMentGetBillByVchTypeAction; opened by PayMentGetBillByVchTypeAction) -->
+<Form>
+  <HiddenField Name="retRecords" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnPitch" />
+  <CMToolButton Name="btnClose" />
+  <CheckBox Name="chkAdditional" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="ndxGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+  <CMXWGrid Name="detailGrid">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+  <Label Name="lblStatus" />
+</Form>

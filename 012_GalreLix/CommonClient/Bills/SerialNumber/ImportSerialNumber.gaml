@@ -1,0 +1,9 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (CommonClient.Bills.SerialNumber.ImportSerialNumberForm / ImportSerialNumberAction; opened by ImportSerialNumberAction) -->
+<Form>
+  <ButtonEdit Name="edit" />
+  <ImageButton Name="imgIn" />
+  <ImageButton Name="imgOut" />
+  <Button Name="btnOK" />
+  <CloseButton Name="btnCancel" />
+</Form>

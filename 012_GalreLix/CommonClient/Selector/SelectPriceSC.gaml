@@ -1,0 +1,11 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (CommonClient.Selector.SelectPriceSCForm / SelectPriceSCAction; opened by SelectPriceSCAction; the service gives queryParams, dataSource) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <HiddenField Name="retRecords" />
+  <Label Name="lblCondition" />
+  <Label Name="lblCondition1" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <Button Name="btnSelectClick" />
+  <Button Name="btnCloseClick" />
+</Form>

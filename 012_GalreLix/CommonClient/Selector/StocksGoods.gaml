@@ -1,0 +1,12 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 存货选择器 (CommonClient.Selector.StocksGoodsForm / StocksGoodsAction; opened by StocksGoodsAction; the service gives dataSource) -->
+<Form>
+  <HiddenField Name="retRecords" />
+  <XWSelectorEdit Name="edtPtype" />
+  <CheckBox Name="chkInputQty" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+    <XWNumberColumn Name="xWNumberColumn1" />
+  </CMXWGrid>
+  <Button Name="__button1" />
+</Form>

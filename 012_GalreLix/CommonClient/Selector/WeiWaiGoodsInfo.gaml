@@ -1,0 +1,11 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 商品选择器 (CommonClient.Selector.WeiWaiGoodsInfoForm / WeiWaiGoodsInfoAction; opened by WeiWaiGoodsInfoAction; the service gives dataSource) -->
+<Form>
+  <HiddenField Name="retRecords" />
+  <XWSelectorEdit Name="edtPtype" />
+  <CheckBox Name="chkInputQty" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <MultiSelectColumn Name="multiSelectColumn1" />
+  </CMXWGrid>
+  <Button Name="__button1" />
+</Form>

@@ -1,0 +1,7 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 货号登记窗体 (IndustryTradeClient.BasicInfo.BusinessManage.BarcodeAskForm / BarcodeAskAction; opened by BarcodeAskAction) -->
+<Form>
+  <NumberEdit Name="num" />
+  <Button Name="btnOk" />
+  <Button Name="btnClose" />
+</Form>

@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.BasicInfo.BusinessManage.CustomerAgreeMentPriceImportForm / CustomerAgreeMentPriceImportAction; opened by CustomerAgreeMentPriceImportAction) -->
+<Form>
+  <ButtonEdit Name="edit" />
+  <Label Name="lblHint" />
+  <Button Name="btnOK" />
+  <CloseButton Name="btnCancel" />
+</Form>

@@ -1,0 +1,32 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 存货自定义项 (IndustryTradeClient.BasicInfo.Report.CustomListForm / CustomListAction; opened by CustomListMenu; the service gives dataSource, treeList) -->
+<Form>
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnPrior" />
+  <CMToolButton Name="btnClassed" />
+  <PopupMenu Name="meSaveBase">
+    <MenuItem Name="__menuItem1" />
+  </PopupMenu>
+  <CMToolButton Name="btnModify" />
+  <CMToolButton Name="btnDelete" />
+  <CMToolButton Name="btnEditCaption" />
+  <CMToolButton Name="btnSubClass" />
+  <PopupMenu Name="meSaveSubBase">
+    <MenuItem Name="__menuItem2" />
+  </PopupMenu>
+  <CMToolButton Name="btnList" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="lblClassPath" />
+  <CMGridOperationTools Name="GridOperation" />
+  <TreeView Name="BaseInfoTree" DataSource="${treeList}" />
+  <CMCheckBox Name="chkExpandAll" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <TextColumn DataField="usercode" />
+    <TextColumn DataField="fullname" />
+    <TextColumn DataField="namepy" />
+    <TextColumn DataField="comment" />
+  </CMXWGrid>
+</Form>

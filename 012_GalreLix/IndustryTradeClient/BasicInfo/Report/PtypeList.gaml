@@ -1,0 +1,33 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 存货档案 (IndustryTradeClient.BasicInfo.Report.PtypeListForm / PtypeListAction; opened by PtypeListMenu; the service gives dataSource, treeList) -->
+<Form>
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnPrior" />
+  <CMToolButton Name="btnClassed" />
+  <PopupMenu Name="meSaveBase">
+    <MenuItem Name="__menuItem1" />
+  </PopupMenu>
+  <CMToolButton Name="btnModify" />
+  <CMToolButton Name="btnDelete" />
+  <CMToolButton Name="btnSubClass" />
+  <PopupMenu Name="meSaveSubBase">
+    <MenuItem Name="__menuItem2" />
+  </PopupMenu>
+  <CMToolButton Name="btnAttach" />
+  <CMToolButton Name="btnSetCostMode" />
+  <CMToolButton Name="PrintSet" />
+  <CMToolButton Name="BarcodePrint" />
+  <CMToolButton Name="btnList" />
+  <BarcodePrint Name="barCodePrint" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="lblClassPath" />
+  <CMGridOperationTools Name="GridOperation" />
+  <TextEdit Name="edtFilter" />
+  <SpeedButton Name="btnSearch" />
+  <TreeView Name="BaseInfoTree" DataSource="${treeList}" />
+  <CMCheckBox Name="chkExpandAll" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

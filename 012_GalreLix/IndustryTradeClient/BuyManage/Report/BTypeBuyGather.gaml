@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 供应商采购汇总表 (IndustryTradeClient.BuyManage.Report.BTypeBuyGatherForm / BTypeBuyGatherAction; opened by BTypeBuyGatherMenu, BuyGatherBaseAction, can; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 采购分析报表 (IndustryTradeClient.BuyManage.Report.BuyPriceAnalyseReportForm / BuyPriceAnalyseReportAction; opened by BuyPriceAnalyseReportMenu; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

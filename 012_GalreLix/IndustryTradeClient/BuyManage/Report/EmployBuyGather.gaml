@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 职员采购汇总表 (IndustryTradeClient.BuyManage.Report.EmployBuyGatherForm / EmployBuyGatherAction; opened by EmployBuyGatherMenu, BuyGatherBaseAction; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 供应商估价入库汇总表 (IndustryTradeClient.BuyManage.Report.ProviderEstimatePriceGatherForm / ProviderEstimatePriceGatherAction; opened by StypeStockEstimatePriceGatherMenu; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 存货采购汇总表 (IndustryTradeClient.BuyManage.Report.StockBuyGatherForm / StockBuyGatherAction; opened by StockBuyGatherMenu, BuyGatherBaseAction; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 仓库采购汇总表 (IndustryTradeClient.BuyManage.Report.WorkShopBuyGatherForm / WorkShopBuyGatherAction; opened by StockEmployBuyGatherMenu; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

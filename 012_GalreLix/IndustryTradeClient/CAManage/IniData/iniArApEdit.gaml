@@ -1,0 +1,10 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 往来单位期初录入 (IndustryTradeClient.CAManage.IniData.iniArApEditForm / iniArApEditAction; opened by iniArApEditAction) -->
+<Form>
+  <NumberEdit Name="edtTotal" />
+  <NumberEdit Name="edtPreTotal" />
+  <NumberEdit Name="edtWeiWaiTotal" />
+  <NumberEdit Name="edtWeiWaiPreTotal" />
+  <Button Name="btnOK" />
+  <CloseButton Name="btnCancel" />
+</Form>

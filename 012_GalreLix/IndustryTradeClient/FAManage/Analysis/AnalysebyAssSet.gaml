@@ -1,0 +1,29 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.FAManage.Analysis.AnalysebyAssSetForm / AnalysebyAssSetAction; opened by AnalysebyAssSetAction) -->
+<Form>
+  <TextEdit Name="edtAnPath" />
+  <Button Name="btnAnFileDailog" />
+  <SpinEdit Name="edtAnRowStart" />
+  <SpinEdit Name="edtAnRowEnd" />
+  <SpinEdit Name="edtAnColStart" />
+  <SpinEdit Name="edtAnColEnd" />
+  <SpinEdit Name="edtAnHurdle" />
+  <SpinEdit Name="edtAnNumber" />
+  <TextEdit Name="edtAnAssStartcell" />
+  <TextEdit Name="edtAnAssEndcell" />
+  <TextEdit Name="edtAnDebtStartcell" />
+  <TextEdit Name="edtAnDebtEndcell" />
+  <TextEdit Name="edtCnPath" />
+  <Button Name="btnCnFileDailog" />
+  <SpinEdit Name="edtCnRowStart" />
+  <SpinEdit Name="edtCnRowEnd" />
+  <SpinEdit Name="edtCnColStart" />
+  <SpinEdit Name="edtCnColEnd" />
+  <SpinEdit Name="edtCnHurdle" />
+  <SpinEdit Name="edtCnNumber" />
+  <TextEdit Name="edtAnAssStartcellOther" />
+  <TextEdit Name="edtAnAssEndcellOther" />
+  <TextEdit Name="edtAnDebtStartcellOther" />
+  <TextEdit Name="edtAnDebtEndcellOther" />
+  <OkButton Name="__okButton1" />
+</Form>

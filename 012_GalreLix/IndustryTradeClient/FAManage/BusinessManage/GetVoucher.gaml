@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.FAManage.BusinessManage.GetVoucherForm / GetVoucherAction; opened by GetVoucherAction) -->
+<Form>
+  <DropDownEdit Name="edtVoucherType" />
+  <SpinEdit Name="edtVoucherNo" />
+  <Button Name="btnOK" />
+  <Button Name="__button1" />
+</Form>

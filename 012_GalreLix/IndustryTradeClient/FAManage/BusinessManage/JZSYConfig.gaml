@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.FAManage.BusinessManage.JZSYConfigForm / JZSYConfigAction; opened by JZSYConfigAction) -->
+<Form>
+  <CMXWGrid Name="atypeList">
+    <SelectorColumn Name="selectorColumn1" />
+    <SelectorColumn Name="selectorColumn2" />
+  </CMXWGrid>
+</Form>

@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.FAManage.BusinessManage.MoneyStreamAllotForm / MoneyStreamAllotAction; opened by MoneyStreamAllotAction) -->
+<Form>
+  <CMXWGrid Name="grid">
+    <XWNumberColumn Name="xWNumberColumn1" />
+  </CMXWGrid>
+  <Button Name="__button1" />
+</Form>

@@ -1,0 +1,23 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 反审核 (IndustryTradeClient.FAManage.BusinessManage.RecordationAuditForm / RecordationAuditAction; opened by RecordationAuditMenu) -->
+<Form>
+  <Image Name="imgLeft" />
+  <VPanel Name="pnl0" />
+  <Label Name="lblRecord" />
+  <VPanel Name="pnl1" />
+  <CMXWGrid Name="grdMain" />
+  <VPanel Name="pnl2" />
+  <DateEdit Name="edtBeginDate" />
+  <DateEdit Name="edtEndDate" />
+  <DropDownEdit Name="cmbVoucherType" />
+  <NumberEdit Name="edtBeginNo" />
+  <NumberEdit Name="edtEndNo" />
+  <Label Name="lblVoucherTypeInfo" />
+  <VPanel Name="pnl3" />
+  <Label Name="lblTotalNum" />
+  <Label Name="lblSuccessNum" />
+  <Button Name="btnCallVoucher" />
+  <Button Name="btnPreStep" />
+  <Button Name="btnNextStep" />
+  <Button Name="btnOK" />
+</Form>

@@ -1,0 +1,11 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 凭证记账 (IndustryTradeClient.FAManage.BusinessManage.RecordationNewForm / RecordationNewAction; opened by does) -->
+<Form>
+  <DateEdit Name="startDate" />
+  <DateEdit Name="endDate" />
+  <DropDownEdit Name="cbVoucherType" />
+  <NumberEdit Name="StartNumber" />
+  <NumberEdit Name="EndNumber" />
+  <CheckBox Name="cbxContinue" />
+  <Button Name="btnRecord" />
+</Form>

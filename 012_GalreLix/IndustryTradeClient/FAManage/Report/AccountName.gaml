@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.FAManage.Report.AccountNameForm / AccountNameAction; opened by AccountNameAction) -->
+<Form>
+  <TextEdit Name="bookName" />
+  <Button Name="btnOk" />
+</Form>

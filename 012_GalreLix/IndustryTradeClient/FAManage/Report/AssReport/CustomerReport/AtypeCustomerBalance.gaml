@@ -1,0 +1,17 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 科目客户账 (IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.AtypeCustomerBalanceForm / AtypeCustomerBalanceAction; opened by AtypeCustomerBalanceMenu; the service gives queryParams, dataSource) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnDetail" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <XWSelectorEdit Name="edtAtype" />
+  <CheckBox Name="chkFilterZero" />
+  <DropDownEdit Name="ddeMode" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

@@ -1,0 +1,18 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 会计科目所属的客户发生额余额表 (IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.CustomerAtypeDetailForm / CustomerAtypeDetailAction; opened by CustomerAtypeDetailAction; the service gives queryParams, dataSource) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnVoucher" />
+  <CMToolButton Name="btnSummary" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="unaccount" />
+  <Label Name="accounted" />
+  <XWSelectorEdit Name="edtBtype" />
+  <DropDownEdit Name="ddeMode" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

@@ -1,0 +1,20 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 科目职员账 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.AtypeEmployeeBalanceQueryForm / AtypeEmployeeBalanceQueryAction; opened by AtypeEmployeeBalanceMenu, AtypeEmployeeBalanceAction; the service gives queryParams) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <TreeView Name="mySummary" />
+  <Button Name="btnAdd" />
+  <Button Name="btnSave" />
+  <Button Name="btnDelete" />
+  <RadioButtonList Name="Period" />
+  <VPanel Name="PeriodPanel" />
+  <DropDownEdit Name="beginPeriodEdit" />
+  <DropDownEdit Name="endPeriodEdit" />
+  <VPanel Name="DayPanel" />
+  <DateEdit Name="beginDayEdit" />
+  <DateEdit Name="endDayEdit" />
+  <XWSelectorEdit Name="edtAtype" />
+  <CheckBox Name="chkAccount" />
+  <Button Name="btnOk" />
+  <CloseButton Name="btnClose" />
+</Form>

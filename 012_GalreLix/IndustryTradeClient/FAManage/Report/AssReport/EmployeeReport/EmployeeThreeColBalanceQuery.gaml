@@ -1,0 +1,21 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 职员三栏账 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.EmployeeThreeColBalanceQueryForm / EmployeeThreeColBalanceQueryAction; opened by EmployeeThreeColBalanceMenu, EmployeeThreeColBalanceAction; the service gives queryParams) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <TreeView Name="mySummary" />
+  <Button Name="btnAdd" />
+  <Button Name="btnSave" />
+  <Button Name="btnDelete" />
+  <RadioButtonList Name="Period" />
+  <VPanel Name="PeriodPanel" />
+  <DropDownEdit Name="beginPeriodEdit" />
+  <DropDownEdit Name="endPeriodEdit" />
+  <VPanel Name="DayPanel" />
+  <DateEdit Name="beginDayEdit" />
+  <DateEdit Name="endDayEdit" />
+  <XWSelectorEdit Name="edtAtype" />
+  <XWSelectorEdit Name="edtEmployee" />
+  <CheckBox Name="chkAccount" />
+  <Button Name="btnOk" />
+  <CloseButton Name="btnClose" />
+</Form>

@@ -1,0 +1,19 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 职员三栏明细 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.EmployeeThreeColDetailForm / EmployeeThreeColDetailAction; opened by EmployeeThreeColDetailAction; the service gives queryParams, dataSource) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnVoucher" />
+  <CMToolButton Name="btnSummary" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="unaccount" />
+  <Label Name="accounted" />
+  <DropDownEdit Name="ddeMode" />
+  <XWSelectorEdit Name="edtEtype" />
+  <XWSelectorEdit Name="edtAtype" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

@@ -1,0 +1,17 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 项目职员账 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeEmployeeAccountForm / MtypeEmployeeAccountAction; opened by MtypeEmployeeAccountMenu) -->
+<Form>
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="gbtnQuery" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="gbtnAccountDetail" />
+  <CMToolButton Name="gbtnHelp" />
+  <CMToolButton Name="gbtnClose" />
+  <CMTitleLable Name="lblTitle" />
+  <DropDownEdit Name="edtViewType" />
+  <DropDownEdit Name="edtQueryType" />
+  <XWSelectorEdit Name="edtAtype" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="mainGrid" />
+</Form>

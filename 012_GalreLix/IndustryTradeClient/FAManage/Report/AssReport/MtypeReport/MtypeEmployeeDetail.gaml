@@ -1,0 +1,17 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeEmployeeDetailForm / MtypeEmployeeDetailAction; opened by MtypeEmployeeDetailAction) -->
+<Form>
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="gbtnViewVoucher" />
+  <CMToolButton Name="gbtnSummery" />
+  <CMToolButton Name="gbtnHelp" />
+  <CMToolButton Name="gbtnClose" />
+  <CMTitleLable Name="lblTitle" />
+  <DropDownEdit Name="edtViewType" />
+  <DropDownEdit Name="edtQueryType" />
+  <XWSelectorEdit Name="edtAtype" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="mainGrid" />
+</Form>

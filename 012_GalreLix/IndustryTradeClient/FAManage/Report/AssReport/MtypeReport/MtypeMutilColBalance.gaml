@@ -1,0 +1,16 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 项目多栏账 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeMutilColBalanceForm / MtypeMutilColBalanceAction; opened by MtypeMutilColBalanceMenu; the service gives queryParams, dataSource) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnVoucher" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <XWSelectorEdit Name="edtMtype" />
+  <XWSelectorEdit Name="edtAtype" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

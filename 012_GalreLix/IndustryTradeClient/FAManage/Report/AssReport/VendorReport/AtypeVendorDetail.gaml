@@ -1,0 +1,18 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 往来单位明细表 (IndustryTradeClient.FAManage.Report.AssReport.VendorReport.AtypeVendorDetailForm / AtypeVendorDetailAction; opened by AtypeVendorDetailAction; the service gives queryParams, dataSource) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnVoucher" />
+  <CMToolButton Name="btnSummary" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="unaccount" />
+  <Label Name="accounted" />
+  <XWSelectorEdit Name="edtAtype" />
+  <DropDownEdit Name="ddeMode" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

@@ -1,0 +1,19 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 供应商三栏明细账页面控制器 (IndustryTradeClient.FAManage.Report.AssReport.VendorReport.VendorThreeColDetailForm / VendorThreeColDetailAction; opened by VendorThreeColDetailAction; the service gives queryParams, dataSource) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnVoucher" />
+  <CMToolButton Name="btnSummary" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="unaccount" />
+  <Label Name="accounted" />
+  <XWSelectorEdit Name="edtBtype" />
+  <XWSelectorEdit Name="edtAtype" />
+  <DropDownEdit Name="ddeMode" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

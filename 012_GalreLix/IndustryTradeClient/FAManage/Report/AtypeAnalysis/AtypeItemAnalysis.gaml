@@ -1,0 +1,13 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 项目科目分析 (IndustryTradeClient.FAManage.Report.AtypeAnalysis.AtypeItemAnalysisForm / AtypeItemAnalysisAction; opened by AtypeItemAnalysisMenu) -->
+<Form>
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <CMTitleLable Name="lblTitle" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="grid" />
+</Form>

@@ -1,0 +1,61 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 明细分类账 (IndustryTradeClient.FAManage.Report.DetailCountForm / DetailCountAction; opened by DetailCountMenu, SubjectGatherAction) -->
+<Form>
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolPrintButton Name="btnPrintAll" />
+  <CMReportAction Name="printActionAll" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnPrior" />
+  <CMToolButton Name="btnNext" />
+  <CMToolButton Name="btnViewVoucher" />
+  <CMToolButton Name="btnSummart" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="unaccount" />
+  <Label Name="accounted" />
+  <DropDownEdit Name="edtDisplayMode" />
+  <SelectorEdit Name="sedtAtype" />
+  <Label Name="lblQtyUnit" />
+  <Label Name="lblCondition" />
+  <CMXWGrid Name="grid">
+    <XWNumberColumn Name="xWNumberColumn1" />
+    <XWNumberColumn Name="xWNumberColumn2" />
+    <XWNumberColumn Name="xWNumberColumn3" />
+    <XWNumberColumn Name="xWNumberColumn4" />
+    <XWNumberColumn Name="xWNumberColumn5" />
+    <XWNumberColumn Name="xWNumberColumn6" />
+    <XWNumberColumn Name="xWNumberColumn7" />
+    <XWNumberColumn Name="xWNumberColumn8" />
+    <XWNumberColumn Name="xWNumberColumn9" />
+    <XWNumberColumn Name="xWNumberColumn10" />
+    <XWNumberColumn Name="xWNumberColumn11" />
+    <XWNumberColumn Name="xWNumberColumn12" />
+    <XWNumberColumn Name="xWNumberColumn13" />
+    <XWNumberColumn Name="xWNumberColumn14" />
+    <XWNumberColumn Name="xWNumberColumn15" />
+    <XWNumberColumn Name="xWNumberColumn16" />
+    <XWNumberColumn Name="xWNumberColumn17" />
+    <XWNumberColumn Name="xWNumberColumn18" />
+    <TextColumn DataField="columnDebit" />
+    <TextColumn DataField="columnLend" />
+    <TextColumn DataField="columntotal" />
+    <TextColumn DataField="columnDebitTotal_f" />
+    <TextColumn DataField="columnDebitQty" />
+    <TextColumn DataField="columnDebitTotal" />
+    <TextColumn DataField="columnDebitTotal_s" />
+    <TextColumn DataField="columnLendTotal_f" />
+    <TextColumn DataField="columnLendQty" />
+    <TextColumn DataField="columnLendTotal" />
+    <TextColumn DataField="columnLendTotal_s" />
+    <TextColumn DataField="columnwbalancetotal" />
+    <TextColumn DataField="columnbalanceqty" />
+    <TextColumn DataField="columnbalanceprice" />
+    <TextColumn DataField="columnBalanceTotal" />
+    <TextColumn DataField="columnBalanceTotal_s" />
+    <TextColumn DataField="foreignname" />
+    <TextColumn DataField="foreignrate" />
+  </CMXWGrid>
+  <CMXWGrid Name="gridPrint" />
+</Form>

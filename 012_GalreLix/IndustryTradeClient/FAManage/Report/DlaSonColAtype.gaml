@@ -1,0 +1,12 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 多栏账科目维护 (IndustryTradeClient.FAManage.Report.DlaSonColAtypeForm / DlaSonColAtypeAction; opened by DlaSonColAtypeAction) -->
+<Form>
+  <Image Name="imgLeft" />
+  <XWSelectorEdit Name="sedtAtype" />
+  <TextEdit Name="edtAtypeName" />
+  <TreeView Name="tvAtypeChilds" />
+  <Button Name="btnModify" />
+  <Button Name="btnDel" />
+  <Button Name="btnOK" />
+  <Button Name="btnCancel" />
+</Form>

@@ -1,0 +1,9 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.FAManage.EMoneyStreamTypeInfoForm / EMoneyStreamTypeInfoAction; opened by EMoneyStreamTypeInfoAction) -->
+<Form>
+  <TextEdit Name="edtUserCode" />
+  <TextEdit Name="edtName" />
+  <DropDownEdit Name="edtDirectionName" />
+  <Button Name="btnOK" />
+  <CancelButton Name="btnCancel" />
+</Form>

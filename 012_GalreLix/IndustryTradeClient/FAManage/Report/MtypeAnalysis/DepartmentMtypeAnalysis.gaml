@@ -1,0 +1,13 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 部门项目分析 (IndustryTradeClient.FAManage.Report.MtypeAnalysis.DepartmentMtypeAnalysisForm / DepartmentMtypeAnalysisAction; opened by DepartmentMtypeAnalysisMenu) -->
+<Form>
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="lblAtypePath" />
+  <Label Name="lblQueryDate" />
+  <CMXWGrid Name="grdMain" />
+</Form>

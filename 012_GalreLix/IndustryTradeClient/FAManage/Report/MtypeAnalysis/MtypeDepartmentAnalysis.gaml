@@ -1,0 +1,13 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 项目部门分析 (IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeDepartmentAnalysisForm / MtypeDepartmentAnalysisAction; opened by MtypeDepartmentAnalysisMenu) -->
+<Form>
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnQuery" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <Label Name="lblAtypePath" />
+  <Label Name="lblQueryDate" />
+  <CMXWGrid Name="grdMain" />
+</Form>

@@ -1,0 +1,12 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 银行票据修改服务 (IndustryTradeClient.GeneralManage.BusinessManage.BankBillModifyForm / BankBillModifyAction; opened by instead) -->
+<Form>
+  <TextEdit Name="ticketno" />
+  <XWSelectorEdit Name="btype" />
+  <DateEdit Name="todate" />
+  <NumberEdit Name="total" />
+  <TextEdit Name="memo" />
+  <CheckBox Name="finishstatus" />
+  <Button Name="btnOK" />
+  <Button Name="btnCancel" />
+</Form>

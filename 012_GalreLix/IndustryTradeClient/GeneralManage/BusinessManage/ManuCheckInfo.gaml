@@ -1,0 +1,10 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.GeneralManage.BusinessManage.ManuCheckInfoForm / ManuCheckInfoAction; opened by ManuCheckInfoAction) -->
+<Form>
+  <NumberEdit Name="dailyDebit" />
+  <NumberEdit Name="dailyLend" />
+  <NumberEdit Name="checkLend" />
+  <NumberEdit Name="checkDebit" />
+  <Label Name="memoLabal" />
+  <Button Name="btnOK" />
+</Form>

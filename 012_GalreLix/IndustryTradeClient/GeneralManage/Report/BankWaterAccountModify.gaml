@@ -1,0 +1,21 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.GeneralManage.Report.BankWaterAccountModifyForm / BankWaterAccountModifyAction; opened by BankWaterAccountModifyAction) -->
+<Form>
+  <CheckBox Name="chkCreateVoucher" />
+  <DateEdit Name="date" />
+  <SpinEdit Name="serialNo" />
+  <XWSelectorEdit Name="summary" />
+  <DropDownEdit Name="period" />
+  <SelectorEdit Name="vchcode" />
+  <DropDownEdit Name="deVoucherType" />
+  <TextEdit Name="otheratypeid" />
+  <XWSelectorEdit Name="etype" />
+  <XWSelectorEdit Name="jtype" />
+  <TextEdit Name="settlementno" />
+  <NumberEdit Name="debittotal" />
+  <NumberEdit Name="lendtotal" />
+  <TextEdit Name="edtComment" />
+  <Button Name="btnLoadVoucher" />
+  <Button Name="btnOK" />
+  <CancelButton Name="btnCancel" />
+</Form>

@@ -1,0 +1,77 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 委托发货单 (IndustryTradeClient.SaleManage.Bills.BillCommissionForm / BillCommissionAction; opened by BillCommissionMenu) -->
+<Form>
+  <CMToolButton Name="btnNew" />
+  <CMToolButton Name="btnModify" />
+  <CMToolButton Name="btnCancel" />
+  <CMToolButton Name="btnDelete" />
+  <CMToolButton Name="btnSave" />
+  <PopupMenu Name="pmSaveBill">
+    <MenuItem Name="meSaveBill" />
+    <MenuItem Name="meSaveToDraft" />
+  </PopupMenu>
+  <CMToolButton Name="btnAuditing" />
+  <PopupMenu Name="pmAuditBill">
+    <MenuItem Name="meAuditBill" />
+    <MenuItem Name="meUnAuditBill" />
+    <MenuItem Name="meReAuditBill" />
+  </PopupMenu>
+  <CMToolButton Name="btnLoadFromOther" />
+  <CMToolButton Name="btnSerialNo" />
+  <CMToolMenuButton Name="btnBuildBill" />
+  <PopupMenu Name="pmnBuildBill">
+    <MenuItem Name="pmiToBillCommissionBack" />
+    <MenuItem Name="pmiToBillCommissionSttle" />
+    <MenuItem Name="pmiToFactStockOutLib" />
+  </PopupMenu>
+  <CMToolMenuButton Name="btnOperation" />
+  <PopupMenu Name="pmOperation" />
+  <CMToolMenuButton Name="btnView" />
+  <PopupMenu Name="pmView">
+    <MenuItem Name="meViewVoucher" />
+    <MenuItem Name="meViewPrevBill" />
+    <MenuItem Name="meViewNextBill" />
+  </PopupMenu>
+  <CMToolMenuButton Name="btnIntfCommon" />
+  <PopupMenu Name="pmIntfBillMenu" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnClose" />
+  <CMTitleLable Name="LbTitle" />
+  <Image Name="imgAudit" />
+  <Image Name="imgBillMark" />
+  <CheckBox Name="ckbShowPopTip" />
+  <Label Name="lbPrintCount" />
+  <DateEdit Name="edtBillDate" />
+  <ButtonEdit Name="edtBillNumber" />
+  <Label Name="lbAuditor" />
+  <XWSelectorEdit Name="edtBType" />
+  <XWSelectorEdit Name="edtEType" />
+  <XWSelectorEdit Name="edtDType" />
+  <XWSelectorEdit Name="edtMType" />
+  <TextEdit Name="lbArAp" />
+  <HBlock Name="hbImgBtn1" />
+  <XWSelectorEdit Name="edtKType" />
+  <XWSelectorEdit Name="edtSummary" />
+  <VBlock Name="blkUserDefined" />
+  <SelectorEdit Name="edtUserDefined01" />
+  <SelectorEdit Name="edtUserDefined02" />
+  <SelectorEdit Name="edtUserDefined03" />
+  <SelectorEdit Name="edtUserDefined04" />
+  <SelectorEdit Name="edtUserDefined05" />
+  <SelectorEdit Name="edtUserDefined06" />
+  <SelectorEdit Name="edtUserDefined07" />
+  <SelectorEdit Name="edtUserDefined08" />
+  <SelectorEdit Name="edtUserDefined09" />
+  <SelectorEdit Name="edtUserDefined10" />
+  <DateEdit Name="edtUserDefined11" />
+  <DateEdit Name="edtUserDefined12" />
+  <DateEdit Name="edtUserDefined13" />
+  <NumberEdit Name="edtUserDefined14" />
+  <NumberEdit Name="edtUserDefined15" />
+  <NumberEdit Name="edtUserDefined16" />
+  <CMXWGrid Name="MainGrid" />
+  <CMImageButton Name="imgBtnSerialNo" />
+  <CMImageButton Name="imgBtnSerialNoAdd" />
+  <CMXWGrid Name="SerialGrid" />
+</Form>

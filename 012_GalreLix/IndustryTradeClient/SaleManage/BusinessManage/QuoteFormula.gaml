@@ -1,0 +1,41 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SaleManage.BusinessManage.QuoteFormulaForm / QuoteFormulaAction; opened by QuoteFormulaAction) -->
+<Form>
+  <HPanel Name="ButtonsPanel" />
+  <Button Name="__button1" />
+  <Button Name="__button2" />
+  <Button Name="__button3" />
+  <Button Name="__button4" />
+  <Button Name="__button5" />
+  <Button Name="__button6" />
+  <Button Name="__button7" />
+  <Button Name="__button8" />
+  <Button Name="__button9" />
+  <Button Name="__button10" />
+  <Button Name="__button11" />
+  <Button Name="__button12" />
+  <VPanel Name="vpanel1" />
+  <Button Name="__button13" />
+  <Button Name="__button14" />
+  <Button Name="__button15" />
+  <Button Name="__button16" />
+  <Button Name="__button17" />
+  <VPanel Name="vpanel2" />
+  <Button Name="__button18" />
+  <Button Name="__button19" />
+  <Button Name="__button20" />
+  <Button Name="__button21" />
+  <Button Name="__button22" />
+  <CMXWGrid Name="mainGrid" />
+  <Button Name="__button23" />
+  <Button Name="__button24" />
+  <Button Name="__button25" />
+  <Button Name="__button26" />
+  <Button Name="__button27" />
+  <Button Name="__button28" />
+  <MemoEdit Name="formulaValue" />
+  <Button Name="__button29" />
+  <Button Name="__button30" />
+  <Button Name="__button31" />
+  <Button Name="__button32" />
+</Form>

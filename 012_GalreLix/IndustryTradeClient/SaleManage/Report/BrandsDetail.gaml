@@ -1,0 +1,5 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SaleManage.Report.BrandsDetailForm / BrandsDetailAction; opened by BrandsDetailAction; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 客户委托代销汇总表 (IndustryTradeClient.SaleManage.Report.Commission.ClientCommissionGatherForm / ClientCommissionGatherAction; opened by ClientCommissionGatherMenu; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 部门销售汇总表 (IndustryTradeClient.SaleManage.Report.DTypeSaleArrangeMentPostForm / DTypeSaleArrangeMentPostAction; opened by DtypeSaleArrangeMentPostMenu, works; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

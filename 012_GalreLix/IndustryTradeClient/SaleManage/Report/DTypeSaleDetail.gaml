@@ -1,0 +1,7 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 界面行动控制 (IndustryTradeClient.SaleManage.Report.DTypeSaleDetailForm / DTypeSaleDetailAction; opened by DTypeSaleDetailAction; the service gives dataSource) -->
+<Form>
+  <Label Name="lbTitle" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMReportAction Name="printAction" />
+</Form>

@@ -1,0 +1,16 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 销售折扣统计 (IndustryTradeClient.SaleManage.Report.GoodAgioTotalForm / GoodAgioTotalAction; opened by GoodAgioTotalMenu; the service gives queryParams, dataSource) -->
+<Form>
+  <HiddenField Name="queryParams" Value="${queryParams}" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnQueryCond" />
+  <CMToolButton Name="btnRefresh" />
+  <CMToolButton Name="BtnCostCaculate" />
+  <CMToolButton Name="btnHelp" />
+  <CMToolButton Name="btnClose" />
+  <CMTitleLable Name="lbTitle" />
+  <Label Name="lblCondition" />
+  <CMGridOperationTools Name="GridOperation" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

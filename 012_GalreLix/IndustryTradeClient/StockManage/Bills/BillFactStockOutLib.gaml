@@ -1,0 +1,78 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 仓库出库单 (IndustryTradeClient.StockManage.Bills.BillFactStockOutLibForm / BillFactStockOutLibAction; opened by BillFactStockOutLibMenu) -->
+<Form>
+  <CMToolButton Name="btnNew" />
+  <CMToolButton Name="btnModify" />
+  <CMToolButton Name="btnCancel" />
+  <CMToolButton Name="btnDelete" />
+  <CMToolButton Name="btnSave" />
+  <PopupMenu Name="pmSaveBill">
+    <MenuItem Name="meSaveBill" />
+    <MenuItem Name="meSaveToDraft" />
+  </PopupMenu>
+  <CMToolButton Name="btnAuditing" />
+  <PopupMenu Name="pmAuditBill">
+    <MenuItem Name="meAuditBill" />
+    <MenuItem Name="meUnAuditBill" />
+    <MenuItem Name="meReAuditBill" />
+  </PopupMenu>
+  <CMToolButton Name="btnLoadFromOther" />
+  <CMToolButton Name="btnSerialNo" />
+  <CMToolMenuButton Name="btnBuildBill" />
+  <PopupMenu Name="pmnBuildBill">
+    <MenuItem Name="pmiToBillSale" />
+    <MenuItem Name="pmiToBillLose" />
+    <MenuItem Name="pmiToBillOutLib" />
+    <MenuItem Name="pmiToBillCommission" />
+  </PopupMenu>
+  <CMToolMenuButton Name="btnCopyBill" />
+  <PopupMenu Name="pmCopyBill" />
+  <CMToolMenuButton Name="btnOperation" />
+  <PopupMenu Name="pmOperation" />
+  <CMToolMenuButton Name="btnView" />
+  <PopupMenu Name="pmView">
+    <MenuItem Name="meViewPrevBill" />
+    <MenuItem Name="meViewNextBill" />
+  </PopupMenu>
+  <CMToolMenuButton Name="btnIntfCommon" />
+  <PopupMenu Name="pmIntfBillMenu" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMReportAction Name="printAction" />
+  <CMToolButton Name="btnClose" />
+  <CMTitleLable Name="LbTitle" />
+  <Image Name="imgAudit" />
+  <Image Name="imgBillMark" />
+  <CheckBox Name="ckbShowPopTip" />
+  <Label Name="lbPrintCount" />
+  <DateEdit Name="edtBillDate" />
+  <ButtonEdit Name="edtBillNumber" />
+  <Label Name="lbAuditor" />
+  <XWSelectorEdit Name="edtKType" />
+  <XWSelectorEdit Name="edtEType" />
+  <XWSelectorEdit Name="edtDType" />
+  <XWSelectorEdit Name="edtMType" />
+  <HBlock Name="hbImgBtn1" />
+  <XWSelectorEdit Name="edtBType" />
+  <XWSelectorEdit Name="edtSummary" />
+  <VBlock Name="blkUserDefined" />
+  <SelectorEdit Name="edtUserDefined01" />
+  <SelectorEdit Name="edtUserDefined02" />
+  <SelectorEdit Name="edtUserDefined03" />
+  <SelectorEdit Name="edtUserDefined04" />
+  <SelectorEdit Name="edtUserDefined05" />
+  <SelectorEdit Name="edtUserDefined06" />
+  <SelectorEdit Name="edtUserDefined07" />
+  <SelectorEdit Name="edtUserDefined08" />
+  <SelectorEdit Name="edtUserDefined09" />
+  <SelectorEdit Name="edtUserDefined10" />
+  <DateEdit Name="edtUserDefined11" />
+  <DateEdit Name="edtUserDefined12" />
+  <DateEdit Name="edtUserDefined13" />
+  <NumberEdit Name="edtUserDefined14" />
+  <NumberEdit Name="edtUserDefined15" />
+  <NumberEdit Name="edtUserDefined16" />
+  <CMXWGrid Name="MainGrid" />
+  <CMImageButton Name="imgBtnSerialNo" />
+  <CMImageButton Name="imgBtnSerialNoAdd" />
+  <CMXWGrid Name="SerialGrid" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 仓库库存余额表 (IndustryTradeClient.StockManage.Report.GoodsStocksFactForm / GoodsStocksFactAction; opened by GoodsStocksFactMenu, for; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.StockManage.Report.SelectGoodsOrderForm / SelectGoodsOrderAction; opened by SelectGoodsOrderAction; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <Button Name="__button1" />
+  <Button Name="__button2" />
+  <Button Name="__button3" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 存货批号汇总表 (IndustryTradeClient.StockManage.Report.StockBatchNumberGatherForm / StockBatchNumberGatherAction; opened by CMStockBatchNumberGatherMenu, StockBatchNumberGatherMenu; the service gives dataSource) -->
+<Form>
+  <DropDownEdit Name="ddlselection" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 库存配货明细表 (IndustryTradeClient.StockManage.Report.StockDistributingListForm / StockDistributingListAction; opened by StockDistributingAction; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

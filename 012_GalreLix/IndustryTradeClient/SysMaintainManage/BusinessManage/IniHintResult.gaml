@@ -1,0 +1,7 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.IniHintResultForm / IniHintResultAction; opened by IniHintResultAction) -->
+<Form>
+  <CMXWGrid Name="gridHintResult" />
+  <Button Name="btnOk" />
+  <CloseButton Name="btnCancel" />
+</Form>

@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.ShowExportErrorForm / ShowExportErrorAction; opened by ShowExportErrorAction) -->
+<Form>
+  <CMXWGrid Name="grid" />
+  <Label Name="lblHint" />
+  <Button Name="btnSure" />
+  <Button Name="btnClose" />
+</Form>

@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SystemInfo.GraspMainWindowsForm / GraspMainWindowsAction; opened by GraspMainWindowsAction) -->
+<Form>
+  <HPanel Name="childPanel" />
+  <Run Name="childRun" />
+</Form>

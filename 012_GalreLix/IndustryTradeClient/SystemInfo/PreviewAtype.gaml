@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SystemInfo.PreviewAtypeForm / PreviewAtypeAction; opened by PreviewAtypeAction; the service gives treeList) -->
+<Form>
+  <TreeView Name="tvAtype" DataSource="${treeList}" />
+  <Button Name="__button1" />
+</Form>

@@ -1,0 +1,19 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SystemInfo.SubPage.BasisManageForm / BasisManageAction; opened by BasisManageAction) -->
+<Form>
+  <ImageButton Name="__imageButton1" />
+  <ImageButton Name="__imageButton2" />
+  <ImageButton Name="__imageButton3" />
+  <ImageButton Name="__imageButton4" />
+  <ImageButton Name="__imageButton5" />
+  <ImageButton Name="__imageButton6" />
+  <ImageButton Name="__imageButton7" />
+  <ImageButton Name="__imageButton8" />
+  <ImageButton Name="__imageButton9" />
+  <ImageButton Name="__imageButton10" />
+  <ImageButton Name="__imageButton11" />
+  <ImageButton Name="__imageButton12" />
+  <ImageButton Name="__imageButton13" />
+  <ImageButton Name="__imageButton14" />
+  <ImageButton Name="__imageButton15" />
+</Form>

@@ -1,0 +1,9 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 固定资产管理 (IndustryTradeClient.SystemInfo.SubPage.FixedManageForm / FixedManageAction; opened by FixedManageAction) -->
+<Form>
+  <ImageButton Name="__imageButton1" />
+  <ImageButton Name="__imageButton2" />
+  <ImageButton Name="__imageButton3" />
+  <ImageButton Name="__imageButton4" />
+  <ImageButton Name="__imageButton5" />
+</Form>

@@ -1,0 +1,12 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 仓库管理的功能处理 (IndustryTradeClient.SystemInfo.SubPage.StockManageForm / StockManageAction; opened by StockManageAction) -->
+<Form>
+  <ImageButton Name="__imageButton1" />
+  <ImageButton Name="__imageButton2" />
+  <ImageButton Name="__imageButton3" />
+  <ImageButton Name="__imageButton4" />
+  <ImageButton Name="__imageButton5" />
+  <ImageButton Name="__imageButton6" />
+  <ImageButton Name="__imageButton7" />
+  <ImageButton Name="__imageButton8" />
+</Form>

@@ -1,0 +1,7 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SystemInfo.SubPage.StoreManageForm / StoreManageAction; opened by StoreManageAction) -->
+<Form>
+  <ImageButton Name="__imageButton1" />
+  <ImageButton Name="__imageButton2" />
+  <ImageButton Name="__imageButton3" />
+</Form>

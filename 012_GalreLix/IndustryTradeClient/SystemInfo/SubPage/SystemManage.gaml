@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.SystemInfo.SubPage.SystemManageForm / SystemManageAction; opened by SystemManageAction) -->
+<Form>
+  <ImageButton Name="__imageButton1" />
+  <ImageButton Name="__imageButton2" />
+  <ImageButton Name="__imageButton3" />
+  <ImageButton Name="__imageButton4" />
+</Form>

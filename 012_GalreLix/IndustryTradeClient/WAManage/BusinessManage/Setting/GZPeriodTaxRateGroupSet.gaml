@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 计时工资周期设置 (IndustryTradeClient.WAManage.BusinessManage.Setting.GZPeriodTaxRateGroupSetForm / GZPeriodTaxRateGroupSetAction; opened by GZPeriodTaxRateGroupSetAction) -->
+<Form>
+  <CMXWGrid Name="grid" />
+  <Button Name="btnModify" />
+</Form>

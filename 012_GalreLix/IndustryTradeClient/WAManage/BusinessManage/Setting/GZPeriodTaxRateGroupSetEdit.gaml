@@ -1,0 +1,9 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZPeriodTaxRateGroupSetEditForm / GZPeriodTaxRateGroupSetEditAction; opened by GZPeriodTaxRateGroupSetEditAction) -->
+<Form>
+  <HiddenField Name="txtRec" />
+  <Label Name="lblYear" />
+  <Label Name="lblPeriod" />
+  <DropDownEdit Name="ddeGroup" />
+  <Button Name="btnOK" />
+</Form>

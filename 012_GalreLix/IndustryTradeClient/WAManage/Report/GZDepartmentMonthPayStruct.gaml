@@ -1,0 +1,6 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- 部门各月工资构成分析 (IndustryTradeClient.WAManage.Report.GZDepartmentMonthPayStructForm / GZDepartmentMonthPayStructAction; opened by GZDepartmentMonthPayStructMenu; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <DropDownEdit Name="ddlselection" />
+</Form>

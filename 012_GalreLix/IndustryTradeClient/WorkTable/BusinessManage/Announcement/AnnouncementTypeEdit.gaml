@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.Announcement.AnnouncementTypeEditForm / AnnouncementTypeEditAction; opened by AnnouncementTypeEditAction) -->
+<Form>
+  <TextEdit Name="txtName" />
+  <CheckBox Name="chkIsShow" />
+  <Button Name="btnOK" />
+  <Button Name="btnCancel" />
+</Form>

@@ -1,0 +1,5 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.ApplyForm / ApplyAction; opened by ApplyAction) -->
+<Form>
+  <CMTitleLable Name="lblTitle" />
+</Form>

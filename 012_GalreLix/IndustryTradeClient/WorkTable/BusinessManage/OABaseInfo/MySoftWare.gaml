@@ -1,0 +1,9 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo.MySoftWareForm / MySoftWareAction; opened by MySoftWareAction; the service gives dataSource) -->
+<Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <Button Name="btnAdd" />
+  <Button Name="btnModify" />
+  <Button Name="btnDelete" />
+  <Button Name="btnCancel" />
+</Form>

@@ -1,0 +1,7 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo.OABaseTypeEditForm / OABaseTypeEditAction; opened by OABaseTypeEditAction) -->
+<Form>
+  <TextEdit Name="edtFullName" />
+  <Button Name="btnOK" />
+  <CancelButton Name="btnCancel" />
+</Form>

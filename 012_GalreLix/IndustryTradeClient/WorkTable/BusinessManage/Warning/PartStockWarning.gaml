@@ -1,0 +1,8 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.Warning.PartStockWarningForm / PartStockWarningAction; opened by WarningInfoAction; the service gives dataSource) -->
+<Form>
+  <CMGridOperationTools Name="GridOperation" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <XWNumberColumn Name="xWNumberColumn1" />
+  </CMXWGrid>
+</Form>
