@@ -11,6 +11,7 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.CAManage.Report;
 using IndustryTradeClient.PAManage.BusinessManage;
 using IndustryTradeClient.WAManage.BusinessManage.Data;
+using IndustryTradeClient.WAManage.BusinessManage.Setting;
 using Tests.Client;
 using Xunit;
 
@@ -167,6 +168,35 @@ namespace Tests.IndustryTradeClient
 			}
 
 			Assert.Equal("00002", loading.GetValue<string>("ETypeId"));
+		}
+
+		// Piece-work template (计件工资模板): the stored use flag (1 = 在用) is the inverse of the
+		// dialog's box, so a template in use opens unticked and is saved back as in use.
+		[Fact]
+		public void PieceWorkTemplateKeepsItsUseFlagThroughTheDialog()
+		{
+			string saved = null;
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				if (path.EndsWith("/AUPieceWorkTemplate")) saved = body;
+				return Encoding.UTF8.GetBytes(path.EndsWith("/AUPieceWorkTemplate") ? "{\"result\":1}" : "{\"result\":null}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				GZPieceWorkTemplateAddAction action = new GZPieceWorkTemplateAddAction();
+				action.PageParams["baseData"] = new HashObject(new[] { "id", "Name", "UserCode", "Use" }, new object[] { 7, "模板A", "01", 1 });
+				action.ExecuteModal();
+				Assert.False(action.Form.FindControl<CheckBox>("cbUse").IsChecked);
+				action.Form.FindControl<Button>("__button1").DoClick();
+			}
+
+			Assert.Contains("[7,\"模板A\",\"01\",1,\"\",\"M\"]", saved);
 		}
 	}
 }

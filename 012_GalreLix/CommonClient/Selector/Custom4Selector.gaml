@@ -8,7 +8,9 @@
   <SelectorEdit Name="edtFilter" />
   <TreeView Name="BaseInfoTree" DataSource="${treeList}" />
   <CheckBox Name="chkExpandAll" />
-  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <TextColumn DataField="c4typeid_c4usercode" />
+  </CMXWGrid>
   <Button Name="btnSelect" />
   <Button Name="btnSelectAll" />
   <Button Name="btnAdd" />

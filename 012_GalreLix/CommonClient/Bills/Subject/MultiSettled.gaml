@@ -5,6 +5,7 @@
   <CMXWGrid Name="MainGrid">
     <XWSelectorColumn Name="xWSelectorColumn1" />
     <XWSelectorColumn Name="xWSelectorColumn2" />
+    <NumberColumn DataField="total" />
   </CMXWGrid>
   <Button Name="btnOk" />
   <Button Name="btnCancel" />

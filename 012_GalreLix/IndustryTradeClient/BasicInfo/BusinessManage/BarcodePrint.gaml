@@ -10,5 +10,6 @@
   <DropDownEdit Name="dpFilter" />
   <CMXWGrid Name="grid">
     <MultiSelectColumn Name="multiSelectColumn1" />
+    <XWBaseInfoColumn DataField="ptypeid" />
   </CMXWGrid>
 </Form>

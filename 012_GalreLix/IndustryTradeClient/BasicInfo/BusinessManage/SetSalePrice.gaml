@@ -16,5 +16,6 @@
   <CMXWGrid Name="mainGrid" PagerDataSource="${dataSource}">
     <MultiSelectColumn Name="multiSelectColumn1" />
     <TextColumn DataField="use" />
+    <XWBaseInfoColumn DataField="ptypeid" />
   </CMXWGrid>
 </Form>

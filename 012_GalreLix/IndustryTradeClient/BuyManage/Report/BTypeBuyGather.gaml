@@ -2,5 +2,7 @@
 <!-- 供应商采购汇总表 (IndustryTradeClient.BuyManage.Report.BTypeBuyGatherForm / BTypeBuyGatherAction; opened by BTypeBuyGatherMenu, BuyGatherBaseAction, can; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="btnPreLevel" />
+  <Label Name="lblCondition" />
   <DropDownEdit Name="ddlselection" />
 </Form>

@@ -15,5 +15,7 @@
   <CMToolButton Name="btnClose" />
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
-  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <XWBaseInfoColumn DataField="bvtypeid" />
+  </CMXWGrid>
 </Form>

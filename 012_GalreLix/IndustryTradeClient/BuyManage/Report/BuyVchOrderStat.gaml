@@ -2,5 +2,7 @@
 <!-- 采购订单汇总表 (IndustryTradeClient.BuyManage.Report.BuyVchOrderStatForm / BuyVchOrderStatAction; opened by BuyVchOrderStatMenu; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="btnPreLevel" />
+  <Label Name="lblCondition" />
   <DropDownEdit Name="ddlselection" />
 </Form>

@@ -4,5 +4,7 @@
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <TextColumn DataField="unit1" />
     <TextColumn DataField="btypeothercode" />
+    <XWBaseInfoColumn DataField="btypeid" />
+    <XWBaseInfoColumn DataField="etypeid" />
   </CMXWGrid>
 </Form>

@@ -7,5 +7,7 @@
     <TextColumn DataField="aptotal00" />
     <TextColumn DataField="preaptotal00" />
   </CMXWGrid>
+  <CMToolButton Name="btnPreLevel" />
+  <Label Name="lblCondition" />
   <DropDownEdit Name="ddlselection" />
 </Form>

@@ -3,6 +3,13 @@
 <Form>
   <CMReportAction Name="printAction" />
   <Label Name="title" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMToolButton Name="btnDetailView" />
+  <CMToolButton Name="btnCheckAccount" />
+  <CMToolButton Name="btnListView" />
+  <DropDownEdit Name="ddlSelection" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="btnPreLevel" />
+  <Label Name="lblCondition" />
   <DropDownEdit Name="ddlselection" />
 </Form>

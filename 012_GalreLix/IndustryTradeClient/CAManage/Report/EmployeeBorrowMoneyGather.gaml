@@ -4,5 +4,7 @@
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWBaseInfoColumn DataField="etypeid" />
   </CMXWGrid>
+  <CMToolButton Name="btnPreLevel" />
+  <Label Name="lblCondition" />
   <DropDownEdit Name="ddlselection" />
 </Form>

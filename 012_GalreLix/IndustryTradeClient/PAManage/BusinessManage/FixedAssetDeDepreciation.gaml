@@ -4,4 +4,6 @@
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <Button Name="ok" />
   <Button Name="no" />
+  <CMToolPrintButton Name="btnPrint" />
+  <CMXWGrid Name="grid" />
 </Form>

@@ -8,4 +8,5 @@
     <XWNumberColumn Name="xWNumberColumn1" />
   </CMXWGrid>
   <Button Name="cancel" />
+  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -15,4 +15,5 @@
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWBaseInfoColumn DataField="etypeid" />
   </CMXWGrid>
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -13,4 +13,5 @@
     <TextColumn DataField="exp1" />
     <XWBaseInfoColumn DataField="etypeid" />
   </CMXWGrid>
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

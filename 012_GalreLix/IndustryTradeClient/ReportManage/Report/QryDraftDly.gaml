@@ -18,4 +18,5 @@
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <CMXWGrid Name="MainGrid" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

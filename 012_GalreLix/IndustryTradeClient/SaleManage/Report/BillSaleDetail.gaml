@@ -18,4 +18,5 @@
     <TextColumn DataField="freedom04" />
     <TextColumn DataField="freedom05" />
   </CMXWGrid>
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -19,4 +19,5 @@
     <XWBaseInfoColumn DataField="etypeid" />
     <XWBaseInfoColumn DataField="btypeid" />
   </CMXWGrid>
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

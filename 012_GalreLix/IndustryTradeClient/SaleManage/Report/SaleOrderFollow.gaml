@@ -19,4 +19,5 @@
   <TabPage Name="bills" />
   <CMXWGrid Name="detailGrid1" />
   <CMXWGrid Name="detailGrid2" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

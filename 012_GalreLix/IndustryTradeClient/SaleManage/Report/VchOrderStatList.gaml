@@ -11,4 +11,5 @@
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -16,4 +16,5 @@
   <CheckBox Name="isshow" />
   <CMToolButton Name="btnListView" />
   <DropDownEdit Name="ddlselection" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

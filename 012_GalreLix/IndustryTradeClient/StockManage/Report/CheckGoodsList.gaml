@@ -15,4 +15,5 @@
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

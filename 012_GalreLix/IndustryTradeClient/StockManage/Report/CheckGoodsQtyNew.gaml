@@ -39,4 +39,5 @@
   <XWSelectorEdit Name="edteType2" />
   <DateEdit Name="date" />
   <TextEdit Name="comment" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -14,4 +14,5 @@
   <CMGridOperationTools Name="GridOperation" />
   <TreeView Name="tvParRec" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -19,4 +19,5 @@
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWNumberColumn Name="xWNumberColumn1" />
   </CMXWGrid>
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

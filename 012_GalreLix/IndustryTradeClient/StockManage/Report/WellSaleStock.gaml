@@ -15,4 +15,5 @@
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <DropDownEdit Name="ddlselection" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -10,4 +10,5 @@
   <XWSelectorEdit Name="txtDType" />
   <Label Name="lblPeopleCount" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

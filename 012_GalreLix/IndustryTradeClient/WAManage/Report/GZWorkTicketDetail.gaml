@@ -10,4 +10,5 @@
   <CMToolButton Name="btnClose" />
   <Label Name="lblCondition" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -18,4 +18,5 @@
     <TextColumn DataField="etypeid" />
   </CMXWGrid>
   <DropDownEdit Name="ddlselection" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

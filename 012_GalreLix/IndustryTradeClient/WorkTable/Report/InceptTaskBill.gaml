@@ -12,4 +12,5 @@
   <CMToolButton Name="btnClose" />
   <Label Name="lblCondition" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

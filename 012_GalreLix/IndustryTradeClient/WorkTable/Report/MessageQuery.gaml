@@ -13,4 +13,5 @@
     <TextColumn DataField="receName" />
     <TextColumn DataField="senderName" />
   </CMXWGrid>
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -10,4 +10,6 @@
   <Label Name="lblCondition" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <PopupMenu Name="meCRMCancelGridMenu" />
+  <CMToolButton Name="BtnCostCaculate" />
+  <CMToolPrintButton Name="btnPrint" />
 </Form>

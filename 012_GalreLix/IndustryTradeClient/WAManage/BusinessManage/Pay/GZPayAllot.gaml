@@ -18,5 +18,6 @@
   <CMXWGrid Name="gridDebitHand">
     <XWSelectorColumn Name="xWSelectorColumn1" />
     <XWNumberColumn Name="xWNumberColumn1" />
+    <NumberColumn DataField="total" />
   </CMXWGrid>
 </Form>

@@ -13,5 +13,7 @@
   <Button Name="btnDelete" />
   <Button Name="btnExit" />
   <Label Name="lblCondition" />
+  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolPrintButton Name="btnPrint" />
 </Form>

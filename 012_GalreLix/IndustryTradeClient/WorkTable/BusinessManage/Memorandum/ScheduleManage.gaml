@@ -17,4 +17,5 @@
   <Button Name="btnModify" />
   <Button Name="btnHelp" />
   <Button Name="btnClose" />
+  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -19,5 +19,7 @@
   <Button Name="btnModify" />
   <CloseButton Name="btnExit" />
   <Label Name="lblCondition" />
+  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMToolPrintButton Name="btnPrint" />
 </Form>

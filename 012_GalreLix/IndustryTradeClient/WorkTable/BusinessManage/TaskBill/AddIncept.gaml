@@ -31,4 +31,6 @@
   <Button Name="OkPostil2" />
   <CancelButton Name="btnClose" />
   <Label Name="lblDownloadError" />
+  <CMToolButton Name="BtnCostCaculate" />
+  <CMToolPrintButton Name="btnPrint" />
 </Form>

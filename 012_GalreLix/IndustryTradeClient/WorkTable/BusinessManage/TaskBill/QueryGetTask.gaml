@@ -28,4 +28,6 @@
   <Button Name="OverPostil" />
   <Button Name="btnTimeType" />
   <Button Name="btnClose" />
+  <CMToolButton Name="BtnCostCaculate" />
+  <CMToolPrintButton Name="btnPrint" />
 </Form>
