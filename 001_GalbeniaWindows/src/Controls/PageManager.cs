@@ -11,7 +11,7 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 显示页面：整页（登录、桌面）、多文档页面和模式对话框。页面按 gaml 路径打开：
 	/// 路径的第一段若是 RegisterPathMap 注册的名称则在其程序集中找，否则在 DefaultAssembly 中找；
-	/// “A/B/Name.gaml”对应该程序集中命名空间以 .A.B 结尾的 NameAction
+	/// “A/B/Name.gaml”对应该程序集中命名空间以 .A.B 结尾的 NameAction（不分大小写）
 	/// </summary>
 	public static class PageManager
 	{
@@ -230,7 +230,7 @@ namespace Galbenia.Windows.Controls
 
 			foreach (Type type in assembly.GetTypes())
 			{
-				if (type.FullName.EndsWith("." + name + "Action", StringComparison.Ordinal) && typeof(IPageAction).IsAssignableFrom(type) && type.IsAbstract == false)
+				if (type.FullName.EndsWith("." + name + "Action", StringComparison.OrdinalIgnoreCase) && typeof(IPageAction).IsAssignableFrom(type) && type.IsAbstract == false)
 				{
 					IPageAction action = (IPageAction)Activator.CreateInstance(type);
 

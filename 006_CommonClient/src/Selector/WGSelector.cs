@@ -45,7 +45,7 @@ namespace CommonClient.Selector
         /// </summary>
         public override void Initialize()
         {
-            editorUrl = string.Format("{0}/WorkProcess/WGtypeInfo.gaml", "Common");
+            editorUrl = string.Format("{0}/BaseTypeInfo/WGtypeInfo.gaml", "Common");
             this.hashKey = "GZ";
             this.sonNumField = "gztypeid_gzsonnum";
             this.fullNameField = "gztypeid_gzfullname";

@@ -28,9 +28,9 @@ namespace CommonClient.Selector
 
 		public override void Initialize()
 		{
-			// Resolves to "Common/WorkProcess/WPtypeInfo.gaml", the editor for this kind of
+			// Resolves to "Common/BaseTypeInfo/WPtypeInfo.gaml", the editor for this kind of
 			// record.
-			editorUrl = string.Format("{0}/WorkProcess/WPtypeInfo.gaml", "Common");
+			editorUrl = string.Format("{0}/BaseTypeInfo/WPtypeInfo.gaml", "Common");
 			// Must match GetBaseHashKey, which also returns "GX".
 			hashKey = "GX";
 			// The field names carry the "gxtypeid_" prefix used by this selector's rows.

@@ -44,7 +44,7 @@ namespace EvdaLix.MenuRegister.StockManage
             parms["NType"] = 0;       
             MenuFunc.LoadMenuMul(
            condition.VirtualStoreCondition(),
-           string.Format("{0}/StockManage/Report/virtualstorestate.gaml", ClientParamComm.startupPath),
+           string.Format("{0}/StockManage/Report/VirtualStoreState.gaml", ClientParamComm.startupPath),
           parms, parameters.LoadParams, false);
         }
     }
@@ -379,7 +379,7 @@ namespace EvdaLix.MenuRegister.StockManage
             IHashObject parms = new HashObject();
             parms["powerdetail"] = parameters.LoadParams.powerDetailStr;
             PageManager.ShowPage(
-          string.Format("{0}/StockManage/Report/QryPartStockWarn.gaml", ClientParamComm.startupPath), parms);
+          string.Format("{0}/StockManage/Report/QryPartStocksWarn.gaml", ClientParamComm.startupPath), parms);
         }
     }
     #endregion

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 往来账目类新增 (CommonClient.BaseTypeInfo.AtypeInfoForm / AtypeInfoAction; opened by AtypeInfoAction; the service gives id) -->
+<!-- 往来账目类新增 (CommonClient.BaseTypeInfo.AtypeInfoForm / AtypeInfoAction; opened by its own page; the service gives id) -->
 <Form>
   <HiddenField Name="code" />
   <HiddenField Name="ParId" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Selector.AtypeAccountSelectForm / AtypeAccountSelectAction; opened by AtypeAccountSelectAction) -->
+<!-- (CommonClient.Selector.AtypeAccountSelectForm / AtypeAccountSelectAction; opened by its own page) -->
 <Form>
   <HiddenField Name="SubjectDiary" />
   <PageControl Name="pageControl" />

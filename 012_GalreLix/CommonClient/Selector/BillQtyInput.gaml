@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 换算百分比输入 (CommonClient.Selector.BillQtyInputForm / BillQtyInputAction; opened by BillQtyInputAction; the service gives dataSource) -->
+<!-- 换算百分比输入 (CommonClient.Selector.BillQtyInputForm / BillQtyInputAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <CMTitleLable Name="lbTitle" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />

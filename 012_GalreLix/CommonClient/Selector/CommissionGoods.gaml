@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Selector.CommissionGoodsForm / CommissionGoodsAction; opened by CommissionGoodsAction; the service gives dataSource) -->
+<!-- (CommonClient.Selector.CommissionGoodsForm / CommissionGoodsAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <XWSelectorEdit Name="edtPtype" />

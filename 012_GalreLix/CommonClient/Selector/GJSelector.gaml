@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 工序计划单选择器 (CommonClient.Selector.GJSelectorForm / GJSelectorAction; opened by GJSelectorAction) -->
+<!-- 工序计划单选择器 (CommonClient.Selector.GJSelectorForm / GJSelectorAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <Button Name="btnPitch" />

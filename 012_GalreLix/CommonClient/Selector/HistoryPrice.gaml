@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 货品历史业务价格 (CommonClient.Selector.HistoryPriceForm / HistoryPriceAction; opened by under; the service gives dataSource) -->
+<!-- 货品历史业务价格 (CommonClient.Selector.HistoryPriceForm / HistoryPriceAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <Label Name="lblCondition" />
   <CheckBox Name="chkChenckName" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Selector.MultiLevelSelectorForm / MultiLevelSelectorAction; opened by MultiLevelSelectorAction) -->
+<!-- (CommonClient.Selector.MultiLevelSelectorForm / MultiLevelSelectorAction; opened by its own page) -->
 <Form>
   <CMTitleLable Name="txtTitle" />
   <CMXWGrid Name="grid" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 生产物料选择 (CommonClient.Selector.ScGoodsInfoForm / ScGoodsInfoAction; opened by ScGoodsInfoAction; the service gives dataSource) -->
+<!-- 生产物料选择 (CommonClient.Selector.ScGoodsInfoForm / ScGoodsInfoAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <XWSelectorEdit Name="edtPtype" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Selector.SelectPriceForm / SelectPriceAction; opened by SelectPriceAction; the service gives dataSource) -->
+<!-- (CommonClient.Selector.SelectPriceForm / SelectPriceAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="param" />
   <HiddenField Name="data" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Selector.SelectPriceSCForm / SelectPriceSCAction; opened by SelectPriceSCAction; the service gives queryParams, dataSource, treeList) -->
+<!-- (CommonClient.Selector.SelectPriceSCForm / SelectPriceSCAction; opened by its own page; the service gives queryParams, dataSource, treeList) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <HiddenField Name="retRecords" />
@@ -8,6 +8,5 @@
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <Button Name="btnSelectClick" />
   <Button Name="btnCloseClick" />
-  <Button Name="btnSelect" />
   <TreeView Name="BaseInfoTree" DataSource="${treeList}" />
 </Form>

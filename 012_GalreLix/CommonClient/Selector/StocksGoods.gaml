@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 存货选择器 (CommonClient.Selector.StocksGoodsForm / StocksGoodsAction; opened by StocksGoodsAction; the service gives dataSource) -->
+<!-- 存货选择器 (CommonClient.Selector.StocksGoodsForm / StocksGoodsAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <XWSelectorEdit Name="edtPtype" />

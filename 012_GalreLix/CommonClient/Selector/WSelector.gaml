@@ -1,7 +1,7 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Selector.WSelectorForm / WSelectorAction; opened by SelectorIntf, WTypeSelector, FreeDomBaseSelecor; the service gives queryParams, treeList) -->
+<!-- (CommonClient.Selector.WSelectorForm / WSelectorAction; opened by SelectorIntf, WTypeSelector, FreeDomBaseSelecor; the service gives queryParams, dataSource, treeList) -->
 <Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <HiddenField Name="queryParams" Value="${queryParams}" />
-  <Button Name="btnSelect" />
   <TreeView Name="BaseInfoTree" DataSource="${treeList}" />
 </Form>

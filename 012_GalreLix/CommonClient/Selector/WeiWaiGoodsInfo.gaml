@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 商品选择器 (CommonClient.Selector.WeiWaiGoodsInfoForm / WeiWaiGoodsInfoAction; opened by WeiWaiGoodsInfoAction; the service gives dataSource) -->
+<!-- 商品选择器 (CommonClient.Selector.WeiWaiGoodsInfoForm / WeiWaiGoodsInfoAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <XWSelectorEdit Name="edtPtype" />

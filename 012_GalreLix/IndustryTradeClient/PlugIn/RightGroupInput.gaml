@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.PlugIn.RightGroupInputForm / RightGroupInputAction; opened by RightGroupInputAction) -->
+<!-- (IndustryTradeClient.PlugIn.RightGroupInputForm / RightGroupInputAction; opened by its own page) -->
 <Form>
   <HiddenField Name="hdnGroupId" />
   <CMTitleLable Name="lTitle" />

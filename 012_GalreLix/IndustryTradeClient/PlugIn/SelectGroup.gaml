@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 选择用户组 (IndustryTradeClient.PlugIn.SelectGroupForm / SelectGroupAction; opened by SelectGroupAction; the service gives dataSource) -->
+<!-- 选择用户组 (IndustryTradeClient.PlugIn.SelectGroupForm / SelectGroupAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="selectValue" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />

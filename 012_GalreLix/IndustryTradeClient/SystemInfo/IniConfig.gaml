@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SystemInfo.IniConfigForm / IniConfigAction; opened by IniConfigAction; the service gives dataSource) -->
+<!-- (IndustryTradeClient.SystemInfo.IniConfigForm / IniConfigAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="startdate" />
   <CMTitleLable Name="lbltitle" />

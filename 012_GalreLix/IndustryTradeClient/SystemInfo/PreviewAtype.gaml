@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SystemInfo.PreviewAtypeForm / PreviewAtypeAction; opened by PreviewAtypeAction; the service gives treeList) -->
+<!-- (IndustryTradeClient.SystemInfo.PreviewAtypeForm / PreviewAtypeAction; opened by its own page; the service gives treeList) -->
 <Form>
   <TreeView Name="tvAtype" DataSource="${treeList}" />
   <Button Name="__button1" />

@@ -225,7 +225,7 @@ namespace IndustryTradeClient.SystemInfo
 
         internal void DoGuiderClick(object sender, EventArgs e)
         {
-            PageManager.ShowPage(@"OA/OAGuider.gaml");          
+            PageManager.ShowPage(@"WorkTable/OAGuider.gaml");          
         }
         int defaultHeight = 0;
         internal void DoDataCenterClick(object sender, EventArgs e)

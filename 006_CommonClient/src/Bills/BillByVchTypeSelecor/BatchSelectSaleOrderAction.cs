@@ -239,8 +239,8 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             int vchtype = PageParams.GetValue("vchtype", 0);
             // Offsets 10 and 11 keep these layouts apart from the purchase selector's 1 and 2 for
             // the same vchtype.
-            ndxGrid.ConfigID = vchtype * 10 + 10;
-            detailGrid.ConfigID = vchtype * 10 + 11;
+            Form.ndxGrid.ConfigID = vchtype * 10 + 10;
+            Form.detailGrid.ConfigID = vchtype * 10 + 11;
         }
 	}
 }

@@ -274,8 +274,8 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             int typeId = PageParams.GetValue<int>("VchType", 0);
             // Each voucher type gets its own pair of grid layout ids, e.g. VchType 11 gives 116
             // for the header grid and 117 for the detail grid.
-            ndxGrid.ConfigID = 10 * typeId + 6;
-            detailGrid.ConfigID = 10 * typeId + 7;
+            Form.ndxGrid.ConfigID = 10 * typeId + 6;
+            Form.detailGrid.ConfigID = 10 * typeId + 7;
         }
         #region Grid表体数据变化事件 财务状态:应收、应付  银行查询条件修改事件
         internal void OnDetailGridChanged(object sender, ColumnChangeEventArgs e)

@@ -366,8 +366,8 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             // Grid layout IDs are derived from both types so that each pairing stores its own
             // columns. For example, vchtype 34 with source 146 gives 34147 for the list and 34148
             // for the detail grid.
-            ndxGrid.ConfigID = vchType * 1000 + sourceType + 1;
-            detailGrid.ConfigID = vchType * 1000 + sourceType + 2;
+            Form.ndxGrid.ConfigID = vchType * 1000 + sourceType + 1;
+            Form.detailGrid.ConfigID = vchType * 1000 + sourceType + 2;
         }
 
         /// <summary>

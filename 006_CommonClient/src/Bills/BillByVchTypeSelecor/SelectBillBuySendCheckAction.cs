@@ -269,8 +269,8 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         {
             int vchtype = PageParams.GetValue("vchtype", 0);
             // Each vchtype gets its own grid layouts: type 5 uses configs 51 and 52.
-            ndxGrid.ConfigID = vchtype * 10 + 1;
-            detailGrid.ConfigID = vchtype * 10 + 2;
+            Form.ndxGrid.ConfigID = vchtype * 10 + 1;
+            Form.detailGrid.ConfigID = vchtype * 10 + 2;
         }
 
         internal void DoDetailSelectChange(object sender, EventArgs e)

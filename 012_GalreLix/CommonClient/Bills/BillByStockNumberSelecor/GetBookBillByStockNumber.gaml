@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.BillByStockNumberSelecor.GetBookBillByStockNumberForm / GetBookBillByStockNumberAction; opened by GetBookBillByStockNumberAction) -->
+<!-- (CommonClient.Bills.BillByStockNumberSelecor.GetBookBillByStockNumberForm / GetBookBillByStockNumberAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnPitch" />

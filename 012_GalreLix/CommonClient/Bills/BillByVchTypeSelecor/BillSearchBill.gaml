@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.BillByVchTypeSelecor.BillSearchBillForm / BillSearchBillAction; opened by BillSearchBillAction) -->
+<!-- (CommonClient.Bills.BillByVchTypeSelecor.BillSearchBillForm / BillSearchBillAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnPitch" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 单据选择 (CommonClient.Bills.BillByVchTypeSelecor.BuyBillByVchTypeForm / BuyBillByVchTypeAction; opened by BuyBillByVchTypeAction) -->
+<!-- 单据选择 (CommonClient.Bills.BillByVchTypeSelecor.BuyBillByVchTypeForm / BuyBillByVchTypeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnPitch" />

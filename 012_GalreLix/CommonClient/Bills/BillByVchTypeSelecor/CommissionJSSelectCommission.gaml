@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- form页面 (CommonClient.Bills.BillByVchTypeSelecor.CommissionJSSelectCommissionForm / CommissionJSSelectCommissionAction; opened by CommissionJSSelectCommissionAction) -->
+<!-- form页面 (CommonClient.Bills.BillByVchTypeSelecor.CommissionJSSelectCommissionForm / CommissionJSSelectCommissionAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

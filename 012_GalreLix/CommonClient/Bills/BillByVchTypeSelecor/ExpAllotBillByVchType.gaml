@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 销售费用单据分摊选单 (CommonClient.Bills.BillByVchTypeSelecor.ExpAllotBillByVchTypeForm / ExpAllotBillByVchTypeAction; opened by ExpAllotBillByVchTypeAction) -->
+<!-- 销售费用单据分摊选单 (CommonClient.Bills.BillByVchTypeSelecor.ExpAllotBillByVchTypeForm / ExpAllotBillByVchTypeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 费用调拨引用组合品拆分查询 (CommonClient.Bills.BillByVchTypeSelecor.ExpAllotGetBuildSplitForm / ExpAllotGetBuildSplitAction; opened by ExpAllotGetBuildSplitAction) -->
+<!-- 费用调拨引用组合品拆分查询 (CommonClient.Bills.BillByVchTypeSelecor.ExpAllotGetBuildSplitForm / ExpAllotGetBuildSplitAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

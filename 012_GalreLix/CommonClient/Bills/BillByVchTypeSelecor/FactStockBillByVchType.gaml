@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 公共业务单据选单 (CommonClient.Bills.BillByVchTypeSelecor.FactStockBillByVchTypeForm / FactStockBillByVchTypeAction; opened by FactStockBillByVchTypeAction) -->
+<!-- 公共业务单据选单 (CommonClient.Bills.BillByVchTypeSelecor.FactStockBillByVchTypeForm / FactStockBillByVchTypeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 根据单据类型选单 (CommonClient.Bills.BillByVchTypeSelecor.GatheringGetBillByVchTypeForm / GatheringGetBillByVchTypeAction; opened by GatheringGetBillByVchTypeAction) -->
+<!-- 根据单据类型选单 (CommonClient.Bills.BillByVchTypeSelecor.GatheringGetBillByVchTypeForm / GatheringGetBillByVchTypeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

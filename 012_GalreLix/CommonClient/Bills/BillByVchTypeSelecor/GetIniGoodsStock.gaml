@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 库存期初结存单挑选窗体 (CommonClient.Bills.BillByVchTypeSelecor.GetIniGoodsStockForm / GetIniGoodsStockAction; opened by GetIniGoodsStockAction) -->
+<!-- 库存期初结存单挑选窗体 (CommonClient.Bills.BillByVchTypeSelecor.GetIniGoodsStockForm / GetIniGoodsStockAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

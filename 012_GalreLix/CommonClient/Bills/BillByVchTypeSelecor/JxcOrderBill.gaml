@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.BillByVchTypeSelecor.JxcOrderBillForm / JxcOrderBillAction; opened by JxcOrderBillAction) -->
+<!-- (CommonClient.Bills.BillByVchTypeSelecor.JxcOrderBillForm / JxcOrderBillAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

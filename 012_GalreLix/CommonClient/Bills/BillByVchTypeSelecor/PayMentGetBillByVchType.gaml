@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 货款单据控制器 (CommonClient.Bills.BillByVchTypeSelecor.PayMentGetBillByVchTypeForm / PayMentGetBillByVchTypeAction; opened by PayMentGetBillByVchTypeAction) -->
+<!-- 货款单据控制器 (CommonClient.Bills.BillByVchTypeSelecor.PayMentGetBillByVchTypeForm / PayMentGetBillByVchTypeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

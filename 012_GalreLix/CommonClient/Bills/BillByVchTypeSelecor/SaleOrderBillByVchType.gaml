@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 销售订单 (CommonClient.Bills.BillByVchTypeSelecor.SaleOrderBillByVchTypeForm / SaleOrderBillByVchTypeAction; opened by SaleOrderBillByVchTypeAction) -->
+<!-- 销售订单 (CommonClient.Bills.BillByVchTypeSelecor.SaleOrderBillByVchTypeForm / SaleOrderBillByVchTypeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

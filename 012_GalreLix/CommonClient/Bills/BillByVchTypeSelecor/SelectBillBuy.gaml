@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.BillByVchTypeSelecor.SelectBillBuyForm / SelectBillBuyAction; opened by SelectBillBuyAction) -->
+<!-- (CommonClient.Bills.BillByVchTypeSelecor.SelectBillBuyForm / SelectBillBuyAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 采方费用明细选择窗口操作 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillBuyFeeForm / SelectBillBuyFeeAction; opened by SelectBillBuyFeeAction) -->
+<!-- 采方费用明细选择窗口操作 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillBuyFeeForm / SelectBillBuyFeeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 请购单选单 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillBuyRequsitionForm / SelectBillBuyRequsitionAction; opened by SelectBillBuyRequsitionAction) -->
+<!-- 请购单选单 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillBuyRequsitionForm / SelectBillBuyRequsitionAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 获取入库单数据 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillBuySendCheckForm / SelectBillBuySendCheckAction; opened by SelectBillBuySendCheckAction) -->
+<!-- 获取入库单数据 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillBuySendCheckForm / SelectBillBuySendCheckAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnPitch" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 销售选单 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillSaleForm / SelectBillSaleAction; opened by SelectBillSaleAction) -->
+<!-- 销售选单 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillSaleForm / SelectBillSaleAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 选择报价单界面 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillSaleOfferForm / SelectBillSaleOfferAction; opened by SelectBillSaleOfferAction) -->
+<!-- 选择报价单界面 (CommonClient.Bills.BillByVchTypeSelecor.SelectBillSaleOfferForm / SelectBillSaleOfferAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 往来核销选择单据 (CommonClient.Bills.BillByVchTypeSelecor.WlhxGetBillByVchTypeForm / WlhxGetBillByVchTypeAction; opened by WlhxGetBillByVchTypeAction) -->
+<!-- 往来核销选择单据 (CommonClient.Bills.BillByVchTypeSelecor.WlhxGetBillByVchTypeForm / WlhxGetBillByVchTypeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnQuery" />

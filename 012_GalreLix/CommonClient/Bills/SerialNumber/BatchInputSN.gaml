@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.SerialNumber.BatchInputSNForm / BatchInputSNAction; opened by BatchInputSNAction) -->
+<!-- (CommonClient.Bills.SerialNumber.BatchInputSNForm / BatchInputSNAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <Label Name="lbQz" />

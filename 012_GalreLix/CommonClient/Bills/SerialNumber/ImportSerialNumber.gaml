@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.SerialNumber.ImportSerialNumberForm / ImportSerialNumberAction; opened by ImportSerialNumberAction) -->
+<!-- (CommonClient.Bills.SerialNumber.ImportSerialNumberForm / ImportSerialNumberAction; opened by its own page) -->
 <Form>
   <ButtonEdit Name="edit" />
   <ImageButton Name="imgIn" />

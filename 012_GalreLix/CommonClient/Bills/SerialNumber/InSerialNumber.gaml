@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 录入序列号 (CommonClient.Bills.SerialNumber.InSerialNumberForm / InSerialNumberAction; opened by InSerialNumberAction; the service gives queryParams, dataSource) -->
+<!-- 录入序列号 (CommonClient.Bills.SerialNumber.InSerialNumberForm / InSerialNumberAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <HiddenField Name="queryParams" Value="${queryParams}" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.SerialNumber.OutSerialNumberForm / OutSerialNumberAction; opened by OutSerialNumberAction; the service gives queryParams, dataSource) -->
+<!-- (CommonClient.Bills.SerialNumber.OutSerialNumberForm / OutSerialNumberAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <HiddenField Name="queryParams" Value="${queryParams}" />

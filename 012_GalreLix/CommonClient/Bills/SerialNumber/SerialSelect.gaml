@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.SerialNumber.SerialSelectForm / SerialSelectAction; opened by SerialSelectAction; the service gives dataSource) -->
+<!-- (CommonClient.Bills.SerialNumber.SerialSelectForm / SerialSelectAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnPitch" />

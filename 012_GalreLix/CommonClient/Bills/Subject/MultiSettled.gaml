@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.Subject.MultiSettledForm / MultiSettledAction; opened by MultiSettledAction) -->
+<!-- (CommonClient.Bills.Subject.MultiSettledForm / MultiSettledAction; opened by its own page) -->
 <Form>
   <CMTitleLable Name="LbTitle" />
   <CMXWGrid Name="MainGrid">

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (CommonClient.Bills.Subject.MultiSubjectAsstAcntForm / MultiSubjectAsstAcntAction; opened by MultiSubjectAsstAcntAction) -->
+<!-- (CommonClient.Bills.Subject.MultiSubjectAsstAcntForm / MultiSubjectAsstAcntAction; opened by its own page) -->
 <Form>
   <CMTitleLable Name="LbTitle" />
   <Label Name="lbVchType" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BasicInfo.BusinessManage.AtypeSearchForm / AtypeSearchAction; opened by AtypeSearchAction) -->
+<!-- (IndustryTradeClient.BasicInfo.BusinessManage.AtypeSearchForm / AtypeSearchAction; opened by its own page) -->
 <Form>
   <TextEdit Name="lblName" />
   <Button Name="btnOK" />

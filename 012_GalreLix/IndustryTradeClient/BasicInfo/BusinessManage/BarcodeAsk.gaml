@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 货号登记窗体 (IndustryTradeClient.BasicInfo.BusinessManage.BarcodeAskForm / BarcodeAskAction; opened by BarcodeAskAction) -->
+<!-- 货号登记窗体 (IndustryTradeClient.BasicInfo.BusinessManage.BarcodeAskForm / BarcodeAskAction; opened by its own page) -->
 <Form>
   <NumberEdit Name="num" />
   <Button Name="btnOk" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 基础资料规则设置页面 (IndustryTradeClient.BasicInfo.BusinessManage.BaseConfigForm / BaseConfigAction; opened by BaseConfigAction) -->
+<!-- 基础资料规则设置 (IndustryTradeClient.BasicInfo.BusinessManage.BaseConfigForm / BaseConfigAction; opened by BaseConfigMenu) -->
 <Form>
   <ListBox Name="listbox" />
   <HiddenField Name="hdMode" />

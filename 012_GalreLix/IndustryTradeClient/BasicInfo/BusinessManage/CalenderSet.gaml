@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 交易日历设置 (IndustryTradeClient.BasicInfo.BusinessManage.CalenderSetForm / CalenderSetAction; opened by CalenderSetAction) -->
+<!-- 交易日历设置 (IndustryTradeClient.BasicInfo.BusinessManage.CalenderSetForm / CalenderSetAction; opened by its own page) -->
 <Form>
   <DateEdit Name="startdate" />
   <DateEdit Name="enddate" />

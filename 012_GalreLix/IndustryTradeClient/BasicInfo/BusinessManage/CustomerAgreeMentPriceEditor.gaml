@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 客户协议价编辑 (IndustryTradeClient.BasicInfo.BusinessManage.CustomerAgreeMentPriceEditorForm / CustomerAgreeMentPriceEditorAction; opened by CustomerAgreeMentPriceEditorAction) -->
+<!-- 客户协议价编辑 (IndustryTradeClient.BasicInfo.BusinessManage.CustomerAgreeMentPriceEditorForm / CustomerAgreeMentPriceEditorAction; opened by its own page) -->
 <Form>
   <CMToolButton Name="btnMakePrice" />
   <CMToolButton Name="btnSave" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BasicInfo.BusinessManage.CustomerAgreeMentPriceImportForm / CustomerAgreeMentPriceImportAction; opened by CustomerAgreeMentPriceImportAction) -->
+<!-- (IndustryTradeClient.BasicInfo.BusinessManage.CustomerAgreeMentPriceImportForm / CustomerAgreeMentPriceImportAction; opened by its own page) -->
 <Form>
   <ButtonEdit Name="edit" />
   <Label Name="lblHint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BasicInfo.BusinessManage.CustomerAgreeMentPriceMakePriceForm / CustomerAgreeMentPriceMakePriceAction; opened by CustomerAgreeMentPriceMakePriceAction) -->
+<!-- (IndustryTradeClient.BasicInfo.BusinessManage.CustomerAgreeMentPriceMakePriceForm / CustomerAgreeMentPriceMakePriceAction; opened by its own page) -->
 <Form>
   <HPanel Name="vpanle" />
   <DropDownEdit Name="cmbPrice" />

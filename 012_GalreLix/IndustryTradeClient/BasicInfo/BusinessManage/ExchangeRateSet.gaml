@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 汇率录入 (IndustryTradeClient.BasicInfo.BusinessManage.ExchangeRateSetForm / ExchangeRateSetAction; opened by ExchangeRateSetAction) -->
+<!-- 汇率录入 (IndustryTradeClient.BasicInfo.BusinessManage.ExchangeRateSetForm / ExchangeRateSetAction; opened by its own page) -->
 <Form>
   <Label Name="lblName" />
   <Label Name="lblPeriod" />

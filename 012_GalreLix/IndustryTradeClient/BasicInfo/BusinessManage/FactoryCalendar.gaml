@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 工厂日历设置 (IndustryTradeClient.BasicInfo.BusinessManage.FactoryCalendarForm / FactoryCalendarAction; opened by FactoryCalendarAction) -->
+<!-- 工厂日历设置 (IndustryTradeClient.BasicInfo.BusinessManage.FactoryCalendarForm / FactoryCalendarAction; opened by its own page) -->
 <Form>
   <Memorandum Name="memorandum" />
   <Button Name="__button1" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 存货多级促销价格编辑器 (IndustryTradeClient.BasicInfo.BusinessManage.PtypePromotionPriceEditorForm / PtypePromotionPriceEditorAction; opened by PtypePromotionPriceEditorAction) -->
+<!-- 存货多级促销价格编辑器 (IndustryTradeClient.BasicInfo.BusinessManage.PtypePromotionPriceEditorForm / PtypePromotionPriceEditorAction; opened by its own page) -->
 <Form>
   <XWPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BasicInfo.BusinessManage.PtypePromotionPriceQueryCondForm / PtypePromotionPriceQueryCondAction; opened by PtypePromotionPriceQueryCondAction) -->
+<!-- (IndustryTradeClient.BasicInfo.BusinessManage.PtypePromotionPriceQueryCondForm / PtypePromotionPriceQueryCondAction; opened by its own page) -->
 <Form>
   <DateEdit Name="billBeginDate" />
   <DateEdit Name="billEndDate" />

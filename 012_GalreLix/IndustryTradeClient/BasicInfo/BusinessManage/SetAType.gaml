@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BasicInfo.BusinessManage.SetATypeForm / SetATypeAction; opened by SetATypeAction) -->
+<!-- (IndustryTradeClient.BasicInfo.BusinessManage.SetATypeForm / SetATypeAction; opened by its own page) -->
 <Form>
   <HiddenField Name="currType" />
   <RadioButtonList Name="currSelectAtype" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BasicInfo.BusinessManage.SetSaleModifyPriceForm / SetSaleModifyPriceAction; opened by SetSaleModifyPriceAction) -->
+<!-- (IndustryTradeClient.BasicInfo.BusinessManage.SetSaleModifyPriceForm / SetSaleModifyPriceAction; opened by its own page) -->
 <Form>
   <VPanel Name="vpanel" />
   <Button Name="__button1" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 部    门 (IndustryTradeClient.BasicInfo.Report.DtypeListForm / DtypeListAction; opened by DtypeListMenu, for; the service gives dataSource, treeList) -->
+<!-- 部    门 (IndustryTradeClient.BasicInfo.Report.DtypeListForm / DtypeListAction; opened by DtypeListMenu; the service gives dataSource, treeList) -->
 <Form>
   <HiddenField Name="parID" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 货    位 (IndustryTradeClient.BasicInfo.Report.PositionListForm / PositionListAction; opened by PositionListMenu, buttons; the service gives dataSource, treeList) -->
+<!-- 货    位 (IndustryTradeClient.BasicInfo.Report.PositionListForm / PositionListAction; opened by PositionListMenu; the service gives dataSource, treeList) -->
 <Form>
   <HiddenField Name="parID" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BasicInfo.Report.QtypeListForm / QtypeListAction; opened by name; the service gives dataSource, treeList) -->
+<!-- 品    牌 (IndustryTradeClient.BasicInfo.Report.QtypeListForm / QtypeListAction; opened by BrandListMenu; the service gives dataSource, treeList) -->
 <Form>
   <HiddenField Name="parID" />
   <CMToolPrintButton Name="btnPrint" />

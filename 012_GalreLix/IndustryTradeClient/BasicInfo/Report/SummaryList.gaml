@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BasicInfo.Report.SummaryListForm / SummaryListAction; opened by SummaryListAction; the service gives dataSource) -->
+<!-- 常用摘要 (IndustryTradeClient.BasicInfo.Report.SummaryListForm / SummaryListAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolButton Name="btnPitchOn" />

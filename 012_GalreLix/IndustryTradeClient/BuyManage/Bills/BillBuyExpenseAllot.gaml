@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 应付费用分配单 (IndustryTradeClient.BuyManage.Bills.BillBuyExpenseAllotForm / BillBuyExpenseAllotAction; opened by BillBuyExpenseAllotMenu, sees) -->
+<!-- 应付费用分配单 (IndustryTradeClient.BuyManage.Bills.BillBuyExpenseAllotForm / BillBuyExpenseAllotAction; opened by BillBuyExpenseAllotMenu) -->
 <Form>
   <CMToolButton Name="btnNew" />
   <CMToolButton Name="btnModify" />

@@ -17,7 +17,9 @@
     <MenuItem Name="meViewNextBill" />
   </PopupMenu>
   <CMToolMenuButton Name="btnIntfCommon" />
-  <PopupMenu Name="pmIntfBillMenu" />
+  <PopupMenu Name="pmIntfBillMenu">
+    <MenuItem Name="meAuditBill" />
+  </PopupMenu>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />
   <CMToolButton Name="btnClose" />
@@ -52,4 +54,5 @@
   <NumberEdit Name="edtUserDefined15" />
   <NumberEdit Name="edtUserDefined16" />
   <CMXWGrid Name="MainGrid" />
+  <CMToolButton Name="btnAuditing" />
 </Form>

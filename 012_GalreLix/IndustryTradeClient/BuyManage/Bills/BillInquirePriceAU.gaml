@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BuyManage.Bills.BillInquirePriceAUForm / BillInquirePriceAUAction; opened by BillInquirePriceAUAction) -->
+<!-- (IndustryTradeClient.BuyManage.Bills.BillInquirePriceAUForm / BillInquirePriceAUAction; opened by its own page) -->
 <Form>
   <HiddenField Name="vchcode" />
   <HiddenField Name="brate" />
@@ -26,8 +26,8 @@
     <XWNumberColumn Name="xWNumberColumn2" />
     <XWNumberColumn Name="xWNumberColumn3" />
     <XWNumberColumn Name="xWNumberColumn4" />
+    <NumberColumn DataField="qtyup" />
     <TextColumn DataField="price" />
-    <TextColumn DataField="qtyup" />
     <TextColumn DataField="tax" />
     <TextColumn DataField="taxprice" />
   </CMXWGrid>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 供应商采购汇总表 (IndustryTradeClient.BuyManage.Report.BTypeBuyGatherForm / BTypeBuyGatherAction; opened by BTypeBuyGatherMenu, BuyGatherBaseAction, can; the service gives dataSource) -->
+<!-- 供应商采购汇总表 (IndustryTradeClient.BuyManage.Report.BTypeBuyGatherForm / BTypeBuyGatherAction; opened by BTypeBuyGatherMenu, BuyGatherBaseAction; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <CMToolButton Name="btnPreLevel" />

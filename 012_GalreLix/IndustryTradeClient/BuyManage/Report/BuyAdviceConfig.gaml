@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.BuyManage.Report.BuyAdviceConfigForm / BuyAdviceConfigAction; opened by BuyAdviceConfigAction) -->
+<!-- (IndustryTradeClient.BuyManage.Report.BuyAdviceConfigForm / BuyAdviceConfigAction; opened by its own page) -->
 <Form>
   <CheckBox Name="chkStockQty" />
   <CheckBox Name="chkSafeQty" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 采购拒检单服务客户端代理 (IndustryTradeClient.BuyManage.Report.BuyRejectNoticeForm / BuyRejectNoticeAction; opened by BuyRejectNoticeAction) -->
+<!-- 采购拒检单服务客户端代理 (IndustryTradeClient.BuyManage.Report.BuyRejectNoticeForm / BuyRejectNoticeAction; opened by its own page) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

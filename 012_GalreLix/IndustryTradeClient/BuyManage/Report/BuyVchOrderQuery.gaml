@@ -16,6 +16,7 @@
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <XWBaseInfoColumn DataField="etypeid" />
     <XWBaseInfoColumn DataField="bvtypeid" />
   </CMXWGrid>
 </Form>

@@ -10,5 +10,7 @@
   <CheckBox Name="ckAbeyantOrder" />
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
-  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <XWBaseInfoColumn />
+  </CMXWGrid>
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 采购明细表 (IndustryTradeClient.BuyManage.Report.StockBuyDetailForm / StockBuyDetailAction; opened by PtypeStockBuyDetailMenu, can, WorkShopBuyGatherAction; the service gives dataSource) -->
+<!-- 采购明细表 (IndustryTradeClient.BuyManage.Report.StockBuyDetailForm / StockBuyDetailAction; opened by PtypeStockBuyDetailMenu, BTypeBuyGatherAction, WorkShopBuyGatherAction; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <CMReportAction Name="printAction" />

@@ -11,7 +11,9 @@
     <MenuItem Name="meViewNextBill" />
   </PopupMenu>
   <CMToolMenuButton Name="btnIntfCommon" />
-  <PopupMenu Name="pmIntfBillMenu" />
+  <PopupMenu Name="pmIntfBillMenu">
+    <MenuItem Name="meAuditBill" />
+  </PopupMenu>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />
   <CMToolButton Name="btnClose" />
@@ -54,4 +56,5 @@
   <NumberEdit Name="edtUserDefined15" />
   <NumberEdit Name="edtUserDefined16" />
   <CMXWGrid Name="MainGrid" />
+  <CMToolButton Name="btnAuditing" />
 </Form>

@@ -1,6 +1,7 @@
 <?xml version="1.0" encoding="utf-8"?>
 <!-- 供应商往来查询 (IndustryTradeClient.CAManage.Report.BTypeComeAndGoForm / BTypeComeAndGoAction; opened by StypeCSComeAndGoReportMenu; the service gives dataSource) -->
 <Form>
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <CMReportAction Name="printAction" />
   <Label Name="title" />
   <CMToolPrintButton Name="btnPrint" />
@@ -8,7 +9,6 @@
   <CMToolButton Name="btnCheckAccount" />
   <CMToolButton Name="btnListView" />
   <DropDownEdit Name="ddlSelection" />
-  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <CMToolButton Name="btnPreLevel" />
   <Label Name="lblCondition" />
   <DropDownEdit Name="ddlselection" />

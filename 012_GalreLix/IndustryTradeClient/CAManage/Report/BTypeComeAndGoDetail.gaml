@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.CAManage.Report.BTypeComeAndGoDetailForm / BTypeComeAndGoDetailAction; opened by BTypeComeAndGoDetailAction; the service gives queryParams, IsGM, dataSource) -->
+<!-- (IndustryTradeClient.CAManage.Report.BTypeComeAndGoDetailForm / BTypeComeAndGoDetailAction; opened by its own page; the service gives queryParams, IsGM, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <HiddenField Name="IsGM" Value="${IsGM}" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 收付款日报条件窗体 (IndustryTradeClient.CAManage.Report.CSComeAndGoDetailQueryCondForm / CSComeAndGoDetailQueryCondAction; opened by CSComeAndGoDetailQueryCondAction) -->
+<!-- 收付款日报条件窗体 (IndustryTradeClient.CAManage.Report.CSComeAndGoDetailQueryCondForm / CSComeAndGoDetailQueryCondAction; opened by its own page) -->
 <Form>
   <VPanel Name="vControlParent" />
   <DropDownEdit Name="__dropDownEdit1" />

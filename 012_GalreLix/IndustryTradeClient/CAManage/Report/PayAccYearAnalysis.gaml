@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 应付账龄分析 (IndustryTradeClient.CAManage.Report.PayAccYearAnalysisForm / PayAccYearAnalysisAction; opened by PayAccYearAnalysisMenu, describes, QueryConditionHandler; the service gives queryParams, dataSource) -->
+<!-- 应付账龄分析 (IndustryTradeClient.CAManage.Report.PayAccYearAnalysisForm / PayAccYearAnalysisAction; opened by PayAccYearAnalysisMenu, QueryConditionHandler; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <HiddenField Name="title" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.Analysis.AnalysebyProfitSetForm / AnalysebyProfitSetAction; opened by AnalysebyProfitSetAction) -->
+<!-- (IndustryTradeClient.FAManage.Analysis.AnalysebyProfitSetForm / AnalysebyProfitSetAction; opened by its own page) -->
 <Form>
   <TextEdit Name="edtAnPath" />
   <Button Name="btnAnFileDailog" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 账簿打印 (IndustryTradeClient.FAManage.BusinessManage.AtypePrintForm / AtypePrintAction; opened by AtypePrintAction) -->
+<!-- 账簿打印 (IndustryTradeClient.FAManage.BusinessManage.AtypePrintForm / AtypePrintAction; opened by its own page) -->
 <Form>
   <VPanel Name="checkListBox1" />
   <Label Name="atypeNameLabel" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.GeneralManage.BusinessManage.AtypePrintConfigForm / AtypePrintConfigAction; opened by AtypePrintConfigAction) -->
+<!-- (IndustryTradeClient.GeneralManage.BusinessManage.AtypePrintConfigForm / AtypePrintConfigAction; opened by its own page) -->
 <Form>
   <CheckBox Name="cNext" />
   <CheckBox Name="cNextTotal" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 计算器 (IndustryTradeClient.GeneralManage.BusinessManage.CalcForm / CalcAction; opened by CalcAction) -->
+<!-- 计算器 (IndustryTradeClient.GeneralManage.BusinessManage.CalcForm / CalcAction; opened by its own page) -->
 <Form>
   <HPanel Name="hpDisplay" />
   <HSpacer Name="hspacer" />

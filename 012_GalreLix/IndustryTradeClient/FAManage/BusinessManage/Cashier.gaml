@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 出纳签字 (IndustryTradeClient.FAManage.BusinessManage.CashierForm / CashierAction; opened by CashierMenu, reads) -->
+<!-- 出纳签字 (IndustryTradeClient.FAManage.BusinessManage.CashierForm / CashierAction; opened by CashierMenu) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 获取凭证 (IndustryTradeClient.FAManage.BusinessManage.GetFinanceVoucherForm / GetFinanceVoucherAction; opened by GetFinanceVoucherAction) -->
+<!-- 获取凭证 (IndustryTradeClient.FAManage.BusinessManage.GetFinanceVoucherForm / GetFinanceVoucherAction; opened by its own page) -->
 <Form>
   <CMToolButton Name="btnPitch" />
   <CMToolButton Name="btnQuery" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.BusinessManage.GetOftenVoucherForm / GetOftenVoucherAction; opened by GetOftenVoucherAction; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.FAManage.BusinessManage.GetOftenVoucherForm / GetOftenVoucherAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <HiddenField Name="queryParams" Value="${queryParams}" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.BusinessManage.IniAddAssistantForm / IniAddAssistantAction; opened by IniAddAssistantAction) -->
+<!-- (IndustryTradeClient.FAManage.BusinessManage.IniAddAssistantForm / IniAddAssistantAction; opened by its own page) -->
 <Form>
   <Label Name="lblFullname" />
   <Label Name="lblDirect" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 会计初始金额界面 (IndustryTradeClient.FAManage.BusinessManage.IniAssistantListForm / IniAssistantListAction; opened by IniAssistantListAction) -->
+<!-- 会计初始金额界面 (IndustryTradeClient.FAManage.BusinessManage.IniAssistantListForm / IniAssistantListAction; opened by its own page) -->
 <Form>
   <Label Name="fullname" />
   <Label Name="lblForegin" />

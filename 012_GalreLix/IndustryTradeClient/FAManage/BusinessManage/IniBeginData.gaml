@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 期初账务数据 (IndustryTradeClient.FAManage.BusinessManage.IniBeginDataForm / IniBeginDataAction; opened by IniBeginDataMenu, matches, IniSettleAccountsAction) -->
+<!-- 期初账务数据 (IndustryTradeClient.FAManage.BusinessManage.IniBeginDataForm / IniBeginDataAction; opened by IniBeginDataMenu, IniSettleAccountsAction) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.BusinessManage.IniBeginDataCalBalanceForm / IniBeginDataCalBalanceAction; opened by IniBeginDataCalBalanceAction) -->
+<!-- (IndustryTradeClient.FAManage.BusinessManage.IniBeginDataCalBalanceForm / IniBeginDataCalBalanceAction; opened by its own page) -->
 <Form>
   <VPanel Name="pnBeginLeft" />
   <VPanel Name="pnBeginRight" />

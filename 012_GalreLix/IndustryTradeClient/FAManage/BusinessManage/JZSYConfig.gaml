@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.BusinessManage.JZSYConfigForm / JZSYConfigAction; opened by JZSYConfigAction) -->
+<!-- (IndustryTradeClient.FAManage.BusinessManage.JZSYConfigForm / JZSYConfigAction; opened by its own page) -->
 <Form>
   <CMXWGrid Name="atypeList">
     <SelectorColumn Name="selectorColumn1" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.BusinessManage.MoneyStreamAllotForm / MoneyStreamAllotAction; opened by MoneyStreamAllotAction) -->
+<!-- (IndustryTradeClient.FAManage.BusinessManage.MoneyStreamAllotForm / MoneyStreamAllotAction; opened by its own page) -->
 <Form>
   <CMXWGrid Name="grid">
     <XWNumberColumn Name="xWNumberColumn1" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 凭证记账 (IndustryTradeClient.FAManage.BusinessManage.RecordationNewForm / RecordationNewAction; opened by does) -->
+<!-- 记账 (IndustryTradeClient.FAManage.BusinessManage.RecordationNewForm / RecordationNewAction; opened by RecordationNewMenu) -->
 <Form>
   <DateEdit Name="startDate" />
   <DateEdit Name="endDate" />

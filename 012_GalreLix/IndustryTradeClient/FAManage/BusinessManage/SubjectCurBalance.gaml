@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.BusinessManage.SubjectCurBalanceForm / SubjectCurBalanceAction; opened by SubjectCurBalanceAction) -->
+<!-- (IndustryTradeClient.FAManage.BusinessManage.SubjectCurBalanceForm / SubjectCurBalanceAction; opened by its own page) -->
 <Form>
   <Label Name="lblAType" />
   <Label Name="lblAssint" />

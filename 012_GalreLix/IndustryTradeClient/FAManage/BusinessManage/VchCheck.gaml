@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 审核 (IndustryTradeClient.FAManage.BusinessManage.VchCheckForm / VchCheckAction; opened by VchCheckMenu, assigns) -->
+<!-- 审核 (IndustryTradeClient.FAManage.BusinessManage.VchCheckForm / VchCheckAction; opened by VchCheckMenu) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

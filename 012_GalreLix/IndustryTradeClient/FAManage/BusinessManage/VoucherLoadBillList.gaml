@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.BusinessManage.VoucherLoadBillListForm / VoucherLoadBillListAction; opened by VoucherLoadBillListAction) -->
+<!-- (IndustryTradeClient.FAManage.BusinessManage.VoucherLoadBillListForm / VoucherLoadBillListAction; opened by its own page) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 科目余额表 (IndustryTradeClient.FAManage.Report.AtypeBalanceQueryForm / AtypeBalanceQueryAction; opened by AtypeBalanceMenu, sees) -->
+<!-- 科目余额表 (IndustryTradeClient.FAManage.Report.AtypeBalanceQueryForm / AtypeBalanceQueryAction; opened by AtypeBalanceMenu) -->
 <Form>
   <TreeView Name="accountBook" />
   <Button Name="btnAdd" />

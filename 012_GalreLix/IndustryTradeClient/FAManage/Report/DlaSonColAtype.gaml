@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 多栏账科目维护 (IndustryTradeClient.FAManage.Report.DlaSonColAtypeForm / DlaSonColAtypeAction; opened by DlaSonColAtypeAction) -->
+<!-- 多栏账科目维护 (IndustryTradeClient.FAManage.Report.DlaSonColAtypeForm / DlaSonColAtypeAction; opened by its own page) -->
 <Form>
   <Image Name="imgLeft" />
   <XWSelectorEdit Name="sedtAtype" />

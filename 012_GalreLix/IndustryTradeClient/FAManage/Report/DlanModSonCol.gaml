@@ -1,3 +1,3 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.Report.DlanModSonColForm / DlanModSonColAction; opened by DlanModSonColAction) -->
+<!-- (IndustryTradeClient.FAManage.Report.DlanModSonColForm / DlanModSonColAction; opened by its own page) -->
 <Form />

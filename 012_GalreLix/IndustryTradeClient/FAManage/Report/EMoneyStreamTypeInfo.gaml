@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.EMoneyStreamTypeInfoForm / EMoneyStreamTypeInfoAction; opened by EMoneyStreamTypeInfoAction) -->
+<!-- (IndustryTradeClient.FAManage.EMoneyStreamTypeInfoForm / EMoneyStreamTypeInfoAction; opened by its own page) -->
 <Form>
   <TextEdit Name="edtUserCode" />
   <TextEdit Name="edtName" />

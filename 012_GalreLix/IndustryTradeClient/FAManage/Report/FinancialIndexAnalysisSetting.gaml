@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.Report.FinancialIndexAnalysisSettingForm / FinancialIndexAnalysisSettingAction; opened by FinancialIndexAnalysisSettingAction) -->
+<!-- (IndustryTradeClient.FAManage.Report.FinancialIndexAnalysisSettingForm / FinancialIndexAnalysisSettingAction; opened by its own page) -->
 <Form>
   <TextEdit Name="edtAssetPath" />
   <Button Name="edtAssetPathButton" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.Report.SummaryForm / SummaryAction; opened by SummaryAction) -->
+<!-- (IndustryTradeClient.FAManage.Report.SummaryForm / SummaryAction; opened by its own page) -->
 <Form>
   <TreeView Name="accountBook" />
   <Button Name="__button1" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.GeneralManage.BusinessManage.BankBillAddForm / BankBillAddAction; opened by since) -->
+<!-- (IndustryTradeClient.GeneralManage.BusinessManage.BankBillAddForm / BankBillAddAction; opened by its own page) -->
 <Form>
   <TextEdit Name="ticketno" />
   <XWSelectorEdit Name="btype" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 银行票据修改服务 (IndustryTradeClient.GeneralManage.BusinessManage.BankBillModifyForm / BankBillModifyAction; opened by instead) -->
+<!-- 银行票据修改服务 (IndustryTradeClient.GeneralManage.BusinessManage.BankBillModifyForm / BankBillModifyAction; opened by its own page) -->
 <Form>
   <TextEdit Name="ticketno" />
   <XWSelectorEdit Name="btype" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.GeneralManage.BusinessManage.BankCheckCondForm / BankCheckCondAction; opened by BankCheckCondAction) -->
+<!-- (IndustryTradeClient.GeneralManage.BusinessManage.BankCheckCondForm / BankCheckCondAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CheckBox Name="total" />

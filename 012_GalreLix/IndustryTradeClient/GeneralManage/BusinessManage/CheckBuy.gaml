@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 支票购入 (IndustryTradeClient.GeneralManage.BusinessManage.CheckBuyForm / CheckBuyAction; opened by CheckBuyAction) -->
+<!-- 支票购入 (IndustryTradeClient.GeneralManage.BusinessManage.CheckBuyForm / CheckBuyAction; opened by its own page) -->
 <Form>
   <XWSelectorEdit Name="aTypeId" />
   <DropDownEdit Name="checkType" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.GeneralManage.BusinessManage.CheckUseForm / CheckUseAction; opened by CheckUseAction) -->
+<!-- (IndustryTradeClient.GeneralManage.BusinessManage.CheckUseForm / CheckUseAction; opened by its own page) -->
 <Form>
   <TextEdit Name="bankname" />
   <TextEdit Name="checknum" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.GeneralManage.BusinessManage.ManuCheckInfoForm / ManuCheckInfoAction; opened by ManuCheckInfoAction) -->
+<!-- (IndustryTradeClient.GeneralManage.BusinessManage.ManuCheckInfoForm / ManuCheckInfoAction; opened by its own page) -->
 <Form>
   <NumberEdit Name="dailyDebit" />
   <NumberEdit Name="dailyLend" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.GeneralManage.Report.BankDuiZhangAddForm / BankDuiZhangAddAction; opened by BankDuiZhangAddAction) -->
+<!-- (IndustryTradeClient.GeneralManage.Report.BankDuiZhangAddForm / BankDuiZhangAddAction; opened by its own page) -->
 <Form>
   <DateEdit Name="date" />
   <SpinEdit Name="serialNo" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 银行对账单 (IndustryTradeClient.GeneralManage.Report.BankDuiZhangBillForm / BankDuiZhangBillAction; opened by BankDuiZhangBillMenu, is; the service gives queryParams, dataSource) -->
+<!-- 银行对账单 (IndustryTradeClient.GeneralManage.Report.BankDuiZhangBillForm / BankDuiZhangBillAction; opened by BankDuiZhangBillMenu; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 修改银行对账单的服务器端服务 (IndustryTradeClient.GeneralManage.Report.BankDuiZhangModifyForm / BankDuiZhangModifyAction; opened by BankDuiZhangModifyAction) -->
+<!-- 修改银行对账单的服务器端服务 (IndustryTradeClient.GeneralManage.Report.BankDuiZhangModifyForm / BankDuiZhangModifyAction; opened by its own page) -->
 <Form>
   <DateEdit Name="date" />
   <SpinEdit Name="serialNo" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 银行/现金日记账服务 (IndustryTradeClient.GeneralManage.Report.BankWaterAccountAddForm / BankWaterAccountAddAction; opened by BankWaterAccountAddAction) -->
+<!-- 银行/现金日记账服务 (IndustryTradeClient.GeneralManage.Report.BankWaterAccountAddForm / BankWaterAccountAddAction; opened by its own page) -->
 <Form>
   <CheckBox Name="chkCreateVoucher" />
   <DateEdit Name="date" />

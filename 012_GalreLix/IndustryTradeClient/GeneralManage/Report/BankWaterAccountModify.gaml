@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.GeneralManage.Report.BankWaterAccountModifyForm / BankWaterAccountModifyAction; opened by BankWaterAccountModifyAction) -->
+<!-- (IndustryTradeClient.GeneralManage.Report.BankWaterAccountModifyForm / BankWaterAccountModifyAction; opened by its own page) -->
 <Form>
   <CheckBox Name="chkCreateVoucher" />
   <DateEdit Name="date" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 凭证选择 (IndustryTradeClient.GeneralManage.Report.VchCodeSelectForm / VchCodeSelectAction; opened by VchCodeSelectAction; the service gives dataSource) -->
+<!-- 凭证选择 (IndustryTradeClient.GeneralManage.Report.VchCodeSelectForm / VchCodeSelectAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="retRecords" />
   <DropDownEdit Name="period" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 资产类别设置表格相关操作 (IndustryTradeClient.PAManage.BusinessManage.AddAndUpdateFixedBaseOptionForm / AddAndUpdateFixedBaseOptionAction; opened by build, FixedAssetBaseOptionAction) -->
+<!-- 资产类别设置表格相关操作 (IndustryTradeClient.PAManage.BusinessManage.AddAndUpdateFixedBaseOptionForm / AddAndUpdateFixedBaseOptionAction; opened by FixedAssetBaseOptionAction) -->
 <Form>
   <VPanel Name="p1" />
   <TextEdit Name="lbmc" />

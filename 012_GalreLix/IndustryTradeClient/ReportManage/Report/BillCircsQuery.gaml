@@ -15,5 +15,4 @@
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWBaseInfoColumn DataField="etypeid" />
   </CMXWGrid>
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

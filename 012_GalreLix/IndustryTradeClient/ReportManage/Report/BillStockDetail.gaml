@@ -13,5 +13,4 @@
     <TextColumn DataField="exp1" />
     <XWBaseInfoColumn DataField="etypeid" />
   </CMXWGrid>
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.ReportManage.Report.CopyActionConfigForm / CopyActionConfigAction; opened by CopyActionConfigAction) -->
+<!-- (IndustryTradeClient.ReportManage.Report.CopyActionConfigForm / CopyActionConfigAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retItem" />
   <ListBox Name="vchlist" />

@@ -18,5 +18,4 @@
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <CMXWGrid Name="MainGrid" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

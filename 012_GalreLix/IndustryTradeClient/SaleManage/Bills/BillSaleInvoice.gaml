@@ -12,7 +12,9 @@
     <MenuItem Name="meViewPrevBill" />
   </PopupMenu>
   <CMToolMenuButton Name="btnIntfCommon" />
-  <PopupMenu Name="pmIntfBillMenu" />
+  <PopupMenu Name="pmIntfBillMenu">
+    <MenuItem Name="meAuditBill" />
+  </PopupMenu>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />
   <CMToolButton Name="btnClose" />
@@ -53,4 +55,5 @@
   <CMXWGrid Name="MainGrid" />
   <Button Name="btnAuto" />
   <Button Name="btnReJie" />
+  <CMToolButton Name="btnAuditing" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SaleManage.BusinessManage.QuoteFormulaForm / QuoteFormulaAction; opened by QuoteFormulaAction) -->
+<!-- (IndustryTradeClient.SaleManage.BusinessManage.QuoteFormulaForm / QuoteFormulaAction; opened by its own page) -->
 <Form>
   <HPanel Name="ButtonsPanel" />
   <Button Name="__button1" />

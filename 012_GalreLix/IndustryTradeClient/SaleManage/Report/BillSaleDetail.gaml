@@ -17,6 +17,7 @@
     <TextColumn DataField="freedom03" />
     <TextColumn DataField="freedom04" />
     <TextColumn DataField="freedom05" />
+    <XWBaseInfoColumn DataField="etypeid" />
+    <XWBaseInfoColumn DataField="btypeid" />
   </CMXWGrid>
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -19,5 +19,4 @@
     <XWBaseInfoColumn DataField="etypeid" />
     <XWBaseInfoColumn DataField="btypeid" />
   </CMXWGrid>
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -1,13 +1,8 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 职员销售汇总表 (IndustryTradeClient.SaleManage.Report.ETypeSaleArrangeMentPostForm / ETypeSaleArrangeMentPostAction; opened by EtypeSaleArrangeMentPostMenu; the service gives queryParams, dataSource) -->
+<!-- 职员销售汇总表 (IndustryTradeClient.SaleManage.Report.ETypeSaleArrangeMentPostForm / ETypeSaleArrangeMentPostAction; opened by EtypeSaleArrangeMentPostMenu; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="btnListView" />
   <CMToolButton Name="btnPreLevel" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="btnQueryCond" />
   <DropDownEdit Name="ddlselection" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 职员业绩统计表 (IndustryTradeClient.SaleManage.Report.EmployeeHarvestForm / EmployeeHarvestAction; opened by EmployeeHarvestMenu, parent; the service gives queryParams, dataSource) -->
+<!-- 职员业绩统计表 (IndustryTradeClient.SaleManage.Report.EmployeeHarvestForm / EmployeeHarvestAction; opened by EmployeeHarvestMenu; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />
@@ -17,5 +17,4 @@
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <DropDownEdit Name="ddlselection" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

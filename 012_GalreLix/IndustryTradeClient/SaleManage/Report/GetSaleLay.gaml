@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SaleManage.Report.GetSaleLayForm / GetSaleLayAction; opened by GroupAction; the service gives queryParams, dataSource) -->
+<!-- 仓库销售分布表 (IndustryTradeClient.SaleManage.Report.GetSaleLayForm / GetSaleLayAction; opened by GroupAction; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />
@@ -17,5 +17,4 @@
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <DropDownEdit Name="ddlselection" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -1,13 +1,8 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 品牌销售汇总表 (IndustryTradeClient.SaleManage.Report.HTypeSaleArrangeMentPostForm / HTypeSaleArrangeMentPostAction; opened by BrandSaleArrangeMentPostMenu; the service gives queryParams, dataSource) -->
+<!-- 品牌销售汇总表 (IndustryTradeClient.SaleManage.Report.HTypeSaleArrangeMentPostForm / HTypeSaleArrangeMentPostAction; opened by BrandSaleArrangeMentPostMenu; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="btnListView" />
   <CMToolButton Name="btnPreLevel" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="btnQueryCond" />
   <DropDownEdit Name="ddlselection" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 销售明细表页面 (IndustryTradeClient.SaleManage.Report.HTypeSaleDetailForm / HTypeSaleDetailAction; opened by HTypeSaleDetailAction; the service gives queryParams, dataSource) -->
+<!-- 销售明细表页面 (IndustryTradeClient.SaleManage.Report.HTypeSaleDetailForm / HTypeSaleDetailAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <Label Name="lbTitle" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
@@ -7,7 +7,4 @@
   <CheckBox Name="cklMode" />
   <CMToolButton Name="btnView" />
   <CMReportAction Name="printAction" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -15,5 +15,4 @@
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWBaseInfoColumn DataField="btypeid" />
   </CMXWGrid>
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -1,8 +1,8 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 销售开票回款明细账 (IndustryTradeClient.SaleManage.Report.InvoiceSaleDetailForm / InvoiceSaleDetailAction; opened by InvoiceSaleDetailMenu; the service gives queryParams, dataSource) -->
+<!-- 销售开票回款明细账 (IndustryTradeClient.SaleManage.Report.InvoiceSaleDetailForm / InvoiceSaleDetailAction; opened by InvoiceSaleDetailMenu; the service gives dataSource) -->
 <Form>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolPrintButton Name="btnPrint" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <XWBaseInfoColumn DataField="etypeid" />
+    <XWBaseInfoColumn DataField="btypeid" />
+  </CMXWGrid>
 </Form>

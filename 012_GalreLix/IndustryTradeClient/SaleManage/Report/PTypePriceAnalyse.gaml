@@ -11,6 +11,7 @@
   <CMTitleLable Name="lbTitle" />
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
-  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <XWBaseInfoColumn />
+  </CMXWGrid>
 </Form>

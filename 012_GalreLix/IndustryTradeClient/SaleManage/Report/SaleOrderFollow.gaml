@@ -19,5 +19,4 @@
   <TabPage Name="bills" />
   <CMXWGrid Name="detailGrid1" />
   <CMXWGrid Name="detailGrid2" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -1,10 +1,7 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 销售订单查询 (IndustryTradeClient.SaleManage.Report.VchOrderQueryForm / VchOrderQueryAction; opened by SaleVchOrderQueryMenu; the service gives queryParams, dataSource) -->
+<!-- 销售订单查询 (IndustryTradeClient.SaleManage.Report.VchOrderQueryForm / VchOrderQueryAction; opened by SaleVchOrderQueryMenu; the service gives dataSource) -->
 <Form>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWBaseInfoColumn DataField="etypeid" />
   </CMXWGrid>
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

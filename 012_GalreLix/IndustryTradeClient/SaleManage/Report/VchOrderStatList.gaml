@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SaleManage.Report.VchOrderStatListForm / VchOrderStatListAction; opened by reads; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.SaleManage.Report.VchOrderStatListForm / VchOrderStatListAction; opened by VchOrderStatAction; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />
@@ -10,6 +10,7 @@
   <CheckBox Name="ckAbeyantOrder" />
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
-  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <XWBaseInfoColumn />
+  </CMXWGrid>
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SaleManage.Report.VchPriceQueryForm / VchPriceQueryAction; opened by VchPriceQueryAction; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.SaleManage.Report.VchPriceQueryForm / VchPriceQueryAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />
@@ -11,5 +11,4 @@
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

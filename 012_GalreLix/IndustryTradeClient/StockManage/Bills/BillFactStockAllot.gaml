@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 仓库调拨单 (IndustryTradeClient.StockManage.Bills.BillFactStockAllotForm / BillFactStockAllotAction; opened by BillFactStockAllotMenu, without) -->
+<!-- 仓库调拨单 (IndustryTradeClient.StockManage.Bills.BillFactStockAllotForm / BillFactStockAllotAction; opened by BillFactStockAllotMenu) -->
 <Form>
   <CMToolButton Name="btnNew" />
   <CMToolButton Name="btnModify" />

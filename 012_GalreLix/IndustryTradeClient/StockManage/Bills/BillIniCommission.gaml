@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 委托代销期初 (IndustryTradeClient.StockManage.Bills.BillIniCommissionForm / BillIniCommissionAction; opened by BillIniCommissionMenu, display) -->
+<!-- 委托代销期初 (IndustryTradeClient.StockManage.Bills.BillIniCommissionForm / BillIniCommissionAction; opened by BillIniCommissionMenu) -->
 <Form>
   <CMToolButton Name="btnNew" />
   <CMToolButton Name="btnModify" />
@@ -7,7 +7,9 @@
   <CMToolButton Name="btnDelete" />
   <CMToolButton Name="btnSave" />
   <CMToolMenuButton Name="btnIntfCommon" />
-  <PopupMenu Name="pmIntfBillMenu" />
+  <PopupMenu Name="pmIntfBillMenu">
+    <MenuItem Name="meAuditBill" />
+  </PopupMenu>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />
   <CMToolButton Name="btnClose" />
@@ -43,4 +45,5 @@
   <NumberEdit Name="edtUserDefined15" />
   <NumberEdit Name="edtUserDefined16" />
   <CMXWGrid Name="MainGrid" />
+  <CMToolButton Name="btnAuditing" />
 </Form>

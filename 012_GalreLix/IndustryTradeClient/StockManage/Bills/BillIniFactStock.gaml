@@ -13,7 +13,9 @@
     <MenuItem Name="meViewPrevBill" />
   </PopupMenu>
   <CMToolMenuButton Name="btnIntfCommon" />
-  <PopupMenu Name="pmIntfBillMenu" />
+  <PopupMenu Name="pmIntfBillMenu">
+    <MenuItem Name="meAuditBill" />
+  </PopupMenu>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />
   <CMToolButton Name="btnClose" />
@@ -53,4 +55,5 @@
   <CMImageButton Name="imgBtnSerialNo" />
   <CMImageButton Name="imgBtnSerialNoAdd" />
   <CMXWGrid Name="SerialGrid" />
+  <CMToolButton Name="btnAuditing" />
 </Form>

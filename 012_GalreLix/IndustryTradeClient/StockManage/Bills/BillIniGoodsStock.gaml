@@ -16,7 +16,9 @@
     <MenuItem Name="meViewNextBill" />
   </PopupMenu>
   <CMToolMenuButton Name="btnIntfCommon" />
-  <PopupMenu Name="pmIntfBillMenu" />
+  <PopupMenu Name="pmIntfBillMenu">
+    <MenuItem Name="meAuditBill" />
+  </PopupMenu>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />
   <CMToolButton Name="btnClose" />
@@ -56,4 +58,5 @@
   <CMImageButton Name="imgBtnSerialNo" />
   <CMImageButton Name="imgBtnSerialNoAdd" />
   <CMXWGrid Name="SerialGrid" />
+  <CMToolButton Name="btnAuditing" />
 </Form>

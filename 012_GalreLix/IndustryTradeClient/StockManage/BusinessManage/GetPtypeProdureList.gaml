@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 生产模板显示页面 (IndustryTradeClient.StockManage.BusinessManage.GetPtypeProdureListForm / GetPtypeProdureListAction; opened by GetPtypeProdureListAction; the service gives dataSource) -->
+<!-- 生产模板显示页面 (IndustryTradeClient.StockManage.BusinessManage.GetPtypeProdureListForm / GetPtypeProdureListAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <CMToolButton Name="btnSelected" />
   <CMToolButton Name="btnQueryCond" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.StockManage.BusinessManage.MaterialShortCalcForm / MaterialShortCalcAction; opened by MaterialShortCalcAction) -->
+<!-- (IndustryTradeClient.StockManage.BusinessManage.MaterialShortCalcForm / MaterialShortCalcAction; opened by its own page) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

@@ -1,10 +1,7 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 调拨单明细表 (IndustryTradeClient.StockManage.Report.AllocationDetailForm / AllocationDetailAction; opened by AllocationDetailMenu; the service gives queryParams, dataSource) -->
+<!-- 调拨单明细表 (IndustryTradeClient.StockManage.Report.AllocationDetailForm / AllocationDetailAction; opened by AllocationDetailMenu; the service gives dataSource) -->
 <Form>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <TextColumn DataField="qtyother" />
   </CMXWGrid>
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -16,5 +16,4 @@
   <CheckBox Name="isshow" />
   <CMToolButton Name="btnListView" />
   <DropDownEdit Name="ddlselection" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.StockManage.Report.CheckGoodsQtyNewForm / CheckGoodsQtyNewAction; opened by CheckGoodsQtyNewAction; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.StockManage.Report.CheckGoodsQtyNewForm / CheckGoodsQtyNewAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <HiddenField Name="retRecords" />
@@ -39,5 +39,4 @@
   <XWSelectorEdit Name="edteType2" />
   <DateEdit Name="date" />
   <TextEdit Name="comment" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -11,5 +11,4 @@
   <CMToolButton Name="btnClose" />
   <Label Name="lblCondition" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

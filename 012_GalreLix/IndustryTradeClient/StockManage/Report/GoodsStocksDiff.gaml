@@ -1,13 +1,8 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 仓库账面差异汇总表 (IndustryTradeClient.StockManage.Report.GoodsStocksDiffForm / GoodsStocksDiffAction; opened by GoodsStocksDiffMenu; the service gives queryParams, dataSource) -->
+<!-- 仓库账面差异汇总表 (IndustryTradeClient.StockManage.Report.GoodsStocksDiffForm / GoodsStocksDiffAction; opened by GoodsStocksDiffMenu; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="btnListView" />
   <CMToolButton Name="btnPreLevel" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="btnQueryCond" />
   <DropDownEdit Name="ddlselection" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

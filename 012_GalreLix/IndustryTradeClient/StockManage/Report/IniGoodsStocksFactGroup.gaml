@@ -14,5 +14,4 @@
   <CMGridOperationTools Name="GridOperation" />
   <TreeView Name="tvParRec" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

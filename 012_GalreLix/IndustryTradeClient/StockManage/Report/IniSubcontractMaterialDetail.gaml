@@ -1,8 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 期初委外加工材料明细表 (IndustryTradeClient.StockManage.Report.IniSubcontractMaterialDetailForm / IniSubcontractMaterialDetailAction; opened by IniSubcontractMaterialDetailMenu, IniSubcontractMaterialBalanceAction; the service gives queryParams, dataSource) -->
+<!-- 期初委外加工材料明细表 (IndustryTradeClient.StockManage.Report.IniSubcontractMaterialDetailForm / IniSubcontractMaterialDetailAction; opened by IniSubcontractMaterialDetailMenu, IniSubcontractMaterialBalanceAction; the service gives dataSource) -->
 <Form>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 其他出库报表 (IndustryTradeClient.StockManage.Report.OtherStockForm / OtherStockAction; opened by OtherOutStockMenu, descends; the service gives queryParams, dataSource) -->
+<!-- 其他出库报表 (IndustryTradeClient.StockManage.Report.OtherStockForm / OtherStockAction; opened by OtherOutStockMenu; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.StockManage.Report.OtherStockDetailForm / OtherStockDetailAction; opened by builds; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.StockManage.Report.OtherStockDetailForm / OtherStockDetailAction; opened by OtherStockAction; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.StockManage.Report.PriceFollowEditForm / PriceFollowEditAction; opened by PriceFollowEditAction) -->
+<!-- (IndustryTradeClient.StockManage.Report.PriceFollowEditForm / PriceFollowEditAction; opened by its own page) -->
 <Form>
   <VPanel Name="vpanel" />
   <XWSelectorEdit Name="btype" />

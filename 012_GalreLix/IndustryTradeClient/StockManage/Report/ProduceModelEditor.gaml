@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.StockManage.Report.ProduceModelEditorForm / ProduceModelEditorAction; opened by ProduceModelEditorAction) -->
+<!-- (IndustryTradeClient.StockManage.Report.ProduceModelEditorForm / ProduceModelEditorAction; opened by its own page) -->
 <Form>
   <HiddenField Name="retRecords" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,8 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 产品条形分布表 (IndustryTradeClient.StockManage.Report.ProductDistributeForm / ProductDistributeAction; opened by GoodsStocksBalanceAction; the service gives queryParams, dataSource) -->
+<!-- 产品条形分布表 (IndustryTradeClient.StockManage.Report.ProductDistributeForm / ProductDistributeAction; opened by GoodsStocksBalanceAction; the service gives dataSource) -->
 <Form>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -19,5 +19,4 @@
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWNumberColumn Name="xWNumberColumn1" />
   </CMXWGrid>
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -1,8 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 序列号余额表 (IndustryTradeClient.StockManage.Report.SerialNumDetailForm / SerialNumDetailAction; opened by SerialNumDetailMenu; the service gives queryParams, dataSource) -->
+<!-- 序列号余额表 (IndustryTradeClient.StockManage.Report.SerialNumDetailForm / SerialNumDetailAction; opened by SerialNumDetailMenu; the service gives dataSource) -->
 <Form>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,13 +1,8 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 存货批号数量汇总表 (IndustryTradeClient.StockManage.Report.StockBatchNumberQuntityGatherForm / StockBatchNumberQuntityGatherAction; opened by CMStockBatchNumberQuntityGatherMenu, StockBatchNumberQuntityGatherMenu; the service gives queryParams, dataSource) -->
+<!-- 存货批号数量汇总表 (IndustryTradeClient.StockManage.Report.StockBatchNumberQuntityGatherForm / StockBatchNumberQuntityGatherAction; opened by CMStockBatchNumberQuntityGatherMenu, StockBatchNumberQuntityGatherMenu; the service gives dataSource) -->
 <Form>
   <DropDownEdit Name="ddlselection" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="btnListView" />
   <CMToolButton Name="btnPreLevel" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="btnQueryCond" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,13 +1,10 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 库存数量汇总表 (IndustryTradeClient.StockManage.Report.StockGatherForm / StockGatherAction; opened by QtyStockGatherMenu, StockGatherMenu, StockGatherBaseAction; the service gives queryParams, dataSource) -->
+<!-- 库存数量汇总表 (IndustryTradeClient.StockManage.Report.StockGatherForm / StockGatherAction; opened by QtyStockGatherMenu, StockGatherMenu, StockGatherBaseAction; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="btnListView" />
+  <CMReportAction Name="printAction" />
+  <Label Name="lbltitle" />
   <CMToolButton Name="btnPreLevel" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="btnQueryCond" />
   <DropDownEdit Name="ddlselection" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

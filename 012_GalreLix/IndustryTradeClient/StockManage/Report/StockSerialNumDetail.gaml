@@ -12,5 +12,4 @@
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

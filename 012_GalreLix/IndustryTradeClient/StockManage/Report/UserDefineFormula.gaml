@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 用户自定义计算公式 (IndustryTradeClient.StockManage.Report.UserDefineFormulaForm / UserDefineFormulaAction; opened by UserDefineFormulaAction; the service gives queryParams) -->
+<!-- 用户自定义计算公式 (IndustryTradeClient.StockManage.Report.UserDefineFormulaForm / UserDefineFormulaAction; opened by its own page; the service gives queryParams) -->
 <Form>
   <HiddenField Name="retFormula" />
   <HiddenField Name="queryParams" Value="${queryParams}" />

@@ -15,5 +15,4 @@
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <DropDownEdit Name="ddlselection" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

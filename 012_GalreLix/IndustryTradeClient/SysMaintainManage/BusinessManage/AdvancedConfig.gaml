@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 界面行动控制 (IndustryTradeClient.SysMaintainManage.BusinessManage.AdvancedConfigForm / AdvancedConfigAction; opened by AdvancedConfigAction) -->
+<!-- 界面行动控制 (IndustryTradeClient.SysMaintainManage.BusinessManage.AdvancedConfigForm / AdvancedConfigAction; opened by its own page) -->
 <Form>
   <PageControl Name="pgMain" />
   <TabPage Name="tbPublic" />

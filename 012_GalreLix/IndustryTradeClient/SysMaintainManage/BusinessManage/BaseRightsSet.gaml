@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 基本信息权限设置 (IndustryTradeClient.SysMaintainManage.BusinessManage.BaseRightsSetForm / BaseRightsSetAction; opened by BaseRightsSetAction; the service gives dataSource) -->
+<!-- 基本信息权限设置 (IndustryTradeClient.SysMaintainManage.BusinessManage.BaseRightsSetForm / BaseRightsSetAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <HiddenField Name="hfManagerID" />
   <HiddenField Name="hfFirstID" />

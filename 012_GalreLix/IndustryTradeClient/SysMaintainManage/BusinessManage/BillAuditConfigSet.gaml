@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.BillAuditConfigSetForm / BillAuditConfigSetAction; opened by BillAuditConfigSetAction) -->
+<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.BillAuditConfigSetForm / BillAuditConfigSetAction; opened by its own page) -->
 <Form>
   <TextEdit Name="txtAuditName" />
   <RadioButton Name="rbAudit1" />

@@ -2,9 +2,7 @@
 <!-- 期间费用分摊 (IndustryTradeClient.SysMaintainManage.BusinessManage.CostSettleForm / CostSettleAction; opened by MonthFinalSettleAccountsAction; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <TextColumn DataField="exp2" />
   </CMXWGrid>
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

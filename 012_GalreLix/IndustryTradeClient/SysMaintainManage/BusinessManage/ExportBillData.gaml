@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 业务单据导出 (IndustryTradeClient.SysMaintainManage.BusinessManage.ExportBillDataForm / ExportBillDataAction; opened by ExportBillDataMenu; the service gives queryParams, dataSource) -->
+<!-- 业务单据导出 (IndustryTradeClient.SysMaintainManage.BusinessManage.ExportBillDataForm / ExportBillDataAction; opened by ExportBillDataMenu; the service gives dataSource) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />
@@ -10,6 +10,4 @@
   <Label Name="lblCondition" />
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

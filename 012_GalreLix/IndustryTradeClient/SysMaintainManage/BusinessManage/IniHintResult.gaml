@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.IniHintResultForm / IniHintResultAction; opened by IniHintResultAction) -->
+<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.IniHintResultForm / IniHintResultAction; opened by its own page) -->
 <Form>
   <CMXWGrid Name="gridHintResult" />
   <Button Name="btnOk" />

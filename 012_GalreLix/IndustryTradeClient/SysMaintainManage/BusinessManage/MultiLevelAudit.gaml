@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 单据多级审核设置Action (IndustryTradeClient.SysMaintainManage.BusinessManage.MultiLevelAuditForm / MultiLevelAuditAction; opened by MultiLevelAuditAction; the service gives dataSource) -->
+<!-- 单据多级审核设置Action (IndustryTradeClient.SysMaintainManage.BusinessManage.MultiLevelAuditForm / MultiLevelAuditAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <PageControl Name="pcAudit" />
   <TabPage Name="tag1" />

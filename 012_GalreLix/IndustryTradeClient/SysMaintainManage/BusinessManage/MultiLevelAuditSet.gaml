@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 多级审核设置 (IndustryTradeClient.SysMaintainManage.BusinessManage.MultiLevelAuditSetForm / MultiLevelAuditSetAction; opened by MultiLevelAuditSetAction) -->
+<!-- 多级审核设置 (IndustryTradeClient.SysMaintainManage.BusinessManage.MultiLevelAuditSetForm / MultiLevelAuditSetAction; opened by its own page) -->
 <Form>
   <TextLabel Name="lblVchType" />
   <TextEdit Name="txtAuditName" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 序列号的编辑界面Action (IndustryTradeClient.SysMaintainManage.BusinessManage.SerialNumEditForm / SerialNumEditAction; opened by SerialNumEditAction) -->
+<!-- 序列号的编辑界面Action (IndustryTradeClient.SysMaintainManage.BusinessManage.SerialNumEditForm / SerialNumEditAction; opened by its own page) -->
 <Form>
   <TextEdit Name="edtCode" />
   <TextEdit Name="edtName" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 单据预设值 (IndustryTradeClient.SysMaintainManage.BusinessManage.SetCustomBasicForm / SetCustomBasicAction; opened by SetCustomBasicAction) -->
+<!-- 单据预设值 (IndustryTradeClient.SysMaintainManage.BusinessManage.SetCustomBasicForm / SetCustomBasicAction; opened by its own page) -->
 <Form>
   <Label Name="label1" />
   <TreeView Name="tvList" />

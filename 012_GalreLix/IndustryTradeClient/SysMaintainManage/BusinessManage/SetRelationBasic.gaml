@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.SetRelationBasicForm / SetRelationBasicAction; opened by SetRelationBasicAction) -->
+<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.SetRelationBasicForm / SetRelationBasicAction; opened by its own page) -->
 <Form>
   <Label Name="label1" />
   <TreeView Name="tvList" />

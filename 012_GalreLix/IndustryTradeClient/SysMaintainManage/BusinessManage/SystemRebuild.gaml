@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SysMaintainManage.BusinessManage.SystemRebuildForm / SystemRebuildAction; opened by SystemRebuildAction) -->
+<!-- 系统重建 (IndustryTradeClient.SysMaintainManage.BusinessManage.SystemRebuildForm / SystemRebuildAction; opened by its own page) -->
 <Form>
   <Image Name="cmsq" />
   <Image Name="gm" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SystemInfo.SubPage.BillSaleManageForm / BillSaleManageAction; opened by BillSaleManageAction) -->
+<!-- (IndustryTradeClient.SystemInfo.SubPage.BillSaleManageForm / BillSaleManageAction; opened by its own page) -->
 <Form>
   <ImageButton Name="__imageButton1" />
   <ImageButton Name="__imageButton2" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 固定资产管理 (IndustryTradeClient.SystemInfo.SubPage.FixedManageForm / FixedManageAction; opened by FixedManageAction) -->
+<!-- 固定资产管理 (IndustryTradeClient.SystemInfo.SubPage.FixedManageForm / FixedManageAction; opened by its own page) -->
 <Form>
   <ImageButton Name="__imageButton1" />
   <ImageButton Name="__imageButton2" />

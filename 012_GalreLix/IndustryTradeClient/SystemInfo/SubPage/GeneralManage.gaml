@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 常规提醒 (IndustryTradeClient.SystemInfo.SubPage.GeneralManageForm / GeneralManageAction; opened by GeneralManageAction) -->
+<!-- 常规提醒 (IndustryTradeClient.SystemInfo.SubPage.GeneralManageForm / GeneralManageAction; opened by its own page) -->
 <Form>
   <ImageButton Name="__imageButton1" />
   <ImageButton Name="__imageButton2" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 支付管理Action (IndustryTradeClient.SystemInfo.SubPage.PayManageForm / PayManageAction; opened by PayManageAction) -->
+<!-- 支付管理Action (IndustryTradeClient.SystemInfo.SubPage.PayManageForm / PayManageAction; opened by its own page) -->
 <Form>
   <ImageButton Name="__imageButton1" />
   <ImageButton Name="__imageButton2" />

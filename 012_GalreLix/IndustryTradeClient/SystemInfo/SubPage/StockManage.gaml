@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 仓库管理的功能处理 (IndustryTradeClient.SystemInfo.SubPage.StockManageForm / StockManageAction; opened by StockManageAction) -->
+<!-- 仓库管理的功能处理 (IndustryTradeClient.SystemInfo.SubPage.StockManageForm / StockManageAction; opened by its own page) -->
 <Form>
   <ImageButton Name="__imageButton1" />
   <ImageButton Name="__imageButton2" />

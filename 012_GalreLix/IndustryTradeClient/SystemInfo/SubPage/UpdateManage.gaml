@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.SystemInfo.SubPage.UpdateManageForm / UpdateManageAction; opened by UpdateManageAction) -->
+<!-- (IndustryTradeClient.SystemInfo.SubPage.UpdateManageForm / UpdateManageAction; opened by its own page) -->
 <Form>
   <Image Name="arrowImage" />
   <ImageButton Name="__imageButton1" />

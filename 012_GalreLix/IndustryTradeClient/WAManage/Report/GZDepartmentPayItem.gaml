@@ -10,5 +10,4 @@
   <XWSelectorEdit Name="txtDType" />
   <Label Name="lblPeopleCount" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

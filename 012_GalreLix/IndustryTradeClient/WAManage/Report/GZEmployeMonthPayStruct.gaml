@@ -1,8 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 员工各月工资构成分析 (IndustryTradeClient.WAManage.Report.GZEmployeMonthPayStructForm / GZEmployeMonthPayStructAction; opened by GZEmployeMonthPayStructMenu, GZDepartmentMonthPayStructAction; the service gives queryParams, dataSource) -->
+<!-- 员工各月工资构成分析 (IndustryTradeClient.WAManage.Report.GZEmployeMonthPayStructForm / GZEmployeMonthPayStructAction; opened by GZEmployeMonthPayStructMenu, GZDepartmentMonthPayStructAction; the service gives dataSource) -->
 <Form>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

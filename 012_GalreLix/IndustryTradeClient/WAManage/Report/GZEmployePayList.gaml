@@ -1,13 +1,10 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 工资发放表 (IndustryTradeClient.WAManage.Report.GZEmployePayListForm / GZEmployePayListAction; opened by GZEmployeePayListMenu; the service gives queryParams, dataSource) -->
+<!-- 工资发放表 (IndustryTradeClient.WAManage.Report.GZEmployePayListForm / GZEmployePayListAction; opened by GZEmployeePayListMenu; the service gives dataSource) -->
 <Form>
-  <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="btnListView" />
+  <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
+    <TextColumn DataField="etypeid" />
+  </CMXWGrid>
   <CMToolButton Name="btnPreLevel" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="btnQueryCond" />
   <DropDownEdit Name="ddlselection" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

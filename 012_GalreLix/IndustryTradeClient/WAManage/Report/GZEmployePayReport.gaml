@@ -1,17 +1,12 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 职员工资报表 (IndustryTradeClient.WAManage.Report.GZEmployePayReportForm / GZEmployePayReportAction; opened by GZEmployeePayReportMenu; the service gives queryParams, dataSource) -->
+<!-- 职员工资报表 (IndustryTradeClient.WAManage.Report.GZEmployePayReportForm / GZEmployePayReportAction; opened by GZEmployeePayReportMenu; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <TextColumn DataField="etypeid" />
     <TextColumn DataField="etypeid_eusercode" />
     <TextColumn DataField="etypeid_efullname" />
   </CMXWGrid>
-  <CMToolButton Name="btnListView" />
   <CMToolButton Name="btnPreLevel" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="btnQueryCond" />
   <DropDownEdit Name="ddlselection" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

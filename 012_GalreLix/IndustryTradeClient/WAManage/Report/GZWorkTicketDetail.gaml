@@ -10,5 +10,4 @@
   <CMToolButton Name="btnClose" />
   <Label Name="lblCondition" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -18,5 +18,4 @@
     <TextColumn DataField="etypeid" />
   </CMXWGrid>
   <DropDownEdit Name="ddlselection" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.ApplyForm / ApplyAction; opened by ApplyAction) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.ApplyForm / ApplyAction; opened by its own page) -->
 <Form>
   <CMTitleLable Name="lblTitle" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.MessageControlForm / MessageControlAction; opened by MessageControlAction; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.MessageControlForm / MessageControlAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <Button Name="btnQuery" />

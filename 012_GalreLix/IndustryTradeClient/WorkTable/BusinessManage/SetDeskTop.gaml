@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 我的桌面设置 (IndustryTradeClient.WorkTable.BusinessManage.SetDeskTopForm / SetDeskTopAction; opened by SetDeskTopAction) -->
+<!-- 我的桌面设置 (IndustryTradeClient.WorkTable.BusinessManage.SetDeskTopForm / SetDeskTopAction; opened by its own page) -->
 <Form>
   <TreeView Name="moduleTree" />
   <HPanel Name="hPanel1" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 工作说明 (IndustryTradeClient.WorkTable.BusinessManage.WorkExpainForm / WorkExpainAction; opened by WorkExpainAction) -->
+<!-- 工作说明 (IndustryTradeClient.WorkTable.BusinessManage.WorkExpainForm / WorkExpainAction; opened by its own page) -->
 <Form>
   <GridBlock Name="gBlock" />
   <Image Name="backImage" />

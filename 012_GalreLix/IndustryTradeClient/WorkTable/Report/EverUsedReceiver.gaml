@@ -10,6 +10,4 @@
   <CMToolButton Name="btnBack" />
   <Label Name="lblCondition" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

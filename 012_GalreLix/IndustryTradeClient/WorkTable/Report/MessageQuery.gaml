@@ -13,5 +13,4 @@
     <TextColumn DataField="receName" />
     <TextColumn DataField="senderName" />
   </CMXWGrid>
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -91,7 +91,7 @@ namespace IndustryTradeClient.SaleManage.Report
             newQueryParams["QMode"] = "A";
             // Every 0 in powerdetail is turned into 1 for the drill-down page.
             newQueryParams["powerdetail"] = newQueryParams.GetValue<string>("powerdetail").Replace("0", "1");
-            PageManager.ShowPage("OperationReport/BillReport/BillCircsQuery.gaml", newQueryParams);
+            PageManager.ShowPage(string.Format("{0}/ReportManage/Report/BillCircsQuery.gaml", "IndustryTrade"), newQueryParams);
         }
 
         protected override void LoadPrintMasterData(ref BusinessReportInterceptorCheckReportEventArgs e)

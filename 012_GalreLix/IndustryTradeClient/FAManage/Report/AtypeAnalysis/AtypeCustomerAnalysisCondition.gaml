@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 客户科目分析 (IndustryTradeClient.FAManage.Report.AtypeAnalysis.AtypeCustomerAnalysisConditionForm / AtypeCustomerAnalysisConditionAction; opened by AtypeCustomerAnalysisMenu, initializes) -->
+<!-- 客户科目分析 (IndustryTradeClient.FAManage.Report.AtypeAnalysis.AtypeCustomerAnalysisConditionForm / AtypeCustomerAnalysisConditionAction; opened by AtypeCustomerAnalysisMenu) -->
 <Form>
   <TreeView Name="accountBook" />
   <Button Name="btnAdd" />

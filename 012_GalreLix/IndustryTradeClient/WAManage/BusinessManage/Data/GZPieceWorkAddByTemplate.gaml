@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WAManage.BusinessManage.Data.GZPieceWorkAddByTemplateForm / GZPieceWorkAddByTemplateAction; opened by GZPieceWorkAddByTemplateAction) -->
+<!-- (IndustryTradeClient.WAManage.BusinessManage.Data.GZPieceWorkAddByTemplateForm / GZPieceWorkAddByTemplateAction; opened by its own page) -->
 <Form>
   <DateEdit Name="dtDateTime" />
   <CMXWGrid Name="gridTemplate" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 计件工资编辑Action (IndustryTradeClient.WAManage.BusinessManage.Data.GZPieceWorkEditForm / GZPieceWorkEditAction; opened by GZPieceWorkEditAction) -->
+<!-- 计件工资编辑Action (IndustryTradeClient.WAManage.BusinessManage.Data.GZPieceWorkEditForm / GZPieceWorkEditAction; opened by its own page) -->
 <Form>
   <CMTitleLable Name="lbTitle" />
   <XWSelectorEdit Name="txtEType" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZPeriodTaxRateGroupSetEditForm / GZPeriodTaxRateGroupSetEditAction; opened by GZPeriodTaxRateGroupSetEditAction) -->
+<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZPeriodTaxRateGroupSetEditForm / GZPeriodTaxRateGroupSetEditAction; opened by its own page) -->
 <Form>
   <HiddenField Name="txtRec" />
   <Label Name="lblYear" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZPersonTaxCalcForm / GZPersonTaxCalcAction; opened by GZPersonTaxCalcAction) -->
+<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZPersonTaxCalcForm / GZPersonTaxCalcAction; opened by its own page) -->
 <Form>
   <CMTitleLable Name="lbTitle" />
   <NumberEdit Name="txtBasePoint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZPieceWorkTemplateDetailEditForm / GZPieceWorkTemplateDetailEditAction; opened by GZPieceWorkTemplateDetailEditAction) -->
+<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZPieceWorkTemplateDetailEditForm / GZPieceWorkTemplateDetailEditAction; opened by its own page) -->
 <Form>
   <CMTitleLable Name="lbTitle" />
   <TextLabel Name="txtMBname" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZSalaryItemEditForm / GZSalaryItemEditAction; opened by GZSalaryItemEditAction) -->
+<!-- (IndustryTradeClient.WAManage.BusinessManage.Setting.GZSalaryItemEditForm / GZSalaryItemEditAction; opened by its own page) -->
 <Form>
   <CMTitleLable Name="lbTitle" />
   <TextEdit Name="txtName" />

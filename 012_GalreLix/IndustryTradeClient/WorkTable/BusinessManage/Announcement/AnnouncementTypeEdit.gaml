@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.Announcement.AnnouncementTypeEditForm / AnnouncementTypeEditAction; opened by AnnouncementTypeEditAction) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.Announcement.AnnouncementTypeEditForm / AnnouncementTypeEditAction; opened by its own page) -->
 <Form>
   <TextEdit Name="txtName" />
   <CheckBox Name="chkIsShow" />

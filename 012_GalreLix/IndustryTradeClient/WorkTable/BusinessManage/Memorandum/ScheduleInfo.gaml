@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 日程安排详细信息 (IndustryTradeClient.WorkTable.BusinessManage.Memorandum.ScheduleInfoForm / ScheduleInfoAction; opened by ScheduleInfoAction; the service gives queryParams, dataSource) -->
+<!-- 日程安排详细信息 (IndustryTradeClient.WorkTable.BusinessManage.Memorandum.ScheduleInfoForm / ScheduleInfoAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <Label Name="lblSubject" />
@@ -13,7 +13,5 @@
   <Button Name="btnDelete" />
   <Button Name="btnExit" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -17,5 +17,4 @@
   <Button Name="btnModify" />
   <Button Name="btnHelp" />
   <Button Name="btnClose" />
-  <CMToolButton Name="BtnCostCaculate" />
 </Form>

@@ -19,7 +19,5 @@
   <Button Name="btnModify" />
   <CloseButton Name="btnExit" />
   <Label Name="lblCondition" />
-  <CMToolButton Name="BtnCostCaculate" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo.GroupEditForm / GroupEditAction; opened by GroupEditAction) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo.GroupEditForm / GroupEditAction; opened by its own page) -->
 <Form>
   <TextEdit Name="edtFullName" />
   <Button Name="btnOK" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo.MySoftWareForm / MySoftWareAction; opened by MySoftWareAction; the service gives dataSource) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo.MySoftWareForm / MySoftWareAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
   <Button Name="btnAdd" />

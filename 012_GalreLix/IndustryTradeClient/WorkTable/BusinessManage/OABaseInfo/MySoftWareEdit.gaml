@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo.MySoftWareEditForm / MySoftWareEditAction; opened by MySoftWareEditAction) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.OABaseInfo.MySoftWareEditForm / MySoftWareEditAction; opened by its own page) -->
 <Form>
   <CMCustomButton2 Name="__cMCustomButton21" />
   <CMCustomButton2 Name="__cMCustomButton22" />

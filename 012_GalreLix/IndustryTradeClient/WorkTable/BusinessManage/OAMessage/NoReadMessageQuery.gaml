@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.OAMessage.NoReadMessageQueryForm / NoReadMessageQueryAction; opened by NoReadMessageQueryAction; the service gives dataSource) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.OAMessage.NoReadMessageQueryForm / NoReadMessageQueryAction; opened by its own page; the service gives dataSource) -->
 <Form>
   <CMToolButton Name="__cMToolButton1" />
   <CMToolButton Name="__cMToolButton2" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.TaskBill.AddInceptForm / AddInceptAction; opened by AddInceptAction; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.TaskBill.AddInceptForm / AddInceptAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <Label Name="lblCondition" />
@@ -31,6 +31,4 @@
   <Button Name="OkPostil2" />
   <CancelButton Name="btnClose" />
   <Label Name="lblDownloadError" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.TaskBill.AffixNoForm / AffixNoAction; opened by AffixNoAction) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.TaskBill.AffixNoForm / AffixNoAction; opened by its own page) -->
 <Form>
   <ButtonEdit Name="AffixNo" />
   <TextEdit Name="Comment" />

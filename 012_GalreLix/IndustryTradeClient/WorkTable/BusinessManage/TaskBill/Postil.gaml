@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 任务单审核批示 (IndustryTradeClient.WorkTable.BusinessManage.TaskBill.PostilForm / PostilAction; opened by PostilAction) -->
+<!-- 任务单审核批示 (IndustryTradeClient.WorkTable.BusinessManage.TaskBill.PostilForm / PostilAction; opened by its own page) -->
 <Form>
   <CheckBox Name="check1" />
   <CheckBox Name="check2" />

@@ -28,6 +28,4 @@
   <Button Name="OverPostil" />
   <Button Name="btnTimeType" />
   <Button Name="btnClose" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

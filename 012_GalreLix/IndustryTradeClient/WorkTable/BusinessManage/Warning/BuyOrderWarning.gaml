@@ -1,9 +1,6 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 采购订单预警统计服务 (IndustryTradeClient.WorkTable.BusinessManage.Warning.BuyOrderWarningForm / BuyOrderWarningAction; opened by WarningInfoAction; the service gives queryParams, dataSource) -->
+<!-- 采购订单预警统计服务 (IndustryTradeClient.WorkTable.BusinessManage.Warning.BuyOrderWarningForm / BuyOrderWarningAction; opened by WarningInfoAction; the service gives dataSource) -->
 <Form>
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,11 +1,8 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.Warning.PartStockWarningForm / PartStockWarningAction; opened by WarningInfoAction; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.Warning.PartStockWarningForm / PartStockWarningAction; opened by WarningInfoAction; the service gives dataSource) -->
 <Form>
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWNumberColumn Name="xWNumberColumn1" />
   </CMXWGrid>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

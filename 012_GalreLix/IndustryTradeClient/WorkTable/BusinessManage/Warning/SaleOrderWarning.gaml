@@ -1,9 +1,6 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.WorkTable.BusinessManage.Warning.SaleOrderWarningForm / SaleOrderWarningAction; opened by WarningInfoAction; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.WorkTable.BusinessManage.Warning.SaleOrderWarningForm / SaleOrderWarningAction; opened by WarningInfoAction; the service gives dataSource) -->
 <Form>
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}" />
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

@@ -1,11 +1,8 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 库存预警 (IndustryTradeClient.WorkTable.BusinessManage.Warning.StockWarningForm / StockWarningAction; opened by WarningInfoAction; the service gives queryParams, dataSource) -->
+<!-- 库存预警 (IndustryTradeClient.WorkTable.BusinessManage.Warning.StockWarningForm / StockWarningAction; opened by WarningInfoAction; the service gives dataSource) -->
 <Form>
   <CMGridOperationTools Name="GridOperation" />
   <CMXWGrid Name="grid" PagerDataSource="${dataSource}">
     <XWNumberColumn Name="xWNumberColumn1" />
   </CMXWGrid>
-  <HiddenField Name="queryParams" Value="${queryParams}" />
-  <CMToolButton Name="BtnCostCaculate" />
-  <CMToolPrintButton Name="btnPrint" />
 </Form>

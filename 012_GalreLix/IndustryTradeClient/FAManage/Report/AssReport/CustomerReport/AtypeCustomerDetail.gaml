@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 科目客户明细账 (IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.AtypeCustomerDetailForm / AtypeCustomerDetailAction; opened by AtypeCustomerDetailAction; the service gives queryParams, dataSource) -->
+<!-- 科目客户明细账 (IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.AtypeCustomerDetailForm / AtypeCustomerDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

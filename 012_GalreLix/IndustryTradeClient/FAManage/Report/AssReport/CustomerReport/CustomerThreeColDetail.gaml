@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 客户三栏明细的ACTION (IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.CustomerThreeColDetailForm / CustomerThreeColDetailAction; opened by CustomerThreeColDetailAction; the service gives queryParams, dataSource) -->
+<!-- 客户三栏明细的ACTION (IndustryTradeClient.FAManage.Report.AssReport.CustomerReport.CustomerThreeColDetailForm / CustomerThreeColDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

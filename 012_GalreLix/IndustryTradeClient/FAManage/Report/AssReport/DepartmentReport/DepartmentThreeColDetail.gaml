@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 部门三栏明细账 (IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport.DepartmentThreeColDetailForm / DepartmentThreeColDetailAction; opened by DepartmentThreeColDetailAction; the service gives queryParams, dataSource) -->
+<!-- 部门三栏明细账 (IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport.DepartmentThreeColDetailForm / DepartmentThreeColDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 按科目查职员明细账服务 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.AtypeEmployeeDetailForm / AtypeEmployeeDetailAction; opened by AtypeEmployeeDetailAction; the service gives queryParams, dataSource) -->
+<!-- 按科目查职员明细账服务 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.AtypeEmployeeDetailForm / AtypeEmployeeDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 会计科目所属的职员发生额余额表 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.EmployeeAtypeDetailForm / EmployeeAtypeDetailAction; opened by EmployeeAtypeDetailAction; the service gives queryParams, dataSource) -->
+<!-- 会计科目所属的职员发生额余额表 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.EmployeeAtypeDetailForm / EmployeeAtypeDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

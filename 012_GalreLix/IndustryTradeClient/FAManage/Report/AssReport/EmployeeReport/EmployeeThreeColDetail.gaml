@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 职员三栏明细 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.EmployeeThreeColDetailForm / EmployeeThreeColDetailAction; opened by EmployeeThreeColDetailAction; the service gives queryParams, dataSource) -->
+<!-- 职员三栏明细 (IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport.EmployeeThreeColDetailForm / EmployeeThreeColDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

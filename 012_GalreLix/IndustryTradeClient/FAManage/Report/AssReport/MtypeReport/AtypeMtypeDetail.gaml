@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 往来科目余额表明细账 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.AtypeMtypeDetailForm / AtypeMtypeDetailAction; opened by AtypeMtypeDetailAction; the service gives queryParams, dataSource) -->
+<!-- 往来科目余额表明细账 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.AtypeMtypeDetailForm / AtypeMtypeDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

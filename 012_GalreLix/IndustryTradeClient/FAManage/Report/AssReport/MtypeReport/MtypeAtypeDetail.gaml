@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeAtypeDetailForm / MtypeAtypeDetailAction; opened by MtypeAtypeDetailAction; the service gives queryParams, dataSource) -->
+<!-- (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeAtypeDetailForm / MtypeAtypeDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

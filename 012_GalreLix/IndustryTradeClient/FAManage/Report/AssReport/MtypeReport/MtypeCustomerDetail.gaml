@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 项目客户明细账 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeCustomerDetailForm / MtypeCustomerDetailAction; opened by MtypeCustomerDetailAction) -->
+<!-- 项目客户明细账 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeCustomerDetailForm / MtypeCustomerDetailAction; opened by its own page) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

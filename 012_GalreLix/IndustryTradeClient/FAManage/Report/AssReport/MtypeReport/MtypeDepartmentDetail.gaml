@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeDepartmentDetailForm / MtypeDepartmentDetailAction; opened by MtypeDepartmentDetailAction) -->
+<!-- (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeDepartmentDetailForm / MtypeDepartmentDetailAction; opened by its own page) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 项目明细账 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeThreeColDetailForm / MtypeThreeColDetailAction; opened by MtypeThreeColDetailAction; the service gives queryParams, dataSource) -->
+<!-- 项目明细账 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeThreeColDetailForm / MtypeThreeColDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

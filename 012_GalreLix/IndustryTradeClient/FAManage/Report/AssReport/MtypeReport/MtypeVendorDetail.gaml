@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 项目供应商明细帐 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeVendorDetailForm / MtypeVendorDetailAction; opened by MtypeVendorDetailAction) -->
+<!-- 项目供应商明细帐 (IndustryTradeClient.FAManage.Report.AssReport.MtypeReport.MtypeVendorDetailForm / MtypeVendorDetailAction; opened by its own page) -->
 <Form>
   <CMToolPrintButton Name="btnPrint" />
   <CMReportAction Name="printAction" />

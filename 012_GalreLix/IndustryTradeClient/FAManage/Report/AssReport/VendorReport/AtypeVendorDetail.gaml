@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 往来单位明细表 (IndustryTradeClient.FAManage.Report.AssReport.VendorReport.AtypeVendorDetailForm / AtypeVendorDetailAction; opened by AtypeVendorDetailAction; the service gives queryParams, dataSource) -->
+<!-- 往来单位明细表 (IndustryTradeClient.FAManage.Report.AssReport.VendorReport.AtypeVendorDetailForm / AtypeVendorDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 供应商多栏账 (IndustryTradeClient.FAManage.Report.AssReport.VendorReport.VendorMutilColBalanceQueryForm / VendorMutilColBalanceQueryAction; opened by VendorMutilColBalanceMenu, VendorMutilColBalanceAction, writes; the service gives queryParams) -->
+<!-- 供应商多栏账 (IndustryTradeClient.FAManage.Report.AssReport.VendorReport.VendorMutilColBalanceQueryForm / VendorMutilColBalanceQueryAction; opened by VendorMutilColBalanceMenu, VendorMutilColBalanceAction; the service gives queryParams) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <TreeView Name="mySummary" />

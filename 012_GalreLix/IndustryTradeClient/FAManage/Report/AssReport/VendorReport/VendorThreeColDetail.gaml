@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 供应商三栏明细账页面控制器 (IndustryTradeClient.FAManage.Report.AssReport.VendorReport.VendorThreeColDetailForm / VendorThreeColDetailAction; opened by VendorThreeColDetailAction; the service gives queryParams, dataSource) -->
+<!-- 供应商三栏明细账页面控制器 (IndustryTradeClient.FAManage.Report.AssReport.VendorReport.VendorThreeColDetailForm / VendorThreeColDetailAction; opened by its own page; the service gives queryParams, dataSource) -->
 <Form>
   <HiddenField Name="queryParams" Value="${queryParams}" />
   <CMToolPrintButton Name="btnPrint" />

@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- 客户项目分析 (IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition.CustomerMtypeAnalysisConditionForm / CustomerMtypeAnalysisConditionAction; opened by CustomerMtypeAnalysisMenu, CustomerMtypeAnalysisAction, tree) -->
+<!-- 客户项目分析 (IndustryTradeClient.FAManage.Report.MtypeAnalysis.MtypeQueryCondition.CustomerMtypeAnalysisConditionForm / CustomerMtypeAnalysisConditionAction; opened by CustomerMtypeAnalysisMenu, CustomerMtypeAnalysisAction) -->
 <Form>
   <TreeView Name="accountBook" />
   <Button Name="btnAdd" />
