@@ -11,7 +11,7 @@ namespace EvdaLix.MenuRegister.BasicInfo
         /// </summary>
         public void LoadMenu(MenuParameters parameters)
         {
-            PageManager.ShowModal(string.Format("{0}/BasicInfo/BusinessManage/BaseConfig.gaml", "IndustryTrade"));
+            PageManager.ShowModal(string.Format("{0}/BasicInfo/BusinessManage/baseconfig.gaml", "IndustryTrade"));
         }
     }
 }

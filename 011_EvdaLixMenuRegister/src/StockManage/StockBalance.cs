@@ -44,7 +44,7 @@ namespace EvdaLix.MenuRegister.StockManage
             parms["NType"] = 0;       
             MenuFunc.LoadMenuMul(
            condition.VirtualStoreCondition(),
-           string.Format("{0}/StockManage/Report/VirtualStoreState.gaml", ClientParamComm.startupPath),
+           string.Format("{0}/StockManage/Report/virtualstorestate.gaml", ClientParamComm.startupPath),
           parms, parameters.LoadParams, false);
         }
     }

@@ -34,8 +34,6 @@ namespace IndustryTradeClient.BuyManage.Report
             this.GridOperation.GridLocateClick += new System.EventHandler(action.DoLocateClick);
             this.GridOperation.GridRefreshClick += new System.EventHandler(action.DoGridRefresh);
             this.grid.RowDoubleClick += new System.EventHandler(action.BtnViewBillClick);
-            this.grid.CellRendering += new System.EventHandler<DataGridCellRenderingEventArgs>(action.OnCellRendering);
-            this.grid.AfterDataBind += new System.EventHandler(action.DoOnAfterDataBind);
         }
     }
 }
