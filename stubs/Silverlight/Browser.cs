@@ -30,24 +30,10 @@ namespace System.Windows.Browser
 
 		private static readonly HtmlElement plugin = new HtmlElement();
 
-		private static readonly Dictionary<string, object> scriptableObjects = new Dictionary<string, object>();
-
 		/// <summary>
-		/// The page's script may call the object's [ScriptableMember]s under scriptKey (kept by key; the
-		/// host's script reaches it through ScriptableObjects).
+		/// The page's script may call the object's [ScriptableMember]s under scriptKey (no script runs here).
 		/// </summary>
-		public static void RegisterScriptableObject(string scriptKey, object instance)
-		{
-			scriptableObjects[scriptKey] = instance;
-		}
-
-		/// <summary>
-		/// The host's part: the objects registered for the page's script, by key.
-		/// </summary>
-		public static IDictionary<string, object> ScriptableObjects
-		{
-			get { return scriptableObjects; }
-		}
+		public static void RegisterScriptableObject(string scriptKey, object instance) { }
 	}
 
 	public sealed class HtmlDocument
@@ -94,14 +80,14 @@ namespace System.Windows.Browser
 			}
 		}
 
-		private readonly HtmlElement body = new HtmlElement { TagName = "body" };
+		private readonly HtmlElement body = new HtmlElement();
 
 		/// <summary>
 		/// A new element of the page, not yet in it.
 		/// </summary>
 		public HtmlElement CreateElement(string tagName)
 		{
-			return new HtmlElement { TagName = tagName };
+			return new HtmlElement();
 		}
 
 		public HtmlElement Body
@@ -155,8 +141,6 @@ namespace System.Windows.Browser
 		private readonly Dictionary<string, EventHandler<HtmlEventArgs>> handlers = new Dictionary<string, EventHandler<HtmlEventArgs>>(StringComparer.OrdinalIgnoreCase);
 
 		private readonly List<HtmlElement> children = new List<HtmlElement>();
-
-		public string TagName { get; internal set; }
 
 		public bool HasFocus { get; private set; }
 

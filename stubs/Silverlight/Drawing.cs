@@ -30,18 +30,9 @@ namespace System.Windows.Media.Imaging
 		public Uri UriSource { get; set; }
 
 		/// <summary>
-		/// The image's encoded bytes (kept, not decoded: nothing is drawn).
+		/// The image from its encoded bytes (nothing is decoded or drawn here).
 		/// </summary>
-		public void SetSource(IO.Stream streamSource)
-		{
-			IO.MemoryStream copy = new IO.MemoryStream();
-
-			streamSource.CopyTo(copy);
-
-			source = copy.ToArray();
-		}
-
-		private byte[] source;
+		public void SetSource(IO.Stream streamSource) { }
 	}
 }
 

@@ -1203,7 +1203,7 @@ namespace Galbenia.Windows.Controls
 		{
 			if (MaxRowCount > 0 && rows.Count >= MaxRowCount) return false;
 
-			InsertForceRowData(rowIndex, data);
+			InsertAt(rowIndex, data);
 
 			return true;
 		}
@@ -1232,7 +1232,7 @@ namespace Galbenia.Windows.Controls
 		{
 			int index = Math.Max(selectedRowIndex, 0);
 
-			InsertForceRowData(index, CreateRowData());
+			InsertAt(index, CreateRowData());
 
 			selectedRowIndex = -1;
 
@@ -1246,7 +1246,7 @@ namespace Galbenia.Windows.Controls
 		{
 			int index = selectedRowIndex + 1;
 
-			InsertForceRowData(index, CreateRowData());
+			InsertAt(index, CreateRowData());
 
 			SelectedRowIndex = Math.Min(index, rows.Count - 1);
 		}
@@ -1573,9 +1573,14 @@ namespace Galbenia.Windows.Controls
 		}
 
 		/// <summary>
-		/// 在 rowIndex 处插入一行
+		/// 在 rowIndex 行之后插入一行（调用者随后以 rowIndex + 1 指这一行），不管 MaxRowCount
 		/// </summary>
 		public void InsertForceRowData(int rowIndex, IHashObject data)
+		{
+			InsertAt(rowIndex + 1, data);
+		}
+
+		private void InsertAt(int rowIndex, IHashObject data)
 		{
 			rows.Insert(Math.Max(0, Math.Min(rowIndex, rows.Count)), data);
 		}

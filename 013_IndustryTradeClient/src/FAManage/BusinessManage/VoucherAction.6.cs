@@ -662,7 +662,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             IList vouchers = null;
             if (vchCode <= 0 || !LoadVoucherData(vchCode, ref voucher, ref vouchers))
             {
-                Alert("没有找到该凭证。", ShowAccountGrid);
+                Alert("这张凭证不存在。", ShowAccountGrid);
                 return;
             }
             DateTime date = accountGrid.VoucherDate;

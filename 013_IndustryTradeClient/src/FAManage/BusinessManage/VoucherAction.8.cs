@@ -338,7 +338,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 getVoucher.Form.Ok += (voucherForm, formArgs) =>
                 {
                     // Focus goes to column 3 before the chosen template is loaded into the grid.
-                    this.accountGrid.Col = 3;
+                    this.accountGrid.FocusToCol(3);
                     LoadOtherVoucher(getVoucher.PageParams.GetValue<int>("VoucherNo"), getVoucher.PageParams.GetValue<int>("AccountType"));
                 };
                 getVoucher.Form.Cancel += (voucherForm, formArgs) =>

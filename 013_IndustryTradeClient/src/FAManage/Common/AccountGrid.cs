@@ -1186,6 +1186,15 @@ namespace IndustryTradeClient.FAManage.Common
             }
         }
 
+        /// <summary>
+        /// Moves the current cell to column col of the current row and focuses the grid there.
+        /// </summary>
+        public void FocusToCol(int col)
+        {
+            Col = col;
+            SetFocus();
+        }
+
         public void SetFocus()
         {
             try

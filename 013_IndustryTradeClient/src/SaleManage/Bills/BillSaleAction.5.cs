@@ -354,8 +354,8 @@ namespace IndustryTradeClient.SaleManage.Bills
             action.Form.Ok += (object sender1, System.ComponentModel.CancelEventArgs e1) =>
             {
                 object[] valss1 = new object[] { action.PageParams["result"] };
-                // Option 0 invoices the whole document in one step. Any other option opens a grid
-                // to pick items one by one.
+                // Option 0 invoices the whole document in one step; option 1 builds the invoice
+                // by goods (billtypemode).
                 Int32 nBuildModel = Convert.ToInt32(valss1[0]);
                 if (nBuildModel == 0)
                 {

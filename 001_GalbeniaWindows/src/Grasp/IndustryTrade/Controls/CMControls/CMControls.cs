@@ -204,9 +204,6 @@ namespace Grasp.IndustryTrade.Controls.CMControls
 	public class CMXWColumnSelect : Control { }
 
 	/// <summary>
-	/// 显示网页的控件；这里不显示，只记着地址
-	/// </summary>
-	/// <summary>
 	/// 显示 html 的控件：载入时在宿主页面的 body 中放一个 div，其中的 iframe（IFrame）显示 Url 或 html 文本 Value；
 	/// iframe 载入完（它的 onload）时引发 FrameLoaded
 	/// </summary>
