@@ -1457,7 +1457,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                             newRow[blockNoField] = item.GetValue<string>("blockno");
                             newRow[proDateField] = item.GetValue<string>("prodate");
                             SetProduceDate(AGrid, newRow);
-                            // The new row is inserted at AOldRow and then addressed as AOldRow +
+                            // The new row is inserted after AOldRow and then addressed as AOldRow +
                             // 1. AOldRow then advances, so each further batch goes below the
                             // previous one.
                             AGrid.InsertForceRowData(AOldRow, newRow);

@@ -1545,7 +1545,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                             newRow[AGrid.CMVchNumbers[TBillColumnNumField._finishqty].szDataBaseName] = 0;
                             newRow[blockNoField] = stock.GetValue<string>("blockno");
                             newRow[proDateField] = stock.GetValue<string>("prodate");
-                            // New batch rows are inserted at AOldRow, and the calculations then
+                            // New batch rows are inserted after AOldRow, and the calculations then
                             // run on AOldRow + 1. AOldRow moves on by one each time, so later
                             // batches go below earlier ones.
                             AGrid.InsertForceRowData(AOldRow, newRow);

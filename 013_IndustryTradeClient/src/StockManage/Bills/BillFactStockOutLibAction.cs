@@ -1384,7 +1384,7 @@ namespace IndustryTradeClient.StockManage.Bills
                                 currentRow[AGrid.CMVchNumbers[TBillColumnNumField.c0sumqty].szDataBaseName] = 0;
                                 // Each inserted row gets a new GUID in the pstypeid field.
                                 currentRow[AGrid.CMVchNumbers[TBillColumnNumField.pstypeid].szDataBaseName] = Guid.NewGuid().ToString();
-                                // The row is inserted at AOldRow, then recalculated at AOldRow +
+                                // The row is inserted after AOldRow, then recalculated at AOldRow +
                                 // 1. AOldRow is then incremented so the next unmatched result
                                 // lands under this one. For example, with the selected row at 2,
                                 // the two extra batches are recalculated at rows 3 and 4.

@@ -1359,7 +1359,7 @@ namespace IndustryTradeClient.StockManage.Bills
                                                             // cloned from.
                                                             tmpData[AGrid.CMVchNumbers[TBillColumnNumField.ngoodsno].szDataBaseName] = 0;
                                                             tmpData[AGrid.CMVchNumbers[TBillColumnNumField.dcRowGuid].szDataBaseName] = Guid.NewGuid().ToString();
-                                                            // The new row is inserted at AOldRow, and the
+                                                            // The new row is inserted after AOldRow, and the
                                                             // calculations that follow address it as AOldRow +
                                                             // 1. AOldRow then moves forward, so the next
                                                             // inserted row follows this one.

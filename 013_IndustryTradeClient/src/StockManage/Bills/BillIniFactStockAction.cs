@@ -1361,7 +1361,7 @@ namespace IndustryTradeClient.StockManage.Bills
                                 // so their serial numbers stay separate.
                                 oldData[AGrid.CMVchNumbers[TBillColumnNumField.usedtype].szDataBaseName] = 0;
                                 oldData[AGrid.CMVchNumbers[TBillColumnNumField.serialguid].szDataBaseName] = Guid.NewGuid().ToString();
-                                // The row is inserted at AOldRow and then treated as row
+                                // The row is inserted after AOldRow and then treated as row
                                 // AOldRow+1. Incrementing AOldRow keeps the next insert below this
                                 // one, so batches stay in selection order.
                                 AGrid.InsertForceRowData(AOldRow, oldData);

@@ -485,7 +485,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
                             else
                                 newrow[FBills.BillMainFields[TBillColumnNumField.iRemainQty].szDataBaseName] = 0;
 
-                            // The insert position is based on selectindex, and the calculation
+                            // The row is inserted after selectindex, and the calculation
                             // below targets selectindex + 1.
                             grid.InsertForceRowData(selectindex, newrow);
                             IHashObject oldrowdata = newrow.Clone();

@@ -437,7 +437,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
                                 newRowData[FBills.BillMainFields[TBillColumnNumField.basicqty].szDataBaseName] = ((Ptype)records[i]).Qty;
                             else
                                 newRowData[FBills.BillMainFields[TBillColumnNumField.basicqty].szDataBaseName] = 0;
-                            // Each extra location row is inserted at selRowIndex, and the
+                            // Each extra location row is inserted after selRowIndex, and the
                             // recalculation addresses selRowIndex + 1; selRowIndex is then
                             // advanced, so successive extra rows stack below the selected row in
                             // pick order.
