@@ -41,7 +41,7 @@ namespace Tests.IndustryTradeClient
 	}
 
 	/// <summary>
-	/// The sale order's own column rule (BillSaleOrderAction.ColumnCanModify).
+	/// Sales: the sale order's column rule, the sale bill's rounding check and the commission cost report's query.
 	/// </summary>
 	[Collection("Client UI thread")]
 	public class SaleManageTests
