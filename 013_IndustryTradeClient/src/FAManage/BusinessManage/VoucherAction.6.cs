@@ -597,20 +597,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 IList vouchers = null; //数据集（表头、表体）
                 bool ok = LoadOftenVoucherData(result.GetValue<int>("id"), DateUtils.DateToStr(VoucherDate), ref voucher, ref vouchers);                //提取常用凭证的数据
                 
-                // The date, input operator and voucher number are read before ClearData, which
-                // resets them. They are then restored so the template fills the current voucher
-                // slot.
-                DateTime date = accountGrid.VoucherDate;
-                string inputId = this.voucher.VchInputID;
-                int fVoucherNo = FVoucherNo;
-                ClearData();
-                FVoucherNo = fVoucherNo;
-                // Clearing OriginVchCode and VchType makes the filled-in template a fresh voucher
-                // rather than a copy linked to another one.
-                OriginVchCode = 0;
-                VchType = 0;
-                WriteData(date, inputId, ref voucher, ref vouchers);
-                SChanged = true;
+                WriteAsNewVoucher(ref voucher, ref vouchers);
             };
             
             action.Form.ShowModal();
@@ -665,16 +652,29 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 Alert("这张凭证不存在。", ShowAccountGrid);
                 return;
             }
+            WriteAsNewVoucher(ref voucher, ref vouchers);
+            ShowAccountGrid();
+        }
+
+        /// <summary>
+        /// 把取得的凭证数据（表头、表体）填入当前凭证，作为一张新凭证
+        /// </summary>
+        private void WriteAsNewVoucher(ref IList voucher, ref IList vouchers)
+        {
+            // The date, input operator and voucher number are read before ClearData, which
+            // resets them. They are then restored so the template fills the current voucher
+            // slot.
             DateTime date = accountGrid.VoucherDate;
             string inputId = this.voucher.VchInputID;
             int fVoucherNo = FVoucherNo;
             ClearData();
             FVoucherNo = fVoucherNo;
+            // Clearing OriginVchCode and VchType makes the filled-in template a fresh voucher
+            // rather than a copy linked to another one.
             OriginVchCode = 0;
             VchType = 0;
             WriteData(date, inputId, ref voucher, ref vouchers);
             SChanged = true;
-            ShowAccountGrid();
         }
  
         internal void btnFirst_Click(object sender, EventArgs e)
