@@ -357,36 +357,20 @@ namespace IndustryTradeClient.SaleManage.Bills
                 // Option 0 invoices the whole document in one step; option 1 builds the invoice
                 // by goods (billtypemode).
                 Int32 nBuildModel = Convert.ToInt32(valss1[0]);
-                if (nBuildModel == 0)
+                base.Service.LoadBuildData(FBills.vchcode, FBills.vchtype, (Int32)TBillTypeNumber.XSFP, nBuildModel, result =>
                 {
-                    base.Service.LoadBuildData(FBills.vchcode, FBills.vchtype, (Int32)TBillTypeNumber.XSFP, 0, result =>
-                    {
-                        IHashObject buildBillProperty = result;
-                        buildBillProperty["sourcevchtype"] = FBills.vchtype;
-                        buildBillProperty["sourcevchcode"] = FBills.vchcode;
-                        buildBillProperty["dvchtype"] = (Int32)TBillTypeNumber.XSFP;
-                        IList ndata = result.GetValue<IList>("details");
-                        // An empty detail list means every line has already been invoiced.
-                        UIUtils.CheckError(ndata.Count == 0, "该单据已全部生成销售开票。");
-                        BillInterFace form = new BillInterFace();
-                        form.AllBuildBill(buildBillProperty);
-                    });
-                }
-                else
-                {
-                    // 按存货：同销售退货单、采购单，由服务按开票方式取生成开票的明细
-                    base.Service.LoadBuildData(FBills.vchcode, FBills.vchtype, (Int32)TBillTypeNumber.XSFP, nBuildModel, result =>
-                    {
-                        IHashObject buildBillProperty = result;
-                        buildBillProperty["sourcevchtype"] = FBills.vchtype;
-                        buildBillProperty["sourcevchcode"] = FBills.vchcode;
-                        buildBillProperty["dvchtype"] = (Int32)TBillTypeNumber.XSFP;
-                        buildBillProperty["billtypemode"] = nBuildModel;
-                        UIUtils.CheckError(result.GetValue<IList>("details").Count == 0, "该单据已全部生成销售开票。");
-                        BillInterFace form = new BillInterFace();
-                        form.AllBuildBill(buildBillProperty);
-                    });
-                }
+                    IHashObject buildBillProperty = result;
+                    buildBillProperty["sourcevchtype"] = FBills.vchtype;
+                    buildBillProperty["sourcevchcode"] = FBills.vchcode;
+                    buildBillProperty["dvchtype"] = (Int32)TBillTypeNumber.XSFP;
+                    // 按存货开票（同销售退货单、采购单）带上开票方式
+                    if (nBuildModel != 0) buildBillProperty["billtypemode"] = nBuildModel;
+                    IList ndata = result.GetValue<IList>("details");
+                    // An empty detail list means every line has already been invoiced.
+                    UIUtils.CheckError(ndata.Count == 0, "该单据已全部生成销售开票。");
+                    BillInterFace form = new BillInterFace();
+                    form.AllBuildBill(buildBillProperty);
+                });
             };
         }
 
