@@ -9,16 +9,26 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 容器中的控件（gaml 的控件）；加入的控件以容器为父
 	/// </summary>
-	public sealed class ControlCollection : Collection<Control>
+	public sealed class ControlCollection : PanelChildCollection<Control>
+	{
+		internal ControlCollection(System.Windows.Controls.Panel host) : base(host)
+		{
+		}
+	}
+
+	/// <summary>
+	/// 一个 Silverlight 面板的子元素：集合的增删改同样改面板的 Children
+	/// </summary>
+	public abstract class PanelChildCollection<T> : Collection<T> where T : UIElement
 	{
 		private readonly System.Windows.Controls.Panel host;
 
-		internal ControlCollection(System.Windows.Controls.Panel host)
+		internal PanelChildCollection(System.Windows.Controls.Panel host)
 		{
 			this.host = host;
 		}
 
-		protected override void InsertItem(int index, Control item)
+		protected override void InsertItem(int index, T item)
 		{
 			base.InsertItem(index, item);
 
@@ -32,7 +42,7 @@ namespace Galbenia.Windows.Controls
 			host.Children.RemoveAt(index);
 		}
 
-		protected override void SetItem(int index, Control item)
+		protected override void SetItem(int index, T item)
 		{
 			base.SetItem(index, item);
 
@@ -50,41 +60,10 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 块中的元素：gaml 的控件，也可以是页面自己创建的 Silverlight 元素（如 Grid）；加入的元素以块为父
 	/// </summary>
-	public sealed class BlockItemCollection : Collection<UIElement>
+	public sealed class BlockItemCollection : PanelChildCollection<UIElement>
 	{
-		private readonly System.Windows.Controls.Panel host;
-
-		internal BlockItemCollection(System.Windows.Controls.Panel host)
+		internal BlockItemCollection(System.Windows.Controls.Panel host) : base(host)
 		{
-			this.host = host;
-		}
-
-		protected override void InsertItem(int index, UIElement item)
-		{
-			base.InsertItem(index, item);
-
-			host.Children.Insert(index, item);
-		}
-
-		protected override void RemoveItem(int index)
-		{
-			base.RemoveItem(index);
-
-			host.Children.RemoveAt(index);
-		}
-
-		protected override void SetItem(int index, UIElement item)
-		{
-			base.SetItem(index, item);
-
-			host.Children[index] = item;
-		}
-
-		protected override void ClearItems()
-		{
-			base.ClearItems();
-
-			host.Children.Clear();
 		}
 	}
 
@@ -251,41 +230,15 @@ namespace Galbenia.Windows.Controls
 	/// <summary>
 	/// 菜单的项：也是菜单（或上级菜单项）的子元素，视图中的项可按名称找到
 	/// </summary>
-	public sealed class MenuItemCollection : Collection<MenuItem>
+	public sealed class MenuItemCollection : PanelChildCollection<MenuItem>
 	{
-		private readonly StackPanel host = new StackPanel();
+		internal MenuItemCollection(ContentControl owner) : this(owner, new StackPanel())
+		{
+		}
 
-		internal MenuItemCollection(ContentControl owner)
+		private MenuItemCollection(ContentControl owner, StackPanel host) : base(host)
 		{
 			owner.Content = host;
-		}
-
-		protected override void InsertItem(int index, MenuItem item)
-		{
-			base.InsertItem(index, item);
-
-			host.Children.Insert(index, item);
-		}
-
-		protected override void RemoveItem(int index)
-		{
-			base.RemoveItem(index);
-
-			host.Children.RemoveAt(index);
-		}
-
-		protected override void SetItem(int index, MenuItem item)
-		{
-			base.SetItem(index, item);
-
-			host.Children[index] = item;
-		}
-
-		protected override void ClearItems()
-		{
-			base.ClearItems();
-
-			host.Children.Clear();
 		}
 	}
 
