@@ -52,9 +52,7 @@ namespace CommonClient.Common
             // client keeps its old endpoint.
             if (pushServiceClient == null)
             {
-                // Silverlight's PollingDuplexHttpBinding is not in Mono: PushService.svc is served over
-                // BasicHttpBinding, which registers the client but carries no callbacks.
-                pushServiceClient = new PushServiceClient(new System.ServiceModel.BasicHttpBinding(), new System.ServiceModel.EndpointAddress(servicePath));
+                pushServiceClient = new PushServiceClient(new System.ServiceModel.PollingDuplexHttpBinding(System.ServiceModel.Channels.PollingDuplexMode.MultipleMessagesPerPoll), new System.ServiceModel.EndpointAddress(servicePath));
                 pushServiceClient.RefreshNewMessageReceived += new System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs>(DoRefreshNewMessageReceived);
                 pushServiceClient.RefreshMessageCountReceived += new System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs>(DoRefreshMessageCountReceived);
                 pushServiceClient.TimCallReceived += new System.EventHandler<TimCallReceivedEventArgs>(DoTimCallReceived);
