@@ -12,8 +12,9 @@ FASTCGI_PORT=$((PORT + 1000))
 ROOT=$(pwd)/012_GalreLix
 RUN=${TMPDIR:-/tmp}/galrelix-$PORT
 export MONO_IOMAP=all
-# The dongle's native libraries: the stand-in that finds no key (stubs/Dog, built by make).
-export LD_LIBRARY_PATH=$(pwd)/stubs/Dog/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}
+# The dongle's native libraries: the stand-in that finds no key (stubs/Dog, built by make); the
+# settings files' kernel32 calls: their stand-in (stubs/Kernel32, built by make).
+export LD_LIBRARY_PATH=$(pwd)/stubs/Dog/bin:$(pwd)/stubs/Kernel32/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}
 
 mkdir -p "$RUN"
 chmod 1777 "$RUN"   # nginx's workers keep request bodies there
