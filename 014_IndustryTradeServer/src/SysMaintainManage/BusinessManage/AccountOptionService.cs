@@ -23,7 +23,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
             {
                 DataTable dt = dbHelper.ExecuteSQL(@"Select SubName, SubValue From T_Gbl_SysDataCw Where SubName in
                                 ('companyfullname', 'companyname', 'address', 'tel', 'legalman', 'faxno', 'postcode', 'taxno',
-                                 'bankandtaxno', 'unitmemo', 'TradeId', 'allrate', 'BuyPriceDiffer', 'PagerPageSize')");
+                                 'bankandtaxno', 'unitmemo', 'TradeId', 'allrate', 'BuyPriceDiffer', 'PagerPageSize', 'ZeroCostSelect')");
                 Context["TradeId"] = AppUtils.ToInt32(CommonFunc.GetSubValue(dt, "tradeid")).ToString();
                 foreach (string field in companyFields)
                 {
@@ -34,6 +34,9 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 Context["allRate"] = CommonFunc.GetSubValue(dt, "allrate");
                 Context["buyPriceDiffer"] = CommonFunc.GetSubValue(dt, "BuyPriceDiffer");
                 Context["PagerPageSize"] = CommonFunc.GetSubValue(dt, "PagerPageSize");
+                // 零成本出库选择 and its two paths' price sources, from the store that CommonCostCalcService's GetCostOrder reads.
+                Context["ZeroCostSelect"] = CommonFunc.GetSubValue(dt, "ZeroCostSelect");
+                Context["ZeroCostSource"] = dbHelper.ExecuteSQL("Select CostName, CostMode From T_Jxc_ZeroCostSource Order By ID");
             }
         }
 
@@ -162,6 +165,218 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 CommonFunc.SetSysValue("ATypeIDLength" + level, hash.GetValue<string>("codeLength" + level));
             }
             return 0;
+        }
+
+        /// <summary>
+        /// 选项分页: the page records (PageId, FullName, SortId, NotApplicable, IsDynamic) that
+        /// UpdateSysConfigManage hands P_Gbl_UpdateSysConfigData. The first commit names no table
+        /// for them; they are read from T_GBL_SysConPage, beside T_GBL_SysCon that holds the
+        /// options. NotApplicable lists the versions a record is not for (";3680;"), as the query
+        /// conditions' records do.
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public DataTable GetPageItem()
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@Version", ";" + VersionSystem.PubVersion2 + ";");
+                return dbHelper.ExecuteSQL(@"Select PageId, FullName, IsDynamic From T_GBL_SysConPage
+                                Where CharIndex(@Version, IsNull(NotApplicable, '')) = 0 Order By SortId");
+            }
+        }
+
+        /// <summary>
+        /// 动态选项: the option records of P_Gbl_UpdateSysConfigData, read from T_GBL_SysCon, the
+        /// table that holds each option's Stats and, in the first commit's SQL, its [Name].
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public DataTable GetDynamicConfig()
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@Version", ";" + VersionSystem.PubVersion2 + ";");
+                return dbHelper.ExecuteSQL(@"Select ConId, [Name], Stats, PageId, ManageName, PlugInCaption, HelpLink, NewFlag, CheckProcName
+                                From T_GBL_SysCon Where PageId > 0 and CharIndex(@Version, IsNull(NotApplicable, '')) = 0
+                                Order By PageId, OrderIndex");
+            }
+        }
+
+        /// <summary>
+        /// Runs the option's CheckProcName with @ConId and @Stats, as the plug-in check procedures
+        /// run (its RETURN value, @ErrMsg): nRet -1 warns, any other negative value refuses.
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public IHashObject CheckDynamicConfigCanModify(string AProcName, int AConId, int AStats)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                IHashObject outputs;
+                dbHelper.AddParameter("@ConId", AConId);
+                dbHelper.AddParameter("@Stats", AStats);
+                dbHelper.AddInputOutputParameter("@ErrMsg", "");
+                IHashObject result = new HashObject();
+                result["nRet"] = dbHelper.ExecuteOutputParameterProcedureAndReturnValue(AProcName, out outputs);
+                result["ErrMsg"] = outputs.GetValue<string>("@ErrMsg", "");
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// 关联机构结账: an account of a group (CompanyFlag 1 or 2, as IsAffiliatedAgence reads it)
+        /// reads IniOver and the company name of its head account (ParentDB, as LogOnService reads it).
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public IHashObject CheckAffiliatedAgencyIniOver()
+        {
+            IHashObject result = new HashObject();
+            result["iniOver"] = false;
+            result["companyName"] = "";
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                DataTable dt = dbHelper.ExecuteSQL("Select SubName, SubValue From T_Gbl_SysDataCw Where SubName in ('CompanyFlag', 'ParentDB')");
+                string companyFlag = CommonFunc.GetSubValue(dt, "CompanyFlag").Trim();
+                string parentDB = CommonFunc.GetSubValue(dt, "ParentDB").Trim();
+                if ((companyFlag == "1" || companyFlag == "2") && parentDB != "")
+                {
+                    dt = dbHelper.ExecuteSQL("Select SubName, SubValue From [" + parentDB.Replace("]", "]]") + "]..T_Gbl_SysDataCw Where SubName in ('IniOver', 'companyfullname')");
+                    result["iniOver"] = CommonFunc.GetSubValue(dt, "IniOver").Trim() == "1";
+                    result["companyName"] = CommonFunc.GetSubValue(dt, "companyfullname");
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 已核算外币的科目: the first account in use with CheckWaiBi (what keeps option 88 on, as
+        /// BaseInfoProc sets it); "" when there is none.
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public string CheckForeignCurrencyUsed()
+        {
+            return CommonFunc.GetStrValueFromSQL("Select Top 1 TypeID From atypecw Where deleted = 0 and CheckWaiBi = 1 Order By TypeID");
+        }
+
+        /// <summary>
+        /// 进销存会计期间小于财务会计期间 (JxcPeriod and Period of the system values).
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public bool AutoGetJxcVoucher()
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                return CommonFunc.GetJxcPeriod(dbHelper) < CommonFunc.GetPeriod(dbHelper);
+            }
+        }
+
+        /// <summary>
+        /// 1 when a saved bill holds serial numbers (DlySN, DlyStockSN, as PtypeInfoService reads them).
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public int CheckSerialBill()
+        {
+            return CommonFunc.GetIntValueFromSQL(@"if exists(Select 1 From DlySN Where Draft = 2 and SN <> '') or
+                                exists(Select 1 From DlyStockSN Where Draft = 2 and SN <> '') Select 1 Else Select 0");
+        }
+
+        /// <summary>
+        /// 已有凭证 (T_CW_DlyNdx): retCode -1 with the message, else 0.
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public IHashObject HasVoucher()
+        {
+            bool hasVoucher = CommonFunc.GetIntValueFromSQL("if exists(Select 1 From T_CW_DlyNdx) Select 1 Else Select 0") == 1;
+            IHashObject result = new HashObject();
+            result["retCode"] = hasVoucher ? -1 : 0;
+            result["errMsg"] = hasVoucher ? "账套中存在凭证，凭证类型保存失败。" : "";
+            return result;
+        }
+
+        [WebMethod, NeedSyncProxy]
+        public bool HasOftenVoucher()
+        {
+            return CommonFunc.GetIntValueFromSQL("if exists(Select 1 From T_CW_OftenVoucher) Select 1 Else Select 0") == 1;
+        }
+
+        /// <summary>
+        /// 企业类别能否修改: the change rewrites the account chart and the costing, so it is refused
+        /// (retCode 1) once the system is closed or vouchers exist.
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public IHashObject AllowChangeTradeAtype()
+        {
+            string errMsg = CommonFunc.CheckIniOver() ? "系统已经结账，企业类别保存失败。"
+                : HasVoucher().GetValue<int>("retCode") < 0 ? "账套中存在凭证，企业类别保存失败。" : "";
+            IHashObject result = new HashObject();
+            result["retCode"] = errMsg == "" ? 0 : 1;
+            result["errMsg"] = errMsg;
+            return result;
+        }
+
+        /// <summary>
+        /// 存在调价单 (vchtype 57).
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public bool HasBillChangePrice()
+        {
+            return CommonFunc.GetIntValueFromSQL("if exists(Select 1 From DlyNdx Where VchType = 57) Select 1 Else Select 0") == 1;
+        }
+
+        /// <summary>
+        /// 存在库存期初结存单 (vchtype 201, without the warehouse of 202).
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public bool HasBillIniGoodsStock()
+        {
+            return CommonFunc.GetIntValueFromSQL("if exists(Select 1 From DlyNdxIni Where VchType = 201) Select 1 Else Select 0") == 1;
+        }
+
+        /// <summary>
+        /// After the code lengths and the voucher type, the common vouchers are set again, as the
+        /// first-time setup (IniConfigService.SaveData) does after the same two.
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public void AfterSetCodeLengthAndVoucherType()
+        {
+            SetOftenVoucher();
+        }
+
+        /// <summary>
+        /// 零成本出库选择 (ZeroCostSelect, as CommonCostCalcAction reads it) and option 164.
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public void UpdateZeroCost(int value, int stats)
+        {
+            CommonFunc.SetSysValue("ZeroCostSelect", value.ToString());
+            CommonFunc.SetSysCon(164, stats);
+        }
+
+        /// <summary>
+        /// 应收/应付结算类型: ARSettleType and APSettleType, which BillParentService hands the bills.
+        /// </summary>
+        [WebMethod, NeedSyncProxy]
+        public void UpdateARSettleType(int value)
+        {
+            CommonFunc.SetSysValue("ARSettleType", value.ToString());
+        }
+
+        [WebMethod, NeedSyncProxy]
+        public void UpdateAPSettleType(int value)
+        {
+            CommonFunc.SetSysValue("APSettleType", value.ToString());
+        }
+
+        /// <summary>
+        /// 虚拟库存: the bill type's isSelect in VirtualStockConfig, which BillPopInfoService reads.
+        /// </summary>
+        [WebMethod]
+        public void SetVirtualStockConfig(int nVchtype, int nSelect)
+        {
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+            {
+                dbHelper.AddParameter("@VchType", nVchtype);
+                dbHelper.AddParameter("@IsSelect", nSelect);
+                dbHelper.ExecuteNonQuerySQL("Update VirtualStockConfig Set isSelect = @IsSelect Where VchType = @VchType");
+            }
         }
     }
 }
