@@ -563,6 +563,15 @@ namespace IndustryTradeClient.StockManage.Report
             if (Form.tvParRec.ChildNodes.Count > 0)
                 Form.tvParRec.SelectedNode = Form.tvParRec.ChildNodes[0];
         }
+
+        /// <summary>
+        /// grid2 shows the per-goods totals (cMode "P") as the report service returns them; no file
+        /// of the page reads an edited cell or sends it back, and the grid recomputes its own sums,
+        /// so a changed cell does nothing more here.
+        /// </summary>
+        internal void OnGrid2CellValueChange(object sender, CellValueChangedEventArgs e)
+        {
+        }
         #endregion
 
         public StocksGoodsInfQryAction(StocksGoodsInfQryForm form) : base(form) { }
