@@ -274,12 +274,13 @@ namespace System.Windows.Browser
 		}
 
 		/// <summary>
-		/// The page's script creates the object; no ActiveX component is installed here, so the
-		/// creation fails as in a browser without it.
+		/// The page's script creates the object. This stands for a browser in which the vendor's
+		/// client components are installed: the object is a plain script object that keeps the calls
+		/// made on it and answers each with nothing, so each caller runs on with an empty answer.
 		/// </summary>
 		public ScriptObject CreateInstance(string typeName, params object[] args)
 		{
-			throw new InvalidOperationException(string.Format("Failed to create {0} {1}", typeName, args.Length > 0 ? args[0] : null));
+			return new ScriptObject();
 		}
 
 		public void Alert(string alertText)

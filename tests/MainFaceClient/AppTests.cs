@@ -59,16 +59,19 @@ namespace Tests.MainFaceClient
 			}
 		}
 
-		// One menu of each module opens its page the way the program does: the page's view comes from
-		// the web application and the page asks its own service. The answers here are empty, so a page
-		// may fail after that first call; a condition box in front of the page is confirmed as it is.
+		// One menu of each module (and the voucher entry, past its component's install check) opens its
+		// page the way the program does: the page's view comes from the web application and the page
+		// asks its own service. The answers here are empty, so a page may fail after that first call;
+		// a condition box in front of the page runs its query at once or is confirmed as it is.
 		[Theory]
 		[InlineData("仓    库", "IndustryTradeClient/BasicInfo/Report/KtypeList.gaml", "IndustryTradeServer.BasicInfo.Report.KtypeListService.ajax")]
 		[InlineData("采购单", "IndustryTradeClient/BuyManage/Bills/BillBuy.gaml", "IndustryTradeServer.BuyManage.Bills.BillBuyService.ajax")]
 		[InlineData("销售订单", "IndustryTradeClient/SaleManage/Bills/BillSaleOrder.gaml", "IndustryTradeServer.SaleManage.Bills.BillSaleOrderService.ajax")]
+		[InlineData("存货库存查询", "IndustryTradeClient/StockManage/Report/StocksGoodsInfQry.gaml", "IndustryTradeServer.StockManage.Report.StocksGoodsInfQryService.ajax")]
 		[InlineData("调拨单", "IndustryTradeClient/StockManage/Bills/BillAllot.gaml", "IndustryTradeServer.StockManage.Bills.BillAllotService.ajax")]
 		[InlineData("银行存取款", "IndustryTradeClient/CAManage/Bills/BillMoneyChange.gaml", "IndustryTradeServer.CAManage.Bills.BillMoneyChangeService.ajax")]
 		[InlineData("总分类账", "IndustryTradeClient/FAManage/Report/ClassCountQuery.gaml", "IndustryTradeServer.FAManage.Report.ClassCountQueryService.ajax")]
+		[InlineData("凭证录入", "IndustryTradeClient/FAManage/BusinessManage/Voucher.gaml", "IndustryTradeServer.FAManage.BusinessManage.VoucherService.ajax")]
 		[InlineData("固定资产增加", "IndustryTradeClient/PAManage/BusinessManage/FixAssetAdd.gaml", "IndustryTradeServer.PAManage.BusinessManage.FixAssetAddService.ajax")]
 		[InlineData("工资发放明细表", "IndustryTradeClient/WAManage/BusinessManage/Data/GZInputPayDetail.gaml", "IndustryTradeServer.WAManage.BusinessManage.Data.GZInputPayDetailService.ajax")]
 		[InlineData("我接收的任务", "IndustryTradeClient/WorkTable/Report/GetTaskBill.gaml", "IndustryTradeServer.WorkTable.Report.GetTaskBillService.ajax")]
@@ -82,8 +85,10 @@ namespace Tests.MainFaceClient
 			{
 				lock (requests) requests.Add(path);
 				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
-				// Opening balances are closed and there are no periods yet.
-				string text = path.EndsWith("IniOver") ? "{\"result\":true}" : path.EndsWith("/GetPeriodList") ? "{\"result\":[]}" : "{\"result\":null}";
+				// Opening balances are closed and there are no periods yet; the query box (no saving, no items) runs its query at once.
+				string text = path.EndsWith("IniOver") ? "{\"result\":true}" : path.EndsWith("/GetPeriodList") || path.EndsWith("/LoadQueryParam") ? "{\"result\":[]}"
+					: path.EndsWith("/GetReportGroupSet") ? "{\"result\":{\"instantquery\":true}}"
+					: path.EndsWith("QueryConditionBoxService.ajax") ? "{\"result\":{\"CanSaveQuery\":false}}" : "{\"result\":null}";
 				return Encoding.UTF8.GetBytes(text);
 			};
 
