@@ -196,5 +196,34 @@ namespace Tests.Client
 				Assert.Equal("没有作业 Recalc", error.Message);
 			}
 		}
+
+		[Fact]
+		public void ServerAsyncJobWithoutFailureCallbackReportsToTheApplication()
+		{
+			using (LocalServer server = new LocalServer(delegate { return Encoding.UTF8.GetBytes("{\"error\":{\"message\":\"没有作业 Recalc\",\"type\":\"System.ArgumentException\"}}"); }))
+			{
+				BootLoaderApplication app = new BootLoaderApplication();
+
+				HtmlPage.Document.DocumentUri = new Uri(server.Url);
+
+				Exception error = null;
+
+				app.UnhandledException += delegate(object sender, ApplicationUnhandledExceptionEventArgs e)
+				{
+					error = e.ExceptionObject;
+
+					e.Handled = true;
+				};
+
+				// The close button is shown (the default), but no popup opens when the start fails.
+				ServerAsyncJob job = new ServerAsyncJob("Recalc", null);
+
+				Deployment.Current.Dispatcher.BeginInvoke(delegate { job.Execute(); });
+
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+
+				Assert.Equal("没有作业 Recalc", error.Message);
+			}
+		}
 	}
 }

@@ -63,7 +63,7 @@ namespace Galbenia.Windows.Common
 		private bool showCloseButton = true;
 	
 		/// <summary>
-		/// Starts the job with no success callback; failures still go through RaiseFailed.
+		/// Starts the job with no success callback; failures still reach the failure callback or the global handler.
 		/// </summary>
 		public void Execute()
 		{
@@ -83,7 +83,14 @@ namespace Galbenia.Windows.Common
 				},
 				delegate(Exception ex)
 				{
-					RaiseFailed(ex);
+					if (FailedCallback == null)
+					{
+						WebServiceProxy.HandleError(ex);
+					}
+					else
+					{
+						RaiseFailed(ex);
+					}
 				}
 				);
 		}
@@ -192,7 +199,10 @@ namespace Galbenia.Windows.Common
 			service.GetJobProgressMessages(jobToken,
 				delegate(IList messages)
 				{
-					ProcessMessages(messages);
+					if (getProgressTimer != null)
+					{
+						ProcessMessages(messages);
+					}
 				},
 				delegate(Exception ex)
 				{
