@@ -43,7 +43,6 @@ namespace Galbenia.Web.UI
 	[Serializable]
 	internal class BaseInfoFilterSource : PagerDataSource<BaseInfoFilterQueryParams>, IPagerDataSourceGetQueryParams
 	{
-		[NonSerialized]
 		private DataTable table;
 		private String typeName;
 		private String keyField;
@@ -145,7 +144,9 @@ namespace Galbenia.Web.UI
 					{
 						// With UseKeyId the row holds an id; the layer code is looked up from the
 						// base-info record.
-						layerID = baseInfoCache.GetRecord(layerID).GetValue<String>(baseInfoConfig.KeyField);
+						IHashObject record = baseInfoCache.GetRecord(layerID);
+						if (record == null) continue;
+						layerID = record.GetValue<String>(baseInfoConfig.KeyField);
 					}
 
 					// 根据LayerLength从layer中截取
