@@ -126,7 +126,7 @@ namespace Galbenia.Web.UI
 
                     dbHelper.ExecuteNonQuerySQL(string.Format("delete from xw_CustomReport where [ProcedureName] = '{0}'", EscapeSql(procedureName)));
 
-                    if (dbHelper.ExecuteNonQuerySQL(string.Format("select 1 from sysobjects where xtype='p' and name='{0}'", EscapeSql(procedureName))) != 0)
+                    if (dbHelper.ExecuteIntSQL(string.Format("select 1 from sysobjects where xtype='p' and name='{0}'", EscapeSql(procedureName))) != 0)
                         dbHelper.ExecuteNonQuerySQL(string.Format("drop proc {0}",QuoteName(procedureName)));
 
                     dbHelper.CommitTransaction();
