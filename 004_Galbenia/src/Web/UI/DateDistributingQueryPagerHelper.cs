@@ -61,7 +61,7 @@ namespace Galbenia.Web.UI
 
         /// <summary>
         /// Each value goes to both its date column and the total column. If a date falls in two
-        /// ranges, the second Add of the total column index throws on the duplicate key.
+        /// ranges, the total column is filled only once.
         /// </summary>
         protected override IHashObject GetCurRowDistrbutingData(DataRow row, ref string key, IHashObject baseInfoKeys)
         {
@@ -78,7 +78,8 @@ namespace Galbenia.Web.UI
                     numCellDataList.Add(colIndex.ToString(), row[numberField]);
 
                     int totalColIndex = distributingTable.Columns.IndexOf(numberField + "_合计");
-                    numCellDataList.Add(totalColIndex.ToString(), row[numberField]);
+                    if (!numCellDataList.ContainsKey(totalColIndex.ToString()))
+                        numCellDataList.Add(totalColIndex.ToString(), row[numberField]);
                 }
             }
             HashObject curRowData = new HashObject();
