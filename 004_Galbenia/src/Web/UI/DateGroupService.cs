@@ -155,12 +155,12 @@ namespace Galbenia.Web.UI
         {
             IHashObjectList list = new HashObjectList();
             int num = 0;
-            // Moves back to the Monday of that week. A Sunday (DayOfWeek 0) moves forward one day,
-            // so that day falls before the first week.
-            queryParams.minDate = queryParams.minDate.AddDays(-1 * (int)queryParams.minDate.DayOfWeek + 1  );
+            // Moves back to the Monday of that week. A Sunday (DayOfWeek 0) moves back six days,
+            // so that day falls in the first week.
+            queryParams.minDate = queryParams.minDate.AddDays(-1 * (((int)queryParams.minDate.DayOfWeek + 6) % 7));
 
-            // The test is strict, so when the last Monday equals maxDate that week is not added.
-            while (queryParams.minDate < queryParams.maxDate)
+            // The test includes maxDate, so when the last Monday equals maxDate that week is added.
+            while (queryParams.minDate <= queryParams.maxDate)
             {
                 num++;
                
