@@ -289,7 +289,8 @@ namespace Galbenia.Web.UI
 			if (baseInfoConfig.UseKeyId && (distributingKey != null && (!string.IsNullOrEmpty(distributingKey.ToString()))))
 			{
 				XWBaseInfoCache cache = XWPagerDataSourceHelper.GetBaseInfoCache(XWProfileCache.Current, distributingTypeName);
-				distributingKey = cache.GetRecord(distributingKey).GetValue<string>(baseInfoConfig.KeyField);
+				IHashObject record = cache.GetRecord(distributingKey);
+				if (record != null) distributingKey = record.GetValue<string>(baseInfoConfig.KeyField);
 			}
 			string upLayerField = string.Empty;
 			string key = distributingKey.ToString();

@@ -96,7 +96,8 @@ namespace Galbenia.Web.UI
                 if (config.UseKeyId && !string.IsNullOrEmpty(id))
                 {
                     XWBaseInfoCache cache = XWPagerDataSourceHelper.GetBaseInfoCache(XWProfileCache.Current, baseInfoName);
-                    id = cache.GetRecord(id).GetValue<string>(config.KeyField);
+                    IHashObject record = cache.GetRecord(id);
+                    if (record != null) id = record.GetValue<string>(config.KeyField);
                 } 
                 string newTypeID = string.Empty;
                 if (id.Length < length) newTypeID = id;
@@ -377,7 +378,7 @@ namespace Galbenia.Web.UI
                 IHashObject baseInfoFields = this.baseInfoFields.GetValue<IHashObject>(kvp.Key);
                 foreach (string dataField in baseInfoFields.Keys)
                 {
-                    saveIndex.Add(string.Format("{0}_{1}", keyName.ToLower(), dataField));
+                    saveIndex.Add(string.Format("{0}_{1}", keyName.ToLower(), dataField.ToLower()));
                 }
             }
         }
