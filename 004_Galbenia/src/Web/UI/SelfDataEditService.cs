@@ -243,9 +243,9 @@ namespace Galbenia.Web.UI
             if (String.IsNullOrEmpty(maxID)) maxID = "00000";
 
             maxID = (Convert.ToInt32(maxID) + 1).ToString().PadLeft(5,'0');
-            // A parent id that is empty or not numeric makes Convert.ToInt32 throw. Top-level
-            // items must be sent with a numeric parent id of 0 or less.
-            if (Convert.ToInt32(parid) > 0)//非一级节点
+            // A parent id that is not numeric makes Convert.ToInt32 throw. Top-level items are
+            // sent with an empty parent id or a numeric one of 0 or less.
+            if (!string.IsNullOrEmpty(parid) && Convert.ToInt32(parid) > 0)//非一级节点
                 maxID = parid + maxID;
 
             return maxID;
