@@ -24,9 +24,9 @@ namespace Galbenia.XiWa.Script.Internal
             AddDisplayField(XWFieldType.Text, "fullname", "全名", 200);
             AddDisplayField(XWFieldType.Text, "pycode", "拼音码", 80);
             AddDisplayField(XWFieldType.Text, "field1", "自定义一", 80);
-            AddDisplayField(XWFieldType.Text, "field1", "自定义二", 80);
-            AddDisplayField(XWFieldType.Text, "field1", "自定义三", 80);
-            AddDisplayField(XWFieldType.Text, "field1", "自定义四", 80);
+            AddDisplayField(XWFieldType.Text, "field2", "自定义二", 80);
+            AddDisplayField(XWFieldType.Text, "field3", "自定义三", 80);
+            AddDisplayField(XWFieldType.Text, "field4", "自定义四", 80);
 
             // sonnum is always cached along with the display fields.
             AddFixedCacheField("sonnum");
