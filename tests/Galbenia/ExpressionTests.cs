@@ -109,5 +109,17 @@ namespace Tests.Galbenia
             Assert.Equal(25m, Convert.ToDecimal(new SimpleExpression("qty*price").Evaluate(new Row("qty", 5, "price", 5))));
             Assert.Equal("****", new SimpleExpression("qty*price").Evaluate(new Row("qty", 5, "price", "****")));
         }
+
+        [Fact]
+        public void ColumnExpressionEvaluatesRowWithoutNumberTypes()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("qty", typeof(decimal));
+            table.Columns.Add("price", typeof(decimal));
+            DataRow row = table.Rows.Add(5m, 5m);
+
+            // No number types given: the values come back unrounded.
+            Assert.Equal(25m, Convert.ToDecimal(new XWColumnExpression("qty*price").Evaluate(row, null)));
+        }
     }
 }

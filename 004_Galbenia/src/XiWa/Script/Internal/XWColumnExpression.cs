@@ -73,11 +73,11 @@ namespace Galbenia.XiWa.Script.Internal
                 get { return numberTypeNames; }
                 set
                 {
-                    // A null value is replaced by an empty dictionary, but the next line still
-                    // assigns the null, so GetVariable needs a non-null map to be passed in.
+                    // A null value is replaced by an empty dictionary.
                     if (value == null)
                     {
                         numberTypeNames = new Dictionary<string, object>();
+                        return;
                     }
                     numberTypeNames = value;
                 }
@@ -125,10 +125,9 @@ namespace Galbenia.XiWa.Script.Internal
             }
             private object GetAnswer(string name)
             {
-                // This reads the constructor's field rather than the DataType property, so a
-                // context created for DataRow still indexes dataRow even when only a HashObject
-                // was supplied.
-                if (dataType == XWColumnExpressionContextType.DataRow)
+                // This reads dataRow only when the context was created for DataRow and a row is
+                // set; otherwise the HashObject is read.
+                if (dataType == XWColumnExpressionContextType.DataRow && dataRow != null)
                 {
                     object value = dataRow[name];
                     // DBNull is turned into null so expressions and the rounding step see a single
