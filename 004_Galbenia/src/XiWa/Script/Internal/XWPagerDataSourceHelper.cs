@@ -324,7 +324,9 @@ namespace Galbenia.XiWa.Script.Internal
                 newValues[index] = keyValue ?? DBNull.Value;
                 ++index;
             }
-            newValues[index] = baseInfo.GetValue<string>(baseInfoJoin.DisplayField);
+            XWBaseInfoCache targetCache = GetBaseInfoCache(profileCache, baseInfoJoin.TypeName);
+            IHashObject target = keyValue == null ? null : targetCache.GetRecord(keyValue);
+            newValues[index] = target == null ? (object)DBNull.Value : target.GetValue<string>(baseInfoJoin.DisplayField);
             return null;
         }
 
@@ -651,9 +653,8 @@ namespace Galbenia.XiWa.Script.Internal
                     if (string.IsNullOrEmpty(displayField.Trim()))
                         continue;
 
-                    // This is a substring test on the list, so a field whose name appears inside a
-                    // numeric field's name is also treated as numeric.
-                    if (numberField.IndexOf(displayField.Trim()) != -1)
+                    // The list is comma-wrapped, so only a whole field name is treated as numeric.
+                    if (numberField.IndexOf("," + displayField.Trim() + ",") != -1)
                     {
                         AddBaseInfoJoin(typeName, dataField, displayField, XWFieldType.Number);
                         continue;
