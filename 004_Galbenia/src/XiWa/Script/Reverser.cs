@@ -21,10 +21,12 @@ namespace Galbenia.XiWa.Script
 			MySortType xx = (MySortType)x;
 			MySortType yy = (MySortType)y;
 
-			// Empty values compare equal to anything, so their position is not defined by the
-			// sort; a null DataField throws here.
-			if (string.IsNullOrEmpty(xx.DataField.ToString()) || string.IsNullOrEmpty(yy.DataField.ToString()))
-				return 0;
+			// Empty values compare equal to each other and sort before non-empty values;
+			// a null DataField throws here.
+			bool xEmpty = string.IsNullOrEmpty(xx.DataField.ToString());
+			bool yEmpty = string.IsNullOrEmpty(yy.DataField.ToString());
+			if (xEmpty || yEmpty)
+				return xEmpty == yEmpty ? 0 : (xEmpty ? -1 : 1);
 			else if (ascending)
 				return new CaseInsensitiveComparer().Compare(System.Convert.ChangeType(xx.DataField, dataType), System.Convert.ChangeType(yy.DataField, dataType));
 			else
