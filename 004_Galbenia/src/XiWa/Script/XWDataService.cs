@@ -8,6 +8,7 @@ using Galbenia.XiWa.Script;
 using System.Collections;
 using Galbenia.Web.Ajax;
 using System.Data;
+using System.Text.RegularExpressions;
 
 namespace Galbenia.XiWa.Script
 {
@@ -185,7 +186,7 @@ namespace Galbenia.XiWa.Script
 
         private bool IsKeywordExist(string sql, string keyword)
         {
-            return sql.IndexOf(keyword + " ") >= 0 || sql.IndexOf(" " + keyword) >= 0;
+            return Regex.IsMatch(sql, @"\b" + Regex.Escape(keyword) + @"\b");
         }
         #endregion
     }
