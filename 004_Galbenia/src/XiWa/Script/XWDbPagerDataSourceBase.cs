@@ -132,9 +132,8 @@ namespace Galbenia.XiWa.Script {
         /// 分组折叠Table的Session缓存的Key
         /// </summary>
         internal string GroupCollapseTableKey {
-            // With client tree expand on, the collapsed table shares the plain pager id as its
-            // key. Otherwise it gets its own suffix.
-            get { return (this.clientEnableTreeExpand ? this.PagerId : string.Format("{0}_groupCollapse", this.PagerId)); }
+            // The collapsed table always gets its own suffix.
+            get { return string.Format("{0}_groupCollapse", this.PagerId); }
         }
 
         /// <summary>
@@ -714,10 +713,18 @@ namespace Galbenia.XiWa.Script {
             DataOrder order = orders[0];
             Type dataType = table.Columns[order.DataField].DataType;
             MySortType mysortType;
+            Dictionary<MySortType, List<object[]>> treeRows = new Dictionary<MySortType, List<object[]>>();
+            MySortType lastType = null;
+            int rowSortNo;
             foreach (DataRow row in table.Rows) {
+                // Tree child rows carry no sort number and are kept after their group row.
+                if (!int.TryParse(row["sortno"].ToString(), out rowSortNo)) {
+                    if (lastType != null) treeRows[lastType].Add(row.ItemArray);
+                    continue;
+                }
                 // Only subtotal rows become sort entries. Their detail rows are gathered by
                 // SetChildRow and are written back before the subtotal.
-                if (int.Parse(row["sortno"].ToString()) % 2 == 0) {
+                if (rowSortNo % 2 == 0) {
                     mysortType = new MySortType();
                     mysortType.dataType = dataType;
                     mysortType.Ascending = order.Ascending;
@@ -727,6 +734,8 @@ namespace Galbenia.XiWa.Script {
                     foreach (DataColumn column in table.Columns)
                         mysortType.Row.Add(column.ColumnName, row[column.ColumnName]);
                     mlist.Add(mysortType);
+                    treeRows[mysortType] = new List<object[]>();
+                    lastType = mysortType;
                 }
             }
 
@@ -749,6 +758,9 @@ namespace Galbenia.XiWa.Script {
                     dataRowPare[column.ColumnName] = mType.Row[column.ColumnName];
                 }
                 table.Rows.Add(dataRowPare);
+                List<object[]> children;
+                if (treeRows.TryGetValue(mType, out children))
+                    foreach (object[] values in children) table.Rows.Add(values);
             }
         }
 
@@ -874,7 +886,7 @@ namespace Galbenia.XiWa.Script {
         internal DataTable GroupCollapseTable {
             // Builds and caches the collapsed table. For tree mode with base-info grouping, the
             // child rows are appended under each group from the query rows sorted by key
-            // descending.
+            // ascending.
             get {
                 var answer = (DataTable)SessionCacheManager.Get(this.SessionID, this.GroupCollapseTableKey);
                 if (answer == null) {
@@ -889,7 +901,7 @@ namespace Galbenia.XiWa.Script {
                         this.CheckRemoveGroupCollapseTable();
                     }
                     else {
-                        dv.DefaultView.Sort = string.Format("{0} desc", this.baseInfoJoin.DataField);
+                        dv.DefaultView.Sort = string.Format("{0} asc", string.IsNullOrEmpty(this.baseInfoJoin.ExpandDataField) ? this.baseInfoJoin.DataField : this.baseInfoJoin.ExpandDataField);
                         answer = this.AppendChild(dv.DefaultView.ToTable(), answer, this.baseInfoJoin.GroupLayer + 1);
                     }
                     SessionCacheManager.Add(this.SessionID, this.GroupCollapseTableKey, answer);
@@ -942,9 +954,10 @@ namespace Galbenia.XiWa.Script {
 
                 if (string.IsNullOrEmpty(joinKeyValue)) continue;
 
-                // The cache must hold a record for every non-empty join value. A missing record
-                // makes GetValue throw on null.
-                keyField = cache.GetRecord(joinKeyValue).GetValue<string>(baseInfo.KeyField);
+                // A join value with no record in the cache matches no filter value.
+                IHashObject record = cache.GetRecord(joinKeyValue);
+                if (record == null) continue;
+                keyField = record.GetValue<string>(baseInfo.KeyField);
 
                 if (this.IsChildRowData(keyField)) {
                     if (parentValues.Contains(joinKeyValue)) continue;
@@ -953,6 +966,7 @@ namespace Galbenia.XiWa.Script {
             }
 
             string filter;
+            string viewFilter = sourceTable.DefaultView.RowFilter;
             if (parentValues.Count > 0) {
                 filter = null;
 
@@ -964,7 +978,9 @@ namespace Galbenia.XiWa.Script {
                 filter = baseInfoJoin.DataField + " in (" + filter + ")";
                 sourceTable.DefaultView.RowFilter = filter;
             }
-            return sourceTable.DefaultView.ToTable();
+            DataTable filterTable = sourceTable.DefaultView.ToTable();
+            sourceTable.DefaultView.RowFilter = viewFilter;
+            return filterTable;
         }
 
         /// <summary>
@@ -1327,7 +1343,8 @@ namespace Galbenia.XiWa.Script {
                     // its hierarchical key before truncation, because only the key encodes the
                     // layer by its length.
                     if (baseInfo.UseKeyId && !this.baseInfoJoin.IsCustomFieldGrouping) {
-                        key = baseInfoCache.GetRecord(dict).GetValue<string>(baseInfo.KeyField);
+                        IHashObject record = baseInfoCache.GetRecord(dict);
+                        if (record != null) key = record.GetValue<string>(baseInfo.KeyField);
                     }
                     // Keys shorter than the layer length stay whole, so a shallow node forms its
                     // own group. Custom field grouping never truncates and groups by the exact
