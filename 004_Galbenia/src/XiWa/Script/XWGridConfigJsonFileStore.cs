@@ -78,9 +78,9 @@ namespace Galbenia.XiWa.Script
         {
             string[] baseInfo;
             string columnName = valuePair.Key;
-            // Assumes a non-empty name with four '$' parts. A shorter "$x" name would fail at
-            // baseInfo[3].
-            if (columnName[0] == '$')
+            // Only names starting with '$' that have exactly four '$' parts are treated as
+            // master data columns.
+            if (GetBaseInfoFromColName(columnName, out baseInfo))
             {
                 // 是XW基础资料列，需要从列名提出信息
                 baseInfo = columnName.Split('$');
