@@ -47,8 +47,7 @@ namespace Galbenia.XiWa.Script
         }
 
          /// <summary>
-         /// This plain Dictionary is read outside any lock. Only the add and clear paths take a
-         /// lock on it.
+         /// This plain Dictionary is read and written only under a lock on it.
          /// </summary>
          private IDictionary<string, XWBaseInfoCache> baseInfoCaches = new Dictionary<string, XWBaseInfoCache>();
 
@@ -65,9 +64,14 @@ namespace Galbenia.XiWa.Script
 
             // An existing cache is only flagged and refreshes on its next read. A type with no
             // cache yet gets one that is created and loaded at once.
-            if (baseInfoCaches.ContainsKey(typeName))
+            XWBaseInfoCache existing;
+            lock (baseInfoCaches)
             {
-                baseInfoCaches[typeName].Invalidate();
+                baseInfoCaches.TryGetValue(typeName, out existing);
+            }
+            if (existing != null)
+            {
+                existing.Invalidate();
             }
             // 支持类型动态创建
             else
@@ -96,14 +100,11 @@ namespace Galbenia.XiWa.Script
             if (XWSettings.FindBaseInfo(typeName) == null)
                 throw new Exception(typeName + "未注册");
 
-            if (baseInfoCaches.ContainsKey(typeName))
+            lock (baseInfoCaches)
             {
-                lock (baseInfoCaches)
+                if (baseInfoCaches.ContainsKey(typeName))
                 {
-                    if (baseInfoCaches.ContainsKey(typeName))
-                    {
-                        baseInfoCaches[typeName].Clear();
-                    }
+                    baseInfoCaches[typeName].Clear();
                 }
             }
         }
@@ -117,9 +118,13 @@ namespace Galbenia.XiWa.Script
 
             // Removes a single key from an existing cache. Nothing is created when the cache is
             // absent.
-            if (!baseInfoCaches.ContainsKey(typeName)) return;
-            if (baseInfoCaches[typeName] == null) return;
-            Hashtable table = baseInfoCaches[typeName].BaseInfoCache;
+            XWBaseInfoCache cache;
+            lock (baseInfoCaches)
+            {
+                baseInfoCaches.TryGetValue(typeName, out cache);
+            }
+            if (cache == null) return;
+            Hashtable table = cache.BaseInfoCache;
             if (table == null) return; 
             if (table.ContainsKey(key)) table.Remove(key);           
         }
@@ -139,8 +144,11 @@ namespace Galbenia.XiWa.Script
 
             // Returns null until the cache has been created by InvalidateBaseInfoCache. This
             // getter never creates one.
-            if (!baseInfoCaches.ContainsKey(typeName)) return null;
-            return baseInfoCaches[typeName];
+            lock (baseInfoCaches)
+            {
+                if (!baseInfoCaches.ContainsKey(typeName)) return null;
+                return baseInfoCaches[typeName];
+            }
         }
 
         #endregion
