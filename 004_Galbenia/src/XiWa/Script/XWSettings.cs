@@ -23,8 +23,8 @@ namespace Galbenia.XiWa.Script
     {
         private static string baseInfoMaxVersionField = "xiwamaxnumber";
         /// <summary>
-        /// This is a plain Dictionary shared by all requests. Only the per-profile registration
-        /// check further down uses a lock.
+        /// This is a plain Dictionary shared by all requests. Access to it is guarded by locking
+        /// on the dictionary itself.
         /// </summary>
         private static IDictionary<string, XWBaseInfoConfig> baseInfoConfigs = new Dictionary<string, XWBaseInfoConfig>();
         /// <summary>
@@ -150,9 +150,12 @@ namespace Galbenia.XiWa.Script
                 throw new InvalidOperationException("KeyField未指定");
             if (string.IsNullOrEmpty(baseInfoConfig.DisplayName))
                 throw new InvalidOperationException("DisplayName未指定");
-            if (XWSettings.baseInfoConfigs.ContainsKey(typeName))
-                throw new InvalidOperationException(string.Format("{0}已注册", typeName));
-            XWSettings.baseInfoConfigs.Add(typeName, baseInfoConfig);
+            lock (baseInfoConfigs)
+            {
+                if (XWSettings.baseInfoConfigs.ContainsKey(typeName))
+                    throw new InvalidOperationException(string.Format("{0}已注册", typeName));
+                XWSettings.baseInfoConfigs.Add(typeName, baseInfoConfig);
+            }
         }
 
         public static void RegisterSelfDataBaseInfo()
@@ -182,8 +185,11 @@ namespace Galbenia.XiWa.Script
             string typeName = string.Format("__selfdatatype{0}", dataTypeId.ToString());
             // The first registration per id wins, so repeated calls leave the existing config in
             // place.
-            if (!baseInfoConfigs.ContainsKey(typeName))
-                baseInfoConfigs.Add(typeName, selfDataBaseInfoConfig);
+            lock (baseInfoConfigs)
+            {
+                if (!baseInfoConfigs.ContainsKey(typeName))
+                    baseInfoConfigs.Add(typeName, selfDataBaseInfoConfig);
+            }
         }
         /// <summary>
         /// 注册用于处理用于字段显示权限的列权限提供者
@@ -208,16 +214,21 @@ namespace Galbenia.XiWa.Script
             // "{hash}_{type}" name, so the two must stay in step. Re-registering replaces the old
             // entry.
             var newTypeName = StringUtils.GetHashCode(profileValue.ToString()) + '_' + typeName;      // 得到随帐套而不同的typeName，以使它们指向不同BaseInfoConfig
-            if (baseInfoConfigs.ContainsKey(newTypeName))
-                baseInfoConfigs.Remove(newTypeName);
-            XWSettings.RegisterBaseInfo(newTypeName, baseInfoConfig);
+            lock (baseInfoConfigs)
+            {
+                if (baseInfoConfigs.ContainsKey(newTypeName))
+                    baseInfoConfigs.Remove(newTypeName);
+                XWSettings.RegisterBaseInfo(newTypeName, baseInfoConfig);
+            }
         }
 
         public static XWBaseInfoConfig FindBaseInfo(string typeName)
         {
             // The shared config is the fallback when there is no profile or no profile-specific
             // entry.
-            XWBaseInfoConfig constantBaseInfoConfig = baseInfoConfigs.ContainsKey(typeName) ? baseInfoConfigs[typeName] : null;
+            XWBaseInfoConfig constantBaseInfoConfig;
+            lock (baseInfoConfigs)
+                constantBaseInfoConfig = baseInfoConfigs.ContainsKey(typeName) ? baseInfoConfigs[typeName] : null;
             object profileValue = HttpContext.Current.Session[ProfileKeySessionVarName];
             if (profileValue == null)
                 return constantBaseInfoConfig;      // 没有帐套，取公共的
@@ -249,10 +260,13 @@ namespace Galbenia.XiWa.Script
                     }
                 }
                 string profileTypeName = string.Format("{0}_{1}", typeHashCode, typeName);
-                if (baseInfoConfigs.ContainsKey(profileTypeName))
-                    return baseInfoConfigs[profileTypeName];
-                else
-                    return constantBaseInfoConfig;
+                lock (baseInfoConfigs)
+                {
+                    if (baseInfoConfigs.ContainsKey(profileTypeName))
+                        return baseInfoConfigs[profileTypeName];
+                    else
+                        return constantBaseInfoConfig;
+                }
             }
         }
 
@@ -345,7 +359,11 @@ namespace Galbenia.XiWa.Script
                     field.DefaultWidth = 80;
                     field.IsCustomField = true;
                     if (field.TypeName != null)
-                        field.DisplayField = FindBaseInfo(field.TypeName).DisplayField;
+                    {
+                        XWBaseInfoConfig typeBaseInfo = FindBaseInfo(field.TypeName);
+                        if (typeBaseInfo != null)
+                            field.DisplayField = typeBaseInfo.DisplayField;
+                    }
                     baseInfoConfig.DisplayFields.Add(field);
                 }
             }

@@ -15,9 +15,12 @@ namespace Galbenia.XiWa.UI
             IHashObject hash = new HashObject();
             if (XWSettings.BaseInfoConfigs != null)
             {
-                foreach (string key in XWSettings.BaseInfoConfigs.Keys)
+                lock (XWSettings.BaseInfoConfigs)
                 {
-                    hash.Add(key, XWSettings.BaseInfoConfigs[key]);
+                    foreach (string key in XWSettings.BaseInfoConfigs.Keys)
+                    {
+                        hash.Add(key, XWSettings.BaseInfoConfigs[key]);
+                    }
                 }
             }
             UserColumnEditService service = new UserColumnEditService();
