@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using Galbenia.Web.Ajax;
 using Galbenia.Web.Script;
 using Galbenia.XiWa.Script.Internal;
@@ -162,10 +163,10 @@ namespace Galbenia.XiWa.UI
                 string procName = queryParams.GetValue<string>(STR_ProcedureName);dataTable.Columns.Add("procPara");
                 DataRow dataRow = dataTable.Rows[0];
                 string text = dataRow["procContent"].ToString();
-                int procIndex = GetIndex(text, "as");
+                int procIndex = Regex.Match(text, @"(?<![\w@#$])as(?![\w@#$])", RegexOptions.IgnoreCase).Index;
 
                 dataRow["procContent"] = SplitBeginAndEnd(text.Substring(procIndex + "as".Length).Trim());
-                int paramIndex = text.IndexOf('@');
+                int paramIndex = text.IndexOf('@', 0, procIndex);
                 if (paramIndex != -1)
                     dataRow["procPara"] = text.Substring(paramIndex, procIndex - paramIndex);
             }
