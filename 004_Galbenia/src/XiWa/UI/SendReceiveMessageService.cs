@@ -72,6 +72,7 @@ namespace Galbenia.XiWa.UI
                 catch
                 {
                     dbHelper.RollbackTransaction();
+                    throw;
                 }
                 ret["senddate"] = data["senddate"];
                 ret["message"] = data["message"];
