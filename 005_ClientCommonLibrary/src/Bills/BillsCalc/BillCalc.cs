@@ -93,6 +93,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             // The snapshot is taken before any handler changes the row, and CheckRange writes it
             // back when a derived value goes out of range.
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null) return;
             // The row already holds the new value, so the edited field in the snapshot is set back
             // to the value from before the edit. A null old value is stored as 0.
             oldData[e.Column.DataField] = e.OldValue == null ? 0 : e.OldValue;
@@ -382,7 +383,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
 
                 data["costtotal"] = Func.ToTotal(data.GetValue<double>("qty") * data.GetValue<double>("costprice"));
 
-                data["settle"] = Func.ToTotal(data.GetValue<double>("qty") * data.GetValue<double>("settleprice"));
+                data["settletotal"] = Func.ToTotal(data.GetValue<double>("qty") * data.GetValue<double>("settleprice"));
 
                 data["discounttotal"] = Func.ToTotal(data.GetValue<double>("total") * data.GetValue<double>("discount"));
 
