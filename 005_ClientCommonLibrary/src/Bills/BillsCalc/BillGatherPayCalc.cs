@@ -27,6 +27,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             // The clone keeps the live row untouched while oldData gets the value from before the
             // edit in the changed field.
             IHashObject oldData = e.RowData == null ? null : ((IHashObject)e.RowData).Clone();
+            if (oldData == null) return;
             oldData[e.Column.DataField] = e.OldValue;
 
             GridSelfTotalColumnChange(sender, e, e.RowIndex, false, oldData);

@@ -56,6 +56,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             // The snapshot is taken before any handler writes to the row, so a rollback restores
             // every derived field as well as the edited cell.
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null) return;
             oldData[e.Column.DataField] = e.OldValue; //未修改的值
             switch (e.Column.DataField)
             {

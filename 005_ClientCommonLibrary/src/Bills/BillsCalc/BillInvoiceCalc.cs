@@ -53,6 +53,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             // so the snapshot matches the row before this edit. CheckRange writes this snapshot
             // back when a result overflows.
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null) return;
             oldData[e.Column.DataField] = e.OldValue;
             GridSelfTotalBillColumnChange(sender, e, e.RowIndex, false, oldData);
         }
@@ -85,6 +86,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
         public static void GridQtyColumnChange(object sender, ColumnChangeEventArgs e)
         {
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null) return;
             oldData[e.Column.DataField] = e.OldValue;
             GridSelfQtyBillPtypeColumnChange(sender, e, e.RowIndex, false, oldData);
         }
@@ -116,6 +118,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
         public static void GridPriceColumnChange(object sender, ColumnChangeEventArgs e)
         {
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null) return;
             oldData[e.Column.DataField] = e.OldValue;
             GridSelfPriceBillPtypeColumnChange(sender, e, e.RowIndex, false, oldData);
         }
@@ -143,6 +146,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
         public static void GridBTotalColumnChange(object sender, ColumnChangeEventArgs e)
         {
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null) return;
             oldData[e.Column.DataField] = e.OldValue;
             GridSelfTotalBillPtypeColumnChange(sender, e, e.RowIndex, false, oldData);
         }
