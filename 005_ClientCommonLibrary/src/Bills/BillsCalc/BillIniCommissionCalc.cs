@@ -91,6 +91,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
         {
             //为了在数据有误而回退数量时能回退到修改数量之前的其他值，将修改数量之前的数据都保留下来
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null) return;
             // The clone is taken after the cell already holds the new value, so the edited field
             // is set back to e.OldValue here. CheckRange then has a complete pre-edit row to
             // restore if a derived figure goes out of range.
