@@ -80,6 +80,8 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             // Cloned before any handler writes to the row, so the values from before the edit can
             // still be put back.
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null)
+                return;
             // The clone already holds the new cell value, so the edited field is put back to
             // OldValue. That makes oldData the row as it was before the edit, which CheckRange
             // restores on rejection and GridUnitColumnChange reads the previous unit from.
@@ -307,7 +309,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             // follows.
             numberColumn = grid.FindColumn("discountprice") as NumberColumn;
             if (numberColumn != null)
-                if (Func.ToTotal(data.GetValue<double>("discountprice") * data.GetValue<double>("qty")) != data.GetValue<double>("discounttotal"))
+                if (Math.Abs(Func.ToQty(data.GetValue<double>("qty"))) > 1e-07 && Func.ToTotal(data.GetValue<double>("discountprice") * data.GetValue<double>("qty")) != data.GetValue<double>("discounttotal"))
                      data["discountprice"] = Func.ToBillPrice(data.GetValue<double>("discounttotal") / data.GetValue<double>("qty"), numberColumn.DecimalScale);
             //taxprice
             data["taxprice"] = Func.ToTaxPrice((1 + data.GetValue<double>("tax") / 100) * data.GetValue<double>("discountprice"));
