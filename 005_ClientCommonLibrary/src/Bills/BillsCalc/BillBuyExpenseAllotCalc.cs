@@ -27,6 +27,7 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             // Copy of the row with the changed column set back to its previous value, so the live
             // row is not altered.
             IHashObject oldData = e.RowData == null ? null : (e.RowData as IHashObject).Clone();
+            if (oldData == null) return;
             oldData[e.Column.DataField] = e.OldValue;
             GridTotalColumnChange(sender, e, e.RowIndex, false, oldData);
         }
@@ -44,12 +45,12 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             if (rowData == null)
                 return;
 
-            // A value above 10,000,000,000 is reset to 100,000,000, and one below -10,000,000,000
-            // to -100,000,000, before the total is summed.
+            // A value above 10,000,000,000 is reset to 10,000,000,000, and one below
+            // -10,000,000,000 to -10,000,000,000, before the total is summed.
             if (ClientCommonLibrary.Common.Func.ToTotal(rowData.GetValue<double>(e.Column.DataField)) > 10000000000)
-                rowData[e.Column.DataField] = 100000000;
+                rowData[e.Column.DataField] = 10000000000d;
             if (ClientCommonLibrary.Common.Func.ToTotal(rowData.GetValue<double>(e.Column.DataField)) < -10000000000)
-                rowData[e.Column.DataField] = -100000000;
+                rowData[e.Column.DataField] = -10000000000d;
 
             // bottomtotaltotal is always the sum of the four expense columns, each passed through
             // ToTotal.

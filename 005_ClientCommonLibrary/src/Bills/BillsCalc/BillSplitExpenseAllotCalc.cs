@@ -34,8 +34,8 @@ namespace ClientCommonLibrary.Bills.BillsCalc
 
             IHashObject row = grid.GetRowData(nRow);
             if (row == null) return;
-            if (row.GetValue<double>(e.Column.DataField).ToTotal() > 10000000000) row[e.Column.DataField] = 100000000d;
-            if (row.GetValue<double>(e.Column.DataField).ToTotal() < -10000000000) row[e.Column.DataField] = -100000000d;
+            if (row.GetValue<double>(e.Column.DataField).ToTotal() > 10000000000) row[e.Column.DataField] = 10000000000d;
+            if (row.GetValue<double>(e.Column.DataField).ToTotal() < -10000000000) row[e.Column.DataField] = -10000000000d;
             // For example, 100 + 200 + 0 + 50 gives a total of 350.
             row["total"] = row.GetValue<double>("totalmanpower").ToTotal() + row.GetValue<double>("totalproduce").ToTotal() + row.GetValue<double>("totalmake").ToTotal() + row.GetValue<double>("totalother").ToTotal();
             grid.ModifyRowData(nRow, row, true);
