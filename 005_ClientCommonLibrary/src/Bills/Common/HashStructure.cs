@@ -123,14 +123,16 @@ namespace ClientCommonLibrary.Bills.Common
                 fieldinfo.SetValue(this, Convert.ToDateTime(item).ToString("yyyy-MM-dd"));
             else if (neededType == typeof(List<QueryFields>))
                 fieldinfo.SetValue(this, GetQueryFieldsList(item as List<QueryFields>));
-            else if (neededType == typeof(int) || neededType == typeof(Int64))
+            else if (neededType == typeof(int))
                 fieldinfo.SetValue(this, AppUtils.ToInt32(item));
+            else if (neededType == typeof(Int64))
+                fieldinfo.SetValue(this, AppUtils.ToInt64(item));
             else if (neededType == typeof(double))
                 fieldinfo.SetValue(this, AppUtils.ToDouble(item));
             else if (neededType.BaseType == typeof(Enum))
-                fieldinfo.SetValue(this, Enum.ToObject(neededType, item));
+                fieldinfo.SetValue(this, ChangeType(item, neededType));
             else
-                fieldinfo.SetValue(this, Convert.ChangeType(item, neededType, null));
+                fieldinfo.SetValue(this, ChangeType(item, neededType));
         }
 
         /// <summary>
