@@ -245,8 +245,8 @@ namespace ClientCommonLibrary.Common
     
 
         /// <summary>
-        /// Cuts the text to at most four characters after the first '.', with no rounding. For
-        /// example, "3.1415926" becomes "3.1415", and "2.5" or "12" are returned as they are.
+        /// Cuts the text to at most dicimal characters after the first '.', with no rounding. For
+        /// example, with dicimal 4, "3.1415926" becomes "3.1415", and "2.5" or "12" are returned as they are.
         /// </summary>
         public static string GetFormatDigitStr(string sValue, int dicimal)
         {
@@ -254,7 +254,7 @@ namespace ClientCommonLibrary.Common
                 return null;
 
             if (sValue.IndexOf('.') >= 0)
-                sValue = sValue.Substring(0, (sValue.IndexOf('.') + 5 < sValue.Length ? sValue.IndexOf('.') + 5 : sValue.Length));
+                sValue = sValue.Substring(0, (sValue.IndexOf('.') + dicimal + 1 < sValue.Length ? sValue.IndexOf('.') + dicimal + 1 : sValue.Length));
             return sValue;
         }
 

@@ -356,9 +356,9 @@ namespace ServerCommonLibrary.Common
             {
                 if (sValue.IndexOf('.') >= 0)
                 {
-                    // Keeps at most four characters after the decimal point, truncating without
-                    // rounding; "3.1415926" gives "3.1415". The dicimal argument is not used.
-                    sValue = sValue.Substring(0, (sValue.IndexOf('.') + 5 < sValue.Length ? sValue.IndexOf('.') + 5 : sValue.Length));
+                    // Keeps at most dicimal characters after the decimal point, truncating without
+                    // rounding; with dicimal 4, "3.1415926" gives "3.1415".
+                    sValue = sValue.Substring(0, (sValue.IndexOf('.') + dicimal + 1 < sValue.Length ? sValue.IndexOf('.') + dicimal + 1 : sValue.Length));
                 }
 
                 return sValue;
