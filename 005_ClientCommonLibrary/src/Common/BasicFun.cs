@@ -113,6 +113,8 @@ namespace ClientCommonLibrary.Common
 		private static string removeZero(string value)
 		{
 			int xpos = value.IndexOf(".");
+			if (xpos < 0)
+				return value;
 			while ((value.Length - 1 >= xpos) && ((value[value.Length - 1] == '0') || (value[value.Length - 1] == '.')))
 				value = value.Remove(value.Length - 1);
 			return value;
