@@ -289,7 +289,7 @@ namespace ClientCommonLibrary.Common
             SMODE.Add(BasicType.Dtype, new BaseType("Department", "部    门", 0, 9, "dtypeid", "dfullname",
                                                     "../Selector/DSelector.gspx"));
             SMODE.Add(BasicType.Etype, new BaseType("Employee", "职    员", 0, 7, "etypeid", "efullname",
-                                                    "../Selector/GPSelector.gspx"));
+                                                    "../Selector/ESelector.gspx"));
             SMODE.Add(BasicType.GPtype, new BaseType("t_GoodsProp", "存货核算方法", 0, -1, "", "",
                                                     "../Selector/GPSelector.gspx"));
             SMODE.Add(BasicType.Ktype, new BaseType("Stock", "仓    库", 0, 8, "ktypeid", "kfullname", ""));
