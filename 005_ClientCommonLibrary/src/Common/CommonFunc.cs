@@ -193,9 +193,10 @@ namespace ClientCommonLibrary.Common
             // With no main form the callback runs at once. Otherwise the main form closes its
             // pages and calls back when done. If the main form's action is not IMainForm, neither
             // happens.
-            if (PageManager.MainForm == null && afterPageClose != null)
+            if (PageManager.MainForm == null)
             {
-                afterPageClose();
+                if (afterPageClose != null)
+                    afterPageClose();
             }
             else if (PageManager.MainForm.Action is IMainForm)
                 (PageManager.MainForm.Action as IMainForm).CloseAllPage(() =>
@@ -213,9 +214,10 @@ namespace ClientCommonLibrary.Common
         {
             // Same rule as CloseAllPage: the callback runs at once without a main form, or after
             // the main form finishes closing the pages.
-            if (PageManager.MainForm == null && afterPageClose != null)
+            if (PageManager.MainForm == null)
             {
-                afterPageClose();
+                if (afterPageClose != null)
+                    afterPageClose();
             }
             else if (PageManager.MainForm.Action is IMainForm)
                 (PageManager.MainForm.Action as IMainForm).CloseAllBillPage(() =>
