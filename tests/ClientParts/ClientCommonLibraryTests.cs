@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
+using ClientCommonLibrary.DalteLin;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Xunit;
 
@@ -31,6 +32,28 @@ namespace Tests.ClientParts
 		{
 			Assert.StartsWith("壹仟零伍元伍角", Func.GetUpper(1005.5m));
 			Assert.Equal("负壹拾元整", Func.GetUpper(-10m));
+			Assert.Equal("壹元壹角贰分", Func.GetUpper(1.12345678901m));
+		}
+
+		// Formula columns: a result past the cap keeps its sign; a bracket written against a number is an error.
+		[Fact]
+		public void FormulaCapKeepsSignAndJoinedBracketIsError()
+		{
+			bool isError = false;
+			Assert.Equal("-100000000", Function.GetFormulaValue("0-300000000", ref isError, false));
+			Assert.False(isError);
+			Function.GetFormulaValue("2(3)", ref isError, false);
+			Assert.True(isError);
+		}
+
+		// Profit analysis: the nearest lower code is found when it is the first item.
+		[Fact]
+		public void NearestLowerCodeFoundInFirstItem()
+		{
+			DalteLinData data = new DalteLinData();
+			data.Add();
+			data.ItemNumber[0] = "3";
+			Assert.Equal(0, data.NearItemsNumber("5", true));
 		}
 
 		// Bill calculators ask whether a column is one of several by name.

@@ -429,7 +429,7 @@ namespace ClientCommonLibrary.Common
             // all zero.
             if (UpperCaseKind == NumberUpperCaseKind.ChinessDash )
             {
-                if (long.Parse(value) == 0)
+                if (value.TrimEnd('0').Length == 0)
                     return "";
                 returnValue = "点";
                 foreach (char c in value)
@@ -442,7 +442,7 @@ namespace ClientCommonLibrary.Common
             // fractional part.
             if (UpperCaseKind == NumberUpperCaseKind.Chinese)
             {
-                if (int.Parse(value) == 0)
+                if (value.TrimEnd('0').Length == 0)
                     return "元整";
                 returnValue = "元";
                 if (value.Length < 2)
