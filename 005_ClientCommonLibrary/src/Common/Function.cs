@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace ClientCommonLibrary.Common
@@ -100,7 +101,12 @@ namespace ClientCommonLibrary.Common
                     // Innermost brackets are evaluated first and replaced by their value, e.g.
                     // "2*(3+(4-1))" becomes "2*(3+3)" and then "2*6". The loop stops as soon as an
                     // evaluation sets IsError.
-                    do formula = InnerRegex.Replace(formula, match => EvalInner(match.Value.Substring(1, match.Value.Length - 2)));//处理内部括号里的值
+                    do formula = InnerRegex.Replace(formula, match =>
+                        {
+                            // A bracket written against a number or another bracket has no operator.
+                            if (IsJoinedToNumber(formula, match)) { IsError = true; return match.Value; }
+                            return EvalInner(match.Value.Substring(1, match.Value.Length - 2));//处理内部括号里的值
+                        });
                     while (InnerRegex.IsMatch(formula) && !IsError);
                     // The flattened text is validated again, e.g. "(1) (2)" becomes "1 2", which
                     // is rejected as two numbers separated only by a space.
@@ -116,7 +122,7 @@ namespace ClientCommonLibrary.Common
                     // The last pass removes spaces and folds sign pairs left by substitution, e.g.
                     // "5--3" becomes "5+3". Any remaining plus sign is dropped before conversion.
                     formula = ReplaceParticularValue(formula).Replace("+", "");
-                    formula = LimitValue(Convert.ToDouble(formula)).ToString();
+                    formula = LimitValue(Convert.ToDouble(formula, CultureInfo.InvariantCulture)).ToString();
                 }
                 catch
                 {
@@ -154,6 +160,13 @@ namespace ClientCommonLibrary.Common
            return vaule;
         }
 
+        private bool IsJoinedToNumber(string text, Match match)
+        {
+            int end = match.Index + match.Length;
+            return (match.Index > 0 && (char.IsDigit(text[match.Index - 1]) || text[match.Index - 1] == '.' || text[match.Index - 1] == ')'))
+                || (end < text.Length && (char.IsDigit(text[end]) || text[end] == '.' || text[end] == '('));
+        }
+
 
         /// <summary>
         /// 继续内部匹配类型如( 33+11e-4 )
@@ -165,7 +178,7 @@ namespace ClientCommonLibrary.Common
             //8.31-3245.678e-3+8
             while (ENumber.IsMatch(formula) && !IsError)
                 formula = ENumber.Replace(formula, match => match.Groups[3].Value != ""
-                    ? LimitValue(double.Parse(match.Groups[0].Value)).ToString() : match.Groups[1].Value, 1);
+                    ? LimitValue(double.Parse(match.Groups[0].Value, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture) : match.Groups[1].Value, 1);
             return formula;
         }
 
@@ -196,14 +209,14 @@ namespace ClientCommonLibrary.Common
                     {
                         string mkeString = "0";
                         if (match.Value.Contains("*"))
-                            mkeString = LimitValue(double.Parse(match.Groups[1].Value) * double.Parse(GetPMVaule(match.Groups[3].Value))).ToString();
+                            mkeString = LimitValue(double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture) * double.Parse(GetPMVaule(match.Groups[3].Value), CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                         else
                         {
                             // Division by zero yields 0 instead of an error.
-                            if (double.Parse(match.Groups[3].Value) == 0)
+                            if (double.Parse(match.Groups[3].Value, CultureInfo.InvariantCulture) == 0)
                                 mkeString = "0";
                             else
-                                mkeString = LimitValue(double.Parse(match.Groups[1].Value) / double.Parse(GetPMVaule(match.Groups[3].Value))).ToString();
+                                mkeString = LimitValue(double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture) / double.Parse(GetPMVaule(match.Groups[3].Value), CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                         }
                         return ENumberMatchEval(mkeString);
                     }, 1);
@@ -215,9 +228,9 @@ namespace ClientCommonLibrary.Common
                     {
                         string value2 = "0";
                         if (match.Groups[2].Value == "+")
-                            value2 = LimitValue(double.Parse(match.Groups[1].Value) + double.Parse(GetPMVaule(match.Groups[3].Value))).ToString();
+                            value2 = LimitValue(double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture) + double.Parse(GetPMVaule(match.Groups[3].Value), CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                         else
-                            value2 = LimitValue(double.Parse(match.Groups[1].Value) - double.Parse(GetPMVaule(match.Groups[3].Value))).ToString();
+                            value2 = LimitValue(double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture) - double.Parse(GetPMVaule(match.Groups[3].Value), CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                         return value2;
                     }, 1);
             return formula;
@@ -240,10 +253,10 @@ namespace ClientCommonLibrary.Common
         public decimal LimitValue(double vaule)
         {
             // When raw output is requested, the value passes through uncapped. Otherwise values
-            // beyond 1e8 in magnitude return 1e8, and values nearer zero than 1e-8 become 0, e.g.
-            // 0.000000005 gives 0.
+            // beyond 1e8 in magnitude return 1e8 with their sign, and values nearer zero than
+            // 1e-8 become 0, e.g. 0.000000005 gives 0.
             if (IsReturnMax) return (decimal)vaule;
-            if (Math.Abs(vaule) > 1e8) return 1e8m;
+            if (Math.Abs(vaule) > 1e8) return vaule > 0 ? 1e8m : -1e8m;
             if (Math.Abs(vaule) < 1e-8) return 0m;
             return (decimal)vaule;
         }
@@ -255,7 +268,7 @@ namespace ClientCommonLibrary.Common
         private string EvalSingle(Match match)
         {
             // The argument may still carry brackets, so they are trimmed before parsing.
-            double vaule = double.Parse(match.Groups[2].Value.Trim(Convert.ToChar("("), Convert.ToChar(")")));//去掉括号
+            double vaule = double.Parse(match.Groups[2].Value.Trim(Convert.ToChar("("), Convert.ToChar(")")), CultureInfo.InvariantCulture);//去掉括号
             double result = double.NaN;
             // Trigonometric arguments are in radians.
             if (match.Value.StartsWith("abs"))
@@ -272,7 +285,7 @@ namespace ClientCommonLibrary.Common
                 result = Math.Sign(vaule);
             else
                 result = vaule;
-            return result.ToString();
+            return result.ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -324,7 +324,7 @@ namespace ServerCommonLibrary.Common
                 return (decimal)vaule;
             //如果超出限定的最大值啊
             if (Math.Abs((double)vaule) > 100000000)
-                return new decimal(100000000);
+                return new decimal(vaule > 0 ? 100000000 : -100000000);
             else if (Math.Abs((double)vaule) < 0.00000001)
                 return new decimal(0);
             return (decimal)vaule;
