@@ -281,6 +281,7 @@ namespace ClientCommonLibrary.Common
                         //把数字转成符合要求的字符串, 为null则强制为为空字符串
                         #region  为null则强制为为空字符串
                         NumberColumn nc = col as NumberColumn;
+                        object rawValue = obj[col.DataField];
                         // DBNull prints as empty. Zero prints as empty when DisplayEmptyForZero is
                         // set, otherwise as a zero padded to DecimalDigits, e.g. 2 digits gives
                         // "0.00".
@@ -296,8 +297,8 @@ namespace ClientCommonLibrary.Common
 
                         //判断类型如果是财务格式,金额字段进行替换
                         if (col is XWNumberColumn)
-                            if ((col as XWNumberColumn).NumberFormat == Galbenia.XiWa.Script.Proxy.XWNumberFormat.Money)
-                                obj[col.DataField] = Func.GetUpper(obj.GetValue<decimal>(col.DataField));
+                            if ((col as XWNumberColumn).NumberFormat == Galbenia.XiWa.Script.Proxy.XWNumberFormat.Money && rawValue != DBNull.Value)
+                                obj[col.DataField] = Func.GetUpper(Carpa.Common.ConvertUtils.ChangeType<decimal>(rawValue));
                     }
 
                     //如果是checkbox列或multiselect列,替换导出值
@@ -386,6 +387,7 @@ namespace ClientCommonLibrary.Common
                         //把数字转成符合要求的字符串, 为null则强制为为空字符串
                         #region  为null则强制为为空字符串
                         NumberColumn nc = col as NumberColumn;
+                        object rawValue = obj[col.DataField];
                         if (obj[col.DataField] == DBNull.Value)
                             obj[col.DataField] = string.Empty;
                         else if (AppUtils.ToDouble(obj.GetValue<string>(col.DataField)) == 0)
@@ -398,11 +400,11 @@ namespace ClientCommonLibrary.Common
 
                         //判断类型如果是财务格式,金额字段进行替换
                         if (col is XWNumberColumn)
-                            if ((col as XWNumberColumn).NumberFormat == Galbenia.XiWa.Script.Proxy.XWNumberFormat.Money)
-                                obj[col.DataField] = Func.GetUpper(obj.GetValue<decimal>(col.DataField));
+                            if ((col as XWNumberColumn).NumberFormat == Galbenia.XiWa.Script.Proxy.XWNumberFormat.Money && rawValue != DBNull.Value)
+                                obj[col.DataField] = Func.GetUpper(Carpa.Common.ConvertUtils.ChangeType<decimal>(rawValue));
                     }
                     //销售类单据的满减列显示为勾选标记
-                    if ((col is DropDownColumn) && ExtendFuc.In(vchType, new int[] { 6, 11, 34, 45 }) && col.DataField.Equals(printGrid.CMVchNumbers[TBillColumnNumField.ibgManjian].szDataBaseName))
+                    if ((col is DropDownColumn) && ExtendFuc.In(vchType, new int[] { 6, 11, 34, 45 }) && printGrid.CMVchNumbers != null && col.DataField.Equals(printGrid.CMVchNumbers[TBillColumnNumField.ibgManjian].szDataBaseName))
                     {
                         // Only for voucher types 6, 11, 34 and 45. A value of 1 prints "√" and
                         // anything else prints empty, whether or not the column is ReportVisible.
