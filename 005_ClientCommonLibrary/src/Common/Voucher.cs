@@ -306,6 +306,13 @@ namespace ClientCommonLibrary.Common
             VchResumeID = string.Empty;
             VchSetErrorID = string.Empty;
 
+            CheckError = string.Empty;
+            VchState = default(VoucherState);
+            VchRed = default(VoucherRedState);
+            VchSign = default(VoucherSignState);
+            Draft = false;
+            ModeNo = 0;
+
             // Existing rows are dropped and defaultRows new blank rows are added. For example,
             // Clear(5) leaves five rows, and zero or a negative count leaves the list empty.
             VoucherRows.Clear();
