@@ -157,7 +157,7 @@ namespace ClientCommonLibrary.DalteLin
                     }
                     else                     //  重复科目代码
                     {
-                        reportData.Items[m + 1].Total = reportData.Items[m + 1].Total + Func.ToTotal(t); // 科目代码重复，余额累计                        
+                        reportData.Items[m].Total = reportData.Items[m].Total + Func.ToTotal(t); // 科目代码重复，余额累计                        
                     }
                 }
 
@@ -376,7 +376,7 @@ namespace ClientCommonLibrary.DalteLin
                         }
                         else                     //  重复科目代码
                         {
-                            reportData.Items[m + 1].Total = reportData.Items[m + 1].Total + Func.ToTotal(t); // 科目代码重复，余额累计                        
+                            reportData.Items[m].Total = reportData.Items[m].Total + Func.ToTotal(t); // 科目代码重复，余额累计                        
                         }
                     }
 
