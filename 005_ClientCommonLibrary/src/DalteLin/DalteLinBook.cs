@@ -147,7 +147,7 @@ namespace ClientCommonLibrary.DalteLin
                             // The new item is filled at m + 1, the slot after the neighbour
                             // NearItemsNumber returned. ItemNumber keeps the code text as read,
                             // and Number keeps its integer form.
-                            reportData.Insert(m);
+                            reportData.Insert(m + 1);
                             reportData.Items[m + 1].Text = caption;
                             reportData.Items[m + 1].Number = AppUtils.ToInt32(caption1);
                             reportData.Items[m + 1].Total = Func.ToTotal(t);
@@ -265,7 +265,7 @@ namespace ClientCommonLibrary.DalteLin
                                 }
                                 else            // 插入到int數組中
                                 {
-                                    reportData.Insert(n);
+                                    reportData.Insert(n + 1);
                                     reportData.Items[n + 1].Text = tmpStr2;
                                     reportData.Items[n + 1].Number = Func.StringToInt(tmpStr1);
                                     reportData.Items[n + 1].Total = Func.StringToTotal(tmpStr3);
@@ -366,7 +366,7 @@ namespace ClientCommonLibrary.DalteLin
                             }
                             else                        // 插入到int數組中
                             {
-                                reportData.Insert(m);
+                                reportData.Insert(m + 1);
                                 reportData.Items[m + 1].Text = caption;
                                 reportData.Items[m + 1].Number = AppUtils.ToInt32(caption1);
                                 reportData.Items[m + 1].Total = Func.ToTotal(t);

@@ -87,7 +87,7 @@ namespace ClientCommonLibrary.DalteLin
                 while (i > 0)
                 {
                     Result = IndexOfItemsNumber(i.ToString());
-                    if (Result > 0)
+                    if (Result >= 0)
                         return Result;
                     i--;
                 }
@@ -101,7 +101,7 @@ namespace ClientCommonLibrary.DalteLin
                 while (i < nLastNumber)
                 {
                     Result = IndexOfItemsNumber(i.ToString());
-                    if (Result > 0)
+                    if (Result >= 0)
                         return Result;
                     i++;
                 }
