@@ -106,9 +106,9 @@ namespace ClientCommonLibrary.Formula
             AddOtherData("titleuserdefined14", FOtherData.TitleUserDefined14, FOtherData.TitleUserDefined14Caption);
             AddOtherData("titleuserdefined15", FOtherData.TitleUserDefined15, FOtherData.TitleUserDefined15Caption);
             AddOtherData("titleuserdefined16", FOtherData.TitleUserDefined16, FOtherData.TitleUserDefined16Caption);
-            // ACalcAllFreeDom runs the fixed-order recalculation. Otherwise only the changed
+            // ACalcAllFreeDom or ACalcEmptyFreeDom runs the fixed-order recalculation. Otherwise only the changed
             // column and its dependents are followed.
-            if (ACalcAllFreeDom)
+            if (ACalcAllFreeDom || ACalcEmptyFreeDom)
                 CalcAllFreeDom(ARow, ACalcEmptyFreeDom);
             else
                 EnteringColumn(AColumnName, ARow);
