@@ -1005,7 +1005,7 @@ namespace CommonClient.BaseTypeInfo
 				{
 					if (!ok)
 					{
-						Form.txtForeignCurrency.Value = null;
+						Form.txtForeignCurrency.Value = "";
 						Form.txtForeignCurrency.Text = "";
 					}
 				});
@@ -1021,7 +1021,7 @@ namespace CommonClient.BaseTypeInfo
 				{
 					if (!ok)
 					{
-						Form.txtProjectName.Value = null;
+						Form.txtProjectName.Value = "";
 						Form.txtProjectName.Text = "";
 					}
 				});
