@@ -414,6 +414,7 @@ namespace CommonClient.BaseTypeInfo
                     }
                     else
                     {
+                        isEnabled = false;
                         Form.Close();
                     }
                 });

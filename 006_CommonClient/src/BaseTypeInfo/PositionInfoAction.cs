@@ -239,7 +239,10 @@ namespace CommonClient.BaseTypeInfo
                          this.SaveOrUpdateType(true);
                      }
                      else
+                     {
+                         this.isEnabled = false;
                          this.Form.Close();
+                     }
                  });
 
             }
