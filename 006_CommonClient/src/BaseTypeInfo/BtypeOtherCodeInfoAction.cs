@@ -625,17 +625,18 @@ private void mainGrid_PopopMenuLoaded(object sender, XWGridPopopMenuEventArgs e)
               {if (FMode.In(new string[] { "A", "C" }))
                {int tempRec = 0;
                 FRec = 0;
-                // This repeats the overwrite logic of btnOkClick without the modify-right check.
+                // This repeats the overwrite logic of btnOkClick.
                 tempRec = Service.GetBtypeOtherCodeRec(Form.edtBtype.Value.ToString());
                 if (tempRec > 0)
-                 {MessageBox.ConfirmOk(FBtypeCaption + "已经设置了多编码，是否覆盖？", delegate { FRec = tempRec; WriteData(); });
+                 {UIUtils.CheckError(!Service.GetModifyLimit(), "没有修改权限，不能覆盖" + FBtypeCaption + "的多编码。");
+                  MessageBox.ConfirmOk(FBtypeCaption + "已经设置了多编码，是否覆盖？", delegate { FRec = tempRec; WriteData(); });
                  }
                 else WriteData();
                }
                else WriteData();
               }
              }
-            else Form.Close(); } ); }
+            else { isEnabled = false; Form.Close(); } } ); }
        }
        /// <summary>
        /// false means closing proceeds without the save prompt.
