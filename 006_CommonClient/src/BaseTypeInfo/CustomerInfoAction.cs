@@ -95,6 +95,7 @@ namespace CommonClient.BaseTypeInfo
                         SaveOrUpdateType(true);
                         return;
                     }
+                    isEnabled = false;
                     Form.Close();
                 });
             }
