@@ -51,8 +51,11 @@ namespace CommonClient.BaseTypeInfo
             IHashObject rates = Form.SaveData();
             Service.UpdateRate(rates, delegate(bool result)
             {
-                 // The dialog closes once the call completes, whatever the returned result is.
-                 Form.DoOk();
+                 // The dialog closes only when the service reports that the rates were saved.
+                 if (result)
+                 {
+                     Form.DoOk();
+                 }
             });
         }
 

@@ -51,8 +51,11 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             IHashObject input = Form.SaveData();
             Service.UpdateRate(input, delegate(bool result)
             {
-                // The dialog closes whatever UpdateRate returns; the result flag is not checked.
-                Form.DoOk();
+                // The dialog closes only when the service reports that the rates were saved.
+                if (result)
+                {
+                    Form.DoOk();
+                }
             });
         }
 
