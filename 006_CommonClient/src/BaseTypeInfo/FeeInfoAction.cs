@@ -41,7 +41,7 @@ namespace CommonClient.BaseTypeInfo
         {
             // The subject needs both a value and display text, because the text is sent separately
             // as atypefullname.
-            UIUtils.CheckError((string.IsNullOrEmpty(Form.edtAType.Value.ToString()) || string.IsNullOrEmpty(Form.edtAType.Text)), "请选择会计科目。");
+            UIUtils.CheckError((string.IsNullOrEmpty(Convert.ToString(Form.edtAType.Value)) || string.IsNullOrEmpty(Form.edtAType.Text)), "请选择会计科目。");
 
 
             string strMemo = "";
