@@ -188,8 +188,9 @@ namespace CommonClient.BaseTypeInfo
                         }
                         else
                         {
-                            // The flag is still set here, so this close comes back through
-                            // DoClosing and prompts again.
+                            // The flag is cleared first, so this close passes through DoClosing
+                            // without prompting again.
+                            isEnabled = false;
                             this.Form.Close();//再关闭
                         }
                     });
