@@ -147,12 +147,11 @@ namespace CommonClient.BaseTypeInfo
 
         internal void DoStopClick(object sender, EventArgs e)
         {
-            // Only a tick (box now checked) in View mode is checked against positions; unticking
-            // or any other mode keeps the box as clicked.
-            if (!Form.ckbStop.IsChecked || operateMode != OperationMode.View)
+            // Only a tick (box now checked) outside View mode is checked against positions;
+            // unticking or View mode keeps the box as clicked.
+            if (!Form.ckbStop.IsChecked || operateMode == OperationMode.View)
                 return;
-            // This handler returns early unless the mode is View, so the Add branch cannot be
-            // reached here and the id is always typeId.
+            // In Add mode the record has no id yet, so "00000" is checked; otherwise typeId.
             var id = (operateMode == OperationMode.Add ? "00000" : typeId);
             Service.IsUsedInPosition(id, result =>
             {
