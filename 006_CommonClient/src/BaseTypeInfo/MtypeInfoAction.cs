@@ -337,7 +337,10 @@ namespace CommonClient.BaseTypeInfo
                         UpdateAdd(true);
                     }
                     else
+                    {
+                        isEnabled = false;
                         Form.Close();
+                    }
                 });
             }
         }
