@@ -1513,6 +1513,7 @@ namespace CommonClient.BaseTypeInfo
                     else
                     {
                         ClearGoodsImage();
+                        isEnable = false;
                         Form.Close();
                     }
 
