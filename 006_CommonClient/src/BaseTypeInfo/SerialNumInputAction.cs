@@ -375,6 +375,11 @@ namespace CommonClient.BaseTypeInfo
                         result.Add(FNew);
                     }
                 }
+                else
+                {
+                    // A held range that ends below the start is passed over.
+                    index += 1;
+                }
             }
             return result;
         }
