@@ -59,11 +59,11 @@ namespace CommonClient.BaseTypeInfo
         {
             // SelectedIndex below 0 means no summary category is chosen.
             UIUtils.CheckError((Form.ddpusercode.SelectedIndex < 0), "请输入摘要类别。");
-            UIUtils.CheckError(string.IsNullOrEmpty(Form.edtFullName.Value.ToString()), "请输入摘要内容。");
+            UIUtils.CheckError(string.IsNullOrEmpty(Convert.ToString(Form.edtFullName.Value)), "请输入摘要内容。");
             // Only the double quote is rejected here, not the base class's full list.
             UIUtils.CheckError(CommonFunc.CheckSpecialChar("\"", Form.edtFullName.Value.ToString()),
                                    string.Format("摘要内容不能包含以下特殊字符:\n{0}。 ", "\""));
-            Service.SType(typeId, Form.ddpusercode.Value.ToString(), edtFullName.Value.ToString(), edtNamePY.Value.ToString(), edtUserCode.Value.ToString(), cmode, delegate(bool resultAdd)
+            Service.SType(typeId, Form.ddpusercode.Value.ToString(), edtFullName.Value.ToString(), Convert.ToString(edtNamePY.Value), Convert.ToString(edtUserCode.Value), cmode, delegate(bool resultAdd)
              {
                  if (isAdd)
                  {
