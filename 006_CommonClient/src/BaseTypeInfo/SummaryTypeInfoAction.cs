@@ -118,7 +118,7 @@ namespace CommonClient.BaseTypeInfo
         }
         protected override void SaveOrUpdateType(bool isCancel)
         {
-            UIUtils.CheckError(string.IsNullOrEmpty(this.Form.edtsummary.Value.ToString()), "请输入摘要类别。");
+            UIUtils.CheckError(string.IsNullOrEmpty(Convert.ToString(this.Form.edtsummary.Value)), "请输入摘要类别。");
 
             // The callback uses isAdd, not resultAdd, to choose between the add and modify
             // notifications. Both handlers are invoked without a null check, so a subscriber must
@@ -156,7 +156,7 @@ namespace CommonClient.BaseTypeInfo
         /// </summary>
         internal void DoAbstractLostFocus(object sender, EventArgs e)
         {
-            if (this.edtNamePY.Value == null || this.edtNamePY.Value.ToString() == string.Empty)
+            if ((this.edtNamePY.Value == null || this.edtNamePY.Value.ToString() == string.Empty) && this.edtFullName.Value != null)
             {
                 if (this.edtFullName.Value.ToString().Length > 30)
                     this.edtNamePY.Value = StringUtils.GetPinyinCode(this.edtFullName.Value.ToString().Trim(), false, 30);
