@@ -200,7 +200,10 @@ namespace CommonClient.BaseTypeInfo
                         SaveGXtype(true);
                     }
                     else
+                    {
+                        isEnabled = false;
                         Form.Close();
+                    }
                 });
             }
         }
