@@ -64,7 +64,7 @@ namespace CommonClient.BaseTypeInfo
             {
                 // When modifying, whether the stock item editor is enabled depends on the server's
                 // answer for this plan's vchcode.
-                Form.edtPtype.IsEnabled = Service.IsUsedInBills(PageParams.GetValue<HashObject>("baseData").GetValue<int>("vchcode"));
+                Form.edtPtype.IsEnabled = !Service.IsUsedInBills(PageParams.GetValue<HashObject>("baseData").GetValue<int>("vchcode"));
             }
 
             base.Initialize();
@@ -115,7 +115,7 @@ namespace CommonClient.BaseTypeInfo
             // The number from the page parameters goes to the server beside the current number, so
             // that a renumbered plan can still be matched to its stored record.
             hash["oldnumber"] = PageParams.GetValue<string>("number");
-            if (operateMode == OperationMode.Add)
+            if (operateMode == OperationMode.Add || operateMode == OperationMode.Copy)
             {
                 this.Service.AddWorkPlan(hash, list, "A", "",
                     result =>
@@ -354,6 +354,7 @@ namespace CommonClient.BaseTypeInfo
                                 Form.DoCancel();
                                 break;
                             case 1:
+                                isEdited = false;
                                 Form.Close();
                                 break;
                             case 2:
@@ -381,8 +382,10 @@ namespace CommonClient.BaseTypeInfo
         /// <param name="e"></param>
         internal void OnFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (!isEdited)
+                return;
             DataModified();
-            // The close is always cancelled here. DataModified then closes the form itself, or
+            // When data was edited the close is cancelled here. DataModified then closes the form itself, or
             // leaves it open when the user picks Cancel.
             e.Cancel = true;
         }
@@ -608,7 +611,7 @@ namespace CommonClient.BaseTypeInfo
                 for (int j = 0; j < oldlist.Count; j++)
                 {
                     if (oldlist[j] != null)
-                        if (typeid == ((IHashObject)oldlist[j]).GetValue<string>("etypeid", ""))
+                        if (typeid == ((IHashObject)oldlist[j]).GetValue<string>("gxtypeid", ""))
                             if (!(isModifyRow && typeid == currEtypeid)) //进行修改负责人时，当前编辑行的工序不判定，其他行可以
                                 gxnname = ((IHashObject)oldlist[j]).GetValue<string>("gxfullname", "");
                 }
