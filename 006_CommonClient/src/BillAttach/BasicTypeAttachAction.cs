@@ -280,24 +280,24 @@ namespace CommonClient.BillAttach
                         Action action = null;
                         for (long temp = thebeginIndex; temp < theendIndex; temp++)
                         {
+                            long pos = temp;
+                            int cur = an;
                             // The copy is posted to the UI thread, which is the only thread
-                            // allowed to set the bar's value. The closure reads temp when it runs,
-                            // not when it was queued.
+                            // allowed to set the bar's value. The closure takes this byte's
+                            // position and count as they were when it was queued.
                             Form.Dispatcher.BeginInvoke(action = () =>
                             {
-                                // This guards the buffer index, because the queued closure may see
-                                // a temp value that has already moved past the end.
-                                if (temp < length)
+                                if (pos < length)
                                 {
-                                    sysInfo.AddFileData(temp, fileBtypes[temp]);
-                                    tb.Value = an;
+                                    sysInfo.AddFileData(pos, fileBtypes[pos]);
+                                    tb.Value = cur;
                                 }
                             });
                             an++;
-                            // The shared counter is raised by every worker without locking. The
+                            // The shared counter is raised by every worker atomically. The
                             // watcher below compares it to the total length to decide when the
                             // copy is done.
-                            index++;
+                            Interlocked.Increment(ref index);
                             // Every 1024 bytes the worker pauses 120 ms, so the dispatcher queue
                             // can drain and the UI keeps redrawing.
                             if (an % 1024 == 0)
@@ -321,15 +321,20 @@ namespace CommonClient.BillAttach
                     {
                         if (index >= length)
                         {
-                            Form.vPanel1.IsVisible = false;
-                            SetButtonEnable(true);
-                            sysInfo.SaveFileAndOpen(AttchName);
+                            Form.Dispatcher.BeginInvoke(() =>
+                            {
+                                Form.vPanel1.IsVisible = false;
+                                SetButtonEnable(true);
+                                sysInfo.SaveFileAndOpen(AttchName);
+                            });
+                            break;
                         }
                         else
                             Form.Dispatcher.BeginInvoke(aa);
                         Thread.Sleep(1);
                     }
                 });
+                threa.Start();
             };
 
             wc.OpenReadAsync(new Uri(url, UriKind.Absolute));

@@ -239,19 +239,21 @@ namespace CommonClient.BillAttach {
                         DateTime dt = DateTime.Now;
                         for (long i = BIndex; i < EIndex; i++)
                         {
+                            long pos = i;
+                            int cur = j;
                             // Writes to sysInfo and the bars are marshalled to the UI thread
                             // through the Dispatcher.
                             Form.Dispatcher.BeginInvoke(() =>
                             {
-                                if (i < length)
+                                if (pos < length)
                                 {
-                                    sysInfo.AddFileData(i, fileBtypes[i]);
-                                    tb.Value = j;
+                                    sysInfo.AddFileData(pos, fileBtypes[pos]);
+                                    tb.Value = cur;
                                 }
 
                             });
                             j++;
-                            index++;
+                            Interlocked.Increment(ref index);
 
                             // The slice thread pauses 120 ms after every 1024 bytes queued, which
                             // spaces out the dispatcher work.
@@ -271,10 +273,14 @@ namespace CommonClient.BillAttach {
                     {
                         if (index >= length)
                         {
-                            Form.vPanel1.IsVisible = false;
-                            this.SetButtonEnable(true);
-                            //保存して開く
-                            sysInfo.SaveFileAndOpen(AttchName);
+                            Form.Dispatcher.BeginInvoke(() =>
+                            {
+                                Form.vPanel1.IsVisible = false;
+                                this.SetButtonEnable(true);
+                                //保存して開く
+                                sysInfo.SaveFileAndOpen(AttchName);
+                            });
+                            break;
                         }
                         else
                         {
@@ -286,6 +292,7 @@ namespace CommonClient.BillAttach {
                         Thread.Sleep(1);
                     }
                 });
+                workthread.Start();
             };
             webClient.OpenReadAsync(new Uri(uriString, UriKind.Relative));
         }
