@@ -59,6 +59,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         void timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
+            ndxGrid.SelectionChanged -= DoSelectionChanged;
             ndxGrid.SelectionChanged += DoSelectionChanged;
             RefreshDetailByDic();
             isMouseWheel = false;

@@ -61,12 +61,13 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         }
 
         /// <summary>
-        /// Adds DoSelectionChanged each time the wheel settles; only a restarted timer removes it,
-        /// so repeated quiet periods can attach it more than once.
+        /// Re-attaches DoSelectionChanged each time the wheel settles, detaching it first so it is
+        /// never attached more than once.
         /// </summary>
         void timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
+            ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             ndxGrid.SelectionChanged += new EventHandler(DoSelectionChanged);
         }
 

@@ -162,12 +162,14 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         {
             isMouseWheel = true;//表示在滑动表格
 
-            // The handler is removed only while the timer is running. timer_Tick adds it back
-            // once, so the number of removals and re-adds stays equal.
+            // The handler is removed only when the timer is idle, at the start of a scroll.
+            // timer_Tick adds it back once, so the number of removals and re-adds stays equal.
             if (timer.IsEnabled)
             {
                 timer.Stop();
-
+            }
+            else
+            {
                 this.ndxGrid.SelectionChanged -= new System.EventHandler(this.DoSelectionChanged);
             }
 

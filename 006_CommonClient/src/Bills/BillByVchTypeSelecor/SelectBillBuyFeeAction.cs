@@ -78,8 +78,9 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         private void timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
-            // The handler is attached on every tick and removed only while the wheel is in use, so
-            // scrolling again then pausing can leave it attached more than once.
+            // The handler is detached before it is attached on every tick, so it is never attached
+            // more than once.
+            ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             ndxGrid.SelectionChanged += new EventHandler(DoSelectionChanged);
             RefreshDetailByDic();
             isMouseWheel = false;

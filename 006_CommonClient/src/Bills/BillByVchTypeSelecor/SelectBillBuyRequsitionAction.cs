@@ -72,15 +72,16 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         private void timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
+            this.ndxGrid.SelectionChanged -= new EventHandler(this.DoSelectionChanged);
             this.ndxGrid.SelectionChanged += new EventHandler(this.DoSelectionChanged);
             RefreshDetailByDic();
             isMouseWheel = false;
         }
 
         /// <summary>
-        /// Detaches DoSelectionChanged only when the timer was already running, so after the first
-        /// wheel event the handler count changes only in pairs with timer_Tick. isMouseWheel also
-        /// makes DoSelectionChanged ignore changes until the tick.
+        /// Detaches DoSelectionChanged only when the timer was already running; timer_Tick detaches
+        /// it again before re-attaching, so it stays attached once. isMouseWheel also makes
+        /// DoSelectionChanged ignore changes until the tick.
         /// </summary>
         private void ndxGrid_MouseWheel(object sender, MouseWheelEventArgs e)
         {

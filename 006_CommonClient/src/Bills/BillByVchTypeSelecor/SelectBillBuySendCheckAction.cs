@@ -82,9 +82,10 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
 
         void timer_Tick(object sender, EventArgs e)
         {
-            // The handler is re-attached only here, after the wheel handler detached it; each
-            // detach is paired with one attach.
+            // The handler is re-attached only here, detached first so that it is attached once
+            // even when the wheel handler did not detach it.
             timer.Stop();
+            ndxGrid.SelectionChanged -= DoSelectionChanged;
             ndxGrid.SelectionChanged += DoSelectionChanged;
             RefreshDetailByDic();
             // Cleared after the refresh, so DoSelectionChanged keeps skipping until the detail

@@ -117,12 +117,13 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
 
         }
         /// <summary>
-        /// Reattaching here undoes the detach in the wheel handler. If a tick ever ran without a
-        /// detach first, the handler would end up attached twice.
+        /// Reattaching here undoes the detach in the wheel handler. It is detached first, as a tick
+        /// may run without a detach before it.
         /// </summary>
         void timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
+            ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             ndxGrid.SelectionChanged += new EventHandler(DoSelectionChanged);
 
             //防止拖动滚动条一滑到底出现一大串选中行现象

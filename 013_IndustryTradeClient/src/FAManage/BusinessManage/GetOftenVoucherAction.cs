@@ -146,6 +146,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             // Runs once per pause: the timer is stopped first, the selection handler is hooked
             // back on, and the detail grid is loaded for the row the wheel stopped on.
             timer.Stop();
+            grid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             grid.SelectionChanged += new EventHandler(DoSelectionChanged);
             RefreshDetailByDic();
             isMouseWheel = false;
