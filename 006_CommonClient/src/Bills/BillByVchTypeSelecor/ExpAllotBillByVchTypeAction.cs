@@ -71,6 +71,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             timer.Stop();
             // Hooks the selection handler back up that the wheel handler unhooked, then refreshes
             // once for the row the scrolling ended on.
+            this.ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             this.ndxGrid.SelectionChanged += new EventHandler(DoSelectionChanged);
             RefreshDetailByDic();
             isMouseWheel = false;
