@@ -28,7 +28,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
     public class ExpAllotGetBillInLibAction : BaseBillSelectorAction<ExpAllotGetBillInLibForm, ExpAllotGetBillInLibServiceProxy>
     {
         /// <summary>
-        /// Accumulates across calls to AddSelectRecords and is never reset in this class.
+        /// Rebuilt on each call to AddSelectRecords.
         /// </summary>
         private string vchCodeList;
 
@@ -117,6 +117,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             // One-shot timer. It re-attaches the selection handler that the wheel handler removed,
             // then refreshes the details once.
             timer.Stop();
+            ndxGrid.SelectionChanged -= DoSelectionChanged;
             ndxGrid.SelectionChanged += DoSelectionChanged;
             RefreshDetailByDic();
             isMouseWheel = false;
@@ -130,9 +131,9 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         {
             isMouseWheel = true;
 
-            // Detaches the handler only if the timer is already running. After the first scroll,
-            // the handler set up elsewhere stays attached until the first tick re-adds it.
-            // Repeated scrolls keep pushing the tick back.
+            // Detaches the handler only if the timer is already running; timer_Tick detaches it
+            // before re-adding it, so it stays attached once. Repeated scrolls keep pushing the
+            // tick back.
             if (timer.IsEnabled)
             {
                 timer.Stop();
@@ -202,6 +203,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             IList detailDatas;
 
             string selDlyOrder = "";
+            vchCodeList = null;
 
             for (int i = 0; i < headerSelectedItems.Count; i++)
             {

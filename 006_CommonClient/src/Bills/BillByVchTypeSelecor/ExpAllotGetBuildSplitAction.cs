@@ -102,8 +102,8 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             if (timer.IsEnabled)
             {
                 timer.Stop();
-                ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             }
+            ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             timer.Start();
         }
 
@@ -153,6 +153,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             IList details = Form.ndxGrid.SelectedItems;
             IList records;
             string orderlist = string.Empty;
+            vchCodeList = null;
             for (int i = 0; i < details.Count; i++)
             {
                 HashObject detail = details[i] as HashObject;
@@ -168,10 +169,10 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
                     orderlist += ("," + GetList(records));
                 }
             }
-            // Remove(0, 1) throws if nothing was appended; vchCodeList is a field, so repeated
-            // calls add to earlier codes.
-            retRecords["VchCodeList"] = vchCodeList.Remove(0, 1);
-            retRecords["OrderList"] = orderlist.Remove(0, 1);
+            // An empty string is returned if nothing was appended; vchCodeList is rebuilt on each
+            // call.
+            retRecords["VchCodeList"] = string.IsNullOrEmpty(vchCodeList) ? string.Empty : vchCodeList.Remove(0, 1);
+            retRecords["OrderList"] = string.IsNullOrEmpty(orderlist) ? string.Empty : orderlist.Remove(0, 1);
             return true;
         }
 
