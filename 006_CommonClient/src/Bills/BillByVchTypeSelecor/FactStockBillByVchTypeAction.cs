@@ -69,6 +69,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         void timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
+            this.ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             this.ndxGrid.SelectionChanged += new EventHandler(DoSelectionChanged);
             this.RefreshDetailByDic();
             // Cleared last so that DoSelectionChanged is not blocked once scrolling has settled.
@@ -219,6 +220,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             IList grdSelRows = Form.ndxGrid.SelectedItems;
             IList selRows;
             string ordreList = "";
+            vchCodeList = "";
             for (int ir = 0; ir < grdSelRows.Count; ir++)
             {
                 IHashObject drv = grdSelRows[ir] as HashObject;
@@ -228,8 +230,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
                 {
                     if (selRows.Count > 0)
                     {
-                        // vchCodeList is not reset here, so it keeps growing across repeated
-                        // confirms until a new query clears it.
+                        // vchCodeList is rebuilt on each confirm from the current selection.
                         vchCodeList += "," +drv.GetValue<string>("vchcode");
                         ordreList += "," + GetList(selRows);
                     }
