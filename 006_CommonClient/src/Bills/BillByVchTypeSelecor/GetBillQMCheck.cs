@@ -157,6 +157,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         void timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
+            Form.ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             Form.ndxGrid.SelectionChanged += new EventHandler(DoSelectionChanged);
             RefreshDetailByDic();
             isMouseWheel = false;
