@@ -98,6 +98,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             timer.Stop();
             // This adds the selection handler back after a scroll pause, reversing the removal in
             // the wheel handler.
+            this.ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             this.ndxGrid.SelectionChanged += new EventHandler(DoSelectionChanged);
             RefreshDetailByDic();
             isMouseWheel = false;
@@ -106,7 +107,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         void ndxGrid_MouseWheel(object sender, MouseWheelEventArgs e)
         {
             isMouseWheel = true;
-            // Detaching only while the timer runs balances the single attach in timer_Tick;
+            // timer_Tick detaches before it attaches, so the handler stays attached once;
             // removing a delegate that isn't attached has no effect.
             if (timer.IsEnabled)
             {
