@@ -127,11 +127,14 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             // While this flag is set, DoSelectionChanged skips the reload, so scrolling through
             // rows does not fetch details for every row passed.
             isMouseWheel = true;
-            // The handler is detached only when a tick is pending, so SelectionChanged is never
+            // The handler is detached only when no tick is pending, so SelectionChanged is never
             // removed twice. Each new wheel event restarts the 200 ms wait.
             if (timer.IsEnabled)
             {
                 timer.Stop();
+            }
+            else
+            {
                 ndxGrid.SelectionChanged -= DoSelectionChanged;
             }
             timer.Start();
