@@ -133,6 +133,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
         private void timer_Tick(object sender, EventArgs e)
         {
             timer.Stop();
+            ndxGrid.SelectionChanged -= new EventHandler(DoSelectionChanged);
             ndxGrid.SelectionChanged += new EventHandler(DoSelectionChanged);
             RefreshDetailByDic();
             isMouseWheel = false;
