@@ -296,7 +296,7 @@ namespace CommonClient.Bills.BillCheck
                         if (string.IsNullOrEmpty((itemControl as Galbenia.Windows.Controls.TextEdit).Text.Trim()))
                             FBatchErrorMsg.AddMsg(string.Format("“{0}”不能为空，请重新输入。", (itemControl as Galbenia.Windows.Controls.TextEdit).Label.Trim()));
                     }
-                    if (i == (int)TBillTitleProperty.Attachment)
+                    if (i == (int)TBillTitleProperty.AttachMent)
                     {
                         if ((itemControl as Galbenia.Windows.Controls.TextEdit).Text.Length > 60)
                             FBatchErrorMsg.AddMsg(string.Format("【{0}】长度太长，不能继续。", (itemControl as Galbenia.Windows.Controls.TextEdit).Label.Trim()));
