@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Browser;
 using Carpa.Collections;
+using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills;
+using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Framework;
 using Grasp.IndustryTrade.Controls;
@@ -23,6 +25,28 @@ namespace Tests.CommonClient
 	public class PurchaseBillAction : BillParentAction<PurchaseBillForm, BillBuyServiceProxy>
 	{
 		public PurchaseBillAction() : base(new PurchaseBillForm()) { }
+	}
+
+	/// <summary>
+	/// A purchase bill with unsaved edits that counts its closes instead of closing its form.
+	/// </summary>
+	public class EditedPurchaseBillAction : PurchaseBillAction
+	{
+		public int Closes;
+
+		public EditedPurchaseBillAction()
+		{
+			Form.PageParams = new HashObject();
+			BillModifyState = TBillModifyState.tbDataModify;
+		}
+
+		protected override void CloseForm()
+		{
+			Closes++;
+		}
+
+		// The bill's buttons are not loaded.
+		protected override void SetButtonEnable() { }
 	}
 
 	/// <summary>
@@ -118,6 +142,20 @@ namespace Tests.CommonClient
 			Assert.Equal(20d, row.GetValue<double>("total"));
 			Assert.Equal(10d, row.GetValue<double>("discounttotal"));
 			Assert.Equal(5d, row.GetValue<double>("discountprice"));
+		}
+
+		// Closing a bill with unsaved edits asks whether to save; 取消 returns to the bill.
+		[Fact]
+		public void CancellingTheSavePromptKeepsTheBillOpen()
+		{
+			GlobalStaticParams.IniAllBillHook(new List<object>());
+			EditedPurchaseBillAction bill = new EditedPurchaseBillAction();
+
+			bill.DobtnCloseClick(null, EventArgs.Empty);
+			MessageBox prompt = MessageBox.OpenBoxes[MessageBox.OpenBoxes.Count - 1];
+			prompt.Close(Array.IndexOf(prompt.Buttons, "取消"));
+
+			Assert.Equal(0, bill.Closes);
 		}
 	}
 }

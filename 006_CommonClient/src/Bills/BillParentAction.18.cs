@@ -102,7 +102,7 @@ namespace CommonClient.Bills
             }
 
             // Only errors thrown before AuditCheck returns are caught here, such as the change
-            // check; their message is shown and OnSaveAudited is not called.
+            // check; their message is shown and the failure path calls OnSaveAudited.
             try
             {
                 //获取单据启用状态
@@ -123,6 +123,7 @@ namespace CommonClient.Bills
             {
                 string msg = e.Message;
                 MessageBox.Show(msg, delegate { });
+                ProcessAuditingFailed(OnSaveAudited, saveAuditSate);
                 return;
             }
         }
@@ -698,9 +699,9 @@ namespace CommonClient.Bills
             Form.PageParams["AutoClosing"] = false;
             ProcDataModified(delegate(TBillProcessState processState)
             {
-                // The form closes whatever processState is returned, unlike the navigation buttons
-                // and the closing event.
-                CloseForm();
+                // The form stays open when the user cancels the save prompt.
+                if (processState != TBillProcessState.tbbpsCancel)
+                    CloseForm();
             });
         }
         #endregion
