@@ -533,8 +533,8 @@ namespace CommonClient.Bills
 
         protected virtual void IniSetControl()
         {
-            // The PType title slot is bound to the control named "edtMType".
-            FBills.BillTitles[TBillTitleProperty.BtpPType].Controls = Form.FindControl("edtMType") as XWSelectorEdit;
+            // The MType title slot is bound to the control named "edtMType".
+            FBills.BillTitles[TBillTitleProperty.BtpMtypeID].Controls = Form.FindControl("edtMType") as XWSelectorEdit;
 
             for (var i = 0; i < Form.Controls.Count; i++)
             {
