@@ -281,6 +281,7 @@ namespace CommonClient.Bills
             for (int j = 0; j < grids.Count; j++)
             {
                     DataGrid billGrid = grids[j];
+                    if (!(billGrid is CMXWGrid)) continue;
 
                 //打印时需要关闭存货图片的加载，保证平台打印机用户能够打印带图片的功能
                 //不然会导致表体sql超长出现报错提示
