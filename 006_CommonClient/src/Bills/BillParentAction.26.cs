@@ -490,7 +490,8 @@ namespace CommonClient.Bills
                                 }
                                 // priceOnly keeps this lookup from overwriting the discount just
                                 // set from the quantity table.
-                                InternalGetPtypePrice(billMainGrid, i, true, true);
+                                if (newPrice <= 0)
+                                    InternalGetPtypePrice(billMainGrid, i, true, true);
                             }
 
                             find = true;
