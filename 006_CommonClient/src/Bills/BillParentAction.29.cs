@@ -476,13 +476,13 @@ namespace CommonClient.Bills
 						if (null != power && !power.CheckOpenBillNegative())
 						{
 							string qtyColumnName = CommonFunc.GetPropertyGroupColumnName(grid, null, TPtypePropertyGroup.Qty);
-							double currentQty = rowData.GetValue<double>(qtyColumnName, 0);
+							double currentQty = col.DataField == qtyColumnName ? qty : rowData.GetValue<double>(qtyColumnName, 0);
 							double currentStock = rowData.GetValue<double>(grid.CMVchNumbers[TBillColumnNumField.Curkcqty].szDataBaseName, 0);
 							// The stock warning fires when the new quantity exceeds current stock
 							// and is either an increase, or a decrease from a row quantity that
 							// already met or exceeded stock. For example, with stock 5 and row
 							// quantity 8, entering 6 still warns because 8 >= 5.
-							if (dbQty > currentStock && (dbQty > currentQty || (dbQty < currentQty && Convert.ToInt32(rowData.GetValue<double>(qtyColumnName, 0)) >= currentStock)))
+							if (dbQty > currentStock && (dbQty > currentQty || (dbQty < currentQty && Convert.ToInt32(currentQty) >= currentStock)))
 							{
 								// A row counts as new when ptypecode_inc is 0. The warning still
 								// shows for new rows because the same system setting was already
