@@ -259,9 +259,9 @@ namespace CommonClient.Bills
             {
                 menuRefreshBtypeOtherCode.BeginGroup = true;
                 menuRefreshBtypeOtherCode.Text = "更新对方编码";
-                // The same menu item object is reused and a handler is added on each menu load, so
-                // after several right-clicks one click runs DoRefreshBtypeOtherCode more than
-                // once.
+                // The same menu item object is reused, so the handler is detached before it is
+                // attached again on each menu load.
+                menuRefreshBtypeOtherCode.Click -= new EventHandler(DoRefreshBtypeOtherCode);
                 menuRefreshBtypeOtherCode.Click += new EventHandler(DoRefreshBtypeOtherCode);
                 e.PopupMenu.Items.Add(menuRefreshBtypeOtherCode);
             }
@@ -292,8 +292,9 @@ namespace CommonClient.Bills
                 if (FBills.vchtype == 26)
                     menuSetPriceByQty.BeginGroup = true;
                 menuSetPriceByQty.Text = "重新获取存货价格";
-                // As with the partner code item, one more Click handler is added each time the
-                // menu loads.
+                // As with the partner code item, the Click handler is detached before it is
+                // attached again each time the menu loads.
+                menuSetPriceByQty.Click -= new EventHandler(DoSetPriceByQty);
                 menuSetPriceByQty.Click += new EventHandler(DoSetPriceByQty);
                 e.PopupMenu.Items.Add(menuSetPriceByQty);
             }
