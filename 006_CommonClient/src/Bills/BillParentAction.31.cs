@@ -48,6 +48,14 @@ namespace CommonClient.Bills
             // After a new bill is saved, the server's retCode is taken as the new vchcode. Load
             // then reads the bill back with that code, and OnSaveAudited runs only after the load
             // completes.
+            if (result.GetValue<int>("retCode") < 0)
+            {
+                MessageBox.Show(result.GetValue<string>("errMessage"), delegate()
+                {
+                    if (OnSaveAudited != null) OnSaveAudited(saveAuditSate);
+                });
+                return;
+            }
             CommonFunc.RefreshBillData(BillMode.BillAdd);
             FBills.vchcode = result.GetValue<int>("retCode");
             Load((TBillLoadState loadResult) =>
@@ -71,6 +79,14 @@ namespace CommonClient.Bills
         {
             // Same as the save reply, but the bill data is refreshed in update mode. The mid-save,
             // mid-modify, mid-audit and final-audit conflict paths also finish here.
+            if (result.GetValue<int>("retCode") < 0)
+            {
+                MessageBox.Show(result.GetValue<string>("errMessage"), delegate()
+                {
+                    if (OnSaveAudited != null) OnSaveAudited(saveAuditSate);
+                });
+                return;
+            }
             CommonFunc.RefreshBillData(BillMode.BillUpdate);
             FBills.vchcode = result.GetValue<int>("retCode");
             Load((TBillLoadState loadResult) =>
@@ -1056,15 +1072,15 @@ namespace CommonClient.Bills
                                   switch (retCode)
                                   {
                                       case -10:
-                                          // OnSaveAudited is passed as null, so the caller's
-                                          // callback is not called after a non-draft delete.
+                                          // OnSaveAudited is passed on, so the caller's
+                                          // callback is called after a non-draft delete.
                                           ProcessRetData(ProcessDeleteRetData, null,
                                               this.Service.DeleteBill,
-                                              result2, billProcessParam, billData.billnumber, "", null, TBillSaveAuditState.saveFinal);
+                                              result2, billProcessParam, billData.billnumber, "", OnSaveAudited, TBillSaveAuditState.saveFinal);
                                           break;
                                       default:
                                           ProcessDeleteRetData(result2, billProcessParam, billData.billnumber,
-                                              "", null, TBillSaveAuditState.saveFinal);
+                                              "", OnSaveAudited, TBillSaveAuditState.saveFinal);
                                           break;
                                   }
                               });
