@@ -1051,6 +1051,8 @@ namespace CommonClient.Bills
                         }
                     }
                 }
+                else if (successHandler != null)
+                    successHandler(result);
             });
         }
         #endregion
