@@ -295,7 +295,7 @@ namespace CommonClient.Bills
                         // below.
                         string BtpKusercode = FBills.BillTitles[TBillTitleProperty.BtpKusercode].Controls.Value.ToStr();
                         object[] data = e.Component.Data as object[];
-                        data[(int)TBillTitleColumnField1.tbtPtypeCode16] = BtpKusercode.IsNullOrEmptyEx() ? BtpKusercode : data[(int)TBillTitleColumnField1.tbtPtypeCode16];
+                        data[(int)TBillTitleColumnField1.tbtPtypeCode16] = BtpKusercode.IsNullOrEmptyEx() ? data[(int)TBillTitleColumnField1.tbtPtypeCode16] : BtpKusercode;
                         // The data array is passed on after its goods code slot has been set.
                         this.SourceDataOnlyOnly(data);
                         IList<Carpa.Collections.IReadOnlyHashObject> ptypeList =
@@ -398,7 +398,7 @@ namespace CommonClient.Bills
                     {
                         string BtpKusercode = FBills.BillTitles[TBillTitleProperty.BtpKusercode].Controls.Value.ToStr();
                         object[] data = e.Component.Data as object[];
-                        data[(int)TBillTitleColumnField1.tbtPtypeCode16] = BtpKusercode.IsNullOrEmptyEx() ? BtpKusercode : data[(int)TBillTitleColumnField1.tbtPtypeCode16];
+                        data[(int)TBillTitleColumnField1.tbtPtypeCode16] = BtpKusercode.IsNullOrEmptyEx() ? data[(int)TBillTitleColumnField1.tbtPtypeCode16] : BtpKusercode;
                         this.SourceDataOnlyOnly(data);
                         IList<Carpa.Collections.IReadOnlyHashObject> ptypeList =
                             data[(int)TBillTitleColumnField1.tbtPtypetemp19] as IList<Carpa.Collections.IReadOnlyHashObject>;
