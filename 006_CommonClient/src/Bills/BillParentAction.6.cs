@@ -305,10 +305,8 @@ namespace CommonClient.Bills
                         case TBillColumnNumField.xwSt_AvailableQty:
                         case TBillColumnNumField.xwSt_ReservedQty:
                         case TBillColumnNumField.xwSt_QtyCleaned:
-                            // These quantity-named fields are built with the free-form date
-                            // column. That column type fixes the minimum value and the
-                            // price-visibility custom type.
-                            billOtherGrid.Columns.Add(OtherGridDateFreeDomColumn(FBills.BillOtherColumns[i]));
+                            // These quantity fields are built with the quantity column.
+                            billOtherGrid.Columns.Add(OtherGridQtyColumn(FBills.BillOtherColumns[i]));
                             break;
                         case TBillColumnNumField.xwInput_WeightMXYRQ:
                             billOtherGrid.Columns.Add(OtherGridInNumberColumn(FBills.BillOtherColumns[i]));
