@@ -82,7 +82,7 @@ namespace CommonClient.Bills
                 // the table entry whose code equals the selected entry's preprocesscode.
                 Common.GXBillControlDataItem curgxcontroldata = gxcontroldata.Items.Find(targetgxcontroldata => targetgxcontroldata.processcode == selectgxcontroldata.preprocesscode);
                 //给当前行赋值
-                bill.billitems.Items[DetailListViewController.CurrentGrid.CurrentRowIndex].ItemCode = curgxcontroldata.processcode;
+                bill.billitems.Items[DetailListViewController.CurrentGrid.CurrentRowIndex].ItemCode = curgxcontroldata == null ? "" : curgxcontroldata.processcode;
                 //给下一工序赋值
                 if (DetailListViewController.CurrentGrid.CurrentRowIndex < bill.billitems.Items.Count - 1)
                     bill.billitems.Items[DetailListViewController.CurrentGrid.CurrentRowIndex + 1].ItemCode = selectgxcontroldata.processcode;
@@ -115,7 +115,7 @@ namespace CommonClient.Bills
                 Common.GXBillControlDataItem selectgxcontroldata = e.DataContext as Common.GXBillControlDataItem; //选择的工序数据
                 Common.GXBillControlDataItem curgxcontroldata = gxcontroldata.Items.Find(targetgxcontroldata => targetgxcontroldata.processcode == selectgxcontroldata.preprocesscode);
                 //给当前行赋值
-                bill.billitems.Items[DetailListViewController.CurrentGrid.CurrentRowIndex].ItemCode = curgxcontroldata.processcode;
+                bill.billitems.Items[DetailListViewController.CurrentGrid.CurrentRowIndex].ItemCode = curgxcontroldata == null ? "" : curgxcontroldata.processcode;
                 //给下一工序赋值
                 if (DetailListViewController.CurrentGrid.CurrentRowIndex < bill.billitems.Items.Count - 1)
                     bill.billitems.Items[DetailListViewController.CurrentGrid.CurrentRowIndex + 1].ItemCode = selectgxcontroldata.processcode;
