@@ -1,6 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
+using CommonClient.Bills.BillsXml.BuyManage;
 using Galbenia.Windows.Controls;
 using IndustryTradeClient.BuyManage.Bills;
 using Xunit;
@@ -76,6 +80,41 @@ namespace Tests.IndustryTradeClient
 				ApplicationSet.QueryAutoUseCache = useCache;
 				global::Galbenia.Windows.Common.ClientSettings.GridDefaultPagerPageSize = pageSize;
 			}
+		}
+
+		// A purchase bill's row: product, warehouse, quantity and comment.
+		private static BillData PurchaseBill(int dlyorder, string product, string comment)
+		{
+			BillData bill = new BillData();
+			bill.Details = new List<BillDetail> { new BillDetail { dlyorder = dlyorder, ptypeid = product, ktypeid = "K1", qty = 5, comment = comment } };
+			return bill;
+		}
+
+		// A comment holding a double quote stays inside its attribute of the saved rows.
+		[Fact]
+		public void AQuoteInARowsCommentStaysInItsAttribute()
+		{
+			GlobalStaticParams.IniAllBillHook(new List<object>());
+			BillBuyXml xml = new BillBuyXml(34);
+			xml.FormatAllXml(TBillProcessType.New, PurchaseBill(0, "P1", "12\" screen"), new List<TBillSerialInfo>());
+
+			Assert.Equal("12\" screen", XDocument.Parse(xml.DetailXml).Root.Element("Record").Attribute("Comment").Value);
+		}
+
+		// A saved row edited to another product: the new product's stock takes the row and the
+		// old product's stock gets its quantity back.
+		[Fact]
+		public void ARowEditedToAnotherProductGivesTheOldProductItsStockBack()
+		{
+			GlobalStaticParams.IniAllBillHook(new List<object>());
+			BillBuyXml xml = new BillBuyXml(34);
+			xml.BillState = TBillState.bsModify;
+			xml.SetBackDetailData(new List<object> { new HashObject(new[] { "dlyorder", "ptypeid", "ktypeid", "qty" }, new object[] { 1, "P1", "K1", 5d }) });
+			xml.FormatAllXml(TBillProcessType.Alter, PurchaseBill(1, "P2", ""), new List<TBillSerialInfo>());
+
+			List<XElement> stock = XDocument.Parse(xml.StockXml).Root.Elements("Record").ToList();
+			Assert.Equal("5", stock.Single(r => r.Attribute("PTypeID").Value == "P2").Attribute("Qty").Value);
+			Assert.Equal("-5", stock.Single(r => r.Attribute("PTypeID").Value == "P1").Attribute("Qty").Value);
 		}
 	}
 }

@@ -164,7 +164,7 @@ namespace CommonClient.Bills.BillsXml
         }
 
         /// <summary>
-        /// 替换特殊符号(需要替换的特殊符号： &  < ')
+        /// 替换特殊符号(需要替换的特殊符号： &  < ' ")
         /// </summary>
         /// <param name="AText">待验证文本</param>
         /// <param name="value">变量</param>
@@ -172,17 +172,17 @@ namespace CommonClient.Bills.BillsXml
         /// <returns>string</returns>
         protected string ReplaceSpecialChar(string AText, object value, string spaceStr)
         {
-            // Placeholders are filled before escaping, so any '&', '<' or apostrophe in the
-            // template itself is escaped too. A value of "A&B" becomes "A&amp;B" inside the
-            // attribute.
-            AText = string.Format(AText, value, spaceStr);
+            // Only the value is escaped before the placeholders are filled, so the template's own
+            // quotes stay as they are. A value of "A&B" becomes "A&amp;B" inside the attribute.
+            string AValue = Convert.ToString(value);
             // '&' must be replaced first; doing it after '<' would turn the '&' of the new "&lt;"
             // into "&amp;lt;".
-            AText = AText.Replace("&", "&amp;");
-            AText = AText.Replace("<", "&lt;");
-            // Double quotes and '>' are left as they are, so a value holding '"' ends the
-            // attribute early in the generated text.
-            AText = AText.Replace("'", "&apos;");
+            AValue = AValue.Replace("&", "&amp;");
+            AValue = AValue.Replace("<", "&lt;");
+            // '>' is left as it is.
+            AValue = AValue.Replace("\"", "&quot;");
+            AValue = AValue.Replace("'", "&apos;");
+            AText = string.Format(AText, AValue, spaceStr);
             return AText;
         }
 
