@@ -377,9 +377,11 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                             // the arrival notice gets Qty 3 and the stock record gets Qty -3.
                             var FQty = ClientCommonLibrary.Common.Func.ToQty(-1 * (detailItem.qty - oldDetail.qty));
                             var FOutQty = ClientCommonLibrary.Common.Func.ToQty(-1 * (detailItem.qtyother - oldDetail.qtyother));
-                            // The arrival notice gets a delta record only when the quantity really
-                            // changed; a difference within 0.00001 writes nothing for this row.
-                            if (detailItem.sourcedlyorder != 0 && Math.Abs(FQty) > 0.00001)
+                            // The arrival notice gets a delta record only when the row keeps the same
+                            // source and the quantity really changed; a difference within 0.00001
+                            // writes nothing for this row.
+                            if (detailItem.sourcedlyorder != 0 && detailItem.sourcedlyorder == oldDetail.sourcedlyorder
+                                && detailItem.sourcevchcode == oldDetail.sourcevchcode && Math.Abs(FQty) > 0.00001)
                             {
                                 emptyToQty = true;
                                 FToQtyBuilder.Append("<Record ");
@@ -388,6 +390,31 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", detailItem.sourcedlyorder, " "));
                                 FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * FQty, " "));
                                 FToQtyBuilder.Append("/>");
+                            }
+                            // When the source changed, the new source gets the full quantity and the
+                            // old one gets the full saved quantity back, as for a new and a deleted row.
+                            else if (detailItem.sourcedlyorder != oldDetail.sourcedlyorder || detailItem.sourcevchcode != oldDetail.sourcevchcode)
+                            {
+                                if (detailItem.sourcedlyorder != 0)
+                                {
+                                    emptyToQty = true;
+                                    FToQtyBuilder.Append("<Record ");
+                                    FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detailItem.ptypeid, " "));
+                                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", detailItem.sourcevchcode, " "));
+                                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", detailItem.sourcedlyorder, " "));
+                                    FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", detailItem.qty, " "));
+                                    FToQtyBuilder.Append("/>");
+                                }
+                                if (oldDetail.sourcedlyorder != 0)
+                                {
+                                    emptyToQty = true;
+                                    FToQtyBuilder.Append("<Record ");
+                                    FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", oldDetail.ptypeid, " "));
+                                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", oldDetail.sourcevchcode, " "));
+                                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", oldDetail.sourcedlyorder, " "));
+                                    FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * oldDetail.qty, " "));
+                                    FToQtyBuilder.Append("/>");
+                                }
                             }
 
                             //出库通知
@@ -436,11 +463,12 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                     FOutQtyBuilder.Append("/>");
                                 }
                             }
-                            // If the row moved to another stock bucket (store, batch, production
+                            // If the row moved to another stock bucket (product, store, batch, production
                             // date or any of the four custom ids), a single delta cannot express
                             // the change. The new bucket then gets the full negated quantity and
                             // the old bucket gets its saved quantity back, unsigned.
                             if (!detailItem.ktypeid.Equals(oldDetail.ktypeid)
+                                            || !detailItem.ptypeid.Equals(oldDetail.ptypeid)
                                             || !detailItem.blockno.Equals(oldDetail.blockno)
                                             || !detailItem.prodate.Equals(oldDetail.prodate)
                                             || !detailItem.ftypeid.Equals(oldDetail.ftypeid)
