@@ -345,7 +345,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                             // strings.
                             double qtyChange2 = ClientCommonLibrary.Common.Func.ToQty(bd.qtyother - bdBak.qtyother);
                             //在订量=在订量+ 单据.数量 - 备份单据.数量
-                            if (bd.sourcedlyorder != 0 && Math.Abs(qtyChange) > 0.00001)
+                            if (bd.sourcedlyorder != 0 && bd.sourcedlyorder == bdBak.sourcedlyorder && bd.sourcevchcode == bdBak.sourcevchcode && Math.Abs(qtyChange) > 0.00001)
                             {
                                 toQtyState = true;
                                 toQtyStr.Append("<Record ");
@@ -354,6 +354,29 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bd.sourcedlyorder, " "));
                                 toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qtyChange, " "));
                                 toQtyStr.Append(@"/>");
+                            }
+                            else if (bd.sourcedlyorder != bdBak.sourcedlyorder || bd.sourcevchcode != bdBak.sourcevchcode)
+                            {
+                                if (bd.sourcedlyorder != 0)
+                                {
+                                    toQtyState = true;
+                                    toQtyStr.Append("<Record ");
+                                    toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bd.ptypeid, " "));
+                                    toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bd.sourcevchcode, " "));
+                                    toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bd.sourcedlyorder, " "));
+                                    toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", bd.qty, " "));
+                                    toQtyStr.Append(@"/>");
+                                }
+                                if (bdBak.sourcedlyorder != 0)
+                                {
+                                    toQtyState = true;
+                                    toQtyStr.Append("<Record ");
+                                    toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bdBak.ptypeid, " "));
+                                    toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bdBak.sourcevchcode, " "));
+                                    toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bdBak.sourcedlyorder, " "));
+                                    toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * bdBak.qty, " "));
+                                    toQtyStr.Append(@"/>");
+                                }
                             }
                             //在制量=在制量+ 单据.数量 - 备份单据.数量
                             if (bd.indlyorder != 0 && bd.indlyorder == bdBak.indlyorder && bd.invchcode == bdBak.invchcode && bd.invchtype == bdBak.invchtype)

@@ -341,10 +341,12 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                             // so the linked order or plan can give back 3 units.
                             double lQty = lDetail.qty - lBackDetail.qty;
 
-                            // A source order row gets a delta record only when the quantity really
-                            // changed. The 1e-05 tolerance keeps floating-point noise, such as
-                            // 9.999999999 against 10, from sending a near-zero adjustment.
-                            if (lDetail.sourcedlyorder != 0 && (Math.Abs(lQty) > 1e-05))
+                            // A source order row gets a delta record only when the row keeps the
+                            // same source and the quantity really changed. The 1e-05 tolerance keeps
+                            // floating-point noise, such as 9.999999999 against 10, from sending a
+                            // near-zero adjustment.
+                            if (lDetail.sourcedlyorder != 0 && lDetail.sourcedlyorder == lBackDetail.sourcedlyorder
+                                && lDetail.sourcevchcode == lBackDetail.sourcevchcode && (Math.Abs(lQty) > 1e-05))
                             {
                                 lIsOutBOrder = true;
                                 lOutOrderXml.Append("<Record ");
@@ -353,6 +355,31 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lDetail.sourcedlyorder, " "));
                                 lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lQty, " "));
                                 lOutOrderXml.Append("/>");
+                            }
+                            // The source link changed: the new source row receives the full current
+                            // quantity and the old one gives back its full saved quantity.
+                            else if (lDetail.sourcedlyorder != lBackDetail.sourcedlyorder || lDetail.sourcevchcode != lBackDetail.sourcevchcode)
+                            {
+                                if (lDetail.sourcedlyorder != 0)
+                                {
+                                    lIsOutBOrder = true;
+                                    lOutOrderXml.Append("<Record ");
+                                    lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lDetail.ptypeid, " "));
+                                    lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lDetail.sourcevchcode, " "));
+                                    lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lDetail.sourcedlyorder, " "));
+                                    lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lDetail.qty, " "));
+                                    lOutOrderXml.Append("/>");
+                                }
+                                if (lBackDetail.sourcedlyorder != 0)
+                                {
+                                    lIsOutBOrder = true;
+                                    lOutOrderXml.Append("<Record ");
+                                    lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBackDetail.ptypeid, " "));
+                                    lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBackDetail.sourcevchcode, " "));
+                                    lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBackDetail.sourcedlyorder, " "));
+                                    lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * lBackDetail.qty, " "));
+                                    lOutOrderXml.Append("/>");
+                                }
                             }
                             //数量为变化为0时，就不处理生产计划了
                             if (lDetail.indlyorder != 0 && lDetail.indlyorder == lBackDetail.indlyorder &&

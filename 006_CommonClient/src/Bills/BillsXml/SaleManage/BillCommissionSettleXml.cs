@@ -482,10 +482,12 @@ namespace CommonClient.Bills.BillsXml.SaleManage
 
                             #region 在途量回写
 
-                            // Nothing is written when the quantity is unchanged. The 0.00001
-                            // tolerance keeps a floating-point remainder from producing an empty
-                            // write-back record.
-                            if (FDetail.sourcedlyorder != 0 && Math.Abs(FDiffQty) > 0.00001)
+                            // The difference is written only while the row keeps the same source
+                            // order line. Nothing is written when the quantity is unchanged. The
+                            // 0.00001 tolerance keeps a floating-point remainder from producing an
+                            // empty write-back record.
+                            if (FDetail.sourcedlyorder != 0 && FDetail.sourcedlyorder == FBackBillDetail.sourcedlyorder
+                                && FDetail.sourcevchcode == FBackBillDetail.sourcevchcode && Math.Abs(FDiffQty) > 0.00001)
                             {
                                 FIsToQtyXml = true;
 
@@ -498,6 +500,33 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 // 12→10, writes Qty=-2.
                                 FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", FDiffQty, " "));
                                 FToQtySB.Append("/>");
+                            }
+                            // The source order line changed: the new line receives the full new
+                            // quantity and the old line gives back the full stored quantity.
+                            else if (FDetail.sourcedlyorder != FBackBillDetail.sourcedlyorder || FDetail.sourcevchcode != FBackBillDetail.sourcevchcode)
+                            {
+                                if (FDetail.sourcedlyorder != 0)
+                                {
+                                    FIsToQtyXml = true;
+
+                                    FToQtySB.Append("<Record ");
+                                    FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FDetail.ptypeid, " "));
+                                    FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FDetail.sourcevchcode, " "));
+                                    FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FDetail.sourcedlyorder, " "));
+                                    FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", FDetail.qty, " "));
+                                    FToQtySB.Append("/>");
+                                }
+                                if (FBackBillDetail.sourcedlyorder != 0)
+                                {
+                                    FIsToQtyXml = true;
+
+                                    FToQtySB.Append("<Record ");
+                                    FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FBackBillDetail.ptypeid, " "));
+                                    FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FBackBillDetail.sourcevchcode, " "));
+                                    FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FBackBillDetail.sourcedlyorder, " "));
+                                    FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * FBackBillDetail.qty, " "));
+                                    FToQtySB.Append("/>");
+                                }
                             }
                             #endregion
 

@@ -344,9 +344,10 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             double lfDiffQty = Func.ToQty(tmpBillDetail.qty - tmpBackBillDetail.qty);
                             double lfDiffQtyOther = Func.ToQty(tmpBillDetail.qtyother - tmpBackBillDetail.qtyother);
                             // Differences of 0.00001 or less count as no change, so rounding noise
-                            // does not produce a Record. This branch uses the current line's
-                            // source reference and assumes it is the same as the saved one.
-                            if (tmpBillDetail.sourcedlyorder != 0 && Math.Abs(lfDiffQty) > 0.00001)
+                            // does not produce a Record. This branch is taken only while the
+                            // source reference is the same as the saved one.
+                            if (tmpBillDetail.sourcedlyorder != 0 && tmpBillDetail.sourcedlyorder == tmpBackBillDetail.sourcedlyorder
+                                && tmpBillDetail.sourcevchcode == tmpBackBillDetail.sourcevchcode && Math.Abs(lfDiffQty) > 0.00001)
                             {
                                 lbFlagOrder = true;
                                 loSbOrder.Append("<Record ");
@@ -355,6 +356,30 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBillDetail.sourcedlyorder, " "));
                                 loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lfDiffQty, " "));
                                 loSbOrder.Append("/>");
+                            }
+                            else if (tmpBillDetail.sourcedlyorder != tmpBackBillDetail.sourcedlyorder
+                                || tmpBillDetail.sourcevchcode != tmpBackBillDetail.sourcevchcode)
+                            {
+                                if (tmpBillDetail.sourcedlyorder != 0)
+                                {
+                                    lbFlagOrder = true;
+                                    loSbOrder.Append("<Record ");
+                                    loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBillDetail.ptypeid, " "));
+                                    loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBillDetail.sourcevchcode, " "));
+                                    loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBillDetail.sourcedlyorder, " "));
+                                    loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", tmpBillDetail.qty, " "));
+                                    loSbOrder.Append("/>");
+                                }
+                                if (tmpBackBillDetail.sourcedlyorder != 0)
+                                {
+                                    lbFlagOrder = true;
+                                    loSbOrder.Append("<Record ");
+                                    loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBackBillDetail.ptypeid, " "));
+                                    loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBackBillDetail.sourcevchcode, " "));
+                                    loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBackBillDetail.sourcedlyorder, " "));
+                                    loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * tmpBackBillDetail.qty, " "));
+                                    loSbOrder.Append("/>");
+                                }
                             }
                             // If the stock-in reference (line, document code and type) is
                             // unchanged, only the quantity difference is sent.
