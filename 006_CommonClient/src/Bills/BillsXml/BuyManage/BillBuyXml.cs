@@ -390,8 +390,9 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                             Double modifyqty = ClientCommonLibrary.Common.Func.ToQty(item.qty - backitem.qty);
                             Double modifyqtyother = ClientCommonLibrary.Common.Func.ToQty(item.qtyother - backitem.qtyother);
 
-                            //更新订单关联量
-                            if (item.sourcedlyorder != 0 && Math.Abs(modifyqty) > 0.00001)
+                            //更新订单关联量（来源订单未变时只更新差额）
+                            if (item.sourcedlyorder != 0 && item.sourcedlyorder == backitem.sourcedlyorder
+                                && item.sourcevchcode == backitem.sourcevchcode && Math.Abs(modifyqty) > 0.00001)
                             {
                                 IsExistsToItem = true;
                                 toItemXml.Append("<Record ");
@@ -409,11 +410,44 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", modifyqty, " "));
                                 toItemXml.Append("/>");
                             }
+                            //来源订单已改：新来源增加全部数量，原来源扣减原数量
+                            else if (item.sourcedlyorder != backitem.sourcedlyorder || item.sourcevchcode != backitem.sourcevchcode)
+                            {
+                                if (item.sourcedlyorder != 0)
+                                {
+                                    IsExistsToItem = true;
+                                    toItemXml.Append("<Record ");
+                                    toItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", item.sourcedlyorder2, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                                    toItemXml.Append("/>");
+                                }
+                                if (backitem.sourcedlyorder != 0)
+                                {
+                                    IsExistsToItem = true;
+                                    toItemXml.Append("<Record ");
+                                    toItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", backitem.ptypeid, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", backitem.sourcevchcode, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", backitem.sourcevchtype, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", backitem.sourcedlyorder, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", backitem.sourcevchcode2, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", backitem.sourcevchtype2, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", backitem.sourcedlyorder2, " "));
+                                    toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * backitem.qty, " "));
+                                    toItemXml.Append("/>");
+                                }
+                            }
 
                             //判断是否修改了仓库库存各项信息，修改则需增记录一条负的原记录，
                             //把原记录充抵，直接扣减原记录
                             //只修改少数数据项的单据直接扣减修改后的数量即可，如修改备注信息等
-                            if (!item.ktypeid.Equals(backitem.ktypeid) ||
+                            if (!item.ptypeid.Equals(backitem.ptypeid) ||
+                                !item.ktypeid.Equals(backitem.ktypeid) ||
                                 !item.blockno.Equals(backitem.blockno) ||
                                 !item.prodate.Equals(backitem.prodate) ||
                                 !item.ftypeid.Equals(backitem.ftypeid) ||

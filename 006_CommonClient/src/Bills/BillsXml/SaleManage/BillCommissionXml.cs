@@ -452,8 +452,9 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             // while the quantities use Func.ToQty.
                             ldDiscount = Func.ToTotal(-1 * (ldRow.discounttotal  - ldOldRow.discounttotal  )  );
 
-                            //源单在途量
-                            if (ldRow.sourcedlyorder != 0 && ldRow.sourcevchtype == VchTypeSalesOrder && Math.Abs(ldQty) > 0.00001)
+                            //源单在途量 (the delta only while the source line is unchanged)
+                            if (ldRow.sourcedlyorder != 0 && ldRow.sourcevchtype == VchTypeSalesOrder && ldRow.sourcedlyorder == ldOldRow.sourcedlyorder
+                                && ldRow.sourcevchcode == ldOldRow.sourcevchcode && Math.Abs(ldQty) > 0.00001)
                             {
                                 lbHasToXML = true;
                                 ldlToQty.Append("<Record ");
@@ -464,6 +465,31 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 // 10 = -3 releases three units on the source order line.
                                 ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * ldQty), " "));
                                 ldlToQty.Append("/>");
+                            }
+                            // The source line changed: the new one takes the full qty and the old
+                            // one releases its whole saved qty.
+                            else if (ldRow.sourcedlyorder != ldOldRow.sourcedlyorder || ldRow.sourcevchcode != ldOldRow.sourcevchcode)
+                            {
+                                if (ldRow.sourcedlyorder != 0 && ldRow.sourcevchtype == VchTypeSalesOrder)
+                                {
+                                    lbHasToXML = true;
+                                    ldlToQty.Append("<Record ");
+                                    ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldRow.ptypeid, " "));
+                                    ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldRow.sourcevchcode, " "));
+                                    ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldRow.sourcedlyorder, " "));
+                                    ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", ldRow.qty, " "));
+                                    ldlToQty.Append("/>");
+                                }
+                                if (ldOldRow.sourcedlyorder != 0 && ldOldRow.sourcevchtype == VchTypeSalesOrder)
+                                {
+                                    lbHasToXML = true;
+                                    ldlToQty.Append("<Record ");
+                                    ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldOldRow.ptypeid, " "));
+                                    ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldOldRow.sourcevchcode, " "));
+                                    ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldOldRow.sourcedlyorder, " "));
+                                    ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * ldOldRow.qty), " "));
+                                    ldlToQty.Append("/>");
+                                }
                             }
 
                             //已核销量
@@ -517,7 +543,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
 
 
                             //Xml Of Stock
-                            if (ldRow.ktypeid != ldOldRow.ktypeid || ldRow.blockno != ldOldRow.blockno || ldRow.prodate != ldOldRow.prodate
+                            if (ldRow.ptypeid != ldOldRow.ptypeid || ldRow.ktypeid != ldOldRow.ktypeid || ldRow.blockno != ldOldRow.blockno || ldRow.prodate != ldOldRow.prodate
                                 || ldRow.ftypeid != ldOldRow.ftypeid || ldRow.stypeid != ldOldRow.stypeid || ldRow.c3typeid != ldOldRow.c3typeid
                                 || ldRow.c4typeid != ldOldRow.c4typeid)
                             {

@@ -431,10 +431,10 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                         builder3.Append("/>");
                                     }
                                 }
-                                // A change in store, batch, production date or any of the four
+                                // A change in product, store, batch, production date or any of the four
                                 // custom keys means the stock moved between two different stock
                                 // keys, so a net difference would land on the wrong key.
-                                if (!detail3.ktypeid.Equals(detail2.ktypeid) || (!detail3.blockno.Equals(detail2.blockno) || (!detail3.prodate.Equals(detail2.prodate) || (!detail3.ftypeid.Equals(detail2.ftypeid) || (!detail3.stypeid.Equals(detail2.stypeid) || (!detail3.c3typeid.Equals(detail2.c3typeid) || !detail3.c4typeid.Equals(detail2.c4typeid)))))))
+                                if (!detail3.ptypeid.Equals(detail2.ptypeid) || !detail3.ktypeid.Equals(detail2.ktypeid) || (!detail3.blockno.Equals(detail2.blockno) || (!detail3.prodate.Equals(detail2.prodate) || (!detail3.ftypeid.Equals(detail2.ftypeid) || (!detail3.stypeid.Equals(detail2.stypeid) || (!detail3.c3typeid.Equals(detail2.c3typeid) || !detail3.c4typeid.Equals(detail2.c4typeid)))))))
                                 {
                                     flag3 = true;
                                     // Full reversal across keys. The new key takes the new

@@ -421,10 +421,11 @@ namespace CommonClient.Bills.BillsXml.StockManage
                                 lOutQtyXml.Append("/>");
                             }
                         }
-                        // A change in any of these six keys makes the row a different stock
+                        // A change in any of these seven keys makes the row a different stock
                         // bucket, so a difference cannot be posted. Equals is called on the edited
                         // row's values, so those values must not be null here.
-                        if (!lBillDetail.blockno.Equals(lOldBillDetail.blockno)
+                        if (!lBillDetail.ptypeid.Equals(lOldBillDetail.ptypeid)
+                            || !lBillDetail.blockno.Equals(lOldBillDetail.blockno)
                             || !lBillDetail.prodate.Equals(lOldBillDetail.prodate)
                             || !lBillDetail.ftypeid.Equals(lOldBillDetail.ftypeid)
                             || !lBillDetail.stypeid.Equals(lOldBillDetail.stypeid)

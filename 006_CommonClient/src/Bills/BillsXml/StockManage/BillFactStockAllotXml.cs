@@ -456,12 +456,13 @@ namespace CommonClient.Bills.BillsXml.StockManage
 					            }
 	            			}   
 				            
-				            // A change in block number, production date or any of the four custom
+				            // A change in product, block number, production date or any of the four custom
 				            // fields means the goods are a different stock item. The old movement
 				            // cannot be adjusted in place, so it is fully reversed and the new one
 				            // is fully applied. Warehouse or position changes are then covered
 				            // too, because all four records carry their own keys.
-				            if ( !LBillDetail.blockno.Equals(LOldDetail.blockno) ||
+				            if ( !LBillDetail.ptypeid.Equals(LOldDetail.ptypeid) ||
+				            	!LBillDetail.blockno.Equals(LOldDetail.blockno) ||
 				            	!LBillDetail.prodate.Equals(LOldDetail.prodate) ||
 				            	!LBillDetail.ftypeid.Equals(LOldDetail.ftypeid) ||
 				            	!LBillDetail.stypeid.Equals(LOldDetail.stypeid) ||

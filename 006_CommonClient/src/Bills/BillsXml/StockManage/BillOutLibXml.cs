@@ -384,11 +384,11 @@ namespace CommonClient.Bills.BillsXml.StockManage
                                 }
                             }
 
-                            // A change in store, batch, production date or any of the four custom
+                            // A change in product, store, batch, production date or any of the four custom
                             // keys moves stock between two different buckets. A single difference
                             // record cannot express that, so a full outbound record for the new
                             // bucket and a full return record for the old bucket are sent instead.
-                            if(!LBillDetailTemp.ktypeid.Equals(LBackDetailTemp.ktypeid) || !LBillDetailTemp.blockno.Equals(LBackDetailTemp.blockno) || 
+                            if(!LBillDetailTemp.ptypeid.Equals(LBackDetailTemp.ptypeid) || !LBillDetailTemp.ktypeid.Equals(LBackDetailTemp.ktypeid) || !LBillDetailTemp.blockno.Equals(LBackDetailTemp.blockno) || 
                                 !LBillDetailTemp.prodate.Equals(LBackDetailTemp.prodate)||!LBillDetailTemp.ftypeid.Equals(LBackDetailTemp.ftypeid)||
                                 !LBillDetailTemp.stypeid.Equals(LBackDetailTemp.stypeid)||!LBillDetailTemp.c3typeid.Equals(LBackDetailTemp.c3typeid)||
                                 !LBillDetailTemp.c4typeid.Equals(LBackDetailTemp.c4typeid))
