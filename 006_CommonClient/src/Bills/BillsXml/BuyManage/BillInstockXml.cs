@@ -389,10 +389,10 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                             double lQtyOther = Func.ToQty(lBillDetailNew.qtyother - lBillDetailBack.qtyother);
 
                             // Changes of 1e-05 or less count as no change, so an edit that leaves
-                            // the quantity the same adds no source order record. The source
-                            // reference itself is not compared; the new row's reference receives
-                            // the whole delta.
-                            if (lBillDetailNew.sourcedlyorder != 0 && Math.Abs(lQty) > 1e-05)
+                            // the quantity the same adds no source order record. The delta is
+                            // sent only while the row keeps the same source reference.
+                            if (lBillDetailNew.sourcedlyorder != 0 && lBillDetailNew.sourcedlyorder == lBillDetailBack.sourcedlyorder
+                                && lBillDetailNew.sourcevchcode == lBillDetailBack.sourcevchcode && Math.Abs(lQty) > 1e-05)
                             {
                                 ToQtyFlag = true;
 
@@ -406,6 +406,42 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetailNew.sourcedlyorder2, " "));
                                 ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lQty, " "));
                                 ls_toqty.Append("/>");
+                            }
+                            // When the source reference changed, the full new quantity goes to the
+                            // new source and the full saved quantity is given back to the old one.
+                            else if (lBillDetailNew.sourcedlyorder != lBillDetailBack.sourcedlyorder
+                                || lBillDetailNew.sourcevchcode != lBillDetailBack.sourcevchcode)
+                            {
+                                if (lBillDetailNew.sourcedlyorder != 0)
+                                {
+                                    ToQtyFlag = true;
+
+                                    ls_toqty.Append("<Record ");
+                                    ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetailNew.ptypeid, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetailNew.sourcevchcode, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetailNew.sourcedlyorder, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetailNew.sourcevchtype, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetailNew.sourcevchcode2, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetailNew.sourcevchtype2, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetailNew.sourcedlyorder2, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lBillDetailNew.qty, " "));
+                                    ls_toqty.Append("/>");
+                                }
+                                if (lBillDetailBack.sourcedlyorder != 0)
+                                {
+                                    ToQtyFlag = true;
+
+                                    ls_toqty.Append("<Record ");
+                                    ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetailBack.ptypeid, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetailBack.sourcevchcode, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetailBack.sourcedlyorder, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetailBack.sourcevchtype, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetailBack.sourcevchcode2, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetailBack.sourcevchtype2, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetailBack.sourcedlyorder2, " "));
+                                    ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * lBillDetailBack.qty, " "));
+                                    ls_toqty.Append("/>");
+                                }
                             }
 
                             // The delta is posted to the inbound row only when the row still
@@ -465,11 +501,12 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 }
                             }
 
-                            // Any change to the stock key (ktypeid, blockno, prodate or any of the
-                            // four custom IDs) turns the change into two records: the full new
-                            // quantity on the new key and the full saved quantity removed from the
-                            // old key. A delta would post to only one of the two keys.
-                            if (!lBillDetailNew.ktypeid.Equals(lBillDetailBack.ktypeid)
+                            // Any change to the stock key (ptypeid, ktypeid, blockno, prodate or
+                            // any of the four custom IDs) turns the change into two records: the
+                            // full new quantity on the new key and the full saved quantity removed
+                            // from the old key. A delta would post to only one of the two keys.
+                            if (!lBillDetailNew.ptypeid.Equals(lBillDetailBack.ptypeid)
+                                || !lBillDetailNew.ktypeid.Equals(lBillDetailBack.ktypeid)
                                 || !lBillDetailNew.blockno.Equals(lBillDetailBack.blockno)
                                 || !lBillDetailNew.prodate.Equals(lBillDetailBack.prodate)
                                 || !lBillDetailNew.ftypeid.Equals(lBillDetailBack.ftypeid)
