@@ -432,8 +432,9 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             double dflQtyOther = ClientCommonLibrary.Common.Func.ToQty(item.qtyother - item2.qtyother);
                             double dflDiscountTotal = ClientCommonLibrary.Common.Func.ToTotal(item.discounttotal - item2.discounttotal);
 
-                            //到货单
-                            if (item.sourcedlyorder != 0 && Math.Abs(dflQty) > 0.00001)
+                            //到货单 (the difference only while the source line is unchanged)
+                            if (item.sourcedlyorder != 0 && item.sourcedlyorder == item2.sourcedlyorder
+                                && item.sourcevchcode == item2.sourcevchcode && Math.Abs(dflQty) > 0.00001)
                             {
                                 BFillToQty = true;
                                 sb2.Append("<Record ");
@@ -442,6 +443,31 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
                                 sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", dflQty, " "));
                                 sb2.Append("/>");
+                            }
+                            // The source line changed: the new one gets the full qty, the old one
+                            // the saved qty negated.
+                            else if (item.sourcedlyorder != item2.sourcedlyorder || item.sourcevchcode != item2.sourcevchcode)
+                            {
+                                if (item.sourcedlyorder != 0)
+                                {
+                                    BFillToQty = true;
+                                    sb2.Append("<Record ");
+                                    sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                                    sb2.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
+                                    sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
+                                    sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                                    sb2.Append("/>");
+                                }
+                                if (item2.sourcedlyorder != 0)
+                                {
+                                    BFillToQty = true;
+                                    sb2.Append("<Record ");
+                                    sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
+                                    sb2.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item2.sourcevchcode, " "));
+                                    sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item2.sourcedlyorder, " "));
+                                    sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item2.qty), " "));
+                                    sb2.Append("/>");
+                                }
                             }
 
                             //出库单
@@ -494,7 +520,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             }
 
                             //查询所有仓库库存
-                            if (!item.ktypeid.Equals(item2.ktypeid) || !item.blockno.Equals(item2.blockno)
+                            if (!item.ptypeid.Equals(item2.ptypeid) || !item.ktypeid.Equals(item2.ktypeid) || !item.blockno.Equals(item2.blockno)
                                 || !item.prodate.Equals(item2.prodate) || !item.ftypeid.Equals(item2.ftypeid)
                                 || !item.stypeid.Equals(item2.stypeid) || !item.c3typeid.Equals(item2.c3typeid)
                                 || !item.c4typeid.Equals(item2.c4typeid))
@@ -545,7 +571,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             }
 
                             //调整促销员库存账
-                            if (!ABillData.btypeid.Equals(item2.btypeid) || !item.blockno.Equals(item2.blockno)
+                            if (!item.ptypeid.Equals(item2.ptypeid) || !ABillData.btypeid.Equals(item2.btypeid) || !item.blockno.Equals(item2.blockno)
                                 || !item.prodate.Equals(item2.prodate) || !item.ftypeid.Equals(item2.ftypeid)
                                 || !item.stypeid.Equals(item2.stypeid) || !item.c3typeid.Equals(item2.c3typeid)
                                 || !item.c4typeid.Equals(item2.c4typeid))
