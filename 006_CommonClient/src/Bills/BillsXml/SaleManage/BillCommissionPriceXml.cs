@@ -134,7 +134,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
 
                 stbCommission.Append("<Record ");
                 // The commission key is product, customer, BlockNo, ProDate and the four custom
-                // types. FormatModifyXml compares these same fields, apart from product, to decide
+                // types. FormatModifyXml compares these same fields to decide
                 // between a delta and a full reversal.
                 stbCommission.Append(ReplaceSpecialChar(@"PTypeID=""{0}""{1}", ADetail.ptypeid, @" "));
                 stbCommission.Append(ReplaceSpecialChar(@"BTypeID=""{0}""{1}", ABillData.btypeid, @" "));
@@ -314,11 +314,12 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             // and now 120 gives 20, and saved 100 and now 80 gives -20.
                             double FDis = ADetail.discounttotal - tempBillDetail.discounttotal;
 
-                            // PTypeID is not in this test, so a product change alone still takes
-                            // the delta path. If any key in the test differs, the delta would land
+                            // PTypeID is part of this test, so a product change alone also takes
+                            // the full path. If any key in the test differs, the delta would land
                             // on the wrong commission key. Instead, the new row is booked in full
                             // and the old row is reversed in full.
-                            if (!ABillData.btypeid.Equals(tempBillDetail.btypeid)
+                            if (!ADetail.ptypeid.Equals(tempBillDetail.ptypeid)
+                                || !ABillData.btypeid.Equals(tempBillDetail.btypeid)
                                 || !ADetail.blockno.Equals(tempBillDetail.blockno)
                                 || !ADetail.prodate.Equals(tempBillDetail.prodate)
                                 || !ADetail.ftypeid.Equals(tempBillDetail.ftypeid)
