@@ -399,8 +399,10 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             Double LDeltaQty = Func.ToQty(LDetail.qty - LBackDetail.qty);
                             Double LDeltaQtyOther = Func.ToQty(LDetail.qtyother - LBackDetail.qtyother);
 
-                            //处理赠品的出库数量增加
+                            //处理赠品的出库数量增加 (the difference only while the source line is unchanged)
                             if (LDetail.sourcedlyorder != 0 && 
+                                LDetail.sourcedlyorder == LBackDetail.sourcedlyorder &&
+                                LDetail.sourcevchcode == LBackDetail.sourcevchcode &&
                                 Math.Abs(LDeltaQty) > 0.00001 && 
                                 LDetail.sourcevchtype == SaleOrderVchType)
                             {
@@ -411,6 +413,32 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LDetail.sourcedlyorder, " "));
                                 LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LDeltaQty, " "));
                                 LToQtyXml.Append("/>");
+                            }
+                            // The source line changed: the new one gets the full qty, the old one
+                            // the saved qty negated.
+                            else if (LDetail.sourcedlyorder != LBackDetail.sourcedlyorder ||
+                                LDetail.sourcevchcode != LBackDetail.sourcevchcode)
+                            {
+                                if (LDetail.sourcedlyorder != 0 && LDetail.sourcevchtype == SaleOrderVchType)
+                                {
+                                    LIsDeleteSale = true;
+                                    LToQtyXml.Append("<Record ");
+                                    LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LDetail.ptypeid, " "));
+                                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LDetail.sourcevchcode, " "));
+                                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LDetail.sourcedlyorder, " "));
+                                    LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LDetail.qty, " "));
+                                    LToQtyXml.Append("/>");
+                                }
+                                if (LBackDetail.sourcedlyorder != 0 && LBackDetail.sourcevchtype == SaleOrderVchType)
+                                {
+                                    LIsDeleteSale = true;
+                                    LToQtyXml.Append("<Record ");
+                                    LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LBackDetail.ptypeid, " "));
+                                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LBackDetail.sourcevchcode, " "));
+                                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LBackDetail.sourcedlyorder, " "));
+                                    LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LBackDetail.qty * -1, " "));
+                                    LToQtyXml.Append("/>");
+                                }
                             }
 
                             //两行记录都有入库单的情况
@@ -460,7 +488,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             }
 
                             //处理库存表
-                            if (!LDetail.ktypeid.Equals(LBackDetail.ktypeid) ||
+                            if (!LDetail.ptypeid.Equals(LBackDetail.ptypeid) ||
+                                !LDetail.ktypeid.Equals(LBackDetail.ktypeid) ||
                                 !LDetail.blockno.Equals(LBackDetail.blockno) ||
                                 !LDetail.prodate.Equals(LBackDetail.prodate) ||
                                 !LDetail.ftypeid.Equals(LBackDetail.ftypeid) ||
