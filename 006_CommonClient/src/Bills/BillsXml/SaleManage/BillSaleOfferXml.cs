@@ -332,7 +332,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                          // The 1e-5 tolerance treats rounding noise as no change, so an unchanged
                          // row writes no ToQty record. The source reference is taken from the
                          // edited row.
-                         if (billDetail.sourcedlyorder != 0 && Math.Abs(difQty) > 1e-5)
+                         if (billDetail.sourcedlyorder != 0 && billDetail.sourcedlyorder == billDetailBack.sourcedlyorder
+                              && billDetail.sourcevchcode == billDetailBack.sourcevchcode && Math.Abs(difQty) > 1e-5)
                          {
                              bToQty = true;
                              sbToQtyXml.Append("<Record ");
@@ -341,6 +342,31 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                              sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetail.sourcedlyorder, " "));
                              sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", difQty, " "));
                              sbToQtyXml.Append("/>");
+                         }
+                         else if (billDetail.sourcedlyorder != billDetailBack.sourcedlyorder
+                              || billDetail.sourcevchcode != billDetailBack.sourcevchcode)
+                         {
+                             if (billDetail.sourcedlyorder != 0)
+                             {
+                                 bToQty = true;
+                                 sbToQtyXml.Append("<Record ");
+                                 sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetail.ptypeid, " "));
+                                 sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetail.sourcevchcode, " "));
+                                 sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetail.sourcedlyorder, " "));
+                                 sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", billDetail.qty, " "));
+                                 sbToQtyXml.Append("/>");
+                             }
+
+                             if (billDetailBack.sourcedlyorder != 0)
+                             {
+                                 bToQty = true;
+                                 sbToQtyXml.Append("<Record ");
+                                 sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetailBack.ptypeid, " "));
+                                 sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetailBack.sourcevchcode, " "));
+                                 sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetailBack.sourcedlyorder, " "));
+                                 sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * billDetailBack.qty, " "));
+                                 sbToQtyXml.Append("/>");
+                             }
                          }
 
                          // The same incoming line on the same voucher code and type is still
