@@ -250,6 +250,18 @@ namespace CommonClient.Bills.BillsXml.StockManage
                     lXml.Append(ReplaceSpecialChar("ReFill=\"{0}\"{1}", iDetail.refill, " "));
                     lXml.Append(@"/>");
 
+                    if (iDetail.indlyorder != 0)
+                    {
+                        lRt = true;
+                        lRtXml.Append("<Record ");
+                        lRtXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", iDetail.ptypeid, " "));
+                        lRtXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", iDetail.indlyorder, " "));
+                        lRtXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", iDetail.invchtype, " "));
+                        lRtXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", iDetail.invchcode, " "));
+                        lRtXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", iDetail.qty, " "));
+                        lRtXml.Append(@"/>");
+                    }
+
                     lStockXml.Append("<Record ");
                     lStockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", iDetail.ptypeid, " "));
                     lStockXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", iDetail.ktypeid, " "));
@@ -506,7 +518,8 @@ namespace CommonClient.Bills.BillsXml.StockManage
                                 //如果关联单据的源单明细行号(iDetail.indlyorder)存在，则根据发生的数量变化更新库存
                                 //物料编号+库位编号+批次号+日期+4个辅助属性+关联单据类型+关联单据号+关联单据明细行号相同，则进行比较，若相同则不进行处理；否则分别更新，若出库数量为正数则数量与原单相反
                                 //如果物料编号或库位编号或批次号或日期或4个辅助属性不相同，则红单冲抵原值或补充一条红单，蓝单增加新值
-                                if (iDetail.ktypeid != lBackBillDetailRecord.ktypeid ||
+                                if (iDetail.ptypeid != lBackBillDetailRecord.ptypeid ||
+                                    iDetail.ktypeid != lBackBillDetailRecord.ktypeid ||
                                     iDetail.blockno != lBackBillDetailRecord.blockno ||
                                     iDetail.prodate != lBackBillDetailRecord.prodate ||
                                     iDetail.ftypeid != lBackBillDetailRecord.ftypeid ||
@@ -759,7 +772,8 @@ namespace CommonClient.Bills.BillsXml.StockManage
                                 //物料编号+库位编号+批次号+日期+4个辅助属性+关联单据类型+关联单据号+关联单据明细行号相同，则进行比较，若相同则不进行处理；否则分别更新，若出库数量为正数则数量与原单相反
                                 //如果物料编号或库位编号或批次号或日期或4个辅助属性不相同，则红单冲抵原值或补充一条红单，蓝单增加新值
 
-                                if (iDetail.ktypeid != lBackBillDetailRecord.ktypeid ||
+                                if (iDetail.ptypeid != lBackBillDetailRecord.ptypeid ||
+                                    iDetail.ktypeid != lBackBillDetailRecord.ktypeid ||
                                     iDetail.blockno != lBackBillDetailRecord.blockno ||
                                     iDetail.prodate != lBackBillDetailRecord.prodate ||
                                     iDetail.ftypeid != lBackBillDetailRecord.ftypeid ||
