@@ -378,12 +378,12 @@ namespace CommonClient.Bills.BillsXml.StockManage
                                     LSbOtuQtyXml.Append("/>");
                                 }
                             }
-                            // The stock key is kind, position, batch, production date and the four
+                            // The stock key is product, kind, position, batch, production date and the four
                             // custom ids. If any of them changed, the delta cannot go onto one
                             // stock row. So the new row is posted in full and the old row is
                             // reversed in full. Example: moving 10 units from one position to
                             // another posts +10 at the new position and -10 at the old one.
-                            if (!(lDetail.ktypeid.Equals(lBackDetail.ktypeid) &&
+                            if (!(lDetail.ptypeid.Equals(lBackDetail.ptypeid) && lDetail.ktypeid.Equals(lBackDetail.ktypeid) &&
                                 lDetail.position.Equals(lBackDetail.position) &&
                                 lDetail.blockno.Equals(lBackDetail.blockno) &&
                                 lDetail.prodate.Equals(lBackDetail.prodate) &&
