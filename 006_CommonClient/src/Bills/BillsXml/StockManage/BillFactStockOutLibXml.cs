@@ -427,7 +427,8 @@ namespace CommonClient.Bills.BillsXml.StockManage
                             // the move. The stock is taken out in full under the new key and put
                             // back in full under the old key. Quantity alone is not part of this
                             // test; it is handled by the delta in the else branch.
-                            if (item.ktypeid != backitem.ktypeid ||
+                            if (item.ptypeid != backitem.ptypeid ||
+                                item.ktypeid != backitem.ktypeid ||
                                 item.position != backitem.position ||
                                 item.blockno != backitem.blockno ||
                                 item.prodate != backitem.prodate ||
