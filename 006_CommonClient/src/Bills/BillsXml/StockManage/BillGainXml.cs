@@ -372,11 +372,11 @@ namespace CommonClient.Bills.BillsXml.StockManage
                                     LOutQtyXml.Append("/>");
                                 }
                             }
-                            // If any stock key changed (store, block number, production date or
-                            // one of the four custom types), a net delta would land on the wrong
-                            // stock bucket. So the new key gets the full new quantity and the old
+                            // If any stock key changed (product, store, block number, production
+                            // date or one of the four custom types), a net delta would land on the
+                            // wrong stock bucket. So the new key gets the full new quantity and the old
                             // key gets the full saved quantity reversed.
-                            if (!d.ktypeid.Equals(r.ktypeid) || !d.blockno.Equals(r.blockno) || !d.prodate.Equals(r.prodate)
+                            if (!d.ptypeid.Equals(r.ptypeid) || !d.ktypeid.Equals(r.ktypeid) || !d.blockno.Equals(r.blockno) || !d.prodate.Equals(r.prodate)
                                  || !d.ftypeid.Equals(r.ftypeid) || !d.stypeid.Equals(r.stypeid) || !d.c3typeid.Equals(r.c3typeid)
                                  || !d.c4typeid.Equals(r.c4typeid))
                             {
