@@ -412,7 +412,7 @@ namespace CommonClient.Bills.BillsXml.StockManage {
                             // If any part of the stock key differs, a single delta would post to
                             // the wrong key. So the new key gets the full current quantity, and
                             // the old key gets the saved quantity negated.
-                            if (!det.ktypeid.Equals(backEntity.ktypeid) || !det.blockno.Equals(backEntity.blockno) || !det.prodate.Equals(backEntity.prodate) ||
+                            if (!det.ptypeid.Equals(backEntity.ptypeid) || !det.ktypeid.Equals(backEntity.ktypeid) || !det.blockno.Equals(backEntity.blockno) || !det.prodate.Equals(backEntity.prodate) ||
                                 !det.ftypeid.Equals(backEntity.ftypeid) || !det.stypeid.Equals(backEntity.stypeid) || !det.c3typeid.Equals(backEntity.c3typeid) || !det.c4typeid.Equals(backEntity.c4typeid)) {
                                 //如果有仓库  仓位  批号 有效期  自定义   的变化， 则 冲掉原来的， 同时加新增的
                                 IsStock = true;
