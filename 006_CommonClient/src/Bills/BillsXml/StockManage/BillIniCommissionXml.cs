@@ -337,7 +337,8 @@ namespace CommonClient.Bills.BillsXml.StockManage
                             // the old values are reversed under the old key. For example, if a
                             // line's block number changed and its quantity went from 3 to 5, the
                             // result is +5 under the new block and -3 under the old block.
-                            if ((!d.btypeid.Equals(BackBillDetail.btypeid)) ||
+                            if ((!d.ptypeid.Equals(BackBillDetail.ptypeid)) ||
+                                (!d.btypeid.Equals(BackBillDetail.btypeid)) ||
                                 (!d.blockno.Equals(BackBillDetail.blockno)) ||
                                 (!d.prodate.Equals(BackBillDetail.prodate)) ||
                                 (!d.ftypeid.Equals(BackBillDetail.ftypeid)) ||
