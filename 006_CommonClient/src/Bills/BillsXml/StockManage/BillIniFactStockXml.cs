@@ -300,7 +300,7 @@ namespace CommonClient.Bills.BillsXml.StockManage
                             // subtraction of current minus saved values.
                             Double DecQty = (Func.ToQty(Detail.qty - Detail_Bak.qty));
                             Double DecQtyOther = (Func.ToQty(Detail.qtyother - Detail_Bak.qtyother));
-                            // The saved line matched by dlyorder is compared on stock location
+                            // The saved line matched by dlyorder is compared on product, stock location
                             // (store, position, block number, production date) and the four custom
                             // type IDs. If any of these differ, the change can't be sent as a
                             // single quantity delta, because the old stock sits under a different
@@ -309,6 +309,7 @@ namespace CommonClient.Bills.BillsXml.StockManage
                             // example, if a line moves from store A qty 5 to store B qty 7, the
                             // records are +7 at B and -5 at A.
                             if (!Detail.ktypeid.Equals(Detail_Bak.ktypeid) ||
+                                (!Detail.ptypeid.Equals(Detail_Bak.ptypeid)) ||
                                 (!Detail.position.Equals(Detail_Bak.position)) ||
                                 (!Detail.blockno.Equals(Detail_Bak.blockno)) ||
                                 (!Detail.prodate.Equals(Detail_Bak.prodate)) ||
