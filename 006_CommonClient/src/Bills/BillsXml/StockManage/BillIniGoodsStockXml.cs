@@ -312,7 +312,8 @@ namespace CommonClient.Bills.BillsXml.StockManage
                         Double lDisQtyOther = Func.ToQty(CurBillDetail.qtyother - lOldBillDetail.qtyother);
 
                         //检测是否修改了需要影响当前库存的内容
-                        if (!CurBillDetail.ktypeid.Equals(lOldBillDetail.ktypeid)
+                        if (!CurBillDetail.ptypeid.Equals(lOldBillDetail.ptypeid)
+                            || !CurBillDetail.ktypeid.Equals(lOldBillDetail.ktypeid)
                             || !CurBillDetail.blockno.Equals(lOldBillDetail.blockno)
                             || !CurBillDetail.prodate.Equals(lOldBillDetail.prodate)
                             || !CurBillDetail.ftypeid.Equals(lOldBillDetail.ftypeid)
@@ -320,8 +321,8 @@ namespace CommonClient.Bills.BillsXml.StockManage
                             || !CurBillDetail.c3typeid.Equals(lOldBillDetail.c3typeid)
                             || !CurBillDetail.c4typeid.Equals(lOldBillDetail.c4typeid))
                         {
-                            // The stock key has changed: warehouse, batch, production date or one
-                            // of the four custom fields. The difference cannot be applied to a
+                            // The stock key has changed: goods, warehouse, batch, production date
+                            // or one of the four custom fields. The difference cannot be applied to a
                             // single key, so the new key gets the full new quantity and the old
                             // key gets the old quantity negated. For example, old warehouse A with
                             // 10 and new warehouse B with 12 give B +12 and A -10.
