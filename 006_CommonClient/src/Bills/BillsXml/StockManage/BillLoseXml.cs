@@ -440,6 +440,7 @@ namespace CommonClient.Bills.BillsXml.StockManage
                             // single stock bucket. The new bucket loses the full new quantity and
                             // the old bucket gets back the full old quantity.
                             if ((!LDetail.ktypeid.Equals(LBackDetail.ktypeid))
+                                || (!LDetail.ptypeid.Equals(LBackDetail.ptypeid))
                                 || (!LDetail.blockno.Equals(LBackDetail.blockno))
                                 || (!LDetail.prodate.Equals(LBackDetail.prodate))
                                 || (!LDetail.ftypeid.Equals(LBackDetail.ftypeid))
