@@ -161,10 +161,10 @@ namespace CommonClient.Bills.SerialNumber
                });
             }
             else {
-                // Only the literal text "0" is rejected; a blank length or step passes and parses
-                // to 0.
+                // For length only the literal text "0" is rejected; a blank length passes and
+                // parses to 0. A step that parses to 0, blank included, is rejected.
                 UIUtils.CheckError(Form.txtLength.Text.ToString().Trim() == "0", "请输入序列号长度。");
-                UIUtils.CheckError(Form.txtStep.Text.ToString().Trim() == "0", "请输入序列号间距。");
+                UIUtils.CheckError(AppUtils.ToInt32(Form.txtStep.Text.ToString().Trim()) == 0, "请输入序列号间距。");
                 Form.grid.Refresh(SerialBatch());
             }
         }
