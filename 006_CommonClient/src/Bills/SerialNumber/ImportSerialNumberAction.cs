@@ -83,8 +83,9 @@ namespace CommonClient.Bills.SerialNumber
                 {
                     Service.OpenFile(fileInfo.Name, PageParams.GetValue<bool>("IsOut"), delegate(System.Collections.IList result)
                         {
-                            // Parsed rows are appended to ReturnList, so picking a second file
-                            // adds to the rows of the first.
+                            // Parsed rows replace those in ReturnList, so picking a second file
+                            // drops the rows of the first.
+                            ReturnList = new HashObjectList();
                             foreach (HashObject o in result)
                             {
                                 ReturnList.Add(o);
