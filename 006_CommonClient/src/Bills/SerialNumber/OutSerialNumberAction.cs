@@ -288,7 +288,7 @@ namespace CommonClient.Bills.SerialNumber
                 {
                     // Rows already checked are left alone, so selecting only adds matches and
                     // never unchecks anything.
-                    if (Form.grid.CMGetRowData(i).GetValue<bool>("checked"))
+                    if (Form.grid.CMGetRowData(i) == null || Form.grid.CMGetRowData(i).GetValue<bool>("checked"))
                         continue;
                     // flag3 = 0 marks a row the last query matched; the same value drives the
                     // highlight in OnRowRender.
@@ -389,7 +389,7 @@ namespace CommonClient.Bills.SerialNumber
                     // Imported SN values match grid serial numbers case-insensitively. Only the
                     // first matching row is checked, and imported numbers absent from the grid are
                     // ignored.
-                    if (Form.grid.GetRowData(i).GetValue<string>("sn").Equals(item.GetValue<string>("SN"),
+                    if (Form.grid.GetRowData(i).GetValue<string>("sn") != null && Form.grid.GetRowData(i).GetValue<string>("sn").Equals(item.GetValue<string>("SN"),
                                                                                 StringComparison.CurrentCultureIgnoreCase))
                     {
                         IHashObject rh = Form.grid.GetRowData(i);

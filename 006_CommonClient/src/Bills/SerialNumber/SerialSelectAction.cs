@@ -101,6 +101,10 @@ namespace CommonClient.Bills.SerialNumber
             {
                 for (int i = 0; (i <= (Form.grid.RowCount - 1)); i = (i + 1))
                 {
+                    if ((Form.grid.GetRowData(i) == null))
+                    {
+                        continue;
+                    }
                     // Every matching row becomes selected in turn, so the last match stays
                     // selected. A null serial makes this throw.
                     if (((Form.grid.GetRowData(i).GetValue<string>(SNField).ToString().Trim().IndexOf(Form.txtSelect.Text) > -1) 
