@@ -89,7 +89,7 @@ namespace CommonClient.Bills.SerialNumber
             ModifierKeys ShiftCtrl = Keyboard.Modifiers;
             // Shift+O runs the same steps as the OK button. Focus moves to the grid first,
             // probably to finish a pending cell edit before the rows are read.
-            if ((e.Key == Key.O) && (ShiftCtrl == ModifierKeys.Shift))
+            if ((e.Key == Key.O) && (ShiftCtrl == ModifierKeys.Shift) && !(e.OriginalSource is TextBox))
             {
                 grid.Focus();
                 DoBtnOKClick(null, null);
