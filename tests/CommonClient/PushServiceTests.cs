@@ -74,5 +74,39 @@ namespace Tests.CommonClient
 			string id = PushServiceClientDelegate.ClientID;
 			Assert.Equal(new[] { "||" + id, "db1|张三|" + id }, service.Calls);
 		}
+
+		// A client disconnected at logout is created anew at the next log-on, which registers
+		// again.
+		[Fact]
+		public void ClientRegistersAgainAfterDisconnect()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string url = "http://127.0.0.1:" + port + "/PushService.svc";
+
+			RecordingPushService service = new RecordingPushService();
+			ServiceHost host = new ServiceHost(service, new Uri(url));
+			host.AddServiceEndpoint(typeof(global::GalreLix.IPushService), new BasicHttpBinding(), "");
+			host.Open();
+			try
+			{
+				PushServiceClientDelegate.CreateClient(url, true);
+				WaitFor(service, 1);
+				PushServiceClientDelegate.Disconnect();
+
+				PushServiceClientDelegate.CreateClient(url, true);
+				WaitFor(service, 2);
+			}
+			finally
+			{
+				PushServiceClientDelegate.Disconnect();
+				host.Close();
+			}
+
+			string id = PushServiceClientDelegate.ClientID;
+			Assert.Equal(new[] { "||" + id, "||" + id }, service.Calls);
+		}
 	}
 }

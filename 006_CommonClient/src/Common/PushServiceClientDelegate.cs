@@ -48,6 +48,7 @@ namespace CommonClient.Common
         public static void CreateClient(string servicePath, bool regNow)
         {
             serviceAddress = servicePath;
+            if (!timer.IsEnabled) timer.Start();
             // A client already exists, so a new path only updates serviceAddress and the current
             // client keeps its old endpoint.
             if (pushServiceClient == null)
@@ -141,6 +142,7 @@ namespace CommonClient.Common
                 pushServiceClient.InnerChannel.Abort();
                 pushServiceClient.ChannelFactory.Abort();
                 pushServiceClient.Abort();
+                pushServiceClient = null;
             }
         }
 
