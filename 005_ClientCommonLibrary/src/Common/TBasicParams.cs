@@ -74,6 +74,7 @@ namespace ClientCommonLibrary.Common
 		public int SelectIndex4 = 0;
 		public int SelectIndex5 = 0;
 		public int ShowBill = 0;
+		public string StatusFilter = "";
 		public string String01 = "";
 		public string Summary = "";
 		public string TITypeId = "";

@@ -715,10 +715,9 @@ namespace CommonClient.Common
             baseConditionSet.dropListData.Add(new DropDataList("0", "全部"));
             baseConditionSet.dropListData.Add(new DropDataList("1", "已审核"));
             baseConditionSet.dropListData.Add(new DropDataList("2", "未审核"));
-            // The audit status pick is seeded from queryParams.Comment, the same value the
-            // row-summary field above uses as its text, so the two fields start from one
-            // parameter.
-            baseConditionSet.typeid = queryParams.Comment;
+            // The audit status pick is seeded from queryParams.StatusFilter, the parameter this
+            // field writes back to.
+            baseConditionSet.typeid = queryParams.StatusFilter;
             returnCondition.conditionSetType.Add(baseConditionSet);
 
             return returnCondition;
