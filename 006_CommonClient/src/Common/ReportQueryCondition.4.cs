@@ -187,7 +187,7 @@ namespace CommonClient.Common
             baseConditionSet.baseType = BasicType.none;
             baseConditionSet.paramName = ParamsName.Comment;
             // The comment box gets the string form of queryParams.Comment.
-            baseConditionSet.text = queryParams.Comment.ToString() ?? "";
+            baseConditionSet.text = queryParams.Comment == null ? "" : queryParams.Comment.ToString();
             baseConditionSet.isTrimmingText = true;
             returnCondition.conditionSetType.Add(baseConditionSet);
 
