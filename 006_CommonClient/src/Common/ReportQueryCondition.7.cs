@@ -199,10 +199,10 @@ namespace CommonClient.Common
 			baseConditionSet.dropListData.Add (new DropDataList ("-1", "全部"));
 			baseConditionSet.dropListData.Add (new DropDataList ("1", "已完工"));
 			baseConditionSet.dropListData.Add (new DropDataList ("0", "未完工"));
-			// The paramName and index here are the ones the other screens use for 审核状态, so a
+			// The paramName and index here are the ones the other screens use for 单据状态, so a
 			// selection made on this list is carried in those slots.
-			baseConditionSet.paramName = ParamsName.审核状态;
-			baseConditionSet.typeid = queryParams.SelectIndex3.ToString ();
+			baseConditionSet.paramName = ParamsName.单据状态;
+			baseConditionSet.typeid = queryParams.SelectIndex2.ToString ();
 			returnCondition.conditionSetType.Add (baseConditionSet);
 			
 			
