@@ -590,6 +590,7 @@ namespace CommonClient.CommonBox
                     code = "";
                 }
             }
+            condSet.text = code;
 
             Form.DataController.SetValue(seEdit.DisplayField, code);
         }
