@@ -95,8 +95,9 @@ namespace CommonClient.CommonBox
             if (TargetGrid != null)
             {
                 GridLocateAction mGridLocate = new GridLocateAction(this.TargetGrid);
-                // PageParams is replaced outright by whatever was last saved for this grid.
-                mGridLocate.PageParams = SaveLocateGridInfo.GetValue<IHashObject>(TargetGrid.Name);
+                // PageParams is replaced outright by whatever was last saved for this grid, if anything.
+                if (SaveLocateGridInfo.ContainsKey(TargetGrid.Name))
+                    mGridLocate.PageParams = SaveLocateGridInfo.GetValue<IHashObject>(TargetGrid.Name);
                 //打开窗体
                 mGridLocate.ExecuteModal();
                 mGridLocate.Form.Closed += (s, e) =>
