@@ -278,7 +278,7 @@ namespace CommonClient.CommonBox
                     if ((hasAttr.IndexOf(";" + key.ToUpper() + ";") < 0) && (XMLFields.IndexOf(";" + key.ToUpper() + ";") >= 0))
                     {
                         hasAttr = hasAttr + key.ToUpper() + ";";
-                        XML += string.Format("{0}=\"{1}\" ", key.ToUpper(), ReplaceSpecialChar(item.GetValue<string>(key)));
+                        XML += string.Format("{0}=\"{1}\" ", key.ToUpper(), ReplaceSpecialChar(item.GetValue<string>(key) ?? ""));
                     }   
                 }
                 XML += "/>";
