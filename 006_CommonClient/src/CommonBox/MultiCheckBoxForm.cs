@@ -135,8 +135,10 @@ namespace CommonClient.CommonBox
             this.Form.DoOk();
             // The callback parses the value as an int, so it only suits lists whose values are
             // numeric and where a single value comes back.
-            if (OnSelected != null)
-                OnSelected(int.Parse(this.Form.cbList.Value.ToString()));
+            int vIndex;
+            if (OnSelected != null && this.Form.cbList.Value != null
+                && int.TryParse(this.Form.cbList.Value.ToString(), out vIndex))
+                OnSelected(vIndex);
         }
         internal void doCancel(object sender, EventArgs e)
         {
