@@ -61,7 +61,7 @@ namespace CommonClient.CommonBox
             // parameters.
             PageParams["result"] = Form.rbList.Value;
             Form.DoOk();
-            if (OnSelected != null)
+            if (OnSelected != null && Form.rbList.Value != null)
                 OnSelected(int.Parse(Form.rbList.Value.ToString()));
         }
 
