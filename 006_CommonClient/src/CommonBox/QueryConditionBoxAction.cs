@@ -87,15 +87,14 @@ namespace CommonClient.CommonBox {
             base.Initialize();
             Form.chkInstantQuery.IsVisible = !FMustShowCondition;
             // The initial group is chosen only once the tree has loaded, since LocateTreeNode
-            // needs ChildNodes filled. Without a "GroupId" page parameter, -1 is passed, which
+            // needs ChildNodes filled. With no node selected, -1 is passed, which
             // RefreshParam reads as "use the system default items".
             Form.tvParamGroup.Loaded += delegate {
                 int gid = PageParams.GetValue<int>("GroupId", -1);
                 LocateTreeNode(gid);
-                // If GroupId was passed, that id is refreshed as given even when LocateTreeNode
-                // fell back to the first node, so the tree selection and the shown parameters can
-                // refer to different groups.
-                RefreshData(PageParams.GetValue<int>("GroupId", Form.tvParamGroup.SelectedNode == null ? -1 : gid));
+                // The group actually selected in the tree is refreshed, so the tree selection and
+                // the shown parameters always refer to the same group.
+                RefreshData(Form.tvParamGroup.SelectedNode == null ? -1 : (Form.tvParamGroup.SelectedNode.Data as HashObject).GetValue<int>("Id"));
             };        
             if (FCanSaveQuery) {
                 Form.imgSave.Image = CommonFunc.GetSYSImageName("querysave.png", true);
