@@ -286,12 +286,14 @@ namespace CommonClient.CommonBox
             var curRowId = this.Form.MainGrid.GetRowData(this.Form.MainGrid.SelectedRowIndex).GetValue<int>("id");
             var anotherRowid = this.Form.MainGrid.GetRowData(this.Form.MainGrid.SelectedRowIndex - 1).GetValue<int>("id");
             // The grid rows are swapped only after the server confirms, so screen order matches
-            // stored order. The callback reads SelectedRowIndex again when it runs, so a change of
-            // selection while the call is pending shifts which rows get swapped.
+            // stored order. The callback locates the rows by the ids sent to the server, so a
+            // change of selection while the call is pending does not change which rows get swapped.
             this.Service.SwapConditionOrder(this.FPlugInLoad, curRowId, anotherRowid, () =>
             {
-                this.Form.MainGrid.SwapRowData(this.Form.MainGrid.SelectedRowIndex, this.Form.MainGrid.SelectedRowIndex - 1);
-                this.Form.MainGrid.SelectedRowIndex = this.Form.MainGrid.SelectedRowIndex - 1;
+                int curIndex = this.FindRowIndexById(curRowId);
+                int anotherIndex = this.FindRowIndexById(anotherRowid);
+                this.Form.MainGrid.SwapRowData(curIndex, anotherIndex);
+                this.Form.MainGrid.SelectedRowIndex = anotherIndex;
             });
 
         }
@@ -304,10 +306,22 @@ namespace CommonClient.CommonBox
             var anotherRowid = this.Form.MainGrid.GetRowData(this.Form.MainGrid.SelectedRowIndex + 1).GetValue<int>("id");
             this.Service.SwapConditionOrder(this.FPlugInLoad, curRowId, anotherRowid, () =>
             {
-                this.Form.MainGrid.SwapRowData(this.Form.MainGrid.SelectedRowIndex, this.Form.MainGrid.SelectedRowIndex + 1);
-                this.Form.MainGrid.SelectedRowIndex = this.Form.MainGrid.SelectedRowIndex + 1;
+                int curIndex = this.FindRowIndexById(curRowId);
+                int anotherIndex = this.FindRowIndexById(anotherRowid);
+                this.Form.MainGrid.SwapRowData(curIndex, anotherIndex);
+                this.Form.MainGrid.SelectedRowIndex = anotherIndex;
             });
 
+        }
+
+        private int FindRowIndexById(int id)
+        {
+            for (int i = 0; i < this.Form.MainGrid.RecordCount; i++)
+            {
+                if (this.Form.MainGrid.GetRowData(i).GetValue<int>("id") == id)
+                    return i;
+            }
+            return -1;
         }
 
         /// <summary>
