@@ -100,6 +100,8 @@ namespace CommonClient.CostCalculate
             FPtypeid = PtypeInfo.GetValue<string>("ptypeid");
             ICostMode = PtypeInfo.GetValue<int>("costmode");
             FMonthCalc = false;
+            FLastInPriceGeted = false;
+            FLastOutPriceGeted = false;
             // The reference price counts as missing only when the key holds null; a stored zero
             // still allows a zero reference cost.
             FRefPriceIsNull = PtypeInfo["refprice"] == null;
@@ -575,7 +577,7 @@ namespace CommonClient.CostCalculate
         }
         private double GetLastOutPrice()
         {
-            // The last outbound price is fetched from the server at most once per instance, unless
+            // The last outbound price is fetched from the server at most once per product, unless
             // a costed line has already set it locally.
             if (!FLastOutPriceGeted)
             {
