@@ -370,8 +370,8 @@ namespace CommonClient.CostCalculate
 
         /// <summary>
         /// Gauss elimination with row pivoting on an n x (n+1) augmented matrix; both a and x are
-        /// changed in place. Returns false only when the result holds a NaN, for example after
-        /// dividing by a zero pivot.
+        /// changed in place. Returns false only when the result holds a NaN or an infinity, for
+        /// example after dividing by a zero pivot.
         /// </summary>
         private bool SolveEquation(int n,double[,] a,double[] x)
         {
@@ -404,7 +404,7 @@ namespace CommonClient.CostCalculate
             }
 
             for (int i = 0; i < n; i++)
-                if (double.IsNaN(x[i]))
+                if (double.IsNaN(x[i]) || double.IsInfinity(x[i]))
                     return false;
 
             return true;
@@ -500,11 +500,12 @@ namespace CommonClient.CostCalculate
             if (!this.SolveEquation(unknownCostOutRecordCount,mat,xval))
             {
                 double fifoCost = 0;
-                // Singular system (a NaN in the solution): ask the caller for a FIFO cost for the
+                // Singular system (a NaN or infinity in the solution): ask the caller for a FIFO cost for the
                 // first indexed record, then pin one unknown at a time to that cost.
                 if (!onGetFIFOZeroCost(firstOutRecord.Vchtype,firstOutRecord.Qty,out fifoCost))
                     return false;
                 int j = 0;
+                bool solved = false;
                 // Each pass replaces row j with "x[j] = fifoCost" on the saved copies, because
                 // SolveEquation reduces its arguments in place. Pinned rows stay pinned on later
                 // passes, and the loop stops at the first solvable system or after every row has
@@ -515,10 +516,13 @@ namespace CommonClient.CostCalculate
                         tempmat[j,n] = 0;
                     tempmat[j, j] = 1;
                     tempxval[j] = fifoCost;
+                    tempmat[j, unknownCostOutRecordCount] = fifoCost;
                     xval = (double[])tempxval.Clone();
                     mat = (double[,])tempmat.Clone();
                     j++;
-                } while (!this.SolveEquation(unknownCostOutRecordCount, mat, xval) && j<unknownCostOutRecordCount);
+                } while (!(solved = this.SolveEquation(unknownCostOutRecordCount, mat, xval)) && j<unknownCostOutRecordCount);
+                if (!solved)
+                    return false;
             }
 
             //获取运费
