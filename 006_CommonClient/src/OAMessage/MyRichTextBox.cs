@@ -28,7 +28,12 @@ namespace CommonClient.OAMessage {
 
             if (begin.Parent == end.Parent) {
                 if (begin.Parent is Run) return Selection.Text;
-                else return ((((Paragraph)begin.Parent).Inlines[0] as InlineUIContainer).Child as TextBlock).Text;
+                else {
+                    Paragraph para = begin.Parent as Paragraph;
+                    InlineUIContainer ui = (para != null && para.Inlines.Count > 0) ? para.Inlines[0] as InlineUIContainer : null;
+                    TextBlock tb = ui != null ? ui.Child as TextBlock : null;
+                    return tb != null ? tb.Text : Selection.Text;
+                }
             } else {
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 TextPointer pos = begin.GetNextInsertionPosition(LogicalDirection.Forward);
@@ -41,7 +46,7 @@ namespace CommonClient.OAMessage {
                     if (pos.Parent == obj) {
                         if (obj is Run) index++;
                     } else {
-                        if (obj is Paragraph) sb.AppendLine(((((Paragraph)obj).Inlines[0] as InlineUIContainer).Child as TextBlock).Text);
+                        if (obj is Paragraph) sb.AppendLine(ParagraphText((Paragraph)obj));
                         else {
                             string t = ((Run)obj).Text;
                             // On leaving a Run the last index characters are kept; for a run
@@ -59,9 +64,18 @@ namespace CommonClient.OAMessage {
                     string t = ((Run)obj).Text;
                     sb.Append(t.Substring(0, index));
                 } else
-                    sb.Append(((((Paragraph)obj).Inlines[0] as InlineUIContainer).Child as TextBlock).Text);
+                    sb.Append(ParagraphText((Paragraph)obj));
                 return sb.ToString();
             }
+        }
+
+        /// <summary>
+        /// The text of the TextBlock that the paragraph's first element holds; empty when it holds none.
+        /// </summary>
+        private static string ParagraphText(Paragraph para) {
+            InlineUIContainer ui = para.Inlines.Count > 0 ? para.Inlines[0] as InlineUIContainer : null;
+            TextBlock tb = ui != null ? ui.Child as TextBlock : null;
+            return tb != null ? tb.Text : string.Empty;
         }
     }
 }
