@@ -68,9 +68,9 @@ namespace CommonClient.PlugIn
             IHashObject dataObj = Form.SaveData();
             string email = dataObj.GetValue<string>("email");
             if (!string.IsNullOrEmpty(email)) UIUtils.CheckError(!checkEMail(email), "请输入正确的E-Mail。");
-            // The mobile number must be exactly 11 characters. A missing value makes Length throw
-            // instead of showing this message.
-            UIUtils.CheckError(dataObj.GetValue<string>("cellphone").Length != 11, "请输入正确的手机号码。");
+            // The mobile number must be exactly 11 characters. A missing value is treated as empty
+            // and also shows this message.
+            UIUtils.CheckError((dataObj.GetValue<string>("cellphone") ?? "").Length != 11, "请输入正确的手机号码。");
             dataObj["pluginfilename"] = PageParams.GetValue<string>("PlugInFileName");
             dataObj["plugincaption"] = PageParams.GetValue<string>("PlugInCaption");
             dataObj["plugindeveloper"] = PageParams.GetValue<string>("PlugInDeveloper");
