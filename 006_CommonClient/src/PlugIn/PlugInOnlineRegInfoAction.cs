@@ -32,7 +32,7 @@ namespace CommonClient.PlugIn {
                 UIUtils.CheckError(!checkEMail(eMail), "请输入正确的E-Mail。");
             // The mobile number must be exactly 11 characters, and no digit check is made, so
             // "1234567890a" passes.
-            UIUtils.CheckError(data.GetValue<string>("cellphone").Length != 11, "请输入正确的手机号码。");
+            UIUtils.CheckError((data.GetValue<string>("cellphone") ?? string.Empty).Length != 11, "请输入正确的手机号码。");
             // The result and message fields are dropped so they are not sent with the registration
             // data.
             data.Remove("result");
