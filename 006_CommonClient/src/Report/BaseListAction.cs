@@ -796,7 +796,7 @@ namespace CommonClient.Report
             {
                 // With an empty grid, the new record goes under the selected tree node. It uses an
                 // empty string instead of the root when the node data has no typeid.
-                if (this.treeView.SelectedNode != null)
+                if (this.treeView != null && this.treeView.SelectedNode != null)
                 {
                     IHashObject data = treeView != null ? treeView.SelectedNode.Data as IHashObject : null;
                     parId = data != null ? data.GetValue<string>("typeid", String.Empty) : "00000";
