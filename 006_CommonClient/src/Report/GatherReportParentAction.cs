@@ -110,7 +110,7 @@ namespace CommonClient.Report
                     queryParams[key] = pageParams[key];
                 }
 
-                if (string.IsNullOrEmpty(parIdName)) queryParams[parIdName] = "00000";
+                if (!string.IsNullOrEmpty(parIdName)) queryParams[parIdName] = "00000";
                 // A new query always restarts from the top category.
                 CurTypeIdValue = "00000";//先把大类id设为00000
 
