@@ -963,6 +963,10 @@ namespace CommonClient.Report.Template
                                                 OnUpdateListAfterAdd();
                                             // The form closes only after both the header and the
                                             // detail save have succeeded.
+                                            ExitWithAsk = false;
+                                            FOldUserCode = Form.userCode.Text;
+                                            FOldName = Form.fullName.Text;
+                                            FOldComment = Form.comment.Text;
                                             Form.Close();
                                         });
                                 });
@@ -970,6 +974,10 @@ namespace CommonClient.Report.Template
                     }
                     else if (ok == 1)
                     {
+                        ExitWithAsk = false;
+                        FOldUserCode = Form.userCode.Text;
+                        FOldName = Form.fullName.Text;
+                        FOldComment = Form.comment.Text;
                         Form.Close();
                     }
                 });
