@@ -13,9 +13,13 @@ namespace CommonClient.Selector
         public override void Initialize()
         {
             base.Initialize();
-            // Only clicks in the first tree are tracked and change icon, so OK returns a node from
-            // treeView1 unless a double-click chose another.
+            // Clicks in all five trees are tracked and change icon, so OK returns the node
+            // last clicked in any tree unless a double-click chose another.
             Form.treeView1.TreeNodeClick += (sender1, e1) => DoTreeNodeClick(Form.treeView1);
+            Form.treeView2.TreeNodeClick += (sender1, e1) => DoTreeNodeClick(Form.treeView2);
+            Form.treeView3.TreeNodeClick += (sender1, e1) => DoTreeNodeClick(Form.treeView3);
+            Form.treeView4.TreeNodeClick += (sender1, e1) => DoTreeNodeClick(Form.treeView4);
+            Form.treeView5.TreeNodeClick += (sender1, e1) => DoTreeNodeClick(Form.treeView5);
 
         }
 
