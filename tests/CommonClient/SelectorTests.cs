@@ -85,5 +85,83 @@ namespace Tests.CommonClient
 			Assert.Contains("\"modeType\":\"K\"", requests);
 			Assert.Contains("\"ParID\":\"00000\"", requests);
 		}
+
+		// What the client application registers at its start, on the given server.
+		private static void Start(LocalServer server)
+		{
+			new BootLoaderApplication();
+			HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+			PageManager.RegisterPathMap("Common", typeof(KSelectorAction).Assembly);
+			XWSelectorManager.RegisterSelector("ktype", typeof(KTypeSelector));
+			TagLibrary.Register(new CMControlTagLibrary());
+		}
+
+		// The stock page as a bill's stock edit opens it, with the add option.
+		private static Form OpenStockSelector(LocalServer server)
+		{
+			Start(server);
+			XWSelectorEdit edit = new XWSelectorEdit();
+			edit.Selector = XWSelectorManager.CreateSelector("ktype");
+			edit.SelectorPageParams["SelectOption"] = new List<BaseSelectOption> { BaseSelectOption.CanAdd };
+			edit.RaiseButtonClick();
+
+			return PageManager.ModalForms[PageManager.ModalForms.Count - 1];
+		}
+
+		private static LocalServer StockServer(string parID)
+		{
+			return new LocalServer(delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				string text = path.EndsWith("KSelectorService.ajax/GetClientConfig") ? "{\"result\":\"1\"}"
+					: path.EndsWith("KSelectorService.ajax") ? "{\"result\":{\"queryParams\":{\"parID\":\"" + parID + "\",\"filterStr\":\"\",\"isFilter\":false},\"ShowTree\":false,\"CheckSelectedValidProc\":\"\"}}"
+					: null;
+				return text == null ? null : Encoding.UTF8.GetBytes(text);
+			});
+		}
+
+		// An empty parent id counts as the top level: with this company flag a bind leaves the
+		// add button on.
+		[Fact]
+		public void StockSelectorAtAnEmptyParentKeepsTheAddButton()
+		{
+			int flag = GlobalStaticParams.CompanyFlag;
+			GlobalStaticParams.CompanyFlag = 2;
+			try
+			{
+				using (LocalServer server = StockServer(""))
+				{
+					Form form = OpenStockSelector(server);
+					CMXWGrid grid = form.FindControl<CMXWGrid>("grid");
+					grid.Pager.Refresh(grid.Pager.QueryParams);
+
+					Assert.True(form.FindControl<Button>("btnAdd").IsEnabled);
+					form.DoCancel();
+				}
+			}
+			finally
+			{
+				GlobalStaticParams.CompanyFlag = flag;
+			}
+		}
+
+		// OK on an empty selection leaves the edit as it was.
+		[Fact]
+		public void StockPickerOkWithNothingChosenKeepsTheEdit()
+		{
+			using (LocalServer server = StockServer("00000"))
+			{
+				Start(server);
+				SelectorEdit edit = new SelectorEdit();
+				edit.Text = "A01";
+
+				SelectorIntf.SelectKtype(edit, null);
+				Form form = PageManager.ModalForms[PageManager.ModalForms.Count - 1];
+				form.FindControl<HiddenField>("retRecords").Value = new List<BaseInfo>();
+				form.DoOk();
+
+				Assert.Equal("A01", edit.Text);
+			}
+		}
 	}
 }

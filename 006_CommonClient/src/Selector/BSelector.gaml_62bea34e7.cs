@@ -385,10 +385,10 @@ namespace CommonClient.Selector
         {
             //查询账套
             if (ClientCommonLibrary.Common.GlobalStaticParams.CompanyFlag == 0) return;//调整不判断
-            // Indexing [0] throws if parID is empty.
+            // An empty parID counts as the top level.
             if (Form.btnAdd.IsVisible)
-                Form.btnAdd.IsEnabled = queryParams["parID"].ToString()[0] != 's'
-                    && queryParams["parID"].ToString()[0] != 'c' && (ClientCommonLibrary.Common.GlobalStaticParams.CompanyFlag != 2 || queryParams["parID"].ToString()[0] != 'a');
+                Form.btnAdd.IsEnabled = !queryParams["parID"].ToString().StartsWith("s", StringComparison.Ordinal)
+                    && !queryParams["parID"].ToString().StartsWith("c", StringComparison.Ordinal) && (ClientCommonLibrary.Common.GlobalStaticParams.CompanyFlag != 2 || !queryParams["parID"].ToString().StartsWith("a", StringComparison.Ordinal));
         }
 
         #endregion

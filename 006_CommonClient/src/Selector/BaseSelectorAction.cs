@@ -527,8 +527,8 @@ namespace CommonClient.Selector
             else if (grid.SelectedRowData != null)
             {
                 String typeID = grid.SelectedRowData.GetValue<String>(grid.TypeIdField, "");
-                // The single-row path passes modeType rather than GetBasicTypeName().
-                IHashObject result = Service.CheckSelectBaseValid(this.FCheckSelectedValidProc, vchType, billDate, PageParams.GetValue<String>("modeType"), typeID);
+                // The single-row path passes the same mapped type name as the multi-select path.
+                IHashObject result = Service.CheckSelectBaseValid(this.FCheckSelectedValidProc, vchType, billDate, baseType, typeID);
                 if (result.GetValue<Int32>("retCode") < 0)
                     msgComm.AddMsg(result.GetValue<String>("errMsg"));
             }
@@ -935,7 +935,7 @@ namespace CommonClient.Selector
                 }
                 else
                 {
-                    AddOneBaseInfo(grid.SelectedRowData);
+                    AddOneBaseInfo(row);
                 }
                 ReturnSelectedRecords();
             }
@@ -1357,11 +1357,11 @@ namespace CommonClient.Selector
         {
             if (btnAdd == null) return;
 
-            // The add-button rule applies only for this CompanyFlag value; parID must be
-            // non-empty, because its first character is read.
+            // The add-button rule applies only for this CompanyFlag value; an empty parID counts
+            // as the top level.
             if (GlobalStaticParams.CompanyFlag != 2) return;
             if (btnAdd.IsVisible)
-                btnAdd.IsEnabled = queryParams["parID"].ToString()[0] != 'a';
+                btnAdd.IsEnabled = !queryParams["parID"].ToString().StartsWith("a", StringComparison.Ordinal);
         }
 
         #endregion
