@@ -24,7 +24,7 @@ namespace CommonClient.Selector
 
         protected override IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
-            return (IHashObject)((action as BSelectorAction).Form.FindControl("retRecords"));
+            return e.Form.FindControl("retRecords") as IHashObject;
         }
 
         protected override IHashObject RequirePageParams()
