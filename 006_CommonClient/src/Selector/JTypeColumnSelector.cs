@@ -41,7 +41,7 @@ namespace CommonClient.Selector
         /// <returns>选择器页面中选择的基础数据</returns>
         protected override IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
-            return (action as BSelectorAction).Form.FindControl("retRecords") as IHashObject;
+            return e.Form.FindControl("retRecords") as IHashObject;
         }
 
         protected override IHashObject RequirePageParams()
