@@ -67,13 +67,14 @@ namespace CommonClient.Selector
             if (CheckSelectedItemNull()) return;
             int sonnum = 0;
             CheckSelectedItemSonnum(ref sonnum);
-            // Only the focused row's typeid is checked, even when several rows are selected.
+            // The focused row's typeid is checked here; in multi-select every selected row is checked below.
             UIUtils.CheckError(Form.grid.SelectedRowData.GetValue<string>("typeid").Length > 5 && isatypepage, "项目核算只能选择一级项目，请重新选择！");
             retRecords = new List<BaseInfo>();
             if (useMutiSelect)
             {
                 for (int i = 0; i < grid.SelectedItems.Count; i++)
                 {
+                    UIUtils.CheckError(((IHashObject)grid.SelectedItems[i]).GetValue<string>("typeid").Length > 5 && isatypepage, "项目核算只能选择一级项目，请重新选择！");
                     AddOneBaseInfo((IHashObject)grid.SelectedItems[i]);
                 }
             }
