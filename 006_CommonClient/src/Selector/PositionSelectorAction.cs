@@ -161,6 +161,8 @@ namespace CommonClient.Selector
             if (this.useMutiSelect)
             {
                 //需查下层的颜色都要一样,判断到有一个不一样则结束
+                if (this.grid.SelectedItems.Count == 0 && CheckSonnum(this.grid.SelectedRowData))
+                    return false;
                 for (int i = 0; i < this.grid.SelectedItems.Count; i++)
                 {
                     if (CheckSonnum((Carpa.Collections.IHashObject)this.grid.SelectedItems[i]))
@@ -453,9 +455,9 @@ namespace CommonClient.Selector
         {
             if (CheckSonnum(row))
             {
-                // This writes "parID", not "parid", which is the key DoRefreshGrid's callback and
+                // This writes "parid", which is the key DoRefreshGrid's callback and
                 // the other handlers read.
-                queryParams["parID"] = row.GetValue<string>(this.grid.TypeIdField, "");
+                queryParams["parid"] = row.GetValue<string>(this.grid.TypeIdField, "");
                 DoRefreshGrid();
             }
             else
@@ -475,7 +477,7 @@ namespace CommonClient.Selector
                 }
                 else
                 {
-                    AddOneBaseInfo(this.grid.SelectedRowData);
+                    AddOneBaseInfo(row);
                 }
 
                 ReturnSelectedRecords();
