@@ -101,7 +101,7 @@ namespace CommonClient.Selector
             if (cMode == "G")//数量进位模式
                 return;
             else if (cMode == "P")//价格进位
-                PageParams["price"] = ClientCommonLibrary.Common.Func.ToPrice(Form.grid.SelectedRowData.GetValue<double>("price"));
+                PageParams["price"] = Form.grid.SelectedRowData == null ? 0 : ClientCommonLibrary.Common.Func.ToPrice(Form.grid.SelectedRowData.GetValue<double>("price"));
             else
             {
                 // With no row selected, zero or empty values are returned so the caller still gets
