@@ -29,6 +29,7 @@ namespace CommonClient.Selector
             var retRecords = form.FindControl("retRecords") as HiddenField;
             if (retRecords == null) return;
             if (edit == null) return;
+            if ((retRecords.Value as List<BaseInfo>).Count == 0) return;
 
             edit.Value = (retRecords.Value as List<BaseInfo>)[0].TypeId;
             edit.Text = (retRecords.Value as List<BaseInfo>)[0].FullName;
@@ -262,6 +263,7 @@ namespace CommonClient.Selector
                 var retRecords = modal.FindControl("retRecords") as HiddenField;
                 if (retRecords == null) return;
                 if (sender == null) return;
+                if ((retRecords.Value as List<BaseInfo>).Count == 0) return;
 
                 // Document types use the VchType fields Vchtype and Name, not TypeId and FullName.
                 // The first record is therefore cast to VchType before its values are read.
@@ -280,6 +282,7 @@ namespace CommonClient.Selector
             {
                 var retRecords = modal.FindControl("retRecords") as HiddenField;
                 if (retRecords == null) return;
+                if ((retRecords.Value as List<BaseInfo>).Count == 0) return;
 
                 if (sender != null)
                 {
@@ -287,9 +290,10 @@ namespace CommonClient.Selector
                     sender.Text = ((VchType)(retRecords.Value as List<BaseInfo>)[0]).Name;
                 }
 
-                // This overload has no empty-list check of its own. The first-record reads above
-                // and the callback run on whatever list the page returned.
-                onSelected((List<BaseInfo>)retRecords.Value);
+                // An empty list returns early, so the first-record reads above and the callback
+                // only run when the page returned at least one record.
+                if (onSelected != null)
+                    onSelected((List<BaseInfo>)retRecords.Value);
             };
         }
         #endregion
@@ -454,7 +458,7 @@ namespace CommonClient.Selector
         {
             var options = sender.SelectorPageParams == null ? new HashObject() : sender.SelectorPageParams.Clone();
             options[BasicSelectOption.SelectOption] = selectOption != null ? selectOption : new List<BaseSelectOption>();
-            options[BasicSelectOption.ParID] = BaseSelectorAction<Custom4SelectorForm, Custom4SelectorServiceProxy>.LastParentId.ContainsKey("CT4") ? BaseSelectorAction<Custom3SelectorForm, Custom3SelectorServiceProxy>.LastParentId["CT4"] : "00000";
+            options[BasicSelectOption.ParID] = BaseSelectorAction<Custom4SelectorForm, Custom4SelectorServiceProxy>.LastParentId.ContainsKey("CT4") ? BaseSelectorAction<Custom4SelectorForm, Custom4SelectorServiceProxy>.LastParentId["CT4"] : "00000";
             var modal = PageManager.ShowModal(string.Format("Common/Selector/Custom4Selector.gaml"), options);
             modal.Ok += (o, e) => { SelectorIntf.SetEditorValue(modal, sender); };
         }
