@@ -28,7 +28,7 @@ namespace CommonClient.Selector
 
         protected override IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
-            return (IHashObject)((TISelectorAction) action).Form.FindControl("retRecords");
+            return ((TISelectorAction) action).Form.FindControl("retRecords") as IHashObject;
         }
         protected override IHashObject RequirePageParams()
         {
