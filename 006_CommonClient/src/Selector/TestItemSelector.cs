@@ -28,9 +28,8 @@ namespace CommonClient.Selector
 
         protected override IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
-            // The action is cast to WPSelectorAction, even though the parent map used below
-            // belongs to TISelectorForm.
-            return ((WPSelectorAction)action).Form.FindControl("retRecords") as IHashObject;
+            // The action is a TISelectorAction, matching the TISelectorForm parent map used below.
+            return ((TISelectorAction)action).Form.FindControl("retRecords") as IHashObject;
         }
 
         protected override HashObject RequirePageParams()
