@@ -127,7 +127,7 @@ namespace CommonClient.Selector
 
         internal void DoUpdateClick(object sender, EventArgs e)
         {
-            if (Form.gridExchangeRate.SelectedRowData == null)
+            if (Form.gridset.SelectedRowData == null)
                 return;
             // The standard currency is never editable here; the same flag disables the update,
             // delete and rate buttons in DoOnSelctionChange.
