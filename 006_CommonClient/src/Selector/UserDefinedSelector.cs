@@ -27,7 +27,8 @@ namespace CommonClient.Selector
         }
         protected override Carpa.Collections.IHashObject SelectedDatas(Galbenia.Windows.Controls.SelectorSelectedEventArgs e)
         {
-            return (IHashObject)(action as CommonClient.Selector.BSelectorAction).Form.FindControl("retRecords");
+            HiddenField hiddenField = (HiddenField)(action as CommonClient.Selector.BSelectorAction).Form.FindControl("retRecords");
+            return hiddenField != null ? (IHashObject)hiddenField.Value : null;
 
         }
 
