@@ -72,9 +72,8 @@ namespace CommonClient.Selector
             _pageParmas = (HashObject)OwningEdit.SelectorPageParams;
             _pageParmas["SelectOption"] = OwningEdit.SelectorPageParams.GetValue<object>("SelectOption") == null ? new List<BaseSelectOption>() : OwningEdit.SelectorPageParams["SelectOption"];
             _pageParmas["modeType"] = "GZ";
-            // The key check reads the ESelectorForm parent map but the value is read from the
-            // WGSelectorForm map, so the two maps must agree for "GZ".
-            _pageParmas["ParID"] = ((Dictionary<string, object>)BaseSelectorAction<ESelectorForm, ESelectorServiceProxy>.LastParentId).ContainsKey("GZ") ? BaseSelectorAction<WGSelectorForm, WGSelectorServiceProxy>.LastParentId["GZ"] : "00000";
+            // The key check and the value both use the WGSelectorForm parent map for "GZ".
+            _pageParmas["ParID"] = ((Dictionary<string, object>)BaseSelectorAction<WGSelectorForm, WGSelectorServiceProxy>.LastParentId).ContainsKey("GZ") ? BaseSelectorAction<WGSelectorForm, WGSelectorServiceProxy>.LastParentId["GZ"] : "00000";
             _pageParmas["filterStr"] = OwningEdit.IsTextChanged ? OwningEdit.Text : "";
             _pageParmas["AutoFocusNext"] = FEnterPress;
 
