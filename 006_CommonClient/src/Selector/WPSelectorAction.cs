@@ -60,6 +60,7 @@ namespace CommonClient.Selector
 			UIUtils.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能使用此功能。");
 			Service.GetLimit(TypeInfoFunction, delegate(bool result)
 			{
+				UIUtils.CheckError(!result, "你没有增加该基础资料的权限，请先在权限设置中设置。");
 				CommonClient.BaseTypeInfo.WPtypeInfoAction wptypeInfoAction = new CommonClient.BaseTypeInfo.WPtypeInfoAction();
 				wptypeInfoAction.PageParams["cMode"] = OperationMode.Appending;
 				// With no row selected, the new entry is placed under "00000".
