@@ -14,12 +14,11 @@ namespace CommonServer.BaseTypeInfo
     {
         private string typeId;
         /// <summary>
-        /// These fields are static, so their values are shared by all requests and users and are
-        /// overwritten by each Initialize.
+        /// These fields belong to this service instance and are set by each Initialize.
         /// </summary>
-        private static bool isAdd;
-        private static string usercode;
-        private static int leveal;
+        private bool isAdd;
+        private string usercode;
+        private int leveal;
 
         public override void Initialize()
         {
@@ -188,7 +187,7 @@ namespace CommonServer.BaseTypeInfo
             else
             {
                 if (userCode.Length > codeLength)
-                    codePrefix = usercode.Substring(0, codeLength);
+                    codePrefix = userCode.Substring(0, codeLength);
                 strcmd = string.Format(
                     "Select Max(UserCode) As UserCode From AtypeCW Where Len(UserCode) = Len(@UserCode) And Left(UserCode, '{0}') Like @CodePrefix And Deleted = 0",
                     codeLength);
@@ -196,7 +195,7 @@ namespace CommonServer.BaseTypeInfo
             string jurisdiction;
             using (DbHelper db = AppUtils.CreateDBHelper())
             {
-                db.AddParameter("@UserCode", usercode);
+                db.AddParameter("@UserCode", userCode);
                 if (cmode != "N")
                     db.AddParameter("@CodePrefix", codePrefix);
                 // A missing maximum makes ExecuteScalerSQL's result null, and ToString would throw
