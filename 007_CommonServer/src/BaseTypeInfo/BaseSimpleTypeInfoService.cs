@@ -12,7 +12,13 @@ namespace CommonServer.BaseTypeInfo
 {
     public abstract class BaseSimpleTypeInfoService : PageService
     {
-        protected static string basemode;
+        //基础资料类别在页面打开(Initialize)时取得；WebMethod 的调用不经过 Initialize，
+        //所以按当前用户的会话保存，而不是所有用户共用一个静态字段。
+        protected string basemode
+        {
+            get { return AppUtils.CurrentSession["BaseSimpleTypeInfoService.basemode"] as string; }
+            set { AppUtils.CurrentSession["BaseSimpleTypeInfoService.basemode"] = value; }
+        }
         public override void Initialize()
         {
             base.Initialize();

@@ -54,7 +54,7 @@ namespace CommonServer.BaseTypeInfo
             if (isAdd)
             {
                 IHashObject result = BaseInfoProc.P_BS_Bas_InsertBrand(procParam);
-                String modname = GetBaseInfoName(BaseSimpleTypeInfoService.basemode);
+                String modname = GetBaseInfoName(basemode);
                 XWProfileCache.Current.InvalidateBaseInfoCache(modname);
                 return result;
             }

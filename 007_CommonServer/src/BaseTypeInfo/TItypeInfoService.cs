@@ -45,7 +45,7 @@ namespace CommonServer.BaseTypeInfo
         [WebMethod]
         public IHashObject TIType(object[] procParam, bool isAdd)
         {
-            BaseSimpleTypeInfoService.basemode = "TI";
+            basemode = "TI";
             return CallProc(procParam, isAdd);
         }
 
