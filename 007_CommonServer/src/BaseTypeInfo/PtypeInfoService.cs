@@ -467,6 +467,7 @@ namespace CommonServer.BaseTypeInfo
                 if (CommonFunc.CheckExists(imageType, "JPG,JPEG"))
                     imageType = "JPG(JPEG)";
                 CommonFunc.CheckError(ex.Message == "参数无效。", string.Format("不是有效的{0}图片，无法载入。", imageType));
+                throw;
             }
             finally
             {
