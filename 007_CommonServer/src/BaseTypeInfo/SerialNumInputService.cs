@@ -119,7 +119,7 @@ namespace CommonServer.BaseTypeInfo
             if (snlex == 0)
                 sql = "SELECT max(YearMaxNo) as MaxNo FROM SerialMaxNumber WHERE Year(Date) = Year(@LogonDate) group by Year(Date)";
             else if (snlex == 1)
-                sql = "SELECT max(MonthMaxNo) as MaxNo FROM SerialMaxNumber WHERE MONTH(Date) = MONTH(@LogonDate) group by MONTH(Date)";
+                sql = "SELECT max(MonthMaxNo) as MaxNo FROM SerialMaxNumber WHERE Year(Date) = Year(@LogonDate) and MONTH(Date) = MONTH(@LogonDate) group by MONTH(Date)";
             else
                 sql = "SELECT max(DayMaxNo) as MaxNo FROM SerialMaxNumber WHERE Date = @LogonDate";
 
