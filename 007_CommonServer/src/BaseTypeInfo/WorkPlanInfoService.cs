@@ -250,7 +250,7 @@ namespace CommonServer.BaseTypeInfo
             {
                 // Looks for the plan in both the goods table and the production bill table.
                 string strSql = string.Format("IF (EXISTS(SELECT * FROM ptype WHERE workplanvchcode = {0}) OR EXISTS(SELECT * FROM DlySC WHERE workplanvchcode = {1})) SELECT 1 ELSE SELECT 0 ", vchcode, vchcode);
-                bool isUsed = dbHelper.ExecuteIntSQL(strSql) == 0;
+                bool isUsed = dbHelper.ExecuteIntSQL(strSql) == 1;
                 return isUsed;
             }
         }
