@@ -72,7 +72,7 @@ namespace CommonServer.BillAttach
                     string xlPath = CommonFunc.GetSystemDirectory() + "附件\\";
 
                     string SaveFileName = Cuid.NewCuid().ToString();
-                    FileData[SaveFileName] = blob;
+                    lock (FileData) FileData[SaveFileName] = blob;
                     result["Length"] = blob.Length;
                     result["AttchName"] = oldsheet.Rows[0]["name"].ToString() + "." + oldsheet.Rows[0]["suffix"].ToString();
                     result["SaveFileName"] = SaveFileName;
@@ -86,6 +86,7 @@ namespace CommonServer.BillAttach
         [NeedSyncProxy, WebMethod]
         public Byte[] GetAttchData(string name, long index, int length)
         {
+            lock (FileData)
             if (FileData.ContainsKey(name))
             {
                 long i = 0;
