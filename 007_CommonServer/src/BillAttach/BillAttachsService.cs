@@ -60,7 +60,8 @@ namespace CommonServer.BillAttach
 
                     string filekey = Cuid.NewCuid().ToString();
 
-                    FileData[filekey] = retByte;
+                    lock (FileData)
+                        FileData[filekey] = retByte;
                     retData["Length"] = retByte.Length;
                     retData["AttchName"] = dtt.Rows[0]["name"].ToString() + "." + dtt.Rows[0]["suffix"].ToString();
                     retData["SaveFileName"] = filekey;
@@ -76,6 +77,7 @@ namespace CommonServer.BillAttach
         [WebMethod, NeedSyncProxy]
         public byte[] GetAttchData(string name, long index, int length)
         {
+            lock (FileData)
             if (FileData.ContainsKey(name))
             {
                 long retNum = 0;
