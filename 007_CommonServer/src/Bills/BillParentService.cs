@@ -1034,6 +1034,10 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
+                if (!string.Equals(ProcName, this.GetBillCheckPtypeHasQtyPriceProcName(helper, 0), StringComparison.OrdinalIgnoreCase))
+                {
+                    return false;
+                }
                 helper.AddParameter("@BtypeId", BtypeId);
                 helper.AddParameter("@PtypeId", PtypeId);
                 helper.AddParameter("@nUnit", nUnit);
@@ -1155,6 +1159,13 @@ namespace CommonServer.Bills
                     {
                         continue;
                     }
+                    helper.Command.Parameters.Clear();
+                    helper.AddParameter("@ProcName", str2);
+                    if (helper.ExecuteIntSQL("Select Count(1) From T_Inf_PlugIn_BillPopTipProc Where ProcName = @ProcName") == 0)
+                    {
+                        continue;
+                    }
+                    helper.Command.Parameters.Clear();
                     try
                     {
                         obj2 = new HashObject();
