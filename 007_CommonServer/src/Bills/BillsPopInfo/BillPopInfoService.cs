@@ -482,7 +482,8 @@ namespace CommonServer.Bills.BillsPopInfo
                 return;
 
             if (!GlobalStaticParams.ShowTipInOrderQty && !GlobalStaticParams.ShowTipOutOrderQty && !GlobalStaticParams.ShowTipVirtualQty
-                && !GlobalStaticParams.ShowTipInAuditQty && !GlobalStaticParams.ShowTipOutAuditQty)
+                && !GlobalStaticParams.ShowTipInAuditQty && !GlobalStaticParams.ShowTipOutAuditQty
+                && !GlobalStaticParams.ShowTipInAuditOrderQty && !GlobalStaticParams.ShowTipOutAuditOrderQty)
                 return;
 
             dbHelper.AddParameter("@PtypeId", FBillPopInfoParam.PtypeId);
