@@ -96,12 +96,12 @@ namespace CommonServer.Bills.SerialNumber
             }
             finally
             {
-                // Releases Excel and deletes the whole upload folder, including files from other
-                // imports, whether or not the read worked.
+                // Releases Excel and deletes this import's uploaded file, whether or not the read
+                // worked.
                 excelHelper.ReleaseExcel();
-                DirectoryInfo info = new DirectoryInfo(CommonFunc.GetSystemDirectory() + sFolderName);
+                FileInfo info = new FileInfo(openFileName);
                 if (info.Exists)
-                    info.Delete(true);
+                    info.Delete();
             }
         }
         /// <summary>

@@ -68,12 +68,12 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
             }
             finally
             {
-                // Releases Excel and then deletes the whole upload folder, which removes this
-                // upload and any other file in it, whether reading succeeded or failed.
+                // Releases Excel and then deletes this import's uploaded file, whether reading
+                // succeeded or failed.
                 excel.ReleaseExcel();
 
-                DirectoryInfo info = new DirectoryInfo(CommonFunc.GetSystemDirectory() + sFolderName);
-                if (info.Exists) info.Delete(true);
+                FileInfo info = new FileInfo(openFileName);
+                if (info.Exists) info.Delete();
             }
         }
 

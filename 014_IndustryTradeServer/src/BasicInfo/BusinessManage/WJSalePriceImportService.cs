@@ -87,8 +87,8 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
             finally
             {
                 myMSExcel.ReleaseExcel();
-                DirectoryInfo info = new DirectoryInfo(CommonFunc.GetSystemDirectory() + sFolderName);
-                if (info.Exists) info.Delete(true);
+                FileInfo info = new FileInfo(openFileName);
+                if (info.Exists) info.Delete();
             }
         }
 

@@ -298,11 +298,10 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
             finally
             {
                 msExcel.ReleaseExcel();
-                // Deletes the whole template folder, including this upload and any exported file
-                // still in it. It runs whether or not the import succeeded.
-                DirectoryInfo di = new DirectoryInfo(CommonFunc.GetSystemDirectory() + excelPath);                
+                // Deletes this import's uploaded file. It runs whether or not the import succeeded.
+                FileInfo di = new FileInfo(openFileName);
                 if (di.Exists)
-                    di.Delete(true);
+                    di.Delete();
                     
 
             }
