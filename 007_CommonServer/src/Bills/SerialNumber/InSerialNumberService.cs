@@ -198,9 +198,9 @@ namespace CommonServer.Bills.SerialNumber
             using (DbHelper MyDBHelper = AppUtils.CreateDBHelper())
             {
                 // Inserts a row for the current logon date when none exists for this rule;
-                // otherwise updates every row of the rule regardless of date.
+                // otherwise updates the row of the rule for that date.
                 MyDBHelper.ExecuteNonQuerySQL(
-                    string.Format("IF NOT EXISTS(SELECT 1 FROM {3} WHERE date = '{0}' and RuleId={4}) INSERT INTO {3}(Date, {2}, RuleId) VALUES('{0}', {1}, {4}) else update {3} set {2}={1} where RuleId={4} ", CurrentUser.GetCurrentLogOnDate(), maxNo, columnName, tableName, ruleId));
+                    string.Format("IF NOT EXISTS(SELECT 1 FROM {3} WHERE date = '{0}' and RuleId={4}) INSERT INTO {3}(Date, {2}, RuleId) VALUES('{0}', {1}, {4}) else update {3} set {2}={1} where date = '{0}' and RuleId={4} ", CurrentUser.GetCurrentLogOnDate(), maxNo, columnName, tableName, ruleId));
             }
         }
 
