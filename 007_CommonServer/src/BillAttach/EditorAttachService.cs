@@ -30,9 +30,9 @@ namespace CommonServer.BillAttach
         [NeedSyncProxy]
         public string GetUpload(string delFilename)
         {
+            if (delFilename != "")
+                MultiFileReceiver.DeleteReceived(delFilename);
             string[] fNames = MultiFileReceiver.ReceivedFilenames;
-            if (delFilename != "" && string.Equals(Path.GetDirectoryName(Path.GetFullPath(delFilename)), Path.GetDirectoryName(Path.GetFullPath(fNames[0])), StringComparison.OrdinalIgnoreCase))
-                File.Delete(delFilename);
             return fNames[0];
         }
 

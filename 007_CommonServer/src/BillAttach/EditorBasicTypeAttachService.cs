@@ -26,9 +26,9 @@ namespace CommonServer.BillAttach
         [WebMethod, NeedSyncProxy]
         public string GetUpload(string delFilename)
         {
+            if (delFilename != "")
+                MultiFileReceiver.DeleteReceived(delFilename);
             string[] Filenames = MultiFileReceiver.ReceivedFilenames;
-            if (delFilename != "" && string.Equals(Path.GetDirectoryName(Path.GetFullPath(delFilename)), Path.GetDirectoryName(Path.GetFullPath(Filenames[0])), StringComparison.OrdinalIgnoreCase))
-                File.Delete(delFilename);
             return Filenames[0];
         }
 

@@ -20,9 +20,10 @@ namespace IndustryTradeServer.FAManage.Analysis
         [WebMethod, NeedSyncProxy]
         public string GetUpload(string filename, string delFilename)
         {
+            if (delFilename != "")
+                MultiFileReceiver.DeleteReceived(delFilename);
+
             string[] filenames = MultiFileReceiver.ReceivedFilenames;
-            if (delFilename != "" && string.Equals(Path.GetDirectoryName(Path.GetFullPath(delFilename)), Path.GetDirectoryName(Path.GetFullPath(filenames[0])), System.StringComparison.OrdinalIgnoreCase))
-                File.Delete(delFilename);
             return filenames[0];
         }
     }

@@ -68,9 +68,9 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
         [WebMethod]
         public string GetUpload(string filename, string delFilename)
         {
+            if(delFilename!="")
+                MultiFileReceiver.DeleteReceived(delFilename);
             string[] files = MultiFileReceiver.ReceivedFilenames;
-            if (delFilename != "" && string.Equals(Path.GetDirectoryName(Path.GetFullPath(delFilename)), Path.GetDirectoryName(Path.GetFullPath(files[0])), StringComparison.OrdinalIgnoreCase))
-                File.Delete(delFilename);
             return files[0];
         }
 

@@ -34,7 +34,7 @@ namespace Galbenia.Web.UI.Silverlight
                 files = new List<string>();
                 context.Session[SessionKey] = files;
             }
-            string folder = Path.Combine(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"), "upload"), context.Session.SessionID);
+            string folder = Folder(context);
             Directory.CreateDirectory(folder);
             for (int i = 0; i < context.Request.Files.Count; i++)
             {
@@ -43,6 +43,15 @@ namespace Galbenia.Web.UI.Silverlight
                 posted.SaveAs(file);
                 files.Add(file);
             }
+        }
+
+        /// <summary>Deletes a file that an upload of this session left; a path outside this session's folder is left alone.</summary>
+        public static void DeleteReceived(string filename)
+        {
+            HttpContext context = HttpContext.Current;
+            if (context == null || context.Session == null) return;
+            if (string.Equals(Path.GetDirectoryName(Path.GetFullPath(filename)), Path.GetFullPath(Folder(context)), StringComparison.OrdinalIgnoreCase))
+                File.Delete(filename);
         }
 
         /// <summary>Forgets the received files; deleteFiles also deletes them from the disk.</summary>
@@ -57,6 +66,12 @@ namespace Galbenia.Web.UI.Silverlight
             {
                 if (File.Exists(file)) File.Delete(file);
             }
+        }
+
+        /// <summary>The folder where this session's uploads are saved.</summary>
+        static string Folder(HttpContext context)
+        {
+            return Path.Combine(Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"), "upload"), context.Session.SessionID);
         }
     }
 }
