@@ -1159,13 +1159,11 @@ namespace CommonServer.Bills
                     {
                         continue;
                     }
-                    helper.Command.Parameters.Clear();
                     helper.AddParameter("@ProcName", str2);
                     if (helper.ExecuteIntSQL("Select Count(1) From T_Inf_PlugIn_BillPopTipProc Where ProcName = @ProcName") == 0)
                     {
                         continue;
                     }
-                    helper.Command.Parameters.Clear();
                     try
                     {
                         obj2 = new HashObject();
