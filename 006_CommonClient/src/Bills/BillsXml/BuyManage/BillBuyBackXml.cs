@@ -25,6 +25,17 @@ namespace CommonClient.Bills.BillsXml.BuyManage
         {
 
         }
+
+        // Appends one source bill record (PTypeID, BuyVchcode, BuyDlyorder, Qty) for the row to sb.
+        private void AppendBuyRecord(StringBuilder sb, BillDetail detail, double qty)
+        {
+            sb.Append("<Record ");
+            sb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
+            sb.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
+            sb.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
+            sb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qty, " "));
+            sb.Append("/>");
+        }
         /// <summary>
         /// 从属结算数据 
         /// </summary>
@@ -148,12 +159,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (detailItem.sourcedlyorder != 0)
                 {
                     emptyToQty = true;
-                    FToQtyBuilder.Append("<Record ");
-                    FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detailItem.ptypeid, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", detailItem.sourcevchcode, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", detailItem.sourcedlyorder, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", detailItem.qty, " "));
-                    FToQtyBuilder.Append("/>");
+                    AppendBuyRecord(FToQtyBuilder, detailItem, detailItem.qty);
                 }
 
                 //出库通知
@@ -321,12 +327,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                     if (detailItem.sourcedlyorder != 0)
                     {
                         emptyToQty = true;
-                        FToQtyBuilder.Append("<Record ");
-                        FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detailItem.ptypeid, " "));
-                        FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", detailItem.sourcevchcode, " "));
-                        FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", detailItem.sourcedlyorder, " "));
-                        FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", detailItem.qty, " "));
-                        FToQtyBuilder.Append("/>");
+                        AppendBuyRecord(FToQtyBuilder, detailItem, detailItem.qty);
                     }
 
                     //出库通知
@@ -384,12 +385,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 && detailItem.sourcevchcode == oldDetail.sourcevchcode && Math.Abs(FQty) > 0.00001)
                             {
                                 emptyToQty = true;
-                                FToQtyBuilder.Append("<Record ");
-                                FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detailItem.ptypeid, " "));
-                                FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", detailItem.sourcevchcode, " "));
-                                FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", detailItem.sourcedlyorder, " "));
-                                FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * FQty, " "));
-                                FToQtyBuilder.Append("/>");
+                                AppendBuyRecord(FToQtyBuilder, detailItem, -1 * FQty);
                             }
                             // When the source changed, the new source gets the full quantity and the
                             // old one gets the full saved quantity back, as for a new and a deleted row.
@@ -398,22 +394,12 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 if (detailItem.sourcedlyorder != 0)
                                 {
                                     emptyToQty = true;
-                                    FToQtyBuilder.Append("<Record ");
-                                    FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detailItem.ptypeid, " "));
-                                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", detailItem.sourcevchcode, " "));
-                                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", detailItem.sourcedlyorder, " "));
-                                    FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", detailItem.qty, " "));
-                                    FToQtyBuilder.Append("/>");
+                                    AppendBuyRecord(FToQtyBuilder, detailItem, detailItem.qty);
                                 }
                                 if (oldDetail.sourcedlyorder != 0)
                                 {
                                     emptyToQty = true;
-                                    FToQtyBuilder.Append("<Record ");
-                                    FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", oldDetail.ptypeid, " "));
-                                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", oldDetail.sourcevchcode, " "));
-                                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", oldDetail.sourcedlyorder, " "));
-                                    FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * oldDetail.qty, " "));
-                                    FToQtyBuilder.Append("/>");
+                                    AppendBuyRecord(FToQtyBuilder, oldDetail, -1 * oldDetail.qty);
                                 }
                             }
 
@@ -544,12 +530,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (oldDetail.sourcedlyorder != 0)
                 {
                     emptyToQty = true;
-                    FToQtyBuilder.Append("<Record ");
-                    FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", oldDetail.ptypeid, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", oldDetail.sourcevchcode, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", oldDetail.sourcedlyorder, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * oldDetail.qty, " "));
-                    FToQtyBuilder.Append("/>");
+                    AppendBuyRecord(FToQtyBuilder, oldDetail, -1 * oldDetail.qty);
                 }
 
                 //出库通知
@@ -688,12 +669,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (detailItem.sourcedlyorder != 0)
                 {
                     emptyToQty = true;
-                    FToQtyBuilder.Append("<Record ");
-                    FToQtyBuilder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detailItem.ptypeid, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyVchcode=\"{0}\"{1}", detailItem.sourcevchcode, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("BuyDlyorder=\"{0}\"{1}", detailItem.sourcedlyorder, " "));
-                    FToQtyBuilder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * detailItem.qty, " "));
-                    FToQtyBuilder.Append("/>");
+                    AppendBuyRecord(FToQtyBuilder, detailItem, -1 * detailItem.qty);
                 }
                 //出库通知
                 if (detailItem.indlyorder != 0)

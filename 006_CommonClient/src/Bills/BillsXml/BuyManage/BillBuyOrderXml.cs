@@ -19,6 +19,17 @@ namespace CommonClient.Bills.BillsXml.BuyManage
         {
         }
 
+        // Appends one source order record (PTypeID, OrderVchcode, OrderDlyorder, Qty) for the line to sb.
+        private void AppendOrderRecord(StringBuilder sb, BillDetail detail, double qty)
+        {
+            sb.Append("<Record ");
+            sb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
+            sb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
+            sb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
+            sb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qty, " "));
+            sb.Append(@"/>");
+        }
+
         /// <summary>
         /// Builds the XML for an order saved as new or copied. There is no earlier saved state to
         /// compare against, so each linked line adds its full quantity.
@@ -144,12 +155,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (bd.sourcedlyorder != 0)
                 {
                     toQtyState = true;
-                    toQtyStr.Append("<Record ");
-                    toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bd.ptypeid, " "));
-                    toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bd.sourcevchcode, " "));
-                    toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bd.sourcedlyorder, " "));
-                    toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", bd.qty, " "));
-                    toQtyStr.Append(@"/>");
+                    AppendOrderRecord(toQtyStr, bd, bd.qty);
                 }
 
                 // Only lines linked to an in-production source (indlyorder != 0) produce a record
@@ -297,12 +303,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                     if (bd.sourcedlyorder != 0)
                     {
                         toQtyState = true;
-                        toQtyStr.Append("<Record ");
-                        toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bd.ptypeid, " "));
-                        toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bd.sourcevchcode, " "));
-                        toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bd.sourcedlyorder, " "));
-                        toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", bd.qty, " "));
-                        toQtyStr.Append(@"/>");
+                        AppendOrderRecord(toQtyStr, bd, bd.qty);
                     }
 
                     if (bd.indlyorder != 0)
@@ -348,34 +349,19 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                             if (bd.sourcedlyorder != 0 && bd.sourcedlyorder == bdBak.sourcedlyorder && bd.sourcevchcode == bdBak.sourcevchcode && Math.Abs(qtyChange) > 0.00001)
                             {
                                 toQtyState = true;
-                                toQtyStr.Append("<Record ");
-                                toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bd.ptypeid, " "));
-                                toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bd.sourcevchcode, " "));
-                                toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bd.sourcedlyorder, " "));
-                                toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qtyChange, " "));
-                                toQtyStr.Append(@"/>");
+                                AppendOrderRecord(toQtyStr, bd, qtyChange);
                             }
                             else if (bd.sourcedlyorder != bdBak.sourcedlyorder || bd.sourcevchcode != bdBak.sourcevchcode)
                             {
                                 if (bd.sourcedlyorder != 0)
                                 {
                                     toQtyState = true;
-                                    toQtyStr.Append("<Record ");
-                                    toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bd.ptypeid, " "));
-                                    toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bd.sourcevchcode, " "));
-                                    toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bd.sourcedlyorder, " "));
-                                    toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", bd.qty, " "));
-                                    toQtyStr.Append(@"/>");
+                                    AppendOrderRecord(toQtyStr, bd, bd.qty);
                                 }
                                 if (bdBak.sourcedlyorder != 0)
                                 {
                                     toQtyState = true;
-                                    toQtyStr.Append("<Record ");
-                                    toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bdBak.ptypeid, " "));
-                                    toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bdBak.sourcevchcode, " "));
-                                    toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bdBak.sourcedlyorder, " "));
-                                    toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * bdBak.qty, " "));
-                                    toQtyStr.Append(@"/>");
+                                    AppendOrderRecord(toQtyStr, bdBak, -1.0 * bdBak.qty);
                                 }
                             }
                             //在制量=在制量+ 单据.数量 - 备份单据.数量
@@ -441,12 +427,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (bdBak.sourcedlyorder != 0)
                 {
                     toQtyState = true;
-                    toQtyStr.Append("<Record ");
-                    toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bdBak.ptypeid, " "));
-                    toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bdBak.sourcevchcode, " "));
-                    toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bdBak.sourcedlyorder, " "));
-                    toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * bdBak.qty, " "));
-                    toQtyStr.Append(@"/>");
+                    AppendOrderRecord(toQtyStr, bdBak, -1.0 * bdBak.qty);
                 }
                 if (bdBak.indlyorder != 0)
                 {
@@ -515,14 +496,9 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (bd.sourcedlyorder != 0)
                 {
                     toQtyState = true;
-                    toQtyStr.Append("<Record ");
-                    toQtyStr.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", bd.ptypeid, " "));
-                    toQtyStr.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", bd.sourcevchcode, " "));
-                    toQtyStr.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", bd.sourcedlyorder, " "));
                     // The quantity is negated because this record takes the line's ordered
                     // quantity back off the source order.
-                    toQtyStr.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * bd.qty, " "));
-                    toQtyStr.Append(@"/>");
+                    AppendOrderRecord(toQtyStr, bd, -1.0 * bd.qty);
                 }
 
                 if (bd.indlyorder != 0)

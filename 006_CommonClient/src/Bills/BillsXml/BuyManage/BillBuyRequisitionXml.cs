@@ -19,6 +19,17 @@ namespace CommonClient.Bills.BillsXml.BuyManage
             
         }
 
+        // Appends one source order record (PTypeID, OrderVchcode, OrderDlyorder, Qty) for the row to sb.
+        private void AppendOrderRecord(StringBuilder sb, BillDetail detail, double qty)
+        {
+            sb.Append("<Record ");
+            sb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
+            sb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
+            sb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
+            sb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qty, " "));
+            sb.Append("/>");
+        }
+
         /// <summary>
         /// Builds the XML for a bill with no earlier saved state. Every row is listed. Each row
         /// linked to a source order (sourcedlyorder not 0) or a plan (indlyorder not 0) books its
@@ -140,12 +151,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (lDetail.sourcedlyorder != 0)
                 {
                     lIsOutBOrder = true;
-                    lOutOrderXml.Append("<Record ");
-                    lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lDetail.ptypeid, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lDetail.sourcevchcode, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lDetail.sourcedlyorder, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lDetail.qty, " "));
-                    lOutOrderXml.Append("/>");
+                    AppendOrderRecord(lOutOrderXml, lDetail, lDetail.qty);
                 }
 
                 // A nonzero indlyorder means the row is tied to a plan row, identified by
@@ -299,12 +305,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                     if (lDetail.sourcedlyorder != 0)
                     {
                         lIsOutBOrder = true;
-                        lOutOrderXml.Append("<Record ");
-                        lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lDetail.ptypeid, " "));
-                        lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lDetail.sourcevchcode, " "));
-                        lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lDetail.sourcedlyorder, " "));
-                        lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lDetail.qty, " "));
-                        lOutOrderXml.Append("/>");
+                        AppendOrderRecord(lOutOrderXml, lDetail, lDetail.qty);
                     }
 
                     if (lDetail.indlyorder != 0)
@@ -349,12 +350,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 && lDetail.sourcevchcode == lBackDetail.sourcevchcode && (Math.Abs(lQty) > 1e-05))
                             {
                                 lIsOutBOrder = true;
-                                lOutOrderXml.Append("<Record ");
-                                lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lDetail.ptypeid, " "));
-                                lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lDetail.sourcevchcode, " "));
-                                lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lDetail.sourcedlyorder, " "));
-                                lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lQty, " "));
-                                lOutOrderXml.Append("/>");
+                                AppendOrderRecord(lOutOrderXml, lDetail, lQty);
                             }
                             // The source link changed: the new source row receives the full current
                             // quantity and the old one gives back its full saved quantity.
@@ -363,22 +359,12 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 if (lDetail.sourcedlyorder != 0)
                                 {
                                     lIsOutBOrder = true;
-                                    lOutOrderXml.Append("<Record ");
-                                    lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lDetail.ptypeid, " "));
-                                    lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lDetail.sourcevchcode, " "));
-                                    lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lDetail.sourcedlyorder, " "));
-                                    lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lDetail.qty, " "));
-                                    lOutOrderXml.Append("/>");
+                                    AppendOrderRecord(lOutOrderXml, lDetail, lDetail.qty);
                                 }
                                 if (lBackDetail.sourcedlyorder != 0)
                                 {
                                     lIsOutBOrder = true;
-                                    lOutOrderXml.Append("<Record ");
-                                    lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBackDetail.ptypeid, " "));
-                                    lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBackDetail.sourcevchcode, " "));
-                                    lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBackDetail.sourcedlyorder, " "));
-                                    lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * lBackDetail.qty, " "));
-                                    lOutOrderXml.Append("/>");
+                                    AppendOrderRecord(lOutOrderXml, lBackDetail, -1 * lBackDetail.qty);
                                 }
                             }
                             //数量为变化为0时，就不处理生产计划了
@@ -453,12 +439,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (lDetail.sourcedlyorder != 0)
                 {
                     lIsOutBOrder = true;
-                    lOutOrderXml.Append("<Record ");
-                    lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lDetail.ptypeid, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lDetail.sourcevchcode, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lDetail.sourcedlyorder, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * lDetail.qty, " "));
-                    lOutOrderXml.Append("/>");
+                    AppendOrderRecord(lOutOrderXml, lDetail, -1 * lDetail.qty);
                 }
 
                 if (lDetail.indlyorder != 0)
@@ -531,12 +512,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (lDetail.sourcedlyorder != 0)
                 {
                     lIsOutBOrder = true;
-                    lOutOrderXml.Append("<Record ");
-                    lOutOrderXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lDetail.ptypeid, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lDetail.sourcevchcode, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lDetail.sourcedlyorder, " "));
-                    lOutOrderXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * lDetail.qty, " "));
-                    lOutOrderXml.Append("/>");
+                    AppendOrderRecord(lOutOrderXml, lDetail, -1 * lDetail.qty);
                 }
 
                 if (lDetail.indlyorder != 0)

@@ -26,6 +26,22 @@ namespace CommonClient.Bills.BillsXml.BuyManage
         public BillBuyXml(Int32 AVchType)
             : base(AVchType)
         { }
+
+        // Appends one record for the row's source order and second contract, with the given Qty, to sb.
+        private void AppendOrderRecord(StringBuilder sb, BillDetail detail, double qty)
+        {
+            sb.Append("<Record ");
+            sb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
+            sb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
+            sb.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", detail.sourcevchtype, " "));
+            sb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
+            //添加第二合同
+            sb.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", detail.sourcevchcode2, " "));
+            sb.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", detail.sourcevchtype2, " "));
+            sb.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", detail.sourcedlyorder2, " "));
+            sb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qty, " "));
+            sb.Append("/>");
+        }
         /// <summary>
         /// Callers may replace the whole list. A null value would make the Count checks below
         /// throw.
@@ -171,17 +187,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (item.sourcedlyorder != 0)
                 {
                     IsExistsToItem = true;
-                    toItemXml.Append("<Record ");
-                    toItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                    toItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                    toItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
-                    toItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                    //添加第二合同
-                    toItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
-                    toItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
-                    toItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", item.sourcedlyorder2, " "));
-                    toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                    toItemXml.Append("/>");
+                    AppendOrderRecord(toItemXml, item, item.qty);
                 }
 
                 // Stock records carry only the keys that identify a stock bucket, plus qty and
@@ -342,18 +348,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                     if (item.sourcedlyorder != 0)
                     {
                         IsExistsToItem = true;
-                        toItemXml.Append("<Record ");
-                        toItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                        toItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                        toItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
-                        toItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                        //添加第二合同
-                        toItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
-                        toItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
-                        toItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", item.sourcedlyorder2, " "));
-
-                        toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                        toItemXml.Append("/>");
+                        AppendOrderRecord(toItemXml, item, item.qty);
                     }
                     IsExistsStockItem = true;
                     StockXml.Append("<Record ");
@@ -395,20 +390,8 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 && item.sourcevchcode == backitem.sourcevchcode && Math.Abs(modifyqty) > 0.00001)
                             {
                                 IsExistsToItem = true;
-                                toItemXml.Append("<Record ");
-                                toItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                toItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                                toItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
-                                toItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-
-                                //添加第二合同
-                                toItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
-                                toItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
-                                toItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", item.sourcedlyorder2, " "));
-
                                 //修改数量
-                                toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", modifyqty, " "));
-                                toItemXml.Append("/>");
+                                AppendOrderRecord(toItemXml, item, modifyqty);
                             }
                             //来源订单已改：新来源增加全部数量，原来源扣减原数量
                             else if (item.sourcedlyorder != backitem.sourcedlyorder || item.sourcevchcode != backitem.sourcevchcode)
@@ -416,30 +399,12 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 if (item.sourcedlyorder != 0)
                                 {
                                     IsExistsToItem = true;
-                                    toItemXml.Append("<Record ");
-                                    toItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", item.sourcedlyorder2, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                                    toItemXml.Append("/>");
+                                    AppendOrderRecord(toItemXml, item, item.qty);
                                 }
                                 if (backitem.sourcedlyorder != 0)
                                 {
                                     IsExistsToItem = true;
-                                    toItemXml.Append("<Record ");
-                                    toItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", backitem.ptypeid, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", backitem.sourcevchcode, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", backitem.sourcevchtype, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", backitem.sourcedlyorder, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", backitem.sourcevchcode2, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", backitem.sourcevchtype2, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", backitem.sourcedlyorder2, " "));
-                                    toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * backitem.qty, " "));
-                                    toItemXml.Append("/>");
+                                    AppendOrderRecord(toItemXml, backitem, -1 * backitem.qty);
                                 }
                             }
 
@@ -526,21 +491,9 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (backitem.sourcedlyorder != 0)
                 {
                     IsExistsToItem = true;
-                    toItemXml.Append("<Record ");
-                    toItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", backitem.ptypeid, " "));
-                    toItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", backitem.sourcevchcode, " "));
-                    toItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", backitem.sourcevchtype, " "));
-                    toItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", backitem.sourcedlyorder, " "));
-
-                    //添加第二合同
-                    toItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", backitem.sourcevchcode2, " "));
-                    toItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", backitem.sourcevchtype2, " "));
-                    toItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", backitem.sourcedlyorder2, " "));
-
                     // The negative quantity releases the amount that this removed row had counted
                     // against its source order.
-                    toItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * backitem.qty, " "));
-                    toItemXml.Append("/>");
+                    AppendOrderRecord(toItemXml, backitem, -1 * backitem.qty);
                 }
                 IsExistsStockItem = true;
                 StockXml.Append("<Record ");
@@ -672,20 +625,8 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 if (item.sourcedlyorder != 0)
                 {
                     IsExistsToItem = true;
-                    deleteToItemXml.Append("<Record ");
-                    deleteToItemXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                    deleteToItemXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                    deleteToItemXml.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
-                    deleteToItemXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-
-                    //添加第二合同
-                    deleteToItemXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
-                    deleteToItemXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
-                    deleteToItemXml.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", item.sourcedlyorder2, " "));
-
                     // The negative quantity gives the amount back to the source order line.
-                    deleteToItemXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * item.qty, " "));
-                    deleteToItemXml.Append("/>");
+                    AppendOrderRecord(deleteToItemXml, item, -1 * item.qty);
                 }
                 StockXml.Append("<Record ");
                 StockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));

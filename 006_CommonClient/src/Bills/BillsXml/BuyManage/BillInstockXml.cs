@@ -145,16 +145,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 {
                     ToQtyFlag = true;
 
-                    ls_toqty.Append("<Record ");
-                    ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetail.ptypeid, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetail.sourcevchcode, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetail.sourcedlyorder, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetail.sourcevchtype, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetail.sourcevchcode2, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetail.sourcevchtype2, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetail.sourcedlyorder2, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lBillDetail.qty, " "));
-                    ls_toqty.Append("/>");
+                    AppendOrderRecord(ls_toqty, lBillDetail, lBillDetail.qty);
                 }
 
                 // Only rows that reference an inbound row (indlyorder not 0) post to the inbound
@@ -328,16 +319,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                     {
                         ToQtyFlag = true;
 
-                        ls_toqty.Append("<Record ");
-                        ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetailNew.ptypeid, " "));
-                        ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetailNew.sourcevchcode, " "));
-                        ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetailNew.sourcedlyorder, " "));
-                        ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetailNew.sourcevchtype, " "));
-                        ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetailNew.sourcevchcode2, " "));
-                        ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetailNew.sourcevchtype2, " "));
-                        ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetailNew.sourcedlyorder2, " "));
-                        ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lBillDetailNew.qty, " "));
-                        ls_toqty.Append("/>");
+                        AppendOrderRecord(ls_toqty, lBillDetailNew, lBillDetailNew.qty);
                     }
                     if (lBillDetailNew.indlyorder != 0)
                     {
@@ -396,16 +378,7 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                             {
                                 ToQtyFlag = true;
 
-                                ls_toqty.Append("<Record ");
-                                ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetailNew.ptypeid, " "));
-                                ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetailNew.sourcevchcode, " "));
-                                ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetailNew.sourcedlyorder, " "));
-                                ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetailNew.sourcevchtype, " "));
-                                ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetailNew.sourcevchcode2, " "));
-                                ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetailNew.sourcevchtype2, " "));
-                                ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetailNew.sourcedlyorder2, " "));
-                                ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lQty, " "));
-                                ls_toqty.Append("/>");
+                                AppendOrderRecord(ls_toqty, lBillDetailNew, lQty);
                             }
                             // When the source reference changed, the full new quantity goes to the
                             // new source and the full saved quantity is given back to the old one.
@@ -416,31 +389,13 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                                 {
                                     ToQtyFlag = true;
 
-                                    ls_toqty.Append("<Record ");
-                                    ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetailNew.ptypeid, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetailNew.sourcevchcode, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetailNew.sourcedlyorder, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetailNew.sourcevchtype, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetailNew.sourcevchcode2, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetailNew.sourcevchtype2, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetailNew.sourcedlyorder2, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lBillDetailNew.qty, " "));
-                                    ls_toqty.Append("/>");
+                                    AppendOrderRecord(ls_toqty, lBillDetailNew, lBillDetailNew.qty);
                                 }
                                 if (lBillDetailBack.sourcedlyorder != 0)
                                 {
                                     ToQtyFlag = true;
 
-                                    ls_toqty.Append("<Record ");
-                                    ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetailBack.ptypeid, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetailBack.sourcevchcode, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetailBack.sourcedlyorder, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetailBack.sourcevchtype, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetailBack.sourcevchcode2, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetailBack.sourcevchtype2, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetailBack.sourcedlyorder2, " "));
-                                    ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * lBillDetailBack.qty, " "));
-                                    ls_toqty.Append("/>");
+                                    AppendOrderRecord(ls_toqty, lBillDetailBack, -1.0 * lBillDetailBack.qty);
                                 }
                             }
 
@@ -590,18 +545,9 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 {
                     ToQtyFlag = true;
 
-                    ls_toqty.Append("<Record ");
-                    ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetailBack.ptypeid, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetailBack.sourcevchcode, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetailBack.sourcedlyorder, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetailBack.sourcevchtype, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetailBack.sourcevchcode2, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetailBack.sourcevchtype2, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetailBack.sourcedlyorder2, " "));
                     // The sign is negative so the server gives the removed quantity back to the
                     // source order.
-                    ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * lBillDetailBack.qty, " "));
-                    ls_toqty.Append("/>");
+                    AppendOrderRecord(ls_toqty, lBillDetailBack, -1.0 * lBillDetailBack.qty);
                 }
                 if (lBillDetailBack.indlyorder != 0)
                 {
@@ -660,6 +606,21 @@ namespace CommonClient.Bills.BillsXml.BuyManage
             : base(AVchType)
         {
         }
+
+        // Appends one record for the row's source order and second contract, with the given Qty, to sb.
+        private void AppendOrderRecord(StringBuilder sb, BillDetail detail, double qty)
+        {
+            sb.Append("<Record ");
+            sb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
+            sb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
+            sb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
+            sb.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", detail.sourcevchtype, " "));
+            sb.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", detail.sourcevchcode2, " "));
+            sb.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", detail.sourcevchtype2, " "));
+            sb.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", detail.sourcedlyorder2, " "));
+            sb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qty, " "));
+            sb.Append("/>");
+        }
         /// <summary>
         /// 增、删、改、草稿
         /// </summary>
@@ -703,18 +664,9 @@ namespace CommonClient.Bills.BillsXml.BuyManage
                 {
                     ToQtyFlag = true;
 
-                    ls_toqty.Append("<Record ");
-                    ls_toqty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", lBillDetail.ptypeid, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", lBillDetail.sourcevchcode, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", lBillDetail.sourcedlyorder, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("OrderVchtype=\"{0}\"{1}", lBillDetail.sourcevchtype, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", lBillDetail.sourcevchcode2, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", lBillDetail.sourcevchtype2, " "));
-                    ls_toqty.Append(ReplaceSpecialChar("SourceDlyOrder2=\"{0}\"{1}", lBillDetail.sourcedlyorder2, " "));
                     // The negative quantity returns the received amount to the source order. For
                     // example, a row of 10 posts Qty = -10.
-                    ls_toqty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * lBillDetail.qty, " "));
-                    ls_toqty.Append("/>");
+                    AppendOrderRecord(ls_toqty, lBillDetail, -1.0 * lBillDetail.qty);
                 }
 
                 if (lBillDetail.indlyorder != 0)

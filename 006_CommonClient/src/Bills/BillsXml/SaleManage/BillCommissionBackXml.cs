@@ -21,6 +21,17 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         }
 
         #region 格式化函数
+        // Appends one Record that moves AQty on the source order line ADetail was taken from.
+        private void AppendOrderRecord(StringBuilder ASb, BillDetail ADetail, double AQty)
+        {
+            ASb.Append("<Record ");
+            ASb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
+            ASb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
+            ASb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
+            ASb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
+            ASb.Append("/>");
+        }
+
         /// <summary>
         /// Posts every line of the bill in full, as for a bill saved for the first time. Bill
         /// lines, stock and commission are always assigned, even when Details is empty; in that
@@ -154,14 +165,9 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (item.sourcedlyorder != 0)
                 {
                     BFillToQty = true;
-                    sb2.Append("<Record ");
-                    sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                    sb2.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                    sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
                     // The full line quantity is posted here. Delete posts the same quantity with
                     // its sign flipped, which cancels it.
-                    sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                    sb2.Append("/>");
+                    AppendOrderRecord(sb2, item, item.qty);
                 }
 
                 //出库单
@@ -360,12 +366,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     if (item.sourcedlyorder != 0)
                     {
                         BFillToQty = true;
-                        sb2.Append("<Record ");
-                        sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                        sb2.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                        sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                        sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                        sb2.Append("/>");
+                        AppendOrderRecord(sb2, item, item.qty);
                     }
 
                     //出库单
@@ -437,12 +438,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 && item.sourcevchcode == item2.sourcevchcode && Math.Abs(dflQty) > 0.00001)
                             {
                                 BFillToQty = true;
-                                sb2.Append("<Record ");
-                                sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                sb2.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                                sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                                sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", dflQty, " "));
-                                sb2.Append("/>");
+                                AppendOrderRecord(sb2, item, dflQty);
                             }
                             // The source line changed: the new one gets the full qty, the old one
                             // the saved qty negated.
@@ -451,22 +447,12 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 if (item.sourcedlyorder != 0)
                                 {
                                     BFillToQty = true;
-                                    sb2.Append("<Record ");
-                                    sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                    sb2.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                                    sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                                    sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                                    sb2.Append("/>");
+                                    AppendOrderRecord(sb2, item, item.qty);
                                 }
                                 if (item2.sourcedlyorder != 0)
                                 {
                                     BFillToQty = true;
-                                    sb2.Append("<Record ");
-                                    sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
-                                    sb2.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item2.sourcevchcode, " "));
-                                    sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item2.sourcedlyorder, " "));
-                                    sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item2.qty), " "));
-                                    sb2.Append("/>");
+                                    AppendOrderRecord(sb2, item2, (-1 * item2.qty));
                                 }
                             }
 
@@ -640,12 +626,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (item2.sourcedlyorder != 0)
                 {
                     BFillToQty = true;
-                    sb2.Append("<Record ");
-                    sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
-                    sb2.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item2.sourcevchcode, " "));
-                    sb2.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item2.sourcedlyorder, " "));
-                    sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item2.qty), " "));
-                    sb2.Append("/>");
+                    AppendOrderRecord(sb2, item2, (-1 * item2.qty));
                 }
 
                 if (item2.indlyorder != 0)
@@ -753,12 +734,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (item.sourcedlyorder != 0)
                 {
                     BFillToQty = true;
-                    sb1.Append("<Record ");
-                    sb1.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                    sb1.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                    sb1.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                    sb1.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
-                    sb1.Append("/>");
+                    AppendOrderRecord(sb1, item, (-1 * item.qty));
                 }
 
                 //出库单

@@ -29,6 +29,17 @@ namespace CommonClient.Bills.BillsXml.SaleManage
             set { FMulSettledData = value; }
         }
 
+        // Appends one Record that moves AQty on the source order line ADetail was taken from.
+        private void AppendOrderRecord(StringBuilder ASb, BillDetail ADetail, double AQty)
+        {
+            ASb.Append("<Record ");
+            ASb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
+            ASb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
+            ASb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
+            ASb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
+            ASb.Append("/>");
+        }
+
         /// <summary>
         /// 格式化成新增结算单XML
         /// </summary>
@@ -178,13 +189,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 {
                     FIsToQtyXml = true;
 
-                    FToQtySB.Append("<Record ");
-                    FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FDetail.ptypeid, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FDetail.sourcevchcode, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FDetail.sourcedlyorder, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", FDetail.qty, " "));
-
-                    FToQtySB.Append("/>");
+                    AppendOrderRecord(FToQtySB, FDetail, FDetail.qty);
                 }
 
                 #endregion
@@ -402,13 +407,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     {
                         FIsToQtyXml = true;
 
-                        FToQtySB.Append("<Record ");
-                        FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FDetail.ptypeid, " "));
-                        FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FDetail.sourcevchcode, " "));
-                        FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FDetail.sourcedlyorder, " "));
-                        FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", FDetail.qty, " "));
-
-                        FToQtySB.Append("/>");
+                        AppendOrderRecord(FToQtySB, FDetail, FDetail.qty);
                     }
 
                     #endregion
@@ -491,15 +490,10 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             {
                                 FIsToQtyXml = true;
 
-                                FToQtySB.Append("<Record ");
-                                FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FDetail.ptypeid, " "));
-                                FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FDetail.sourcevchcode, " "));
-                                FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FDetail.sourcedlyorder, " "));
                                 // The in-transit write-back carries the positive difference, the
                                 // same sign as a new save's full qty. So a decrease, such as
                                 // 12→10, writes Qty=-2.
-                                FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", FDiffQty, " "));
-                                FToQtySB.Append("/>");
+                                AppendOrderRecord(FToQtySB, FDetail, FDiffQty);
                             }
                             // The source order line changed: the new line receives the full new
                             // quantity and the old line gives back the full stored quantity.
@@ -509,23 +503,13 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 {
                                     FIsToQtyXml = true;
 
-                                    FToQtySB.Append("<Record ");
-                                    FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FDetail.ptypeid, " "));
-                                    FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FDetail.sourcevchcode, " "));
-                                    FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FDetail.sourcedlyorder, " "));
-                                    FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", FDetail.qty, " "));
-                                    FToQtySB.Append("/>");
+                                    AppendOrderRecord(FToQtySB, FDetail, FDetail.qty);
                                 }
                                 if (FBackBillDetail.sourcedlyorder != 0)
                                 {
                                     FIsToQtyXml = true;
 
-                                    FToQtySB.Append("<Record ");
-                                    FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FBackBillDetail.ptypeid, " "));
-                                    FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FBackBillDetail.sourcevchcode, " "));
-                                    FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FBackBillDetail.sourcedlyorder, " "));
-                                    FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * FBackBillDetail.qty, " "));
-                                    FToQtySB.Append("/>");
+                                    AppendOrderRecord(FToQtySB, FBackBillDetail, -1 * FBackBillDetail.qty);
                                 }
                             }
                             #endregion
@@ -693,12 +677,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 {
                     FIsToQtyXml = true;
 
-                    FToQtySB.Append("<Record ");
-                    FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FBackBillDetail.ptypeid, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FBackBillDetail.sourcevchcode, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FBackBillDetail.sourcedlyorder, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * FBackBillDetail.qty, " "));
-                    FToQtySB.Append("/>");
+                    AppendOrderRecord(FToQtySB, FBackBillDetail, -1 * FBackBillDetail.qty);
                 }
                 #endregion
 
@@ -874,13 +853,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 {
                     FIsToQtyXml = true;
 
-                    FToQtySB.Append("<Record ");
-                    FToQtySB.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", FDetail.ptypeid, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", FDetail.sourcevchcode, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", FDetail.sourcedlyorder, " "));
-                    FToQtySB.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * FDetail.qty, " "));
-
-                    FToQtySB.Append("/>");
+                    AppendOrderRecord(FToQtySB, FDetail, -1 * FDetail.qty);
                 }
 
                 #endregion

@@ -25,6 +25,17 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         {
         }
 
+        // Appends one Record that moves AQty on the source order line ADetail was taken from.
+        private void AppendOrderRecord(StringBuilder ASb, BillDetail ADetail, double AQty)
+        {
+            ASb.Append("<Record ");
+            ASb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
+            ASb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
+            ASb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
+            ASb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
+            ASb.Append("/>");
+        }
+
         /// <summary>
         /// Full payload for a bill saved for the first time, or saved outside modify and delivery.
         /// Every row is written to every section, with no comparison to saved data.
@@ -157,12 +168,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (ldRow.sourcedlyorder != 0 && ldRow.sourcevchtype == VchTypeSalesOrder)
                 {
                     lbHasToXML = true;
-                    ldlToQty.Append("<Record ");
-                    ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldRow.ptypeid, " "));
-                    ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldRow.sourcevchcode, " "));
-                    ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldRow.sourcedlyorder, " "));
-                    ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", ldRow.qty, " "));
-                    ldlToQty.Append("/>");
+                    AppendOrderRecord(ldlToQty, ldRow, ldRow.qty);
                 }
 
                 //XML of OutQty 已核销量
@@ -361,12 +367,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     if (ldRow.sourcedlyorder != 0 && ldRow.sourcevchtype == VchTypeSalesOrder)
                     {
                         lbHasToXML = true;
-                        ldlToQty.Append("<Record ");
-                        ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldRow.ptypeid, " "));
-                        ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldRow.sourcevchcode, " "));
-                        ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldRow.sourcedlyorder, " "));
-                        ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", ldRow.qty, " "));
-                        ldlToQty.Append("/>");
+                        AppendOrderRecord(ldlToQty, ldRow, ldRow.qty);
                     }
 
                     //XML of OutQty 已核销量
@@ -457,14 +458,9 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 && ldRow.sourcevchcode == ldOldRow.sourcevchcode && Math.Abs(ldQty) > 0.00001)
                             {
                                 lbHasToXML = true;
-                                ldlToQty.Append("<Record ");
-                                ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldRow.ptypeid, " "));
-                                ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldRow.sourcevchcode, " "));
-                                ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldRow.sourcedlyorder, " "));
                                 // -1 * ldQty is new minus old in the positive sign. Example: 7 -
                                 // 10 = -3 releases three units on the source order line.
-                                ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * ldQty), " "));
-                                ldlToQty.Append("/>");
+                                AppendOrderRecord(ldlToQty, ldRow, (-1 * ldQty));
                             }
                             // The source line changed: the new one takes the full qty and the old
                             // one releases its whole saved qty.
@@ -473,22 +469,12 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 if (ldRow.sourcedlyorder != 0 && ldRow.sourcevchtype == VchTypeSalesOrder)
                                 {
                                     lbHasToXML = true;
-                                    ldlToQty.Append("<Record ");
-                                    ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldRow.ptypeid, " "));
-                                    ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldRow.sourcevchcode, " "));
-                                    ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldRow.sourcedlyorder, " "));
-                                    ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", ldRow.qty, " "));
-                                    ldlToQty.Append("/>");
+                                    AppendOrderRecord(ldlToQty, ldRow, ldRow.qty);
                                 }
                                 if (ldOldRow.sourcedlyorder != 0 && ldOldRow.sourcevchtype == VchTypeSalesOrder)
                                 {
                                     lbHasToXML = true;
-                                    ldlToQty.Append("<Record ");
-                                    ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldOldRow.ptypeid, " "));
-                                    ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldOldRow.sourcevchcode, " "));
-                                    ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldOldRow.sourcedlyorder, " "));
-                                    ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * ldOldRow.qty), " "));
-                                    ldlToQty.Append("/>");
+                                    AppendOrderRecord(ldlToQty, ldOldRow, (-1 * ldOldRow.qty));
                                 }
                             }
 
@@ -677,13 +663,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (ldOldRow.sourcedlyorder != 0 && ldOldRow.sourcevchtype == VchTypeSalesOrder)
                 {
                     lbHasToXML = true;
-                    ldlToQty.Append("<Record ");
-                    ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldOldRow.ptypeid, " "));
-                    ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldOldRow.sourcevchcode, " "));
-                    ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldOldRow.sourcedlyorder, " "));
                     // This releases the whole saved quantity from the source order line.
-                    ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * ldOldRow.qty), " "));
-                    ldlToQty.Append("/>");
+                    AppendOrderRecord(ldlToQty, ldOldRow, (-1 * ldOldRow.qty));
                 }
 
                 //已核销量
@@ -796,13 +777,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (ldRow.sourcedlyorder != 0 && ldRow.sourcevchtype == VchTypeSalesOrder)
                 {
                     lbHasToXML = true;
-                    ldlToQty.Append("<Record ");
-                    ldlToQty.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ldRow.ptypeid, " "));
-                    ldlToQty.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ldRow.sourcevchcode, " "));
-                    ldlToQty.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ldRow.sourcedlyorder, " "));
                     // This negates the open quantity that FormatNewXml added for the row.
-                    ldlToQty.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", ldRow.qty * -1, " "));
-                    ldlToQty.Append("/>");
+                    AppendOrderRecord(ldlToQty, ldRow, ldRow.qty * -1);
                 }
 
                 //XML of OutQty 已核销量

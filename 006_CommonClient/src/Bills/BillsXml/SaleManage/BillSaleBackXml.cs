@@ -43,6 +43,17 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         }
 
         #region 组织主子表数据
+        // Appends one Record that moves AQty on the sales order line ADetail was taken from.
+        private void AppendSaleRecord(StringBuilder ASb, BillDetail ADetail, Double AQty)
+        {
+            ASb.Append("<Record ");
+            ASb.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
+            ASb.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
+            ASb.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
+            ASb.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
+            ASb.Append("/>");
+        }
+
         /// <summary>
         /// Builds the XML for a voucher whose rows are all new. Every row is written to the detail
         /// XML and every row's full quantity goes to the stock XML. Rows linked to a sales order or
@@ -164,12 +175,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     // This flag tracks whether any record was written. It decides whether
                     // FToQtyXml is replaced at the end.
                     LIsDeleteSale = true;
-                    LToQtyXml.Append("<Record ");
-                    LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LDetail.ptypeid, " "));
-                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LDetail.sourcevchcode, " "));
-                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LDetail.sourcedlyorder, " "));
-                    LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LDetail.qty, " "));
-                    LToQtyXml.Append("/>");
+                    AppendSaleRecord(LToQtyXml, LDetail, LDetail.qty);
                 }
 
                 //处理赠品的入库数量
@@ -342,12 +348,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     if (LDetail.sourcedlyorder != 0 && LDetail.sourcevchtype == SaleOrderVchType)
                     {
                         LIsDeleteSale = true;
-                        LToQtyXml.Append("<Record ");
-                        LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LDetail.ptypeid, " "));
-                        LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LDetail.sourcevchcode, " "));
-                        LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LDetail.sourcedlyorder, " "));
-                        LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LDetail.qty, " "));
-                        LToQtyXml.Append("/>");
+                        AppendSaleRecord(LToQtyXml, LDetail, LDetail.qty);
                     }
 
                     //处理赠品的入库数量
@@ -407,12 +408,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 LDetail.sourcevchtype == SaleOrderVchType)
                             {
                                 LIsDeleteSale = true;
-                                LToQtyXml.Append("<Record ");
-                                LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LDetail.ptypeid, " "));
-                                LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LDetail.sourcevchcode, " "));
-                                LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LDetail.sourcedlyorder, " "));
-                                LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LDeltaQty, " "));
-                                LToQtyXml.Append("/>");
+                                AppendSaleRecord(LToQtyXml, LDetail, LDeltaQty);
                             }
                             // The source line changed: the new one gets the full qty, the old one
                             // the saved qty negated.
@@ -422,22 +418,12 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 if (LDetail.sourcedlyorder != 0 && LDetail.sourcevchtype == SaleOrderVchType)
                                 {
                                     LIsDeleteSale = true;
-                                    LToQtyXml.Append("<Record ");
-                                    LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LDetail.ptypeid, " "));
-                                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LDetail.sourcevchcode, " "));
-                                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LDetail.sourcedlyorder, " "));
-                                    LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LDetail.qty, " "));
-                                    LToQtyXml.Append("/>");
+                                    AppendSaleRecord(LToQtyXml, LDetail, LDetail.qty);
                                 }
                                 if (LBackDetail.sourcedlyorder != 0 && LBackDetail.sourcevchtype == SaleOrderVchType)
                                 {
                                     LIsDeleteSale = true;
-                                    LToQtyXml.Append("<Record ");
-                                    LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LBackDetail.ptypeid, " "));
-                                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LBackDetail.sourcevchcode, " "));
-                                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LBackDetail.sourcedlyorder, " "));
-                                    LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LBackDetail.qty * -1, " "));
-                                    LToQtyXml.Append("/>");
+                                    AppendSaleRecord(LToQtyXml, LBackDetail, LBackDetail.qty * -1);
                                 }
                             }
 
@@ -564,12 +550,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (LBackDetail.sourcedlyorder != 0 && LBackDetail.sourcevchtype == SaleOrderVchType)
                 {
                     LIsDeleteSale = true;
-                    LToQtyXml.Append("<Record ");
-                    LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LBackDetail.ptypeid, " "));
-                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LBackDetail.sourcevchcode, " "));
-                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LBackDetail.sourcedlyorder, " "));
-                    LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LBackDetail.qty * -1, " "));
-                    LToQtyXml.Append("/>");
+                    AppendSaleRecord(LToQtyXml, LBackDetail, LBackDetail.qty * -1);
                 }
 
                  //处理赠品的入库数量
@@ -720,13 +701,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (LDetail.sourcedlyorder != 0 && LDetail.sourcevchtype == SaleOrderVchType)
                 {
                     LIsDeleteSale = true;
-                    LToQtyXml.Append("<Record ");
-                    LToQtyXml.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", LDetail.ptypeid, " "));
-                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleVchcode=\"{0}\"{1}", LDetail.sourcevchcode, " "));
-                    LToQtyXml.Append(this.ReplaceSpecialChar("SaleDlyorder=\"{0}\"{1}", LDetail.sourcedlyorder, " "));
                     // Negating the quantity reverses the earlier increase on the sales order line.
-                    LToQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", LDetail.qty * -1, " "));
-                    LToQtyXml.Append("/>");
+                    AppendSaleRecord(LToQtyXml, LDetail, LDetail.qty * -1);
                 }
 
                 //处理赠品的入库数量

@@ -23,6 +23,17 @@ namespace CommonClient.Bills.BillsXml.SaleManage
              
          }
 
+         // Appends one Record that moves AQty on the source order line ADetail was taken from.
+         private void AppendOrderRecord(StringBuilder ASb, BillDetail ADetail, double AQty)
+         {
+             ASb.Append("<Record ");
+             ASb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
+             ASb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
+             ASb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
+             ASb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
+             ASb.Append("/>");
+         }
+
          /// <summary>
          /// 新单
          /// </summary>
@@ -136,12 +147,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                  if (billDetail.sourcedlyorder != 0)
                  {
                      bToQty = true;
-                     sbToQtyXml.Append("<Record ");
-                     sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetail.ptypeid, " "));
-                     sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetail.sourcevchcode, " "));
-                     sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetail.sourcedlyorder, " "));
-                     sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", billDetail.qty, " "));
-                     sbToQtyXml.Append("/>");
+                     AppendOrderRecord(sbToQtyXml, billDetail, billDetail.qty);
                  }
 
                  // A non-zero InDlyorder means the line references an incoming document. Its whole
@@ -284,12 +290,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                      if (billDetail.sourcedlyorder != 0)
                      {
                          bToQty = true;
-                         sbToQtyXml.Append("<Record ");
-                         sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetail.ptypeid, " "));
-                         sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetail.sourcevchcode, " "));
-                         sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetail.sourcedlyorder, " "));
-                         sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", billDetail.qty, " "));
-                         sbToQtyXml.Append("/>");
+                         AppendOrderRecord(sbToQtyXml, billDetail, billDetail.qty);
                      }
 
                      if (billDetail.indlyorder != 0)
@@ -336,12 +337,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                               && billDetail.sourcevchcode == billDetailBack.sourcevchcode && Math.Abs(difQty) > 1e-5)
                          {
                              bToQty = true;
-                             sbToQtyXml.Append("<Record ");
-                             sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetail.ptypeid, " "));
-                             sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetail.sourcevchcode, " "));
-                             sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetail.sourcedlyorder, " "));
-                             sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", difQty, " "));
-                             sbToQtyXml.Append("/>");
+                             AppendOrderRecord(sbToQtyXml, billDetail, difQty);
                          }
                          else if (billDetail.sourcedlyorder != billDetailBack.sourcedlyorder
                               || billDetail.sourcevchcode != billDetailBack.sourcevchcode)
@@ -349,23 +345,13 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                              if (billDetail.sourcedlyorder != 0)
                              {
                                  bToQty = true;
-                                 sbToQtyXml.Append("<Record ");
-                                 sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetail.ptypeid, " "));
-                                 sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetail.sourcevchcode, " "));
-                                 sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetail.sourcedlyorder, " "));
-                                 sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", billDetail.qty, " "));
-                                 sbToQtyXml.Append("/>");
+                                 AppendOrderRecord(sbToQtyXml, billDetail, billDetail.qty);
                              }
 
                              if (billDetailBack.sourcedlyorder != 0)
                              {
                                  bToQty = true;
-                                 sbToQtyXml.Append("<Record ");
-                                 sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetailBack.ptypeid, " "));
-                                 sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetailBack.sourcevchcode, " "));
-                                 sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetailBack.sourcedlyorder, " "));
-                                 sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * billDetailBack.qty, " "));
-                                 sbToQtyXml.Append("/>");
+                                 AppendOrderRecord(sbToQtyXml, billDetailBack, -1 * billDetailBack.qty);
                              }
                          }
 
@@ -432,12 +418,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                  if (billDetail.sourcedlyorder != 0)
                  {
                      bToQty = true;
-                     sbToQtyXml.Append("<Record ");
-                     sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetail.ptypeid, " "));
-                     sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetail.sourcevchcode, " "));
-                     sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetail.sourcedlyorder, " "));
-                     sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * billDetail.qty, " "));
-                     sbToQtyXml.Append("/>");
+                     AppendOrderRecord(sbToQtyXml, billDetail, -1 * billDetail.qty);
                  }
 
                  if (billDetail.indlyorder != 0)
@@ -502,12 +483,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (billDetail.sourcedlyorder != 0)
                 {
                     bToQty = true;
-                    sbToQtyXml.Append("<Record ");
-                    sbToQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", billDetail.ptypeid, " "));
-                    sbToQtyXml.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", billDetail.sourcevchcode, " "));
-                    sbToQtyXml.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", billDetail.sourcedlyorder, " "));
-                    sbToQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * billDetail.qty, " "));
-                    sbToQtyXml.Append("/>");
+                    AppendOrderRecord(sbToQtyXml, billDetail, -1 * billDetail.qty);
                 }
 
                 if (billDetail.indlyorder != 0)

@@ -25,6 +25,17 @@ namespace CommonClient.Bills.BillsXml.SaleManage
 
         #region 灌入到Xml
 
+        // Appends one Record that moves AQty on the source order line ADetail was taken from.
+        private void AppendOrderRecord(StringBuilder ASb, BillDetail ADetail, double AQty)
+        {
+            ASb.Append("<Record ");
+            ASb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
+            ASb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
+            ASb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
+            ASb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
+            ASb.Append("/>");
+        }
+
         /// <summary>
         /// Builds the XML for a document saved for the first time. Each linked line sends its full
         /// quantity as a positive change. For example, a new line of 10 taken from a source order
@@ -153,14 +164,9 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (tmpBillDetail.sourcedlyorder != 0)
                 {
                     lbFlagOrder = true;
-                    loSbOrder.Append("<Record ");
-                    loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBillDetail.ptypeid, " "));
-                    loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBillDetail.sourcevchcode, " "));
-                    loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBillDetail.sourcedlyorder, " "));
                     // On a new document the whole line quantity is the change, because no earlier
                     // value exists to compare against.
-                    loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", tmpBillDetail.qty, " "));
-                    loSbOrder.Append("/>");
+                    AppendOrderRecord(loSbOrder, tmpBillDetail, tmpBillDetail.qty);
                 }
                 // An indlyorder of 0 means the line is not tied to a stock-in line.
                 if (tmpBillDetail.indlyorder != 0)
@@ -305,12 +311,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     if (tmpBillDetail.sourcedlyorder != 0)
                     {
                         lbFlagOrder = true;
-                        loSbOrder.Append("<Record ");
-                        loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBillDetail.ptypeid, " "));
-                        loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBillDetail.sourcevchcode, " "));
-                        loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBillDetail.sourcedlyorder, " "));
-                        loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", tmpBillDetail.qty, " "));
-                        loSbOrder.Append("/>");
+                        AppendOrderRecord(loSbOrder, tmpBillDetail, tmpBillDetail.qty);
                     }
                     if (tmpBillDetail.indlyorder != 0)
                     {
@@ -350,12 +351,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 && tmpBillDetail.sourcevchcode == tmpBackBillDetail.sourcevchcode && Math.Abs(lfDiffQty) > 0.00001)
                             {
                                 lbFlagOrder = true;
-                                loSbOrder.Append("<Record ");
-                                loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBillDetail.ptypeid, " "));
-                                loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBillDetail.sourcevchcode, " "));
-                                loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBillDetail.sourcedlyorder, " "));
-                                loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", lfDiffQty, " "));
-                                loSbOrder.Append("/>");
+                                AppendOrderRecord(loSbOrder, tmpBillDetail, lfDiffQty);
                             }
                             else if (tmpBillDetail.sourcedlyorder != tmpBackBillDetail.sourcedlyorder
                                 || tmpBillDetail.sourcevchcode != tmpBackBillDetail.sourcevchcode)
@@ -363,22 +359,12 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 if (tmpBillDetail.sourcedlyorder != 0)
                                 {
                                     lbFlagOrder = true;
-                                    loSbOrder.Append("<Record ");
-                                    loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBillDetail.ptypeid, " "));
-                                    loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBillDetail.sourcevchcode, " "));
-                                    loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBillDetail.sourcedlyorder, " "));
-                                    loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", tmpBillDetail.qty, " "));
-                                    loSbOrder.Append("/>");
+                                    AppendOrderRecord(loSbOrder, tmpBillDetail, tmpBillDetail.qty);
                                 }
                                 if (tmpBackBillDetail.sourcedlyorder != 0)
                                 {
                                     lbFlagOrder = true;
-                                    loSbOrder.Append("<Record ");
-                                    loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBackBillDetail.ptypeid, " "));
-                                    loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBackBillDetail.sourcevchcode, " "));
-                                    loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBackBillDetail.sourcedlyorder, " "));
-                                    loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * tmpBackBillDetail.qty, " "));
-                                    loSbOrder.Append("/>");
+                                    AppendOrderRecord(loSbOrder, tmpBackBillDetail, -1 * tmpBackBillDetail.qty);
                                 }
                             }
                             // If the stock-in reference (line, document code and type) is
@@ -448,14 +434,9 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (tmpBackBillDetail.sourcedlyorder != 0)
                 {
                     lbFlagOrder = true;
-                    loSbOrder.Append("<Record ");
-                    loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBackBillDetail.ptypeid, " "));
-                    loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBackBillDetail.sourcevchcode, " "));
-                    loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBackBillDetail.sourcedlyorder, " "));
                     // This sends the negative of the saved quantity. For example, a removed line
                     // of 4 sends -4 to its source order line.
-                    loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * tmpBackBillDetail.qty, " "));
-                    loSbOrder.Append("/>");
+                    AppendOrderRecord(loSbOrder, tmpBackBillDetail, -1 * tmpBackBillDetail.qty);
                 }
                 if (tmpBackBillDetail.indlyorder != 0)
                 {
@@ -526,13 +507,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (tmpBillDetail.sourcedlyorder != 0)
                 {
                     lbFlagOrder = true;
-                    loSbOrder.Append("<Record ");
-                    loSbOrder.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", tmpBillDetail.ptypeid, " "));
-                    loSbOrder.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", tmpBillDetail.sourcevchcode, " "));
-                    loSbOrder.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", tmpBillDetail.sourcedlyorder, " "));
                     // The value is negated so the server subtracts what this document had added.
-                    loSbOrder.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", -1 * tmpBillDetail.qty, " "));
-                    loSbOrder.Append("/>");
+                    AppendOrderRecord(loSbOrder, tmpBillDetail, -1 * tmpBillDetail.qty);
                 }
                 if (tmpBillDetail.indlyorder != 0)
                 {
