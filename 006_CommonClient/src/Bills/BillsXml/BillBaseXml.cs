@@ -187,6 +187,20 @@ namespace CommonClient.Bills.BillsXml
         }
 
         /// <summary>
+        /// Appends one source order record (PTypeID, OrderVchcode, OrderDlyorder, Qty) that moves
+        /// qty on the source order line the detail was taken from.
+        /// </summary>
+        protected void AppendOrderRecord(StringBuilder sb, BillDetail detail, double qty)
+        {
+            sb.Append("<Record ");
+            sb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
+            sb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
+            sb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
+            sb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qty, " "));
+            sb.Append("/>");
+        }
+
+        /// <summary>
         /// Builds a single &lt;Root&gt;&lt;Record .../&gt;&lt;/Root&gt; element in which every
         /// header field is an attribute, each followed by a space. Values are written with the
         /// current culture's default ToString, apart from the date and the three fixed-format

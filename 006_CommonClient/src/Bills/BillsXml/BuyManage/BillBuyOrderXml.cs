@@ -19,17 +19,6 @@ namespace CommonClient.Bills.BillsXml.BuyManage
         {
         }
 
-        // Appends one source order record (PTypeID, OrderVchcode, OrderDlyorder, Qty) for the line to sb.
-        private void AppendOrderRecord(StringBuilder sb, BillDetail detail, double qty)
-        {
-            sb.Append("<Record ");
-            sb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
-            sb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
-            sb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
-            sb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qty, " "));
-            sb.Append(@"/>");
-        }
-
         /// <summary>
         /// Builds the XML for an order saved as new or copied. There is no earlier saved state to
         /// compare against, so each linked line adds its full quantity.

@@ -19,17 +19,6 @@ namespace CommonClient.Bills.BillsXml.BuyManage
             
         }
 
-        // Appends one source order record (PTypeID, OrderVchcode, OrderDlyorder, Qty) for the row to sb.
-        private void AppendOrderRecord(StringBuilder sb, BillDetail detail, double qty)
-        {
-            sb.Append("<Record ");
-            sb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
-            sb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
-            sb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
-            sb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", qty, " "));
-            sb.Append("/>");
-        }
-
         /// <summary>
         /// Builds the XML for a bill with no earlier saved state. Every row is listed. Each row
         /// linked to a source order (sourcedlyorder not 0) or a plan (indlyorder not 0) books its

@@ -21,17 +21,6 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         }
 
         #region 格式化函数
-        // Appends one Record that moves AQty on the source order line ADetail was taken from.
-        private void AppendOrderRecord(StringBuilder ASb, BillDetail ADetail, double AQty)
-        {
-            ASb.Append("<Record ");
-            ASb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
-            ASb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
-            ASb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
-            ASb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
-            ASb.Append("/>");
-        }
-
         /// <summary>
         /// Posts every line of the bill in full, as for a bill saved for the first time. Bill
         /// lines, stock and commission are always assigned, even when Details is empty; in that

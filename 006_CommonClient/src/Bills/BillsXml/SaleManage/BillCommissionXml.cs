@@ -25,17 +25,6 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         {
         }
 
-        // Appends one Record that moves AQty on the source order line ADetail was taken from.
-        private void AppendOrderRecord(StringBuilder ASb, BillDetail ADetail, double AQty)
-        {
-            ASb.Append("<Record ");
-            ASb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
-            ASb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
-            ASb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
-            ASb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
-            ASb.Append("/>");
-        }
-
         /// <summary>
         /// Full payload for a bill saved for the first time, or saved outside modify and delivery.
         /// Every row is written to every section, with no comparison to saved data.

@@ -25,17 +25,6 @@ namespace CommonClient.Bills.BillsXml.SaleManage
 
         #region 灌入到Xml
 
-        // Appends one Record that moves AQty on the source order line ADetail was taken from.
-        private void AppendOrderRecord(StringBuilder ASb, BillDetail ADetail, double AQty)
-        {
-            ASb.Append("<Record ");
-            ASb.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", ADetail.ptypeid, " "));
-            ASb.Append(ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", ADetail.sourcevchcode, " "));
-            ASb.Append(ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", ADetail.sourcedlyorder, " "));
-            ASb.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", AQty, " "));
-            ASb.Append("/>");
-        }
-
         /// <summary>
         /// Builds the XML for a document saved for the first time. Each linked line sends its full
         /// quantity as a positive change. For example, a new line of 10 taken from a source order

@@ -141,12 +141,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == 0x97))
                 {
                     flag = true;
-                    builder2.Append("<Record ");
-                    builder2.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
-                    builder2.Append(this.ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
-                    builder2.Append(this.ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
-                    builder2.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", detail.qty, " "));
-                    builder2.Append("/>");
+                    this.AppendOrderRecord(builder2, detail, detail.qty);
                 }
                 // A row linked to an inbound line sends that link's quantity, positive, so the
                 // inbound line's outstanding amount can be adjusted.
@@ -319,12 +314,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     if ((detail3.sourcedlyorder != 0) && (detail3.sourcevchtype == 0x97))
                     {
                         flag = true;
-                        builder2.Append("<Record ");
-                        builder2.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail3.ptypeid, " "));
-                        builder2.Append(this.ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail3.sourcevchcode, " "));
-                        builder2.Append(this.ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail3.sourcedlyorder, " "));
-                        builder2.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", detail3.qty, " "));
-                        builder2.Append("/>");
+                        this.AppendOrderRecord(builder2, detail3, detail3.qty);
                     }
                     if (detail3.indlyorder != 0)
                     {
@@ -380,14 +370,9 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 if (((detail3.sourcedlyorder != 0) && (detail3.sourcevchtype == 0x97)) && (Math.Abs(num4) > 1E-05))
                                 {
                                     flag = true;
-                                    builder2.Append("<Record ");
-                                    builder2.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail3.ptypeid, " "));
-                                    builder2.Append(this.ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail3.sourcevchcode, " "));
-                                    builder2.Append(this.ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail3.sourcedlyorder, " "));
                                     // Negating num4 again gives the plain increase. Example: old
                                     // 5, new 8 sends Qty=3 against the source order line.
-                                    builder2.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * num4), " "));
-                                    builder2.Append("/>");
+                                    this.AppendOrderRecord(builder2, detail3, (double) (-1.0 * num4));
                                 }
                                 // The inbound link counts as unchanged only when line, type and
                                 // code all match. In that case only the quantity change is sent,
@@ -510,12 +495,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == 0x97))
                     {
                         flag = true;
-                        builder2.Append("<Record ");
-                        builder2.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
-                        builder2.Append(this.ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
-                        builder2.Append(this.ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
-                        builder2.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * detail.qty), " "));
-                        builder2.Append("/>");
+                        this.AppendOrderRecord(builder2, detail, (double) (-1.0 * detail.qty));
                     }
                     if (detail.indlyorder != 0)
                     {
@@ -591,14 +571,9 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == 0x97))
                 {
                     flag = true;
-                    builder.Append("<Record ");
-                    builder.Append(this.ReplaceSpecialChar("PTypeID=\"{0}\"{1}", detail.ptypeid, " "));
-                    builder.Append(this.ReplaceSpecialChar("OrderVchcode=\"{0}\"{1}", detail.sourcevchcode, " "));
-                    builder.Append(this.ReplaceSpecialChar("OrderDlyorder=\"{0}\"{1}", detail.sourcedlyorder, " "));
                     // Negated so that the quantity this bill had written back to the source order
                     // line is taken off again.
-                    builder.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * detail.qty), " "));
-                    builder.Append("/>");
+                    this.AppendOrderRecord(builder, detail, (double) (-1.0 * detail.qty));
                 }
                 if (detail.indlyorder != 0)
                 {
