@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using System.Windows.Browser;
 using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
+using ClientCommonLibrary.Common;
+using CommonClient.Bills.BillsXml.SaleManage;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Framework;
 using Galbenia.Windows.Gaml;
@@ -41,7 +46,7 @@ namespace Tests.IndustryTradeClient
 	}
 
 	/// <summary>
-	/// Sales: the sale order's column rule, the sale bill's rounding check and the commission cost report's query.
+	/// Sales: the sale order's column rule, the sale bill's rounding check and order write-back, and the commission cost report's query.
 	/// </summary>
 	[Collection("Client UI thread")]
 	public class SaleManageTests
@@ -123,6 +128,23 @@ namespace Tests.IndustryTradeClient
 			Assert.True(SaleBill("0.5", "").Refuses());
 			Assert.False(SaleBill("0.5", "00001").Refuses());
 			Assert.False(SaleBill("0", "").Refuses());
+		}
+
+		// A saved sale row moved to another sale order gives the new order its quantity and the old one its quantity back.
+		[Fact]
+		public void ASaleRowMovedToAnotherOrderGivesTheOldOrderItsQuantityBack()
+		{
+			GlobalStaticParams.IniAllBillHook(new List<object>());
+			BillSaleXml xml = new BillSaleXml(11);
+			xml.BillState = TBillState.bsModify;
+			xml.SetBackDetailData(new List<object> { new HashObject(new[] { "dlyorder", "ptypeid", "ktypeid", "qty", "sourcevchcode", "sourcedlyorder", "sourcevchtype" }, new object[] { 1, "P1", "K1", 5d, 100, 1, 151 }) });
+			BillData bill = new BillData();
+			bill.Details = new List<BillDetail> { new BillDetail { dlyorder = 1, ptypeid = "P1", ktypeid = "K1", qty = 5, sourcevchcode = 200, sourcedlyorder = 2, sourcevchtype = 151 } };
+			xml.FormatAllXml(TBillProcessType.Alter, bill, new List<TBillSerialInfo>());
+
+			List<XElement> orders = XDocument.Parse(xml.ToQtyXml).Root.Elements("Record").ToList();
+			Assert.Equal("5", orders.Single(r => r.Attribute("OrderVchcode").Value == "200").Attribute("Qty").Value);
+			Assert.Equal("-5", orders.Single(r => r.Attribute("OrderVchcode").Value == "100").Attribute("Qty").Value);
 		}
 	}
 }

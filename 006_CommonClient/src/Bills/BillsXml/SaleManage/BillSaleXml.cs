@@ -366,13 +366,30 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 double num4 = -1.0 * (detail3.qty - detail2.qty);
                                 double num5 = -1.0 * (detail3.qtyother - detail2.qtyother);
                                 // Rows whose quantity moved by 1E-05 or less add no order
-                                // write-back, so rounding noise does not create records.
-                                if (((detail3.sourcedlyorder != 0) && (detail3.sourcevchtype == 0x97)) && (Math.Abs(num4) > 1E-05))
+                                // write-back, so rounding noise does not create records. Only a
+                                // row still linked to the same source order sends the change.
+                                if (((detail3.sourcedlyorder != 0) && (detail3.sourcevchtype == 0x97)) && (detail3.sourcedlyorder == detail2.sourcedlyorder)
+                                    && (detail3.sourcevchcode == detail2.sourcevchcode) && (Math.Abs(num4) > 1E-05))
                                 {
                                     flag = true;
                                     // Negating num4 again gives the plain increase. Example: old
                                     // 5, new 8 sends Qty=3 against the source order line.
                                     this.AppendOrderRecord(builder2, detail3, (double) (-1.0 * num4));
+                                }
+                                // A row relinked to another source order gives the new source its
+                                // whole quantity and takes the saved quantity off the old one.
+                                else if ((detail3.sourcedlyorder != detail2.sourcedlyorder) || (detail3.sourcevchcode != detail2.sourcevchcode))
+                                {
+                                    if ((detail3.sourcedlyorder != 0) && (detail3.sourcevchtype == 0x97))
+                                    {
+                                        flag = true;
+                                        this.AppendOrderRecord(builder2, detail3, detail3.qty);
+                                    }
+                                    if ((detail2.sourcedlyorder != 0) && (detail2.sourcevchtype == 0x97))
+                                    {
+                                        flag = true;
+                                        this.AppendOrderRecord(builder2, detail2, (double) (-1.0 * detail2.qty));
+                                    }
                                 }
                                 // The inbound link counts as unchanged only when line, type and
                                 // code all match. In that case only the quantity change is sent,
