@@ -28,6 +28,24 @@ namespace Tests.CommonClient
 			}
 		}
 
+		// A push service address on a free port of this machine.
+		private static string FreeUrl()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return "http://127.0.0.1:" + port + "/PushService.svc";
+		}
+
+		private static ServiceHost Open(RecordingPushService service, string url)
+		{
+			ServiceHost host = new ServiceHost(service, new Uri(url));
+			host.AddServiceEndpoint(typeof(global::GalreLix.IPushService), new BasicHttpBinding(), "");
+			host.Open();
+			return host;
+		}
+
 		private static void WaitFor(RecordingPushService service, int count)
 		{
 			for (int i = 0; i < 200; i++)
@@ -42,17 +60,11 @@ namespace Tests.CommonClient
 		[Fact]
 		public void ClientRegistersFirstWithoutThenWithTheCurrentOperator()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			string url = "http://127.0.0.1:" + port + "/PushService.svc";
+			string url = FreeUrl();
 
 			string dbName = GlobalStaticParams.CurrPubDbName, operatorName = GlobalStaticParams.CurrOperatorName;
 			RecordingPushService service = new RecordingPushService();
-			ServiceHost host = new ServiceHost(service, new Uri(url));
-			host.AddServiceEndpoint(typeof(global::GalreLix.IPushService), new BasicHttpBinding(), "");
-			host.Open();
+			ServiceHost host = Open(service, url);
 			try
 			{
 				PushServiceClientDelegate.CreateClient(url, true);
@@ -80,16 +92,10 @@ namespace Tests.CommonClient
 		[Fact]
 		public void ClientRegistersAgainAfterDisconnect()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			string url = "http://127.0.0.1:" + port + "/PushService.svc";
+			string url = FreeUrl();
 
 			RecordingPushService service = new RecordingPushService();
-			ServiceHost host = new ServiceHost(service, new Uri(url));
-			host.AddServiceEndpoint(typeof(global::GalreLix.IPushService), new BasicHttpBinding(), "");
-			host.Open();
+			ServiceHost host = Open(service, url);
 			try
 			{
 				PushServiceClientDelegate.CreateClient(url, true);
