@@ -110,8 +110,8 @@ namespace CommonServer.Bills.SerialNumber
                 var dr = dbHelper.ExecuteFirstRowSQL("SELECT TOP 1 UserCode, fullname FROM ptype WHERE typeid = @TypeId");
 
                 IHashObject result = new HashObject();
-                result["pusercode"] = dr["UserCode"].ToString();
-                result["pfullname"] = dr["fullname"].ToString();
+                result["pusercode"] = dr == null ? "" : dr["UserCode"].ToString();
+                result["pfullname"] = dr == null ? "" : dr["fullname"].ToString();
                 return result;
             }
         }
