@@ -41,6 +41,7 @@ namespace CommonServer.Common
         /// </summary>
         private const Int32 RetryInterval = 1 * 60 * 1000;
         private Thread thread;
+        private ThreadStart workerStart;
         private string uniqueCode = "";
         /// <summary>
         /// Non-empty from the start, so GetMqttConfig and DoConnect skip the remote download unless
@@ -70,7 +71,7 @@ namespace CommonServer.Common
             PlugInOnlineRegManage.PlugInUnique = uniqueCode;
             // Background thread, so it does not keep the process alive; each pass re-checks config
             // and reconnects, and all errors are swallowed so the loop keeps going.
-            thread = new Thread(new ThreadStart(() =>
+            thread = new Thread(workerStart = new ThreadStart(() =>
             {
                 threadAlive = true;
                 while (threadAlive)
@@ -98,9 +99,13 @@ namespace CommonServer.Common
             lock(instance)
             {
                 // A thread that has already finished cannot be started again, so after EndLoad
-                // this check keeps BeginLoad from restarting it.
+                // a new worker thread is created with the same body before starting.
                 if (!instance.threadAlive && !instance.thread.IsAlive)
+                {
+                    if ((instance.thread.ThreadState & ThreadState.Stopped) != 0)
+                        instance.thread = new Thread(instance.workerStart) { IsBackground = true };
                     instance.thread.Start();
+                }
             }
         }
 
