@@ -90,7 +90,7 @@ namespace CommonServer.CommonBox
                 }
 
                 var logOnDate = CurrentUser.GetCurrentLogOnDate();
-                logOnDate = logOnDate.Substring(1, logOnDate.Length - 2) + "01";
+                logOnDate = logOnDate.Substring(0, logOnDate.Length - 2) + "01";
                 Context["LogOnPeriodBeginDate"] = logOnDate;
             }
         }
