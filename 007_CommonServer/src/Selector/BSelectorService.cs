@@ -14,7 +14,7 @@ namespace CommonServer.Selector
 
         private bool havaTotal = false;
 
-        private static string modeType;
+        private string modeType;
         
 
 
@@ -110,7 +110,7 @@ namespace CommonServer.Selector
             if (GlobalStaticParams.GetBtypeTreeMode(queryParams.GetValue<string>("modeType")) == 3)
                 isclient = "%";
             else
-                isclient = modeType == "BC" ? "1" : "0";
+                isclient = queryParams.GetValue<string>("modeType") == "BC" ? "1" : "0";
 
             using (DbHelper dbHelper = new DbHelper(AppUtils.ConnectionString))
             {
