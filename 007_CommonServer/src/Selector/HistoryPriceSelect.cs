@@ -35,8 +35,8 @@ namespace CommonServer.Selector
             {
                 dbHelper.AddParameter("@PtypeId", ptypeId);
                 dbHelper.AddParameter("@nUnit", unit);
-                return dbHelper.ExecuteScalerSQL(@"SELECT UnitName FROM dbo.T_Jxc_PtypeUnit
-                                                   WHERE PtypeId = @PtypeId AND nUnit = @nUnit").ToString();
+                return Convert.ToString(dbHelper.ExecuteScalerSQL(@"SELECT UnitName FROM dbo.T_Jxc_PtypeUnit
+                                                   WHERE PtypeId = @PtypeId AND nUnit = @nUnit"));
             }
         }
     }
