@@ -29,8 +29,8 @@ namespace CommonServer.Selector
 
         /// <summary>
         /// Static, so it is shared by every selector instance and request in the process; each
-        /// Initialize overwrites it, and SetGridColumnVisible reads it to decide whether price and
-        /// total columns may show.
+        /// Initialize overwrites it. SetGridColumnVisible reads the voucher type from PageParams
+        /// instead to decide whether price and total columns may show.
         /// </summary>
         public static int vchtype = 0;
 
@@ -45,8 +45,8 @@ namespace CommonServer.Selector
 
         /// <summary>
         /// basicinfo and the FilterByQty default are set before base.Initialize runs, so the base
-        /// setup already sees them. vchtype must be read before SetGridColumnVisible, which depends
-        /// on it.
+        /// setup already sees them. SetGridColumnVisible reads the voucher type from PageParams
+        /// itself.
         /// </summary>
         public override void Initialize()
         {
@@ -96,7 +96,7 @@ namespace CommonServer.Selector
                 && (!selectOption.Contains(BaseSelectOption.DisplayWeiWaiAssistant.GetHashCode()));
             // Only these voucher types carry prices. For any other type, price and total stay
             // hidden, and the unit-other-quantity column may show in their place.
-            bool docHasPrice = vchtype.In(26, 30, 50, 203);
+            bool docHasPrice = PageParams.GetValue<int>("vchtype").In(26, 30, 50, 203);
             // Static and shared like vchtype; GetSonData reads it on later calls to choose whether
             // deleted subclasses are returned.
             displayDeleted = selectOption.Contains(BaseSelectOption.DisplayDeleted.GetHashCode());
