@@ -55,6 +55,8 @@ namespace CommonServer.Selector
                 {
                     string basictable = querydata.Rows[0]["BasicTable"].ToString();
                     string returntypefield = querydata.Rows[0]["ReturnTypeField"].ToString();
+                    if (string.IsNullOrEmpty(returntypefield))
+                        return string.Empty;
                     string sprocName = querydata.Rows[0]["ProcName"].ToString();
                     if (string.IsNullOrEmpty(sprocName))
                         sprocName = "P_XIWA_GetFreeDomSelectBaseData";
