@@ -9,7 +9,13 @@ namespace CommonServer.Selector
     /// </summary>
     public class SelectCommonUnitService : Galbenia.Web.Ajax.PageService
     {
-        public static int commontUnitType;
+        //常用单位类型在页面打开(Initialize)时取得；DeleteData 的调用不经过 Initialize，
+        //所以按当前用户的会话保存，而不是所有用户共用一个静态字段。
+        public int commontUnitType
+        {
+            get { return ServerCommonLibrary.Common.AppUtils.ToInt32(ServerCommonLibrary.Common.AppUtils.CurrentSession["SelectCommonUnitService.commontUnitType"]); }
+            set { ServerCommonLibrary.Common.AppUtils.CurrentSession["SelectCommonUnitService.commontUnitType"] = value; }
+        }
 
         public override void Initialize()
         {
