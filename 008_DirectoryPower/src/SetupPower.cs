@@ -27,7 +27,8 @@ namespace DirectoryPower
     {
         public void AddIISUser()
         {
-            AddDirectoryUserPower(AppDomain.CurrentDomain.BaseDirectory, "Everyone", "RW");
+            string iisUsers = new SecurityIdentifier("S-1-5-32-568").Translate(typeof(NTAccount)).Value;
+            AddDirectoryUserPower(AppDomain.CurrentDomain.BaseDirectory, iisUsers, "RW");
         }
 
         public void AddDirectoryUserPower(string fileName, string account, string userRights)
