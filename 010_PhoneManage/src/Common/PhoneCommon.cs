@@ -29,7 +29,7 @@ namespace PhoneManage.Common
         public static string GetConnStr(string ADbName)
         {
             return ConfigurationManager.ConnectionStrings["CarpaDbConn"].ToString().Replace("Initial Catalog=Master;",
-                   string.Format("Initial Catalog={0};", ADbName));
+                   string.Format("Initial Catalog=\"{0}\";", (ADbName ?? "").Replace("\"", "\"\"")));
         }
 
         public static DbHelper CreateDBHelper(string ADbName)
