@@ -8,7 +8,8 @@ cd "$(dirname "$0")/../.."
 PORT=${1:-8080}
 BASE=http://127.0.0.1:$PORT
 LOG=$(mktemp)
-FILE=$(mktemp)
+# The download pages serve files under the site folder only.
+FILE=$(mktemp -p "$PWD/012_GalreLix")
 bash 012_GalreLix/host/start.sh "$PORT" > "$LOG" 2>&1 &
 WEB=$!
 trap 'kill $WEB 2>/dev/null || true; wait $WEB 2>/dev/null || true; rm -f "$LOG" "$FILE"' EXIT

@@ -39,6 +39,9 @@ namespace GalreLix
 
             FileInfo ff = new FileInfo(updown);
 
+            string root = Path.GetFullPath(HttpRuntime.AppDomainAppPath);
+            CommonFunc.CheckError(!ff.FullName.StartsWith(root, StringComparison.OrdinalIgnoreCase), "无法下载该文件。");
+
             CommonFunc.CheckError(!ff.Exists, "附件可能已经被删除，无法下载。");
             base.Response.ContentType = "appliction/octet-stream";
             

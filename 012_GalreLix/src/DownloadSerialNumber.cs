@@ -30,6 +30,8 @@ namespace GalreLix
             string sFullName = base.Request.QueryString["url"];
             string sFileName = sFullName.Substring(sFullName.LastIndexOf(" ") + 1);
             FileInfo oFileInfo = new FileInfo(sFullName);
+            string root = Path.GetFullPath(HttpRuntime.AppDomainAppPath);
+            CommonFunc.CheckError(!oFileInfo.FullName.StartsWith(root, StringComparison.OrdinalIgnoreCase), "无法下载该文件。");
             CommonFunc.CheckError(! oFileInfo.Exists, "附件可能已经被删除，无法下载。");
 
             base.Response.ContentType = "appliction/octet-stream";
