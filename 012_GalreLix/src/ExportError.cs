@@ -38,6 +38,12 @@ namespace GalreLix
             base.Initialize();
 
             string sName = base.Request.QueryString["name"];           // name里面包含用户帐套ID，用户登录ID
+            if (sName != null && (sName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || sName.Contains("\\")))
+            {
+                base.Response.StatusCode = 400;
+                base.Response.End();
+                return;
+            }
 
             string sFile = HttpUtility.UrlEncode( base.Request.QueryString["file"]);
             if (string.IsNullOrEmpty(sFile))
