@@ -43,20 +43,23 @@ namespace GalreLix
             
 
 
-            string[] accounts = new string[clients.Count];
-            clients.Keys.CopyTo(accounts, 0);
-            foreach (string account in accounts)
+            lock (clients)
             {
-                Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList = clients[account];
-                string[] etypeids = new string[accountOnlineList.Count];
-                accountOnlineList.Keys.CopyTo(etypeids, 0);
-                foreach (string etypeid in etypeids)
+                string[] accounts = new string[clients.Count];
+                clients.Keys.CopyTo(accounts, 0);
+                foreach (string account in accounts)
                 {
-                    List<GalreLix.IClientCallback> callbacklist = accountOnlineList[etypeid];
-                    if (callbacklist.Contains(callback))
+                    Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList = clients[account];
+                    string[] etypeids = new string[accountOnlineList.Count];
+                    accountOnlineList.Keys.CopyTo(etypeids, 0);
+                    foreach (string etypeid in etypeids)
                     {
-                        ClearClients(accountOnlineList, callbacklist, callback, account, etypeid);
-                        return;
+                        List<GalreLix.IClientCallback> callbacklist = accountOnlineList[etypeid];
+                        if (callbacklist.Contains(callback))
+                        {
+                            ClearClients(accountOnlineList, callbacklist, callback, account, etypeid);
+                            return;
+                        }
                     }
                 }
             }
@@ -97,28 +100,31 @@ namespace GalreLix
 
         static FindResult DeleteExist(IClientCallback callback, string account, string etypeid)
         {
-            string[] accounts = new string[clients.Count];
-            clients.Keys.CopyTo(accounts, 0);
-            foreach (string _account in accounts)
+            lock (clients)
             {
-                Dictionary<string, List<GalreLix.IClientCallback>> account_etypeids = clients[_account];
-                string[] etypeids = new string[account_etypeids.Count];
-                account_etypeids.Keys.CopyTo(etypeids, 0);
-                foreach (string _etypeid in etypeids)
+                string[] accounts = new string[clients.Count];
+                clients.Keys.CopyTo(accounts, 0);
+                foreach (string _account in accounts)
                 {
-
-                    List<GalreLix.IClientCallback> clientCallbackList = account_etypeids[_etypeid];
-                    if (clientCallbackList.Contains(callback))
+                    Dictionary<string, List<GalreLix.IClientCallback>> account_etypeids = clients[_account];
+                    string[] etypeids = new string[account_etypeids.Count];
+                    account_etypeids.Keys.CopyTo(etypeids, 0);
+                    foreach (string _etypeid in etypeids)
                     {
-                        if (account == _account && etypeid == _etypeid)
-                            return FindResult.SameAccountAndEtype;
 
-                        ClearClients(account_etypeids, clientCallbackList, callback, _account, _etypeid);
-                        return FindResult.SameAccountOrEtype;
+                        List<GalreLix.IClientCallback> clientCallbackList = account_etypeids[_etypeid];
+                        if (clientCallbackList.Contains(callback))
+                        {
+                            if (account == _account && etypeid == _etypeid)
+                                return FindResult.SameAccountAndEtype;
+
+                            ClearClients(account_etypeids, clientCallbackList, callback, _account, _etypeid);
+                            return FindResult.SameAccountOrEtype;
+                        }
                     }
                 }
+                return FindResult.NotFind;
             }
-            return FindResult.NotFind;
         }
 
         public void Register(string account, string etypeid, string clientid)
@@ -176,99 +182,111 @@ namespace GalreLix
         {
             SendMqttMsg(account, etypeid,0);
 
-            Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList;
-            if (!clients.TryGetValue(account, out accountOnlineList))
-                return;
-            List<GalreLix.IClientCallback> callbacklist;
-            if (!accountOnlineList.TryGetValue(etypeid, out callbacklist))
-                return;
-            callbacklist.ForEach(delegate(IClientCallback callback)
+            lock (clients)
             {
-                CallBackDelegate cb = delegate(IClientCallback cbk)
+                Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList;
+                if (!clients.TryGetValue(account, out accountOnlineList))
+                    return;
+                List<GalreLix.IClientCallback> callbacklist;
+                if (!accountOnlineList.TryGetValue(etypeid, out callbacklist))
+                    return;
+                callbacklist.ForEach(delegate(IClientCallback callback)
                 {
-                    try
+                    CallBackDelegate cb = delegate(IClientCallback cbk)
                     {
-                        cbk.RefreshNewMessage();
-                    }
-                    catch
-                    {
-                        CleanClients(cbk);
-                    }
-                };
-                cb.BeginInvoke(callback, null, null);
-            });
+                        try
+                        {
+                            cbk.RefreshNewMessage();
+                        }
+                        catch
+                        {
+                            CleanClients(cbk);
+                        }
+                    };
+                    cb.BeginInvoke(callback, null, null);
+                });
+            }
         }
 
         static void RefreshMessageCount(string account, string etypeid)
         {
             SendMqttMsg(account, etypeid, 1);
 
-            Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList;
-            if (!clients.TryGetValue(account, out accountOnlineList))
-                return;
-            List<GalreLix.IClientCallback> callbacklist;
-            if (!accountOnlineList.TryGetValue(etypeid, out callbacklist))
-                return;
-            callbacklist.ForEach(delegate(IClientCallback callback)
+            lock (clients)
             {
-                CallBackDelegate cb = delegate(IClientCallback cbk)
+                Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList;
+                if (!clients.TryGetValue(account, out accountOnlineList))
+                    return;
+                List<GalreLix.IClientCallback> callbacklist;
+                if (!accountOnlineList.TryGetValue(etypeid, out callbacklist))
+                    return;
+                callbacklist.ForEach(delegate(IClientCallback callback)
                 {
-                    try
+                    CallBackDelegate cb = delegate(IClientCallback cbk)
                     {
-                        cbk.RefreshMessageCount();
-                    }
-                    catch
-                    {
-                        CleanClients(cbk);
-                    }
-                };
-                cb.BeginInvoke(callback, null, null);
-            });
+                        try
+                        {
+                            cbk.RefreshMessageCount();
+                        }
+                        catch
+                        {
+                            CleanClients(cbk);
+                        }
+                    };
+                    cb.BeginInvoke(callback, null, null);
+                });
+            }
         }
 
 
         static void GetTimingCallCount(string account, Dictionary<string, int> count)
         {
-            Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList;
-            if (!clients.TryGetValue(account, out accountOnlineList))
-                return;
-            string[] etypeids = new string[accountOnlineList.Count];
-            accountOnlineList.Keys.CopyTo(etypeids, 0);
-            foreach (string etypeid in etypeids)
+            lock (clients)
             {
-                List<GalreLix.IClientCallback> callbacklist = accountOnlineList[etypeid];
-                if (count.ContainsKey(etypeid)
-                    && (!lastTimingCount.ContainsKey(account) || !lastTimingCount[account].ContainsKey(etypeid) || lastTimingCount[account][etypeid] != count[etypeid]))
+                Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList;
+                if (!clients.TryGetValue(account, out accountOnlineList))
+                    return;
+                string[] etypeids = new string[accountOnlineList.Count];
+                accountOnlineList.Keys.CopyTo(etypeids, 0);
+                foreach (string etypeid in etypeids)
                 {
-                    callbacklist.ForEach(delegate(IClientCallback callback)
-                        {
-                            CallBackTimingCallDelegate cb = delegate(IClientCallback cbk, int cnt)
+                    List<GalreLix.IClientCallback> callbacklist = accountOnlineList[etypeid];
+                    if (count.ContainsKey(etypeid)
+                        && (!lastTimingCount.ContainsKey(account) || !lastTimingCount[account].ContainsKey(etypeid) || lastTimingCount[account][etypeid] != count[etypeid]))
+                    {
+                        callbacklist.ForEach(delegate(IClientCallback callback)
                             {
-                                try
+                                CallBackTimingCallDelegate cb = delegate(IClientCallback cbk, int cnt)
                                 {
-                                    cbk.TimCall(cnt);
-                                }
-                                catch
-                                {
-                                    CleanClients(cbk);
-                                }
-                            };
-                            cb.BeginInvoke(callback, count[etypeid], null, null);
-                        });
+                                    try
+                                    {
+                                        cbk.TimCall(cnt);
+                                    }
+                                    catch
+                                    {
+                                        CleanClients(cbk);
+                                    }
+                                };
+                                cb.BeginInvoke(callback, count[etypeid], null, null);
+                            });
+                    }
                 }
-            }
 
-            lastTimingCount[account] = count;
+                lastTimingCount[account] = count;
+            }
         }
 
         static List<string> GetOnLineUserList(string account)
         {
             List<string> list = new List<string>();
-            Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList;
-            if (!clients.TryGetValue(account, out accountOnlineList))
-                return list;
-            foreach (string etypeid in accountOnlineList.Keys)
-                list.Add(etypeid);
+            lock (clients)
+            {
+                Dictionary<string, List<GalreLix.IClientCallback>> accountOnlineList;
+                if (!clients.TryGetValue(account, out accountOnlineList))
+                    return list;
+                foreach (string etypeid in accountOnlineList.Keys)
+                    list.Add(etypeid);
+            }
 
             return list;
         }
