@@ -105,7 +105,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
 				string typeid = "";//存货类别
 				String sqlWhere = "";//内容
 				String sqlWhere1 = "";//内容
-				String wetitle = "";//唯一列的标题
+				String wetitle = "''";//唯一列的标题
 				StringBuilder sqlcolwhere1 = new StringBuilder();
 				StringBuilder sqlcolwhere2 = new StringBuilder();
 				bool haswe = false;
@@ -177,6 +177,8 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
 					}
 					if (list1.Count > 0)
 						sqlWhere1 = sqlcolwhere2.ToString().Substring(2, sqlcolwhere2.ToString().Length - 2);
+					else
+						sqlWhere1 = "''";
 					sqlWhere1 = string.Format(" WHERE P.typeId IN ( {0} ) ", sqlWhere1);
 
 				}
