@@ -223,9 +223,17 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             foreach (ListItem item in Form.listbox.Items)
             {
                 IHashObject paramsList = new HashObject();
-                // Pairs each list box item with ValueList by position; this relies on both having
-                // the same length and order.
-                HashObject tempList = (HashObject)ValueList[i++];
+                // Pairs each list box item with ValueList by position; a row past the end of
+                // ValueList gets a new entry with mode 0.
+                HashObject tempList = new HashObject();
+                if (i < ValueList.Count) tempList = (HashObject)ValueList[i];
+                else
+                {
+                    tempList["subname"] = i;
+                    tempList["mode"] = 0;
+                    ValueList.Add(tempList);
+                }
+                i++;
                 paramsList["cPubLib"] = item.Value;
                 paramsList["cMode"] = "W";
                 paramsList["lMode"] = tempList["mode"];
