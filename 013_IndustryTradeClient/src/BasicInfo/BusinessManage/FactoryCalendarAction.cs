@@ -176,11 +176,14 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
                         if (button.Date != "")
                         {
                             // Weekends always show as holidays, as well as any date the server
-                            // returns. Days that are not holidays are never reset here, so marks
-                            // from earlier bindings can remain.
+                            // returns. Days that are not holidays are reset to 0.
                             if (button.DayOfWeek == DayOfWeek.Sunday || button.DayOfWeek == DayOfWeek.Saturday || histo.Contains(button.Date))
                             {
                                 button.State = 1;
+                            }
+                            else
+                            {
+                                button.State = 0;
                             }
                         }
                 }
