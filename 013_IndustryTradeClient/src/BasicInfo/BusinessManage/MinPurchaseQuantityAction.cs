@@ -143,6 +143,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
 
                 if (e.Edit.Value == null || string.IsNullOrEmpty(e.Edit.Value.ToString()))
                 {
+                    isSelector = false;
                     DoSelectionColumnChange(selColumn, null);
                 }
                 else
@@ -171,6 +172,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
 
                 if (e.Edit.Value == null || string.IsNullOrEmpty(e.Edit.Value.ToString()))
                 {
+                    isSelector = false;
                     DoSelectionColumnChange(selColumn, null);
                 }
                 else
@@ -734,9 +736,8 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         /// </summary>
         internal void DoSelectionColumnChange(object sender, ColumnChangeEventArgs e)
         {
-            // The flag is set by the supplier columns' SelectorSelected handler before it calls
-            // this method. When it is set, the call is skipped once and the flag is cleared, so
-            // each call made that way runs just as a reset.
+            // The supplier columns' SelectorSelected handler clears the flag before it calls
+            // this method, so that call runs in full and clears the supplier fields.
             if (isSelector)
             {
                 isSelector = false;
@@ -1223,9 +1224,8 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             if (pResult.Count > 0)
             {
                 MessageComm messageComm = new MessageComm();
-                // The loop stops at Count - 1, so the errmsg of the last returned row is not added
-                // to the warning.
-                for (int i = 0; i < pResult.Count - 1; i++)
+                // The errmsg of every returned row is added to the warning.
+                for (int i = 0; i < pResult.Count; i++)
                 {
                     IHashObject tmpData = pResult[i] as IHashObject;
                     messageComm.AddMsg(tmpData.GetValue<string>("errmsg"));
