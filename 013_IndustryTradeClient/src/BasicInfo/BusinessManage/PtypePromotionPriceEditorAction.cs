@@ -49,6 +49,8 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         private string editedDateOldValue = string.Empty;
         // bug #13138 批量录入时，存货各项信息也被复制了，标识是否关闭按钮
         private bool isCloseBtnClick = false;
+        // Set once the form itself decides to close, so DoClosing lets that close through.
+        private bool isClosingConfirmed = false;
         private bool isEdited;
         private IHashObjectList sourcePtypeData;
         // 获得一个不重名的guid
@@ -331,13 +333,14 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
                             // A stored upper limit of 0 means open-ended and is turned into "＋∞".
                             // Other values become strings so the column holds text the same way
                             // the marker does.
+                            IHashObject levelCopy = levelData.Clone();
                             if (levelData.GetValue<Double>("higherqty") == 0)
-                                levelData["higherqty"] = Positive_Infinity;
+                                levelCopy["higherqty"] = Positive_Infinity;
                             else
-                                levelData["higherqty"] = levelData.GetValue<Double>("higherqty").ToString("G");
+                                levelCopy["higherqty"] = levelData.GetValue<Double>("higherqty").ToString("G");
                             // Clones are cached so that DoAfterSaveData can rebuild the cache
                             // again from the same server list.
-                            rowSourceList.Add(levelData.Clone());
+                            rowSourceList.Add(levelCopy);
                         }
                     }
                 }
@@ -553,6 +556,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         {
             if (!this.Form.chkContinued.IsVisible || isCloseBtnClick == true)
             {
+                this.isClosingConfirmed = true;
                 this.Form.DoOk();
             }
             else
@@ -575,6 +579,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
                 }
                 else
                 {
+                    this.isClosingConfirmed = true;
                     this.Form.DoOk();
                 }
             }
@@ -682,14 +687,16 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         }
 
         /// <summary>
-        /// Closing is always cancelled, and ExitForm closes the form itself. When an invalid band
-        /// edit is pending, the first close request only resets levelLegal and is dropped.
+        /// Closing is cancelled unless the form already chose to close, and ExitForm closes the
+        /// form itself. When an invalid band edit is pending, the first close request only resets
+        /// levelLegal and is dropped.
         /// </summary>
         internal void DoClosing(object sender, CancelEventArgs e)
         {
+            if (this.isClosingConfirmed) return;
+            e.Cancel = true;
             this.Form.levelGrid.Dispatcher.BeginInvoke(() =>
             {
-                e.Cancel = true;
                 if (this.isEdited)
                 {
                     if (!this.levelLegal)
@@ -722,6 +729,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         /// </summary>
         private void ExitForm()
         {
+            this.isClosingConfirmed = true;
             if (this.addCount > 0) this.Form.DoOk();
             else this.Form.Close();
         }
