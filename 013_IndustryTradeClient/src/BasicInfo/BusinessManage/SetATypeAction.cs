@@ -260,9 +260,9 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage {
 
 		//Curr Type Change
 		internal void DoCurrChange(object sender, EventArgs e){
-			// Only the assigned list is refreshed on category change; the available list keeps its
-			// earlier filter.
+			// Both lists are refreshed on category change.
 			Form.useSelectAtype.DataSource = LoadDataToUseSelectAtype(Form.currSelectAtype.SelectedIndex);
+			Form.notSelectAtype.DataSource = LoadDataToNotSelectAtype(Form.currSelectAtype.SelectedIndex);
 		}
 		#endregion
 		public SetATypeAction():base(){}
