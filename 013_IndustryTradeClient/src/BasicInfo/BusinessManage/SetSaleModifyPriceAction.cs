@@ -68,7 +68,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             // 根据可见价格项中最长的名称获得标签对齐宽度
             int maxLabelSize = (from s in FPtypePrices.Cast<IHashObject>()
                                 where s.GetValue<bool>("visible")
-                                select s.GetValue<string>("showname").Length).Max();
+                                select s.GetValue<string>("showname").Length).DefaultIfEmpty(0).Max();
 
             // 动态创建编辑器
             foreach (IHashObject item in FPtypePrices)
