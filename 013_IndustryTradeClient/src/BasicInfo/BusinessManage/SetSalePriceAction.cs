@@ -127,12 +127,18 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             gridOperationTools = (CMGridOperationTools)this.Form.FindControl("GridOperation");
             IniLocateAndFilter();
             IniGridOperationTools();
-            // The product selector opens first. Closing it by any route also closes this page, so
-            // the page is never left open with no products chosen.
+            // The product selector opens first. Closing it without confirming also closes this
+            // page, so the page is never left open with no products chosen.
             Form form = ShowQuryForm();
+            bool confirmed = false;
+            form.Ok += (sender, eo) =>
+            {
+                confirmed = true;
+            };
             form.Closing += (sender, eo) =>
             {
-                this.Form.Close();
+                if (!confirmed)
+                    this.Form.Close();
             };
         }
 
@@ -807,16 +813,18 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         }
 
         /// <summary>
-        /// Fills in the value and then escapes the whole fragment. For example, "A&amp;B" gives
-        /// PTypeId="A&amp;amp;B". Double quotes are not escaped, so a value containing one would
-        /// end its attribute early.
+        /// Escapes the value and then fills it in. For example, "A&amp;B" gives
+        /// PTypeId="A&amp;amp;B". Double quotes in the value are escaped as well, so the
+        /// attribute stays whole.
         /// </summary>
         private string ReplaceSpecialChar(string AText,object value, string spaceStr)
         {
-            AText = string.Format(AText, value, spaceStr);
-            AText = AText.Replace("&", "&amp;");
-            AText = AText.Replace("<", "&lt;");
-            AText = AText.Replace("''", "&apos;");
+            string text = Convert.ToString(value);
+            text = text.Replace("&", "&amp;");
+            text = text.Replace("<", "&lt;");
+            text = text.Replace("''", "&apos;");
+            text = text.Replace("\"", "&quot;");
+            AText = string.Format(AText, text, spaceStr);
             return AText;
         }
 
