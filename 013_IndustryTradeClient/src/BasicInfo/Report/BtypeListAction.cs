@@ -395,9 +395,10 @@ namespace IndustryTradeClient.BasicInfo.Report
             var row = this.Form.grid.SelectedRowData;
             if (row == null) return;
             var code = row.GetValue<string>("typeid");
+            if (string.IsNullOrEmpty(code)) return;
             // Codes starting with 's' or 'c' cannot be deleted or given sub-categories; only those
-            // exactly 5 characters long keep the category button. An empty type id would throw
-            // here.
+            // exactly 5 characters long keep the category button. An empty type id leaves the
+            // buttons as they are.
             var firstCode = code[0];
             if (firstCode == 's' || firstCode == 'c')
             {

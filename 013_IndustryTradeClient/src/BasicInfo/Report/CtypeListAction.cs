@@ -256,8 +256,9 @@ namespace IndustryTradeClient.BasicInfo.Report
                 return;
             string typeid = rowData.GetValue<string>("typeid");
             // Ids starting with 's' or 'c' cannot be deleted or given children; one that is not 5
-            // characters long also cannot get siblings. An empty typeid throws here.
-            if (typeid[0] == 's' || typeid[0] == 'c')
+            // characters long also cannot get siblings. An empty typeid leaves the buttons as
+            // they are.
+            if (!string.IsNullOrEmpty(typeid) && (typeid[0] == 's' || typeid[0] == 'c'))
             {
                 Form.btnDelete.IsEnabled = Form.btnSubClass.IsEnabled = false;   //合并客户不能修改，删除
                 if (typeid.Length != 5) Form.btnClassed.IsEnabled = false;  //分公司公共客户，分公司客户不能创工相同级次结点

@@ -247,9 +247,8 @@ namespace IndustryTradeClient.BasicInfo.Report
                 if (selectedRowData != null)
                 {
                     string str = selectedRowData.GetValue<string>("typeid");
-                    // Reading the first character assumes typeid is non-empty. An empty or null id
-                    // would throw here.
-                    if (str[0] == 'a')
+                    // An empty or null id leaves Modify enabled.
+                    if (!string.IsNullOrEmpty(str) && str[0] == 'a')
                     {
                         base.Form.btnModify.IsEnabled = false;
                     }
