@@ -20,10 +20,9 @@ namespace IndustryTradeClient.BasicInfo.Report
         protected List<MDM.BaseInfo> retRecords = new List<MDM.BaseInfo>();
 
         /// <summary>
-        /// Static, so the value set by the latest Initialize is shared by every instance of this
-        /// page.
+        /// Per instance, so each page keeps the mode set by its own Initialize.
         /// </summary>
-        private static bool IsTC = false;
+        private bool IsTC = false;
 
         public SummaryListAction(SummaryListForm form)
             : base(form)
@@ -164,16 +163,15 @@ namespace IndustryTradeClient.BasicInfo.Report
             Service.GetList(param, delegate(IList list)
             {
                 // Grid query mode: "S" lists one category's phrases, "B" lists all of them. The
-                // selection is read before the list is reloaded, so the grid uses the old category
-                // while the list resets to index 0.
+                // list is reloaded and reset to index 0 first, so the grid follows that selection.
+                Form.lbSummaryType.DataSource = list;
+                Form.lbSummaryType.SelectedIndex = 0;
                 if (Form.lbSummaryType.SelectedIndex > 0)
                     PageParams["cMode"] = "S";
                 else
                     PageParams["cMode"] = "B";
                 PageParams["ParTypeId"] = Form.lbSummaryType.Value;
                 Form.grid.Pager.Refresh(PageParams);
-                Form.lbSummaryType.DataSource = list;
-                Form.lbSummaryType.SelectedIndex = 0;
 
                 SetTypeButton();
                 SetSummaryButton();
