@@ -108,10 +108,11 @@ namespace IndustryTradeClient.BasicInfo.Report
         }
         internal void DoDelete(object sender, EventArgs e)
         {
+            // With no selection Delete, Disable and Enable return before asking.
+            if (this.Form.grid.SelectedRowData == null) return;
             Galbenia.Windows.Common.MessageBox.ConfirmOk("确认删除选中的工序计划？", () =>
             {
-                // Delete does not test for a selection. It reads the id with "" as the fallback
-                // when the field is absent.
+                // The id is read with "" as the fallback when the field is absent.
                 this.Service.DeleteWorkPlan(this.Form.grid.SelectedRowData.GetValue<string>("gjtypeid", ""), (result) =>
                 {
                     RefreshGrid();
@@ -121,6 +122,7 @@ namespace IndustryTradeClient.BasicInfo.Report
 
         internal void DoDisable(object sender, EventArgs e)
         {
+            if (this.Form.grid.SelectedRowData == null) return;
             Galbenia.Windows.Common.MessageBox.ConfirmOk("确认停用选中的工序计划？", () =>
             {
                 // The whole selected row goes to the service, not just its id.
@@ -133,6 +135,7 @@ namespace IndustryTradeClient.BasicInfo.Report
 
         internal void DoEnable(object sender, EventArgs e)
         {
+            if (this.Form.grid.SelectedRowData == null) return;
             Galbenia.Windows.Common.MessageBox.ConfirmOk("确认启用选中的工序计划？", () =>
             {
                 this.Service.EnablePlan(this.Form.grid.SelectedRowData, (result) =>
