@@ -1117,7 +1117,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             if (!string.IsNullOrEmpty(gatheringdate)) Form.dtpGatheringDate.Text = gatheringdate;
 
             //更改源单信息
-            BillSourceInfo.bsiVchCode = 1000;
+            BillSourceInfo.bsiVchCode = ndxData.GetValue<int>("vchcode");
             BillSourceInfo.bsiVchtype = ndxData.GetValue<int>("vchtype");
             BillSourceInfo.bsiNumber = ndxData.GetValue<string>("number");
             BillSourceInfo.bsiTimeStamp = 0;

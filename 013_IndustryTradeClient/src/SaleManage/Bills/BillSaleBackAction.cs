@@ -1040,9 +1040,9 @@ namespace IndustryTradeClient.SaleManage.Bills
             string gatheringdate = Service.GetBtypeGatheringDate(Form.edtBType.Value.ToString(), this.billDateEdit.Text);
             if (!string.IsNullOrEmpty(gatheringdate))
                 Form.dtpGatheringDate.Text = gatheringdate;
-            // A nonzero source code marks the bill as coming from another bill. DoBTypeSelected
+            // The source bill's code marks the bill as coming from another bill. DoBTypeSelected
             // relies on bsiVchCode > 0 to remove the generated lines.
-            BillSourceInfo.bsiVchCode = 1000;
+            BillSourceInfo.bsiVchCode = ndxData.GetValue<int>("vchcode");
             BillSourceInfo.bsiVchtype = ndxData.GetValue<int>("vchtype");
             BillSourceInfo.bsiNumber = ndxData.GetValue<string>("number");
             BillSourceInfo.bsiTimeStamp = 0;
