@@ -1351,7 +1351,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             // The modified flag is forced on so that the currently shown detail lines are always
             // flushed into the cache before all cached lines are collected into details2.
             otherGridModified = true;
-            SaveOtherGridData(billMainGrid.OldSelectedRowIndex);
+            SaveOtherGridData(Form.MainGrid.SelectedRowIndex);
             ((XWGrid)billOtherGrid).Refresh(((XWGrid)billOtherGrid).SaveData());
             List<IHashObject> details2 = new List<IHashObject>();
             foreach (IHashObjectList hashObjectList in otherGridData.Values)
