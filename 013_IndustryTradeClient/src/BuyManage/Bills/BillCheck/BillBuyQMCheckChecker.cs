@@ -98,7 +98,7 @@ namespace IndustryTradeClient.BuyManage.Bills.BillCheck
 
             // The lower-grid rows are reported by main row and sub row, using _mainRowNo and
             // rowNo, so the user can find them. Missing numbers show as 0.
-            foreach (IHashObjectList hashList in otherGridData.Values)
+            foreach (IHashObjectList hashList in otherGridData == null ? new IHashObjectList[0] : (IEnumerable<IHashObjectList>)otherGridData.Values)
             {
                 foreach (IHashObject rowData in hashList)
                 {
