@@ -227,9 +227,8 @@ namespace IndustryTradeClient.BuyManage.Bills
 
 		private void CheckData()
 		{
-            // Value.ToString() is called on both selectors, so this check expects their Value to
-            // be set.
-            UIUtils.CheckError(string.IsNullOrEmpty(this.Form.edtPType.Value.ToString()) || string.IsNullOrEmpty(this.Form.edtBType.Value.ToString()), "供应商全名，存货全名不能为空。");
+            // Convert.ToString is used on both selectors, so an unset Value counts as empty.
+            UIUtils.CheckError(string.IsNullOrEmpty(Convert.ToString(this.Form.edtPType.Value)) || string.IsNullOrEmpty(Convert.ToString(this.Form.edtBType.Value)), "供应商全名，存货全名不能为空。");
             if (!string.IsNullOrEmpty(this.Form.edtBeginDate.Text) && !string.IsNullOrEmpty(this.Form.edtEndDate.Text))
             {
                 UIUtils.CheckError((Convert.ToDateTime(this.Form.edtBeginDate.Text) > Convert.ToDateTime(this.Form.edtEndDate.Text)), "生效日期必须小于或等于失效日期。");
@@ -267,7 +266,7 @@ namespace IndustryTradeClient.BuyManage.Bills
 				// A row with both bounds at zero would be an open tier starting at zero in a row
 				// other than the first range; the first row gets qtydown 0 but must carry a real
 				// qtyup unless it is the only row.
-				UIUtils.CheckError(rowObj.GetValue<decimal>("qtyup") == 0 && rowObj.GetValue<double>("qtydown") == 0, "第{0}行数量上限和数量下限都等于零，请重新修改数量上限。", i+1);
+				UIUtils.CheckError(rowObj.GetValue<decimal>("qtyup") == 0 && rowObj.GetValue<double>("qtydown") == 0 && list.Count > 1, "第{0}行数量上限和数量下限都等于零，请重新修改数量上限。", i+1);
 				if (!String.IsNullOrEmpty(rowObj.GetValue<string>("tax")))
 				{
                     double tax1 = rowObj.GetValue<double>("tax");
