@@ -1247,7 +1247,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                     UIUtils.CheckError(dstDetails.Count == 0, string.Format("没有可以转{0}的明细。", GlobalStaticParams.GetBillName((int)VchType.BUILD_BARGAIN)));
 
                     //估价转入账前处理
-                    HookObject.HookBillBuildBillDataTable(this.FBills.vchtype, (int)VchType.BUILD_BARGAIN, 0, (transferBill.GetValue<IList>("ndxData")[0] as HashObject), dstDetails);
+                    HookObject.HookBillBuildBillDataTable(this.FBills.vchtype, (int)VchType.BUILD_BARGAIN, 0, (transferBill.GetValue<IList>("ndxData").Count != 0 ? (transferBill.GetValue<IList>("ndxData")[0] as HashObject) : null), dstDetails);
 
                     BillInterFace bill = new BillInterFace();
                     bill.AllBuildBill(transferBill);
