@@ -661,25 +661,26 @@ namespace IndustryTradeClient.BuyManage.BusinessManage
         /// <param name="e"></param>
         internal void DoClosing(object sender, CancelEventArgs e)
         {
-            // Closing is always cancelled first. Form.Close is called only after the
-            // unsaved-change prompt is answered. If the user chooses to save and the save fails,
-            // the form stays open.
-            e.Cancel = true;
+            // Closing is cancelled only when there are unsaved changes. Form.Close is called
+            // again after the unsaved-change prompt is answered. If the user chooses to save and
+            // the save fails, the form stays open.
 
             //关闭事件
             if (isEdited)
             {
+                e.Cancel = true;
                 string text2 = "数据发生改变，是否保存？";
                 string[] optionTexts = new string[] { "     是     ", "     否     " };
                 MessageBox.Ask(text2, optionTexts, result1 =>
                                    {  if (result1 == 0) 
                                            btnSaveClick(sender, e); 
                                      else 
+                                     {
+                                           isEdited = false;
                                            Form.Close();
+                                     }
                                     });
             }
-            else
-                Form.Close();
         }
 
         /// <summary>
