@@ -219,9 +219,8 @@ namespace IndustryTradeClient.BuyManage.Report {
 				return;
 			}
 
-			// This uses the field value of 150 for both modes, while new and view pick 150 or 151
-			// from cMode.
-			BillManage m = new BillManage(vchType, vchcode, TBillProcessType.Del);
+			// This picks 150 or 151 from cMode, as new and view do.
+			BillManage m = new BillManage(PageParams.GetValue<string>("cMode", "") == "I" ? 150 : 151, vchcode, TBillProcessType.Del);
 			m.Process((result) => {
 				//单据对象删掉
 				list.RemoveAt(list.Count - 1);
