@@ -110,10 +110,10 @@ namespace IndustryTradeClient.BuyManage.Report
                         break;
                     }
                 }
-                if (!lbExist)
+                if (!lbExist && this.pqf != null)
                 {
-                    // pqf stays null when Initialize found no SaleTransMode field, so this may add
-                    // a null entry.
+                    // pqf stays null when Initialize found no SaleTransMode field; then nothing
+                    // is added.
                     this.queryParams.GetValue<List<QueryFields>>("queryFields").Add(this.pqf);
                     queryParamStr = CommonFunc.GetQueryCond(this.queryParams.GetValue<List<QueryFields>>("queryFields"));
                 }
