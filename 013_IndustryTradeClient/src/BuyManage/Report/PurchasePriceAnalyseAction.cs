@@ -69,7 +69,7 @@ namespace IndustryTradeClient.BuyManage.Report
             IBasicInfo parm = basicParams.ToHash().Clone();
             TBasicParams fsi = new TBasicParams();
             QueryFields q = new QueryFields();
-            string Ptypeid = queryParams.GetValue<string>("PTypeId");
+            string Ptypeid = Form.grid.SelectedRowData.GetValue<string>("ptypeid", "");
 
             // 调用来自列表的原始参数
             fsi.SetDetailData(parm);
@@ -79,7 +79,7 @@ namespace IndustryTradeClient.BuyManage.Report
             // The condition text is rebuilt after the product label has been added, so it includes
             // the selected product.
             fsi.QueryParamStr = CommonFunc.GetQueryCond(fsi.queryFields);
-            // The product id comes from the current query parameters, not from the selected row.
+            // The product id comes from the selected row.
             // The graph page's print header looks up its name from this value.
             fsi.PTypeId = Ptypeid;
 
