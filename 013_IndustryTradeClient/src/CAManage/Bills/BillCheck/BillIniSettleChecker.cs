@@ -10,7 +10,7 @@ namespace IndustryTradeClient.CAManage.Bills.BillCheck {
     /// </summary>
     public class BillIniSettleChecker : CommonClient.Bills.BillCheck.BillBaseChecker {
         XWGrid grid = new XWGrid();
-        BillIniSettleForm form = new BillIniSettleForm();
+        BillIniSettleForm form = null;
 
         public BillIniSettleChecker(TBills ABills)
             : base(ABills) {
