@@ -887,7 +887,7 @@ namespace IndustryTradeClient.CAManage.Bills
             // Red-reversal bills cannot be resettled; CheckError stops here with the message
             // before anything is reloaded.
             UIUtils.CheckError(BillState == TBillState.bsRed, "红冲单据不能重新结算。");
-            LoadBtypeData(false);
+            LoadBtypeData(true);
             reSettled = true;
             Form.meReJie.IsEnabled = false;
         }

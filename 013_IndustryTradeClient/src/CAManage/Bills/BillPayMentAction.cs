@@ -1083,7 +1083,7 @@ namespace IndustryTradeClient.CAManage.Bills
             // A red-reversed bill stops here with an error, before the outstanding bills are
             // reloaded.
             UIUtils.CheckError(BillState == TBillState.bsCheckout, "红冲单据不能重新结算。");
-            LoadBtypeData(false);
+            LoadBtypeData(true);
             // reSettled keeps the re-settle menu disabled until ClearBillData resets it. This
             // allows one re-settle for each bill opened.
             this.reSettled = true;
