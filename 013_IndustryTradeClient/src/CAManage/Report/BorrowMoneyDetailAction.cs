@@ -90,6 +90,7 @@ namespace IndustryTradeClient.CAManage.Report
 
         internal void BtnDeleteChick(object sender1, EventArgs e)
         {
+          if (Form.grid.SelectedRowData == null) return;
           int vchtype=  Form.grid.SelectedRowData.GetValue<int>("vchtype");
           UIUtils.CheckError(!VersionSystem.AccountFormally, "当前账套为查询账套，不能使用此功能。");
             if (Form.grid.SelectedRowData.GetValue<int>("vchcode") == 0) return;
