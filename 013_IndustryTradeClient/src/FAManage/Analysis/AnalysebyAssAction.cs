@@ -215,7 +215,7 @@ namespace IndustryTradeClient.FAManage.Analysis
 			// start column, end column, start row, end row, level column, balance column, and then
 			// the start and end cells for total assets and for total equity. Fields 1 to 10 are
 			// indexed directly.
-			string[] FAnalyseArray = FAnalyseCfg.Split(new char[] { ',' });
+			string[] FAnalyseArray = (FAnalyseCfg + new string(',', 10)).Split(new char[] { ',' });
 
 			FAnalyse.rasName = "资产负债表";
 			//报表文件名
@@ -245,7 +245,7 @@ namespace IndustryTradeClient.FAManage.Analysis
 			#region 取对比配置
 			//取对比配置
 			string ContrastCfg = reportInfo.ReadIniConfig(CfgFile, "资产负债表", "ContrastFile", "");
-			string[] ContrastCfgArray = ContrastCfg.Split(new char[] { ',' });
+			string[] ContrastCfgArray = (ContrastCfg + new string(',', 10)).Split(new char[] { ',' });
 
 			FContrast.rasName = "资产负债表";
 			//报表文件名
@@ -388,21 +388,28 @@ namespace IndustryTradeClient.FAManage.Analysis
 							i++;
 							j++;
 						}
+						else
+						{
+							WriteGridData(AReportData.Items[i].Hurdle, 1, AReportData.Items[i].Text, AReportData.Items[i].Total, 0);
+							i++;
+						}
 					}
 					else if (i >= iIndex)	//分析文件换数据项目行数等于或者小于【按正常情况下比较，一般不会出现这种情况】
 					{
-						if (j >= CReportData.Count)
+						while (j < iIndex)
 						{
-							i++;
-							continue;
+							WriteGridData(1, CReportData.Items[j].Hurdle, CReportData.Items[j].Text, 0, CReportData.Items[j].Total);
+							j++;
 						}
-						if (i == iIndex)
+						if (j == iIndex)
+						{
 							WriteGridData(AReportData.Items[i].Hurdle, CReportData.Items[j].Hurdle, AReportData.Items[i].Text, AReportData.Items[i].Total, CReportData.Items[j].Total);
+							j++;
+						}
 						else
-							WriteGridData(AReportData.Items[i].Hurdle, 1, AReportData.Items[i].Text, AReportData.Items[i].Total, CReportData.Items[j].Total);
+							WriteGridData(AReportData.Items[i].Hurdle, 1, AReportData.Items[i].Text, AReportData.Items[i].Total, 0);
 
 						i++;
-						j++;
 					}
 				}
 			}
@@ -549,9 +556,10 @@ namespace IndustryTradeClient.FAManage.Analysis
 				}
 				else
 				{
-					IniGrid();
-					ShowConditiontoTitle();
 					this.PageParams = oldParams.Clone();
+					IniGrid();
+					Form.grid.Refresh(dataSource);
+					ShowConditiontoTitle();
 				}
 			};
 		}
@@ -583,8 +591,9 @@ namespace IndustryTradeClient.FAManage.Analysis
 				}
 				else
 				{
-					IniGrid();
 					this.PageParams = oldPageParams.Clone();
+					IniGrid();
+					Form.grid.Refresh(dataSource);
 				}
 			};
 		}

@@ -46,9 +46,9 @@ namespace IndustryTradeClient.FAManage.Analysis
             AnalyseComFunc pComFunc = new AnalyseComFunc();
 
             string[] subStrArray;
-            // A stored value must have at least 11 fields, or the indexing below throws. An empty
-            // path falls back to the default report path.
-            subStrArray = str1.Split(new char[] { ',' });
+            // Padding with commas gives at least 11 fields even for the default "", with missing
+            // ones left empty. An empty path falls back to the default report path.
+            subStrArray = (str1 + new string(',', 10)).Split(new char[] { ',' });
             if (subStrArray[0] == "")
                 this.Form.edtAnPath.Text =pComFunc.GetTradeReportPath( "资产负债表.gcp");
             else
@@ -66,7 +66,7 @@ namespace IndustryTradeClient.FAManage.Analysis
             // The contrast value uses the same 11-field layout. Its cell fields fill the "Other"
             // editors.
             string[] CsubStrArray;
-            CsubStrArray = str2.Split(new char[] { ',' });
+            CsubStrArray = (str2 + new string(',', 10)).Split(new char[] { ',' });
             if (CsubStrArray[0] == "")
                 this.Form.edtCnPath.Text =pComFunc.GetTradeReportPath( "资产负债表.gcp");
             else
