@@ -179,7 +179,7 @@ namespace IndustryTradeClient.FAManage.Analysis
             // Each ini entry is a comma-separated list that must hold at least nine fields: file,
             // start and end columns, start and end rows, hurdle, number column, and two total
             // markers. An empty first field falls back to the bundled income-statement template.
-            string[] ArrA1 = sAnalyseInfo.Split(',');
+            string[] ArrA1 = (sAnalyseInfo + ",,,,,,,,").Split(',');
             FAnalyse.rasName = "利润表";
             FAnalyse.rasFileName = string.IsNullOrEmpty(ArrA1[0].Trim()) ? sFile : ArrA1[0].Trim();
             // A field that is not a number becomes 0.
@@ -198,7 +198,7 @@ namespace IndustryTradeClient.FAManage.Analysis
 
             sContrastInfo = reportInfo.ReadIniConfig(CfgFile, "利润表", "ContrastFile", "");
 
-            string[] ArrB1 = sContrastInfo.Split(',');
+            string[] ArrB1 = (sContrastInfo + ",,,,,,,,").Split(',');
             FContrast.rasName = "利润表";
             FContrast.rasFileName = string.IsNullOrEmpty(ArrB1[0].Trim()) ? sFile : ArrB1[0].Trim();
             FContrast.rasColStart = BasicFun.StrToIntDef(ArrB1[1], 0);
@@ -317,17 +317,27 @@ namespace IndustryTradeClient.FAManage.Analysis
                             r++;
                             c++;
                         }
+                        else
+                        {
+                            WriteGridData(1, anData.Items[r].Text, anData.Items[r].Total, cnData.Items[p].Total);
+                            r++;
+                        }
                     }
                     else if (r >= p)
                     {
-                        if (!(c < cnData.Count))
+                        while (c < p)
+                        {
+                            WriteGridData(1, cnData.Items[c].Text, 0, cnData.Items[c].Total);
+                            c++;
+                        }
+                        if (!(p < cnData.Count))
                         {
                             r++;
                             continue;
                         }
-                        WriteGridData(1, anData.Items[r].Text, anData.Items[r].Total, cnData.Items[c].Total);
+                        WriteGridData(1, anData.Items[r].Text, anData.Items[r].Total, cnData.Items[p].Total);
                         r++;
-                        c++;
+                        if (c == p) c++;
                     }
 
                 }//end while
