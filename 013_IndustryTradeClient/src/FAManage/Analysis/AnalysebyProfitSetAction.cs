@@ -54,10 +54,10 @@ namespace IndustryTradeClient.FAManage.Analysis
         private void SplitString(string str1, string str2)
         {
             AnalyseComFunc analyseFunc = new AnalyseComFunc();
-            // With the default "" the split gives a single element, so strArray[1] onward throws
-            // IndexOutOfRangeException; a stored value needs all nine fields: path, column start
+            // Padding with commas gives at least nine fields even for the default "", with missing
+            // ones left empty; a stored value holds nine fields: path, column start
             // and end, row start and end, hurdle, number, start cell, end cell.
-            string[] strArray = str1.Split(',');
+            string[] strArray = (str1 + ",,,,,,,,").Split(',');
             // An empty first field means no file was chosen, so the trade report path of 利润表.gcp
             // is used instead.
             if (strArray[0] == "")
@@ -74,9 +74,9 @@ namespace IndustryTradeClient.FAManage.Analysis
             this.Form.edtAnAssStartcell.Text = strArray[7];
             this.Form.edtAnAssEndcell.Text = strArray[8];
 
-            // Same nine-field layout as the analysis setting, also throwing when fewer than nine
+            // Same nine-field layout as the analysis setting, padded the same way when fewer than nine
             // fields are stored.
-            string[] strArray1 = str2.Split(',');
+            string[] strArray1 = (str2 + ",,,,,,,,").Split(',');
             if (strArray1[0] == "")
                 this.Form.edtCnPath.Text = analyseFunc.GetTradeReportPath("利润表.gcp");
             else
