@@ -258,10 +258,10 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 // index is the last row position of the current page; with 30 rows per page, page
                 // 2 ends at 60.
                 int index = iBeginIndex * iPage;
-                if (mAtypePecord.MonthBeginNewPage)
+                if (mAtypePecord.MonthBeginNewPage && !string.IsNullOrEmpty(GetPoolGrid(0, iRowIndex)))
                 {
-                    // Only rows with a date reach this point in practice when month breaks are on;
-                    // an empty date here would throw on Substring.
+                    // Only rows with a date are checked for a month change; rows without a date
+                    // stay with the current month.
                     iMonth = int.Parse(GetPoolGrid(0, iRowIndex).Substring(5, 2));
                     if (iBeginMonth != iMonth)
                     {
@@ -271,7 +271,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                         for (int i = iRow; i < index; i++)
                         {
                             if (i == iRow && string.IsNullOrEmpty(this.GetListValue(tempList, 0, i))) break;//跳出
-                            if (string.IsNullOrEmpty(this.GetListValue(tempList, 0, i))) tempList.Add(this.CreateNewRow());
+                            if (string.IsNullOrEmpty(this.GetListValue(tempList, 0, i))) { tempList.Add(this.CreateNewRow()); iAllRow++; }
                         }
                         // The source row is not consumed here, so the same row is re-examined on
                         // the new page after the month is updated.
