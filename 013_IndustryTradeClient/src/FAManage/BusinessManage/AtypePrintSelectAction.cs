@@ -194,7 +194,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             newData = new MasterFieldData();
             newData.name = "账表名称";
             newData.dataField = newData.name;
-            newData.value = newData.name+"明细账";
+            newData.value = acType.FullName+"明细账";
             e.MasterFields.Add(newData);
             e.MasterData.Add(newData.name, newData.value);
 
