@@ -213,6 +213,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 case 21: currValue *= newValue; break;
                 case 22: currValue -= newValue; break;
                 case 23: currValue += newValue; break;
+                default: currValue = newValue; break;
             }
             // The result becomes the new operand; flag is kept, so pressing equals again repeats
             // the last operation.
