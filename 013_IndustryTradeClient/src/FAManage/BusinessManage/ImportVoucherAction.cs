@@ -87,7 +87,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             this.PageParams["CMbtCustom03"] = "1";
             this.PageParams["CMbtCustom04"] = 0;
 
-            if (string.IsNullOrEmpty(this.PageParams.GetValue<string>("VchType").Trim()))
+            if (string.IsNullOrEmpty((this.PageParams.GetValue<string>("VchType") ?? string.Empty).Trim()))
                 this.PageParams["VchType"] = 0;
         }
 
