@@ -26,15 +26,17 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         {
             MoneyStreamAllotAction action = new MoneyStreamAllotAction();
             action.Form.PageParams["vchcode"] = vchcode;
+            bool succeeded = false;
             action.Form.Ok += (sender, e) =>
             {
+                succeeded = true;
                 // success is called without a null check, so the caller must supply it.
                 success();
             };
-            // Closed fires on every close, including after Ok, so faield can run after success.
+            // Closed fires on every close, including after Ok, so faield runs only when Ok did not.
             action.Form.Closed += (sender1, e1) =>
             {
-                if (faield != null)
+                if (!succeeded && faield != null)
                     faield();
             };
             action.Form.ShowModal();
