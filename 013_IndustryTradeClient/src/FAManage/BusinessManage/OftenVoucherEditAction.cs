@@ -388,7 +388,10 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                     if (result == 0)
                         SaveData(true);
                     else
+                    {
+                        isChanged = false;
                         this.Form.Close();
+                    }
                 });
             }
 
