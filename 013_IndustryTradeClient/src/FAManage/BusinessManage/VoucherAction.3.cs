@@ -273,7 +273,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             {
                 return false;
             }
-            else if (check.GetValue<bool>("checkqty", false) && Math.Abs(this.voucherRows[index].DebitTotal) < 0.00001 && Math.Abs(this.voucherRows[index].LendTotal) < 0.00001)
+            else if (check.GetValue<bool>("checkqty", false) && Math.Abs(this.voucherRows[index].Qty) < 0.00001)
             {
                 return false;
             }
@@ -609,10 +609,10 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             // item selection.
             string flags = new string('0', 30);
             string checkcustomitem = check.GetValue<string>("customitemselect", flags);
-            // The custom items are copied only when the flags are all '0', while GetSubjectAssint
+            // The custom items are copied only when the flags are not all '0', as GetSubjectAssint
             // writes them back only when the flags are not all '0'; it also reads the key
             // "CustomItemSelect" with a different case than here.
-            if (checkcustomitem.Equals(flags))
+            if (!checkcustomitem.Equals(flags))
             {
                 this.asstAcnt.Custom1 = this.voucherRows[row - 1].CustomItem1;
                 this.asstAcnt.Custom2 = this.voucherRows[row - 1].CustomItem2;
