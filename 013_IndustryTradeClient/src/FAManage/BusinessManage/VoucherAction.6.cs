@@ -596,6 +596,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 IList voucher = null;
                 IList vouchers = null; //数据集（表头、表体）
                 bool ok = LoadOftenVoucherData(result.GetValue<int>("id"), DateUtils.DateToStr(VoucherDate), ref voucher, ref vouchers);                //提取常用凭证的数据
+                if (!ok) return;
                 
                 WriteAsNewVoucher(ref voucher, ref vouchers);
             };
