@@ -50,7 +50,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 				this.accountGrid.Set_Cells_Abstract(this.accountGrid.Row, summary);
 				// Grid rows are 1-based while voucherRows is 0-based, so row 1 maps to index 0.
 				this.voucherRows[this.accountGrid.Row - 1].Memo = summary;
-				this.SChanged = oldSummary != summary;
+				this.SChanged = this.SChanged || oldSummary != summary;
 			}
 			catch (Exception exceptionInfo)
 			{
