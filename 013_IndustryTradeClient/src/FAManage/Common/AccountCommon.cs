@@ -63,7 +63,7 @@ namespace IndustryTradeClient.FAManage.Common
         /// <summary>
         /// 日期默认格式.
         /// </summary>
-        public const string FORMATSTRING = "yyyy/mm/dd";
+        public const string FORMATSTRING = "yyyy/MM/dd";
          
         /// <summary>
         /// 已审核标志
@@ -838,11 +838,11 @@ namespace IndustryTradeClient.FAManage.Common
                     }
                 }
 
-                // If a code exists without a matching message constant, the method returns here.
-                // Neither a message nor the callback happens, so the caller gets no result at all.
+                // If a code exists without a matching message constant, the bare number is shown
+                // instead, and the caller is then told that it failed.
                 if (string.IsNullOrEmpty(returnValue))
                 {
-                    return;
+                    returnValue = lReturn.ToString();
                 }
 
                 // The callback runs only after the user closes the message box, and it always
