@@ -173,7 +173,7 @@ namespace IndustryTradeClient.FAManage.Common
                 // Only the text up to the first space is used for the lookup.
                 int pos = idOrCodeName.IndexOf(" ");
                 if (pos >= 0)
-                    idOrCodeName = idOrCodeName.Substring(0, pos + 1);
+                    idOrCodeName = idOrCodeName.Substring(0, pos);
                 // Tries usercode, then fullname, then namepy; the first match wins. An empty
                 // search text is never matched against namepy.
                 if (!Locate(atypeData, new string[] { "usercode" }, new object[] { idOrCodeName }))
