@@ -976,8 +976,8 @@ namespace IndustryTradeClient.FAManage.Report.AssReport
         }
 
         /// <summary>
-        /// Handlers are attached only to top-level grid.Columns. Number columns whose Parent is a
-        /// group band are not reached by this loop.
+        /// Handlers are attached to top-level grid.Columns and to number columns whose Parent is a
+        /// group band.
         /// </summary>
         protected void SetNumberColumnsEvent()
         {
@@ -987,6 +987,14 @@ namespace IndustryTradeClient.FAManage.Report.AssReport
             {
                 if (col is XWNumberColumn)
                     (col as XWNumberColumn).GetDisplayText += new EventHandler<ColumnGetDisplayTextEventArgs>(DoGetDisplayText);
+                else if (col.Children != null)
+                {
+                    foreach (Column child in col.Children)
+                    {
+                        if (child is XWNumberColumn)
+                            (child as XWNumberColumn).GetDisplayText += new EventHandler<ColumnGetDisplayTextEventArgs>(DoGetDisplayText);
+                    }
+                }
             }
         }
 
