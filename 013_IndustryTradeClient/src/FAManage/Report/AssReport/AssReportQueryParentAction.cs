@@ -323,9 +323,8 @@ namespace IndustryTradeClient.FAManage.Report.AssReport
 					// The param hash itself becomes the node's Data, so reselecting the node
 					// restores exactly what was sent.
 					mySummary.ChildNodes[0].AppendChild(node);
-					// Selects the first child, which is the new node only when it was the first
-					// preset added.
-					this.mySummary.SelectedNode = this.mySummary.ChildNodes[0].ChildNodes[0];
+					// Selects the newly added preset.
+					this.mySummary.SelectedNode = node;
 					this.RenderTreeNodesIcons(this.mySummary.ChildNodes);
 				}
 				else if (as_mode == "U")
