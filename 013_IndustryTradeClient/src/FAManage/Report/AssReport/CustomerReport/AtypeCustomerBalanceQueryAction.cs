@@ -63,6 +63,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
             base.SetValueForRootNode();
 
             Form.edtAtype.Value = "";
+            Form.edtAtype.Text = "";
             Form.Period.Value = 1;
             DoDateQueryCheck(true);
             // 停用科目是否显示
@@ -124,7 +125,8 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
             names += data["condition10"].ToString();
             names += data["condition11"].ToString();
 
-            return names.Split(',');
+            // Names are quoted, so only a comma right after a closing quote separates two names.
+            return System.Text.RegularExpressions.Regex.Split(names, "(?<=\"),");
         }
 
         /// <summary>
@@ -260,8 +262,8 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
                                     "condition16", "condition17", "condition18", "condition19" };
 
             int i = 0;
-            int nameMax = 3;
-            int idMax = 7;
+            int nameMax = 4;
+            int idMax = 8;
 
             // The names are written in chunks of up to MaxLength characters, for example 9500
             // characters gives 4000, 4000 and 1500. At most nameMax chunks are written, and text
