@@ -41,6 +41,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
         {
             base.SetValueForRootNode();
             Form.edtAtype.Value = "";
+            Form.edtAtype.Text = "";
         }
 
         protected override void SetValueForNode(IHashObject hs)

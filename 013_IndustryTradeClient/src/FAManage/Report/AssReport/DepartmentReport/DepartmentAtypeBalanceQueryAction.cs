@@ -22,6 +22,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
 		{
 			base.SetValueForRootNode();
 			this.Form.edtDepartment.Value = "";
+			this.Form.edtDepartment.Text = "";
 		}
 		#endregion
 

@@ -34,6 +34,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
             // The root node clears the department, so the required-department check fails until
             // the user picks one.
             this.Form.edtDepartment.Value = "";
+            this.Form.edtDepartment.Text = "";
 
         }
 

@@ -36,7 +36,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport
         {
             base.SetValueForRootNode();
             Form.edtDepartment.Value = "";
+            Form.edtDepartment.Text = "";
             Form.edtAtype.Value = "";
+            Form.edtAtype.Text = "";
         }
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
         {
             base.SetValueForRootNode();
             Form.edtAtype.Value = "";
+            Form.edtAtype.Text = "";
         }
         /// <summary>根据节点设置表格检索界面参数值</summary>
         protected override void SetValueForNode(IHashObject hs)

@@ -28,6 +28,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
             base.SetValueForRootNode();
             // At the root node no Mtype applies, so the filter is cleared to an empty string.
             Form.edtMtype.Value = "";
+            Form.edtMtype.Text = "";
         }
 	    /// <summary>
         /// 科目主目级别（选择对应级别值）

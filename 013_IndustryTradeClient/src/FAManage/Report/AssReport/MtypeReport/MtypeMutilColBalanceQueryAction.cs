@@ -27,6 +27,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
         {
             base.SetValueForRootNode();
             Form.edtMtype.Value = "";
+            Form.edtMtype.Text = "";
         }
 
         /// <summary>

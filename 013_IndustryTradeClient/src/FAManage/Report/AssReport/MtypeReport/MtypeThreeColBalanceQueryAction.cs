@@ -35,7 +35,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
         {
             base.SetValueForRootNode();
             Form.edtMtype.Value = "";
+            Form.edtMtype.Text = "";
             Form.edtAtype.Value = "";
+            Form.edtAtype.Text = "";
         }
 
         protected override void SetValueForNode(IHashObject hs)
