@@ -38,6 +38,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
             base.SetValueForRootNode();
             // The root node has no subject, so the selector is emptied.
             Form.edtAtype.Value = "";
+            Form.edtAtype.Text = "";
         }
 
         protected override void SetValueForNode(IHashObject hs)

@@ -44,6 +44,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
         {
             base.SetValueForRootNode();
             Form.edtEmployee.Value = "";
+            Form.edtEmployee.Text = "";
         }
 
         protected override void SetValueForNode(IHashObject hs)

@@ -45,7 +45,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
             // The root node clears both pickers so that no employee or account carries over from
             // an earlier node.
             this.Form.edtEmployee.Value = "";
+            this.Form.edtEmployee.Text = "";
             this.Form.edtAtype.Value = "";
+            this.Form.edtAtype.Text = "";
         }
 
         protected override void SetValueForNode(IHashObject hs)
