@@ -359,7 +359,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
             {
                 MessageBox.Show(string.Format("没有找到{0}科目对应的项目大类信息，请重新选择科目信息。", atypeItem.GetValue<string>("fullname")));
                 edtAtype.Value = string.Empty;
-                strAtypeId = string.Empty;
+                this.strAtypeId = string.Empty;
                 strAtypeName = string.Empty;
                 edtAtype.Focus();
                 return;
@@ -592,7 +592,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
                 position = strTypeId.IndexOf(',');
                 strTmpTypeId = position <= -1 ? strTypeId : strTypeId.Substring(0, position);
                 strTypeId = position > -1 ? strTypeId.Substring(position + 1, strTypeId.Length - position - 1) : string.Empty;
-                position = strName.IndexOf(',');
+                // Names are quoted, so only a comma right after a closing quote ends a name.
+                position = strName.IndexOf("\",");
+                if (position > -1) position++;
                 strTmpName = position <= -1 ? strName : strName.Substring(0, position);
                 strName = position <= -1 ? string.Empty : strName.Substring(position + 1, strName.Length - position - 1);
                 list.Add(new HashObject { { ListTextField, strTmpName.Replace("\"", string.Empty) }, { ListValueField, strTmpTypeId.Replace("'", string.Empty) } });
@@ -614,8 +616,8 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.MtypeReport
                 strAtypeId = atypeSelect.TypeId;
                 strAtypeName = atypeSelect.FullName;
                 strMtypeMainId = atypeSelect.CheckMtypeID;
-                LoadTree(strAtypeId);
                 edtAtype.Value = string.Format("{0} {1}", atypeSelect.UserCode, atypeSelect.FullName);
+                LoadTree(strAtypeId);
                 // Changing the account empties the chosen items, since they belong to the previous
                 // project class.
                 lstMtype.DataSource = null;
