@@ -474,10 +474,10 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
             string[] condition12 = new string[9] { "condition12", "condition13", "condition14", "condition15", "condition16", "condition17", "condition18", "condition19", "condition20" };
 
             int j = 0;
-            int lenName = 3;
-            int lenID = 7;
-            // The name list is cut into at most three MaxLength slices, condition08 to
-            // condition10, though four keys are declared; anything past three slices is dropped
+            int lenName = 4;
+            int lenID = 9;
+            // The name list is cut into at most four MaxLength slices, condition08 to
+            // condition11; anything past four slices is dropped
             // without notice. Each slice is cut at a fixed length, so an entry can be split across
             // two keys and is only whole again once the keys are concatenated in order.
             while (xTypeNameSql.Length > 0)
@@ -498,7 +498,7 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
                     break;
             }
             j = 0;
-            // The ID list goes into at most seven MaxLength slices, condition12 to condition18,
+            // The ID list goes into at most nine MaxLength slices, condition12 to condition20,
             // and the rest is dropped. The method returns from inside this loop, so any step added
             // after the loops would be skipped whenever IDs exist.
             while (xTypeIDSql.Length > 0)

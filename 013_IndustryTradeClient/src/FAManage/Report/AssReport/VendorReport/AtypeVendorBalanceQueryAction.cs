@@ -71,6 +71,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
         {
             base.SetValueForRootNode();
             Form.edtAtype.Value = "";
+            Form.edtAtype.Text = "";
             Form.Period.Value = 1;
             DoDateQueryCheck(true);
             Form.chkAccount.IsChecked = false;
@@ -134,7 +135,8 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
             nameList += data["condition09"].ToString();
             nameList += data["condition10"].ToString();
             nameList += data["condition11"].ToString();
-            return nameList.Split(',');
+            // Names are quoted, so only a comma right after a closing quote separates two names.
+            return System.Text.RegularExpressions.Regex.Split(nameList, "(?<=\"),");
         }
         /// <summary>
         /// 通过各参数得到客户类型的标识列表
@@ -255,9 +257,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
             int k, j, n;
             s_Field = new string[4] { "condition08", "condition09", "condition10", "condition11" };     // 单位名称  
             s_UFiled = new string[8] { "condition12", "condition13", "condition14", "condition15", "condition16", "condition17", "condition18", "condition19" };     // 单位UID  
-            // Names may use at most condition08–10 (j=3) and IDs condition12–18 (n=7); any text
+            // Names may use at most condition08–11 (j=4) and IDs condition12–19 (n=8); any text
             // after those chunks is dropped.
-            k = 0; j = 3; n = 7;
+            k = 0; j = 4; n = 8;
             while (strUnitName.Length > 0)
             {
                 if (strUnitName.Length > MaxLength)
@@ -270,8 +272,8 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
                     param[s_Field[k]] = strUnitName;
                     break;
                 } 
-                // Stops after j full chunks, so condition11 and condition19 are never written by
-                // these loops.
+                // Stops after j full chunks, so no field past the last one in the array is
+                // written by these loops.
                 k++; if (k >= j) break;
             }
             k = 0;
