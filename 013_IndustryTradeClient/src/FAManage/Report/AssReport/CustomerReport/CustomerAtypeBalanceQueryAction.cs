@@ -47,6 +47,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
         {
             base.SetValueForRootNode();
             Form.edtBtype.Value = "";
+            Form.edtBtype.Text = "";
         }
 
         protected override void SetValueForNode(IHashObject hs)

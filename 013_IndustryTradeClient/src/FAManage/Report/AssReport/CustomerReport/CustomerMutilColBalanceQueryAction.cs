@@ -26,6 +26,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
             // The root node starts with no customer chosen, so the empty-customer check fails
             // until one is picked.
             Form.edtCustomer.Value = "";
+            Form.edtCustomer.Text = "";
         }
         protected override void SetValueForNode(IHashObject hs)
         {

@@ -33,7 +33,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
             base.SetValueForRootNode();
             // The root node clears both selectors so no earlier customer or account carries over.
             this.Form.edtBtype.Value = "";
+            this.Form.edtBtype.Text = "";
             this.Form.edtAtype.Value = "";
+            this.Form.edtAtype.Text = "";
         }
 
         protected override void SetValueForNode(IHashObject hs)

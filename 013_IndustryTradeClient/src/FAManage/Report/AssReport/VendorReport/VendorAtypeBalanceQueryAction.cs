@@ -30,6 +30,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
             base.SetValueForRootNode();
             // The root node stands for no supplier filter, so the supplier is cleared.
             Form.edtBtype.Value = "";
+            Form.edtBtype.Text = "";
         }
 
         /// <summary>

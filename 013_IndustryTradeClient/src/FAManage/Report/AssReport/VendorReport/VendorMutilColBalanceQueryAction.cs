@@ -23,6 +23,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
         {
             base.SetValueForRootNode();
             Form.edtVendor.Value = "";
+            Form.edtVendor.Text = "";
         }
         /// <summary>根据节点设置表格检索界面参数值</summary>
         protected override void SetValueForNode(IHashObject hs)

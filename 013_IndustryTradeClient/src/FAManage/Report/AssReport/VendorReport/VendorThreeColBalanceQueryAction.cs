@@ -59,7 +59,9 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
 			base.SetValueForRootNode();
 
 			Form.edtBtype.Value = "";
+			Form.edtBtype.Text = "";
 			Form.edtAtype.Value = "";
+			Form.edtAtype.Text = "";
 		}
 
 		/// <summary>
