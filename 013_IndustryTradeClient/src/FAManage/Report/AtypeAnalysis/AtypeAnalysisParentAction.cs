@@ -285,9 +285,10 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
                 userSort.Add(obj);
             }
 
+            QueryClass qry = null;
             try
             {
-                QueryClass qry = new QueryClass();
+                qry = new QueryClass();
 
                 qry.ItemValues = this.is_XtypeIDSQL;
 
@@ -843,6 +844,11 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
             }
             catch
             {
+                if (qry != null)
+                {
+                    this.Service.SqlExec(string.Format("Delete from T_CW_AssQueryCond where QGUID ='{0}'", qry.GUID));
+                }
+                throw;
             }
             this.gridMain.Refresh(result);
         }
