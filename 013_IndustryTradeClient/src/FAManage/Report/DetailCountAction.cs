@@ -277,7 +277,8 @@ namespace IndustryTradeClient.FAManage.Report
             Galbenia.Windows.Common.UIUtils.CheckError(e.ExecuteAction == ReportExecuteAction.PrintDirectly && subjectDiary.Count == 0, "可打印的明细分类账科目数为0。");
             // Each account is loaded into the hidden print grid in turn and then copied out. The
             // loop writes "atypeBegin" into PageParams itself, because Param refers to the same
-            // object, so afterwards it holds the last account.
+            // object, so the shown account is put back afterwards.
+            string shownAtypeid = Param.GetValue<string>("atypeBegin");
             for (int i = 0; i < subjectDiary.Count; i++)
             {
                 atype = subjectDiary[i] as Carpa.Collections.IHashObject;
@@ -285,6 +286,7 @@ namespace IndustryTradeClient.FAManage.Report
                 LoadGridDataPrintAll(Param);
                 LoadVchDetailData(atype, adsDetail);
             }
+            Param["atypeBegin"] = shownAtypeid;
             //构建打印结果
             PrintAllDataMake(ref e, adsDetail);
         }
@@ -595,12 +597,12 @@ namespace IndustryTradeClient.FAManage.Report
                 if (AtypeDiary.Count > 0)
                 {
                     atypeInfo = AtypeDiary[number] as Carpa.Collections.HashObject;
-                    // The list is only replaced when the new query finds accounts. On an empty
-                    // result the old list stays, while the position is already reset to zero.
+                    // The list is replaced by the new query's result.
                     subjectDiary = AtypeDiary;
                 }
                 else
                 {
+                    subjectDiary = AtypeDiary;
                     atypeInfo = new Carpa.Collections.HashObject();
                     atypeInfo["typeid"] = PageParams["atypeBegin"];
                 }
@@ -742,8 +744,9 @@ namespace IndustryTradeClient.FAManage.Report
                 gridType = 2;
             }
             SetColumnIsVisible(Form.edtDisplayMode.Text);
-            // This throws when the account list is empty.
-            PageParams["atypeBegin"] = (subjectDiary[number] as Carpa.Collections.IHashObject).GetValue<string>("typeid");
+            // With no accounts, the starting account already in the parameters is used.
+            if (subjectDiary.Count > 0)
+                PageParams["atypeBegin"] = (subjectDiary[number] as Carpa.Collections.IHashObject).GetValue<string>("typeid");
             //根据不同的显示式查询数据后再显示数据
             this.Form.grid.Refresh(Service.GetDataSource(PageParams));
         }
@@ -1052,7 +1055,7 @@ namespace IndustryTradeClient.FAManage.Report
         #region 在gid.ItemsSource中显示
         /// <summary>
         /// ltype 0 fills the screen grid; any other value fills the hidden print grid. Only the
-        /// listed fields are copied, so prices and vchcode are not carried into these rows.
+        /// listed fields are copied, so vchcode is not carried into these rows.
         /// </summary>
         private void Display(Carpa.Collections.IHashObject TempRecord, IList lstQuery, int ltype)
         {
@@ -1104,6 +1107,10 @@ namespace IndustryTradeClient.FAManage.Report
                 row["wlendtotal"] = wlendtotal;
                 row["balancetotal"] = balancetotal;
                 row["wbalancetotal"] = wbalancetotal;
+                row["balanceqty"] = imStation.GetValue<double>("balanceqty");
+                row["balanceprice"] = imStation.GetValue<double>("balanceprice");
+                row["debitprice"] = imStation.GetValue<double>("debitprice");
+                row["lendprice"] = imStation.GetValue<double>("lendprice");
                 row["direction"] = direction;
 
                 // A clone is added because the row object is cleared right after.
@@ -1134,13 +1141,15 @@ namespace IndustryTradeClient.FAManage.Report
             PageParams["atypeBegin"] = nowAtypeid;
             if (subjectDiary.Count > 0)
             {
-                // The position is kept from before the reload. If the new list is shorter than
-                // that position, this lookup throws.
+                // The position is kept from before the reload, limited to the new list's length.
+                if (number >= subjectDiary.Count)
+                    number = subjectDiary.Count - 1;
                 Carpa.Collections.HashObject atypeInfo = subjectDiary[number] as Carpa.Collections.HashObject;
                 Form.lblQtyUnit.Text = atypeInfo.GetValue<string>("qtyunit");
             }
 
             LoadGridData(PageParams);
+            SetATypeButtonEnabled(subjectDiary.Count);
         }
     }
 }
