@@ -249,8 +249,8 @@ namespace IndustryTradeClient.FAManage.Report
                 UIUtils.CheckError(beginDayEdit.CompareTo(endDayEdit) > 0, "查询凭证的开始日期不能比结束日期大。");
             }
             //会计科目是否有权限。
-            UIUtils.CheckError(!Service.ATypeHasRights(Form.atypeBegin.Value.ToString()), "开始科目没有权限，请重新选择。");
-            UIUtils.CheckError(!Service.ATypeHasRights(Form.atypeEnd.Value.ToString()), "结束科目没有权限，请重新选择。");
+            UIUtils.CheckError(!Service.ATypeHasRights(Convert.ToString(Form.atypeBegin.Value)), "开始科目没有权限，请重新选择。");
+            UIUtils.CheckError(!Service.ATypeHasRights(Convert.ToString(Form.atypeEnd.Value)), "结束科目没有权限，请重新选择。");
         }
 
         protected override void GetQueryConditions(IHashObject param)
