@@ -175,8 +175,8 @@ namespace IndustryTradeClient.FAManage.Report
         protected bool CheckSummaryNameIsExist(string name)
         {
             HashObject selData;
-            // Only top-level nodes are compared on fullname. Names nested deeper are not checked.
-            foreach (Galbenia.Windows.Controls.TreeNode tn in this.mySummary.ChildNodes)
+            // Only the first root's direct children are compared on fullname. Names nested deeper are not checked.
+            foreach (Galbenia.Windows.Controls.TreeNode tn in this.mySummary.ChildNodes[0].ChildNodes)
             {
                 selData = tn.Data as HashObject;
                 if (selData.GetValue<string>("fullname") == name)
