@@ -294,9 +294,11 @@ namespace IndustryTradeClient.FAManage.Report
             // call.
             MoneyStreamReadyAction.MoneyStreamAllotSuccess += ccf;
             MoneyStreamReadyAction.MoneyStreamAllotFaield += cfs;
-            // ccp and ccq hold the combined delegates of every handler added so far through the
-            // two static events.
+            // ccp and ccq hold the delegates added for this call through the two static events;
+            // they are detached again once passed on.
             MoneyStreamAllot.ShowMoneyStreamAllot(nvchcode, ccp, ccq);
+            MoneyStreamReadyAction.MoneyStreamAllotSuccess -= ccf;
+            MoneyStreamReadyAction.MoneyStreamAllotFaield -= cfs;
 
         }
         #endregion
