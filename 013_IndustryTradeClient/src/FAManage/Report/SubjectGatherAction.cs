@@ -389,7 +389,7 @@ namespace IndustryTradeClient.FAManage.Report
             Form.grid.Columns.Add(new TextColumn() { ColumnName = "btypeid", DataField = "btypeid", Caption = "", ReportField = "btypeid", IsVisible = false, ReportVisible = false });
             Form.grid.Columns.Add(new TextColumn() { DataField = "usercode", ReportField = "科目代码", Caption = "科目代码" });
             Form.grid.Columns.Add(new TextColumn() { DataField = "fullname", ReportField = "科目名称", Caption = "科目名称" });
-            Form.grid.Columns.Add(new TextColumn() { DataField = "currency", ReportField = "币种", Caption = "币种" });
+            Form.grid.Columns.Add(new TextColumn() { ColumnName = "Currency", DataField = "currency", ReportField = "币种", Caption = "币种" });
 
             Column column = new Column() { Caption = "借方" };
 
