@@ -191,7 +191,7 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
             // A manual match is accepted only when ledger credits equal statement debits and
             // ledger debits equal statement credits; otherwise the summary page shows the mismatch
             // and nothing is saved.
-            if (this.dailyLend == this.checkDebit && this.dailyDebit == this.checkLend)
+            if ((decimal)this.dailyLend == (decimal)this.checkDebit && (decimal)this.dailyDebit == (decimal)this.checkLend)
             {
                 foreach (IHashObject item in this.manuCheckAcntList)
                 {

@@ -20,9 +20,8 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
             checkLend = PageParams.GetValue<double>("checkLend");
             checkDebit = PageParams.GetValue<double>("checkDebit");
             // The match is crossed: the journal's lend total must equal the statement's debit
-            // total and the journal's debit total the statement's lend total. Doubles are compared
-            // exactly, so any rounding difference reports failure.
-            if (dailyLend == checkDebit&& dailyDebit == checkLend)
+            // total and the journal's debit total the statement's lend total.
+            if ((decimal)dailyLend == (decimal)checkDebit && (decimal)dailyDebit == (decimal)checkLend)
             {
                 Form.memoLabal.Text = "流水账与对账单金额相符，对账成功";
                 Form.memoLabal.TextColor = "Green";
