@@ -67,6 +67,7 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
                 System.Collections.IList CashSet = Form.grid.DataSource;
                 Service.SaveCashSet(CashSet, () =>
                 {
+                    isBalanceChange = false;
                     Form.Close();
                 });
             }
@@ -94,10 +95,12 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
                             System.Collections.IList CashSet = Form.grid.DataSource;
                             Service.SaveCashSet(CashSet, () =>
                             {
+                                isBalanceChange = false;
                                 Form.Close();
                             });
                             break;
                         case 1:
+                            isBalanceChange = false;
                             Form.Close();
                             break;
                         case 2:
