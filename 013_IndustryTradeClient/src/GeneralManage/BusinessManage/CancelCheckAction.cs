@@ -47,6 +47,7 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
             {
                 this.beginDate = this.Form.checkdate.Text = this.PageParams.GetValue<string>("iniDate");
                 this.endDate = this.Form.enddate.Text = this.PageParams.GetValue<string>("iniDate");
+                this.isIniDate = true;
             }
             else
             {
