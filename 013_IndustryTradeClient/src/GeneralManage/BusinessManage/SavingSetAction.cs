@@ -320,6 +320,7 @@ namespace IndustryTradeClient.GeneralManage.BusinessManage
                             Form.Close();
                             break;
                         case 1:
+                            isChanged = false;
                             Form.Close();
                             break;
                         case 2:
