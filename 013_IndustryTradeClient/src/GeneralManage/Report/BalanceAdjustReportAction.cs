@@ -95,8 +95,10 @@ namespace IndustryTradeClient.GeneralManage.Report
             // An empty date does not trigger a reload; OnDateChange deals with the invalid text.
             if (String.IsNullOrEmpty(date))
                 return;
+            // Without a chosen account there is nothing to reload.
+            if (this.Form.atypeid.Value == null)
+                return;
             IHashObject queryParams = new HashObject();
-            // Assumes an account has been chosen; a null atypeid value would throw on ToString.
             queryParams["atypeid"] = this.Form.atypeid.Value.ToString();
             queryParams["todate"] = date;
             Form.grid.Pager.Refresh(queryParams);
@@ -114,6 +116,11 @@ namespace IndustryTradeClient.GeneralManage.Report
             // The summary row is taken to be the last row. With an empty data source this index is
             // -1.
             int grow = Form.grid.DataSource.Count - 1;
+            if (grow < 0)
+            {
+                Form.lblBalanceInfo.Text = "";
+                return;
+            }
 
             IHashObject hash = new HashObject();
 
