@@ -332,10 +332,9 @@ namespace IndustryTradeClient.GeneralManage.Report
 
         internal void OnEndPeriodChange(object sender, EventArgs e)
         {
-            // Unlike OnBeginPeriodChange, this compares the selectors' Text values rather than
-            // their Value.
-            int beginPeriod = AppUtils.ToInt32(this.Form.beginPeriod.Text);
-            int endPeriod = AppUtils.ToInt32(this.Form.endPeriod.Text);
+            // Like OnBeginPeriodChange, this compares the selectors' Value.
+            int beginPeriod = AppUtils.ToInt32(this.Form.beginPeriod.Value);
+            int endPeriod = AppUtils.ToInt32(this.Form.endPeriod.Value);
             if (beginPeriod > endPeriod)
             {
                 this.Form.beginPeriod.Value = this.Form.endPeriod.Value;
@@ -380,12 +379,11 @@ namespace IndustryTradeClient.GeneralManage.Report
                         this.Form.beginDate.Text = beginDate;
                         SetBeginPeriod();
                     });
+                    return;
                 }
                 else
                     beginDate = this.Form.beginDate.Text;
             }
-            // This runs on every path, including a rejected entry, so the period selector always
-            // follows the date box as it stands.
             SetBeginPeriod();
         }
         /// <summary>
@@ -417,12 +415,12 @@ namespace IndustryTradeClient.GeneralManage.Report
                         this.Form.endDate.Text = endDate;
                         SetEndPeriod();
                     });
+                    return;
                 }
                 else
                     endDate = this.Form.endDate.Text; 
             }
-            // The ageing cut-off is set from the end date box, whether or not the new end date was
-            // accepted.
+            // The ageing cut-off is set from the end date box.
             this.Form.toDate.Text = this.Form.endDate.Text;
             SetEndPeriod();
         }
