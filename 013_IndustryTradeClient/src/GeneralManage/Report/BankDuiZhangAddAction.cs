@@ -153,7 +153,7 @@ namespace IndustryTradeClient.GeneralManage.Report
             formData["VchCode"] = 0;
             formData["ATypeID"] = PageParams.GetValue<string>("SubjectID");
             formData["OtherATypeID"] = string.Empty;
-            formData["ETypeID"] = Form.etype.Value.ToString();
+            formData["ETypeID"] = Convert.ToString(Form.etype.Value);
             formData["Summary"] = Form.summary.Text;
             formData["DebitTotal"] = AppUtils.ToDouble(Form.debittotal.Text);
             formData["LendTotal"] = AppUtils.ToDouble(Form.lendtotal.Text);
@@ -288,7 +288,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                     isFormChanged = false;
                 }
                 else
-                    Form.Close();
+                    Form.Close(true);
             });
         }
 
@@ -386,7 +386,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                                 }
                                 else
                                 {
-                                    Form.Close();
+                                    Form.Close(true);
                                 }
                                 break;
                         }

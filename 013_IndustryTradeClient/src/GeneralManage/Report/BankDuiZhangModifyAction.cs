@@ -29,6 +29,7 @@ namespace IndustryTradeClient.GeneralManage.Report
         protected bool isDataChanged = false;  //根据此字段判断窗体数据是否改变                
         protected bool isRPIniOver = false;
         private bool isInit = false;
+        private bool isCloseConfirmed = false;
 
         protected DateTime rpStartDate;
         protected String rpDate;
@@ -323,6 +324,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                         UIUtils.CheckError(ret1 == -109, string.Format("结算方式[{0}]已被其他用户分类。", Form.jtype.Text.Trim()));
 
                         //成功保存返回
+                        isCloseConfirmed = true;
                         Form.Close();
                     });
                 });
@@ -342,6 +344,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                     UIUtils.CheckError(ret1 == -109, string.Format("结算方式[{0}]已被其他用户分类。", Form.jtype.Text.Trim()));
 
                     //成功保存返回
+                    isCloseConfirmed = true;
                     Form.Close();
                 });
             }
@@ -412,6 +415,9 @@ namespace IndustryTradeClient.GeneralManage.Report
 
         internal void DoFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (isCloseConfirmed)
+                return;
+
             // Focus is moved first, presumably so the control being edited commits its value
             // before IsDataChanged reads the controls.
             this.Form.serialNo.Focus();
@@ -441,6 +447,7 @@ namespace IndustryTradeClient.GeneralManage.Report
 
                             break;
                         case 1: //否                            
+                            isCloseConfirmed = true;
                             Form.Close();
                             break;
                         default:
