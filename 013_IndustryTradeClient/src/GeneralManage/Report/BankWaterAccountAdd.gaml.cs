@@ -164,7 +164,7 @@ namespace IndustryTradeClient.GeneralManage.Report
             Atype temp = atype as Atype;
             // Assistant details are reset only when the account actually changes. Re-picking the
             // same account keeps what was entered.
-            if( Form.edtSelectAtype.Value.ToString() != temp.TypeId )
+            if( Convert.ToString( Form.edtSelectAtype.Value ) != temp.TypeId )
             {
                 ClearATypeAssistant();
                 // A new counter account starts with the handler, settlement type, bill number and
@@ -744,9 +744,9 @@ namespace IndustryTradeClient.GeneralManage.Report
             result += GetAttribute( "LendTotal" , Form.debittotal.Text );
             result += GetAttribute( "DebitTotal_f" , "0" );
             result += GetAttribute( "LendTotal_f" , "0" );
-            // Quantity is placed on the debit side when the ledger credit is zero, and on the
+            // Quantity is placed on the debit side when the ledger debit is zero, and on the
             // credit side otherwise.
-            if ( BasicFun.TotalIsZero( AppUtils.ToDouble( Form.lendtotal.Text ) ) )
+            if ( BasicFun.TotalIsZero( AppUtils.ToDouble( Form.debittotal.Text ) ) )
             {
                 result += GetAttribute("DebitQty", BasicFun.FloatToStringBit(oppositeAssistant.Qty, 4));
                 result += GetAttribute( "LendQty" , "0" ); 
@@ -819,7 +819,7 @@ namespace IndustryTradeClient.GeneralManage.Report
             formData[ "VchCode" ] = vchcode;
             formData[ "ATypeID" ] = GetATypeId();
             formData[ "OtherATypeID" ] = Form.otheratypeid.Text;
-            formData[ "ETypeID" ] = Form.etype.Value.ToString();
+            formData[ "ETypeID" ] = Convert.ToString( Form.etype.Value );
             formData[ "Summary" ] = Form.summary.Text;
             formData[ "DebitTotal" ] = AppUtils.ToDouble( Form.debittotal.Text );
             formData[ "LendTotal" ] = AppUtils.ToDouble( Form.lendtotal.Text );
@@ -910,7 +910,7 @@ namespace IndustryTradeClient.GeneralManage.Report
             if ( !string.IsNullOrEmpty( rpSettleDate ) )
             UIUtils.CheckError( Form.date.Date <= AppUtils.ToDateTime( rpSettleDate ) , string.Format( "录单日期不能为已轧账的日期。" ) );
             if ( Form.chkCreateVoucher.IsChecked )
-            UIUtils.CheckError( string.IsNullOrEmpty( Form.edtSelectAtype.Value.ToString() ), "对方科目不能为空。");
+            UIUtils.CheckError( string.IsNullOrEmpty( Convert.ToString( Form.edtSelectAtype.Value ) ), "对方科目不能为空。");
             string debitTotal = Form.debittotal.Text.ToString();
             string lendTotal = Form.lendtotal.Text.ToString();
             // Exactly one of debit and credit must be nonzero. For example, 100 and 0 passes,
@@ -1058,7 +1058,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                     }
                     else
                     {
-                        Form.Close();
+                        Form.Close(true);
                     }
                 } );
         } 
@@ -1221,7 +1221,7 @@ namespace IndustryTradeClient.GeneralManage.Report
 								ConfirmAdd();	
 							}
 							else
-								Form.Close();
+								Form.Close(true);
                         }
                     } );
             }
