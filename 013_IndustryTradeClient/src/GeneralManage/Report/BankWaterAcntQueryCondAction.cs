@@ -293,9 +293,8 @@ namespace IndustryTradeClient.GeneralManage.Report {
         }
 
         internal void OnEndPeriodChange(object sender, EventArgs e) {
-            // Periods are read from Text here but from Value in OnBeginPeriodChange.
-            int beginPeriod = AppUtils.ToInt32(Form.beginPeriod.Text);
-            int endPeriod = AppUtils.ToInt32(Form.endPeriod.Text);
+            int beginPeriod = AppUtils.ToInt32(Form.beginPeriod.Value);
+            int endPeriod = AppUtils.ToInt32(Form.endPeriod.Value);
             if (beginPeriod > endPeriod) {
                 Form.beginPeriod.Value = Form.endPeriod.Value;
             }
@@ -313,7 +312,8 @@ namespace IndustryTradeClient.GeneralManage.Report {
 
         internal void OnBeginDateChange(object sender, EventArgs e) {
             // Anything other than a 10-character date is reverted to the last accepted begin date.
-            if (Form.beginDate.Text.Trim().Length != 10) {
+            DateTime parsedBegin;
+            if (Form.beginDate.Text.Trim().Length != 10 || !DateTime.TryParse(Form.beginDate.Text, out parsedBegin)) {
                 Form.beginDate.Text = beginDate;
             }
             else {
@@ -327,13 +327,12 @@ namespace IndustryTradeClient.GeneralManage.Report {
                         SetBeginPeriod();  
                     };
                     Galbenia.Windows.Common.MessageBox.Show(msg, clsHandler);
+                    return;
                 }
                 else {
                     beginDate = Form.beginDate.Text;
                 }
             }
-            // This runs right away, before the message box is closed, using whatever date is in
-            // the box at that moment.
             SetBeginPeriod();
         }
 
@@ -352,7 +351,8 @@ namespace IndustryTradeClient.GeneralManage.Report {
 
         internal void OnEndDateChange(object sender, EventArgs e) {
             // A malformed end date is reverted, and the reference date follows it.
-            if (Form.endDate.Text.Trim().Length != 10) {
+            DateTime parsedEnd;
+            if (Form.endDate.Text.Trim().Length != 10 || !DateTime.TryParse(Form.endDate.Text, out parsedEnd)) {
                 Form.endDate.Text = endDate;
                 Form.toDate.Text = this.Form.endDate.Text;
             }
@@ -365,12 +365,13 @@ namespace IndustryTradeClient.GeneralManage.Report {
                         SetEndPeriod();   
                     };
                     Galbenia.Windows.Common.MessageBox.Show(msg, clsHandler);
+                    return;
                 }
                 else {
                     endDate = Form.endDate.Text;
                 }
             }
-            // The reference date always follows the end date after any edit.
+            // The reference date follows the end date.
             Form.toDate.Text = this.Form.endDate.Text;
             SetEndPeriod();
         }
