@@ -195,9 +195,8 @@ namespace IndustryTradeClient.GeneralManage.Report
 
         internal void OnEndPeriodChange(object sender, EventArgs e)
         {
-            // This handler reads Text where the begin-period handler reads Value.
-            int beginPeriod = Form.beginPeriod.Text.ToInt32();
-            int endPeriod = Form.endPeriod.Text.ToInt32();
+            int beginPeriod = Form.beginPeriod.Value.ToInt32();
+            int endPeriod = Form.endPeriod.Value.ToInt32();
             if (beginPeriod > endPeriod)
             {
                 Form.beginPeriod.Value = Form.endPeriod.Value;
@@ -225,14 +224,15 @@ namespace IndustryTradeClient.GeneralManage.Report
                 if (DateTime.Parse(Form.beginDate.Text) > DateTime.Parse(Form.endDate.Text))
                 {
                     string msg = "开始日期不能大于结束日期。";
-                    // The message is asynchronous: the reset in the callback runs later, while
-                    // SetBeginPeriod below runs at once with the rejected date.
+                    // The message is asynchronous: the reset and SetBeginPeriod in the callback run
+                    // later, after the last accepted date is restored.
                     MessageBox.Show(msg, () =>
                     {
                         Form.beginDate.Text = beginDate;
                         beginDate = Form.beginDate.Text;
                         SetBeginPeriod();
                     });
+                    return;
                 }
                 else
                 {
@@ -279,6 +279,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                         endDate = Form.endDate.Text;
                         SetEndPeriod();
                     });
+                    return;
                 }
                 else
                 {
