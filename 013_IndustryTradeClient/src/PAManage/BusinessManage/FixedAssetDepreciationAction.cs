@@ -73,7 +73,7 @@ namespace IndustryTradeClient.PAManage.BusinessManage
                 string depType = obj.GetValue<string>("deptype");
                 string fullName = obj.GetValue<string>("fullname");
                 if (depType.Trim().Equals("工作量法"))
-                    UIUtils.CheckError(!(obj.GetValue<int>("workday") != Service.CheckWorkDays(obj.GetValue<int>("vchcode"))),
+                    UIUtils.CheckError(obj.GetValue<int>("workday") != Service.CheckWorkDays(obj.GetValue<int>("vchcode")),
                                         string.Format("固定资产【{0}】折旧方法采用工作量法，但本期工作量已被更改，请重新读取数据。", fullName));
                 UIUtils.CheckError((Math.Abs(obj.GetValue<double>("deptotal")) < 0.005), "当期折旧额为0，无法折旧。");
                 // An empty mark ticks the row straight away. Clearing an existing tick needs
