@@ -89,6 +89,10 @@ namespace IndustryTradeClient.PAManage.BusinessManage
                         ++i;
                         SaveRow(i);
                     }
+                    else
+                    {
+                        isChanged = true;
+                    }
                 });
                 return;
             }
