@@ -69,6 +69,7 @@ namespace IndustryTradeClient.PAManage.Report
         {
             // Setting 96 must allow fixed-asset vouchers before any lookup is tried.
             UIUtils.CheckError(!GlobalStaticParams.CheckSysCon(96), "财务控制中不能自动接收固定资产产生的凭证，因此不能查看凭证。");
+            if (Form.grid.SelectedRowData == null) return;
             int refid = Service.ChecklvoucherID(Form.grid.SelectedRowData.GetValue<int>("acountcode"));
             // A refid of 0 or less means the selected row has no voucher, and the user is told so
             // instead of opening one.
