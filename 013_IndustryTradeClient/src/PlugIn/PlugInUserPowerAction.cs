@@ -570,6 +570,8 @@ namespace IndustryTradeClient.PlugIn
             }
             HashObject node = (HashObject)Form.userTree.SelectedNode.Data;
             IHashObject rowData = Form.rightGrid.SelectedRowData;
+            if (rowData == null)
+                return;
             int groupId = node.GetValue<int>("id", 0);
             CheckLimitFun(rowData, groupId);
         }

@@ -775,6 +775,8 @@ using ArrayList = Carpa.Collections.ArrayList;
 
             var nodeData = (HashObject)Form.userTree.SelectedNode.Data;
             var rowData = Form.rightGrid.SelectedRowData;
+            if (rowData == null)
+                return;
             int groupid = nodeData.GetValue<int>("id", 0);
             CheckLimitFun(rowData, groupid);
         }
