@@ -130,9 +130,10 @@ namespace IndustryTradeClient.ReportManage.Report
 
             if (CheckSelectRowDataIsGroupingSummaryRow(grid, grid.SelectedRowData)) return;
 
-            // This is the same object as queryParams, not a copy. The removed filter field and the
-            // keys set below stay in this page's query and are used on later refreshes.
-            IHashObject t_QueryParams = queryParams;
+            // A copy of queryParams with its own field list, so the removed filter field and the
+            // keys set below do not change this page's query.
+            IHashObject t_QueryParams = queryParams.Clone();
+            t_QueryParams["queryFields"] = new List<QueryFields>(queryParams.GetValue<List<QueryFields>>("queryFields"));
             // Only the first Filter-type field is removed; the break ends the loop right after
             // RemoveAt.
             for (int i = 0; i < t_QueryParams.GetValue<List<QueryFields>>("queryFields").Count; i++)
