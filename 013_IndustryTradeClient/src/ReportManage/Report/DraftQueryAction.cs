@@ -224,11 +224,12 @@ namespace IndustryTradeClient.ReportManage.Report
             ArrayList Codes = new ArrayList();
 
             HashObject info = new HashObject();
-            // With no multi-selection only the current row is deleted. SelectedRowData is not
-            // checked for null here.
+            // With no multi-selection only the current row is deleted. With no current row
+            // nothing happens.
             if (Form.grid.SelectedItems.Count == 0)
             {
                 selectData = Form.grid.SelectedRowData;
+                if (selectData == null) return;
                 info = new HashObject();
                 info["vchtype"] = selectData.GetValue<int>("vchtype");
                 info["vchcode"] = selectData.GetValue<int>("vchcode");
@@ -293,6 +294,7 @@ namespace IndustryTradeClient.ReportManage.Report
                 rowData = Form.grid.SelectedRowData;
             else
                 rowData = (IHashObject)Form.grid.SelectedItems[0];
+            if (rowData == null) return;
 
             vchCode = rowData.GetValue<int>("vchcode");
             vchType = rowData.GetValue<string>("vchtype");
