@@ -538,9 +538,9 @@ namespace IndustryTradeClient.ReportManage.Report
             {
                 for (int i = 0; i < Form.ddlTypes.Items.Count; i++)
                 {
-                    // An empty VchType or 201–204 map to 全部单据. Unlike Initialize, this list leaves
-                    // out 206–208.
-                    if (queryParams["VchType"].ToString() == "" || CommonFunc.CheckSpecialChar("201,202,203,204", queryParams.GetValue<string>("VchType")))
+                    // An empty VchType, 201–204 or 206–208 map to 全部单据, the same list as in
+                    // Initialize.
+                    if (queryParams["VchType"].ToString() == "" || CommonFunc.CheckSpecialChar("201,202,203,204,206,207,208", queryParams.GetValue<string>("VchType")))
                     {
                         Form.ddlTypes.SelectedIndex = 0;
                         return;
@@ -690,6 +690,7 @@ namespace IndustryTradeClient.ReportManage.Report
 			// becomes 1 so the final success comparison still holds.
 			if (nSelect <= 0)
 			{
+				if (Form.grid.SelectedRowData == null) return;
 				nSelect = 1;
 				list.Add(Form.grid.SelectedRowData.Clone());
 				sMsg = "请确认是否删除选中的单据，删除后不能恢复，是否继续？";
