@@ -209,6 +209,8 @@ namespace IndustryTradeClient.ReportManage.Report
 				list = Form.grid.SelectedItems;
 			else
 			{
+				if (Form.grid.SelectedRowData == null)
+					return;
 				nSelected = 1;
 				list.Add(Form.grid.SelectedRowData);
 			} 
@@ -222,8 +224,8 @@ namespace IndustryTradeClient.ReportManage.Report
 				{
 					deleteLimit = Service.GetLimit(2226);
 					MessageComm FMessageComm = new MessageComm();
-					// The total passed in is list.Count, not nSelected. The two differ when the
-					// focused row is null.
+					// The total passed in is list.Count, not nSelected. The two are equal at
+					// this point.
 					DeleteBill(list, list.Count, 0, FMessageComm);
 				});
 			});
