@@ -36,6 +36,7 @@ namespace IndustryTradeClient.ReportManage.Report
         {
             base.Initialize();
             ddlTypes = Form.GetControl<DropDownEdit>("ddlTypes");
+            grid1 = Form.GetControl<XWGrid>("grid");
 
             // needRedCol lists the fields that red and black reversal handling applies to; it is
             // cleared first so repeated initialization does not add duplicates.
