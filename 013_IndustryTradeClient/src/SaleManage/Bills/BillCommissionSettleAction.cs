@@ -1074,8 +1074,8 @@ namespace IndustryTradeClient.SaleManage.Bills
                 if (billDetail.GetValue<double>(FBills.BillMainFields[TBillColumnNumField.tax].szDataBaseName).IsZero() ||
                     billDetail.GetValue<double>(FBills.BillMainFields[TBillColumnNumField.taxtotal].szDataBaseName).IsZero())
                 {
-                    billDetail[FBills.BillMainFields[TBillColumnNumField.taxprice].szDataBaseName] = billDetail[FBills.BillMainFields[TBillColumnNumField.price].szDataBaseName];
-                    billDetail[FBills.BillMainFields[TBillColumnNumField.tax_total].szDataBaseName] = billDetail[FBills.BillMainFields[TBillColumnNumField.total].szDataBaseName];
+                    billDetail[FBills.BillMainFields[TBillColumnNumField.taxprice].szDataBaseName] = billDetail[FBills.BillMainFields[TBillColumnNumField.discountprice].szDataBaseName];
+                    billDetail[FBills.BillMainFields[TBillColumnNumField.tax_total].szDataBaseName] = billDetail[FBills.BillMainFields[TBillColumnNumField.discounttotal].szDataBaseName];
                 }
 
                 ResetUnit(Form.MainGrid,billDetail);
