@@ -102,10 +102,9 @@ namespace IndustryTradeClient.SaleManage.Bills
             //考虑税
             var isTaxType = FBills.istaxtype.Equals("1");
 
-            // The retail point is read before the null flag is checked, so a null ratio object
-            // fails here and the null fallbacks below are never reached. A stored 0 is treated as
-            // 2.
-            int retailPoint = invArchiveUnitRatio.GetValue<int>("retailpoint", 1);
+            // The retail point defaults to 1 when the ratio object is missing. A stored 0 is
+            // treated as 2.
+            int retailPoint = IsInvRatioNULL ? 1 : invArchiveUnitRatio.GetValue<int>("retailpoint", 1);
             if (retailPoint == 0)
             {
                 retailPoint = 2;
@@ -167,7 +166,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                     rowData["freedom05"] = Func.ToMoney(qty * freedom01 * (1 + FBills.istaxtype.ToInt() * rowData.GetValue<double>("taxrate") / 100));
                     rowData["fzqty"] = 0;
                     rowData["invfzrate"] = 0;
-                    if (!invArchiveUnitRatio.Empty)
+                    if (!IsInvRatioNULL && !invArchiveUnitRatio.Empty)
                     {
                         rowData["qty"] = qty;
                         //冗余字段
@@ -206,13 +205,13 @@ namespace IndustryTradeClient.SaleManage.Bills
                     // Base quantity = ratio * auxiliary quantity; for example, 24 per case times 3
                     // cases gives 72.
                     var newQty = Func.ToNumber<double>(invFzRatio0 * qtyFz);
-                    // This branch only runs when the ratio is zero or negative, so the reciprocal
-                    // is taken of a non-positive value; a zero ratio gives an infinite quantity.
+                    // This branch only runs when the ratio is zero or negative; the current base
+                    // quantity is kept instead of converting with an invalid ratio.
                     if (invFzRatio0 <= 0)
                     {
                         //如果转换率<=0   除数不能为0
                         //改变基本单位值的时候使用的值
-                        newQty = Func.ToNumber<double>(1 / invFzRatio0 * qtyFz);//如果转换率<=0   除数不能为0
+                        newQty = qty;//如果转换率<=0   除数不能为0
                     }
                     rowData["qty"] = newQty;
                     // When tax is included, the tax-inclusive price drives the amount; otherwise
@@ -239,7 +238,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                         rowData["freedom02"] = Func.ToMoney(newQty * freedom01);
                         rowData["freedom05"] = Func.ToMoney(newQty * freedom01 * (1 + FBills.istaxtype.ToInt() * rowData.GetValue<double>("taxrate") / 100));
                     }
-                    if (!invArchiveUnitRatio.Empty)
+                    if (!IsInvRatioNULL && !invArchiveUnitRatio.Empty)
                     {
                         if (FBills.istaxtype == "1")
                         {
@@ -281,7 +280,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                     rowData["freedom05"] = Func.ToMoney(newQty2 * freedom01 * (1 + FBills.istaxtype.ToInt() * rowData.GetValue<double>("taxrate") / 100));
                     rowData["freedomtype"] = 1;
                     rowData["fzqty"] = 0;
-                    if (!invArchiveUnitRatio.Empty)
+                    if (!IsInvRatioNULL && !invArchiveUnitRatio.Empty)
                     {
                         if (FBills.istaxtype == "1")
                         {
@@ -328,7 +327,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                     rowData["freedomtype"] = 1;
                     rowData["fzqty"] = 0;
                     rowData["invfzrate"] = 0;
-                    if (!invArchiveUnitRatio.Empty)
+                    if (!IsInvRatioNULL && !invArchiveUnitRatio.Empty)
                     {
                         if (FBills.istaxtype == "1")
                         {
