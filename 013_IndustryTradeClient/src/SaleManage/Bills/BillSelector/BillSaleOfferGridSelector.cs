@@ -289,7 +289,7 @@ namespace IndustryTradeClient.SaleManage.Bills.BillSelector
                 IHashObject oldRow = row.Clone();
                 Column cl = grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.colsl].szDataBaseName);
                 int modifyRow = newRow;
-                if (i == 0)
+                if (i == 0 && !isCanScan)
                     modifyRow = grid.SelectedRowIndex;
                 // The old quantity is given as 0 because the row is newly filled, so the whole
                 // quantity counts as added.
