@@ -35,6 +35,7 @@ namespace IndustryTradeClient.SaleManage.BusinessManage
             this.Form.mainGrid.AllowExpression = false;
             this.Form.mainGrid.AllowLocate = false;
             InitPriceButton();
+            LoadData();
         }
 
         //初始化所有价格按钮
