@@ -240,6 +240,7 @@ namespace IndustryTradeClient.BuyManage.Report {
 			IList list = new ArrayList();
 			// With no multi-selection, the focused row alone is deleted; otherwise the grid's own
 			// selection list is used and is consumed by the removals in DeleteBill.
+			if(grid.SelectedItems.Count == 0 && grid.SelectedRowData == null) return;
 			if(grid.SelectedItems.Count == 0)
 				list.Add(grid.SelectedRowData);
 			else

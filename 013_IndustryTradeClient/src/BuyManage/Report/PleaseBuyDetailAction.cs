@@ -204,6 +204,7 @@ namespace IndustryTradeClient.BuyManage.Report
             IList list = new ArrayList();
             // If nothing is multi-selected, only the current row is used. Otherwise the grid's own
             // SelectedItems collection is passed on, and DeleteBill empties it as it works.
+            if (Form.grid.SelectedItems.Count == 0 && Form.grid.SelectedRowData == null) return;
             if (Form.grid.SelectedItems.Count == 0)
                 list.Add(Form.grid.SelectedRowData);
             else

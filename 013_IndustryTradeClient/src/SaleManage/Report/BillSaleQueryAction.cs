@@ -235,8 +235,10 @@ namespace IndustryTradeClient.SaleManage.Report
                 return;
             }
             IList list = new ArrayList();
-            // With no multi-selection, the current row becomes a one-item list. It may be null if
+            // With no multi-selection, the current row becomes a one-item list. Nothing happens if
             // no row is current.
+            if (Form.grid.SelectedItems.Count == 0 && Form.grid.SelectedRowData == null)
+                return;
             if (Form.grid.SelectedItems.Count == 0)
                 list.Add(Form.grid.SelectedRowData);
             else
