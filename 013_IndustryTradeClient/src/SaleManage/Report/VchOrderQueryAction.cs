@@ -273,6 +273,7 @@ namespace IndustryTradeClient.SaleManage.Report
 
             IList list = new ArrayList();
             // When nothing is multi-selected, the focused row alone is deleted.
+            if (this.Form.grid.SelectedItems.Count == 0 && this.Form.grid.SelectedRowData == null) return;
             if (this.Form.grid.SelectedItems.Count == 0) list.Add(this.Form.grid.SelectedRowData);
             else list = this.Form.grid.SelectedItems;
 
