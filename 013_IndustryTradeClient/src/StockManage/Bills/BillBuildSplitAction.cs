@@ -1275,12 +1275,12 @@ namespace IndustryTradeClient.StockManage.Bills
             para["vchtype"] = FBills.vchtype;
             para["vchcode"] = FBills.vchcode;
             para["PTypeId"] = rowData.GetValue<string>("ptypeid");
-            // The lookup uses the row's store when the grid has a store column, and edtKType
+            // The lookup uses the row's store when the grid has a store column, and edtKType2
             // otherwise.
             if(ktypeColVisible)
-                para["KTypeId"] = string.IsNullOrEmpty(rowData.GetValue<string>("ktypeid")) ? ((string)base.Form.edtKType.Value).ToString() : rowData.GetValue<string>("ktypeid");
+                para["KTypeId"] = string.IsNullOrEmpty(rowData.GetValue<string>("ktypeid")) ? ((string)base.Form.edtKType2.Value).ToString() : rowData.GetValue<string>("ktypeid");
             else
-                para["KTypeId"] =((string)base.Form.edtKType.Value).ToString();
+                para["KTypeId"] =((string)base.Form.edtKType2.Value).ToString();
             CommonClient.Bills.BillByStockNumberSelecor.GetBookBillByStockNumberAction action =
                 new CommonClient.Bills.BillByStockNumberSelecor.GetBookBillByStockNumberAction();
             action.PageParams = para;
@@ -1595,8 +1595,8 @@ namespace IndustryTradeClient.StockManage.Bills
                         {
                             appendOtherData[FBills.BillOtherFields[TBillColumnNumField.colQty].szDataBaseName] = tempQty;
                             appendOtherData[FBills.BillOtherFields[TBillColumnNumField.colBaseQty].szDataBaseName] = tempQty;
-                            appendOtherData[FBills.BillOtherFields[TBillColumnNumField.colPrice].szDataBaseName] = appendOtherData.GetValue<double>("price");
-                            appendOtherData[FBills.BillOtherFields[TBillColumnNumField.colTotal].szDataBaseName] = tempQty * appendOtherData.GetValue<double>("price");
+                            appendOtherData[FBills.BillOtherFields[TBillColumnNumField.colPrice].szDataBaseName] = rowOther.GetValue<double>("price");
+                            appendOtherData[FBills.BillOtherFields[TBillColumnNumField.colTotal].szDataBaseName] = tempQty * rowOther.GetValue<double>("price");
                         }
                         else
                         {
