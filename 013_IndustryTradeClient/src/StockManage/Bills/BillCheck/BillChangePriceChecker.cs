@@ -29,6 +29,12 @@ namespace IndustryTradeClient.StockManage.Bills.BillCheck
             this.grid = form.MainGrid;
         }
 
+        private string ColumnCaption(string fieldName)
+        {
+            var column = grid.FindColumn(fieldName);
+            return column != null ? column.Caption : fieldName;
+        }
+
         /// <summary>
         /// 检查单据明细屏数据
         /// </summary>
@@ -65,67 +71,67 @@ namespace IndustryTradeClient.StockManage.Bills.BillCheck
 
                 // The adjustment amount must lie within plus or minus 1e8.
                 CheckMaxMinValue(detail.total, -1e+08, 1e+08,
-                    detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fTotal].szDataBaseName).Caption);
+                    detail.rowNo, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fTotal].szDataBaseName));
                 // Comments allow 255 characters, batch numbers 200, and free text fields 60 each.
                 CheckSpecialCharAndLength(detail.comment, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fComment].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fComment].szDataBaseName), 
                     detail.rowNo, 255);
                 CheckSpecialCharAndLength(detail.blockno, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fBlockNo].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fBlockNo].szDataBaseName), 
                     detail.rowNo, 200);
 
                 //V3.0自由项检查
                 CheckSpecialCharAndLength(detail.freedom01, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom01].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom01].szDataBaseName), 
                     detail.rowNo,60);
                 CheckSpecialCharAndLength(detail.freedom02, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom02].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom02].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom03, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom03].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom03].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom04, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom04].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom04].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom05, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom05].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom05].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom06, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom6].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom6].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom07, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom7].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom7].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom08, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom8].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom8].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom09, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom9].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom9].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom10, 
-                    grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreedom10].szDataBaseName).Caption, 
+                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom10].szDataBaseName), 
                     detail.rowNo, 60);
                 
                 //-/ V3.0自由项检查 -/                
-                CheckDate(detail.freedom11, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime11].szDataBaseName).Caption,
+                CheckDate(detail.freedom11, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime11].szDataBaseName),
                                  detail.rowNo);
 
 
                 // Free fields 11 to 13 are checked as dates and 14 to 16 as numbers.
-                CheckDate(detail.freedom12, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime12].szDataBaseName).Caption,
+                CheckDate(detail.freedom12, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime12].szDataBaseName),
                                  detail.rowNo);
 
-                CheckDate(detail.freedom13, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime13].szDataBaseName).Caption,
+                CheckDate(detail.freedom13, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime13].szDataBaseName),
                                  detail.rowNo);
 
                 CheckMaxMinValue(detail.freedom14, -1e+08, 1e+08,
-                      detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreeNumber14].szDataBaseName).Caption);
+                      detail.rowNo, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeNumber14].szDataBaseName));
 
                 CheckMaxMinValue(detail.freedom15, -1e+08, 1e+08,
-                          detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreeNumber15].szDataBaseName).Caption);
+                          detail.rowNo, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeNumber15].szDataBaseName));
 
                 CheckMaxMinValue(detail.freedom16, -1e+08, 1e+08,
-                      detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fFreeNumber16].szDataBaseName).Caption);
+                      detail.rowNo, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeNumber16].szDataBaseName));
                 rowCount++;
             }
             // The bill needs at least one non-empty line of usedtype 1.
