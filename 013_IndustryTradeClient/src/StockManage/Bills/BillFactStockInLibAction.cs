@@ -121,9 +121,9 @@ namespace IndustryTradeClient.StockManage.Bills
                                 Form.edtKType.Value = data.GetValue<string>("ktypeid");
                                 Form.edtKType.Text = data.GetValue<string>("kfullname");
                             }
-                            // The position-management flag is looked up by the source "ktypeid".
+                            // The position-management flag is looked up by the header warehouse shown above.
                             // ColumnCanModify and the position clearing read it from edtKType.Tag.
-                            Form.edtKType.Tag = Service.GetStockManagePosition(data.GetValue<string>("ktypeid"));
+                            Form.edtKType.Tag = Service.GetStockManagePosition(Form.edtKType.Value.ToString());
                             Form.edtSummary.Text = string.Format("源单号：{0} {1}", data.GetValue<string>("number"), data.GetValue<string>("summary"));
                             LoadUserDefineData(data);
                         }
