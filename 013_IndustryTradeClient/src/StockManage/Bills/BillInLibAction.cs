@@ -1204,10 +1204,10 @@ namespace IndustryTradeClient.StockManage.Bills
 			action.ShowQueryModal(); //返回值在从句中，不在这
             action.OnSelected += (result) =>
 			{
-				rowData[FBills.BillMainFields[TBillColumnNumField.SourceBillNumber].szDataBaseName] = result.GetValue<int>("vchcode");
+				rowData[FBills.BillMainFields[TBillColumnNumField.SourceBillNumber].szDataBaseName] = result.GetValue<string>("number");
 				rowData[FBills.BillMainFields[TBillColumnNumField.SourceBillType].szDataBaseName] = result.GetValue<int>("vchtype");
 				rowData[FBills.BillMainFields[TBillColumnNumField.SourcedlyOrder].szDataBaseName] = result.GetValue<int>("dlyorder");
-                rowData[FBills.BillMainFields[TBillColumnNumField.SourceVchCode].szDataBaseName] = result.GetValue<string>("number");
+                rowData[FBills.BillMainFields[TBillColumnNumField.SourceVchCode].szDataBaseName] = result.GetValue<int>("vchcode");
 				Form.MainGrid.ModifySelectedRowData(rowData);
 			};
         }
@@ -1699,7 +1699,7 @@ namespace IndustryTradeClient.StockManage.Bills
 
             }
 
-            int modifyIndex = 0;
+            int modifyIndex = -1;
 
             Form.MainGrid.Clear();
             foreach (IHashObject rowData in details)
@@ -1746,8 +1746,8 @@ namespace IndustryTradeClient.StockManage.Bills
                 }
                 ResetUnit(Form.MainGrid, rowData);
                 modifyIndex++;
-                // Same reuse-or-append rule as in LoadBillDataFromOther, except that modifyIndex
-                // starts at 0 here, so the first detail is written to index 1.
+                // Same reuse-or-append rule as in LoadBillDataFromOther. modifyIndex starts at
+                // -1 here, so the first detail is written to index 0.
                 if (modifyIndex < Form.MainGrid.RowCount - 1)
                     Form.MainGrid.ModifyRowData(modifyIndex, rowData, true);
                 else
