@@ -243,8 +243,8 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
             paraPtypePrice.VchType = FBills.vchtype;
             paraPtypePrice.ProcName = FBills.BillPtypePriceProcName;
             paraPtypePrice.BillDate = form.edtBillDate.Text;
-            // ktypeid is read back from data after it was cleared and never set in this method, so
-            // these lookups get the empty-string default here.
+            // ktypeid is written into the row here, so these lookups use the store passed in.
+            data["ktypeid"] = ktypeId;
             paraPtypePrice.KtypeId = data.GetValue<string>("ktypeid", "");
             paraPtypePrice.PtypeId = ptypeInfo.TypeId;
             paraPtypePrice.Custom1 = data.GetValue<string>("ftypeid", "");
