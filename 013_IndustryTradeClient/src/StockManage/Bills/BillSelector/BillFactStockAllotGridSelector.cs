@@ -55,8 +55,8 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
             needFocusNextRow = false;
             IHashObject selectRowData = grid.SelectedRowData;
             // This counts only the records that reach the new-row path. Merged records do not
-            // count. When it is 0 and no row is occupied, the record is written into the selected
-            // row instead of a row found by searching.
+            // count. When it is 0 for the first record and no row is occupied, the record is
+            // written into the selected row instead of a row found by searching.
             int scanIndex = -1;
             for (int i = 0; i < records.Count; i++)
             {
@@ -271,7 +271,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
                 // Formatting must come before the append so that the grid stores the formatted
                 // values.
                 selectRowData = FormatRowData(grid, selectRowData);
-                if (scanIndex == 0 && !isNeede)
+                if (scanIndex == 0 && i == 0 && !isNeede)
                     grid.ModifySelRowDataAndAppendRow(selectRowData);
                 else
                     grid.ModifyRowDataAndAppendRow(newIndex, selectRowData);
@@ -606,7 +606,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
                             Column col = grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.iRemainQty].szDataBaseName);
                             ColumnChangeEventArgs e = new ColumnChangeEventArgs(rDataRow, j, col,
                             rDataRow.GetValue<double>(col.DataField), 0);
-                            BillCalc.GridBaseQtyColumnChange(col, e, -1, true, oldrowdata);
+                            BillCalc.GridBaseQtyColumnChange(col, e, j, true, oldrowdata);
                             if (Math.Abs((records[i] as Ptype).Qty) > 0.00001)//唱叔合计数量
                                 (form.Action as BillForm).CalcGridColumnFormula(grid, grid.CMVchNumbers[TBillColumnNumField.iQuantity].szDataBaseName, j, false);
 
