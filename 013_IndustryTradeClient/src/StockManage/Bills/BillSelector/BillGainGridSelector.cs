@@ -143,6 +143,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
                 // item would remain.
                 rowData.Clear();
                 rowData["ptypeid"] = bInfo.TypeId;
+                rowData["ktypeid"] = ktypeId;
                 rowData["pfullname"] = bInfo.FullName;
                 rowData["pusercode"] = bInfo.UserCode;
                 rowData["type"] = bInfo.Type;
