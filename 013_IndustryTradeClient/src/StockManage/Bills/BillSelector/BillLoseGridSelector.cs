@@ -285,8 +285,9 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
             pp.ProcName = FBills.BillPtypePriceProcName;
             pp.BillDate = form.edtBillDate.Text;
 
-            // ktypeid is never written to data in this method and data was cleared before, so this
-            // read falls back to "" unless FormatRowData or earlier code supplies it.
+            // The chosen warehouse is stored in the row, so the price and custom-field lookups
+            // below read it back from data.
+            data["ktypeid"] = ktypeId;
             pp.KtypeId = data.GetValue<string>("ktypeid", "");
             pp.PtypeId = ptypeInfo.TypeId;
             pp.Custom1 = data.GetValue<string>("ftypeid", "");
