@@ -250,8 +250,9 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
 
             TBillPtypePriceInfo ptpInfo = GetBillPtypePrice(FBills, param);
 
-            // The amount column takes the Price returned by the lookup.
-            data[grid.CMVchNumbers[TBillColumnNumField.subTotal].szDataBaseName] = ptpInfo.Price; //金额
+            // The price column takes the unit Price returned by the lookup; the amount is that price times the quantity.
+            data[grid.CMVchNumbers[TBillColumnNumField.price].szDataBaseName] = ptpInfo.Price;
+            data[grid.CMVchNumbers[TBillColumnNumField.subTotal].szDataBaseName] = ptpInfo.Price * qty; //金额
 
 
             TBillFreeDomParam freeParam = new TBillFreeDomParam();
