@@ -56,9 +56,8 @@ namespace IndustryTradeClient.StockManage.BusinessManage
 
 			if (id > 0)
 			{
-				// The template ids are compared after converting to a 16-bit value, so an id above
-				// 32767 throws and is never matched here.
-				var selected = Form.cmbTemplate.Items.AsQueryable().Cast<Galbenia.Windows.Controls.ListItem>().SingleOrDefault(o => Convert.ToInt16(o.Value) == id);
+				// The template ids are compared after converting to a 32-bit value.
+				var selected = Form.cmbTemplate.Items.AsQueryable().Cast<Galbenia.Windows.Controls.ListItem>().SingleOrDefault(o => Convert.ToInt32(o.Value) == id);
 				Form.cmbTemplate.SelectedIndex = Form.cmbTemplate.Items.IndexOf(selected);
 			}
 			else if (Form.cmbTemplate.ItemCount > 0)
@@ -290,7 +289,7 @@ namespace IndustryTradeClient.StockManage.BusinessManage
             // A new product drops the current template, so the first template for that product is
             // picked.
             id = 0;
-            ptypeid = Form.edtPtype.Value.ToString();
+            ptypeid = Convert.ToString(Form.edtPtype.Value);
             LoadAllTemplate();
             GetInfo();
         }
