@@ -67,9 +67,9 @@ namespace IndustryTradeClient.StockManage.BusinessManage
             {
              
                 // Match the template whose value equals the id passed in. If no item matches,
-                // IndexOf on a null item returns -1 and nothing is selected. Convert.ToInt16 makes
-                // ids above 32767 throw.
-                ListItem listItem = this.Form.cmbTemplate.Items.AsQueryable().Cast<ListItem>().SingleOrDefault(o => Convert.ToInt16(o.Value) == this.id);
+                // IndexOf on a null item returns -1 and nothing is selected. Convert.ToInt32 reads
+                // the value over the full range of the id.
+                ListItem listItem = this.Form.cmbTemplate.Items.AsQueryable().Cast<ListItem>().SingleOrDefault(o => Convert.ToInt32(o.Value) == this.id);
                 this.Form.cmbTemplate.SelectedIndex = this.Form.cmbTemplate.Items.IndexOf(listItem);
             }
             else if (this.Form.cmbTemplate.ItemCount > 0)
@@ -276,7 +276,7 @@ namespace IndustryTradeClient.StockManage.BusinessManage
             // Changing the product resets the id, so the first template of the new product gets
             // selected.
             this.id = 0;
-            this.ptypeid = this.Form.edtPtype.Value.ToString();
+            this.ptypeid = Convert.ToString(this.Form.edtPtype.Value);
             this.LoadAllTemplate();
             this.GetInfo();
 
