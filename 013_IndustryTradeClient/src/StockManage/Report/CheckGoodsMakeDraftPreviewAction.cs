@@ -82,13 +82,13 @@ namespace IndustryTradeClient.StockManage.Report
                 // The base difference is converted to the first auxiliary unit before it is
                 // compared with the same 1e+08 limit. For example, a difference of 5e+08 at rate 2
                 // gives 2.5e+08 and fails, even though the base quantity would pass on its own.
-                UIUtils.CheckError(Math.Abs(qty) / unitrate1 > 1e+08,
+                UIUtils.CheckError(!CMIsZero(unitrate1) && Math.Abs(qty) / unitrate1 > 1e+08,
                     string.Format("存货[{0}]的差异辅助数量1合计过大，不能生成草稿。",
                                   pfullname));
 
                 // 辅计量2限制检查
                 double unitrate2 = LocalBaseInfo.GetBasicLocalValueByDouble("ptype", "unitrate2", ptypeid);
-                UIUtils.CheckError(Math.Abs(qty) / unitrate2 > 1e+08,
+                UIUtils.CheckError(!CMIsZero(unitrate2) && Math.Abs(qty) / unitrate2 > 1e+08,
                     string.Format("存货[{0}]的差异辅助数量2合计过大，不能生成草稿。",
                                   pfullname));
 
