@@ -44,7 +44,7 @@ namespace IndustryTradeClient.StockManage.Report
 			get { return _oldRowIndex; }
 			set
 			{
-				if (this.Form.grid.RecordCount > value)
+				if (value >= 0 && this.Form.grid.RecordCount > value)
 				{
 					_oldRowIndex = value;
 					_oldID = this.Form.grid.GetRowData(_oldRowIndex).GetValue<int>("id");
@@ -300,7 +300,7 @@ namespace IndustryTradeClient.StockManage.Report
 							radioBox.Form.Close();
 							UIUtils.CheckError(this.Form.DetailGrid.DataSource == null, "请确保至少一行数据的“确认数量”不为空。");
 							IList list = this.Form.DetailGrid.DataSource;
-							int recordCount = this.Form.DetailGrid.RowCount;
+							int recordCount = list.Count;
 							var btypeIdList = new ArrayList();
 							// This list is seeded with an empty supplier id and only gathers
 							// distinct ids.
