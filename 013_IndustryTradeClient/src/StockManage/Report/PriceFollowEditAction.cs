@@ -33,7 +33,7 @@ namespace IndustryTradeClient.StockManage.Report {
         internal void btnOKClick(object sender, EventArgs e) {
             // Only a new record checks for an existing one; editing an existing record saves
             // directly.
-            if(PageParams.GetValue<string>("edittype") == "new" && this.Service.CheckHasPriceInfo(Form.btype.Value.ToString(), Form.ptype.Value.ToString())){
+            if(PageParams.GetValue<string>("edittype") == "new" && Form.btype.Value != null && Form.ptype.Value != null && this.Service.CheckHasPriceInfo(Form.btype.Value.ToString(), Form.ptype.Value.ToString())){
 					string msg =  "往来单位对应存货已经有价格跟踪记录，是否覆盖？";
 					// The form closes with DoOk whether the user answers yes or no; only yes
 					// overwrites.
