@@ -109,8 +109,10 @@ namespace IndustryTradeClient.StockManage.Report
         /// </summary>
         internal void DoDoubleClick(object sender, EventArgs e)
         {
-            // Throws if the selected row lacks a numeric sonnum value.
-            if (int.Parse(Form.grid.SelectedRowData[sonnumname].ToString()) > 0)
+            // A selected row without a numeric sonnum value is passed to the detail handler.
+            var row = Form.grid.SelectedRowData;
+            int sonnum;
+            if (row != null && row[sonnumname] != null && int.TryParse(row[sonnumname].ToString(), out sonnum) && sonnum > 0)
                 DoRowDblClick(sender, e);
             else
                 btnDetailViewClick(sender, e);
