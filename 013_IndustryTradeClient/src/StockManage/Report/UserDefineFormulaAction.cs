@@ -104,6 +104,8 @@ namespace IndustryTradeClient.StockManage.Report
         internal void DblClick(object sender, EventArgs e)
         {
             int selectIndex = Form.listBox.SelectedIndex;
+            if (selectIndex < 0)
+                return;
             // An item is added only if 13 more still fits within the limit of 100.
             if (length + 13 > 100)
                 return;
