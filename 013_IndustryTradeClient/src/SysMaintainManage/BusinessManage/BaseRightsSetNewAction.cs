@@ -487,13 +487,13 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                 return;
             }
             var groupType = leftNodePropeties.GetValue<string>("EtypeID");
-            // Execution does not return here, so the request below is still sent for the super
-            // group. In that case the server answer -3 reverts the row.
+            // The super group is rejected here and the request below is not sent for it.
             if (groupType == "1")
             {
                 Form.grid.SetRowSelected(e.RowIndex, !(bool)e.Value);
                 isChange = true;
                 MessageBox.Show("不能对超级组进行权限设置。");
+                return;
             }
             // Rows with an empty typeid are not sent to the server.
             if (rowData.GetValue<string>("typeid") == "")
@@ -573,8 +573,8 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
             var groupType = leftNodePropeties.GetValue<string>("EtypeID");
             if (groupType == "1")
             {
-                isChange = true;
                 MessageBox.Show("不能对超级组进行权限设置。");
+                return;
             }
             var groupName = Form.LeftTree.SelectedNode.Text;
             var basetypeId = topNodePropeties.GetValue<string>("TypeId");            
