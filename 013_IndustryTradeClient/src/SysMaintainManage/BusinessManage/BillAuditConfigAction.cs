@@ -39,7 +39,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
             Form.btnModify.IsVisible = (powerFilter.Detail[FuncDetailPowers.Modify] ? true : false);
 
             // 删除按钮
-            Form.btnDelete.IsVisible = (powerFilter.Detail[FuncDetailPowers.Query] ? true : false);
+            Form.btnDelete.IsVisible = (powerFilter.Detail[FuncDetailPowers.Delete] ? true : false);
 
             // 新增按钮
             Form.btnNew.IsVisible = (powerFilter.Detail[FuncDetailPowers.New] ? true : false);
