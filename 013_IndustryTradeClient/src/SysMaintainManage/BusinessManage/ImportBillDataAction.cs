@@ -420,6 +420,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
             //标题
             string baseid = this.openedDataSoruce[this.Form.grid.SelectedRowIndex].GetValue<string>("zd1", "").ToLower();
+            if (baseno.GetValue<string[]>(baseid, null) == null) return;
             //名称
             string baseName = this.openedDataSoruce[this.Form.grid.SelectedRowIndex][baseno.GetValue<string[]>(baseid)[0]].ToString();
             //编码
@@ -432,9 +433,9 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                 IHashObject newRow = this.Form.grid.DataSource[i] as HashObject;
 
                 baseid = this.openedDataSoruce[i].GetValue<string>("zd1", "").ToLower();
-                // Rows with an empty zd1 are skipped. Other rows are matched with their own field
-                // pair, so a fix can reach rows stored under either layout.
-                if (!string.IsNullOrEmpty(baseid))
+                // Rows with an empty or unmapped zd1 are skipped. Other rows are matched with their
+                // own field pair, so a fix can reach rows stored under either layout.
+                if (!string.IsNullOrEmpty(baseid) && baseno.GetValue<string[]>(baseid, null) != null)
                 {
                     baseNos = baseno.GetValue<string[]>(baseid)[0];
                     baseValues = baseno.GetValue<string[]>(baseid)[1];
