@@ -322,11 +322,12 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 }
                 else
                 {
-                    // The onSucceed argument is not used; confirming the hint records the id and
-                    // closes the picker directly, skipping the rights check in AddSelectRecords.
+                    // The onSucceed argument is not used; confirming the hint records the id,
+                    // checks account rights as AddSelectRecords does, and closes the picker directly.
                     Action<OnSucceed> CheckPlus = (onSucceed) =>
                     {
                         retRecords["id"] = grid.SelectedRowData.GetValue<int>("id", 0);
+                        UIUtils.CheckError(!Service.CheckOftenVoucherRights(grid.SelectedRowData.GetValue<int>("id", 0)), "部分会计科目没有权限，不能选择凭证模板。");
                         ReturnSelectedRecords();
                     };
                     RARPSubjectHintAction.ShowPtypeSubjectHint(new OnSucceed(() => CheckPlus(null)), null);
