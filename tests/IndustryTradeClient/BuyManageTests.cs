@@ -82,6 +82,76 @@ namespace Tests.IndustryTradeClient
 			}
 		}
 
+		// The inspection report (检验报告): an edited report closes when the user declines to save it.
+		[Fact]
+		public void AnEditedInspectionReportClosesWhenTheUserDeclinesToSave()
+		{
+			System.Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return Tests.Client.LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("BuyTestingReportService.ajax")
+					? "{\"result\":{\"Vchcode\":0,\"TimeStamp\":0,\"HeadData\":{\"pfullname\":\"钢板\"},\"GridData\":[],\"InputNo\":\"张三\"}}" : "{\"result\":null}");
+			};
+			string operatorName = GlobalStaticParams.CurrOperatorName;
+			GlobalStaticParams.CurrOperatorName = "张三";
+			try
+			{
+				using (Tests.Client.LocalServer server = new Tests.Client.LocalServer(answer))
+				{
+					new global::Galbenia.Windows.Framework.BootLoaderApplication();
+					System.Windows.Browser.HtmlPage.Document.DocumentUri = new System.Uri(server.Url + "Default.gspx");
+					PageManager.RegisterPathMap("IndustryTrade", typeof(BillBuyAction).Assembly);
+					global::Galbenia.Windows.Gaml.TagLibrary.Register(new Grasp.IndustryTrade.Controls.CMControls.CMControlTagLibrary());
+
+					Form form = PageManager.ShowPage("IndustryTrade/BuyManage/BusinessManage/BuyTestingReport.gaml",
+						new HashObject(new[] { "SourceVchtype", "SourceVchcode" }, new object[] { 147, 5 }));
+					((TextEdit)form.FindControl("edtStandard")).Text = "A3";
+					var boxes = global::Galbenia.Windows.Common.MessageBox.OpenBoxes;
+					int open = boxes.Count;
+					form.Close();
+					boxes[open].Close(1);
+
+					Assert.False(form.IsShown);
+					form.Close(true);
+				}
+			}
+			finally
+			{
+				GlobalStaticParams.CurrOperatorName = operatorName;
+			}
+		}
+
+		// A purchase quote (询价单) with one open-ended tier (a price, no upper bound) is saved.
+		[Fact]
+		public void AQuoteWithOneOpenEndedTierIsSaved()
+		{
+			string saved = null;
+			System.Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return Tests.Client.LocalServer.SiteView(path);
+				if (path.EndsWith("/SaveData")) saved = body;
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("/SaveData") ? "{\"result\":false}" : "{\"result\":null}");
+			};
+			using (Tests.Client.LocalServer server = new Tests.Client.LocalServer(answer))
+			{
+				new global::Galbenia.Windows.Framework.BootLoaderApplication();
+				System.Windows.Browser.HtmlPage.Document.DocumentUri = new System.Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(BillBuyAction).Assembly);
+				global::Galbenia.Windows.Gaml.TagLibrary.Register(new Grasp.IndustryTrade.Controls.CMControls.CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/BuyManage/Bills/BillInquirePriceAU.gaml",
+					new HashObject(new[] { "cMode", "powerdetail" }, new object[] { "A", new string('1', 200) }));
+				((SelectorEdit)form.FindControl("edtBType")).Value = "00001";
+				((SelectorEdit)form.FindControl("edtPType")).Value = "00002";
+				((DataGrid)form.FindControl("grid")).AppendRowData(new HashObject(new[] { "qtydown", "price" }, new object[] { 0d, "12.5" }));
+				((Button)form.FindControl("btnSave")).DoClick();
+				System.Windows.Deployment.Current.Dispatcher.Run(System.TimeSpan.FromSeconds(1));
+				form.Close(true);
+			}
+
+			Assert.Contains("12.5", saved);
+		}
+
 		// A purchase bill's row: product, warehouse, quantity and comment.
 		private static BillData PurchaseBill(int dlyorder, string product, string comment)
 		{

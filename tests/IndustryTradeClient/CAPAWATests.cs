@@ -170,6 +170,39 @@ namespace Tests.IndustryTradeClient
 			Assert.Equal("00002", loading.GetValue<string>("ETypeId"));
 		}
 
+		// Depreciation (计提折旧): a workload-method row whose workload still matches the server's is
+		// ticked on double-click.
+		[Fact]
+		public void AnUnchangedWorkloadRowIsTickedForDepreciation()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				string text = path.EndsWith("FixedAssetDepreciationService.ajax")
+					? "{\"result\":{\"queryParams\":{},\"IsGM\":false,\"dataSource\":[{\"vchcode\":7,\"fullname\":\"车床\",\"deptype\":\"工作量法\",\"workday\":20,\"deptotal\":150.0,\"zhe\":\"\"}]}}"
+					: path.EndsWith("/CheckWorkDays") ? "{\"result\":20}"
+					: "{\"result\":null}";
+				return Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(FixedAssetDepreciationAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/PAManage/BusinessManage/FixedAssetDepreciation.gaml",
+					new HashObject(new[] { "powerdetail" }, new object[] { new string('1', 200) }));
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				CMXWGrid grid = (CMXWGrid)form.FindControl("grid");
+				grid.DoRowDoubleClick(0);
+
+				Assert.Equal("√", grid.GetRowData(0).GetValue<string>("zhe"));
+				form.Close();
+			}
+		}
+
 		// Piece-work template (计件工资模板): the stored use flag (1 = 在用) is the inverse of the
 		// dialog's box, so a template in use opens unticked and is saved back as in use.
 		[Fact]

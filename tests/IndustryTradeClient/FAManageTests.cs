@@ -5,6 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Browser;
+using Carpa.Collections;
 using Carpa.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Framework;
@@ -12,6 +13,8 @@ using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.FAManage.BusinessManage;
 using IndustryTradeClient.FAManage.Report;
+using IndustryTradeClient.FAManage.Report.AssReport.CustomerReport;
+using IndustryTradeClient.FAManage.Report.AssReport.DepartmentReport;
 using Tests.Client;
 using Xunit;
 
@@ -152,6 +155,156 @@ namespace Tests.IndustryTradeClient
 				Assert.Equal(expected, message);
 				HtmlPage.Window.Script = null;
 			}
+		}
+
+		// The voucher template editor, closed with unsaved edits: answering 否 to the save prompt
+		// closes it without asking again.
+		[Fact]
+		public void OftenVoucherEditClosesWhenTheSaveIsDeclined()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return Encoding.UTF8.GetBytes("{\"result\":null}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				OftenVoucherEditAction action = new OftenVoucherEditAction();
+				action.PageParams["id"] = 0;
+				action.PageParams["edit"] = true;
+				action.ExecuteModal();
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				action.Form.FindControl<TextEdit>("txtExplain").Text = "月末结转";
+
+				var boxes = global::Galbenia.Windows.Common.MessageBox.OpenBoxes;
+				int open = boxes.Count;
+				action.Form.Close();
+				Assert.Equal(open + 1, boxes.Count);
+				Assert.Equal("常用凭证数据已经改变，是否保存？", boxes[open].Text);
+				boxes[open].Close(1);
+
+				Assert.Equal(open, boxes.Count);
+				Assert.False(action.Form.IsShown);
+			}
+		}
+
+		// The voucher template picker: a template with inventory accounts, taken after the
+		// inventory hint, is refused like any other when some of its accounts are not the user's.
+		[Fact]
+		public void OftenVoucherPickerChecksAccountRightsAfterTheInventoryHint()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				string text = path.EndsWith("/GetPtypeID") ? "[{\"fullname\":\"库存商品\"}]"
+					: path.EndsWith("/ShowRARPSubjectHint") || path.EndsWith("/CheckOftenVoucherRights") ? "false"
+					: path.EndsWith("/GetSysValue") ? "\"0\""
+					: path.EndsWith("GetOftenVoucherService.ajax") ? "{\"queryParams\":{},\"dataSource\":[]}"
+					: "null";
+				return Encoding.UTF8.GetBytes("{\"result\":" + text + "}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				TagLibrary.Register(new CMControlTagLibrary());
+				ClientCommonLibrary.Common.GlobalStaticParams.SetOneSysCon(106, 0);
+
+				GetOftenVoucherAction action = new GetOftenVoucherAction();
+				action.ExecuteModal();
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				CMXWGrid grid = action.Form.FindControl<CMXWGrid>("grid");
+				grid.DataSource = new Carpa.Collections.HashObjectList { new Carpa.Collections.HashObject { { "id", 7 } } };
+				grid.SelectedRowIndex = 0;
+				bool selected = false;
+				action.OnSelected += delegate { selected = true; };
+				AbortException refused = null;
+				try { action.Form.FindControl<CMToolButton>("btnPitch").DoClick(); }
+				catch (AbortException e) { refused = e; }
+				ClientCommonLibrary.Common.GlobalStaticParams.SetOneSysCon(106, 1);
+
+				Assert.False(selected);
+				Assert.Equal("部分会计科目没有权限，不能选择凭证模板。", refused.Message);
+			}
+		}
+
+		// A saved preset fills in the department; choosing the root preset afterwards empties it, so
+		// the query is refused rather than run for no department.
+		[Fact]
+		public void DepartmentQueryIsRefusedAfterTheRootPresetIsChosen()
+		{
+			using (LocalServer server = new LocalServer(Answer))
+			{
+				Start(server);
+				DepartmentMutilColBalanceQueryAction action = new DepartmentMutilColBalanceQueryAction();
+				TreeNode root = AddPresets(action.Form, new HashObject { { "condition01", "1" }, { "condition02", "1" }, { "condition03", 1 },
+					{ "condition04", "00001" }, { "condition05", "财务部" }, { "condition06", "" }, { "condition07", "1" } });
+				action.ExecuteModal();
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				Assert.Equal("财务部", action.Form.FindControl<XWSelectorEdit>("edtDepartment").Text);
+
+				action.Form.FindControl<TreeView>("mySummary").SelectedNode = root;
+				AbortException refused = Assert.Throws<AbortException>(() => action.Form.FindControl<Button>("btnOk").DoClick());
+				Assert.Equal("部门条件不能为空，请选择部门。", refused.Message);
+			}
+		}
+
+		// A saved preset's customer names are stored quoted and joined by commas: a name that holds
+		// a comma comes back whole, beside its own id.
+		[Fact]
+		public void CustomerPresetKeepsANameThatHoldsAComma()
+		{
+			using (LocalServer server = new LocalServer(Answer))
+			{
+				Start(server);
+				AtypeCustomerBalanceQueryAction action = new AtypeCustomerBalanceQueryAction();
+				HashObject preset = new HashObject { { "condition01", "1" }, { "condition02", "1" }, { "condition03", 1 }, { "condition20", "1" },
+					{ "condition04", "00001" }, { "condition05", "应收账款" }, { "condition07", "1" }, { "condition08", "\"甲,乙公司\",\"丙公司\"" },
+					{ "condition12", "'00002','00003'" }, { "condition21", "0" } };
+				foreach (string key in new[] { "09", "10", "11", "13", "14", "15", "16", "17", "18", "19" }) preset["condition" + key] = "";
+				AddPresets(action.Form, preset);
+				action.ExecuteModal();
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+
+				ListBox selected = action.Form.FindControl<ListBox>("lbSelected");
+				Assert.Equal(2, selected.Items.Count);
+				Assert.Equal("甲,乙公司", selected.Items[0].Text);
+				Assert.Equal("00002", selected.Items[0].Value);
+				Assert.Equal("丙公司", selected.Items[1].Text);
+			}
+		}
+
+		private static byte[] Answer(string path, string body)
+		{
+			if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+			string text = path.EndsWith("QueryService.ajax") ? "{\"queryParams\":{}}" : "null";
+			return Encoding.UTF8.GetBytes("{\"result\":" + text + "}");
+		}
+
+		private static void Start(LocalServer server)
+		{
+			new BootLoaderApplication();
+			HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+			PageManager.RegisterPathMap("IndustryTrade", typeof(DepartmentMutilColBalanceQueryAction).Assembly);
+			TagLibrary.Register(new CMControlTagLibrary());
+		}
+
+		/// <summary>
+		/// The presets tree as the page holds it: the root "我的账簿" with one saved preset under it.
+		/// </summary>
+		private static TreeNode AddPresets(Form form, HashObject preset)
+		{
+			TreeView summary = form.FindControl<TreeView>("mySummary");
+			TreeNode root = new TreeNode { Text = "我的账簿" };
+			summary.AppendChild(root);
+			root.AppendChild(new TreeNode { Text = "预设", Data = preset });
+			return root;
 		}
 
 		private static CMHtmlViewer FindViewer(HPanel panel)

@@ -151,6 +151,97 @@ namespace Tests.IndustryTradeClient
 			Assert.Equal("2026-03-01", action.Form.FindControl<DateEdit>("enddate").Text);
 		}
 
+		// Bank reconciliation: a manual match whose cent amounts balance is saved, though their
+		// double sums differ in the last bit (0.1 + 0.2 against 0.3).
+		[Fact]
+		public void ManualBankMatchAcceptsBalancedCentAmounts()
+		{
+			BankCheckAction action = new BankCheckAction();
+			string requests = WithServer(method => method == string.Empty ? "{\"logDate\":\"2026-03-01\"}" : method.EndsWith("TimeStamp") ? "true" : "{}", delegate
+			{
+				action.Execute();
+				action.Form.FindControl<DateEdit>("checkdate").Text = "2026-03-01";
+				action.Form.FindControl<CMXWGrid>("DailyGrid").DataSource = new HashObjectList
+				{
+					new HashObject(new[] { "isautocheck", "debittotal", "lendtotal" }, new object[] { "√", 0.1, 0.0 }),
+					new HashObject(new[] { "isautocheck", "debittotal", "lendtotal" }, new object[] { "√", 0.2, 0.0 })
+				};
+				action.Form.FindControl<CMXWGrid>("CheckGrid").DataSource = new HashObjectList
+				{
+					new HashObject(new[] { "isautocheck", "debittotal", "lendtotal" }, new object[] { "√", 0.0, 0.3 })
+				};
+				action.Form.FindControl<CMToolButton>("btnManuCheck").DoClick();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+			});
+
+			Assert.Contains("/IndustryTradeServer/IndustryTradeServer.GeneralManage.BusinessManage.BankCheckService.ajax/ManuCheck\n", requests);
+		}
+
+		// Cash opening balances: after an edit, OK saves and the page closes without asking again.
+		[Fact]
+		public void CashOpeningBalancesCloseAfterSaving()
+		{
+			BeginCashSetAction action = new BeginCashSetAction();
+			int open = global::Galbenia.Windows.Common.MessageBox.OpenBoxes.Count;
+			WithServer(method => "{}", delegate
+			{
+				action.Execute();
+				action.Form.FindControl<XWNumberColumn>("__卍grid卍xWNumberColumn1").RaiseChange(null, null);
+				action.Form.FindControl<Button>("btnOK").DoClick();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+			});
+
+			Assert.False(action.Form.IsShown);
+			Assert.Equal(open, global::Galbenia.Windows.Common.MessageBox.OpenBoxes.Count);
+		}
+
+		// Bank opening balances: after an edit, answering No to the save prompt closes the page.
+		[Fact]
+		public void BankOpeningBalancesCloseWhenTheSaveIsDeclined()
+		{
+			SavingSetAction action = new SavingSetAction();
+			var boxes = global::Galbenia.Windows.Common.MessageBox.OpenBoxes;
+			int open = boxes.Count;
+			WithServer(method => "{}", delegate
+			{
+				action.Execute();
+				action.Form.FindControl<NumberEdit>("compBalance").Text = "100";
+				action.Form.Close();
+				boxes[open].Close(1);
+			});
+
+			Assert.False(action.Form.IsShown);
+			Assert.Equal(open, boxes.Count);
+		}
+
+		// Department ledger: without the cost right the page still opens.
+		[Fact]
+		public void DepartmentLedgerOpensWithoutTheCostRight()
+		{
+			DTypeWaterAcountAction action = new DTypeWaterAcountAction();
+			WithServer(method => method == string.Empty ? "{\"queryParams\":{},\"CheckViewCost\":false}" : method == "GetVchTypes" ? "[]" : method == "IsDBToPager" ? "false" : "{}", () => action.Execute());
+
+			Assert.True(action.Form.IsShown);
+		}
+
+		// Draft list: delete with rows listed but none current does nothing.
+		[Fact]
+		public void DraftDeleteWithoutACurrentRowDoesNothing()
+		{
+			DraftQueryAction action = new DraftQueryAction();
+			int open = global::Galbenia.Windows.Common.MessageBox.OpenBoxes.Count;
+			WithServer(method => method == string.Empty ? "{\"queryParams\":{}}" : method == "IsDBToPager" ? "false" : "{}", delegate
+			{
+				action.Execute();
+				CMXWGrid grid = action.Form.FindControl<CMXWGrid>("grid");
+				grid.DataSource = new HashObjectList { new HashObject(new[] { "vchtype", "vchcode" }, new object[] { 11, 1 }) };
+				grid.SelectedRowIndex = -1;
+				action.Form.FindControl<CMToolButton>("btnDelete").DoClick();
+			});
+
+			Assert.Equal(open, global::Galbenia.Windows.Common.MessageBox.OpenBoxes.Count);
+		}
+
 		// The lock screen: however it is closed, the software is no longer locked.
 		[Fact]
 		public void ClosingTheLockScreenUnlocks()

@@ -10,9 +10,11 @@ using CommonClient.Bills.BillsXml.SaleManage;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Framework;
 using Galbenia.Windows.Gaml;
+using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.SaleManage.Bills;
 using IndustryTradeClient.SaleManage.Bills.BillCheck;
+using IndustryTradeClient.SaleManage.BusinessManage;
 using Tests.Client;
 using Xunit;
 
@@ -46,7 +48,30 @@ namespace Tests.IndustryTradeClient
 	}
 
 	/// <summary>
-	/// Sales: the sale order's column rule, the sale bill's rounding check and order write-back, and the commission cost report's query.
+	/// The commission settlement bill's form, its view shipped with the web application, bound to BillCommissionSettleAction.
+	/// </summary>
+	public class SettleTestForm : BillCommissionSettleForm
+	{
+		public void Bind()
+		{
+			InitializeAction();
+		}
+	}
+
+	/// <summary>
+	/// The commission settlement bill with its line fields named as the bill configuration names them.
+	/// </summary>
+	public class SettleTestAction : BillCommissionSettleAction
+	{
+		public SettleTestAction(BillCommissionSettleForm form) : base(form)
+		{
+			foreach (TBillColumnNumField field in new[] { TBillColumnNumField.baseunit, TBillColumnNumField.vchcode, TBillColumnNumField.dlyorder, TBillColumnNumField.vchtype, TBillColumnNumField.custom5, TBillColumnNumField.comment, TBillColumnNumField.tax, TBillColumnNumField.edittax, TBillColumnNumField.baseqty, TBillColumnNumField.qty, TBillColumnNumField.total, TBillColumnNumField.discounttotal, TBillColumnNumField.taxtotal, TBillColumnNumField.tax_total, TBillColumnNumField.unit, TBillColumnNumField.price, TBillColumnNumField.discountprice, TBillColumnNumField.taxprice })
+				FBills.BillMainFields[field] = new BillColumn { szDataBaseName = field.ToString() };
+		}
+	}
+
+	/// <summary>
+	/// Sales: the sale order's column rule, the sale bill's rounding check and order write-back, the commission cost report's query, the commission settlement's load at zero tax and the quote formula page.
 	/// </summary>
 	[Collection("Client UI thread")]
 	public class SaleManageTests
@@ -95,6 +120,62 @@ namespace Tests.IndustryTradeClient
 
 			Assert.Equal("2026-03-31", own.GetValue<string>("EndDate"));
 			Assert.Equal("00009", own.GetValue<string>("PTypeId"));
+		}
+
+		// The quote formula page lists the goods' saved formulas as soon as it opens.
+		[Fact]
+		public void QuoteFormulaListsTheSavedFormulasOnOpen()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("/GetFormulaData") ? "{\"result\":[{\"formula\":\" 零售价 * 0.9 \"}]}"
+					: path.EndsWith("/GetPtypePriceColumn") ? "{\"result\":[]}"
+					: "{\"result\":{\"ViewCost\":true}}");
+			};
+
+			QuoteFormulaAction action;
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				TagLibrary.Register(new CMControlTagLibrary());
+				action = new QuoteFormulaAction { PageParams = new HashObject(new[] { "ptypeid" }, new object[] { "00001" }) };
+				action.Execute();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+			}
+
+			Assert.Equal(1, action.Form.FindControl<XWGrid>("mainGrid").RecordCount);
+		}
+
+		// A sale row loaded into the commission settlement at zero tax keeps its discount: the tax-inclusive total is the discounted one.
+		[Fact]
+		public void CommissionSettlementAtZeroTaxKeepsTheDiscount()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView("IndustryTradeClient/SaleManage/Bills/BillCommissionSettle.gaml");
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("/GetPtypeTaxRate") ? "{\"result\":0}" : "{\"result\":null}");
+			};
+
+			SettleTestForm form;
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				TagLibrary.Register(new CMControlTagLibrary());
+				GlobalStaticParams.IniAllBillHook(new List<object>());
+				form = GamlReader.LoadForm<SettleTestForm>("SaleManage/Bills/BillCommissionSettle.gaml");
+				form.FindControl<XWSelectorEdit>("edtBType").Value = "";
+				form.FindControl<XWSelectorEdit>("edtSettleBType").Value = "";
+				SettleTestAction settle = new SettleTestAction(form);
+				form.Bind();
+				settle.LoadBillDataFromOther(new HashObject(new[] { "details" }, new object[] { new List<object> { new HashObject(
+					new[] { "ptypeid", "qty", "unit", "price", "discountprice", "taxprice", "total", "discounttotal", "comment" },
+					new object[] { "00001", 10d, 1, 10d, 9d, 9d, 100d, 90d, "a" }) } }), true);
+			}
+
+			Assert.Equal(90d, form.FindControl<CMXWGrid>("MainGrid").GetRowData(0).GetValue<double>("tax_total"));
 		}
 
 		// The sale bill's page from its view, with the rounding amount and type filled in before the

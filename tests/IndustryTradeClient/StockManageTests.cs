@@ -108,5 +108,38 @@ namespace Tests.IndustryTradeClient
 				form.Close();
 			}
 		}
+
+		// A counted product without an auxiliary unit (its rates are 0) still gets its loss draft.
+		[Fact]
+		public void CountDifferenceOfAProductWithoutAuxiliaryUnitBuildsItsDraft()
+		{
+			string requests = string.Empty;
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + "\n";
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("CheckGoodsMakeDraftPreviewService.ajax")
+					? "{\"result\":{\"LogInDate\":\"2026-12-01\",\"dataSource\":[{\"ktypeid\":\"00001\",\"ptypeid\":\"00002\",\"baseqtydiff\":-2}]}}"
+					: path.EndsWith("/GetTopOtype") ? "{\"result\":{\"rec\":0,\"atypeid\":\"\"}}"
+					: path.EndsWith("/SaveDraft") ? "{\"result\":{\"retCode\":7}}"
+					: "{\"result\":null}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(global::IndustryTradeClient.StockManage.Report.CheckGoodsMakeDraftPreviewAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowModal("IndustryTrade/StockManage/Report/CheckGoodsMakeDraftPreview.gaml",
+					new Carpa.Collections.HashObject(new[] { "SelectedXml" }, new object[] { "<Root/>" }));
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				((MenuItem)form.FindControl("meBuildDraft")).DoClick();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+			}
+
+			Assert.Contains("/SaveDraft", requests);
+		}
 	}
 }
