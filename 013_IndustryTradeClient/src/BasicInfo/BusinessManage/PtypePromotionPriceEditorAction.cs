@@ -49,8 +49,6 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         private string editedDateOldValue = string.Empty;
         // bug #13138 批量录入时，存货各项信息也被复制了，标识是否关闭按钮
         private bool isCloseBtnClick = false;
-        // Set once the form itself decides to close, so DoClosing lets that close through.
-        private bool isClosingConfirmed = false;
         private bool isEdited;
         private IHashObjectList sourcePtypeData;
         // 获得一个不重名的guid
@@ -556,7 +554,6 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         {
             if (!this.Form.chkContinued.IsVisible || isCloseBtnClick == true)
             {
-                this.isClosingConfirmed = true;
                 this.Form.DoOk();
             }
             else
@@ -579,7 +576,6 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
                 }
                 else
                 {
-                    this.isClosingConfirmed = true;
                     this.Form.DoOk();
                 }
             }
@@ -687,13 +683,12 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         }
 
         /// <summary>
-        /// Closing is cancelled unless the form already chose to close, and ExitForm closes the
-        /// form itself. When an invalid band edit is pending, the first close request only resets
-        /// levelLegal and is dropped.
+        /// Closing is always cancelled, and ExitForm closes the form itself without asking again.
+        /// When an invalid band edit is pending, the first close request only resets levelLegal
+        /// and is dropped.
         /// </summary>
         internal void DoClosing(object sender, CancelEventArgs e)
         {
-            if (this.isClosingConfirmed) return;
             e.Cancel = true;
             this.Form.levelGrid.Dispatcher.BeginInvoke(() =>
             {
@@ -729,9 +724,8 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
         /// </summary>
         private void ExitForm()
         {
-            this.isClosingConfirmed = true;
             if (this.addCount > 0) this.Form.DoOk();
-            else this.Form.Close();
+            else this.Form.Close(true);
         }
 
         internal void DoDataChange(object sender, EventArgs e)

@@ -29,7 +29,6 @@ namespace IndustryTradeClient.GeneralManage.Report
         protected bool isDataChanged = false;  //根据此字段判断窗体数据是否改变                
         protected bool isRPIniOver = false;
         private bool isInit = false;
-        private bool isCloseConfirmed = false;
 
         protected DateTime rpStartDate;
         protected String rpDate;
@@ -324,8 +323,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                         UIUtils.CheckError(ret1 == -109, string.Format("结算方式[{0}]已被其他用户分类。", Form.jtype.Text.Trim()));
 
                         //成功保存返回
-                        isCloseConfirmed = true;
-                        Form.Close();
+                        Form.Close(true);
                     });
                 });
             }
@@ -344,8 +342,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                     UIUtils.CheckError(ret1 == -109, string.Format("结算方式[{0}]已被其他用户分类。", Form.jtype.Text.Trim()));
 
                     //成功保存返回
-                    isCloseConfirmed = true;
-                    Form.Close();
+                    Form.Close(true);
                 });
             }
         }
@@ -415,9 +412,6 @@ namespace IndustryTradeClient.GeneralManage.Report
 
         internal void DoFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (isCloseConfirmed)
-                return;
-
             // Focus is moved first, presumably so the control being edited commits its value
             // before IsDataChanged reads the controls.
             this.Form.serialNo.Focus();
@@ -447,8 +441,7 @@ namespace IndustryTradeClient.GeneralManage.Report
 
                             break;
                         case 1: //否                            
-                            isCloseConfirmed = true;
-                            Form.Close();
+                            Form.Close(true);
                             break;
                         default:
                             break;

@@ -20,7 +20,6 @@ namespace IndustryTradeClient.GeneralManage.Report
 	{
 		protected bool isDataChanged = false;
 		private bool isInit = false;
-		private bool isClosing = false;
         protected DateTime rpStartDate;
         protected string rpDate;
         protected string keepAcntDate;
@@ -428,8 +427,7 @@ namespace IndustryTradeClient.GeneralManage.Report
 
                         // Shows the renumbered serial in the form before it closes.
                         Form.serialNo.Text = (maxValue + 1).ToString();
-                        isClosing = true;
-                        Form.Close();
+                        Form.Close(true);
 
                     });
                 });
@@ -447,8 +445,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                     UIUtils.CheckError(result == -105, string.Format("当日序号{0}重复，不能保存。", serialNo));
                     UIUtils.CheckError(result == -108, string.Format("结算方式[{0}]已经被其他用户删除。", Form.jtype.Text.Trim()));
                     UIUtils.CheckError(result == -109, string.Format("结算方式[{0}]已经被其他用户分类。", Form.jtype.Text.Trim()));
-                    isClosing = true;
-                    Form.Close();
+                    Form.Close(true);
 
                 });
             }
@@ -581,8 +578,6 @@ namespace IndustryTradeClient.GeneralManage.Report
             // Closing is always cancelled first and allowed only when nothing changed. With
             // changes, the answer arrives later in a callback: 0 saves through the same checks as
             // OK, 1 closes directly, and Cancel leaves the form open.
-            if (isClosing)
-                return;
             e.Cancel = true;
             if (IsDataChanged())
             {
@@ -599,8 +594,7 @@ namespace IndustryTradeClient.GeneralManage.Report
                                 Update();
                                 break;
                             case 1:
-                                isClosing = true;
-                                Form.Close();
+                                Form.Close(true);
                                 break;
                             default: break;
                         }
