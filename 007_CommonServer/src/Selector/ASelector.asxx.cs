@@ -247,7 +247,7 @@ namespace CommonServer.Selector
             atypeParam2["ParId"] = ServerCommonLibrary.Common.CurrentUser.GetCurrentUserId();
             atypeParam2["FilterStr"] = "%";
             atypeParam2["CheckAssis"] = assis;
-            atypeParam2["EnabledRights"] = atypeParam.ContainsKey("EnabledRights") ? atypeParam.GetValue<bool>("EnabledRights", true) : true;
+            atypeParam2["EnabledRights"] = atypeParam.GetValue<bool>("EnabledRights", true);
 
             DataTable dataTable2 = DoQuery(atypeParam2);
             foreach (DataRow row in dataTable2.Rows)
@@ -281,7 +281,7 @@ namespace CommonServer.Selector
             atypeParam2["ParId"] = atypeid;
             atypeParam2["FilterStr"] = atypeParam.GetValue<String>("FilterStr");
             atypeParam2["CheckAssis"] = assis;
-            atypeParam2["EnabledRights"] = atypeParam.ContainsKey("EnabledRights") ? atypeParam.GetValue<bool>("EnabledRights", true) : true;
+            atypeParam2["EnabledRights"] = atypeParam.GetValue<bool>("EnabledRights", true);
 
             DataTable dataTable2 = DoQuery(atypeParam2);
 
@@ -371,7 +371,7 @@ namespace CommonServer.Selector
         private DataTable DoQuery(HashObject atypeParam)
         {
             DataTable dataTable;
-            bool enabledRights = atypeParam.ContainsKey("EnabledRights") ? atypeParam.GetValue<bool>("EnabledRights", true) : true;
+            bool enabledRights = atypeParam.GetValue<bool>("EnabledRights", true);
             object[] parms = new object[] {  atypeParam["PMode"],
                     atypeParam["ParId"], atypeParam["FilterStr"], this.PageParams.GetValue<String>("BeginUserCode", "")
                     , this.PageParams.GetValue<String>("EndUserCode", ""), enabledRights ? ServerCommonLibrary.Common.CurrentUser.GetCurrentUserId() : string.Empty};
