@@ -50,10 +50,7 @@ namespace Tests.IndustryTradeClient
 
 			using (LocalServer server = new LocalServer(answer))
 			{
-				new BootLoaderApplication();
-				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
-				PageManager.RegisterPathMap("IndustryTrade", typeof(ClassCountQueryAction).Assembly);
-				TagLibrary.Register(new CMControlTagLibrary());
+				Start(server);
 
 				Form form = PageManager.ShowModal("IndustryTrade/FAManage/Report/ClassCountQuery.gaml");
 				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
@@ -130,9 +127,7 @@ namespace Tests.IndustryTradeClient
 
 			using (LocalServer server = new LocalServer(answer))
 			{
-				new BootLoaderApplication();
-				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
-				TagLibrary.Register(new CMControlTagLibrary());
+				Start(server);
 				global::Galbenia.Windows.Common.XWClientBaseInfoCache.ClearCache();
 				HtmlPage.Window.Script = (name, args) => name == "getAccountGrid" ? grid : null;
 				ClientCommonLibrary.Common.GlobalStaticParams.CurrLogOnDate = "2026-05-10";
@@ -170,9 +165,7 @@ namespace Tests.IndustryTradeClient
 
 			using (LocalServer server = new LocalServer(answer))
 			{
-				new BootLoaderApplication();
-				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
-				TagLibrary.Register(new CMControlTagLibrary());
+				Start(server);
 
 				OftenVoucherEditAction action = new OftenVoucherEditAction();
 				action.PageParams["id"] = 0;
@@ -211,9 +204,7 @@ namespace Tests.IndustryTradeClient
 
 			using (LocalServer server = new LocalServer(answer))
 			{
-				new BootLoaderApplication();
-				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
-				TagLibrary.Register(new CMControlTagLibrary());
+				Start(server);
 				ClientCommonLibrary.Common.GlobalStaticParams.SetOneSysCon(106, 0);
 
 				GetOftenVoucherAction action = new GetOftenVoucherAction();
