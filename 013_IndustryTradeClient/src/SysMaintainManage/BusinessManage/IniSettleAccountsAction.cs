@@ -77,12 +77,14 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                             if (list.Count > 0)
                             {
                                 IniHintResultAction action = new IniHintResultAction();
+                                bool handled = false;
                                 action.Form.ShowModal();
                                 action.Form.FormParams["HintResult"] = list;
 
                                 //期初结账
                                 action.Form.Ok += new EventHandler<CancelEventArgs>(delegate(object sender1, CancelEventArgs e1)
                                 {
+                                    handled = true;
                                     action.Form.Close();
                                     this.IniSettleStock();
                                 });
@@ -90,6 +92,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                                 //期初账务录入
                                 action.Form.Cancel += new EventHandler<CancelEventArgs>(delegate(object sender1, CancelEventArgs e1)
                                 {
+                                    handled = true;
                                     action.Form.Close();
                                     UIUtils.CheckError(!Service.GetLimits(), "您没有打开期初账务数据的功能权限。");
                                     PageManager.ShowModal(string.Format("{0}/FAManage/BusinessManage/IniBeginData.gaml", "IndustryTrade"));
@@ -97,6 +100,9 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                                 //期初账务录入
                                 action.Form.Closing += new EventHandler<CancelEventArgs>(delegate(object sender1, CancelEventArgs e1)
                                 {
+                                    if (handled)
+                                        return;
+                                    handled = true;
                                     action.Form.Close();
                                     UIUtils.CheckError(!Service.GetLimits(), "您没有打开期初账务数据的功能权限。");
                                     PageManager.ShowModal(string.Format("{0}/FAManage/BusinessManage/IniBeginData.gaml", "IndustryTrade"));
