@@ -242,7 +242,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
             if (tmph == null) return;
             // A row with no approvers that is not stopped is treated as empty, and deleting it
             // does nothing.
-            if (string.IsNullOrEmpty(tmph.GetValue<string>("aduitors").Trim()) &&
+            if (string.IsNullOrEmpty((tmph.GetValue<string>("aduitors") ?? "").Trim()) &&
                 string.IsNullOrEmpty(tmph.GetValue<string>("usercode")) &&
                 tmph.GetValue<bool>("deleted") == false)
                 return;
