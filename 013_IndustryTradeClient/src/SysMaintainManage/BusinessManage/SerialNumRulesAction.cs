@@ -319,9 +319,8 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
             UIUtils.CheckError(CommonFunc.CheckSpecialChar(speciallist, abc), string.Format("规则配置不能包含以下特殊字符：{0}", speciallist));
 
-            // Only tokens of one to four zeros are tested; "[00000]" also contains "[0000]" as a
-            // substring, so it passes as well.
-            UIUtils.CheckError(abc.IndexOf("[0]") < 0 && abc.IndexOf("[00]") < 0 && abc.IndexOf("[000]") < 0 && abc.IndexOf("[0000]") < 0, "规则配置至少需要包含一种流水号。");
+            // Tokens of one to five zeros are tested.
+            UIUtils.CheckError(abc.IndexOf("[0]") < 0 && abc.IndexOf("[00]") < 0 && abc.IndexOf("[000]") < 0 && abc.IndexOf("[0000]") < 0 && abc.IndexOf("[00000]") < 0, "规则配置至少需要包含一种流水号。");
 
             return true;
         }
