@@ -789,6 +789,11 @@ using ArrayList = Carpa.Collections.ArrayList;
         private void ChangeRightGridDoubleRowData(IHashObject rowData, int id)
         {
             string functionno = rowData.GetValue<string>("functionno", "");
+            if (functionno == "")
+            {
+                return;
+            }
+
             OperationMode cMode;
             // Toggling a function also selects or clears every detail row in the lower grid, so
             // the details always follow their function's state.
