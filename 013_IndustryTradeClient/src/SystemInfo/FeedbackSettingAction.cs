@@ -61,9 +61,21 @@ namespace IndustryTradeClient.SystemInfo
                 // The body must be written and the stream closed before the response is requested.
                 request.BeginGetRequestStream((r1) =>
                 {
-                    Stream stream = request.EndGetRequestStream(r1);
-                    stream.Write(data, 0, data.Length);
-                    stream.Close();
+                    try
+                    {
+                        Stream stream = request.EndGetRequestStream(r1);
+                        stream.Write(data, 0, data.Length);
+                        stream.Close();
+                    }
+                    catch
+                    {
+                        syncContext.Post((o1) =>
+                        {
+                            this.Service.HideWaiting();
+                            Galbenia.Windows.Common.MessageBox.Show("连接服务器失败，请稍候重试。");
+                        }, null);
+                        return;
+                    }
                     request.BeginGetResponse((r2) =>
                     {
                         try
