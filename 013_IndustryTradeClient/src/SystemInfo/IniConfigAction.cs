@@ -440,7 +440,7 @@ namespace IndustryTradeClient.SystemInfo
                 MsgComm.ConfirmYesNo();
                 MsgComm.OnSettled += delegate(TMessageResult batResult)
                 {
-                    if (batResult == TMessageResult.Ok) this.DoSaveData2(obj);
+                    if (batResult != TMessageResult.Ok) this.DoSaveData2(obj);
                 };
             }
             else
