@@ -345,7 +345,7 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Data
         {
             // A negative or positive value beyond 1,000,000,000 is set back to that limit before
             // the row is recalculated.
-            if (e.RowData == null) e.Cancel = true;
+            if (e.RowData == null) { e.Cancel = true; return; }
             if (e.Value.ToTotal() < -1000000000) e.Value = -1000000000;
             if (e.Value.ToTotal() > 1000000000) e.Value = 1000000000;
             UpdateRow(e.RowIndex, e.RowData as HashObject);
@@ -377,10 +377,11 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Data
             double sftotal = data.GetValue<double>("sftotal").ToTotal();
             double ldetaintotal = data.GetValue<double>("ldetaintotal").ToTotal();
             // The remainder left after rounding is paid out down to a step of 10^(nDetainType-2).
-            // With nDetainType 3 the step is 10, so 1234.56 becomes 123.456, then 123.46 after
-            // Round, then 123 after Floor, and klsftotal is 1230. Round to two places comes before
-            // Floor so that a quotient stored as 122.99999 still counts as 123.
-            double klsftotal = (Math.Floor(Math.Round((sftotal + ldetaintotal) / Math.Pow(10, nDetainType - 2), 2)) * Math.Pow(10, nDetainType - 2)).ToTotal();
+            // With nDetainType 3 the step is 10, so 1234.56 becomes 123.456, which Round to
+            // nDetainType places keeps, then 123 after Floor, and klsftotal is 1230. Round to
+            // nDetainType places comes before Floor so that a quotient stored as 122.99999 still
+            // counts as 123.
+            double klsftotal = (Math.Floor(Math.Round((sftotal + ldetaintotal) / Math.Pow(10, nDetainType - 2), nDetainType)) * Math.Pow(10, nDetainType - 2)).ToTotal();
             data["klsftotal"] = klsftotal;
             // The part held back this period is everything not paid out, including the balance
             // carried from last period. In the example above it is 1234.56 - 1230 = 4.56.
