@@ -102,10 +102,9 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Data
                 if (total == 0)
                     continue;
 
-                // A row missing its employee or process type stops the whole loop. Earlier rows
-                // stay saved and the dialog is not closed.
+                // A row missing its employee or process type is skipped without being saved.
                 if (etypeId == "" || gxTypeId == "")
-                    return;
+                    continue;
 
                 //调用同步接口
                 int back = Service.AddSalaryPiece(new object[] { 
