@@ -190,6 +190,7 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Data
         #region gui 主界面
         internal void btnAddByTemplateClick(object sender, EventArgs e)
         {
+            UIUtils.CheckError(VersionSystem.AccountFormally == false, "当前账套为查询账套，不能使用此功能。");
             // Both guards run before the dialog opens: no template add once wages are allotted for
             // the period, or when the period is before the finance period returned by GetCWPeriod.
             UIUtils.CheckError(this.Service.CheckAllot(this.nPeriod), "当月工资已分配，不允许按模板添加操作。");
