@@ -136,8 +136,8 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Pay
             if (Convert.ToDouble(Form.txtTotal.Value) <= 0)
                 return false;
             //付款账户信息，付款项目，凭证摘要，金额均不能为空
-            if (string.IsNullOrEmpty(Form.txtEType.Value.ToString()) ||
-              string.IsNullOrEmpty(Form.txtAType.Value.ToString()) ||
+            if (string.IsNullOrEmpty(Convert.ToString(Form.txtEType.Value)) ||
+              string.IsNullOrEmpty(Convert.ToString(Form.txtAType.Value)) ||
               string.IsNullOrEmpty(Form.txtAccount.Text) ||
               string.IsNullOrEmpty(Form.txtTotal.Text)
               )
