@@ -207,7 +207,7 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
                         // place.
                         if (!SaveData())
                         {
-                            LoadTaxGroupList("");
+                            LoadTaxGroupList(szGroupName);
                             this.Form.tvTaxGroup.Focus(true);
                             return;
                         }
@@ -477,9 +477,15 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
             }
             if (!CheckData())
                 return false;
-            // double.Parse can throw if the threshold is non-empty but not numeric, because
-            // CheckData only tests for empty text.
-            double basepoint = Math.Round(double.Parse(this.Form.txtBasePoint.Text), 2);
+            // CheckData only tests for empty text, so a non-numeric threshold is rejected here.
+            double basepoint = 0;
+            if (!double.TryParse(this.Form.txtBasePoint.Text, out basepoint))
+            {
+                MessageBox.Show("请输入正确的数字。");
+                this.Form.txtBasePoint.Focus();
+                return false;
+            }
+            basepoint = Math.Round(basepoint, 2);
             int res = this.Service.UpdateTaxRateGroup(nGroupRec, basepoint);
             // UpdateTaxRateGroup returning 0 is treated as "group not found". For SaveTaxRateList,
             // 0 means success.
@@ -612,7 +618,8 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
                         bModify = false;
                         LoadTaxGroupList("");
                         LoadTaxRateList();
-                        this.Form.txtBasePoint.Text = (this.Form.tvTaxGroup.SelectedNode.Data as IHashObject).GetValue<string>("taxstart");
+                        if (this.Form.tvTaxGroup.SelectedNode != null)
+                            this.Form.txtBasePoint.Text = (this.Form.tvTaxGroup.SelectedNode.Data as IHashObject).GetValue<string>("taxstart");
                     }
                 });
             });
