@@ -129,9 +129,10 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
                     // selected when the user confirms.
                     int id = Form.gridTemplate.SelectedRowData.GetValue<int>("id");
                     Service.DeleteTemplate(id);
-                    // The template's entries are deleted using the template id. After that both
+                    // The template's entries are deleted by the rec of each row in the detail grid. After that both
                     // grids are reloaded so the detail grid does not keep the removed entries.
-                    Service.DeleteDetailById(id);
+                    for (int i = 0; i < Form.gridDetail.RecordCount; i++)
+                        Service.DeleteDetailById(Form.gridDetail.GetRowData(i).GetValue<int>("rec"));
                     ReadTemplateData();
                     ReadDetailData();
                 });
