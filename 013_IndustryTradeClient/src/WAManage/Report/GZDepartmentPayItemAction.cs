@@ -91,9 +91,8 @@ namespace IndustryTradeClient.WAManage.Report
 
         internal void DoAfterGridBind(object sender, EventArgs e)
         {
-            // Headcount uses the page's "DTypeId", which DoDtypeSelectorSelected keeps equal to
-            // the query's department.
-            Service.GetDepartmentPeopleCount(PageParams.GetValue<string>("DTypeId"), count => {
+            // Headcount uses the query's "DTypeId", so it follows the department actually queried.
+            Service.GetDepartmentPeopleCount(queryParams.GetValue<string>("DTypeId"), count => {
                 Form.lblPeopleCount.Text = count.ToString();
             });
         }
