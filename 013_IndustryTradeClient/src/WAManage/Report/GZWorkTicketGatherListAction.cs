@@ -82,6 +82,7 @@ namespace IndustryTradeClient.WAManage.Report
             Form.grid.FindColumn("gxtypeid").DesignVisible = false;
             Form.grid.FindColumn("etypeid").DesignVisible = false;
             //0-按工作组类型 1-按工时类型 2-按任务 3-按工序类型 4-按员工类型 5-按工序项目
+            Form.grid.RowDoubleClick -= new EventHandler(DoRowDblClick);
             switch (nShowType)
             {
                 case 0:
@@ -95,8 +96,8 @@ namespace IndustryTradeClient.WAManage.Report
                     Form.grid.FindColumn("wtypeid").DesignVisible = true;
                     Form.btnListView.IsEnabled = true;
                     // Removing a handler that is not attached does nothing, but adding one that
-                    // already is attaches it twice, so repeated queries in this mode can fire the
-                    // drill-down more than once per double click.
+                    // already is attaches it twice, so the handler is removed before the switch
+                    // and added here only once.
                     Form.grid.RowDoubleClick += new EventHandler(DoRowDblClick);
                     break;
                 case 2:
