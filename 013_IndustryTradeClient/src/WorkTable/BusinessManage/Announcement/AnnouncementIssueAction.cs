@@ -249,6 +249,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.Announcement
         {
             // With empty content the window closes at once; otherwise closing is cancelled and
             // only a confirmed Close(true) goes through.
+            Form.txtContent.GetXaml();
             if (string.IsNullOrWhiteSpace(Form.txtContent.Xaml))
             {
                 e.Cancel = false;
