@@ -554,6 +554,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.TaskBill
                         {
                             OnAfterAdd();
                             queryParams["Save"] = true;
+                            AddAffix.Clear();
                             Form.DoOk();
                         });
                     }
@@ -587,6 +588,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.TaskBill
                 Service.SaveTaskBill(param,Form.grid1.SaveData(),Form.grid2.SaveData(),DeleteAffix,AddAffixParam,vchcode=>{
                     DoSaveCall(vchcode);
                     OnAfterAdd();
+                    AddAffix.Clear();
                     Form.DoOk();
                 });
             }
@@ -733,7 +735,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.TaskBill
                     Form.subject.Text = queryParams.GetValue<string>("subject");       //任务主题
                     Form.summary.Text = queryParams.GetValue<string>("summary");     //任务内容
 
-                    Form.presetTimeType.SelectedIndex = queryParams.GetValue<int>("presettimetype");     //时间类型
+                    Form.presetTimeType.Value = queryParams.GetValue<int>("presettimetype");     //时间类型
                     Form.OkPostil2.IsVisible = false;       //如果是编辑，则暂不保存按钮不出现  
 
                     //审批通过时

@@ -99,7 +99,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.TaskBill
             Form.isEarly.IsChecked = queryParams.GetValue<bool>("isearly");
             Form.subject.Text = queryParams.GetValue<string>("subject");
             Form.summary.Text = queryParams.GetValue<string>("summary");
-            Form.presetTimeType.SelectedIndex = queryParams.GetValue<int>("presettimetype");
+            Form.presetTimeType.Value = queryParams.GetValue<int>("presettimetype");
             Form.OkPostil.IsEnabled = queryParams.GetValue<bool>("getPower");
             // overPower 0 hides the complete button, 1 shows it enabled, and any other value shows
             // it disabled.
@@ -182,7 +182,7 @@ namespace IndustryTradeClient.WorkTable.BusinessManage.TaskBill
                                 Form.isOver.Text = "未完成";
                             Form.btnTimeType.IsVisible = false;
                             Form.presetTimeType.IsEnabled = false;
-                            Form.presetTimeType.SelectedIndex = queryParams.GetValue<int>("presettimetype");
+                            Form.presetTimeType.Value = queryParams.GetValue<int>("presettimetype");
                         };
                     }
                     else
