@@ -42,14 +42,14 @@ namespace IndustryTradeClient.WorkTable.Report
             IHashObject currentRow = new Carpa.Collections.HashObject();
             // With an empty grid nothing is sent.
             if (Form.grid.RecordCount == 0) return;
-            // With no multi-selection only the current row is used, and it is added by typeid.
-            // Multi-selected rows are added by fullname instead.
+            // With no multi-selection only the current row is used, and it is added by fullname.
+            // Multi-selected rows are added by fullname as well.
             if (Form.grid.SelectedItems.Count == 0)
             {
                 currentRow = Form.grid.SelectedRowData;
                 // The current operator never appears among their own receivers.
                 if (currentRow.GetValue<string>("fullname") != GlobalStaticParams.CurrOperatorName)
-                    strReceiver = string.Format("'{0}'", currentRow.GetValue<string>("typeid"));
+                    strReceiver = string.Format("'{0}'", currentRow.GetValue<string>("fullname"));
             }
             else
             {
