@@ -115,10 +115,22 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
                                               Where P.TypeID in ({1}) 
 	                                                and p.sonnum = 0 
                                                     and p.Deleted = 0 
-                                              order by p.UserCode ", CurrentUser.GetCurrentUserId(), ptypeids);
+                                              order by p.UserCode ", CurrentUser.GetCurrentUserId(), BuildIdParameters(dbHelper, ptypeids));
 
                 return dbHelper.ExecuteSQL(sqlCommand);
             }
+        }
+
+        private static string BuildIdParameters(DbHelper dbHelper, string ids)
+        {
+            string[] parts = (ids ?? "").Split(',');
+            string[] names = new string[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
+            {
+                names[i] = "@pid" + i;
+                dbHelper.AddParameter(names[i], parts[i].Trim().Trim('\''));
+            }
+            return string.Join(",", names);
         }
 
         [WebMethod,NeedSyncProxy]
