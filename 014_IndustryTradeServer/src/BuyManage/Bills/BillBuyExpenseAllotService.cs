@@ -130,9 +130,10 @@ namespace IndustryTradeServer.BuyManage.Bills
                                       AND d.VchType = '37'
                                       AND a.Dlyorder in ({0})";
 
-                // An empty or all-invalid list yields "in ()", which is not valid SQL; this method
-                // has no "0" fallback.
-                return dbHelper.ExecuteSQL(string.Format(sqlFormat, ToIntList(vchcodes)));
+                // An empty or all-invalid list becomes "0" so the IN clause stays valid and no
+                // rows are returned.
+                string dlyorders = ToIntList(vchcodes);
+                return dbHelper.ExecuteSQL(string.Format(sqlFormat, string.IsNullOrEmpty(dlyorders) ? "0" : dlyorders));
             }
         }
 
