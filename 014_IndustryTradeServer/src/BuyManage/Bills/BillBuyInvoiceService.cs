@@ -41,6 +41,14 @@ namespace IndustryTradeServer.BuyManage.Bills
             retViewBill.PrevBill = dbHelper.ExecuteSQL(sSql);
         }
 
+        private static string ToNumberList(string list)
+        {
+            string[] items = list.Split(',');
+            for (int i = 0; i < items.Length; i++)
+                items[i] = Int64.Parse(items[i].Trim(), System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            return String.Join(",", items);
+        }
+
         [WebMethod, NeedSyncProxy]
         public RetBillData LoadOtherBill(string vchcodelist, string dlyorders, int invoicemode, int sourcevchcode)
         {
@@ -102,7 +110,7 @@ namespace IndustryTradeServer.BuyManage.Bills
                                         n.UserDefined13,n.UserDefined14,n.UserDefined15,n.UserDefined16,n.ProjectId,n.EtypeId,d.FullName,e.FullName
                                     Order By n.Date, n.VchCode";
 
-                    retBillData.details = dbHelper.ExecuteSQL(String.Format(sqlCommand, vchcodelist)).Select("1 = 1");
+                    retBillData.details = dbHelper.ExecuteSQL(String.Format(sqlCommand, ToNumberList(vchcodelist))).Select("1 = 1");
                 }
                 else
                 {
@@ -137,7 +145,7 @@ namespace IndustryTradeServer.BuyManage.Bills
                     if (String.IsNullOrEmpty(vchcodelist) || String.IsNullOrEmpty(dlyorders))
                         retBillData.details = null;
                     else
-                        retBillData.details = dbHelper.ExecuteSQL(String.Format(sqlCommand, vchcodelist, dlyorders)).Select("1 = 1");
+                        retBillData.details = dbHelper.ExecuteSQL(String.Format(sqlCommand, ToNumberList(vchcodelist), ToNumberList(dlyorders))).Select("1 = 1");
                 }
 
                 return retBillData;
