@@ -192,12 +192,18 @@ namespace IndustryTradeServer.BuyManage.Bills
                     rowsAff = SaveIndex((IHashObject)obj["index"], dbHelper);
 
                 if (rowsAff <= 0)
+                {
                     dbHelper.RollbackTransaction();
+                    return false;
+                }
 
                 //保存单据表体
                 bool result = SaveDetail((object[])obj["details"], rowsAff, dbHelper);
                 if (!result)
+                {
                     dbHelper.RollbackTransaction();
+                    return false;
+                }
 
                 dbHelper.CommitTransaction();
 
