@@ -505,8 +505,15 @@ namespace IndustryTradeServer.BuyManage.Bills
 
 
                 // Both id lists are filtered to integers before formatting, and {2} takes the
-                // current user id. The result is not checked for empty lists here.
-                DataTable tbl = dbHelper.ExecuteSQL(string.Format(sql, ToIdList(vchcodes), ToIdList(dlyorders), CurrentUser.GetCurrentUserId()));
+                // current user id. When either list is empty after filtering, the query is skipped.
+                vchcodes = ToIdList(vchcodes);
+                dlyorders = ToIdList(dlyorders);
+                if (string.IsNullOrEmpty(vchcodes) || string.IsNullOrEmpty(dlyorders))
+                {
+                    data.details = null;
+                    return data;
+                }
+                DataTable tbl = dbHelper.ExecuteSQL(string.Format(sql, vchcodes, dlyorders, CurrentUser.GetCurrentUserId()));
 
                 // Select() with no filter returns every row, in the query's order of check date,
                 // check code, row number and line id.
