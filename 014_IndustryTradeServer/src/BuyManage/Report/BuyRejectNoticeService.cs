@@ -129,6 +129,8 @@ namespace IndustryTradeServer.BuyManage.Report
         [WebMethod]
         public void DelRejectNotice(Int32 Vchcode)
         {
+            if (!CommonFunc.CheckDetailLimit(2233, 5) || !CheckBillHasRights(Vchcode))
+                throw new InvalidOperationException("无权删除该拒检单");
             using (DbHelper db = AppUtils.CreateDBHelper())
             {
                 db.AddParameter("@VchCode", Vchcode);
