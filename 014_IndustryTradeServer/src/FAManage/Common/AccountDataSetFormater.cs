@@ -129,12 +129,12 @@ namespace IndustryTradeServer.FAManage.Common
                     expression = expression.Substring(iTag + 1, expression.Length - iTag - 1);
                     if (expression.Contains("-") && (!expression.Contains("+") || (expression.IndexOf("+") > expression.IndexOf("-"))))
                     {
-                        minusFields[index].Add(expression.Substring(0, expression.IndexOf("-") - 1).Trim());
+                        minusFields[index].Add(expression.Substring(0, expression.IndexOf("-")).Trim());
                         expression = expression.Substring(expression.IndexOf("-"), expression.Length - expression.IndexOf("-"));
                     }
                     else if (expression.Contains("+") && (!expression.Contains("-") || expression.IndexOf("+") < expression.IndexOf("-")))
                     {
-                        minusFields[index].Add(expression.Substring(0, expression.IndexOf("+") - 1).Trim());
+                        minusFields[index].Add(expression.Substring(0, expression.IndexOf("+")).Trim());
                         expression = expression.Substring(expression.IndexOf("+") + 1, expression.Length - expression.IndexOf("+") - 1);
                     }
                     else
@@ -422,6 +422,7 @@ namespace IndustryTradeServer.FAManage.Common
                         newRow[foreignDebitField] = 0;
                         newRow[foreignLendField] = 0;
                         newRow[foreignBalanceField] = iniM * foreignYearTotal[key][foreignBalanceField];
+                        resultSet.Rows.Add(newRow);
                         foreignYearTotal[key][foreignDebitField] = 0;
                         foreignYearTotal[key][foreignLendField] = 0;
                     }
@@ -474,6 +475,7 @@ namespace IndustryTradeServer.FAManage.Common
                         newRow[foreignDebitField] = foreignYearTotal[key][foreignDebitField];
                         newRow[foreignLendField] = foreignYearTotal[key][foreignLendField];
                         newRow[foreignBalanceField] = iniM * foreignYearTotal[key][foreignBalanceField];
+                        resultSet.Rows.Add(newRow);
                     }
                 }
             }
@@ -560,6 +562,7 @@ namespace IndustryTradeServer.FAManage.Common
                         newRow[foreignDebitField] = foreignPeriodTotal[key][foreignDebitField];
                         newRow[foreignLendField] = foreignPeriodTotal[key][foreignLendField];
                         newRow[foreignBalanceField] = iniM * foreignPeriodTotal[key][foreignBalanceField];
+                        resultSet.Rows.Add(newRow);
                         // Foreign debit and credit restart each month, while the foreign balance
                         // keeps running.
                         foreignPeriodTotal[key][foreignDebitField] = 0;
@@ -600,6 +603,7 @@ namespace IndustryTradeServer.FAManage.Common
                         newRow[foreignDebitField] = foreignDayTotal[key][foreignDebitField];
                         newRow[foreignLendField] = foreignDayTotal[key][foreignLendField];
                         newRow[foreignBalanceField] = iniM * foreignDayTotal[key][foreignBalanceField];
+                        resultSet.Rows.Add(newRow);
                         foreignDayTotal[key][foreignDebitField] = 0;
                         foreignDayTotal[key][foreignLendField] = 0;
                     }
@@ -690,7 +694,7 @@ namespace IndustryTradeServer.FAManage.Common
                     // The row is appended before the period test, so when the period changed this
                     // empty row becomes the year total and another row is appended for the detail.
                     AppendResultSet();
-                    if (iPeriod != null && iPeriod != dr[periodField])
+                    if (iPeriod != null && !object.Equals(iPeriod, dr[periodField]))
                     {
                         AppendYearTotal(iPeriod);
                         AppendResultSet();
@@ -730,7 +734,7 @@ namespace IndustryTradeServer.FAManage.Common
                 {
                     tagCount++;
                     AppendResultSet();
-                    if (iPeriod != dr[periodField] && !isIniRow)
+                    if (!object.Equals(iPeriod, dr[periodField]) && !isIniRow)
                     {
                         if (formatType == DataSetFormatType.Detail || formatType == DataSetFormatType.Columnar)                                
                         {
@@ -856,12 +860,12 @@ namespace IndustryTradeServer.FAManage.Common
                     AppendResultSet();
                     // A new period always closes the day too, even when the day value happens to
                     // match.
-                    if ((iDay != dr[dayField] && iPeriod == dr[periodField]) || iPeriod != dr[periodField])
+                    if ((!object.Equals(iDay, dr[dayField]) && object.Equals(iPeriod, dr[periodField])) || !object.Equals(iPeriod, dr[periodField]))
                     {
                         AppendDayTotal(iPeriod, iMonth, iDay);
                         AppendResultSet();
                     }
-                    if (iPeriod != dr[periodField])
+                    if (!object.Equals(iPeriod, dr[periodField]))
                         AppendPeriodAndYear(iPeriod);
 
                     CopyCurrentRecord(dr);
@@ -959,7 +963,7 @@ namespace IndustryTradeServer.FAManage.Common
                     CalcBalance(dr);
                     FormatDirectionAndBanlance1();
 
-                    if (!ProcessBalance(dr))
+                    if (!ProcessBalance(resultSetNewRow))
                         continue;
 
                     // With an end-flag field, only rows whose flag is true count toward the grand
@@ -1010,11 +1014,12 @@ namespace IndustryTradeServer.FAManage.Common
 
                 // The default direction is taken from the last detail row so a zero grand total
                 // can still pick its display sign.
-                string defValue = resultSetNewRow[defaultDirectionField].ToString();
+                string defValue = string.IsNullOrEmpty(defaultDirectionField) ? string.Empty : resultSet.Rows[resultSet.Rows.Count - 1][defaultDirectionField].ToString();
                 AppendResultSet();
                 resultSetNewRow["isHeji"] = true;
                 resultSetNewRow[hejiPosition1] = "合计";
-                resultSetNewRow[defaultDirectionField] = defValue;
+                if (!string.IsNullOrEmpty(defaultDirectionField))
+                    resultSetNewRow[defaultDirectionField] = defValue;
                 for (int i = 0; i < needCalcFields.Count; i++)
                     resultSetNewRow[needCalcFields[i]] = calcVariants[i];
 
@@ -1056,10 +1061,10 @@ namespace IndustryTradeServer.FAManage.Common
                     {
                         AppendResultSet();
                         resultSetNewRow[hejiPosition1] = string.Format("  {0}", key);
-                        resultSetNewRow[NEED_CALC_FIELD[0]] = foreignTotal[key][needCalcFields[0]] * iniM;
-                        resultSetNewRow[NEED_CALC_FIELD[5]] = foreignTotal[key][needCalcFields[5]] * calcM;
+                        resultSetNewRow[NEED_CALC_FIELD[0]] = foreignTotal[key][NEED_CALC_FIELD[0]] * iniM;
+                        resultSetNewRow[NEED_CALC_FIELD[5]] = foreignTotal[key][NEED_CALC_FIELD[5]] * calcM;
                         for (int i = 1; i < 5; i++)
-                            resultSetNewRow[NEED_CALC_FIELD[i]] = foreignTotal[key][needCalcFields[i]];
+                            resultSetNewRow[NEED_CALC_FIELD[i]] = foreignTotal[key][NEED_CALC_FIELD[i]];
                     }
                 }
             }
@@ -1315,7 +1320,7 @@ namespace IndustryTradeServer.FAManage.Common
                 foreach (DataRow dr in tmpTable.Rows)
                 {
                     string ass1 = dr[assField1].ToString();
-                    DataRow[] drs = resultSet.Select(string.Format("{0}={1}", assField1, ass1));
+                    DataRow[] drs = resultSet.Select(string.Format("{0}='{1}'", assField1, ass1.Replace("'", "''")));
                     if (drs.Length > 0)
                     {
                         for (int i = 0; i < needCalcFields.Count; i++)
@@ -1365,7 +1370,7 @@ namespace IndustryTradeServer.FAManage.Common
             /// <summary>
             /// Sets direction and positive balance on each source row and applies the balance
             /// filter to it. Each row's balance is computed alone, so band 0 is cleared first.
-            /// newRow is never added to tmpTable.
+            /// Each newRow is added to tmpTable, and a row that fails the filter is removed again.
             /// </summary>
             private void CalcSourceBalance(DataTable tmpTable)
             {
@@ -1390,6 +1395,7 @@ namespace IndustryTradeServer.FAManage.Common
                         newRow[balanceFields[i]] = balances[0] < 0 ? -balances[i] : balances[i];   
                     }
 
+                    tmpTable.Rows.Add(newRow);
                     ProcessBalance(newRow);
                 }
             }
@@ -2182,13 +2188,19 @@ namespace IndustryTradeServer.FAManage.Common
                     hejiDisplayFields.Add(assField1);
                     hejiDisplayFields.Add(assField2);
                     hejiDisplayFields.Add(assField3);
-                    SetHejiDisplayFields(hejiDisplayFields.ToArray());
+                    string[] displayFields = hejiDisplayFields.ToArray();
+                    hejiDisplayFields.Clear();
+                    hejiDisplayValues.Clear();
+                    SetHejiDisplayFields(displayFields);
                 }
                 else
                 {
                     hejiDisplayFields.Add(assField1);
                     hejiDisplayFields.Add(assField2);
-                    SetHejiDisplayFields(hejiDisplayFields.ToArray());
+                    string[] displayFields = hejiDisplayFields.ToArray();
+                    hejiDisplayFields.Clear();
+                    hejiDisplayValues.Clear();
+                    SetHejiDisplayFields(displayFields);
                 }
 
                 foreach (DataRow dr in dataSet.Rows)
