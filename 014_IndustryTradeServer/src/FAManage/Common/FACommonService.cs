@@ -59,9 +59,9 @@ namespace IndustryTradeServer.FAManage.Common
         [WebMethod, NeedSyncProxy]
         public bool CheckPeriodIsCheckOut(int period)
         {
-            // Periods outside 1 to 12 are reported as closed, so callers treat them as unusable
+            // Periods whose month part is outside 1 to 12 are reported as closed, so callers treat them as unusable
             // without asking the database.
-            if (period <= 0 || period > 12)
+            if (period <= 0 || period % 100 < 1 || period % 100 > 12)
             {
                 return true;
             }
