@@ -123,7 +123,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         private void LoadATypeList()
         {
             IHashObject paramObject = Service.P_CW_GetJZSYList();
-            int num = paramObject.GetValue<int>("Prm_AppCode", 0);
+            int num = paramObject.GetValue<int>("@prm_AppCode", 0);
             string text = (num < 0) ? paramObject.GetValue<string>("@prm_ErrorMsg", string.Empty) : string.Empty;
             UIUtils.CheckError(num < 0, text);
             atypeList = paramObject.GetValue<IList>("data");

@@ -69,9 +69,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         private void ReadyVchData()
         {
             IHashObject getData = Service.P_CW_GetJZSYList();
-            // The error message is read only when "Prm_AppCode" is negative. A missing code counts
+            // The error message is read only when "@prm_AppCode" is negative. A missing code counts
             // as 0, which is treated as success.
-            string errorMsg = (getData.GetValue<int>("Prm_AppCode", 0) < 0) ? getData.GetValue<string>("@prm_ErrorMsg", string.Empty) : string.Empty;
+            string errorMsg = (getData.GetValue<int>("@prm_AppCode", 0) < 0) ? getData.GetValue<string>("@prm_ErrorMsg", string.Empty) : string.Empty;
                 
             if (string.IsNullOrEmpty(errorMsg))
                 Form.atypeList.DataSource = getData.GetValue<System.Collections.IList>("data");

@@ -226,9 +226,9 @@ namespace IndustryTradeServer.FAManage.DAL.BusinessManage
 
                 DataTable dt = dbHelper.ExecuteProcedureAndOutputParameter("P_CW_GetJZSYList", out paramsHashObject);
 
-                // The output is read under the key "Prm_AppCode", but the parameter is registered
-                // as "@prm_AppCode". A negative code leaves T_CW_JZSYCon untouched.
-                if (paramsHashObject.GetValue<int>("Prm_AppCode") < 0)
+                // The output is read under the key "@prm_AppCode", the name it is registered
+                // with. A negative code leaves T_CW_JZSYCon untouched.
+                if (paramsHashObject.GetValue<int>("@prm_AppCode") < 0)
                     return;
 
                 // The table is emptied only after the list has been fetched and the code checked.
