@@ -715,7 +715,7 @@ namespace IndustryTradeServer.FAManage.DAL.BusinessManage
                                       CustomItem7, CustomItem8, CustomItem9, CustomItem10, CustomItem11, CustomItem12, 
                                       CustomItem13, CustomItem14, CustomItem15, CustomItem16 
                                  from T_CW_dlysup ,T_CW_dly, atypeCW 
-                                where T_CW_dlysup.dlyorder = T_CW_dly.dlyorder and T_CW_dly.vchcode = @Vchcode";
+                                where T_CW_dlysup.dlyorder = T_CW_dly.dlyorder and T_CW_dly.atypeid = atypeCW.typeid and T_CW_dly.vchcode = @Vchcode";
 
                 db.AddParameter("@Vchcode", vchcode);
                 var dt = db.ExecuteSQL(SQLStr);
