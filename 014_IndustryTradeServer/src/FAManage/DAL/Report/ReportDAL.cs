@@ -266,7 +266,7 @@ namespace IndustryTradeServer.FAManage.DAL.Report
                     }
                 }
 
-                ret = helper.ExecuteReturnValueProcedure("P_XIWA_AddMoneyStreamType", param);
+                ret = helper.ExecuteReturnValueProcedure("P_XIWA_UpdateMoneyStreamType", param);
                 if (ret >= 0)
                 {
                     foreach (string proc in afterProcList)
@@ -301,7 +301,7 @@ namespace IndustryTradeServer.FAManage.DAL.Report
         }
 
         /// <summary>
-        /// Uses the BaseInfoDelete plug-in table but still calls P_XIWA_AddMoneyStreamType with the
+        /// Uses the BaseInfoDelete plug-in table and calls P_XIWA_DeleteMoneyStreamType with the
         /// caller's param array.
         /// </summary>
         public static void P_XIWA_DeleteMoneyStreamType(object[] param)
@@ -343,7 +343,7 @@ namespace IndustryTradeServer.FAManage.DAL.Report
                     }
                 }
 
-                ret = helper.ExecuteReturnValueProcedure("P_XIWA_AddMoneyStreamType", param);
+                ret = helper.ExecuteReturnValueProcedure("P_XIWA_DeleteMoneyStreamType", param);
                 if (ret >= 0)
                 {
                     foreach (string proc in afterProcList)
