@@ -54,8 +54,8 @@ namespace IndustryTradeServer.FAManage.Report
                                "From T_CW_Waibi " +
                                "where deleted <> 1 " +
                                "order by Standard desc, foreignid";
-            Galbenia.Web.Script.DbHelper dbHelper = AppUtils.CreateDBHelper();
-            Context["CurrencyList"] = dbHelper.ExecuteSQL(selectSQL);
+            using (Galbenia.Web.Script.DbHelper dbHelper = AppUtils.CreateDBHelper())
+                Context["CurrencyList"] = dbHelper.ExecuteSQL(selectSQL);
         }
         #endregion
     }

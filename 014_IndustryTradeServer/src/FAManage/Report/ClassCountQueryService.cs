@@ -29,8 +29,8 @@ namespace IndustryTradeServer.FAManage.Report
             // by foreignid, so num matches row position.
             string sql = "Select ROW_NUMBER() OVER(ORDER BY Standard desc,foreignid) num ,foreignid,name "
                             + "From T_CW_Waibi where deleted <> 1 order by Standard desc,foreignid";
-            DbHelper dbHelper = ServerCommonLibrary.Common.AppUtils.CreateDBHelper();
-            base.Context["CheckWaiBiName"] = dbHelper.ExecuteSQL(sql);
+            using (DbHelper dbHelper = ServerCommonLibrary.Common.AppUtils.CreateDBHelper())
+                base.Context["CheckWaiBiName"] = dbHelper.ExecuteSQL(sql);
         }
 
         [WebMethod]

@@ -148,8 +148,8 @@ namespace IndustryTradeServer.FAManage.Report
             // The row number follows the same order as the query, so rows flagged Standard come
             // first and num starts at 1.
             string sSql = "Select ROW_NUMBER() OVER(ORDER BY Standard desc,foreignid) num ,foreignid,name From T_CW_Waibi where deleted <> 1 order by Standard desc,foreignid";
-            DbHelper dbHelper = AppUtils.CreateDBHelper();
-            Context["CheckWaiBiName"] = dbHelper.ExecuteSQL(sSql);
+            using (DbHelper dbHelper = AppUtils.CreateDBHelper())
+                Context["CheckWaiBiName"] = dbHelper.ExecuteSQL(sSql);
         }
 
         /// <summary>

@@ -39,8 +39,8 @@ namespace IndustryTradeServer.FAManage.Report
             // Currencies flagged as standard come first and are numbered from 1, with ties ordered
             // by foreignid. Rows with deleted = 1 are left out.
             string sql = "Select ROW_NUMBER() OVER(ORDER BY Standard desc) num ,foreignid,name From T_CW_Waibi where deleted <> 1 order by Standard desc, foreignid";
-            DbHelper db = ServerCommonLibrary.Common.AppUtils.CreateDBHelper();
-            Context["CurrencyList"] = db.ExecuteSQL(sql);
+            using (DbHelper db = ServerCommonLibrary.Common.AppUtils.CreateDBHelper())
+                Context["CurrencyList"] = db.ExecuteSQL(sql);
         }
 
         [WebMethod, NeedSyncProxy]

@@ -35,8 +35,8 @@ namespace IndustryTradeServer.FAManage.Report
         public void getCurrency()
         {
             string sql = @"Select ROW_NUMBER() OVER(ORDER BY Standard desc,foreignid) num ,foreignid,name From T_CW_Waibi where deleted <> 1 order by Standard desc,foreignid";
-            DbHelper dbHelper1 = AppUtils.CreateDBHelper();
-            Context["CheckWaiBiName"] = dbHelper1.ExecuteSQL(sql);
+            using (DbHelper dbHelper1 = AppUtils.CreateDBHelper())
+                Context["CheckWaiBiName"] = dbHelper1.ExecuteSQL(sql);
         }
 
         [NeedSyncProxy,WebMethod]

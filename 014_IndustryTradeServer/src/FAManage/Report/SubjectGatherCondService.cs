@@ -50,8 +50,8 @@ namespace IndustryTradeServer.FAManage.Report {
 		private void GetCurrencyList() {
 			// The standard currency sorts first, and num numbers the rows in that order.
 			string sql = "Select ROW_NUMBER() OVER(ORDER BY Standard desc) num ,foreignid,name From T_CW_Waibi where deleted <> 1 order by Standard desc, foreignid";
-			DbHelper sdb = AppUtils.CreateDBHelper();
-			Context["CurrencyList"] = sdb.ExecuteSQL(sql);
+			using (DbHelper sdb = AppUtils.CreateDBHelper())
+				Context["CurrencyList"] = sdb.ExecuteSQL(sql);
 		}
 
 		[NeedSyncProxy()]

@@ -152,11 +152,13 @@ namespace IndustryTradeServer.FAManage.Report.AssReport
         [NeedSyncProxy]
         public DataTable GetForeign(IHashObject param)
         {
-            DbHelper dbHelper = ServerCommonLibrary.Common.AppUtils.CreateDBHelper();
-            // The "全部" row is given Standard 2 with ForeignId 0, so it sorts ahead of the real
-            // currencies.
-            string sql = @"select ForeignId, Name from  (select ForeignId, Name, [Standard] from T_CW_Waibi where deleted = ''  union all  select 0 as ForeignId, '全部' as Name, 2 as [Standard])a  order by [Standard] desc, ForeignId";
-            return dbHelper.ExecuteSQL(sql);
+            using (DbHelper dbHelper = ServerCommonLibrary.Common.AppUtils.CreateDBHelper())
+            {
+                // The "全部" row is given Standard 2 with ForeignId 0, so it sorts ahead of the real
+                // currencies.
+                string sql = @"select ForeignId, Name from  (select ForeignId, Name, [Standard] from T_CW_Waibi where deleted = ''  union all  select 0 as ForeignId, '全部' as Name, 2 as [Standard])a  order by [Standard] desc, ForeignId";
+                return dbHelper.ExecuteSQL(sql);
+            }
         }
     }
 }
