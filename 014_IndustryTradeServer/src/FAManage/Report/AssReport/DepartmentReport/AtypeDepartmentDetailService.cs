@@ -105,7 +105,7 @@ namespace IndustryTradeServer.FAManage.Report.AssReport.DepartmentReport {
                     //显示零结转明细账
                     if (isShowZeroDetail) {
                         //取科目维护（维护的是零）
-                        for (int v = 0; v < colnsTypeId.Count - 1; v++) {
+                        for (int v = 0; v < colnsTypeId.Count; v++) {
                             curDetail = colnsTypeId[v];
                             if (!string.IsNullOrEmpty(curDetail) && !detailLst.Contains(curDetail))
                                 detailLst.Add(curDetail);
