@@ -110,8 +110,8 @@ namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport
 
                     if (notZero)
                     {
-                        // Stops at Count - 1, so the last collected typeid is not added here.
-                        for (i = 0; i < listiif.Count - 1; i++)
+                        // Adds every collected typeid not already listed.
+                        for (i = 0; i < listiif.Count; i++)
                         {
                             var xyId = listiif[i];
                             if (!string.IsNullOrEmpty(xyId) && !mtypeList.Contains(xyId)) mtypeList.Add(xyId);
