@@ -89,7 +89,7 @@ namespace IndustryTradeServer.FAManage.Report
             IHashObject param = new HashObject();
             param["cMode"] = "D";//取数据显示风格:P-原币 ,D-借方折合本位币 ,C-贷方折合本位币
             param["SAtypeId"] = queryParam.GetValue<string>("atypeBegin");//科目开始编号 
-            param["EAtypeId"] = queryParam.GetValue<string>("is_SummFlat");//科目结束编号
+            param["EAtypeId"] = queryParam.GetValue<string>("atypeEnd");//科目结束编号
             param["beginDate"] = queryParam.GetValue<string>("beginDate");//开始日期
             param["endDate"] = queryParam.GetValue<string>("endDate");//结束日期
             param["lSealUpKeep"] = 0;//是否包括期间损益结转 1-包括 0 -不包括
