@@ -58,7 +58,7 @@ namespace IndustryTradeServer.FAManage.Report
                 string sql = "Select foreignid From T_CW_Waibi where Name = @Name order by Standard desc";
                 db.AddParameter("@Name", CurrencyName);
                 DataTable tbl = db.ExecuteSQL(sql);
-                if (tbl.Rows[0][0] != null)
+                if (tbl.Rows.Count > 0 && tbl.Rows[0][0] != null && tbl.Rows[0][0] != DBNull.Value)
                 {
                     result = Convert.ToInt32(tbl.Rows[0][0]);
                 }

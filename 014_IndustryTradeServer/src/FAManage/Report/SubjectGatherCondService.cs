@@ -66,9 +66,8 @@ namespace IndustryTradeServer.FAManage.Report {
 				string szSql = "Select foreignid From T_CW_Waibi where Name = @Name order by Standard desc";
 				sdb.AddParameter("@Name", CurrencyName ?? string.Empty);
 				DataTable dtb = sdb.ExecuteSQL(szSql);
-				// If no currency has that name, Rows[0] throws, so the -1 branch is reached only
-				// when the cell holds null.
-				if (dtb.Rows[0][0] != null) {
+				// No currency of that name, or a null id, gives -1.
+				if (dtb.Rows.Count > 0 && dtb.Rows[0][0] != DBNull.Value) {
 					currencyId = Convert.ToInt32(dtb.Rows[0][0]);
 				} else {
 					currencyId = -1;
