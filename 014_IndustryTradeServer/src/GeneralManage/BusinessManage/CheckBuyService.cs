@@ -25,7 +25,7 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage {
 			IHashObject rtn = ReceiveAndPayOutProc.P_Gbl_GetSysValueCW("MaxChequeNo");
 			string number = rtn.GetValue<string>("@prm_Return");
 			// When no maximum cheque count is configured, it defaults to 50.
-			if (number.Trim() == "" || number.Trim() == null)
+			if (number == null || number.Trim() == "")
 				number = "50";
 			double days = endNo.ToDouble() - startNo.ToDouble();
 			// days is end minus start, so with the limit at 50, 1 to 50 passes (49) while 1 to 51
