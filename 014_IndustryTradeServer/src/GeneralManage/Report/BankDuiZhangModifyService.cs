@@ -43,8 +43,9 @@ namespace IndustryTradeServer.GeneralManage.Report
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
                 helper.AddParameter("@period", dateSql);
-                // If no period row matches, the scalar is null and ToString throws.
-                ho["Date"] = ((object)helper.ExecuteScalerSQL("select startdate from t_gbl_monthproc where period = @period")).ToString();
+                // If no period row matches, the start date of the accounting year is used instead.
+                object startDate = helper.ExecuteScalerSQL("select startdate from t_gbl_monthproc where period = @period");
+                ho["Date"] = startDate == null ? CommonFunc.GetYearStartDate() : startDate.ToString();
             }
             return ho;
         }
