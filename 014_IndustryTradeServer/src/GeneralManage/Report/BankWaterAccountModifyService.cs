@@ -41,8 +41,10 @@ namespace IndustryTradeServer.GeneralManage.Report
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
                 dbHelper.AddParameter("@period", strPeriod);
-                hash["Date"] = dbHelper.ExecuteScalerSQL(
-                    "select startdate from t_gbl_monthproc where period = @period").ToString();
+                // If no period row matches, today's date is used, as on the add page.
+                object startDate = dbHelper.ExecuteScalerSQL(
+                    "select startdate from t_gbl_monthproc where period = @period");
+                hash["Date"] = startDate == null ? DateTime.Now.ToString("yyyy-MM-dd") : startDate.ToString();
             }
             return hash;
         }
