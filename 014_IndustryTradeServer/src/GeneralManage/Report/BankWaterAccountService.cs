@@ -176,7 +176,8 @@ namespace IndustryTradeServer.GeneralManage.Report
             int ischeck = rowData.GetValue<int>("ischeck");
             CommonFunc.CheckError(ischeck == 1, "不能删除已勾兑数据。");
             CommonFunc.CheckError(ischeck == 3, "不能删除已手工对账的数据。");
-            CommonFunc.CheckError(rowData.GetValue<DateTime>("keepacntdate") <= DateTime.Parse(GetRPSettleDate()), "该行数据已经轧账，不能删除。");
+            if (rowData.GetValue<string>("period") != "期初")
+                CommonFunc.CheckError(rowData.GetValue<DateTime>("keepacntdate") <= DateTime.Parse(GetRPSettleDate()), "该行数据已经轧账，不能删除。");
         }
         /// <summary>
         /// 删除一行货币资金日发生额或银行对账单
