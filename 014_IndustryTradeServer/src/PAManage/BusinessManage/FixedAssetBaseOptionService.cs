@@ -35,8 +35,8 @@ namespace IndustryTradeServer.PAManage.BusinessManage {
 						Context["title"] = "固定资产增减方式";
 						DataTable dzj = db.ExecuteProcedure("P_XIWA_GetFixBasic");
 						// guolv "zj" keeps only rows with ntype 0 and "js" drops them. A missing
-						// guolv throws here, because Equals is called on null.
-						if (Params.GetValue<string>("guolv").Equals("zj")) {
+						// guolv keeps all rows.
+						if ("zj".Equals(Params.GetValue<string>("guolv"))) {
 							for (int i = 0; i < dzj.Rows.Count; i++) {
 								if (!dzj.Rows[i]["ntype"].ToString().Equals("0")) {
 									// Decrementing i after RemoveAt makes the loop re-check the
@@ -46,7 +46,7 @@ namespace IndustryTradeServer.PAManage.BusinessManage {
 								}
 							}
 						} else {
-							if (Params.GetValue<string>("guolv").Equals("js")) {
+							if ("js".Equals(Params.GetValue<string>("guolv"))) {
 								for (int i = 0; i < dzj.Rows.Count; i++) {
 									if (dzj.Rows[i]["ntype"].ToString().Equals("0")) {
 										dzj.Rows.RemoveAt(i);
