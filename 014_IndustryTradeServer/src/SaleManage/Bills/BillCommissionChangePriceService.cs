@@ -30,7 +30,7 @@ namespace IndustryTradeServer.SaleManage.Bills
         {
             string orderList = string.IsNullOrEmpty(dlyorders) ? string.Empty : ToNumberList(dlyorders);
             RetBillData retData = base.LoadOtherBill(vchcode, vchtype, billtype, string.IsNullOrEmpty(dlyorders) ? dlyorders : orderList);
-            if (retData.openBill && !dlyorders.Equals(string.Empty) && !string.IsNullOrEmpty(orderList))
+            if (retData.openBill && !string.IsNullOrEmpty(dlyorders) && !string.IsNullOrEmpty(orderList))
                 retData.details = retData.listData.Select("usedtype = 1 and DlyOrder in (" + orderList + ")");
             else
                 retData.details = null;

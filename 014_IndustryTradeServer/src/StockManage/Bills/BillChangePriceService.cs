@@ -30,7 +30,7 @@ namespace IndustryTradeServer.StockManage.Bills
         public override RetBillData LoadOtherBill(int vchcode, int vchtype, int billtype, string dlyorders) {
             RetBillData LoadOtherData = base.LoadOtherBill(vchcode, vchtype, billtype, dlyorders);
             // An empty order list clears the details, so nothing is carried over.
-            if (LoadOtherData.openBill && !dlyorders.Equals(string.Empty))
+            if (LoadOtherData.openBill && !string.IsNullOrEmpty(dlyorders))
             {
                 // Each order id is re-parsed as an integer before it goes into the filter
                 // expression.

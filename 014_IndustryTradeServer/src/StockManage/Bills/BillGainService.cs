@@ -48,7 +48,7 @@ namespace IndustryTradeServer.StockManage.Bills
 
             // An empty dlyorders string clears the details instead of selecting every row, so
             // nothing is carried over unless orders are named.
-            if (bill.openBill && !dlyorders.Equals(string.Empty))
+            if (bill.openBill && !string.IsNullOrEmpty(dlyorders))
                 bill.details = bill.listData.Select("usedtype = 1 and DlyOrder in (" + ToDlyOrderList(dlyorders) + ")");
             else
                 bill.details = null;

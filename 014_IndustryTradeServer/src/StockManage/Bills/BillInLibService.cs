@@ -98,7 +98,7 @@ namespace IndustryTradeServer.StockManage.Bills
             RetBillData ret = base.LoadOtherBill(vchcode, vchtype, billtype, dlyorders);
             // An empty dlyorders means no lines were picked, so details are cleared instead of
             // building an empty IN list, which would be invalid filter syntax.
-            if (ret.openBill && !dlyorders.Equals(string.Empty))
+            if (ret.openBill && !string.IsNullOrEmpty(dlyorders))
                 ret.details = ret.listData.Select("usedtype = 1 and DlyOrder in (" + BuildDlyOrderList(dlyorders) + ")");
             else
                 ret.details = null;

@@ -60,7 +60,7 @@ namespace IndustryTradeServer.StockManage.Bills {
             // dlyorders is put straight into the filter text, so it must be a comma-separated list
             // of DlyOrder values such as "3,5,8"; an empty string gives null details instead of an
             // "in ()" filter.
-            if (result.openBill && !dlyorders.Equals(string.Empty))
+            if (result.openBill && !string.IsNullOrEmpty(dlyorders))
                 result.details = result.listData.Select("usedtype = 1 and DlyOrder in (" + dlyorders + ")");
             else
                 result.details = null;

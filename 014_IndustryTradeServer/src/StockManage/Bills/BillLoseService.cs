@@ -42,7 +42,7 @@ namespace IndustryTradeServer.StockManage.Bills
         {
             RetBillData billData = base.LoadOtherBill(vchcode, vchtype, billtype, dlyorders);
             // An empty dlyorders, or a bill that is not open, gives null details.
-            if (billData.openBill && !dlyorders.Equals(string.Empty))
+            if (billData.openBill && !string.IsNullOrEmpty(dlyorders))
                 billData.details = billData.listData.Select("usedtype = 1 and DlyOrder in (" + ToOrderList(dlyorders) + ")");
             else
                 billData.details = null;

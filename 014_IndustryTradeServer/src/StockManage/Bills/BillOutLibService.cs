@@ -38,7 +38,7 @@ namespace IndustryTradeServer.StockManage.Bills
             RetBillData retData = base.LoadOtherBill(vchcode, vchtype, billtype, dlyorders);
             // An empty dlyorders string means no lines were picked, so details is set to null
             // rather than left holding every line.
-            if (retData.openBill && !dlyorders.Equals(string.Empty))
+            if (retData.openBill && !string.IsNullOrEmpty(dlyorders))
             {
                 // dlyorders is placed into the IN list as written, so it must be a comma-separated
                 // list of numbers such as "1,3,7".
