@@ -450,7 +450,8 @@ namespace IndustryTradeServer.SaleManage.Bills
                                                     AND Draft = 2
                                                     AND SourceVchtype = 151
                                         ) AS TOQTYWEIWAI ,
-                                        ( Qty - TOQTYSC - TOQTYWEIWAI ) AS QtySC ,
+                                        ( DLY.QTY - ( SELECT ISNULL(SUM(qty), 0) FROM T_SC_RWDDYDD WHERE sourcedlyorder = DLY.dlyorder AND vchtype = 171 AND Draft = 2 AND SourceVchtype = 151 )
+                                                  - ( SELECT ISNULL(SUM(qty), 0) FROM T_SC_RWDDYDD WHERE sourcedlyorder = DLY.dlyorder AND vchtype = 181 AND Draft = 2 AND SourceVchtype = 151 ) ) AS QtySC ,
                                         DLY.DLYORDER ,Dly.Comment ,CAST(n.pubufts AS INT) AS TimeStamp ,
                                         pl.vchcode AS gjvchcode ,pl.number AS gjnumber
                                 FROM    BakDlyOrder DLY
