@@ -370,7 +370,7 @@ namespace IndustryTradeServer.StockManage.Bills
                 // rows whose SourceVchType is 16.
                 sqlstr = @"SELECT O.VchType, O.VCHCODE as VchCode, O.PTYPEID, O.BlockNo, O.ProDate,
                                     O.KTypeID,ndx.MtypeId,IsNull(m.FullName, '') as mFullName,
-                                    O.UserDefined01 as FTypeID, O.UserDefined02 as STypeID, O.custom3 as c3typeid, O.custom4 as c4typeid,+
+                                    O.UserDefined01 as FTypeID, O.UserDefined02 as STypeID, O.custom3 as c3typeid, O.custom4 as c4typeid,
                                     O.FreeDom01, O.FreeDom02, O.FreeDom03, O.FreeDom04, O.FreeDom05, 
                                     O.FreeDom06, O.FreeDom07, O.FreeDom08, O.FreeDom09, O.FreeDom10,
                                     o.FreeDom11, o.FreeDom12, o.FreeDom13, o.FreeDom14, o.FreeDom15, o.FreeDom16, o.FreeDomDateDif, 
