@@ -318,7 +318,7 @@ namespace IndustryTradeServer.StockManage.Report
             // transaction.
             string sql = @"delete from PanDianDly where Rec = @Rec";
             dbHelper.AddParameter("@Rec", rec);
-            return dbHelper.ExecuteNonQuerySQL(sql) > 0;
+            return dbHelper.ExecuteNonQuerySQL(sql) >= 0;
         }
 
         /// <summary>
@@ -393,8 +393,6 @@ namespace IndustryTradeServer.StockManage.Report
                     CommonFunc.CheckError(recordCount == -4, string.Format("第【{0}】行的自定义项3已经被删除或分类，保存失败。", i + 1));
                     CommonFunc.CheckError(recordCount == -5, string.Format("第【{0}】行的自定义项4已经被删除或分类，保存失败。", i + 1));
                     CommonFunc.CheckError(recordCount == -6, string.Format("第【{0}】行的单位已经被删除，保存失败。", i + 1));
-                    if (recordCount > 0)
-                        return true;
                 }
             }
 
