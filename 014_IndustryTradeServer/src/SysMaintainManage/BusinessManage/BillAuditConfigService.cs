@@ -70,8 +70,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                         tnParent[0] = tnData.AddChild(text, hObjectParent);
                     else
                     {
-                        // The parent is searched only among the root's direct children, so nested
-                        // plug-in rows attach only when their parent is a level-1 node.
+                        // The parent is searched among the root's direct children first and then
+                        // at deeper levels, so nested plug-in rows attach at any level.
                         tnParent[leveal - 1] = FindParrentNode(Parid, tnData);
                         if (tnParent[leveal - 1] != null)
                             tnParent[leveal - 1].AddChild(text, hObjectParent);
@@ -90,7 +90,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
         private TreeNodeData FindParrentNode(string parId, TreeNodeData nodeData)
         {
             TreeNodeData tnData = null;
-            // Only the direct children of nodeData are searched, not deeper levels; the first
+            // The direct children of nodeData are searched first, then deeper levels; the first
             // match wins and null means no parent was found.
             for (int k = 0; k < nodeData.ChildNodes.Count; k++)
             {
@@ -102,6 +102,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                     break;
                 }
             }
+            for (int k = 0; tnData == null && k < nodeData.ChildNodes.Count; k++)
+                tnData = FindParrentNode(parId, (TreeNodeData)nodeData.ChildNodes[k]);
             return tnData;
         }
 
