@@ -163,11 +163,11 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
             {
                 // Contains is a substring match, so a stored factor that is part of a longer
                 // listed name also survives.
-                string strFactors = GetBillFactors(vchtype);
+                string strFactors = GetBillFactors(vchtype) ?? "";
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    // This needs a factor list; a bill type missing from GetBillFactors gives a
-                    // null list here once the table has rows.
+                    // A bill type missing from GetBillFactors gives an empty list here, so its
+                    // stored conditions are blanked.
                     if (!strFactors.Contains(dt.Rows[i]["factor"].ToString()))
                     {
                         dt.Rows[i]["factor"] = "";
