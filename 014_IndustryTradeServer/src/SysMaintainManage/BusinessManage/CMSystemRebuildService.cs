@@ -24,10 +24,10 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
         public IHashObject SystemRebuildProc(int clearStart, int clearDraft, int orderStore, int cash, 
             int app, int tast, int info, int calendar, int priceTrack)
         {
-            // These two calls run before the check and outside the transaction, so a failed check
-            // or a rollback does not undo them.
-            OASystemProc.DelSQAffix(app);
-            OASystemProc.DelRWAffix(tast);
+            // The attachments are listed before the rebuild removes their records; their files are
+            // deleted only after the rebuild has committed.
+            DataTable sqAffix = app == 1 ? OASystemProc.GetSQAffix1() : app == 2 ? OASystemProc.GetSQAffix2() : app == 3 ? OASystemProc.GetSQAffix3() : null;
+            DataTable rwAffix = tast == 1 ? OASystemProc.GetRWAffix1() : tast == 2 ? OASystemProc.GetRWAffix2() : tast == 3 ? OASystemProc.GetRWAffix3() : null;
 
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
@@ -109,9 +109,14 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 dbHelper.AddParameter("@info", info);
                 dbHelper.AddParameter("@calendar", calendar);
                 dbHelper.AddParameter("@PriceTrack", priceTrack);
-                // The return value of the main rebuild is not checked, so the after procedures and
-                // the commit run whatever it returns.
-                dbHelper.ExecuteReturnValueProcedure("P_GBL_SystemReBuild");
+                // A negative return value of the main rebuild rolls back all work done so far.
+                ret = dbHelper.ExecuteReturnValueProcedure("P_GBL_SystemReBuild");
+                if (ret < 0)
+                {
+                    result["errCode"] = -1;
+                    CommonFunc.RollbackTransaction(dbHelper);
+                    return result;
+                }
 
                 foreach (string proc in afterRebuildList)
                 {
@@ -131,6 +136,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 }
 
                 CommonFunc.CommitTransaction(dbHelper);
+                OASystemProc.DeleteAffix(sqAffix);
+                OASystemProc.DeleteAffix(rwAffix);
                 return result;
             }
         }                
