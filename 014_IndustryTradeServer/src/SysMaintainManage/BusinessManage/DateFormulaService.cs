@@ -224,11 +224,12 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage {
         [WebMethod]
         public void SaveAllVchtypeFormula(int vchtype, int dataarea,string columnname, string formulaText) {
 
+            VerifyFormula(vchtype, 0, dataarea, formulaText, true);
             // 取得单据的可用列表
             var dtBillFormat = GetControlsList(vchtype, dataarea);
 
             using (var dbHelper = AppUtils.CreateDBHelper()) {
-                // VchType 0 is passed to the procedure, and no verification runs before saving.
+                // VchType 0 is passed to the procedure.
                 dbHelper.AddParameter("@VchType", 0);
                 dbHelper.AddParameter("@ColumnName", columnname);
                 dbHelper.AddParameter("@FormulaContent", formulaText);
