@@ -95,7 +95,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 outParam.GetValue<string>("@Custom1"), ndx.GetValue<string>("bbtypeid"), ndx.GetValue<string>("nbtypeid"), ndx.GetValue<string>("betypeid"),
                  ndx.GetValue<string>("netypeid"), ndx.GetValue<string>("nktypeid"), ndx.GetValue<string>("bktypeid"), 
                 ndx.GetValue<string>("number"), ndx.GetValue<string>("date"),
-                ndx.GetValue<string>("summary").Replace("\r", "       "), ndx.GetValue<string>("bktypeid2"), ndx.GetValue<string>("nktypeid2"),
+                ndx.GetValue<string>("summary").Replace("\r", "       ").Replace("\n", "       "), ndx.GetValue<string>("bktypeid2"), ndx.GetValue<string>("nktypeid2"),
                 detail.GetValue<string>("parnetname"), detail.GetValue<string>("parnetcode"),
                 ndx.GetValue<string>("bdeptid"), ndx.GetValue<string>("ndeptid"), ndx.GetValue<string>("busercode2"), ndx.GetValue<string>("bfullname2"));
             text = string.Format("{0}{1}\t{2}\t", text, ndx.GetValue<string>("musercode"), ndx.GetValue<string>("mfullname"));
@@ -144,7 +144,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 detail.GetValue<double>("total"), detail.GetValue<double>("discount"), detail.GetValue<double>("discountprice"),
                 detail.GetValue<double>("discounttotal"), Func.StringToDouble(detail.GetValue<string>("tax"), 2), 
                 detail.GetValue<double>("taxprice"), detail.GetValue<double>("taxtotal"),
-                detail.GetValue<string>("comment").Replace("\r", "       "), detail.GetValue<string>("prodate"),
+                detail.GetValue<string>("comment").Replace("\r", "       ").Replace("\n", "       "), detail.GetValue<string>("prodate"),
                 detail.GetValue<string>("blockno"), detail.GetValue<string>("goodsno"), detail.GetValue<string>("userdefined01code"),
                 detail.GetValue<string>("userdefined01name"), detail.GetValue<string>("userdefined02code"), detail.GetValue<string>("userdefined02name"),
                 detail.GetValue<string>("userdefined03code"), detail.GetValue<string>("userdefined03name"), detail.GetValue<string>("userdefined04code"),
