@@ -284,8 +284,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 
         private bool GetOneRowClassDbf(DataRow datarow)
         {
-            // The row hash is shared by all lines; the discount fields are written only when
-            // discount differs from 1 by more than 1e-8.
+            // The row hash is shared by all lines; the discount fields are computed only when
+            // discount differs from 1 by more than 1e-8, and are set to 0 otherwise.
             row["name"] = datarow["pfullname"].ToString();
             if (datarow["unit"].ToString() == "1")
                 row["gunit"] = datarow["unit1"].ToString();
@@ -309,6 +309,12 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 row["discounttotal"] = dbDiscountTotal;
                 row["discounttaxtotal"] = ServerCommonLibrary.Common.Func.ToTotal(double.Parse(datarow["tax"].ToString()) * dbDiscountTotal / 100);
                 row["discount"] = (1 - double.Parse(datarow["discount"].ToString())) * 100;
+            }
+            else
+            {
+                row["discounttotal"] = 0d;
+                row["discounttaxtotal"] = 0d;
+                row["discount"] = 0d;
             }
             row["price"] = double.Parse(datarow["price"].ToString());
             row["pricemode"] = "0";
