@@ -202,9 +202,9 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 else
                 {
                     string calc = aCalc ? "0" : "1";
-                    // The column list comes from the dataarea argument, not from the area being
-                    // saved, so every area is translated against the same columns.
-                    DataTable data = GetControlsList(vchtype, dataarea, Columnno, false);
+                    // The column list comes from the area being saved, so each area is
+                    // translated against its own columns.
+                    DataTable data = GetControlsList(vchtype, int.Parse(da), Columnno, false);
 
                     using (DbHelper dbHelper = AppUtils.CreateDBHelper())
                     {
