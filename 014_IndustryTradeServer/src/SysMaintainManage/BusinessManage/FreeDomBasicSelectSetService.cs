@@ -49,7 +49,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 {
                     // The parent is searched only among the children of the last node recorded one
                     // level up. If it is not found, the row is dropped.
-                    nodes[Leveal - 1] = FindParrentNode(ParId, nodes[Leveal - 2]);
+                    nodes[Leveal - 1] = nodes[Leveal - 2] == null ? null : FindParrentNode(ParId, nodes[Leveal - 2]);
                     if (nodes[Leveal - 1] != null)
                         nodes[Leveal - 1].AddChild(fullname, item);
                 }

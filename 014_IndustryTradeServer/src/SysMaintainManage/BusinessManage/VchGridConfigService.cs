@@ -72,9 +72,9 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                         // A deeper row looks for its parent only among the children of the node
                         // stored one level up, so the lookup depends on that slot having been
                         // filled by an earlier row.
-                        treeNode[nLeveal - 1] = this.FindParrentNode(strParId, treeNode[nLeveal - 2]);
+                        treeNode[nLeveal - 1] = treeNode[nLeveal - 2] == null ? null : this.FindParrentNode(strParId, treeNode[nLeveal - 2]);
                         // When no parent is found the slot is set to null and the row is dropped,
-                        // and any later row at the next level that relies on this slot will fail.
+                        // and so is any later row at the next level that relies on this slot.
                         if (treeNode[nLeveal - 1] != null)
                             treeNode[nLeveal - 1].AddChild(strText, obj);
                     }
@@ -101,7 +101,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                     }
                     else
                     {
-                        treeNode[nLeveal - 1] = this.FindParrentNode(strParId, treeNode[nLeveal - 2]);
+                        treeNode[nLeveal - 1] = treeNode[nLeveal - 2] == null ? null : this.FindParrentNode(strParId, treeNode[nLeveal - 2]);
                         if (treeNode[nLeveal - 1] != null)
                             treeNode[nLeveal - 1].AddChild(strText, obj);
                     }
