@@ -117,7 +117,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 // Set once any row survives the checks. The final voucher below is posted only if
                 // one was opened.
                 isAllChecked = true;
-                 if (i == 0)
+                 if (oldBillDate == "First")
                  {
                      lVchCode = ImportToDlyNdxRetail(item);
                  }
