@@ -92,9 +92,9 @@ namespace IndustryTradeServer.WAManage.BusinessManage.Data
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
                 dbHelper.AddParameter("@typeid", etypeid);
-                // If no employee row matches, ExecuteScalerSQL may return null, and ToString would
-                // then throw.
-                return dbHelper.ExecuteScalerSQL(sql).ToString();
+                // If no employee row matches, ExecuteScalerSQL may return null, which gives an
+                // empty name.
+                return Convert.ToString(dbHelper.ExecuteScalerSQL(sql));
             }
         }
 
