@@ -58,8 +58,8 @@ namespace IndustryTradeServer.WAManage.BusinessManage.Setting
         public int SaveTaxRateList(int ARec, List<IHashObject> AData)
         {
             // The group's rates are replaced as a whole: delete, then one insert per row, then
-            // @@error, all sent as one batch.
-            string sql = "delete from T_GZ_PersonTaxRate where GroupRec=" + ARec + ";";
+            // the summed error, all sent as one batch inside one transaction.
+            string sql = "declare @err int;begin tran;delete from T_GZ_PersonTaxRate where GroupRec=" + ARec + ";set @err=@@error;";
             double max, min, rate, tax;
             foreach (IHashObject item in AData)
             {
@@ -72,11 +72,11 @@ namespace IndustryTradeServer.WAManage.BusinessManage.Setting
                 double.TryParse(item.GetValue<string>("tax"), out tax);
                 // Doubles are formatted with the current culture; a culture that uses a comma
                 // decimal separator would change the SQL text.
-                sql += string.Format("insert into T_GZ_PersonTaxRate(min,max,rate,tax,grouprec) values({0},{1},{2},{3},{4});", min, max, rate, tax, ARec);
+                sql += string.Format("insert into T_GZ_PersonTaxRate(min,max,rate,tax,grouprec) values({0},{1},{2},{3},{4});set @err=@err+@@error;", min, max, rate, tax, ARec);
             }
 
-            // Only the error of the last statement is reported, and 0 means it succeeded.
-            sql += "select @@error;";
+            // The errors of all statements are summed; 0 means all succeeded and the work is committed.
+            sql += "if @err<>0 rollback tran else commit tran;select @err;";
 
             return CommonFunc.GetIntValueFromSQL(sql);
         }
