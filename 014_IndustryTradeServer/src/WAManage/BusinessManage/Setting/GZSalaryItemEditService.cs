@@ -31,8 +31,8 @@ namespace IndustryTradeServer.WAManage.BusinessManage.Setting
             {
                 dbHelper.AddParameter("@typeid", typeId);
                 string strSql = "Select FullName From atypecw Where Typeid = @typeid";
-                // ToString on the scalar throws when no atypecw row matches the type id.
-                string value = dbHelper.ExecuteScalerSQL(strSql).ToString();
+                // An empty name is returned when no atypecw row matches the type id.
+                string value = Convert.ToString(dbHelper.ExecuteScalerSQL(strSql));
                 return value;
             }
         }
