@@ -187,7 +187,7 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Announcement
                             }
                         }
                         //将项目数小于选项的投票纪录删除
-                        sql = string.Format("delete from [AnnouncementVoteDetail] where itemno > {0} and voteid = {1}", items.Length, voteid);
+                        sql = string.Format("delete from [AnnouncementVoteDetail] where itemno > {0} and voteid = {1}", items == null ? 0 : items.Length, voteid);
                         helper.ExecuteNonQuerySQL(sql);
                     }
                     helper.CommitTransaction();
@@ -222,7 +222,7 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Announcement
                                         Case When a.etypeid = '00000' Then '系统管理员' Else a.etypeid End as addman,
                                         a.[level],a.typeid,t.typename,a.isvote,a.hit,
                                       hasattachment=(CASE (select count(1) from [AnnouncementAttachment] aa WHERE aa.announcementid=a.id) WHEN 0 THEN 0 ELSE 1 END),
-                                      reply = (select count(1)  from [AnnouncementReply] r where r.announcementid=a.id)，
+                                      reply = (select count(1)  from [AnnouncementReply] r where r.announcementid=a.id),
                                       ar.replyman,ar.replytime
 	                            FROM [AnnouncementList] a
 	                            LEFT JOIN dbo.AnnouncementType t ON t.id = a.typeid
@@ -554,7 +554,7 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Announcement
             }
             for (int i = 1; i < details.Length; i++)
             {
-                strDetail = (AppUtils.ToInt32(strDetail) + AppUtils.ToInt32(details[i])).ToString().Replace('2', '1');
+                strDetail = (AppUtils.ToInt32(strDetail) + AppUtils.ToInt32(details[i])).ToString().Replace('2', '1').PadLeft(Math.Max(strDetail.Length, details[i].Length), '0');
             }
             
             return strDetail;
@@ -592,7 +592,8 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Announcement
                     {
                         if (prttypeid == typeid)
                         {
-                            table.Rows[i - 1]["limitpower"] = ComputeRight(new string[] { prttypediff, typediff });
+                            prttypediff = ComputeRight(new string[] { prttypediff, typediff });
+                            table.Rows[i - 1]["limitpower"] = prttypediff;
                             table.Rows.RemoveAt(i--);
                             continue;
                         }
