@@ -52,10 +52,14 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Memorandum
         {
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
-                string sql = @"delete from T_OA_Task where vchcode = @Vchcode
+                string sql = @"if exists (select 1 from T_OA_Task where vchcode = @Vchcode and etypeid = @EtypeId)
+                                begin
+                                delete from T_OA_Task where vchcode = @Vchcode
                                 delete from T_OA_TimingCall where vchcode = @Vchcode
-                                delete from T_OA_ScheduleDate where vchcode = @vchcode";
+                                delete from T_OA_ScheduleDate where vchcode = @vchcode
+                                end";
                 dbHelper.AddParameter("@Vchcode", code);
+                dbHelper.AddParameter("@EtypeId", CurrentUser.GetCurrentUserName());
                 dbHelper.ExecuteNonQuerySQL(sql);
             }
         }

@@ -59,10 +59,14 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Memorandum
 					int vchcode = row.GetValue<int>("vchcode");
 					using (DbHelper myHelper = AppUtils.CreateDBHelper())
 					{
-							string sql = @"delete from T_OA_Task where vchcode = @Vchcode
+							string sql = @"if exists (select 1 from T_OA_Task where vchcode = @Vchcode and etypeid = @EtypeId)
+                                    begin
+                                    delete from T_OA_Task where vchcode = @Vchcode
                                     delete from T_OA_TimingCall where vchcode = @Vchcode
-                                    delete from T_OA_ScheduleDate where vchcode = @Vchcode";
+                                    delete from T_OA_ScheduleDate where vchcode = @Vchcode
+                                    end";
 							myHelper.AddParameter("@Vchcode", vchcode);
+							myHelper.AddParameter("@EtypeId", CurrentUser.GetCurrentUserName());
 							myHelper.ExecuteNonQuerySQL(sql);
 					}
 				}
