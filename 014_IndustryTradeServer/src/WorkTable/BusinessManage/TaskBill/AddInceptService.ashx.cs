@@ -409,7 +409,7 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.TaskBill
             {
                 using (DbHelper dbHelper = AppUtils.CreateDBHelper())
                 {
-                    string sql = "Select Vchcode From T_OA_Task Where date = @Date and OverDate = @OverDate";
+                    string sql = "Select Vchcode From T_OA_Task Where Vchtype = 501 and date = @Date and OverDate = @OverDate";
                     dbHelper.AddParameter("@Date", hs.GetValue<string>("date"));
                     dbHelper.AddParameter("@OverDate", hs.GetValue<string>("OverDate"));
                     int vchcode = dbHelper.ExecuteIntSQL(sql);
