@@ -49,10 +49,12 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.TaskBill
 
         protected string ReplaceSpecialChar(string AText, object value, string spaceStr)
         {
-            AText = string.Format(AText, value, spaceStr);
-            AText = AText.Replace("&", "&amp;");
-            AText = AText.Replace("<", "&lt;");
-            AText = AText.Replace("'", "&apos;");
+            string valueText = Convert.ToString(value);
+            valueText = valueText.Replace("&", "&amp;");
+            valueText = valueText.Replace("<", "&lt;");
+            valueText = valueText.Replace("'", "&apos;");
+            valueText = valueText.Replace("\"", "&quot;");
+            AText = string.Format(AText, valueText, spaceStr);
             return (AText);
         }
         
