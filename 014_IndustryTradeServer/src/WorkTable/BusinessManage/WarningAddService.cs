@@ -113,10 +113,11 @@ namespace IndustryTradeServer.WorkTable.BusinessManage {
                 catch
                 {
                     myHelper.RollbackTransaction();
+                    throw;
                 }
                 finally
                 {
-                    myHelper.CommitTransaction();
+                    if (myHelper.HasBegunTransaction) myHelper.CommitTransaction();
                 }
             }
             return result;
@@ -205,10 +206,11 @@ namespace IndustryTradeServer.WorkTable.BusinessManage {
                 catch
                 {
                     myHelper.RollbackTransaction();
+                    throw;
                 }
                 finally
                 {
-                    myHelper.CommitTransaction();
+                    if (myHelper.HasBegunTransaction) myHelper.CommitTransaction();
                 }
             }
             XWProfileCache.Current.ClearBaseInfoCache("bctype");
