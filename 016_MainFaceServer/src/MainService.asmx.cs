@@ -1188,7 +1188,7 @@ namespace MainFaceServer
                         {
                             temp = new HashObject();
                             temp["FunctionNo"] = dr["functionno"].ToString();
-                            temp["OnClick"] = dr["caption"].ToString();
+                            temp["OnClick"] = dr["onclick"].ToString();
                             temp["LimitNo"] = dr["functionno"].ToString();
                             temp["IsPlugIn"] = false;
                             if (CommonFunc.CheckExists(dr["onclick"].ToString(), "打开账套,更换操作员,修改口令,退出"))
