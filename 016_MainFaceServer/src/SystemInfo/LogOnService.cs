@@ -82,7 +82,7 @@ namespace MainFaceServer.SystemInfo
             ret["UpdateTag"] = 0;
             ret["needUpdate"] = false;
 
-            var conn = ConfigurationManager.ConnectionStrings["CarpaDbConn"].ToString().Replace("Initial Catalog=Master;", string.Format("Initial Catalog={0};", accountName)); ;
+            var conn = CatalogConn(accountName);
 
             using (var dbHelper = new DbHelper(conn, true))
             {
@@ -167,7 +167,7 @@ namespace MainFaceServer.SystemInfo
         public bool CheckUserAndPass(string accountName, string eFullName, string passWord)
         {
 
-            var conn = ConfigurationManager.ConnectionStrings["CarpaDbConn"].ToString().Replace("Initial Catalog=Master;", string.Format("Initial Catalog={0};", accountName)); ;
+            var conn = CatalogConn(accountName);
             using (var dbHelper = new DbHelper(conn, true))
             {
                 #region 老版本没有UserCode
@@ -258,7 +258,7 @@ namespace MainFaceServer.SystemInfo
                     zt = SystemAccCommon.GetZtNoFromDbName(dbName);
             }
 
-            var conn = ConfigurationManager.ConnectionStrings["CarpaDbConn"].ToString().Replace("Initial Catalog=Master;", string.Format("Initial Catalog={0};", dbName));
+            var conn = CatalogConn(dbName);
             #endregion
 
             using (var dbHelper = new DbHelper(conn, true))
@@ -614,7 +614,13 @@ namespace MainFaceServer.SystemInfo
         public void SetConnectionString(string accountName)
         {
             if (!string.IsNullOrEmpty(accountName))
-                AppUtils.ConnectionString = ConfigurationManager.ConnectionStrings["CarpaDbConn"].ToString().Replace("Initial Catalog=Master;", string.Format("Initial Catalog={0};", accountName)); ;
+                AppUtils.ConnectionString = CatalogConn(accountName);
+        }
+
+        private static string CatalogConn(string dbName)
+        {
+            var catalog = new SqlConnectionStringBuilder { InitialCatalog = dbName ?? "" };
+            return ConfigurationManager.ConnectionStrings["CarpaDbConn"].ToString().Replace("Initial Catalog=Master;", catalog.ConnectionString + ";");
         }
 
         private bool CheckVersion(DbHelper dbHelper)
