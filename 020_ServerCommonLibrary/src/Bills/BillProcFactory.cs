@@ -1745,7 +1745,7 @@ namespace ServerCommonLibrary.Bills
                 dbHelper.AddParameter("@Dlyorder", sourcedlyorder);
 
                 dbHelper.AddParameter("@operatorid", CurrentUser.GetCurrentUserId());
-                return dbHelper.ExecuteProcedure("P_BuildBill_SaleOrderToBuyOrder");
+                return dbHelper.ExecuteProcedure("P_BuildBill_BillPGToBillHandOver");
             }
         }
 
@@ -1755,7 +1755,7 @@ namespace ServerCommonLibrary.Bills
             {
                 dbHelper.AddParameter("@Vchcode", sourcevchcode);
                 dbHelper.AddParameter("@operatorid", CurrentUser.GetCurrentUserId());
-                return dbHelper.ExecuteProcedure("P_BuildBill_SaleOrderToBuyOrder");
+                return dbHelper.ExecuteProcedure("P_BuildBill_BillPGToBillTicket");
             }
         }
 
