@@ -691,9 +691,8 @@ namespace ServerCommonLibrary.Bills
             //需要执行的存储过程
             string sProcName = "";
 
-            // Any failure while formatting is swallowed. The bill then goes on with whatever the
-            // parameters held at that point, which can include fields already overwritten by an
-            // earlier procedure in the loop.
+            // Any failure while formatting is passed on to the caller, so the bill does not go on
+            // with parameters that an earlier procedure in the loop may have partly overwritten.
             try 
             {
                 string SQLText = "Select ProcName From T_Inf_PlugIn_FormatBillParams Where VchType = @VchType";
@@ -752,7 +751,7 @@ namespace ServerCommonLibrary.Bills
                     ABillProcessParams.SerialNoDetailXml = hashObj.GetValue<string>("@SerialNoDetailXml");
                 }
             }
-            catch { }
+            catch { throw; }
 
             return ABillProcessParams;
         }
