@@ -45,7 +45,7 @@ namespace ServerCommonLibrary.Bills
 
         protected virtual void SetFieldInfoValue(FieldInfo fieldinfo, object item)
         {
-            Type type = fieldinfo.FieldType;
+            Type type = Nullable.GetUnderlyingType(fieldinfo.FieldType) ?? fieldinfo.FieldType;
 
             if ((item.GetType() == typeof(DateTime)) && (type == typeof(string)))
                 fieldinfo.SetValue(this, Convert.ToDateTime(item).ToString("yyyy-MM-dd"));
