@@ -66,10 +66,17 @@ namespace ServerCommonLibrary.Common
                     // next interval.
                     foreach (string cb in AppUtils.HavingConnectString)
                     {
-                        using (DbHelper db = new DbHelper(cb))
+                        try
                         {
-                            Proc.WarningMessageProcess prc = new Proc.WarningMessageProcess(db);
-                            prc.Start();
+                            using (DbHelper db = new DbHelper(cb))
+                            {
+                                Proc.WarningMessageProcess prc = new Proc.WarningMessageProcess(db);
+                                prc.Start();
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Galbenia.Logging.Log.Error("WarningMessageProcess", ex);
                         }
                     }
                 }
