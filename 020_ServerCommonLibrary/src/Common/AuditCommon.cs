@@ -667,7 +667,7 @@ namespace ServerCommonLibrary.Common
                 }
             }
             //已经被审核过的单据,反审核成功后，检查该操作员是否为这个单据审核的最后级别的操作员，如果是，这提示操作员可以执行被审单据修改等操作
-            if (Draft == 2)
+            if (Draft == 2 && retData.retCode != -2)
             {
                 retData.retCode = 1;
                 return retData;
