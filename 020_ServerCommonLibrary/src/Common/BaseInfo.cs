@@ -51,25 +51,25 @@ namespace ServerCommonLibrary.Common
         }
 
         /// <summary>
-        /// Ordering by usercode is textual, so "9" sorts above "10". Any database error gives an
+        /// Ordering is by usercode length, then text, so "10" sorts above "9". Any database error gives an
         /// empty result, which makes the next code empty.
         /// </summary>
         private string GetMaxUserCode(string tableName, string partypeid, string mode)
         {
             string sql = "";
             if (tableName.ToLower() == "atypecw")
-                sql = string.Format("Select Top 1 UserCode From {0} Where ParID = @ParID and deleted<>1 Order By usercode Desc", tableName);
+                sql = string.Format("Select Top 1 UserCode From {0} Where ParID = @ParID and deleted<>1 Order By Len(usercode) Desc, usercode Desc", tableName);
             else if (tableName.ToLower() == "btype")
             {
                 // For btype, mode "bs" selects rows with IsClient 0 and any other mode rows with
                 // IsClient 1.
                 if (mode.ToLower() == "bs")
-                    sql = "Select Top 1 UserCode From [BType] Where ParID = @ParID and IsClient = 0 Order By usercode Desc";
+                    sql = "Select Top 1 UserCode From [BType] Where ParID = @ParID and IsClient = 0 Order By Len(usercode) Desc, usercode Desc";
                 else
-                    sql = "Select Top 1 UserCode From [BType] Where ParID = @ParID and IsClient = 1 Order By usercode Desc";
+                    sql = "Select Top 1 UserCode From [BType] Where ParID = @ParID and IsClient = 1 Order By Len(usercode) Desc, usercode Desc";
             }
             else
-                sql = string.Format("Select Top 1 UserCode From {0} Where ParID = @ParID Order By usercode Desc", tableName);
+                sql = string.Format("Select Top 1 UserCode From {0} Where ParID = @ParID Order By Len(usercode) Desc, usercode Desc", tableName);
 
             string result = string.Empty;
             try
