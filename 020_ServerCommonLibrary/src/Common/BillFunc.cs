@@ -534,16 +534,16 @@ namespace ServerCommonLibrary.Common
                         break;
                     case 21:
                     case 48:
-                        sql = @"if exists(Select 1 From GetUserKrights(@EtypeId) k inner Join 
+                        sql = @"if exists(Select 1 From GetUserNotKrights(@EtypeId) k inner Join 
 								                (Select KtypeId From DlyNdx Where VchCode = @VchCode union all Select KTypeID2 as KtypeId From DlyNdx Where VchCode = @VchCode) d On k.KtypeId = d.KtypeId)
                                         Select 1
                                     Else
                                         Select 0";
                         dbHelper.AddParameter("@VchCode", vchcode);
                         dbHelper.AddParameter("@EtypeId", CurrentUser.GetCurrentUserId());
-                        // Unlike the other cases, this query lists granted warehouses, so 1 here
-                        // means the operator may use both warehouses on the voucher.
-                        hasAllRights = dbHelper.ExecuteIntSQL(sql) == 1;
+                        // This query checks both warehouses on the voucher, so 0 here means the
+                        // operator may use both of them.
+                        hasAllRights = dbHelper.ExecuteIntSQL(sql) == 0;
                         break;
                     case 46:
                     case 47:
