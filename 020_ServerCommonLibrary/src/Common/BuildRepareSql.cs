@@ -57,14 +57,15 @@ namespace ServerCommonLibrary.Common
         {
             get
             {
-                // With no parameters added this still emits two trailing placeholders filled with
-                // N'' and an empty string.
+                // With no parameters added only the statement is passed to sp_executesql.
                 String vSql = "EXEC sys.sp_executesql N'{0}', {1}, {2}";
                 String vSqlParam = "";
                 String vSqlParamValue = "";
                 for (int i = 0; i < paramList.Count; i++)
                 {
                     SqlParam vSqlParam1 = (SqlParam)paramList[i];
+                    vSqlParam = vSqlParam.Replace("{", "{{").Replace("}", "}}");
+                    vSqlParamValue = vSqlParamValue.Replace("{", "{{").Replace("}", "}}");
                     if (String.IsNullOrEmpty(vSqlParam))
                         vSqlParam = "{0} {1}";
                     else
@@ -76,14 +77,14 @@ namespace ServerCommonLibrary.Common
                         // Only types containing "varchar(" are quoted and have quotes doubled; any
                         // other type's value is written raw.
                         if (vSqlParam1.ParamType.ToLower().Contains("varchar("))
-                            vSqlParamValue = "{0}='{1}'";
+                            vSqlParamValue = "{0}=N'{1}'";
                         else
                             vSqlParamValue = "{0}={1}";
                     }
                     else
                     {
                         if (vSqlParam1.ParamType.ToLower().Contains("varchar("))
-                            vSqlParamValue += ", {0}='{1}'";
+                            vSqlParamValue += ", {0}=N'{1}'";
                         else
                             vSqlParamValue += ", {0}={1}";
                     }
@@ -91,11 +92,13 @@ namespace ServerCommonLibrary.Common
                     if (vParamValue != null && vSqlParam1.ParamType.ToLower().Contains("varchar("))
                         vParamValue = vParamValue.Replace("'", "''");
 
-                    // Names, types and values are formatted into the fragment after it is built,
-                    // so a brace in any of them breaks String.Format.
+                    // Names, types and values are formatted into the fragment after it is built;
+                    // earlier fragments are escaped above so their braces are not reparsed.
                     vSqlParam = String.Format(vSqlParam, vSqlParam1.ParamName, vSqlParam1.ParamType);
                     vSqlParamValue = String.Format(vSqlParamValue, vSqlParam1.ParamName, vParamValue);
                 }
+                if (paramList.Count == 0)
+                    return String.Format("EXEC sys.sp_executesql N'{0}'", this.StdSql.Replace("'", "''"));
                 vSqlParam = "N'" + vSqlParam + "'";
                 // Quotes in the statement are doubled because it is embedded inside an N'...'
                 // literal.
