@@ -317,7 +317,7 @@ namespace ServerCommonLibrary.Common
                     FormatHour(ref Format, Token, ref Use12HourClock, out BetweenQuotes, out P, out Count, out Hour);
                     break;
                 case 'N':
-                    Count = FormatN(ref Format, Token);
+                    Count = FormatN(ref Format, Starter);
                     break;
                 case 'A':
                     // AM/PM
