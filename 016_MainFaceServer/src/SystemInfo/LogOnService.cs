@@ -574,6 +574,7 @@ namespace MainFaceServer.SystemInfo
             }
             else
             {
+                lock (LogonUserFunc.LogonUserList)
                 LogonUserFunc.LogonUserList.Add(new LogonUserType() { eTypeid = eTypeId, dataBaseName = accountName, guid = guid, localIP = localIp, localName = localName, wanIP = wanIP });
             }
         }

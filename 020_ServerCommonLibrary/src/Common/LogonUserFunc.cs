@@ -21,6 +21,7 @@ namespace ServerCommonLibrary.Common
         public static int GetLocalEtypeCount(string dataBaseName, string guid, string localIp, string lName, string wanIp)
         {
             int i = 0;
+            lock (LogonUserList)
             foreach (LogonUserType ut in LogonUserList)
             {
                 // The caller's own session is excluded by guid, so the count covers only other
@@ -36,6 +37,7 @@ namespace ServerCommonLibrary.Common
         /// </summary>
         public static bool ContainsLocalEtype(string dataBaseName, string etypeid, string localIp, string lName, string wanIp)
         {
+            lock (LogonUserList)
             foreach (LogonUserType ut in LogonUserList)
             {
                 if (ut.dataBaseName == dataBaseName && ut.localIP == localIp && ut.wanIP == wanIp && ut.localName == lName && ut.eTypeid == etypeid && ut.IsOnLine())
@@ -52,6 +54,7 @@ namespace ServerCommonLibrary.Common
         /// </summary>
         public static LogonUserType FindLogonUser(string guid)
         {
+            lock (LogonUserList)
             foreach (LogonUserType ut in LogonUserList)
             {
                 if (ut.guid == guid)
@@ -81,6 +84,7 @@ namespace ServerCommonLibrary.Common
         /// </summary>
         public static string GetLocalUserDataBaseName(string localIp, string lName, string wanIp)
         {
+            lock (LogonUserList)
             foreach (LogonUserType ut in LogonUserList)
             {
                 // Returns the database of the first online session found for this machine, or an
@@ -98,6 +102,7 @@ namespace ServerCommonLibrary.Common
         /// </summary>
         public static void ClearOutLine()
         {
+            lock (LogonUserList)
             for (int i = 0; i < LogonUserList.Count; i++)
             {
                 // Entries not updated for more than two hours are dropped. Entries that are
@@ -113,6 +118,7 @@ namespace ServerCommonLibrary.Common
 
         public static void DelLogonUser(string guid)
         {
+            lock (LogonUserList)
             for (int i = 0; i < LogonUserList.Count; i++)
             {
                 if (LogonUserList[i].guid == guid)
@@ -132,6 +138,7 @@ namespace ServerCommonLibrary.Common
         public static int GetLogonDogCount()
         {
             DataTable dt = CommonFunc.GetNewDataTable("eTypeid,eFullName,localIP,localName,wanIP,dataBaseName,guid");
+            lock (LogonUserList)
             foreach (LogonUserType item in LogonUserList)
             {
                 if (item.IsOnLine())
