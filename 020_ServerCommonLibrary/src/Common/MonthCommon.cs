@@ -17,7 +17,7 @@ namespace ServerCommonLibrary.Common
             string strSQL = "";
             if (startFromCurrYear)
                 strSQL = @"Declare @CurrentYear int Select @CurrentYear = Cast(SubValue As Int) From T_GBL_SysdataCW WHERE subname = 'CurrentYear' 
-                        Select Distinct [Year] From T_Gbl_MonthProc Where Period >= @CurrentYear Order By Year";
+                        Select Distinct [Year] From T_Gbl_MonthProc Where [Year] >= @CurrentYear Order By Year";
             else
                 strSQL = "Select Distinct [Year] From T_Gbl_MonthProc Order By Year";
                  
