@@ -83,14 +83,17 @@ namespace ServerCommonLibrary.Common
                 DataTable tmpdt = dbHelper.ExecuteSQL(sqls);
                 // No matching group row means no right.
                 if (tmpdt.Rows.Count == 0) return false;
-                // Only the first returned row is read. A grant held by a later group row is not
-                // considered here.
-                string limitpower = tmpdt.Rows[0]["limitpower"].ToString();
-                // relation must be between 1 and the length of limitpower, or Substring throws. An
-                // empty string, including a null stored value turned into '' by isnull, counts as
-                // no right.
-                if ((limitpower == "") || (limitpower.Substring(relation - 1, 1) == "0")) return false;
-                return true;
+                // Every returned row is read. A grant held by any group row is enough.
+                foreach (DataRow row in tmpdt.Rows)
+                {
+                    string limitpower = row["limitpower"].ToString();
+                    // relation must be between 1 and the length of limitpower, or Substring throws. An
+                    // empty string, including a null stored value turned into '' by isnull, counts as
+                    // no right.
+                    if ((limitpower == "") || (limitpower.Substring(relation - 1, 1) == "0")) continue;
+                    return true;
+                }
+                return false;
             }
         }
 
@@ -144,6 +147,7 @@ namespace ServerCommonLibrary.Common
                 for (i = 0; i < permitRightDt.Rows.Count; i++)
                 {
                     string right = permitRightDt.Rows[i]["limitpower"].ToString();
+                    if (right == "") continue;
                     for (int j = 0; j < tmpdt.Rows.Count; j++)
                     {
                         int detailno = AppUtils.ToInt32(tmpdt.Rows[j]["detailno"]);
