@@ -253,7 +253,7 @@ namespace ServerCommonLibrary.Common
 
             foreach (var item in UpdateFileList)
             {
-                string savePath = downLoadFilePath + "\\" + item.FileName;
+                string savePath = downLoadFilePath + "\\" + Path.GetFileName(item.FileName);
                 if (File.Exists(savePath))
                     continue;
                 using (WebClient myWebClient = new WebClient())
@@ -327,7 +327,7 @@ namespace ServerCommonLibrary.Common
             {
                 try
                 {
-                    string filePath = downLoadFilePath + "\\" + item.FileName;
+                    string filePath = downLoadFilePath + "\\" + Path.GetFileName(item.FileName);
                     //文件若未下载
                     if (!File.Exists(filePath))
                         continue;
