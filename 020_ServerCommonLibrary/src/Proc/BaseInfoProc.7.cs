@@ -164,9 +164,8 @@ namespace ServerCommonLibrary.Proc
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
                 dbHelper.AddParameter("@PTypeID", param.GetValue<string>("ptypeid"));
-                // ktypeid is read as bool while the other keys are strings, so the procedure
-                // receives a boolean for @Ktypeid.
-                dbHelper.AddParameter("@Ktypeid", param.GetValue<bool>("ktypeid"));
+                // ktypeid is read as a string, like the other keys.
+                dbHelper.AddParameter("@Ktypeid", param.GetValue<string>("ktypeid"));
                 dbHelper.AddParameter("@Btypeid", param.GetValue<string>("CodeBtypeID"));
                 dbHelper.AddParameter("@VchType", param.GetValue<string>("vchtype"));
                 dbHelper.AddParameter("@operatorid", CurrentUser.GetCurrentUserId());
@@ -430,11 +429,13 @@ namespace ServerCommonLibrary.Proc
                     0, cMode, ""});
 
                 // Only -4 and -9 raise an error; any other negative code from the header save is
-                // overwritten by the detail loop when the list has entries.
+                // returned to the caller without saving the detail rows.
                 if (result < 0)
                 {
                     CommonFunc.CheckError(result == -4, "数据库中已经有相同的记录。");
                     CommonFunc.CheckError(result == -9, "此记录的编号和全名与其它记录相同，与你的配置不符。\n请更改记录或在基础资料设置模块更改配置。");
+                    hashObjectReturn["result"] = result;
+                    return hashObjectReturn;
                 }
 
                 for (int i = 0; i < list.Count; i++)
@@ -445,11 +446,13 @@ namespace ServerCommonLibrary.Proc
                         continue;
 
                     HashObject obj = list[i] as HashObject;
-                    // One detail row per employee. Only the last call's return value survives into
-                    // "result", so a failure on an earlier row is not reported.
+                    // One detail row per employee. A failing row stops the loop and its code is
+                    // returned in "result".
                     result = dbHelper.ExecuteReturnValueProcedure("P_BAS_AddGZDly",
                         new Object[] { parid, hashObject.GetValue<string>("fullname"), hashObject.GetValue<string>("usercode"), 
                             obj.GetValue<string>("etypeid"), 0, cMode, });
+                    if (result < 0)
+                        break;
                 }
                 hashObjectReturn["result"] = result;
                 return hashObjectReturn;
