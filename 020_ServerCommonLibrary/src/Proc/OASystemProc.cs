@@ -376,9 +376,11 @@ namespace ServerCommonLibrary.Proc
             for (int i = 0; i < dt.DefaultView.Count; i++)
             {
                 DataRow dr = dt.Rows[i];
+                string baseDir = Path.GetFullPath(CommonFunc.GetSystemDirectory()).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                string filePath = Path.GetFullPath(string.Format("{0}{1}", CommonFunc.GetSystemDirectory(), dr["url"].ToString()));
                 //判断是否存在文件
-                if (File.Exists(string.Format("{0}{1}", CommonFunc.GetSystemDirectory(), dr["url"].ToString())))
-                    File.Delete(string.Format("{0}{1}", CommonFunc.GetSystemDirectory(), dr["url"].ToString()));
+                if (filePath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase) && File.Exists(filePath))
+                    File.Delete(filePath);
             }
         }
 
