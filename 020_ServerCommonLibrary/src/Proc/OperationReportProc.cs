@@ -242,7 +242,7 @@ namespace ServerCommonLibrary.Proc
             // see a value instead of nothing.
             if (string.IsNullOrEmpty(hashObject.GetValue<string>("VchType", "")))
                 hashObject["VchType"] = "00000";
-            dbHelper.AddParameter("@lMode", hashObject["SelectIndex"].ToString() ?? "2");
+            dbHelper.AddParameter("@lMode", (hashObject["SelectIndex"] ?? "2").ToString());
             // A VchType that cannot be read as an int defaults to 0.
             dbHelper.AddParameter("@nVchtype", hashObject.GetValue<int>("VchType", 0));
             dbHelper.AddParameter("@szBtypeID", hashObject["BTypeId"]);
