@@ -309,7 +309,7 @@ namespace ServerCommonLibrary.Proc
                 if (CheckRight(matched[i]["etypeid"].ToString(), dr))
                 {
                      string vAddWorkId =  matched[i]["etypeid"].ToString();
-                         sBuilder.Append(string.Format("<Record Sender=\"00000\" Receiver=\"{0}\" Content=\"{1}\" Type=\"3\" vchcode=\"{2}\" vchtype=\"{3}\" />", vAddWorkId, message, vchcode, vchvype));
+                         sBuilder.Append(string.Format("<Record Sender=\"00000\" Receiver=\"{0}\" Content=\"{1}\" Type=\"3\" vchcode=\"{2}\" vchtype=\"{3}\" />", vAddWorkId, System.Security.SecurityElement.Escape(message), vchcode, vchvype));
                 }
             }
             // A "stat" of 0 (or no stat column) means no send record exists yet for this row, so
