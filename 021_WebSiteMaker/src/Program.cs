@@ -145,8 +145,8 @@ namespace WebSiteMaker {
 
                 // args[1] is joined to the current directory. From C:\work, "src\Web3.0\man"
                 // becomes C:\work\src\Web3.0\man. With fewer than two arguments the
-                // IndexOutOfRangeException is swallowed by the empty catch, and the program ends
-                // with no output.
+                // IndexOutOfRangeException is caught below, its message is printed and the exit
+                // code is set to 1.
                 wp = Path.GetFullPath(Environment.CurrentDirectory + "\\" + args[1]);
                 if (wp[wp.Length - 1] == '\\') wp = wp.Substring(0, wp.Length - 1);
 
@@ -156,7 +156,9 @@ namespace WebSiteMaker {
 
                 CreateNewWebSite(siteInfo);
             }
-            catch {
+            catch (Exception ex) {
+                Console.WriteLine(string.Format("部署网站失败，错误信息:{0}。", ex.Message));
+                Environment.ExitCode = 1;
             }
         }
         /// <summary>
@@ -233,7 +235,7 @@ namespace WebSiteMaker {
                     parAppPool.CommitChanges();
                 }
                 if (appPool.Properties.Contains("ManagedRuntimeVersion"))
-                { appPool.Properties["ManagedRuntimeVersion"][0] = "v4.0"; }
+                { appPool.Properties["ManagedRuntimeVersion"][0] = dotNetFullPath.Contains("\\Framework\\v4") ? "v4.0" : "v2.0"; }
                 if (appPool.Properties.Contains("Enable32BitAppOnWin64"))
                 { appPool.Properties["Enable32BitAppOnWin64"][0] = true; }
                 if (appPool.Properties.Contains("ManagedPipelineMode"))
