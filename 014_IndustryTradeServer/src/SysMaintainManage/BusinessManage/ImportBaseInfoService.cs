@@ -68,7 +68,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
         bool FCompanyFlag = false;
         /// <summary>
         /// Folder under the system directory that holds both exported and uploaded files. OpenFile
-        /// deletes this whole folder when it finishes.
+        /// deletes its own uploaded file when it finishes.
         /// </summary>
         static string excelPath = "Excel模板";
         #endregion
