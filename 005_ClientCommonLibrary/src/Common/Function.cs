@@ -200,7 +200,7 @@ namespace ClientCommonLibrary.Common
             // Function calls run before multiplication, so "2*sqrt4" multiplies 2 by the square
             // root.
             while (FunctionRegex.IsMatch(formula) && !IsError)//处理单目运算符如sin()
-                formula = FunctionRegex.Replace(formula, match => EvalSingle(match.Value), 1);
+                formula = FunctionRegex.Replace(formula, match => ENumberMatchEval(EvalSingle(match.Value)), 1);
 
             // Each pass rewrites only the leftmost product or quotient, which gives left-to-right
             // order, e.g. "8/2*3" becomes "4*3" and then "12".

@@ -242,7 +242,7 @@ namespace ServerCommonLibrary.Common
 
                 formula = FunctionRegex.Replace(formula, delegate (Match match)
                 {
-                    return EvalSingle(match.Value);
+                    return ENumberMatchEval(EvalSingle(match.Value));
                 }, 1);
             }
             //mul div
