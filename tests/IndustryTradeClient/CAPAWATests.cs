@@ -231,5 +231,90 @@ namespace Tests.IndustryTradeClient
 
 			Assert.Contains("[7,\"模板A\",\"01\",1,\"\",\"M\"]", saved);
 		}
+
+		// Piece-work template (计件工资模板): deleting a template deletes its own entries, by their rec.
+		[Fact]
+		public void DeletingAPieceWorkTemplateDeletesItsOwnEntries()
+		{
+			string requests = string.Empty;
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + " " + body + "\n";
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				string text = path.EndsWith("/GetTemplateList") ? "{\"result\":[{\"id\":7,\"name\":\"模板A\",\"use\":1}]}"
+					: path.EndsWith("/GetTemplateDetailByID") ? "{\"result\":[{\"rec\":21},{\"rec\":22}]}"
+					: "{\"result\":null}";
+				return Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(GZPieceWorkTemplateAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/WAManage/BusinessManage/Setting/GZPieceWorkTemplate.gaml", new HashObject());
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				((CMXWGrid)form.FindControl("gridTemplate")).SelectedRowIndex = 0;
+				((Button)form.FindControl("btnTemplateDelete")).DoClick();
+				var boxes = global::Galbenia.Windows.Common.MessageBox.OpenBoxes;
+				boxes[boxes.Count - 1].Close(0);
+				form.Close(true);
+			}
+
+			string[] deletes = Array.FindAll(requests.Split('\n'), r => r.Contains("/DeleteDetailById "));
+			Assert.Equal(2, deletes.Length);
+			Assert.EndsWith("{\"rec\":21}", deletes[0]);
+			Assert.EndsWith("{\"rec\":22}", deletes[1]);
+		}
+
+		// Income-tax brackets (个人所得税设置): when saving the edited group fails on a switch of
+		// group, the edited group stays current, and a later save goes to it.
+		[Fact]
+		public void AFailedSaveOnSwitchingTaxGroupKeepsTheEditedGroup()
+		{
+			string requests = string.Empty;
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + " " + body + "\n";
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				string text = path.EndsWith("/GetTaxRateGroup") ? "{\"result\":[{\"rec\":1,\"fullname\":\"甲\",\"taxstart\":\"5000\"},"
+						+ "{\"rec\":2,\"fullname\":\"乙\",\"taxstart\":\"3500\"},{\"rec\":3,\"fullname\":\"丙\",\"taxstart\":\"800\"}]}"
+					: path.EndsWith("/GetTaxRateListByGroup") ? "{\"result\":[{\"min\":0,\"max\":\"＋∞\",\"rate\":0,\"rateshow\":\"0%\",\"tax\":0}]}"
+					: path.EndsWith("/UpdateTaxRateGroup") ? "{\"result\":1}"
+					: path.EndsWith("/SaveTaxRateList") ? "{\"result\":0}"
+					: "{\"result\":null}";
+				return Encoding.UTF8.GetBytes(text);
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(GZPersonTaxCalcAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowPage("IndustryTrade/WAManage/BusinessManage/Setting/GZPersonTaxCalc.gaml", new HashObject());
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				TreeView groups = (TreeView)form.FindControl("tvTaxGroup");
+				NumberEdit basePoint = (NumberEdit)form.FindControl("txtBasePoint");
+				var boxes = global::Galbenia.Windows.Common.MessageBox.OpenBoxes;
+				int open = boxes.Count;
+				groups.SelectedNode = groups.ChildNodes[1];
+				while (boxes.Count > open) boxes[boxes.Count - 1].Close(1);
+				basePoint.Text = "";
+				groups.SelectedNode = groups.ChildNodes[2];
+				boxes[open].Close(0);
+				boxes[boxes.Count - 1].Close(0);
+
+				basePoint.Text = "3600";
+				((Button)form.FindControl("btnSave")).DoClick();
+				while (boxes.Count > open) boxes[boxes.Count - 1].Close(0);
+				form.Close(true);
+			}
+
+			Assert.Contains("/UpdateTaxRateGroup {\"ARec\":2,\"ATaxStart\":3600", requests);
+		}
 	}
 }

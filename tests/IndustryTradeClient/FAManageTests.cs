@@ -271,6 +271,35 @@ namespace Tests.IndustryTradeClient
 			}
 		}
 
+		// The profit and loss transfer: when the list of profit and loss accounts comes back with a
+		// negative code, the transfer stops with the server's message.
+		[Fact]
+		public void ProfitAndLossTransferStopsWhenTheAccountListFails()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				string text = path.EndsWith("JZSYService.ajax") ? "{\"curPeriod\":202605}"
+					: path.EndsWith("/GetDetailLimitString") ? "\"\""
+					: path.EndsWith("/GetIsInit") || path.EndsWith("/IsYearClose") ? "false"
+					: path.EndsWith("/CheckJZSY") ? "{\"result\":0}"
+					: path.EndsWith("/P_CW_GetJZSYList") ? "{\"@prm_AppCode\":-1,\"@prm_ErrorMsg\":\"未设置本年利润科目。\",\"data\":[]}"
+					: "null";
+				return Encoding.UTF8.GetBytes("{\"result\":" + text + "}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				Start(server);
+				JZSYAction action = new JZSYAction();
+				action.ExecuteModal();
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+
+				AbortException refused = Assert.Throws<AbortException>(() => action.Form.FindControl<Button>("__button1").DoClick());
+				Assert.Equal("未设置本年利润科目。", refused.Message);
+			}
+		}
+
 		private static byte[] Answer(string path, string body)
 		{
 			if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);

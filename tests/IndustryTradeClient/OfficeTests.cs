@@ -242,6 +242,74 @@ namespace Tests.IndustryTradeClient
 			Assert.Equal(open, global::Galbenia.Windows.Common.MessageBox.OpenBoxes.Count);
 		}
 
+		// Opening-balance closing: OK in the comparison's result dialog closes it and goes on to
+		// the closing, without opening the opening-balance entry.
+		[Fact]
+		public void IniHintResultOkGoesOnToTheClosing()
+		{
+			IniSettleAccountsAction action = new IniSettleAccountsAction();
+			string requests = WithServer(method => method == "IsIniOverd" ? "0" : method == "CheckInitOver" ? "1" : method == "IniCompare" ? "[{}]" : method.StartsWith("Get") ? "\"1\"" : "{}", delegate
+			{
+				PageManager.RegisterPathMap("IndustryTrade", typeof(IniSettleAccountsAction).Assembly);
+				action.Execute();
+				action.Form.FindControl<Button>("btniniAccounts").DoClick();
+				PageManager.ModalForms[PageManager.ModalForms.Count - 1].FindControl<Button>("btnOk").DoClick();
+				Form result = PageManager.ModalForms[PageManager.ModalForms.Count - 1];
+				Assert.IsType<IniHintResultForm>(result);
+
+				result.FindControl<Button>("btnOk").DoClick();
+
+				Assert.False(result.IsShown);
+			});
+
+			Assert.Contains("/IndustryTradeServer/IndustryTradeServer.SysMaintainManage.BusinessManage.IniSettleAccountsService.ajax/CheckInitOver\n", requests);
+			Assert.DoesNotContain("IniBeginData.gaml", requests);
+		}
+
+		// Online users: sending to the current row alone passes that user by name, as a
+		// multi-selection does.
+		[Fact]
+		public void OnlineUsersSendToTheCurrentRowByName()
+		{
+			OnlineQueryAction action = new OnlineQueryAction();
+			WithServer(method => method == string.Empty ? "{\"queryParams\":{}}" : method == "IsDBToPager" ? "false" : method == "CheckFunctionNo" ? "true" : method == "GetReceiverList" ? "[]" : "{}", delegate
+			{
+				action.Execute();
+				CMXWGrid grid = action.Form.FindControl<CMXWGrid>("grid");
+				grid.DataSource = new HashObjectList { new HashObject(new[] { "typeid", "fullname" }, new object[] { "0001", "张三" }) };
+				grid.SelectedRowIndex = 0;
+				action.Form.FindControl<CMToolButton>("btnSendMsg").DoClick();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+
+				Form send = PageManager.ModalForms[PageManager.ModalForms.Count - 1];
+				Assert.Equal("'张三'", send.Action.PageParams.GetValue<string>("Receiver"));
+			});
+		}
+
+		// Opening setup: with a period outside 20 to 40 days, answering yes to setting it again
+		// keeps the wizard open and saves nothing.
+		[Fact]
+		public void IniConfigSetAgainDoesNotSave()
+		{
+			IniConfigAction action = new IniConfigAction();
+			string lengths = "[{\"codeLength1\":2,\"codeLength2\":2,\"codeLength3\":2,\"codeLength4\":2,\"codeLength5\":2,\"codeLength6\":2,\"codeLength7\":2,\"codeLength8\":2,\"codeLength9\":2}]";
+			string requests = WithServer(method => method == "IsDBToPager" ? "false" : method == "GetAtypeLength" ? lengths : "{}", delegate
+			{
+				action.Execute();
+				DropDownEdit trade = action.Form.FindControl<DropDownEdit>("ddlHy");
+				trade.DataSource = new HashObjectList { new HashObject(new[] { "tradeid", "daltelinpath" }, new object[] { 1, "" }) };
+				trade.SelectedIndex = 0;
+				action.Form.FindControl<CMXWGrid>("grid").DataSource = new HashObjectList { new HashObject(new[] { "startdate", "enddate", "days" }, new object[] { "2026-01-01", "2026-01-10", 10 }) };
+				action.Form.FindControl<Button>("btnFinish").DoClick();
+
+				PageManager.ModalForms[PageManager.ModalForms.Count - 1].FindControl<Button>("btnOk").DoClick();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+			});
+
+			Assert.True(action.Form.IsShown);
+			Assert.DoesNotContain("/SaveData\n", requests);
+		}
+
 		// The lock screen: however it is closed, the software is no longer locked.
 		[Fact]
 		public void ClosingTheLockScreenUnlocks()

@@ -36,5 +36,13 @@ namespace Tests.ServerCommonLibrary
             Function.GetFormulaValue("1 2", ref isError, false);
             Assert.True(isError);
         }
+
+        [Fact]
+        public void ASmallFunctionValueIsMultipliedAsANumber()
+        {
+            bool isError = false;
+            Assert.Equal(0.0002, double.Parse(Function.GetFormulaValue("sin(0.0001)*2", ref isError, false)), 8);
+            Assert.False(isError);
+        }
     }
 }

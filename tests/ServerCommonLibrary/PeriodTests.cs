@@ -33,5 +33,15 @@ namespace Tests.ServerCommonLibrary
             Assert.Equal("#7#", BillFunc.GetVchSN("#[]#", billDate, "", 6));
             Assert.Equal("", BillFunc.GetVchSN("", billDate, "XS", 1));
         }
+
+        [Fact]
+        public void BillNumbersTakeTwoMinuteDigitsAfterTheHour()
+        {
+            var session = new Tests.ServerCommonLibrary.MemorySession();
+            session["CurrentUserName"] = "张三";
+            AppUtils.CurrentSession = session;
+
+            Assert.Equal("XS0930-0042", BillFunc.GetVchSN("单据前缀hhmm-[0000]", new DateTime(2024, 5, 6, 9, 30, 0), "XS", 41));
+        }
     }
 }

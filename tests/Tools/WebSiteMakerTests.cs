@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using Xunit;
 
@@ -22,6 +23,27 @@ namespace Tests.Tools
             // A folder no path can hold stops Main before it reaches IIS, after the version is taken.
             main.Invoke(null, new object[] { new[] { "galrelix", "\0", "-version", "v2.0.50727" } });
             Assert.Equal(framework + @"v2.0.50727\", dotNetFullPath.GetValue(null));
+        }
+
+        [Fact]
+        public void Main_WithoutASiteFolder_SaysWhyAndEndsWithAnError()
+        {
+            MethodInfo main = Program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            Environment.ExitCode = 0;
+            try
+            {
+                main.Invoke(null, new object[] { new[] { "galrelix" } });
+                Assert.Contains("部署网站失败", output.ToString());
+                Assert.Equal(1, Environment.ExitCode);
+            }
+            finally
+            {
+                Console.SetOut(console);
+                Environment.ExitCode = 0;
+            }
         }
     }
 }
