@@ -338,6 +338,18 @@ namespace ServerCommonLibrary.Proc
         /// <param name="app">1 将审核通过申请附件删除 2 未通过申请附件删除 3 全部</param>
         public static void DelSQAffix(int app)
         {
+            // Values other than 1, 2 or 3 give null, and DeleteAffix then does nothing. Only
+            // files on disk are removed. The T_OA_Affix rows are kept.
+            DeleteAffix(GetSQAffix(app));
+
+        }
+
+        /// <summary>
+        /// 按模式获取申请附件
+        /// </summary>
+        /// <param name="app">1 审核通过申请附件 2 未通过申请附件 3 全部</param>
+        public static DataTable GetSQAffix(int app)
+        {
             DataTable dt = null;
             if (app == 1)
                 dt = GetSQAffix1();
@@ -345,16 +357,24 @@ namespace ServerCommonLibrary.Proc
                 dt = GetSQAffix2();
             else if (app == 3)
                 dt = GetSQAffix3();
-            // Values other than 1, 2 or 3 leave dt null, and DeleteAffix then does nothing. Only
-            // files on disk are removed. The T_OA_Affix rows are kept.
-            DeleteAffix(dt);
-
+            return dt;
         }
         /// <summary>
         /// 删除任务附件
         /// </summary>
         /// <param name="tast">1 将审核通过任务附件删除 2 未通过任务附件删除 3 全部</param>
         public static void DelRWAffix(int tast)
+        {
+            // The same rule applies here: a value outside 1 to 3 deletes nothing, and the table
+            // rows stay.
+            DeleteAffix(GetRWAffix(tast));
+        }
+
+        /// <summary>
+        /// 按模式获取任务附件
+        /// </summary>
+        /// <param name="tast">1 审核通过任务附件 2 未通过任务附件 3 全部</param>
+        public static DataTable GetRWAffix(int tast)
         {
             DataTable dt = null;
             if (tast == 1)
@@ -363,9 +383,7 @@ namespace ServerCommonLibrary.Proc
                 dt = GetRWAffix2();
             else if (tast == 3)
                 dt = GetRWAffix3();
-            // The same rule applies here: a value outside 1 to 3 deletes nothing, and the table
-            // rows stay.
-            DeleteAffix(dt);
+            return dt;
         }
 
         //删除附件
@@ -373,10 +391,10 @@ namespace ServerCommonLibrary.Proc
         {
             // This accepts the null that DelSQAffix and DelRWAffix pass for an unknown mode.
             if (dt == null) return;
+            string baseDir = Path.GetFullPath(CommonFunc.GetSystemDirectory()).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             for (int i = 0; i < dt.DefaultView.Count; i++)
             {
                 DataRow dr = dt.Rows[i];
-                string baseDir = Path.GetFullPath(CommonFunc.GetSystemDirectory()).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 string filePath = Path.GetFullPath(string.Format("{0}{1}", CommonFunc.GetSystemDirectory(), dr["url"].ToString()));
                 //判断是否存在文件
                 if (filePath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase) && File.Exists(filePath))

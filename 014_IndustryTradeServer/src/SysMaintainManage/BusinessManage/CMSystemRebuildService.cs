@@ -26,8 +26,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
         {
             // The attachments are listed before the rebuild removes their records; their files are
             // deleted only after the rebuild has committed.
-            DataTable sqAffix = app == 1 ? OASystemProc.GetSQAffix1() : app == 2 ? OASystemProc.GetSQAffix2() : app == 3 ? OASystemProc.GetSQAffix3() : null;
-            DataTable rwAffix = tast == 1 ? OASystemProc.GetRWAffix1() : tast == 2 ? OASystemProc.GetRWAffix2() : tast == 3 ? OASystemProc.GetRWAffix3() : null;
+            DataTable sqAffix = OASystemProc.GetSQAffix(app);
+            DataTable rwAffix = OASystemProc.GetRWAffix(tast);
 
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {

@@ -53,12 +53,8 @@ namespace IndustryTradeServer.WorkTable.Report
                 dbHelper.ExecuteIntSQL(sql2);
                 string sql3 = string.Format("select affixname,url from T_OA_Affix where Vchcode={0} and Vchtype=501", hs.GetValue<int>("Vchcode"));
                 DataTable dt = dbHelper.ExecuteSQL(sql3);
-                for (int i = 0; i < dt.Rows.Count; i++)
-                {//删除文件维护表中附件信息，并删除服务器存储目录中对应的文件
-                    string str = Path.GetFullPath(CommonFunc.GetSystemDirectory() + dt.Rows[i]["url"]);
-                    if (str.StartsWith(Path.GetFullPath(CommonFunc.GetSystemDirectory()), StringComparison.OrdinalIgnoreCase))
-                        File.Delete(str);
-                }
+                //删除文件维护表中附件信息，并删除服务器存储目录中对应的文件
+                OASystemProc.DeleteAffix(dt);
                 string sql4 = string.Format("delete from T_OA_Affix where Vchcode={0} and Vchtype=501", hs.GetValue<int>("Vchcode"));
                 dbHelper.ExecuteIntSQL(sql4);
             }
