@@ -2188,19 +2188,13 @@ namespace IndustryTradeServer.FAManage.Common
                     hejiDisplayFields.Add(assField1);
                     hejiDisplayFields.Add(assField2);
                     hejiDisplayFields.Add(assField3);
-                    string[] displayFields = hejiDisplayFields.ToArray();
-                    hejiDisplayFields.Clear();
-                    hejiDisplayValues.Clear();
-                    SetHejiDisplayFields(displayFields);
+                    SetHejiDisplayFields(hejiDisplayFields.ToArray());
                 }
                 else
                 {
                     hejiDisplayFields.Add(assField1);
                     hejiDisplayFields.Add(assField2);
-                    string[] displayFields = hejiDisplayFields.ToArray();
-                    hejiDisplayFields.Clear();
-                    hejiDisplayValues.Clear();
-                    SetHejiDisplayFields(displayFields);
+                    SetHejiDisplayFields(hejiDisplayFields.ToArray());
                 }
 
                 foreach (DataRow dr in dataSet.Rows)
@@ -2754,7 +2748,9 @@ namespace IndustryTradeServer.FAManage.Common
             public void SetHejiDisplayFields(params string[] fieldNames)
             {
                 // Values start empty and are filled from each detail row, so total rows repeat the
-                // last row's display values.
+                // last row's display values. Fields set before are replaced.
+                hejiDisplayFields.Clear();
+                hejiDisplayValues.Clear();
                 InitStringList(hejiDisplayFields, fieldNames.Length);
                 InitStringList(hejiDisplayValues, fieldNames.Length);
                 for (int i = 0; i < fieldNames.Length; i++)
