@@ -67,11 +67,11 @@ namespace Tests.Client
 		public string Url { get; private set; }
 
 		/// <summary>
-		/// The view at path as the web application ships it (012_GalreLix/...), or null where none is.
+		/// The view at path as the web application ships it (GalreLix/...), or null where none is.
 		/// </summary>
 		public static byte[] SiteView(string path, [CallerFilePath] string thisFile = "")
 		{
-			string file = Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix", path.TrimStart('/'));
+			string file = Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "GalreLix", path.TrimStart('/'));
 
 			return File.Exists(file) ? File.ReadAllBytes(file) : null;
 		}

@@ -64,8 +64,8 @@ namespace Tests.GalreLix
 
 		private static string CreateSite([CallerFilePath] string thisFile = "")
 		{
-			// tests/GalreLix/WebRequest.cs -> the repository's 012_GalreLix.
-			string source = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "012_GalreLix"));
+			// tests/GalreLix/WebRequest.cs -> the repository's GalreLix.
+			string source = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "..", "GalreLix"));
 
 			string root = Path.Combine(Path.GetTempPath(), "galrelix-tests-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
 			foreach (string file in Directory.GetFiles(source, "*.gspx", SearchOption.AllDirectories))
