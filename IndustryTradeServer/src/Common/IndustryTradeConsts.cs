@@ -3,7 +3,7 @@ using ServerCommonLibrary.Common;
 // The product's numbers (bill types, function numbers, system options) that the services name
 // and the first commit does not hold. Where the first commit shows a number it is used (bill
 // types from GlobalStaticParams' bill table, rights from FuncDetailPowers, the option that
-// 007's IsDBToPager reads); the numbers marked "not shown" are rights/option ids of the
+// CommonServer's IsDBToPager reads); the numbers marked "not shown" are rights/option ids of the
 // product's database that no file gives, set here so the services run up to that check.
 namespace IndustryTradeServer
 {
@@ -96,7 +96,7 @@ namespace IndustryTradeServer
     /// <summary>系统选项号。</summary>
     public static class GlobalSysCon
     {
-        /// <summary>报表在数据库分页（007 的 IsDBToPager 读同一选项）。</summary>
+        /// <summary>报表在数据库分页（CommonServer 的 IsDBToPager 读同一选项）。</summary>
         public const int DBToPagerType = 159;
         /// <summary>独立核算 (not shown).</summary>
         public const int ProbeCeaseUse = 175;
