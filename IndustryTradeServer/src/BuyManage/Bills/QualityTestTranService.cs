@@ -73,7 +73,7 @@ namespace IndustryTradeServer.BuyManage.Bills
             DataTable[] data = CB.BillProcFactory.p_Jxc_QualityTestTran(dbHelper, queryParams);
 
             // The second table, when present, holds quantity totals for the footer.
-            if (data.Length > 1) doSumTable = data[1]; ;
+            if (data.Length > 1) doSumTable = data[1];
             return data[0];
         }
 

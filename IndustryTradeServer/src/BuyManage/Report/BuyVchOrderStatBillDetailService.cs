@@ -73,7 +73,7 @@ namespace IndustryTradeServer.BuyManage.Report
             DataTable[] data = OperationReportProc.QueryVchOrderStatBillDetail(dbHelper, queryParams);
 
             // A second table, when returned, is the totals row for the footer.
-            if (data.Length > 1) doSumTable = data[1]; ;
+            if (data.Length > 1) doSumTable = data[1];
             return data[0];
         }
     }

@@ -25,7 +25,7 @@ namespace IndustryTradeServer.FAManage.BusinessManage
         [WebMethod]
         public bool GetIsInit()
         {
-            return (CommonFunc.GetSysValue("iniover") != "1"); ;
+            return (CommonFunc.GetSysValue("iniover") != "1");
         }
         [NeedSyncProxy]
         [WebMethod]

@@ -107,7 +107,7 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage
 
         protected override DataTable DoQuery(DbHelper dbHelper)
         {
-            DataTable[] tables = ReceiveAndPayOutProc.P_Xiwa_CheckManage(dbHelper, queryParams); ;
+            DataTable[] tables = ReceiveAndPayOutProc.P_Xiwa_CheckManage(dbHelper, queryParams);
             dataCount = dbHelper.OutputParameters.GetValue<int>("@PageTotal");
             if (tables.Length > 1)
                 doSumTable = tables[1];

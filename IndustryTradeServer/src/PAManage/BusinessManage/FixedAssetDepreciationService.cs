@@ -22,7 +22,7 @@ namespace IndustryTradeServer.PAManage.BusinessManage
         public override void Initialize()
         {
             base.Initialize();
-            Context["dataSource"] = GetGridData(queryParams); ;
+            Context["dataSource"] = GetGridData(queryParams);
         }
 
         protected override void SetQueryParams()

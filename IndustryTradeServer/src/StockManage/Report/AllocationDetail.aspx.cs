@@ -17,7 +17,7 @@ namespace IndustryTradeServer.StockManage.Report
             base.Initialize();
             // Cost columns are masked with "***" for users lacking cost-view rights.
             base.Context["ViewCost"] = ServerCommonLibrary.Common.CommonFunc.CheckViewCost((int)GNFunctionCode.AllocationDetailReport) ? "" : "***";
-            base.Context["Print"] = ServerCommonLibrary.Common.CommonFunc.GetDetailLimit((int)GNFunctionCode.AllocationDetailReport, (int)DetailCode.Print); ;
+            base.Context["Print"] = ServerCommonLibrary.Common.CommonFunc.GetDetailLimit((int)GNFunctionCode.AllocationDetailReport, (int)DetailCode.Print);
             // GM is the opposite of IsCMSQ.
             base.Context["GM"] = ServerCommonLibrary.Common.CommonFunc.IsCMSQ() ? false : true;   
         }

@@ -23,7 +23,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
 
             // Builds the page title from the bill name of the vchtype page parameter, for example
             // "单据编号格式设置 -[name]".
-            base.Context["billNumberTitle"] = string.Format(formatBillNumber, GlobalStaticParams.GetBillName(PageParams.GetValue<int>("vchtype"))); ;
+            base.Context["billNumberTitle"] = string.Format(formatBillNumber, GlobalStaticParams.GetBillName(PageParams.GetValue<int>("vchtype")));
             base.Context["ChckList1"] = GetList1();
             base.Context["ChckId"] = GetListbyId();
             base.Context["GetDDPList"] = GetDdpList();

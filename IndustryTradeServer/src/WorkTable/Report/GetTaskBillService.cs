@@ -103,7 +103,7 @@ namespace IndustryTradeServer.WorkTable.Report
                         partaker += ",";
                     }
                     a++;
-                    partaker += dy.Rows[j]["fullname"].ToString(); ;
+                    partaker += dy.Rows[j]["fullname"].ToString();
                 }
                 dt.Rows[i]["partaker"] = partaker;
 
@@ -117,7 +117,7 @@ namespace IndustryTradeServer.WorkTable.Report
                         header += ",";
                     }
                     a++;
-                    header += ds.Rows[j]["fullname"].ToString(); ;
+                    header += ds.Rows[j]["fullname"].ToString();
                 }
                 dt.Rows[i]["header"] = header;
             }

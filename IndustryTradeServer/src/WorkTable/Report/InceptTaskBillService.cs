@@ -96,7 +96,7 @@ namespace IndustryTradeServer.WorkTable.Report
                 string sql = ""; //判断该条该条销售订单在执行表中是否存在的sql
                 sql = string.Format("if exists ( select * from t_oa_task where vchtype=501 and vchcode = {0}) select 1 else select 0", vchcode);
 
-                return dbHelper.ExecuteIntSQL(sql) == 1; ;
+                return dbHelper.ExecuteIntSQL(sql) == 1;
             }
         }
     }

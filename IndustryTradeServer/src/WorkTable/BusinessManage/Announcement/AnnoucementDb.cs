@@ -626,7 +626,7 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Announcement
                 helper.AddParameter("@TypeId", typeid);
                 helper.AddParameter("@DetailString", detailstring);
                 helper.AddParameter("@GroupId", groupid);
-                helper.ExecuteNonQuerySQL(sql); ;
+                helper.ExecuteNonQuerySQL(sql);
             }
         }
 
