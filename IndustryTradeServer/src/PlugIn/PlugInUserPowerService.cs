@@ -53,16 +53,16 @@ namespace IndustryTradeServer.PlugIn
         public TreeNodeData GetLeftTree()
         {
             TreeNodeData TreeData = new TreeNodeData();
-            HashObject hash = new HashObject();
-            hash["id"] = "-1";
-            hash["isGroup"] = "1";
-            hash["tipIsVisible"] = false;
-            TreeNodeData fNodeGroup = TreeData.AddChild("权限组设置", hash);
-            HashObject hash2 = new HashObject();
-            hash2["id"] = "-2";
-            hash2["isGroup"] = "0";
-            hash2["tipIsVisible"] = false;
-            TreeNodeData fNodeLoginUser = TreeData.AddChild("待授权操作员", hash2);
+            HashObject groupData = new HashObject();
+            groupData["id"] = "-1";
+            groupData["isGroup"] = "1";
+            groupData["tipIsVisible"] = false;
+            TreeNodeData fNodeGroup = TreeData.AddChild("权限组设置", groupData);
+            HashObject loginUserData = new HashObject();
+            loginUserData["id"] = "-2";
+            loginUserData["isGroup"] = "0";
+            loginUserData["tipIsVisible"] = false;
+            TreeNodeData fNodeLoginUser = TreeData.AddChild("待授权操作员", loginUserData);
             DisplayLeftTree(true, fNodeGroup);
             DisplayLeftTree(false, fNodeLoginUser);
             return TreeData;

@@ -69,10 +69,10 @@ namespace IndustryTradeServer.BuyManage.Bills
         [WebMethod]
         public IHashObject CheckGatheringLimit(int functionNo)
         {
-            IHashObject obj2 = new HashObject();
-            obj2["hasLimit"] = CommonFunc.GetLimit(functionNo);
-            obj2["detailStr"] = CommonFunc.GetDetailLimitString(functionNo);
-            return obj2;
+            IHashObject limits = new HashObject();
+            limits["hasLimit"] = CommonFunc.GetLimit(functionNo);
+            limits["detailStr"] = CommonFunc.GetDetailLimitString(functionNo);
+            return limits;
         }
 
         /// <summary>

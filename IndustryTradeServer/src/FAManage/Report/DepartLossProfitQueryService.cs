@@ -74,20 +74,20 @@ namespace IndustryTradeServer.FAManage.Report
                 while (nRow < 10)
                 {
                     TreeNodeData[] arrIndex = new TreeNodeData[0];
-                    DataTable dt2 = new DataTable();
-                    dt2 = ViewFilter(dt, string.Format("leveal = {0}", nRow));
-                    if (dt2.Rows.Count <= 0)
+                    DataTable levelTable = new DataTable();
+                    levelTable = ViewFilter(dt, string.Format("leveal = {0}", nRow));
+                    if (levelTable.Rows.Count <= 0)
                     {
                         break;
                     }
                     int tmpArrIndex = -1;
-                    for (int i = 0; i < dt2.Rows.Count; i++)
+                    for (int i = 0; i < levelTable.Rows.Count; i++)
                     {
                         IHashObject paramDic = new HashObject();
-                        string typeid = dt2.Rows[i]["typeid"].ToString();
+                        string typeid = levelTable.Rows[i]["typeid"].ToString();
                         paramDic["typeid"] = typeid;
-                        paramDic["parid"] = dt2.Rows[i]["parid"].ToString();
-                        paramDic["sonnum"] = ServerCommonLibrary.Common.AppUtils.ToInt32(dt2.Rows[i]["sonnum"]);
+                        paramDic["parid"] = levelTable.Rows[i]["parid"].ToString();
+                        paramDic["sonnum"] = ServerCommonLibrary.Common.AppUtils.ToInt32(levelTable.Rows[i]["sonnum"]);
                         paramDic["check"] = baseInfoIdLists.Contains(typeid);
                         for (int j = 0; j < nodeList[nRow - 1].Length; j++)
                         {
@@ -100,7 +100,7 @@ namespace IndustryTradeServer.FAManage.Report
                             else if ((nodeList[nRow - 1][j].Data as HashObject).GetValue<string>("typeid", "") == paramDic["parid"].ToString())
                             {
                                 tmpArrIndex ++;
-                                nodeList[nRow - 1][j].AddChild(dt2.Rows[i]["fullname"].ToString(), paramDic);
+                                nodeList[nRow - 1][j].AddChild(levelTable.Rows[i]["fullname"].ToString(), paramDic);
                                 // The level array grows by copying for each child it gains, so it
                                 // ends up holding exactly the nodes created at this level.
                                 TreeNodeData[] arrIndex2 = new TreeNodeData[arrIndex.Length + 1];

@@ -25,9 +25,9 @@ namespace IndustryTradeServer.FAManage.Report
         [WebMethod]
         public void InsertEMoneyStreamTypeInfo(HashObject hashObject)
         {
-            string str = hashObject["usercode"].ToString().Substring(0, hashObject["usercode"].ToString().Length - 2);
-            string str2 = hashObject["directionname"].Equals("0") ? "+" : "-";
-            object[] parameters = new object[] { 0, str, hashObject["usercode"], hashObject["name"], str2, 0, 0, 0 };
+            string parentCode = hashObject["usercode"].ToString().Substring(0, hashObject["usercode"].ToString().Length - 2);
+            string direction = hashObject["directionname"].Equals("0") ? "+" : "-";
+            object[] parameters = new object[] { 0, parentCode, hashObject["usercode"], hashObject["name"], direction, 0, 0, 0 };
             ReportDAL.P_XIWA_AddMoneyStreamType(parameters);
         }
 
@@ -37,9 +37,9 @@ namespace IndustryTradeServer.FAManage.Report
             int id = int.Parse(hashObject["id"].ToString());
             if (id > 0)
             {
-                string str = hashObject["usercode"].ToString().Substring(0, hashObject["usercode"].ToString().Length - 2);
-                string str2 = hashObject["directionname"].Equals("0") ? "+" : "-";
-                object[] parameters = new object[] { id, str, hashObject["usercode"], hashObject["name"], str2, 0, 0, 0 };
+                string parentCode = hashObject["usercode"].ToString().Substring(0, hashObject["usercode"].ToString().Length - 2);
+                string direction = hashObject["directionname"].Equals("0") ? "+" : "-";
+                object[] parameters = new object[] { id, parentCode, hashObject["usercode"], hashObject["name"], direction, 0, 0, 0 };
                 ReportDAL.P_XIWA_UpdateMoneyStreamType(parameters);
             }
         }

@@ -15,19 +15,19 @@ namespace IndustryTradeServer.FAManage.Report
         public override void Initialize()
         {
             int startPeriod = MonthCommon.GetStartPeriod();
-            int num4 = AppUtils.ToInt32(MonthCommon.GetCurrentOpenPeriodSix());
+            int openPeriod = AppUtils.ToInt32(MonthCommon.GetCurrentOpenPeriodSix());
             CommonFunc.CheckError(CommonFunc.GetSysValue("iniover") != "1", "系统未期初结账，不能使用该模块。", new object[0]);
-            CommonFunc.CheckError(startPeriod >= num4, "期初为会计期间的第一个月份，不需要设置现金流量的初始数据。", new object[0]);
+            CommonFunc.CheckError(startPeriod >= openPeriod, "期初为会计期间的第一个月份，不需要设置现金流量的初始数据。", new object[0]);
             base.Initialize();
             int lastPeriod = 0;
-            base.Context["month"] = this.GetMonthList(num4, ref lastPeriod);
+            base.Context["month"] = this.GetMonthList(openPeriod, ref lastPeriod);
             base.Context["dataSource"] = this.LoadGridData(lastPeriod);
         }
 
         private List<IHashObject> GetMonthList(int openperiod, ref int lastPeriod)
         {
             List<string> periodData = MonthCommon.GetPeriodData(false);
-            List<IHashObject> list2 = new List<IHashObject>();
+            List<IHashObject> months = new List<IHashObject>();
             for (int i = 0; i < periodData.Count; i++)
             {
                 if (AppUtils.ToInt32(periodData[i]) < openperiod)
@@ -36,10 +36,10 @@ namespace IndustryTradeServer.FAManage.Report
                     IHashObject item = new HashObject();
                     item["text"] = periodData[i];
                     item["value"] = periodData[i];
-                    list2.Add(item);
+                    months.Add(item);
                 }
             }
-            return list2;
+            return months;
         }
 
         [WebMethod, NeedSyncProxy]

@@ -33,33 +33,33 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage
         [WebMethod]
         public IHashObject GetAllObject(string aTypeId)
         {
-            IHashObject obj1 = new HashObject();
+            IHashObject result = new HashObject();
             if (aTypeId != string.Empty)
             {
-                IHashObject obj2 = new HashObject();
-                IHashObject obj3 = new HashObject();
-                IHashObject obj4 = new HashObject();
-                IHashObject obj5 = new HashObject();
-                HashObject obj6 = new HashObject();
-                obj2 = this.GetRPIniBalance(1, aTypeId);
-                obj3 = this.GetRPIniBalance(2, aTypeId);
-                obj4 = this.GetRPIniBankAdjust(1, aTypeId);
-                obj5 = this.GetRPIniBankAdjust(2, aTypeId);
-                obj6 = this.GetRangeDate();
-                obj1["BankBalance"] = obj2.GetValue<double>("@Balance");
-                obj1["CompBalance"] = obj3.GetValue<double>("@Balance");
-                obj1["BankNotRecTotal"] = obj4.GetValue<double>("@NotRecTotal");
-                obj1["CompNotRecTotal"] = obj5.GetValue<double>("@NotRecTotal");
-                obj1["BankNotPayTotal"] = obj4.GetValue<double>("@NotPayTotal");
-                obj1["CompNotPayTotal"] = obj5.GetValue<double>("@NotPayTotal");
-                obj1["BankAdjustBalance"] = (obj2.GetValue<double>("@Balance") + obj4.GetValue<double>("@NotRecTotal")) - obj4.GetValue<double>("@NotPayTotal");
-                obj1["CompAdjustBalance"] = (obj3.GetValue<double>("@Balance") + obj5.GetValue<double>("@NotRecTotal")) - obj5.GetValue<double>("@NotPayTotal");
-                obj1["RangeStart"] = obj6.GetValue<string>("RangeStart");
-                obj1["RangeEnd"] = obj6.GetValue<string>("RangeEnd");
-                obj1["StartDate"] = obj6.GetValue<string>("RangeStart");
-                obj1["EndDate"] = obj6.GetValue<string>("RangeEnd");
+                IHashObject bankBalance = new HashObject();
+                IHashObject compBalance = new HashObject();
+                IHashObject bankAdjust = new HashObject();
+                IHashObject compAdjust = new HashObject();
+                HashObject rangeDate = new HashObject();
+                bankBalance = this.GetRPIniBalance(1, aTypeId);
+                compBalance = this.GetRPIniBalance(2, aTypeId);
+                bankAdjust = this.GetRPIniBankAdjust(1, aTypeId);
+                compAdjust = this.GetRPIniBankAdjust(2, aTypeId);
+                rangeDate = this.GetRangeDate();
+                result["BankBalance"] = bankBalance.GetValue<double>("@Balance");
+                result["CompBalance"] = compBalance.GetValue<double>("@Balance");
+                result["BankNotRecTotal"] = bankAdjust.GetValue<double>("@NotRecTotal");
+                result["CompNotRecTotal"] = compAdjust.GetValue<double>("@NotRecTotal");
+                result["BankNotPayTotal"] = bankAdjust.GetValue<double>("@NotPayTotal");
+                result["CompNotPayTotal"] = compAdjust.GetValue<double>("@NotPayTotal");
+                result["BankAdjustBalance"] = (bankBalance.GetValue<double>("@Balance") + bankAdjust.GetValue<double>("@NotRecTotal")) - bankAdjust.GetValue<double>("@NotPayTotal");
+                result["CompAdjustBalance"] = (compBalance.GetValue<double>("@Balance") + compAdjust.GetValue<double>("@NotRecTotal")) - compAdjust.GetValue<double>("@NotPayTotal");
+                result["RangeStart"] = rangeDate.GetValue<string>("RangeStart");
+                result["RangeEnd"] = rangeDate.GetValue<string>("RangeEnd");
+                result["StartDate"] = rangeDate.GetValue<string>("RangeStart");
+                result["EndDate"] = rangeDate.GetValue<string>("RangeEnd");
             }
-            return obj1;
+            return result;
         }
 
         public IHashObject GetRPIniBalance(int type, string aTypeId)
@@ -127,14 +127,14 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage
 
         private HashObject GetRangeDate()
         {
-            HashObject obj1 = new HashObject();
+            HashObject range = new HashObject();
             string sysValue = CommonFunc.GetSysValue("period");
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                obj1["RangeStart"] = helper.ExecuteScalerSQL(string.Format("select startdate from t_gbl_monthproc where period = {0}", sysValue)).ToString();
-                obj1["RangeEnd"] = helper.ExecuteScalerSQL(string.Format("select enddate from t_gbl_monthproc where period = {0}", sysValue)).ToString();
+                range["RangeStart"] = helper.ExecuteScalerSQL(string.Format("select startdate from t_gbl_monthproc where period = {0}", sysValue)).ToString();
+                range["RangeEnd"] = helper.ExecuteScalerSQL(string.Format("select enddate from t_gbl_monthproc where period = {0}", sysValue)).ToString();
             }
-            return obj1;
+            return range;
         }
     }
 }

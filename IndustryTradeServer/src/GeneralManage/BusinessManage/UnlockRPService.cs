@@ -35,8 +35,8 @@ namespace IndustryTradeServer.GeneralManage.BusinessManage
 
         public int GetRPIniDate()
         {
-            IHashObject param1 = ReceiveAndPayOutProc.P_Gbl_GetSysValue("RPOpenMonth");
-            return param1.GetValue<int>("@szReturn");
+            IHashObject sysValue = ReceiveAndPayOutProc.P_Gbl_GetSysValue("RPOpenMonth");
+            return sysValue.GetValue<int>("@szReturn");
         }
 
         [WebMethod, NeedSyncProxy]

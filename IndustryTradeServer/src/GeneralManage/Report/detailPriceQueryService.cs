@@ -159,12 +159,12 @@ namespace IndustryTradeServer.GeneralManage.Report
 		[WebMethod]
 		public double GetRPBalance(HashObject param)
 		{
-			IHashObject param1 = new HashObject();
-			param1["Type"] = param.GetValue<int>("Type");
-			param1["ATypeID"] = param.GetValue<string>("SubjectID");
-			param1["EndDate"] = param.GetValue<DateTime>("StartDate").AddDays(-1).ToString("yyyy-MM-dd");
+			IHashObject balanceParams = new HashObject();
+			balanceParams["Type"] = param.GetValue<int>("Type");
+			balanceParams["ATypeID"] = param.GetValue<string>("SubjectID");
+			balanceParams["EndDate"] = param.GetValue<DateTime>("StartDate").AddDays(-1).ToString("yyyy-MM-dd");
 			IHashObject returnValue = new HashObject();
-			returnValue = ReceiveAndPayOutProc.P_CN_GetRPBalance((HashObject)param1);
+			returnValue = ReceiveAndPayOutProc.P_CN_GetRPBalance((HashObject)balanceParams);
 			return returnValue.GetValue<double>("@Balance");
 		}
 

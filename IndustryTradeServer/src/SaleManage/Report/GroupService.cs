@@ -101,11 +101,11 @@ namespace IndustryTradeServer.SaleManage.Report
             int result;
             // Each entry is saved on its own, so a failure partway through keeps the entries saved
             // before it.
-            foreach (HashObject param1 in param)
+            foreach (HashObject entry in param)
             {
                 // An entry with no cmode is saved as "I", and one with no typeid is saved with an
                 // empty string.
-                result = SetGroup(param1.GetValue<string>("cmode", "I"), "G", "", param1.GetValue<string>("typeid", ""), groupid);
+                result = SetGroup(entry.GetValue<string>("cmode", "I"), "G", "", entry.GetValue<string>("typeid", ""), groupid);
                 // Throws on the first negative result and stops the loop.
                 CommonFunc.CheckError(result < 0, "保存失败。");
             }

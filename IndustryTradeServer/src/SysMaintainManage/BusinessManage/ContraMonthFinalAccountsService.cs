@@ -27,29 +27,29 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 helper.BeginTransaction();
                 try
                 {
-                    int num5;
+                    int i;
                     int returnValue = 0;
                     IHashObject outputValues = new HashObject();
-                    IList<string> list = new List<string>();
-                    IList<string> list2 = new List<string>();
+                    IList<string> beforeProcs = new List<string>();
+                    IList<string> afterProcs = new List<string>();
                     // Each row names an extra procedure; IsBefore = 1 runs it before the undo, any
                     // other value runs it after.
                     string cmdText = "Select ProcName, IsBefore From T_Inf_PlugIn_JxcUnCheckOut";
                     DataTable table = helper.ExecuteSQL(cmdText);
-                    for (num5 = 0; num5 < table.Rows.Count; num5++)
+                    for (i = 0; i < table.Rows.Count; i++)
                     {
-                        if (AppUtils.ToInt32(table.Rows[num5]["isbefore"]) == 1)
+                        if (AppUtils.ToInt32(table.Rows[i]["isbefore"]) == 1)
                         {
-                            list.Add(table.Rows[num5]["procname"].ToString());
+                            beforeProcs.Add(table.Rows[i]["procname"].ToString());
                         }
                         else
                         {
-                            list2.Add(table.Rows[num5]["procname"].ToString());
+                            afterProcs.Add(table.Rows[i]["procname"].ToString());
                         }
                     }
-                    foreach (string str2 in list)
+                    foreach (string procName in beforeProcs)
                     {
-                        string spName = str2;
+                        string spName = procName;
                         outputValues = new HashObject();
                         // The helper's parameter list is reused between calls, so it is cleared
                         // before each procedure is given its own three parameters.
@@ -69,23 +69,23 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                     // Arguments are passed by position, so this order has to match the parameter
                     // order of P_Jxc_UnCheckOut.
                     object[] values = new object[] { 1, data, ServerCommonLibrary.Common.CurrentUser.GetCurrentUserName() };
-                    int num6 = helper.ExecuteReturnValueProcedure("P_Jxc_UnCheckOut", values);
+                    int result = helper.ExecuteReturnValueProcedure("P_Jxc_UnCheckOut", values);
                     // A negative result from the undo itself is returned to the caller as a code
                     // and does not throw, and the "after" procedures are then skipped.
-                    if (num6 < 0)
+                    if (result < 0)
                     {
                         CommonFunc.RollbackTransaction(helper);
-                        return num6;
+                        return result;
                     }
-                    foreach (string str3 in list2)
+                    foreach (string procName in afterProcs)
                     {
-                        string str4 = str3;
+                        string spName = procName;
                         outputValues = new HashObject();
                         helper.Command.Parameters.Clear();
                         helper.AddParameter("@OperatorId", ServerCommonLibrary.Common.CurrentUser.GetCurrentUserId());
                         helper.AddParameter("@LogonDate", ServerCommonLibrary.Common.CurrentUser.GetCurrentLogOnDate());
                         helper.AddInputOutputParameter("@ErrMsg", "");
-                        returnValue = helper.ExecuteOutputParameterProcedureAndReturnValue(str4, out outputValues);
+                        returnValue = helper.ExecuteOutputParameterProcedureAndReturnValue(spName, out outputValues);
                         if (returnValue < 0)
                         {
                             CommonFunc.RollbackTransaction(helper);
@@ -95,7 +95,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                     // The commit happens only after the undo and every "after" procedure have
                     // succeeded; the positive result of the undo is then returned.
                     CommonFunc.CommitTransaction(helper);
-                    return num6;
+                    return result;
                 }
                 catch (Exception exception)
                 {

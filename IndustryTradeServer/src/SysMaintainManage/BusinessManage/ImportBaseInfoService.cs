@@ -971,8 +971,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                             break;
                         case "辅助单位2":
                             // Same rules as unit 1, applied to auxiliary unit 2 and ratio 2.
-                            bool flag1 = arrayItem[i, FindExcelIndexByCaption("单位关系2", baseInfoColumns)] == null ? false : !string.IsNullOrEmpty(GetItem(i, FindExcelIndexByCaption("单位关系2", baseInfoColumns), true));
-                            if (!flag1)
+                            bool hasRatio2 = arrayItem[i, FindExcelIndexByCaption("单位关系2", baseInfoColumns)] == null ? false : !string.IsNullOrEmpty(GetItem(i, FindExcelIndexByCaption("单位关系2", baseInfoColumns), true));
+                            if (!hasRatio2)
                                 arrayItem[i, FindExcelIndexByCaption("单位关系2", baseInfoColumns)] = "1";
                             arrayItem[i, FindExcelIndexByCaption("单位关系2", baseInfoColumns)] = CheckScientificNotation(GetItem(i, FindExcelIndexByCaption("单位关系2", baseInfoColumns), true));
                             int ret1 = IsRightDigits(arrayItem[i, FindExcelIndexByCaption("单位关系2", baseInfoColumns)], 8);
@@ -1143,8 +1143,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                         case "存货税率(%)":
                             // A blank or negative tax rate becomes 0. It must stay below 100 and
                             // is rounded to 2 decimals.
-                            bool flag2 = string.IsNullOrEmpty(value) ? false : !(AppUtils.ToDouble(CheckScientificNotation(GetItem(i, j, true))) < 0);
-                            if (!flag2)
+                            bool isTaxRateValid = string.IsNullOrEmpty(value) ? false : !(AppUtils.ToDouble(CheckScientificNotation(GetItem(i, j, true))) < 0);
+                            if (!isTaxRateValid)
                                 arrayItem[i, j] = 0;
                             arrayItem[i, j] = CheckScientificNotation(GetItem(i, j, true));
                             int ret3 = IsRightDigits(arrayItem[i, j], 2);
@@ -1155,8 +1155,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                         case "保质期":
                             // A blank or negative shelf life becomes 0. The result must be a whole
                             // number no larger than 9999.
-                            bool flag4 = string.IsNullOrEmpty(value) ? false : AppUtils.ToInt32(value) >= 0;
-                            if (!flag4)
+                            bool isShelfLifeValid = string.IsNullOrEmpty(value) ? false : AppUtils.ToInt32(value) >= 0;
+                            if (!isShelfLifeValid)
                                 arrayItem[i, j] = 0;
                             int ret4 = IsRightDigits(GetItem(i, j, true), -1);
                             CommonFunc.CheckError(ret4 == -1, string.Format("模板第{0}行{1}应为整数，请检查。", i + 2, GetCaption(1, j)));

@@ -235,16 +235,16 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
             else
                 sql = "select LIMITNO as FunctionNo from t_gbl_UserPower p where p.GroupId in(select GroupID from UserToGroup where userid= @UserId )";
 
-            DataTable dt1 = new DataTable();
+            DataTable grantedTable = new DataTable();
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
                 if (lmode != 1)
                     dbHelper.AddParameter("@UserId", etypeid ?? "");
-                dt1 = dbHelper.ExecuteSQL(sql);
+                grantedTable = dbHelper.ExecuteSQL(sql);
             }
             foreach (DataRow row in rows)
             {
-                DataRow[] dataRow = dt1.Select(string.Format("FunctionNo = {0}", row["functionno"]));
+                DataRow[] dataRow = grantedTable.Select(string.Format("FunctionNo = {0}", row["functionno"]));
                 row["select"] = dataRow.Length > 0 ? 1 : 0;
             }
             return rows;

@@ -66,14 +66,14 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
             catch
             { }
 
-            string result2 = dataHelper.UpdateStoreProc();
+            string updateResult = dataHelper.UpdateStoreProc();
 
             if (!string.IsNullOrEmpty(dbName))      //安装时不需要执行
             {
                 SystemAccCommon.UpdateOneSysAccUser(dbName); //修改System用户的默认账套为升级的账套
             }
 
-            return result2;
+            return updateResult;
         }
 
         [WebMethod, NeedSyncProxy]

@@ -44,12 +44,12 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 TreeNodeData treeNodeData = new TreeNodeData();
                 TreeNodeData[] treeNode = null;
 
-                HashObject obj1 = new HashObject();
-                obj1["id"] = "00000"; //根节点TypeId
+                HashObject rootData = new HashObject();
+                rootData["id"] = "00000"; //根节点TypeId
                 // Slot k holds the node last used as the parent at depth k+1, so only five levels
                 // fit; a row with leveal 6 or more would index past the array.
                 treeNode = new TreeNodeData[5];
-                treeNode[0] = treeNodeData.AddChild("单据格式配置", obj1);
+                treeNode[0] = treeNodeData.AddChild("单据格式配置", rootData);
 
                 DataTable tbNode = GetDataFromDB(dbHelper);
 

@@ -68,13 +68,13 @@ namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis
             level++;
             DataRow[] rowArray = data.Select(string.Format("parid = '{0}' AND leveal = {1}", (node.Data == null) ? "00000" : node.Data.ToString(), level));
             DataRow child = null;
-            foreach (DataRow row3 in rowArray)
+            foreach (DataRow row in rowArray)
             {
-                child = row3;
-                TreeNodeData node2 = node.AddChild(child["fullname"].ToString(), child["typeid"].ToString());
+                child = row;
+                TreeNodeData childNode = node.AddChild(child["fullname"].ToString(), child["typeid"].ToString());
                 if (AppUtils.ToInt32(child["sonnum"]) > 0)
                 {
-                    this.LoadChild(node2, data, level);
+                    this.LoadChild(childNode, data, level);
                 }
             }
         }
@@ -151,16 +151,16 @@ namespace IndustryTradeServer.FAManage.Report.AtypeAnalysis
         [WebMethod, NeedSyncProxy]
         public IHashObject HasBatchRights(string xml)
         {
-            IHashObject obj2 = new HashObject();
-            obj2["bRet"] = true;
-            obj2["errMsg"] = string.Empty;
+            IHashObject result = new HashObject();
+            result["bRet"] = true;
+            result["errMsg"] = string.Empty;
             DataTable notHaveRightsData = AssReportDAL.GetNotHaveRightsData(xml);
             if (notHaveRightsData.Rows.Count > 0)
             {
-                obj2["bRet"] = false;
-                obj2["errMsg"] = notHaveRightsData.Rows[0]["FullName"].ToString();
+                result["bRet"] = false;
+                result["errMsg"] = notHaveRightsData.Rows[0]["FullName"].ToString();
             }
-            return obj2;
+            return result;
         }
 
         [NeedSyncProxy, WebMethod]

@@ -377,18 +377,18 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.TaskBill
             }
         }
 
-        private void DoDeleteAffixInCom(IList list1)
+        private void DoDeleteAffixInCom(IList affixes)
         {
-            foreach (IHashObject delparam in list1)
+            foreach (IHashObject delparam in affixes)
             {
                 DeleteDaseAffix(delparam.GetValue<int>("id"));
                 DeleteFile(delparam.GetValue<string>("url"));
             }
         }
 
-        private void DoDeleteAffixInSave(IList list1, HashObject hs, DbHelper dbHelper)
+        private void DoDeleteAffixInSave(IList affixes, HashObject hs, DbHelper dbHelper)
         {
-            foreach (HashObject param in list1)
+            foreach (HashObject param in affixes)
             {
                 dbHelper.AddParameter("@VchCode", hs.GetValue<int>("vchcode"));
                 dbHelper.AddParameter("@id", param.GetValue<int>("id"));
@@ -543,18 +543,18 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.TaskBill
         #endregion
 
         #region 消息接收系统消息
-        private void DoSendMessage(IList list1, IList list2, int vchcode, string Number)
+        private void DoSendMessage(IList leaders, IList participants, int vchcode, string Number)
         {
             IList receivers = new ArrayList();
-            for (int i = 0; i < list1.Count; i++)
+            for (int i = 0; i < leaders.Count; i++)
             {
-                receivers.Add((list1[i] as HashObject).GetValue<string>("etypeid"));
+                receivers.Add((leaders[i] as HashObject).GetValue<string>("etypeid"));
             }
-            for (int i = 0; i < list2.Count; i++)
+            for (int i = 0; i < participants.Count; i++)
             {
-                if (!receivers.Contains((list2[i] as HashObject).GetValue<string>("etypeid")))
+                if (!receivers.Contains((participants[i] as HashObject).GetValue<string>("etypeid")))
                 {
-                    receivers.Add((list2[i] as HashObject).GetValue<string>("etypeid"));
+                    receivers.Add((participants[i] as HashObject).GetValue<string>("etypeid"));
                 }
             }
             if (receivers.Count > 0)
