@@ -52,7 +52,7 @@ namespace IndustryTradeServer.BuyManage.Report
             base.SetQueryParams();
             queryParams["PTypeId"] = "00000";
             queryParams["STypeId"] = "00000";
-            queryParams["powerdetail"] = CommonFunc.GetDetailLimitString((int)functionno);
+            queryParams["powerdetail"] = CommonFunc.GetDetailLimitString(functionno);
         }
     }
 }

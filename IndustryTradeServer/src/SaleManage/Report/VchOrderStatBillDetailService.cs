@@ -14,7 +14,7 @@ namespace IndustryTradeServer.SaleManage.Report
 		public override void Initialize() {
 			// ChoiceType 0 means stock goods, 1 means partner (supplier or customer, depending on
 			// cMode), and any other value means staff.
-			int choiceType = (int)pageParams.GetValue<int>("ChoiceType");
+			int choiceType = pageParams.GetValue<int>("ChoiceType");
 			string cMode = pageParams.GetValue<string>("cMode");
 			string FormTitle;
 			switch (choiceType) {

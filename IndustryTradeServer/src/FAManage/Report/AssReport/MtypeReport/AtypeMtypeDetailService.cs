@@ -70,7 +70,7 @@ namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport
                 {
                     // Marks existing rows as movements; the opening rows added later get 0 so they
                     // sort first within each typeid.
-                    dr["iniflag"] = (int)1;
+                    dr["iniflag"] = 1;
                     var t = dr["typeid"].ToString().Trim();
                     if (!string.IsNullOrEmpty(t)) listiif.Add(t);
                 }
@@ -209,7 +209,7 @@ namespace IndustryTradeServer.FAManage.Report.AssReport.MtypeReport
                         }
                     }
 
-                    dr["iniflag"] = (int)0;
+                    dr["iniflag"] = 0;
                     dr["typeid"] = typeid;
                     dr["usercode"] = nameid;
                     dr["fullname"] = name;
