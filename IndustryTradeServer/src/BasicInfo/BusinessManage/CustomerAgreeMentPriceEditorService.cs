@@ -306,14 +306,13 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
                 dbhelper.BeginTransaction();
                 foreach (string beforePlugIn in BeforePlugInList)
                 {
-                    string ProcName = beforePlugIn;
                     OutputParam = new HashObject();
                     // Clears the parameters left by the previous procedure so each plug-in
                     // receives only @BtypeId and @ErrMsg.
                     dbhelper.Command.Parameters.Clear();
                     dbhelper.AddParameter("@BtypeId", btypeId);
                     dbhelper.AddInputOutputParameter("@ErrMsg", "");
-                    QueryResult = dbhelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName, out OutputParam);
+                    QueryResult = dbhelper.ExecuteOutputParameterProcedureAndReturnValue(beforePlugIn, out OutputParam);
                     // A negative return value from a plug-in aborts the whole save, and its
                     // @ErrMsg is passed back.
                     if (QueryResult < 0)
@@ -337,12 +336,11 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
                 {
                     foreach (string afterPlugIn in AfterPlugInList)
                     {
-                        string ProcName = afterPlugIn;
                         OutputParam = new HashObject();
                         dbhelper.Command.Parameters.Clear();
                         dbhelper.AddParameter("@BtypeId", btypeId);
                         dbhelper.AddInputOutputParameter("@ErrMsg", "");
-                        QueryResult = dbhelper.ExecuteOutputParameterProcedureAndReturnValue(ProcName, out OutputParam);
+                        QueryResult = dbhelper.ExecuteOutputParameterProcedureAndReturnValue(afterPlugIn, out OutputParam);
                         if (QueryResult < 0)
                         {
                             hashResult = new HashObject();

@@ -91,8 +91,7 @@ namespace IndustryTradeServer.PAManage.BusinessManage {
 					}
 				}
 
-				foreach (string para in plugIn_Before) {
-					string procName = para;
+				foreach (string procName in plugIn_Before) {
 					param = new HashObject();
 					// The parameters are cleared for every plug-in so that the values from the
 					// previous call are not sent again.
@@ -119,8 +118,7 @@ namespace IndustryTradeServer.PAManage.BusinessManage {
 				// After plug-ins run only when the delete returned zero or more.
 				if (result >= 0) {
 					// 后置插件
-					foreach (string p in plugIn_After) {
-						string procName = p;
+					foreach (string procName in plugIn_After) {
 						db.Command.Parameters.Clear();
 						db.AddParameter("@TypeId", Id);
 						db.AddParameter("@OperatorId", CurrentUser.GetCurrentUserId());

@@ -49,7 +49,6 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                     }
                     foreach (string procName in beforeProcs)
                     {
-                        string spName = procName;
                         outputValues = new HashObject();
                         // The helper's parameter list is reused between calls, so it is cleared
                         // before each procedure is given its own three parameters.
@@ -57,7 +56,7 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                         helper.AddParameter("@OperatorId", ServerCommonLibrary.Common.CurrentUser.GetCurrentUserId());
                         helper.AddParameter("@LogonDate", CurrentUser.GetCurrentLogOnDate());
                         helper.AddInputOutputParameter("@ErrMsg", "");
-                        returnValue = helper.ExecuteOutputParameterProcedureAndReturnValue(spName, out outputValues);
+                        returnValue = helper.ExecuteOutputParameterProcedureAndReturnValue(procName, out outputValues);
                         // A negative return value from an extra procedure aborts the whole undo,
                         // and its @ErrMsg output becomes the exception message.
                         if (returnValue < 0)
@@ -79,13 +78,12 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                     }
                     foreach (string procName in afterProcs)
                     {
-                        string spName = procName;
                         outputValues = new HashObject();
                         helper.Command.Parameters.Clear();
                         helper.AddParameter("@OperatorId", ServerCommonLibrary.Common.CurrentUser.GetCurrentUserId());
                         helper.AddParameter("@LogonDate", ServerCommonLibrary.Common.CurrentUser.GetCurrentLogOnDate());
                         helper.AddInputOutputParameter("@ErrMsg", "");
-                        returnValue = helper.ExecuteOutputParameterProcedureAndReturnValue(spName, out outputValues);
+                        returnValue = helper.ExecuteOutputParameterProcedureAndReturnValue(procName, out outputValues);
                         if (returnValue < 0)
                         {
                             CommonFunc.RollbackTransaction(helper);

@@ -241,9 +241,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                         else
                             afterProcIList.Add(dt.Rows[i]["procname"].ToString());
                     }
-                    foreach (string procname in beforeProcIList)
+                    foreach (string procName in beforeProcIList)
                     {
-                        string procName = procname;
                         hashOutParam = new HashObject();
                         db.Command.Parameters.Clear();
                         db.AddParameter("@OperatorId", CurrentUser.GetCurrentUserId());
@@ -264,9 +263,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                     if (nCheckOutValue >= 0)
                     {
                         //进销存检查接口
-                        foreach (string procname in afterProcIList)
+                        foreach (string procName in afterProcIList)
                         {
-                            string procName = procname;
                             hashOutParam = new HashObject();
                             db.Command.Parameters.Clear();
                             db.AddParameter("@OperatorId", CurrentUser.GetCurrentUserId());

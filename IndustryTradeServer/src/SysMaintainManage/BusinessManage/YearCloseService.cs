@@ -199,10 +199,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 // rolls back all work so far, including plug-ins that already succeeded.
                 db.BeginTransaction();
                 //年结存前的插件
-                foreach (string proname in plgPrcoBefore)
+                foreach (string procname in plgPrcoBefore)
                 {
-                    string procname = proname;
-
                     outparams = new HashObject();//进销存必须统一个事务，故这个不能放置到外部代码块
                     // The command is shared across calls, so earlier parameters are cleared before
                     // each plug-in gets its own @nAppointYearClose and @ErrMsg.
@@ -301,10 +299,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 }
 
                 //年结存后的插件
-                foreach (string proname in plgPrcoAfter)
+                foreach (string procname in plgPrcoAfter)
                 {
-                    string procname = proname;
-
                     outparams = new HashObject();//进销存必须统一个事务，故这个不能放置到外部代码块
                     db.Command.Parameters.Clear();
                     db.AddParameter("@nAppointYearClose", 0);

@@ -81,9 +81,8 @@ namespace IndustryTradeServer.FAManage.Report.AssReport.EmployeeReport
                    // Only rows with a non-zero amount or quantity in any column, including the
                    // foreign-currency columns, add their employee to the list.
                    DataRow[] dr1 = dtSource.Select("bDebitTTL<>0 or bDebitQty<>0 or bLendTTL<>0 or bLendQty<>0 or nDebitTTL<>0 or nDebitQty<>0 or nLendTTL<>0 or nLendQty<>0 or wbDebitTTL<>0 or wbLendTTL<>0 or WnDebitTTL<>0 or WnLendTTL<>0");
-                   foreach (DataRow item in dr1)
+                   foreach (DataRow dr in dr1)
                    {
-                       DataRow dr = item;
                        string typeid = dr["typeid"].ToString();
                        if (!string.IsNullOrEmpty((typeid)) && !allEtypeList.Contains(typeid))
                            allEtypeList.Add(typeid);
