@@ -41,7 +41,7 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
         [WebMethod, NeedSyncProxy]
         public bool IsDBToPager()
         {
-            return !CommonFunc.GetSysCon(159);
+            return !CommonFunc.GetSysCon(GlobalSysCon.DBToPagerType);
         }
         #region 加载树
         [WebMethod]

@@ -37,7 +37,7 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
         {
               // System setting 159 switches to server-side paging; when it is not set, the
               // database pages the list.
-              return !CommonFunc.GetSysCon(159);
+              return !CommonFunc.GetSysCon(GlobalSysCon.DBToPagerType);
         }
 
         [WebMethod]

@@ -49,7 +49,7 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
         public bool IsDBToPager()
         {
             // The grid pages through the database only when system setting 159 is off.
-            return !CommonFunc.GetSysCon(159);
+            return !CommonFunc.GetSysCon(GlobalSysCon.DBToPagerType);
         }
 
         /// <summary>

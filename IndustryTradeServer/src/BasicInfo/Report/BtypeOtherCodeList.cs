@@ -38,7 +38,7 @@ namespace IndustryTradeServer.BasicInfo.Report
         [NeedSyncProxy]
         public bool IsDBToPager()
         {
-            return !CommonFunc.GetSysCon(159);
+            return !CommonFunc.GetSysCon(GlobalSysCon.DBToPagerType);
         }
 
         [WebMethod]

@@ -22,7 +22,7 @@ namespace IndustryTradeServer.FAManage.Report
 
             // When system option 159 is on, the server-paged source is used; otherwise the whole
             // result loads into one paged source.
-            if (!CommonFunc.GetSysCon(159))
+            if (!CommonFunc.GetSysCon(GlobalSysCon.DBToPagerType))
                 Context["dataSource"] = new AdjustmentReportDataSource(AppUtils.ConnectionString, PageParams);
             else
                 Context["dataSource"] = new AdjustmentReportDataSourceOther(AppUtils.ConnectionString, PageParams);
