@@ -952,8 +952,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                         // column. A blank or zero ratio 1 becomes 1, and a ratio other than 1
                         // requires both unit names.
                         case "辅助单位1":
-                            bool flag = arrayItem[i, FindExcelIndexByCaption("单位关系1", baseInfoColumns)] == null ? false : !string.IsNullOrEmpty(GetItem(i, FindExcelIndexByCaption("单位关系1", baseInfoColumns), true));
-                            if (!flag)
+                            bool hasRatio1 = arrayItem[i, FindExcelIndexByCaption("单位关系1", baseInfoColumns)] == null ? false : !string.IsNullOrEmpty(GetItem(i, FindExcelIndexByCaption("单位关系1", baseInfoColumns), true));
+                            if (!hasRatio1)
                                 arrayItem[i, FindExcelIndexByCaption("单位关系1", baseInfoColumns)] = "1";
                             arrayItem[i, FindExcelIndexByCaption("单位关系1", baseInfoColumns)] = CheckScientificNotation(GetItem(i, FindExcelIndexByCaption("单位关系1", baseInfoColumns), true));
                             int ret = IsRightDigits(arrayItem[i, FindExcelIndexByCaption("单位关系1", baseInfoColumns)], 8);
