@@ -173,9 +173,9 @@ namespace WebSiteMaker {
             //NOTE:征对windows7 和 Windows server 2008 64位系统，尝试自动安装必须的ASP.Net组件
             if ((iisVer.Major > 6) || ((iisVer.Major == 0) && (Environment.OSVersion.Version.Major >= 6))) {
                 //安装IIS相关组件
-                bool installed1 = false, installed2 = false;
-                GetII6MetebaseAndAspNetInstalled(ref installed1, ref installed2);
-                if (!installed2) {
+                bool metabaseInstalled = false, aspNetInstalled = false;
+                GetII6MetebaseAndAspNetInstalled(ref metabaseInstalled, ref aspNetInstalled);
+                if (!aspNetInstalled) {
                     try {
                         //修复 aspnet_state请求状态时 报 1069错误 的问题。
                         CreateMissedRegistry();
@@ -190,7 +190,7 @@ namespace WebSiteMaker {
                         Console.WriteLine(string.Format("安装ASP.NET组件失败，请尝试手动安装改组件。错误信息:{0}", ex.Message));
                     }
                 }
-                if (!installed1) {
+                if (!metabaseInstalled) {
                     //开启IIS6兼容模式
                     try {
                         RunCmd(@"/norestart /iu:IIS-IIS6ManagementCompatibility;IIS-Metabase");
@@ -377,10 +377,10 @@ namespace WebSiteMaker {
                 startinfo.RedirectStandardOutput = true;
                 startinfo.RedirectStandardError = true;
                 startinfo.Verb = "RunAs";
-                Process p1 = new Process();
-                p1.StartInfo = startinfo;
-                p1.Start();
-                p1.WaitForExit();
+                Process process = new Process();
+                process.StartInfo = startinfo;
+                process.Start();
+                process.WaitForExit();
             }
             catch (Exception ex) {
                 Console.WriteLine(string.Format("切换Asp.Net版本为4.0时失败，错误信息:{0}。", ex.Message));
@@ -419,10 +419,10 @@ namespace WebSiteMaker {
             startinfo.RedirectStandardOutput = true;
             startinfo.RedirectStandardError = true;
             startinfo.Verb = "RunAs";
-            Process p1 = new Process();
-            p1.StartInfo = startinfo;
-            p1.Start();
-            p1.WaitForExit();
+            Process process = new Process();
+            process.StartInfo = startinfo;
+            process.Start();
+            process.WaitForExit();
         }
 
         /// <summary>
@@ -573,14 +573,14 @@ namespace WebSiteMaker {
             }
         }
 
-        public static void GetII6MetebaseAndAspNetInstalled( ref bool installed1, ref bool installed2 ) {
-            installed1 = false; installed2 = false;
+        public static void GetII6MetebaseAndAspNetInstalled( ref bool metabaseInstalled, ref bool aspNetInstalled ) {
+            metabaseInstalled = false; aspNetInstalled = false;
             using (RegistryKey iisSetup = Registry.LocalMachine.OpenSubKey( @"Software\Microsoft\InetStp\Components", false)) {
                 if (iisSetup != null) {
                     // Both flags stay false when the Components key is missing. A value counts
                     // only when it equals 1.
-                    installed1 = (int)iisSetup.GetValue("METABASE", 0) == 1;
-                    installed2 = (int)iisSetup.GetValue("ASPNET", 0) == 1;
+                    metabaseInstalled = (int)iisSetup.GetValue("METABASE", 0) == 1;
+                    aspNetInstalled = (int)iisSetup.GetValue("ASPNET", 0) == 1;
                 }
             }
         }
