@@ -209,10 +209,10 @@ namespace Galbenia.Web.UI
             IHashObjectList list = new HashObjectList();
             // Quarter index from zero: months 1 to 3 give 0, months 10 to 12 give 3.
             int num = (queryParams.minDate.Month-1)/3;
-            int num2 = (queryParams.maxDate.Month-1) / 3;
+            int maxQuarter = (queryParams.maxDate.Month-1) / 3;
             queryParams.minDate = Convert.ToDateTime(queryParams.minDate.Year.ToString() + "-"+((num * 3) +1).ToString("00")+"-01");
             // Ends at the first day after maxDate's quarter, so that quarter is still included.
-            queryParams.maxDate = Convert.ToDateTime(queryParams.maxDate.Year.ToString() + "-"+((num2 * 3) +1).ToString("00")+"-01").AddMonths(3);
+            queryParams.maxDate = Convert.ToDateTime(queryParams.maxDate.Year.ToString() + "-"+((maxQuarter * 3) +1).ToString("00")+"-01").AddMonths(3);
             string name;
             
             IHashObject item;
