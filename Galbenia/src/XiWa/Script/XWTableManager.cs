@@ -13,7 +13,6 @@ namespace Galbenia.XiWa.Script
     {
         public static void CreateCustomReport(DbHelper dbHelper)
         {
-            DbHelper dbHelper2 = dbHelper;
             string tableName = "xw_CustomReport";
             string[] tableDDL = new string[]{@"CREATE TABLE  xw_CustomReport 
             (
@@ -22,12 +21,11 @@ namespace Galbenia.XiWa.Script
                 [Caption]   [NVarChar](1000),       
                 [ReportInfo]   nText                
             )"};
-            LogModuleDDL.CheckCreateTable(dbHelper2, tableName, tableDDL);
+            LogModuleDDL.CheckCreateTable(dbHelper, tableName, tableDDL);
         }
 
         public static void CreateSelfDataType(DbHelper dbHelper)
         {
-            DbHelper dbHelper2 = dbHelper;
             string tableName = "xw_SelfDataType";
             string[] tableDDL = new string[]{@"CREATE TABLE xw_SelfDataType 
             (
@@ -35,12 +33,11 @@ namespace Galbenia.XiWa.Script
               Name             VARCHAR(100),
               Deleted          BIT NOT NULL DEFAULT 0 
             )"};
-            LogModuleDDL.CheckCreateTable(dbHelper2, tableName, tableDDL);
+            LogModuleDDL.CheckCreateTable(dbHelper, tableName, tableDDL);
         }
 
         public static void CreateSelfData(DbHelper dbHelper)
         {
-            DbHelper dbHelper2 = dbHelper;
             string tableName = "xw_SelfData";
             string[] tableDDL = new string[]{@"CREATE TABLE xw_SelfData           
             (
@@ -61,12 +58,11 @@ namespace Galbenia.XiWa.Script
               Deleted          BIT NOT NULL DEFAULT 0,     
               XiWaMaxNumber    int NULL,                   
             )"};
-            LogModuleDDL.CheckCreateTable(dbHelper2, tableName, tableDDL);
+            LogModuleDDL.CheckCreateTable(dbHelper, tableName, tableDDL);
         }
 
         public static void CreateMessage(DbHelper dbHelper)
         {
-            DbHelper dbHelper2 = dbHelper;
             string tableName = "xw_Message";
             string[] tableDDL = new string[]{@"CREATE TABLE xw_Message                        
             (
@@ -80,12 +76,11 @@ namespace Galbenia.XiWa.Script
             )", @"IF NOT EXISTS (SELECT * FROM dbo.sysindexes WHERE id = OBJECT_ID(N'[dbo].[xw_Message]') AND name = N'Ixw_Message_SenderId')
 	        CREATE INDEX Ixw_Message_SenderId ON xw_Message(SenderId) ", @"IF NOT EXISTS (SELECT * FROM dbo.sysindexes WHERE id = OBJECT_ID(N'[dbo].[xw_Message]') AND name = N'Ixw_Message_ReceiverId')	
 	        CREATE INDEX Ixw_Message_ReceiverId ON xw_Message(ReceiverId) "};
-            LogModuleDDL.CheckCreateTable(dbHelper2, tableName, tableDDL);
+            LogModuleDDL.CheckCreateTable(dbHelper, tableName, tableDDL);
         }
 
         public static void CreateAttachment(DbHelper dbHelper)
         {
-            DbHelper dbHelper2 = dbHelper;
             string tableName = "xw_Attachment";
             string[] tableDDL = new string[]{@"CREATE TABLE xw_Attachment                     
             (
@@ -103,7 +98,7 @@ namespace Galbenia.XiWa.Script
 	        CREATE INDEX Ixw_Attachment ON xw_Attachment(OwnerId)", @"IF NOT EXISTS (SELECT * FROM dbo.sysindexes WHERE id = OBJECT_ID(N'[dbo].[xw_Attachment]') AND name = N'Ixw_Attachment_OwnerGuid')
 	        CREATE INDEX Ixw_Attachment_OwnerGuid ON xw_Attachment(OwnerGuid)", @"IF NOT EXISTS (SELECT * FROM dbo.sysindexes WHERE id = OBJECT_ID(N'[dbo].[xw_Attachment]') AND name = N'Ixw_Attachment_CreationDate')
 	        CREATE INDEX Ixw_Attachment_CreationDate ON xw_Attachment(CreationTime)"};
-            LogModuleDDL.CheckCreateTable(dbHelper2, tableName, tableDDL);
+            LogModuleDDL.CheckCreateTable(dbHelper, tableName, tableDDL);
         }
     }
 }
