@@ -267,10 +267,10 @@ namespace Galbenia.Web.UI
 				// and a second missing field would add a duplicate "-1" key.
 				fieldsLog.Add(intfield.ToString(), row[numberField]); //"14_615", "9"
 				//添加合计
-				int intfield2 = this.distributingTable.Columns.IndexOf(numberField + "_合计");
+				int totalIntfield = this.distributingTable.Columns.IndexOf(numberField + "_合计");
 				// Every value is also written to the field's total column, so the total covers all
 				// symbols, including those off the current page.
-				fieldsLog.Add(intfield2.ToString(), row[numberField]); //"14_合计", "9"
+				fieldsLog.Add(totalIntfield.ToString(), row[numberField]); //"14_合计", "9"
 			}
 			IHashObject actualList = new HashObject();
 			// A known group key reuses its row index. A new key gets the next index, equal to the

@@ -467,7 +467,7 @@ namespace Galbenia.XiWa.Script {
             // The expansion relies on the source copy holding children directly after their parent
             // in key order, as AppendChild builds it.
             int length = sourceTableRow[dataField].ToString().Length;
-            string str = "";
+            string collapsedKey = "";
 
             for (int i = sourceIndex + 1; i < sourceDataTable.Rows.Count; i++) {
                 int sourceDataLength = sourceDataTable.Rows[i][dataField].ToString().Length;
@@ -482,7 +482,7 @@ namespace Galbenia.XiWa.Script {
                             dataTable.Rows.InsertAt(row, ++dataTableIndex);
 
                             if ("0".Equals(sourceDataTable.Rows[i][XWDbPagerDataSourceBase.STR_IsExpanded].ToString())) {
-                                str = sourceDataTable.Rows[i][dataField].ToString();
+                                collapsedKey = sourceDataTable.Rows[i][dataField].ToString();
                             }
                             continue;
                         }
@@ -492,9 +492,9 @@ namespace Galbenia.XiWa.Script {
                 }
                 else {
                     if (sourceDataLength > length) {
-                        // str holds the key of the last inserted row that is still collapsed. Its
+                        // collapsedKey holds the key of the last inserted row that is still collapsed. Its
                         // descendants are skipped so the collapsed subtrees stay hidden.
-                        if (!string.IsNullOrEmpty(str) && sourceDataTable.Rows[i][dataField].ToString().StartsWith(str)) {
+                        if (!string.IsNullOrEmpty(collapsedKey) && sourceDataTable.Rows[i][dataField].ToString().StartsWith(collapsedKey)) {
                             continue;
                         }
 
@@ -502,7 +502,7 @@ namespace Galbenia.XiWa.Script {
                         row.ItemArray = sourceDataTable.Rows[i].ItemArray;
                         dataTable.Rows.InsertAt(row, ++dataTableIndex);
                         if ("0".Equals(sourceDataTable.Rows[i][XWDbPagerDataSourceBase.STR_IsExpanded].ToString())) {
-                            str = sourceDataTable.Rows[i][dataField].ToString();
+                            collapsedKey = sourceDataTable.Rows[i][dataField].ToString();
                         }
                     }
                     else {
@@ -1044,13 +1044,13 @@ namespace Galbenia.XiWa.Script {
         /// default view, so its filter stays set.
         /// </summary>
         private DataView GetChildren(DataTable sourceDataTable, DataRow dataRow) {
-            string str = string.IsNullOrEmpty(baseInfoJoin.ExpandDataField) ? baseInfoJoin.DataField : baseInfoJoin.ExpandDataField;
-            string tempStr = dataRow[str].ToString();
-            if (!string.IsNullOrEmpty(tempStr)) {
-                sourceDataTable.DefaultView.RowFilter = string.Format("{0} like '{1}%' and Len({0}) > {2}", str, tempStr, tempStr.Length);
+            string keyField = string.IsNullOrEmpty(baseInfoJoin.ExpandDataField) ? baseInfoJoin.DataField : baseInfoJoin.ExpandDataField;
+            string parentKey = dataRow[keyField].ToString();
+            if (!string.IsNullOrEmpty(parentKey)) {
+                sourceDataTable.DefaultView.RowFilter = string.Format("{0} like '{1}%' and Len({0}) > {2}", keyField, parentKey, parentKey.Length);
             }
             else {
-                sourceDataTable.DefaultView.RowFilter = string.Format("{0} = '{1}'", str, tempStr);
+                sourceDataTable.DefaultView.RowFilter = string.Format("{0} = '{1}'", keyField, parentKey);
             }
             DataView answer = sourceDataTable.DefaultView;
             return answer;
@@ -1452,34 +1452,34 @@ namespace Galbenia.XiWa.Script {
         /// </summary>
         private DataTable DoDateGroup(DataTable sourceTable) {
             IHashObject hashObject = new HashObject();
-            foreach (IHashObject hashObject1 in this.dateList) {
+            foreach (IHashObject dateRange in this.dateList) {
                 // Bucket keys combine the name and both bounds, so ranges that share a name stay
                 // separate. Only the part before the first '_' is shown as the group label.
-                string key = hashObject1["name"].ToString() + "_" + hashObject1["startdate"].ToString() + "_" + hashObject1["enddate"].ToString();
+                string key = dateRange["name"].ToString() + "_" + dateRange["startdate"].ToString() + "_" + dateRange["enddate"].ToString();
                 hashObject.Add(key, new ArrayList());
             }
             foreach (DataRow dataRow in sourceTable.Rows) {
-                IHashObject hashObject1 = new HashObject();
+                IHashObject rowValues = new HashObject();
                 foreach (DataColumn dataColumn in sourceTable.Columns) {
-                    hashObject1.Add(dataColumn.ColumnName, dataRow[dataColumn.ColumnName]);
+                    rowValues.Add(dataColumn.ColumnName, dataRow[dataColumn.ColumnName]);
                 }
 
                 if (string.IsNullOrEmpty(dataRow[this.groupField].ToString())) {
                     if (!hashObject.ContainsKey("其他"))
                         hashObject.Add("其他", new ArrayList());
                     var arrayList = (ArrayList)hashObject["其他"];
-                    arrayList.Add(hashObject1);
+                    arrayList.Add(rowValues);
                 }
                 else {
                     var dataArrayList = this.MatchDateList(Convert.ToDateTime(dataRow[this.groupField]).Date);
 
-                    foreach (IHashObject hashObject2 in dataArrayList) {
-                        string key = hashObject2["name"].ToString() + "_" + hashObject2["startdate"].ToString() + "_" + hashObject2["enddate"].ToString();
+                    foreach (IHashObject dateRange in dataArrayList) {
+                        string key = dateRange["name"].ToString() + "_" + dateRange["startdate"].ToString() + "_" + dateRange["enddate"].ToString();
 
                         // Every matched range was registered above with the same key format, so
                         // the lookup always finds a list.
                         var tempArrayList = (ArrayList)hashObject[key];
-                        tempArrayList.Add(hashObject1);
+                        tempArrayList.Add(rowValues);
                     }
                 }
             }

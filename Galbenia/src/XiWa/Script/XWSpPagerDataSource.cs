@@ -69,7 +69,7 @@ namespace Galbenia.XiWa.Script
         {
             IHashObject states = (IHashObject)state;
             String command = states.GetValue<String>("Command");
-            Object states1 = states.GetValue<object>("Data");
+            Object data = states.GetValue<object>("Data");
 
             // The helper works on this instance's lists, so updates change the stored join and
             // expression settings.
@@ -79,13 +79,13 @@ namespace Galbenia.XiWa.Script
             {
                 case "UpdateJoins":
                     // 列映射
-                    helper.UpdateJoins(states1);
+                    helper.UpdateJoins(data);
                     // Cached pages were built with the old joins, so they are dropped.
                     this.InvalidateCache();
                     break;
                 case "UpdateExpressions":
                     // 公式
-                    helper.UpdateExpressions(states1);
+                    helper.UpdateExpressions(data);
                     this.InvalidateCache();
                     break;
             }
