@@ -339,7 +339,7 @@ namespace Galbenia.XiWa.Script.Internal
             for (int i = 0; i < columnExpressions.Count; ++i)
             {
                 int t = index++;
-                XWColumnExpressionInfo columnExpressionInfo = (XWColumnExpressionInfo)columnExpressions[i];
+                XWColumnExpressionInfo columnExpressionInfo = columnExpressions[i];
                 // Rounding by numberTypeNames applies to the variables the expression reads; the
                 // result is rounded separately below by the expression's FieldTypeName.
                 object s = expressions[i].Evaluate(newRow, numberTypeNames);

@@ -14,8 +14,8 @@ namespace Galbenia.XiWa.Script.Internal.Expression.AST
 		{
 			// The non-short-circuit & is used, so both sides are always evaluated, even when the
 			// left side is false.
-			return (bool)LeftCondition.Evaluate(context) &
-				(bool)RightCondition.Evaluate(context);
+			return LeftCondition.Evaluate(context) &
+				RightCondition.Evaluate(context);
 		}
 
 		#endregion
