@@ -3,7 +3,6 @@
 using System;
 using Galbenia.Web.Script;
 using Galbenia.Web.Common;
-using Galbenia.Web.Script;
 
 #endregion
 
