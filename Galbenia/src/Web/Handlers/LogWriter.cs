@@ -314,12 +314,12 @@ namespace Galbenia.Web.Handlers
                     }
                     else
                     {
-                        using (var db2 = new DbHelper(cs, false, false))
+                        using (var itemDb = new DbHelper(cs, false, false))
                         {
                             try
                             {
-                                CheckCreateLogTables(db2, cs);
-                                WriteItem(db2, item, false);
+                                CheckCreateLogTables(itemDb, cs);
+                                WriteItem(itemDb, item, false);
                             }
                             catch (Exception ex)
                             {
