@@ -1363,7 +1363,7 @@ namespace ClientCommonLibrary.Common
 		Balance,
 		Both,
 		Enable,
-		// 资产（固定资产科目）、项目：013 FAManage 的辅助账报表按它们选科目、项目
+		// 资产（固定资产科目）、项目：IndustryTradeClient FAManage 的辅助账报表按它们选科目、项目
 		Asset,
 		Project,
 		// 存货选择的选项（ROptions 给出的）：可选、选项、全部，显示零售商品、服务项目、委托代销商品

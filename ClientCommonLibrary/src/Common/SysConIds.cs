@@ -35,7 +35,7 @@ namespace ClientCommonLibrary.Common
 	/// </summary>
 	public enum SysContsPack
 	{
-		/// <summary>多币种（外币处理）: 88, the option 013's AtypeListAction (waibiname column), SubjectCurbalance (waibitotal) and TallyBookAction ("开启外币处理") check</summary>
+		/// <summary>多币种（外币处理）: 88, the option IndustryTradeClient's AtypeListAction (waibiname column), SubjectCurbalance (waibitotal) and TallyBookAction ("开启外币处理") check</summary>
 		多币种 = 88
 	}
 }

@@ -20,26 +20,26 @@ namespace ClientCommonLibrary.Common
 
 		// 进货
 		public const int Purchase = 34;                 //采购单
-		public const int PURCHASE = Purchase;           //采购单 (011 BillBuyMenu)
+		public const int PURCHASE = Purchase;           //采购单 (EvdaLix.MenuRegister BillBuyMenu)
 		public const int BuyPO = Purchase;              //采购单: the bill that draws purchase orders (JxcOrderBillAction's source, with 订单/送检/拒收数量)
 		public const int PurchaseRetreat = 6;           //采购退货单
-		public const int PURCHASERTN = PurchaseRetreat; //采购退货单 (011 BillBuyBackMenu)
-		public const int BuyOrderBill = 150;            //采购订单: the orders JxcOrderBillAction lists for a purchase bill (013 BillBuyAction passes vchtype 150)
-		public const int BUYORDER = BuyOrderBill;       //采购订单 (011 BillBuyOrderMenu)
+		public const int PURCHASERTN = PurchaseRetreat; //采购退货单 (EvdaLix.MenuRegister BillBuyBackMenu)
+		public const int BuyOrderBill = 150;            //采购订单: the orders JxcOrderBillAction lists for a purchase bill (IndustryTradeClient BillBuyAction passes vchtype 150)
+		public const int BUYORDER = BuyOrderBill;       //采购订单 (EvdaLix.MenuRegister BillBuyOrderMenu)
 		public const int RequestPurchase = 142;         //请购单 (also the server's TVchType.XunJiaWant)
-		public const int PLEASEBUY = RequestPurchase;   //请购单 (011 BillBuyRequisitionMenu)
+		public const int PLEASEBUY = RequestPurchase;   //请购单 (EvdaLix.MenuRegister BillBuyRequisitionMenu)
 		public const int BuyAccept = 147;               //采购检验单
-		public const int QUALITYCHECK = BuyAccept;      //采购检验单 (011 BillBuyQMCheckMenu: 质量检验单)
-		public const int SENDBUYCHECK = 146;            //送检单 (011 BillBuySendCheckMenu)
+		public const int QUALITYCHECK = BuyAccept;      //采购检验单 (EvdaLix.MenuRegister BillBuyQMCheckMenu: 质量检验单)
+		public const int SENDBUYCHECK = 146;            //送检单 (EvdaLix.MenuRegister BillBuySendCheckMenu)
 		public const int BUYINVOICE = 82;               //采购开票
 		public const int BILLBUYINVOICE = BUYINVOICE;   //采购开票
-		public const int BUILD_BARGAIN = Purchase;      //采购单: what the 估价入库单 is turned into (013 BillInstockAction: "转为采购单")
-		public const int INSTOCK = 161;                 //估价入库单 (014 BillInstockService reads DlyBuy "VchType = 161" for its page)
-		public const int PURCHASEINSTOCK = INSTOCK;     //估价入库单 (011 BillInstockMenu opens the same page)
-		public const int STOCKORDER = BuyOrderBill;     //采购订单 (013 BillInstockAction: "//采购订单")
-		public const int BUYCHECK = BuyAccept;          //采购检验单 (013 BillInstockAction: "//采购检验单")
-		public const int CPURCHASEFEE = 37;             //采购费用单 (007 VchTypes.cs Vchtype_enum.采购费用单; the server's list: 应付费用单)
-		public const int BUYEXPENSE = 38;               //应付费用分配单 (011 BillBuyExpenseAllotMenu: 费用分摊单)
+		public const int BUILD_BARGAIN = Purchase;      //采购单: what the 估价入库单 is turned into (IndustryTradeClient BillInstockAction: "转为采购单")
+		public const int INSTOCK = 161;                 //估价入库单 (IndustryTradeServer BillInstockService reads DlyBuy "VchType = 161" for its page)
+		public const int PURCHASEINSTOCK = INSTOCK;     //估价入库单 (EvdaLix.MenuRegister BillInstockMenu opens the same page)
+		public const int STOCKORDER = BuyOrderBill;     //采购订单 (IndustryTradeClient BillInstockAction: "//采购订单")
+		public const int BUYCHECK = BuyAccept;          //采购检验单 (IndustryTradeClient BillInstockAction: "//采购检验单")
+		public const int CPURCHASEFEE = 37;             //采购费用单 (CommonServer VchTypes.cs Vchtype_enum.采购费用单; the server's list: 应付费用单)
+		public const int BUYEXPENSE = 38;               //应付费用分配单 (EvdaLix.MenuRegister BillBuyExpenseAllotMenu: 费用分摊单)
 		public const int UNKNOW = 0;                    //no source bill (the bill selectors read source type 0 as none)
 
 		// 销售
@@ -52,17 +52,17 @@ namespace ClientCommonLibrary.Common
 		// 库存
 		public const int StockCheckMinus = 9;           //报损单
 		public const int StockCheckPlus = 14;           //报溢单
-		public const int StockCheck = 9;                //盘点单: 006 BillParentAction.4 tests "vchtype == 09 //盘点单"; the stock-check loss is the 报损单
+		public const int StockCheck = 9;                //盘点单: CommonClient BillParentAction.4 tests "vchtype == 09 //盘点单"; the stock-check loss is the 报损单
 		public const int InAllotment = 21;              //调拨单 (goods in)
 		public const int OutAllotment = 21;             //调拨单 (goods out): one bill moves goods out of one store and into another
 		public const int Complie = 16;                  //组装与拆分单 (assembled goods in)
 		public const int Dismount = 16;                 //组装与拆分单 (split goods in)
 		public const int Decompose = 16;                //组装与拆分单 (parts out): one bill holds both directions
 		public const int Other = 140;                   //其他入库单
-		public const int OpenInventory = 201;           //库存期初结存单 (011 BillIniGoodsStockMenu)
-		public const int OpenInventoryEx = 202;         //实物仓库期初结存单 (011 BillIniFactStockMenu)
-		public const int Produce = 171;                 //生产 (007 BillPopInfoService: case 171: // 生产)
-		public const int EntrustProdIn = 181;           //委外加工单 (007 BillPopInfoService: case 181: // 委外, and the source list "委外加工单", 181)
+		public const int OpenInventory = 201;           //库存期初结存单 (EvdaLix.MenuRegister BillIniGoodsStockMenu)
+		public const int OpenInventoryEx = 202;         //实物仓库期初结存单 (EvdaLix.MenuRegister BillIniFactStockMenu)
+		public const int Produce = 171;                 //生产 (CommonServer BillPopInfoService: case 171: // 生产)
+		public const int EntrustProdIn = 181;           //委外加工单 (CommonServer BillPopInfoService: case 181: // 委外, and the source list "委外加工单", 181)
 
 		// No bill of this product carries these types (the server's bill list has none of them).
 		public const int ServPurchase = -1001;          //服务采购
