@@ -1177,22 +1177,21 @@ namespace ClientCommonLibrary.Bills.Common
 		{
 			Details = new List<BillDetail>();
 			base.SetDetailData(obj);
-			BillData obj2 = this;
 
 			// Details is recreated after the base call, so whatever that call left in it is
-			// dropped and only the rows added below survive. obj2 is this same instance.
-			obj2.Details = new List<BillDetail>();
+			// dropped and only the rows added below survive.
+			this.Details = new List<BillDetail>();
 
 
 			if (obj.ContainsKey("details"))
 			{
-				SetDetailList(obj, obj2, "details", 1);
+				SetDetailList(obj, this, "details", 1);
 			}
 			// details2 rows are appended after the details rows and tagged with usedtype 2, so
 			// callers can tell the two sets apart even though they share one list.
 			if (obj.ContainsKey("details2"))
 			{
-				SetDetailList(obj, obj2, "details2", 2);
+				SetDetailList(obj, this, "details2", 2);
 			}
 			
 		}
