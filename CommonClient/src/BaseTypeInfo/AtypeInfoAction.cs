@@ -933,14 +933,14 @@ namespace CommonClient.BaseTypeInfo
 		{
 			// The list is 0-based, so the 1-based id is turned into a list index.
 			IHashObject obj = list[id - 1];
-			Service.GetAtypeInfo(obj["typeid"].ToString(), obj2 =>
+			Service.GetAtypeInfo(obj["typeid"].ToString(), atypeInfo =>
 				{
-					if (AppUtils.ToInt32(obj2.GetValue<string>("checkwaibiid", "")) == 0)
-						obj2["checkwaibiid"] = "";
-					Form.DataSource = obj2;
+					if (AppUtils.ToInt32(atypeInfo.GetValue<string>("checkwaibiid", "")) == 0)
+						atypeInfo["checkwaibiid"] = "";
+					Form.DataSource = atypeInfo;
 					Form.id.Value = obj["id"];
-					Form.ckbfengc.IsVisible = obj2.GetValue<int>("sonnum") == 0;
-					userCode = obj2.GetValue<string>("usercode");
+					Form.ckbfengc.IsVisible = atypeInfo.GetValue<int>("sonnum") == 0;
+					userCode = atypeInfo.GetValue<string>("usercode");
 					typeId = obj["typeid"].ToString();
 				});
 			// The buttons are updated straight away, before the account details arrive from the

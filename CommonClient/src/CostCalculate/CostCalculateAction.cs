@@ -376,9 +376,9 @@ namespace CommonClient.CostCalculate
                     IHashObject obj = XWClientBaseInfoCache.GetRecord("ptype", "pusercode", Ptype.GetValue<string>("ptypeid"));
                     Ptype["usercode"] = obj.GetValue<string>(Ptype.GetValue<string>("ptypeid"));
                     Ptype["price"] = 0;
-                    IHashObject obj2 = Ptype.Clone();
-                    obj2["price"] = null;
-                    FailPtypeList.Add(obj2);
+                    IHashObject failPtype = Ptype.Clone();
+                    failPtype["price"] = null;
+                    FailPtypeList.Add(failPtype);
                 }
             }
             return GetCalcHint(Ptype.GetValue<string>("fullname"), str, 5);

@@ -81,15 +81,15 @@ namespace CommonClient.Selector {
                  result =>
                  {
                      UIUtils.CheckError(!result, "你没有增加该基础资料的权限，请先在权限设置中设置。");
-                     String str2 = queryParams["parID"].ToString();
+                     String parId = queryParams["parID"].ToString();
                      // An empty parent ID falls back to the root 00000.
-                     str2 = string.IsNullOrEmpty(str2) ? "00000" : str2;
+                     parId = string.IsNullOrEmpty(parId) ? "00000" : parId;
                      BaseTypeInfo.CustomerInfoAction addForm = new BaseTypeInfo.CustomerInfoAction();
                      addForm.PageParams["cMode"] = OperationMode.Add;
                      // With no selected row, the new entry is based on the root 00000.
                      string typeID = grid.SelectedRowData == null ? "00000" : grid.SelectedRowData.GetValue<string>("typeid");
                      addForm.PageParams["typeId"] = typeID;
-                     addForm.PageParams["parId"] = str2;
+                     addForm.PageParams["parId"] = parId;
                      addForm.PageParams["baseData"] = GetBaseInfo(typeID);
                      addForm.PageParams["BaseMode"] = "CT3";
                      addForm.PageParams["isAddChild"] = false;
