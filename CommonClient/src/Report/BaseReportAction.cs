@@ -470,7 +470,7 @@ public abstract class BaseReportAction<TForm, TService> : PageAction<TForm, TSer
             }
             else
             {
-                grid.Pager.Refresh(queryParams, new Action(this.AfterRefreshGridData)); ;
+                grid.Pager.Refresh(queryParams, new Action(this.AfterRefreshGridData));
             }
         }
 

@@ -85,7 +85,7 @@ namespace CommonClient.Selector
                     // no row is selected, gets a new row. Example: three picks on row 2 fill row 2
                     // and append two rows.
                     if (row == null || i > 0) row = new HashObject();
-                    BaseInfo selected = infos[i]; ;
+                    BaseInfo selected = infos[i];
                     row["wtypeid"] = selected.TypeId;
                     row["wusercode"] = selected.UserCode;
                     row["wfullname"] = selected.FullName;

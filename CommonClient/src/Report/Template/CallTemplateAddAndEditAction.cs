@@ -606,7 +606,7 @@ namespace CommonClient.Report.Template
             {
                 return true;
             }
-            return false; ;
+            return false;
         }
 
         internal void DoClose(object sender, EventArgs e)
