@@ -133,7 +133,7 @@ namespace CommonClient.BillAttach
             this.Service.CheckBasicIsExist(PageParams.GetValue<string>("TypeId"),PageParams.GetValue<string>("BasicType"), delegate(bool result)
             {
                 if (result)
-                    this.Service.UpdateComment((int)PageParams.GetValue<int>("id"), this.Form.lbeComment.Text, delegate()
+                    this.Service.UpdateComment(PageParams.GetValue<int>("id"), this.Form.lbeComment.Text, delegate()
                     {
                         DeleteFile();
                         this.Form.DoOk();

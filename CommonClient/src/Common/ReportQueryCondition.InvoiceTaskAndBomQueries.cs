@@ -406,8 +406,8 @@ namespace CommonClient.Common
                 // Every item in list must be a HashObject with "value" and "text" entries. Any
                 // other item makes the as-cast yield null, and indexing it throws. An empty list
                 // leaves this required drop-down with no options.
-                string value = ((HashObject)(list[i] as HashObject))["value"].ToString();
-                string text = ((HashObject)(list[i] as HashObject))["text"].ToString();
+                string value = (list[i] as HashObject)["value"].ToString();
+                string text = (list[i] as HashObject)["text"].ToString();
                 baseConditionSet.dropListData.Add(new DropDataList(value, text));
             }
             returnCondition.conditionSetType.Add(baseConditionSet);
@@ -497,8 +497,8 @@ namespace CommonClient.Common
             {
                 // Every item in list must be a HashObject with "value" and "text" entries. Any
                 // other item makes the as-cast yield null, and indexing it throws.
-                string value = ((HashObject)(list[i] as HashObject))["value"].ToString();
-                string text = ((HashObject)(list[i] as HashObject))["text"].ToString();
+                string value = (list[i] as HashObject)["value"].ToString();
+                string text = (list[i] as HashObject)["text"].ToString();
                 baseConditionSet.dropListData.Add(new DropDataList(value, text));
             }
             returnCondition.conditionSetType.Add(baseConditionSet);
