@@ -26,8 +26,7 @@ namespace CommonClient.Selector
         protected override Carpa.Collections.IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
             BSelectorForm form = (action as BSelectorAction).Form;
-            IHashObject f = (IHashObject)form.FindControl("retRecords");
-            return f;
+            return (IHashObject)form.FindControl("retRecords");
         }
 
         /// <summary>

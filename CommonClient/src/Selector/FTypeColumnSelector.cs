@@ -23,8 +23,7 @@ namespace CommonClient.Selector
         protected override Carpa.Collections.IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
             FSelectorForm form = (action as FSelectorAction).Form;
-            IHashObject f = (IHashObject)form.FindControl("retRecords");
-            return f;
+            return (IHashObject)form.FindControl("retRecords");
         }
         protected override IHashObject RequirePageParams()
         {

@@ -22,8 +22,7 @@ namespace CommonClient.Selector
         protected override Carpa.Collections.IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
             WGSelectorForm form = (action as WGSelectorAction).Form;
-            IHashObject f = (IHashObject)form.FindControl("retRecords");
-            return f;
+            return (IHashObject)form.FindControl("retRecords");
         }
         protected override IHashObject RequirePageParams()
         {

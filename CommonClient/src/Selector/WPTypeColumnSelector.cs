@@ -24,8 +24,7 @@ namespace CommonClient.Selector
         protected override Carpa.Collections.IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
             WPSelectorForm form = (action as WPSelectorAction).Form;
-            IHashObject f = (IHashObject)form.FindControl("retRecords");
-            return f;
+            return (IHashObject)form.FindControl("retRecords");
         }
         protected override IHashObject RequirePageParams()
         {
@@ -124,8 +123,7 @@ namespace CommonClient.Selector
         protected override Carpa.Collections.IHashObject SelectedDatas(SelectorSelectedEventArgs e)
         {
             WPSelectorForm form = (action as WPSelectorAction).Form;
-            IHashObject f = (IHashObject)form.FindControl("retRecords");
-            return f;
+            return (IHashObject)form.FindControl("retRecords");
         }
         protected override IHashObject RequirePageParams()
         {

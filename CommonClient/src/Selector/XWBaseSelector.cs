@@ -83,8 +83,7 @@ namespace CommonClient.Selector
         /// </summary>
         private IHashObject doSelectorEnterPress(EnterPressEventArgs e, BasicType baseInfoType)
         {
-            IHashObject result = null;
-            return result;
+            return null;
         }
 
         protected override void DoButtonClick()

@@ -94,8 +94,7 @@ namespace CommonClient.Selector
 
         private IHashObject doSelectorEnterPress(EnterPressEventArgs e, BasicType baseInfoType)
         {
-            IHashObject retRecords = null;
-            return retRecords;
+            return null;
         }
 
         /// <summary>

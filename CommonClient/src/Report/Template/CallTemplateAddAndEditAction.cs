@@ -503,8 +503,7 @@ namespace CommonClient.Report.Template
             {
                 lModeName = "W";
             }
-            bool src = this.Service.IsExistNdxId(lModeName, Code);
-            return src;
+            return this.Service.IsExistNdxId(lModeName, Code);
         }
 
         /// <summary>
