@@ -772,8 +772,8 @@ namespace ClientCommonLibrary.Formula
             // A changed and affects B and C, B is checked against the path A,B, and before C the
             // path is cut back to A. The list must already hold at least ALeveal entries,
             // otherwise the count is negative and RemoveRange throws.
-            int num = HasCalcColumnList.Count - ALeveal;
-            HasCalcColumnList.RemoveRange(ALeveal, num);
+            int removeCount = HasCalcColumnList.Count - ALeveal;
+            HasCalcColumnList.RemoveRange(ALeveal, removeCount);
         }
 
 

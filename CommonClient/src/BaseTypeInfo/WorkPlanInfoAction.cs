@@ -177,7 +177,7 @@ namespace CommonClient.BaseTypeInfo
         /// </summary>
         private void CheckGXtypeOrder()
         {
-            int num = 0;
+            int startCount = 0;
             string processtype = "";
             for (int i = 0; i < Form.grid.RecordCount; i++)
             {
@@ -188,14 +188,14 @@ namespace CommonClient.BaseTypeInfo
                 // exactly one. Every start row is still numbered 1 before the count is checked.
                 if (filtedRowData.GetValue<string>("gxtypeid2", "") == "") //起始工序
                 {
-                    num++;
+                    startCount++;
                     processtype = filtedRowData.GetValue<string>("gxtypeid");
                     SetProcessOrder(i, 1);
                 }
             }
             // Zero start steps means every step has a predecessor, so the chain must loop. Two or
             // more start steps means the chain is split into separate pieces.
-            UIUtils.CheckError(num != 1, "表格中下一工序设置不符合规定，请检查。");
+            UIUtils.CheckError(startCount != 1, "表格中下一工序设置不符合规定，请检查。");
             // Walks the chain from the single start step. The first recursive level gives order 2,
             // because the start row was already set to 1 and orderno is bumped before use.
             GetNextWorkProcess(processtype, 0, 1);
@@ -206,7 +206,7 @@ namespace CommonClient.BaseTypeInfo
         /// </summary>
         private void GetNextWorkProcess(string nextprocess, int times, int orderno)
         {
-            int num = 0;
+            int successorCount = 0;
             orderno++;
             times++;
             string nextprocesstype = "";
@@ -220,7 +220,7 @@ namespace CommonClient.BaseTypeInfo
                 // missing is therefore not matched against an empty nextprocess.
                 if (filtedRowData.GetValue<string>("gxtypeid2") == nextprocess)
                 {
-                    num++;
+                    successorCount++;
                     nextprocesstype = filtedRowData.GetValue<string>("gxtypeid");
                     // If several rows match, each one is given the same order number. The
                     // CheckError below then rejects the plan, so the duplicate numbers are never
@@ -236,12 +236,12 @@ namespace CommonClient.BaseTypeInfo
             // gap or a cycle fails one of these checks.
             if (times < list.Count)
             {
-                UIUtils.CheckError(num != 1, Msg);
+                UIUtils.CheckError(successorCount != 1, Msg);
                 GetNextWorkProcess(nextprocesstype, times, orderno);
             }
             else
             {
-                UIUtils.CheckError(num != 0, Msg);
+                UIUtils.CheckError(successorCount != 0, Msg);
             }
         }
 

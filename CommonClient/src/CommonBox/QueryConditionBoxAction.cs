@@ -810,11 +810,11 @@ namespace CommonClient.CommonBox {
                         dateEdit.DataField = fm.paramName.ToString();
                         if (!string.IsNullOrEmpty(fm.MinValue)) dateEdit.MinValue = Convert.ToDateTime(fm.MinValue);
                         if (!string.IsNullOrEmpty(fm.MaxValue)) dateEdit.MaxValue = Convert.ToDateTime(fm.MaxValue);
-                        // A remembered date beats curValue; flag records that so the save-date box
+                        // A remembered date beats curValue; hasSavedDate records that so the save-date box
                         // can be checked.
                         string tmpValue = GetQuerySavedDate(fm.paramName);
-                        bool flag = !string.IsNullOrEmpty(tmpValue);
-                        tmpValue = flag ? tmpValue : curValue;
+                        bool hasSavedDate = !string.IsNullOrEmpty(tmpValue);
+                        tmpValue = hasSavedDate ? tmpValue : curValue;
                         tmpValue = this.CheckMinDate(fm.MinValue, tmpValue);
                         tmpValue = this.CheckMaxDate(fm.MaxValue, tmpValue);
                         dateEdit.Text = tmpValue;
@@ -824,7 +824,7 @@ namespace CommonClient.CommonBox {
                         dateEdit.ParamName = fm.Name;
                         dateEdit.Change += new EventHandler(DoDataChange);
                         panel.Items.Add(dateEdit);
-                        if (Form.chkSaveDate.IsVisible && flag) Form.chkSaveDate.IsChecked = true;
+                        if (Form.chkSaveDate.IsVisible && hasSavedDate) Form.chkSaveDate.IsChecked = true;
                     }
                     break;
                 case BasicType.HideDateTime:
@@ -1384,27 +1384,27 @@ namespace CommonClient.CommonBox {
 		// 加载费用类型
 		private void LoadOtype(SelectorEdit seEdit, QueryParams AQueryParam, string ADefaultValue) {
 			string outName = "", outValue = "";
-			int flag = 0;
+			int rec = 0;
 			seEdit.TypeName = "otype";
 			
 			// The value is "id,rec". The display name is looked up by rec (stored in Tag), not by
 			// id, and a rec of 0 or less means nothing is chosen.
 			outValue = ADefaultValue.Split(',')[0];
-			flag = 0;
-			if (ADefaultValue.Contains(",")) flag = AppUtils.ToInt32(ADefaultValue.Split(',')[1] ?? "0");
-			seEdit.Tag = flag;
+			rec = 0;
+			if (ADefaultValue.Contains(",")) rec = AppUtils.ToInt32(ADefaultValue.Split(',')[1] ?? "0");
+			seEdit.Tag = rec;
 			seEdit.SelectorPageParams["vchtype"] = AQueryParam.Tag;
 			// A required OType selector gets neither a name nor a reset, so its Tag keeps the rec
 			// parsed above.
 			if (!seEdit.Required) {
-				if (flag <= 0) {
+				if (rec <= 0) {
 					ADefaultValue = "";
 					seEdit.Value = "";
 					seEdit.Tag = 0;
 					outName = "";
 				}
 				else {
-                    IHashObject retVal = Service.GetFeeName(flag.ToString());
+                    IHashObject retVal = Service.GetFeeName(rec.ToString());
                     outName = retVal.GetValue<string>("fullname");
 				}
 				if (AQueryParam.Required && outValue.Equals("00000")) {
@@ -1422,15 +1422,15 @@ namespace CommonClient.CommonBox {
 		private string GetOtypeText(QueryParams AQueryParam, string ADefaultValue) {
 			string outName = "";
 			string outValue;
-			int flag;
+			int rec;
 			outValue = ADefaultValue.Split(',')[0];
-			flag = 0;
-			if (ADefaultValue.Contains(",")) flag = AppUtils.ToInt32(ADefaultValue.Split(',')[1]);
-			if (flag <= 0) {
+			rec = 0;
+			if (ADefaultValue.Contains(",")) rec = AppUtils.ToInt32(ADefaultValue.Split(',')[1]);
+			if (rec <= 0) {
 				ADefaultValue = "";
 				outName = "";
 			} else {
-				IHashObject retVal = Service.GetFeeName(flag.ToString());
+				IHashObject retVal = Service.GetFeeName(rec.ToString());
 				outName = retVal.GetValue<string>("fullname");
 			}
             if (AQueryParam.Required && outValue.Equals("00000")) {

@@ -438,15 +438,15 @@ namespace CommonClient.Report.Template
 
             IList ilist = this.Form.grid.SaveData();
 
-            // flag records whether at least one row has a non-empty ptypeid. A template with no
+            // hasStockRow records whether at least one row has a non-empty ptypeid. A template with no
             // stock rows is rejected after the loop.
-            bool flag = false;
+            bool hasStockRow = false;
             for (int i = 0; i < ilist.Count; i++)
             {
                 HashObject ho = ilist[i] as HashObject;
                 string ptypeid = ho.GetValue<string>("ptypeid");
                 if (!String.IsNullOrEmpty(ptypeid))
-                    flag = true;
+                    hasStockRow = true;
                 // Rows with a null ptypeid skip the server checks. An empty-string ptypeid is
                 // still sent to them.
                 if (ptypeid != null && Service.CheckDelete(ptypeid))
@@ -460,7 +460,7 @@ namespace CommonClient.Report.Template
                     return false;
                 }
             }
-            if (!flag)
+            if (!hasStockRow)
             {
                 MessageBox.Show("请选择模板的存货。");
                 return false;
