@@ -55,13 +55,13 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2 = new HashObject();
-                obj2["exists"] = false;
-                obj2["number"] = "";
-                obj2["alwaysexists"] = false;
+                IHashObject result = new HashObject();
+                result["exists"] = false;
+                result["number"] = "";
+                result["alwaysexists"] = false;
                 if (GlobalStaticParams.CheckSysCon(0x30) && BillFunc.CheckNumberIsExists(helper, vchtype, vchcode, number))
                 {
-                    obj2["exists"] = true;
+                    result["exists"] = true;
                     if (GlobalStaticParams.CheckSysCon(13))
                     {
                         string billNumber = BillFunc.GetBillNumber(vchtype, billDate, "");
@@ -73,18 +73,18 @@ namespace CommonServer.Bills
                                 billNumber = BillFunc.GetBillNumber(vchtype, billDate, "");
                                 if (BillFunc.CheckNumberIsExists(helper, vchtype, vchcode, billNumber))
                                 {
-                                    obj2["alwaysexists"] = true;
+                                    result["alwaysexists"] = true;
                                 }
                             }
                             else
                             {
-                                obj2["alwaysexists"] = true;
+                                result["alwaysexists"] = true;
                             }
                         }
-                        obj2["number"] = billNumber;
+                        result["number"] = billNumber;
                     }
                 }
-                return obj2;
+                return result;
             }
         }
 
@@ -93,13 +93,13 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2 = new HashObject();
-                obj2["exists"] = false;
-                obj2["number"] = "";
-                obj2["alwaysexists"] = false;
+                IHashObject result = new HashObject();
+                result["exists"] = false;
+                result["number"] = "";
+                result["alwaysexists"] = false;
                 if (GlobalStaticParams.CheckSysCon(0x30) && BillFunc.CheckNumberIsExists(helper, vchtype, vchcode, number))
                 {
-                    obj2["exists"] = true;
+                    result["exists"] = true;
                     string billNumber = number;
                     if (refreshNumber)
                     {
@@ -112,22 +112,22 @@ namespace CommonServer.Bills
                                 billNumber = BillFunc.GetBillNumber(vchtype, billDate, "");
                                 if (BillFunc.CheckNumberIsExists(helper, vchtype, vchcode, billNumber))
                                 {
-                                    obj2["alwaysexists"] = true;
+                                    result["alwaysexists"] = true;
                                 }
                             }
                             else
                             {
-                                obj2["alwaysexists"] = true;
+                                result["alwaysexists"] = true;
                             }
                         }
                     }
                     else
                     {
-                        obj2["alwaysexists"] = true;
+                        result["alwaysexists"] = true;
                     }
-                    obj2["number"] = billNumber;
+                    result["number"] = billNumber;
                 }
-                return obj2;
+                return result;
             }
         }
 
@@ -220,19 +220,19 @@ namespace CommonServer.Bills
             string str = "Select ProcName From T_Inf_PlugIn_BillFreeDomProc Where Vchtype = 0 or VchType = @VchType";
             dbHelper.AddParameter("@VchType", nVchtype);
             DataTable table = dbHelper.ExecuteSQL(str);
-            string str2 = "";
+            string procNames = "";
             for (int i = 0; i < table.Rows.Count; i++)
             {
-                if (string.IsNullOrEmpty(str2))
+                if (string.IsNullOrEmpty(procNames))
                 {
-                    str2 = table.Rows[i]["procname"].ToString();
+                    procNames = table.Rows[i]["procname"].ToString();
                 }
                 else
                 {
-                    str2 = str2 + ";" + table.Rows[i]["procname"].ToString();
+                    procNames = procNames + ";" + table.Rows[i]["procname"].ToString();
                 }
             }
-            return str2;
+            return procNames;
         }
 
         [WebMethod, NeedSyncProxy]
@@ -251,12 +251,12 @@ namespace CommonServer.Bills
         {
             string str;
             dbHelper.AddParameter("@VchType", vchtype);
-            string str2 = (vchtype < 0x7d0) ? "t_jxc_vchtitle" : "T_Inf_PlugIn_VchTitle";
-            str = string.Format("SELECT vchtype, titleorder, datatype, 0 as stringno, \r\n                                    CASE WHEN ISNULL(FieldNameo, '') = '' THEN ISNULL(TitleName, '') ELSE fieldnameo END AS displayname, \r\n                                    visible, enabled, readonly, required, btnvisible \r\n                                    FROM {0}\r\n                                where VchType = @VchType\r\n                                order by TitleOrder", str2);
+            string tableName = (vchtype < 0x7d0) ? "t_jxc_vchtitle" : "T_Inf_PlugIn_VchTitle";
+            str = string.Format("SELECT vchtype, titleorder, datatype, 0 as stringno, \r\n                                    CASE WHEN ISNULL(FieldNameo, '') = '' THEN ISNULL(TitleName, '') ELSE fieldnameo END AS displayname, \r\n                                    visible, enabled, readonly, required, btnvisible \r\n                                    FROM {0}\r\n                                where VchType = @VchType\r\n                                order by TitleOrder", tableName);
             retHash["titleData"] = dbHelper.ExecuteSQL(str);
             dbHelper.AddParameter("@VchType", vchtype);
-            str2 = (vchtype < 0x7d0) ? "t_jxc_vchcolumn" : "T_Inf_PlugIn_VchColumn";
-            str = string.Format("SELECT columnorder, columnname, \r\n                            Case When IsNull(FieldNameo, '') = '' Then IsNull(FieldName, '') Else FieldNameo End as displayname, \r\n                            FieldName As PrintName, \r\n                            fieldname, 0 as stringno, visible, enabled, readonly, required, dataarea, CMxwColumnNo, CanSet, CanNotPrint, Display \r\n                            FROM {0}\r\n                        where VchType = @VchType \r\n                        order by dataarea, columnorder", str2);
+            tableName = (vchtype < 0x7d0) ? "t_jxc_vchcolumn" : "T_Inf_PlugIn_VchColumn";
+            str = string.Format("SELECT columnorder, columnname, \r\n                            Case When IsNull(FieldNameo, '') = '' Then IsNull(FieldName, '') Else FieldNameo End as displayname, \r\n                            FieldName As PrintName, \r\n                            fieldname, 0 as stringno, visible, enabled, readonly, required, dataarea, CMxwColumnNo, CanSet, CanNotPrint, Display \r\n                            FROM {0}\r\n                        where VchType = @VchType \r\n                        order by dataarea, columnorder", tableName);
             retHash["detailData"] = dbHelper.ExecuteSQL(str);
             str = "Select SubName, SubValue From T_Gbl_SysDataCw Where SubName like 'UserDefine%Total'";
             DataTable table = dbHelper.ExecuteSQL(str);
@@ -282,9 +282,9 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2 = new HashObject();
-                IHashObject obj3 = new HashObject();
-                IHashObject obj4 = new HashObject();
+                IHashObject result = new HashObject();
+                IHashObject mainFormulas = new HashObject();
+                IHashObject detailFormulas = new HashObject();
                 if (AVchtype < 0x7d0)
                 {
                     helper.AddParameter("@nVchType", AVchtype);
@@ -294,24 +294,24 @@ namespace CommonServer.Bills
                         int number = int.Parse(table.Rows[i][0].ToString());
                         helper.AddParameter("@Vchtype", AVchtype);
                         helper.AddParameter("@DataArea", number);
-                        obj3[number.ToString()] = helper.ExecuteProcedure("P_Jxc_GetBillFormula");
+                        mainFormulas[number.ToString()] = helper.ExecuteProcedure("P_Jxc_GetBillFormula");
                         helper.AddParameter("@Vchtype", AVchtype);
                         helper.AddParameter("@DataArea", number);
-                        obj4[number.ToString()] = helper.ExecuteProcedure("P_Jxc_GetBillFormulaDetail");
+                        detailFormulas[number.ToString()] = helper.ExecuteProcedure("P_Jxc_GetBillFormulaDetail");
                     }
                 }
                 else
                 {
                     helper.AddParameter("@Vchtype", AVchtype);
                     helper.AddParameter("@DataArea", 0);
-                    obj3["0"] = helper.ExecuteProcedure("P_Jxc_GetBillFormula");
+                    mainFormulas["0"] = helper.ExecuteProcedure("P_Jxc_GetBillFormula");
                     helper.AddParameter("@Vchtype", AVchtype);
                     helper.AddParameter("@DataArea", 0);
-                    obj4["0"] = helper.ExecuteProcedure("P_Jxc_GetBillFormulaDetail");
+                    detailFormulas["0"] = helper.ExecuteProcedure("P_Jxc_GetBillFormulaDetail");
                 }
-                obj2["formulaMainConfig"] = obj3;
-                obj2["formulaDetailConfig"] = obj4;
-                return obj2;
+                result["formulaMainConfig"] = mainFormulas;
+                result["formulaDetailConfig"] = detailFormulas;
+                return result;
             }
         }
 
@@ -320,29 +320,29 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2 = new HashObject();
+                IHashObject result = new HashObject();
                 string str = "Select SubName, SubValue From T_Gbl_SysDataCw Where SubName like 'UserDefine%Total'";
                 DataTable table = helper.ExecuteSQL(str);
-                obj2["IsTotalUpFreeDom01"] = CommonFunc.GetSubValue(table, "UserDefine01_Total").Equals("T");
-                obj2["IsTotalUpFreeDom02"] = CommonFunc.GetSubValue(table, "UserDefine02_Total").Equals("T");
-                obj2["IsTotalUpFreeDom03"] = CommonFunc.GetSubValue(table, "UserDefine03_Total").Equals("T");
-                obj2["IsTotalUpFreeDom04"] = CommonFunc.GetSubValue(table, "UserDefine04_Total").Equals("T");
-                obj2["IsTotalUpFreeDom05"] = CommonFunc.GetSubValue(table, "UserDefine05_Total").Equals("T");
-                obj2["IsTotalUpFreeDom06"] = CommonFunc.GetSubValue(table, "UserDefine06_Total").Equals("T");
-                obj2["IsTotalUpFreeDom07"] = CommonFunc.GetSubValue(table, "UserDefine07_Total").Equals("T");
-                obj2["IsTotalUpFreeDom08"] = CommonFunc.GetSubValue(table, "UserDefine08_Total").Equals("T");
-                obj2["IsTotalUpFreeDom09"] = CommonFunc.GetSubValue(table, "UserDefine09_Total").Equals("T");
-                obj2["IsTotalUpFreeDom10"] = CommonFunc.GetSubValue(table, "UserDefine10_Total").Equals("T");
-                obj2["IsTotalUpFreeDom14"] = CommonFunc.GetSubValue(table, "UserDefine14_Total").Equals("T");
-                obj2["IsTotalUpFreeDom15"] = CommonFunc.GetSubValue(table, "UserDefine15_Total").Equals("T");
-                obj2["IsTotalUpFreeDom16"] = CommonFunc.GetSubValue(table, "UserDefine16_Total").Equals("T");
+                result["IsTotalUpFreeDom01"] = CommonFunc.GetSubValue(table, "UserDefine01_Total").Equals("T");
+                result["IsTotalUpFreeDom02"] = CommonFunc.GetSubValue(table, "UserDefine02_Total").Equals("T");
+                result["IsTotalUpFreeDom03"] = CommonFunc.GetSubValue(table, "UserDefine03_Total").Equals("T");
+                result["IsTotalUpFreeDom04"] = CommonFunc.GetSubValue(table, "UserDefine04_Total").Equals("T");
+                result["IsTotalUpFreeDom05"] = CommonFunc.GetSubValue(table, "UserDefine05_Total").Equals("T");
+                result["IsTotalUpFreeDom06"] = CommonFunc.GetSubValue(table, "UserDefine06_Total").Equals("T");
+                result["IsTotalUpFreeDom07"] = CommonFunc.GetSubValue(table, "UserDefine07_Total").Equals("T");
+                result["IsTotalUpFreeDom08"] = CommonFunc.GetSubValue(table, "UserDefine08_Total").Equals("T");
+                result["IsTotalUpFreeDom09"] = CommonFunc.GetSubValue(table, "UserDefine09_Total").Equals("T");
+                result["IsTotalUpFreeDom10"] = CommonFunc.GetSubValue(table, "UserDefine10_Total").Equals("T");
+                result["IsTotalUpFreeDom14"] = CommonFunc.GetSubValue(table, "UserDefine14_Total").Equals("T");
+                result["IsTotalUpFreeDom15"] = CommonFunc.GetSubValue(table, "UserDefine15_Total").Equals("T");
+                result["IsTotalUpFreeDom16"] = CommonFunc.GetSubValue(table, "UserDefine16_Total").Equals("T");
                 helper.AddParameter("@Vchtype", AVchtype);
                 helper.AddParameter("@DataArea", ADataArea);
-                obj2["formulaMainConfig"] = helper.ExecuteProcedure("P_Jxc_GetBillFormula");
+                result["formulaMainConfig"] = helper.ExecuteProcedure("P_Jxc_GetBillFormula");
                 helper.AddParameter("@Vchtype", AVchtype);
                 helper.AddParameter("@DataArea", ADataArea);
-                obj2["formulaDetailConfig"] = helper.ExecuteProcedure("P_Jxc_GetBillFormulaDetail");
-                return obj2;
+                result["formulaDetailConfig"] = helper.ExecuteProcedure("P_Jxc_GetBillFormulaDetail");
+                return result;
             }
         }
 
@@ -436,9 +436,9 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2 = new HashObject();
-                obj2["period"] = CommonFunc.BillDateToPeriod(helper, billDate);
-                return obj2;
+                IHashObject result = new HashObject();
+                result["period"] = CommonFunc.BillDateToPeriod(helper, billDate);
+                return result;
             }
         }
 
@@ -453,47 +453,47 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                string str = "";
-                IHashObject obj2 = new HashObject();
+                string settleBtypeId = "";
+                IHashObject result = new HashObject();
                 string sql = "if exists(Select 1 From Btype Where TypeId = @BTypeId and SettleBtypeId <> '')\r\n                                    Select 1 \r\n                                Else\r\n                                    Select 0";
                 helper.AddParameter("@BTypeId", btypeId);
-                object obj3;
+                object settleValue;
                 if (helper.ExecuteIntSQL(sql) == 1)
                 {
                     sql = "Select SettleBtypeId From Btype b Where TypeId = @BTypeId";
                     helper.Command.Parameters.Clear();
                     helper.AddParameter("@BTypeId", btypeId);
-                    obj3 = helper.ExecuteScalerSQL(sql);
-                    if (obj3 != null)
+                    settleValue = helper.ExecuteScalerSQL(sql);
+                    if (settleValue != null)
                     {
-                        str = obj3.ToString();
+                        settleBtypeId = settleValue.ToString();
                     }
                     else
                     {
-                        str = btypeId;
+                        settleBtypeId = btypeId;
                     }
                 }
                 else
                 {
-                    str = btypeId;
+                    settleBtypeId = btypeId;
                 }
                 sql = "Select TypeId, UserCode, FullName From Btype Where TypeId = @BTypeId";
                 helper.Command.Parameters.Clear();
-                helper.AddParameter("@BTypeId", str);
+                helper.AddParameter("@BTypeId", settleBtypeId);
                 DataRow row = CommonFunc.ExecuteFirstRowSQL(helper, sql);
                 if (row != null)
                 {
-                    obj2["btypeid"] = row["typeid"].ToString();
-                    obj2["busercode"] = row["usercode"].ToString();
-                    obj2["bfullname"] = row["fullname"].ToString();
+                    result["btypeid"] = row["typeid"].ToString();
+                    result["busercode"] = row["usercode"].ToString();
+                    result["bfullname"] = row["fullname"].ToString();
                 }
                 else
                 {
-                    obj2["btypeid"] = "";
-                    obj2["busercode"] = "";
-                    obj2["bfullname"] = "";
+                    result["btypeid"] = "";
+                    result["busercode"] = "";
+                    result["bfullname"] = "";
                 }
-                return obj2;
+                return result;
             }
         }
 
@@ -502,24 +502,24 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2 = new HashObject();
+                IHashObject result = new HashObject();
                 helper.AddParameter("@EtypeId", etypeId);
                 helper.AddParameter("@UserId", CurrentUser.GetCurrentUserId());
                 string sql = "Select d.typeId, d.userCode, d.FullName \r\n                                from DepartMent d inner join Employee e On d.TypeId = IsNull(e.DepartMent, '')\r\n                                Where e.TypeId = @EtypeId and\r\n                                    exists(Select 1 From GetUserDrights(@UserId) Where DtypeId = d.TypeId)";
                 DataRow row = CommonFunc.ExecuteFirstRowSQL(helper, sql);
                 if (row != null)
                 {
-                    obj2["dtypeid"] = row["typeid"].ToString();
-                    obj2["dusercode"] = row["usercode"].ToString();
-                    obj2["dfullname"] = row["fullname"].ToString();
+                    result["dtypeid"] = row["typeid"].ToString();
+                    result["dusercode"] = row["usercode"].ToString();
+                    result["dfullname"] = row["fullname"].ToString();
                 }
                 else
                 {
-                    obj2["dtypeid"] = "";
-                    obj2["dusercode"] = "";
-                    obj2["dfullname"] = "";
+                    result["dtypeid"] = "";
+                    result["dusercode"] = "";
+                    result["dfullname"] = "";
                 }
-                return obj2;
+                return result;
             }
         }
 
@@ -528,30 +528,30 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2 = new HashObject();
+                IHashObject result = new HashObject();
                 helper.AddParameter("@BtypeId", btypeId);
                 helper.AddParameter("@UserId", CurrentUser.GetCurrentUserId());
                 string sql = "Select e.TypeId, e.FullName, e.UserCode, d.TypeId as dtypeId, d.UserCode as dUserCode, d.FullName as dFullName \r\n                               From Employee e \r\n                                Inner Join Btype b On e.TypeId = IsNull(b.EtypeId, '')\r\n                                Left Join (Select de.TypeId, de.UserCode, de.FullName From DepartMent de inner join GetUserDrights(@UserId) rights On de.TypeId = rights.DtypeId) d On e.Department = d.TypeId\r\n                               Where b.TypeId = @BtypeId";
                 DataRow row = CommonFunc.ExecuteFirstRowSQL(helper, sql);
                 if (row != null)
                 {
-                    obj2["etypeid"] = row["typeid"].ToString();
-                    obj2["eusercode"] = row["usercode"].ToString();
-                    obj2["efullname"] = row["fullname"].ToString();
-                    obj2["dtypeid"] = row["dtypeid"].ToString();
-                    obj2["dusercode"] = row["dusercode"].ToString();
-                    obj2["dfullname"] = row["dfullname"].ToString();
+                    result["etypeid"] = row["typeid"].ToString();
+                    result["eusercode"] = row["usercode"].ToString();
+                    result["efullname"] = row["fullname"].ToString();
+                    result["dtypeid"] = row["dtypeid"].ToString();
+                    result["dusercode"] = row["dusercode"].ToString();
+                    result["dfullname"] = row["dfullname"].ToString();
                 }
                 else
                 {
-                    obj2["etypeid"] = "";
-                    obj2["eusercode"] = "";
-                    obj2["efullname"] = "";
-                    obj2["dtypeid"] = "";
-                    obj2["dusercode"] = "";
-                    obj2["dfullname"] = "";
+                    result["etypeid"] = "";
+                    result["eusercode"] = "";
+                    result["efullname"] = "";
+                    result["dtypeid"] = "";
+                    result["dusercode"] = "";
+                    result["dfullname"] = "";
                 }
-                return obj2;
+                return result;
             }
         }
 
@@ -610,8 +610,8 @@ namespace CommonServer.Bills
                 helper.AddParameter("@VchCode", vchcode);
                 helper.AddParameter("@VchType", vchtype);
                 string sql = "Select PrintCount From T_Bill_PrintCount Where VchCode = @VchCode and VchType = @VchType";
-                int num2 = AppUtils.ToInt32(helper.ExecuteIntSQL(sql));
-                return ((num2 > 0) && (num > 0));
+                int printCount = AppUtils.ToInt32(helper.ExecuteIntSQL(sql));
+                return ((printCount > 0) && (num > 0));
             }
         }
 
@@ -669,16 +669,16 @@ namespace CommonServer.Bills
                 int vchcode = hash.Vchcode;
                 int jxcPeriod = CommonFunc.GetJxcPeriod();
                 BillNextVchCommon common = new BillNextVchCommon(helper, hash, jxcPeriod);
-                int num3 = hash.Vchcode;
+                int currentVchCode = hash.Vchcode;
                 int nextVchCode = common.GetNextVchCode();
-                while (num3 != nextVchCode)
+                while (currentVchCode != nextVchCode)
                 {
                     if ((nextVchCode == 0) || (BillFunc.CheckBillCanOpen(hash.Vchtype, nextVchCode) && BillFunc.CheckBillHasBasicRights(helper, hash.Vchtype, nextVchCode, false)))
                     {
                         return nextVchCode;
                     }
-                    num3 = nextVchCode;
-                    common.VchCode = num3;
+                    currentVchCode = nextVchCode;
+                    common.VchCode = currentVchCode;
                     nextVchCode = common.GetNextVchCode();
                 }
                 return vchcode;
@@ -899,19 +899,19 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2 = new HashObject();
+                IHashObject result = new HashObject();
                 DataRow rowDifAtype = BillFunc.GetDifatype(helper, Convert.ToInt16(ConfigCommon.GetConfig(vchtype.ToString(), "0", "BillDefaultOtype", "ClientConfig")), this.GetOperationVchtype(vchtype));
                 if (rowDifAtype != null)
                 {
-                    obj2["defaultotypeid"] = rowDifAtype["atype"];
-                    obj2["defaultotyperec"] = rowDifAtype["rec"];
-                    obj2["defaultotypename"] = rowDifAtype["memo"];
-                    return obj2;
+                    result["defaultotypeid"] = rowDifAtype["atype"];
+                    result["defaultotyperec"] = rowDifAtype["rec"];
+                    result["defaultotypename"] = rowDifAtype["memo"];
+                    return result;
                 }
-                obj2["defaultotypeid"] = "";
-                obj2["defaultotyperec"] = "";
-                obj2["defaultotypename"] = "";
-                return obj2;
+                result["defaultotypeid"] = "";
+                result["defaultotyperec"] = "";
+                result["defaultotypename"] = "";
+                return result;
             }
         }
 
@@ -1149,30 +1149,30 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                IHashObject obj2;
+                IHashObject outParams;
                 string str = popText;
                 string[] strArray = procName.Split(new char[] { ',' });
                 for (int i = 0; i < strArray.Length; i++)
                 {
-                    string str2 = strArray[i];
-                    if (string.IsNullOrEmpty(str2))
+                    string pluginProcName = strArray[i];
+                    if (string.IsNullOrEmpty(pluginProcName))
                     {
                         continue;
                     }
-                    helper.AddParameter("@ProcName", str2);
+                    helper.AddParameter("@ProcName", pluginProcName);
                     if (helper.ExecuteIntSQL("Select Count(1) From T_Inf_PlugIn_BillPopTipProc Where ProcName = @ProcName") == 0)
                     {
                         continue;
                     }
                     try
                     {
-                        obj2 = new HashObject();
+                        outParams = new HashObject();
                         helper.AddParameter("@GridSign", gridSign);
                         helper.AddParameter("@ColumnSign", columnSign);
                         helper.AddParameter("@ParamsXml", paramsXml);
                         helper.AddInputOutputParameter("@PopText", str);
-                        helper.ExecuteOutputParameterProcedureAndReturnValue(str2, out obj2);
-                        str = obj2.GetValue<string>("@PopText", "");
+                        helper.ExecuteOutputParameterProcedureAndReturnValue(pluginProcName, out outParams);
+                        str = outParams.GetValue<string>("@PopText", "");
                     }
                     catch
                     {
