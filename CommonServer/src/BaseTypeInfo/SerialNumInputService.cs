@@ -126,7 +126,7 @@ namespace CommonServer.BaseTypeInfo
             using (DbHelper dbHelper = AppUtils.CreateDBHelper())
             {
                 dbHelper.AddParameter("@LogonDate", CurrentUser.GetCurrentLogOnDate());
-                int MaxNo = dbHelper.ExecuteIntSQL(sql); ;
+                int MaxNo = dbHelper.ExecuteIntSQL(sql);
                 return MaxNo;
             }
         }

@@ -216,7 +216,7 @@ namespace CommonServer.Common
                             if (FMqttClient == null)
                             {
                                 FMqttClient = new MqttClient(MqttServerIp, MqttServerPort, false, null);
-                                FMqttClient.MqttMsgPublishReceived += MqttPublishArrived; ;
+                                FMqttClient.MqttMsgPublishReceived += MqttPublishArrived;
                                 FMqttClient.Connectioned += new MqttClient.ConnectionedEventHandler(OnConnected);
                                 FMqttClient.ConnectionClosed += new MqttClient.ConnectionClosedEventHandler(DoConnectionLost);
                             }

@@ -149,7 +149,7 @@ namespace CommonServer.Common
         [WebMethod, NeedSyncProxy]
         public string GetPeriodToStartDate(int nPeriod)
         {
-            return CommonFunc.GetPeriodToStartDate(nPeriod); ;
+            return CommonFunc.GetPeriodToStartDate(nPeriod);
         }
 
         [WebMethod, NeedSyncProxy]

@@ -73,7 +73,7 @@ namespace PhoneManage.BusinessManage
             {
                 using (DbHelper wDbHelper = PhoneCommon.CreateDBHelper(pubParam.DataBaseName))
                 {
-                    JObject jsonData = JsonConvert.DeserializeObject(AMessage) as JObject; ;
+                    JObject jsonData = JsonConvert.DeserializeObject(AMessage) as JObject;
                     int vchcode = AppUtils.ToInt32(jsonData.GetValue<string>("vchcode"));
                     int vchtype = AppUtils.ToInt32(jsonData.GetValue<string>("vchtype"));
                     string workPresTypeId = jsonData.GetValue<string>("workprestypeid");
@@ -238,7 +238,7 @@ namespace PhoneManage.BusinessManage
 
             // The request is parsed outside the try. Malformed JSON or a null jsonData throws
             // straight to the caller instead of returning code -1.
-            JObject jsonData = JsonConvert.DeserializeObject(AMessage) as JObject; ;
+            JObject jsonData = JsonConvert.DeserializeObject(AMessage) as JObject;
             int vchcode = AppUtils.ToInt32(jsonData.GetValue<string>("vchcode"));
             int vchtype = AppUtils.ToInt32(jsonData.GetValue<string>("vchtype"));
             int type = AppUtils.ToInt32(jsonData.GetValue<string>("type"));

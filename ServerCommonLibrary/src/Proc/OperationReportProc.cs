@@ -600,7 +600,7 @@ namespace ServerCommonLibrary.Proc
             dbHelper.AddParameter("@szBeginDate", queryParams.GetValue<string>("BeginDate"));
             dbHelper.AddParameter("@szEndDate", queryParams.GetValue<string>("EndDate"));
             dbHelper.AddParameter("@OperatorID", CurrentUser.GetCurrentUserId());
-            dbHelper.AddOutputParameter("@lmode", lmode); ;
+            dbHelper.AddOutputParameter("@lmode", lmode);
             return dbHelper.ExecuteProcedureEx("P_XIWA_Advise");
         }
         #endregion 

@@ -55,7 +55,7 @@ namespace CommonServer.Bills.BillByVchTypeSelecor
                 return dt;
             }
 
-            return new DataTable(); ;
+            return new DataTable();
         }
     }
 

@@ -33,7 +33,7 @@ namespace CommonServer.Bills.SerialNumber
             Context["queryParams"] = PageParams.Clone();
             IHashObject hParam = new HashObject();
             hParam = GetPType(this.PageParams["PtypeId"].ToString());
-            Context["pusercode"] = hParam.GetValue<string>("pusercode"); ;
+            Context["pusercode"] = hParam.GetValue<string>("pusercode");
             Context["pfullname"] = hParam.GetValue<string>("pfullname");
             Context["number"] = this.PageParams["BillNumber"].ToString();
             // The page always shows the quantity as positive, so a bill quantity of -5 displays as
