@@ -175,13 +175,13 @@ namespace CommonServer.AutoPopup
 
         private DataTable GetAuditBill(DbHelper dbHelper)
         {
-            DataTable[] list = OperationReportProc.P_Xiwa_AuditCenter(dbHelper, (HashObject)queryParams);
+            DataTable[] list = OperationReportProc.P_Xiwa_AuditCenter(dbHelper, queryParams);
             return list[0];
         }
 
         private DataTable GetMakedBill(DbHelper dbHelper)
         {
-            DataTable[] list = OperationReportProc.P_XIWA_AuditCenter_MyMakedBill(dbHelper, (HashObject)queryParams);
+            DataTable[] list = OperationReportProc.P_XIWA_AuditCenter_MyMakedBill(dbHelper, queryParams);
             return list[0];
         }
     }
@@ -205,13 +205,13 @@ namespace CommonServer.AutoPopup
 
         private DataTable GetAuditBill(DbHelper dbHelper)
         {
-            DataTable[] list = OperationReportProc.P_Xiwa_AuditCenter(dbHelper, (HashObject)queryParams);
+            DataTable[] list = OperationReportProc.P_Xiwa_AuditCenter(dbHelper, queryParams);
             return list[0];
         }
 
         private DataTable GetMakedBill(DbHelper dbHelper)
         {
-            DataTable[] list =OperationReportProc.P_XIWA_AuditCenter_MyMakedBill(dbHelper, (HashObject)queryParams);
+            DataTable[] list =OperationReportProc.P_XIWA_AuditCenter_MyMakedBill(dbHelper, queryParams);
             return list[0];
         }
     }

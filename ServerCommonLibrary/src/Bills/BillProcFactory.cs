@@ -2058,7 +2058,7 @@ namespace ServerCommonLibrary.Bills
                         dbHelper.AddParameter("@szktypeid", param.GetValue<string>("KTypeId", ""));
                         dbHelper.AddParameter("@OperatorID", CurrentUser.GetCurrentUserId());
                         // For types 150 and 151, custom1 is always 2, whatever the caller passes.
-                        dbHelper.AddParameter("@custom1", (int)2);
+                        dbHelper.AddParameter("@custom1", 2);
                         dbHelper.AddParameter("@BillNumber", param.GetValue<string>("BillNumber", ""));
                         dbHelper.AddParameter("@MtypeId", param.GetValue<string>("MTypeId", ""));
                         return dbHelper.ExecuteProcedure("p_jxc_GetOrderBillList");
@@ -2072,7 +2072,7 @@ namespace ServerCommonLibrary.Bills
                         dbHelper.AddParameter("@szetypeid", param.GetValue<string>("ETypeId", ""));
                         dbHelper.AddParameter("@szktypeid", param.GetValue<string>("KTypeId", ""));
                         dbHelper.AddParameter("@OperatorID", CurrentUser.GetCurrentUserId());
-                        dbHelper.AddParameter("@custom1", (int)2);
+                        dbHelper.AddParameter("@custom1", 2);
                         dbHelper.AddParameter("@BillNumber", param.GetValue<string>("BillNumber", ""));
                         return dbHelper.ExecuteProcedure("p_jxc_GetOrderBillListByLimit");
                     }

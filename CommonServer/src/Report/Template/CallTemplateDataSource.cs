@@ -23,7 +23,7 @@ namespace CommonServer.Report.Template
 
         protected override System.Data.DataTable DoQuery(DbHelper dbHelper)
         {
-            DataTable[] dts = BillProcFactory.P_Jxc_GetBillTemplateList(dbHelper, (HashObject)queryParams);
+            DataTable[] dts = BillProcFactory.P_Jxc_GetBillTemplateList(dbHelper, queryParams);
             // A single result table means there is no total row to show.
             if (dts.Length > 1)
                 doSumTable = dts[1];
