@@ -191,8 +191,7 @@ namespace CommonServer.Bills.SerialNumber
             snFormat = dateFormat.DoFormat();
             snFormat = snFormat.Replace("机器名", GlobalStaticParams.HostName);
             snFormat = snFormat.Replace("操作员", CurrentUser.GetCurrentUserName());
-            string result = snFormat;
-            return result;
+            return snFormat;
         }
 
         #endregion
