@@ -194,9 +194,9 @@ namespace CommonServer.Bills
 
         private string GetBillPtypePriceProcName(DbHelper dbHelper, int nVchtype)
         {
-            string str = "Select ProcName From T_Inf_GetBillPtypePrice Where IsUse = 1 and VchType = @VchType";
+            string sql = "Select ProcName From T_Inf_GetBillPtypePrice Where IsUse = 1 and VchType = @VchType";
             dbHelper.AddParameter("@VchType", nVchtype);
-            DataTable table = dbHelper.ExecuteSQL(str);
+            DataTable table = dbHelper.ExecuteSQL(sql);
             if ((table != null) && (table.Rows.Count > 0))
             {
                 return table.Rows[0]["procname"].ToString();
@@ -206,8 +206,8 @@ namespace CommonServer.Bills
 
         public string GetBillCheckPtypeHasQtyPriceProcName(DbHelper dbHelper, int nVchtype)
         {
-            string str = "Select Top 1 ProcName From T_Inf_PlugIn_CheckBillHasQtyPrice Where IsUse = 1";
-            DataTable table = dbHelper.ExecuteSQL(str);
+            string sql = "Select Top 1 ProcName From T_Inf_PlugIn_CheckBillHasQtyPrice Where IsUse = 1";
+            DataTable table = dbHelper.ExecuteSQL(sql);
             if ((table != null) && (table.Rows.Count > 0))
             {
                 return table.Rows[0]["procname"].ToString();
@@ -217,9 +217,9 @@ namespace CommonServer.Bills
 
         public string GetBillFreeDomProcName(DbHelper dbHelper, int nVchtype)
         {
-            string str = "Select ProcName From T_Inf_PlugIn_BillFreeDomProc Where Vchtype = 0 or VchType = @VchType";
+            string sql = "Select ProcName From T_Inf_PlugIn_BillFreeDomProc Where Vchtype = 0 or VchType = @VchType";
             dbHelper.AddParameter("@VchType", nVchtype);
-            DataTable table = dbHelper.ExecuteSQL(str);
+            DataTable table = dbHelper.ExecuteSQL(sql);
             string procNames = "";
             for (int i = 0; i < table.Rows.Count; i++)
             {
@@ -249,17 +249,17 @@ namespace CommonServer.Bills
 
         private void GetBillConfig(int vchtype, DbHelper dbHelper, IHashObject retHash)
         {
-            string str;
+            string sql;
             dbHelper.AddParameter("@VchType", vchtype);
             string tableName = (vchtype < 0x7d0) ? "t_jxc_vchtitle" : "T_Inf_PlugIn_VchTitle";
-            str = string.Format("SELECT vchtype, titleorder, datatype, 0 as stringno, \r\n                                    CASE WHEN ISNULL(FieldNameo, '') = '' THEN ISNULL(TitleName, '') ELSE fieldnameo END AS displayname, \r\n                                    visible, enabled, readonly, required, btnvisible \r\n                                    FROM {0}\r\n                                where VchType = @VchType\r\n                                order by TitleOrder", tableName);
-            retHash["titleData"] = dbHelper.ExecuteSQL(str);
+            sql = string.Format("SELECT vchtype, titleorder, datatype, 0 as stringno, \r\n                                    CASE WHEN ISNULL(FieldNameo, '') = '' THEN ISNULL(TitleName, '') ELSE fieldnameo END AS displayname, \r\n                                    visible, enabled, readonly, required, btnvisible \r\n                                    FROM {0}\r\n                                where VchType = @VchType\r\n                                order by TitleOrder", tableName);
+            retHash["titleData"] = dbHelper.ExecuteSQL(sql);
             dbHelper.AddParameter("@VchType", vchtype);
             tableName = (vchtype < 0x7d0) ? "t_jxc_vchcolumn" : "T_Inf_PlugIn_VchColumn";
-            str = string.Format("SELECT columnorder, columnname, \r\n                            Case When IsNull(FieldNameo, '') = '' Then IsNull(FieldName, '') Else FieldNameo End as displayname, \r\n                            FieldName As PrintName, \r\n                            fieldname, 0 as stringno, visible, enabled, readonly, required, dataarea, CMxwColumnNo, CanSet, CanNotPrint, Display \r\n                            FROM {0}\r\n                        where VchType = @VchType \r\n                        order by dataarea, columnorder", tableName);
-            retHash["detailData"] = dbHelper.ExecuteSQL(str);
-            str = "Select SubName, SubValue From T_Gbl_SysDataCw Where SubName like 'UserDefine%Total'";
-            DataTable table = dbHelper.ExecuteSQL(str);
+            sql = string.Format("SELECT columnorder, columnname, \r\n                            Case When IsNull(FieldNameo, '') = '' Then IsNull(FieldName, '') Else FieldNameo End as displayname, \r\n                            FieldName As PrintName, \r\n                            fieldname, 0 as stringno, visible, enabled, readonly, required, dataarea, CMxwColumnNo, CanSet, CanNotPrint, Display \r\n                            FROM {0}\r\n                        where VchType = @VchType \r\n                        order by dataarea, columnorder", tableName);
+            retHash["detailData"] = dbHelper.ExecuteSQL(sql);
+            sql = "Select SubName, SubValue From T_Gbl_SysDataCw Where SubName like 'UserDefine%Total'";
+            DataTable table = dbHelper.ExecuteSQL(sql);
             retHash["IsTotalUpFreeDom01"] = CommonFunc.GetSubValue(table, "UserDefine01_Total").Equals("T");
             retHash["IsTotalUpFreeDom02"] = CommonFunc.GetSubValue(table, "UserDefine02_Total").Equals("T");
             retHash["IsTotalUpFreeDom03"] = CommonFunc.GetSubValue(table, "UserDefine03_Total").Equals("T");
@@ -321,8 +321,8 @@ namespace CommonServer.Bills
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
                 IHashObject result = new HashObject();
-                string str = "Select SubName, SubValue From T_Gbl_SysDataCw Where SubName like 'UserDefine%Total'";
-                DataTable table = helper.ExecuteSQL(str);
+                string sql = "Select SubName, SubValue From T_Gbl_SysDataCw Where SubName like 'UserDefine%Total'";
+                DataTable table = helper.ExecuteSQL(sql);
                 result["IsTotalUpFreeDom01"] = CommonFunc.GetSubValue(table, "UserDefine01_Total").Equals("T");
                 result["IsTotalUpFreeDom02"] = CommonFunc.GetSubValue(table, "UserDefine02_Total").Equals("T");
                 result["IsTotalUpFreeDom03"] = CommonFunc.GetSubValue(table, "UserDefine03_Total").Equals("T");
@@ -392,10 +392,10 @@ namespace CommonServer.Bills
         {
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
-                int num = isCheck ? 1 : 0;
+                int nSelect = isCheck ? 1 : 0;
                 helper.AddParameter("@EtypeId", CurrentUser.GetCurrentUserId());
                 helper.AddParameter("@VchType", vchType);
-                helper.AddParameter("@nSelect", num);
+                helper.AddParameter("@nSelect", nSelect);
                 string sql = "if exists(Select 1 From ShowPopInfo Where EtypeId = @EtypeId and VchType = @VchType)\r\n                                    Update ShowPopInfo Set nSelect = @nSelect Where EtypeId = @EtypeId and VchType = @VchType\r\n                                Else\r\n                                    Insert Into ShowPopInfo(EtypeId, VchType, nSelect) Values (@EtypeId, @VchType, @nSelect)";
                 helper.ExecuteNonQuerySQL(sql);
             }
@@ -1150,11 +1150,11 @@ namespace CommonServer.Bills
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
                 IHashObject outParams;
-                string str = popText;
-                string[] strArray = procName.Split(new char[] { ',' });
-                for (int i = 0; i < strArray.Length; i++)
+                string tipText = popText;
+                string[] procNames = procName.Split(new char[] { ',' });
+                for (int i = 0; i < procNames.Length; i++)
                 {
-                    string pluginProcName = strArray[i];
+                    string pluginProcName = procNames[i];
                     if (string.IsNullOrEmpty(pluginProcName))
                     {
                         continue;
@@ -1170,15 +1170,15 @@ namespace CommonServer.Bills
                         helper.AddParameter("@GridSign", gridSign);
                         helper.AddParameter("@ColumnSign", columnSign);
                         helper.AddParameter("@ParamsXml", paramsXml);
-                        helper.AddInputOutputParameter("@PopText", str);
+                        helper.AddInputOutputParameter("@PopText", tipText);
                         helper.ExecuteOutputParameterProcedureAndReturnValue(pluginProcName, out outParams);
-                        str = outParams.GetValue<string>("@PopText", "");
+                        tipText = outParams.GetValue<string>("@PopText", "");
                     }
                     catch
                     {
                     }
                 }
-                return str;
+                return tipText;
             }
         }
 
