@@ -768,24 +768,24 @@ namespace CommonServer.Bills
             using (DbHelper helper = AppUtils.CreateDBHelper())
             {
                 RetBillData data = new RetBillData();
-                TBillLoadParams params2 = new TBillLoadParams();
-                params2.FromHash(loadParams);
+                TBillLoadParams billLoadParams = new TBillLoadParams();
+                billLoadParams.FromHash(loadParams);
                 if (checkRight)
                 {
-                    if (!params2.Draft && !BillFunc.CheckBillCanOpen(params2.VchType, params2.VchCode))
+                    if (!billLoadParams.Draft && !BillFunc.CheckBillCanOpen(billLoadParams.VchType, billLoadParams.VchCode))
                     {
                         data.openBill = false;
                         data.errorMessage = "你没有查看其他操作员录入单据的权限，不能打开单据。";
                         return data;
                     }
-                    if (!BillFunc.CheckBillHasBasicRights(helper, params2.VchType, params2.VchCode, params2.Draft))
+                    if (!BillFunc.CheckBillHasBasicRights(helper, billLoadParams.VchType, billLoadParams.VchCode, billLoadParams.Draft))
                     {
                         data.openBill = false;
                         data.errorMessage = "你没有单据上所涉及基本信息的权限，不能打开。";
                         return data;
                     }
                 }
-                return this.LoadBillData(helper, params2);
+                return this.LoadBillData(helper, billLoadParams);
             }
         }
 
@@ -870,8 +870,8 @@ namespace CommonServer.Bills
             {
                 TBillProcessParam hash = new TBillProcessParam();
                 hash.FromHash(ABillParams);
-                TBillProcessMode vlbxjsz = hash.ReSettle ? TBillProcessMode.ReSettle : TBillProcessMode.Update;
-                BillProcessFactory factory = new BillProcessFactory(helper, vlbxjsz, hash);
+                TBillProcessMode processMode = hash.ReSettle ? TBillProcessMode.ReSettle : TBillProcessMode.Update;
+                BillProcessFactory factory = new BillProcessFactory(helper, processMode, hash);
                 return factory.Process();
             }
         }
