@@ -32,7 +32,7 @@ namespace IndustryTradeServer.BuyManage.Report
             // the other tables are ignored.
             DataTable[] tables = OperationReportProc.P_Xiwa_GoodsEtimatelay(dbHelper, this.queryParams);
 
-            return (DataTable)tables[0];
+            return tables[0];
         }
 
         /// <param name="items"></param>
