@@ -11,11 +11,11 @@ namespace CommonClient.Bills
     /// </summary>
     public static class BillDefines
     {
-        /// <summary>草稿：the server's bill services read draft = 1 as a draft (014 BillBuyService, BillSaleBackService).</summary>
+        /// <summary>草稿：the server's bill services read draft = 1 as a draft (IndustryTradeServer BillBuyService, BillSaleBackService).</summary>
         public const int DRAFT_TEMP = 1;
-        /// <summary>已存盘/过账：draft = 2 is a saved, posted bill in the server's SQL (014 BillBuyService, OperationReportProc).</summary>
+        /// <summary>已存盘/过账：draft = 2 is a saved, posted bill in the server's SQL (IndustryTradeServer BillBuyService, OperationReportProc).</summary>
         public const int DRAFT_CHECK = 2;
-        /// <summary>审核中：draft = 4 is a bill inside the audit flow (007 BillAuditProcessParentService, BillPopInfoService's "InAudit" sums).</summary>
+        /// <summary>审核中：draft = 4 is a bill inside the audit flow (CommonServer BillAuditProcessParentService, BillPopInfoService's "InAudit" sums).</summary>
         public const int DRAFT_AUDIT = 4;
         /// <summary>预收款红字单的单据类型 (not shown: no server bill table names it; a type outside that table).</summary>
         public const int BILL_TYPE_INCOME_ADVANCEPAY_RED = -4;
@@ -26,9 +26,9 @@ namespace CommonClient.Bills
     /// </summary>
     public static class GlobalSystemConfig
     {
-        /// <summary>单据号重复时自动刷新单据号：007 BillParentService.CheckNumberIsExists hands back a new number under option 13.</summary>
+        /// <summary>单据号重复时自动刷新单据号：CommonServer BillParentService.CheckNumberIsExists hands back a new number under option 13.</summary>
         public const int SysCon_SHOW_BILL_NUMBER_CONTROL = 13;
-        /// <summary>检查单据号重复：007 BillParentService.CheckNumberIsExists/GetBillNumber check duplicates only under option 0x30.</summary>
+        /// <summary>检查单据号重复：CommonServer BillParentService.CheckNumberIsExists/GetBillNumber check duplicates only under option 0x30.</summary>
         public const int SysCon_RECEIVE_BILL_AUTO_GETNUMBER = 0x30;
         /// <summary>禁止修改单据号 (not shown).</summary>
         public const int SysCon_PROIBID_MODIFY_NUMBER = 301;
@@ -72,7 +72,7 @@ namespace CommonClient.Bills
     }
 
     /// <summary>
-    /// 单据大类：生产任务单 is the server bill table's 501 任务单 (020 GlobalStaticParams).
+    /// 单据大类：生产任务单 is the server bill table's 501 任务单 (ServerCommonLibrary GlobalStaticParams).
     /// </summary>
     public enum TBillMainType
     {

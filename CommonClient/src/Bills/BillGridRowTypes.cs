@@ -141,7 +141,7 @@ namespace CommonClient.Bills
     public static class BillVchTypeExtensions
     {
         /// <summary>
-        /// 收货（入库）类单据：020 GlobalStaticParams 的单据表中的 14 报溢单、34 采购单、45 销售退货单、46 仓库入库单、140 其他入库单、161 估价入库单
+        /// 收货（入库）类单据：ServerCommonLibrary GlobalStaticParams 的单据表中的 14 报溢单、34 采购单、45 销售退货单、46 仓库入库单、140 其他入库单、161 估价入库单
         /// </summary>
         public static bool IsReceiveBill(this int vchtype)
         {
@@ -150,7 +150,7 @@ namespace CommonClient.Bills
     }
 
     /// <summary>
-    /// 销售的单据类型：020 GlobalStaticParams 的单据表中 11 是销售单
+    /// 销售的单据类型：ServerCommonLibrary GlobalStaticParams 的单据表中 11 是销售单
     /// </summary>
     public enum Sv
     {

@@ -684,7 +684,7 @@ namespace CommonClient.Bills
         }
 
         /// <summary>
-        /// 另存为：存为草稿（013 的调拨单等在存为草稿前查仓库权限）
+        /// 另存为：存为草稿（IndustryTradeClient 的调拨单等在存为草稿前查仓库权限）
         /// </summary>
         public virtual void SaveAs(BillBaseDelegateHandler OnClosed)
         {
