@@ -385,9 +385,9 @@ namespace CommonClient.Bills
             // The lookup uses realvchtype, not vchtype, so the disabled buttons follow the
             // document's real type. An empty list leaves every button enabled.
             IList list = base.Service.GetPlugDisableButtons(this.FBills.realvchtype);
-            foreach (object obj2 in list)
+            foreach (object entry in list)
             {
-                Carpa.Collections.IHashObject item = obj2 as Carpa.Collections.HashObject;
+                Carpa.Collections.IHashObject item = entry as Carpa.Collections.HashObject;
                 // Each entry is read through its "buttontype" key and stored in lower case. Any
                 // later check against FPlugDisableButton has to lower-case the button name the
                 // same way, or it will not match.

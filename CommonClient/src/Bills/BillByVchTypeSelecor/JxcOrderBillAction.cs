@@ -406,13 +406,13 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
 
         protected override bool MatchQueryCond(IHashObject rowData)
         {
-            bool flag = base.MatchQueryCond(rowData);
-            if (!flag) return false;
+            bool baseMatches = base.MatchQueryCond(rowData);
+            if (!baseMatches) return false;
             string dateFilter = base.PageParams.GetValue<string>("DeliveryDate", "");
             // A row passes when no delivery date filter is set, when the row has no todate, or
             // when todate is on or before the filter date.
-            bool flag3 = string.IsNullOrEmpty(dateFilter) ||string.IsNullOrEmpty(rowData.GetValue<string>("todate", "")) || DateTime.Parse(dateFilter) >= DateTime.Parse(rowData.GetValue<string>("todate", ""));
-            return flag && flag3;
+            bool dateMatches = string.IsNullOrEmpty(dateFilter) ||string.IsNullOrEmpty(rowData.GetValue<string>("todate", "")) || DateTime.Parse(dateFilter) >= DateTime.Parse(rowData.GetValue<string>("todate", ""));
+            return baseMatches && dateMatches;
         }
 
         internal void DochkAdditionalClick(object sender, EventArgs e)

@@ -72,10 +72,10 @@ namespace CommonClient.Bills.BillsManage.CAManage
         protected override void Load(TBillLoadParams FBillLoadParams)
         {
             // The header is applied only when the server reports openBill as true.
-            IHashObject obj2 = this.Service.LoadBillData(FBillLoadParams.ToHash());
-            if (obj2.GetValue<bool>("openBill"))
+            IHashObject billData = this.Service.LoadBillData(FBillLoadParams.ToHash());
+            if (billData.GetValue<bool>("openBill"))
             {
-                this.Load(obj2);
+                this.Load(billData);
             }
         }
     }

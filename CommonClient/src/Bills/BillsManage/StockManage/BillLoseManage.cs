@@ -69,59 +69,59 @@ namespace CommonClient.Bills.BillsManage.StockManage
             this.FBillData.userdefined16 = item.GetValue<double>("userdefined16", 0.0);
             // Each server detail row is appended to Details. Nothing is cleared first, so a second
             // load on the same instance would duplicate the rows.
-            foreach (HashObject obj3 in data.GetValue<IList>("details"))
+            foreach (HashObject row in data.GetValue<IList>("details"))
             {
                 // Every loaded row gets usedtype 1 and pdetail 0, whatever the server sent.
                 BillDetail detail = new BillDetail {
-                    rowNo = obj3.GetValue<int>("rowno", 0),
-                    ktypeid = obj3.GetValue<string>("ktypeid", ""),
-                    ktypeid2 = obj3.GetValue<string>("ktypeid2", ""),
-                    ptypeid = obj3.GetValue<string>("ptypeid", ""),
-                    blockno = obj3.GetValue<string>("blockno", ""),
-                    prodate = obj3.GetValue<string>("prodate", ""),
-                    ftypeid = obj3.GetValue<string>("ftypeid", ""),
-                    stypeid = obj3.GetValue<string>("stypeid", ""),
-                    c3typeid = obj3.GetValue<string>("c3typeid", ""),
-                    c4typeid = obj3.GetValue<string>("c4typeid", ""),
-                    innumber = obj3.GetValue<string>("innumber", ""),
-                    unit = obj3.GetValue<int>("unit", 0),
-                    costmode = obj3.GetValue<int>("costmode", 0),
-                    dlyorder = obj3.GetValue<int>("dlyorder", 0),
-                    sourcevchcode = obj3.GetValue<int>("sourcevchcode", 0),
-                    sourcevchtype = obj3.GetValue<int>("sourcevchtype", 0),
-                    sourcedlyorder = obj3.GetValue<int>("sourcedlyorder", 0),
-                    invchcode = obj3.GetValue<int>("invchcode", 0),
-                    invchtype = obj3.GetValue<int>("invchtype", 0),
-                    indlyorder = obj3.GetValue<int>("indlyorder", 0),
-                    qty = obj3.GetValue<double>("qty", 0.0),
-                    qtyother = obj3.GetValue<double>("qtyother", 0.0),
-                    price = obj3.GetValue<double>("price", 0.0),
-                    discountprice = obj3.GetValue<double>("discountprice", 0.0),
-                    taxprice = obj3.GetValue<double>("taxprice", 0.0),
-                    total = obj3.GetValue<double>("total", 0.0),
-                    discount = obj3.GetValue<double>("discount", 0.0),
-                    discounttotal = obj3.GetValue<double>("discounttotal", 0.0),
-                    tax = obj3.GetValue<double>("tax", 0.0),
-                    taxtotal = obj3.GetValue<double>("taxtotal", 0.0),
-                    tax_total = obj3.GetValue<double>("tax_total", 0.0),
-                    comment = obj3.GetValue<string>("comment", ""),
-                    freedom01 = obj3.GetValue<string>("freedom01", ""),
-                    freedom02 = obj3.GetValue<string>("freedom02", ""),
-                    freedom03 = obj3.GetValue<string>("freedom03", ""),
-                    freedom04 = obj3.GetValue<string>("freedom04", ""),
-                    freedom05 = obj3.GetValue<string>("freedom05", ""),
-                    freedom06 = obj3.GetValue<string>("freedom06", ""),
-                    freedom07 = obj3.GetValue<string>("freedom07", ""),
-                    freedom08 = obj3.GetValue<string>("freedom08", ""),
-                    freedom09 = obj3.GetValue<string>("freedom09", ""),
-                    freedom10 = obj3.GetValue<string>("freedom10", ""),
-                    freedom11 = obj3.GetValue<string>("freedom11", ""),
-                    freedom12 = obj3.GetValue<string>("freedom12", ""),
-                    freedom13 = obj3.GetValue<string>("freedom13", ""),
-                    freedom14 = obj3.GetValue<double>("freedom14", 0.0),
-                    freedom15 = obj3.GetValue<double>("freedom15", 0.0),
-                    freedom16 = obj3.GetValue<double>("freedom16", 0.0),
-                    freedomdatedif = obj3.GetValue<int>("freedomdatedif", 0),
+                    rowNo = row.GetValue<int>("rowno", 0),
+                    ktypeid = row.GetValue<string>("ktypeid", ""),
+                    ktypeid2 = row.GetValue<string>("ktypeid2", ""),
+                    ptypeid = row.GetValue<string>("ptypeid", ""),
+                    blockno = row.GetValue<string>("blockno", ""),
+                    prodate = row.GetValue<string>("prodate", ""),
+                    ftypeid = row.GetValue<string>("ftypeid", ""),
+                    stypeid = row.GetValue<string>("stypeid", ""),
+                    c3typeid = row.GetValue<string>("c3typeid", ""),
+                    c4typeid = row.GetValue<string>("c4typeid", ""),
+                    innumber = row.GetValue<string>("innumber", ""),
+                    unit = row.GetValue<int>("unit", 0),
+                    costmode = row.GetValue<int>("costmode", 0),
+                    dlyorder = row.GetValue<int>("dlyorder", 0),
+                    sourcevchcode = row.GetValue<int>("sourcevchcode", 0),
+                    sourcevchtype = row.GetValue<int>("sourcevchtype", 0),
+                    sourcedlyorder = row.GetValue<int>("sourcedlyorder", 0),
+                    invchcode = row.GetValue<int>("invchcode", 0),
+                    invchtype = row.GetValue<int>("invchtype", 0),
+                    indlyorder = row.GetValue<int>("indlyorder", 0),
+                    qty = row.GetValue<double>("qty", 0.0),
+                    qtyother = row.GetValue<double>("qtyother", 0.0),
+                    price = row.GetValue<double>("price", 0.0),
+                    discountprice = row.GetValue<double>("discountprice", 0.0),
+                    taxprice = row.GetValue<double>("taxprice", 0.0),
+                    total = row.GetValue<double>("total", 0.0),
+                    discount = row.GetValue<double>("discount", 0.0),
+                    discounttotal = row.GetValue<double>("discounttotal", 0.0),
+                    tax = row.GetValue<double>("tax", 0.0),
+                    taxtotal = row.GetValue<double>("taxtotal", 0.0),
+                    tax_total = row.GetValue<double>("tax_total", 0.0),
+                    comment = row.GetValue<string>("comment", ""),
+                    freedom01 = row.GetValue<string>("freedom01", ""),
+                    freedom02 = row.GetValue<string>("freedom02", ""),
+                    freedom03 = row.GetValue<string>("freedom03", ""),
+                    freedom04 = row.GetValue<string>("freedom04", ""),
+                    freedom05 = row.GetValue<string>("freedom05", ""),
+                    freedom06 = row.GetValue<string>("freedom06", ""),
+                    freedom07 = row.GetValue<string>("freedom07", ""),
+                    freedom08 = row.GetValue<string>("freedom08", ""),
+                    freedom09 = row.GetValue<string>("freedom09", ""),
+                    freedom10 = row.GetValue<string>("freedom10", ""),
+                    freedom11 = row.GetValue<string>("freedom11", ""),
+                    freedom12 = row.GetValue<string>("freedom12", ""),
+                    freedom13 = row.GetValue<string>("freedom13", ""),
+                    freedom14 = row.GetValue<double>("freedom14", 0.0),
+                    freedom15 = row.GetValue<double>("freedom15", 0.0),
+                    freedom16 = row.GetValue<double>("freedom16", 0.0),
+                    freedomdatedif = row.GetValue<int>("freedomdatedif", 0),
                     usedtype = 1,
                     pdetail = 0
                 };
@@ -135,10 +135,10 @@ namespace CommonClient.Bills.BillsManage.StockManage
         {
             // The server reply is only applied when openBill is true. Otherwise FBillData is left
             // as it was.
-            IHashObject obj2 = this.Service.LoadBillData(FBillLoadParams.ToHash());
-            if (obj2.GetValue<bool>("openBill"))
+            IHashObject billData = this.Service.LoadBillData(FBillLoadParams.ToHash());
+            if (billData.GetValue<bool>("openBill"))
             {
-                this.Load(obj2);
+                this.Load(billData);
             }
         }
     }
