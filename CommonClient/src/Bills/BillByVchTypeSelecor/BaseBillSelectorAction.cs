@@ -553,18 +553,18 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             if (vchCode <= 0) return;
 
             IList list = new ArrayList();
-            IList list1 = new ArrayList();
+            IList dlyOrders = new ArrayList();
             foreach (IHashObject hs in detailGrid.SelectedItems)
             {
-                list1.Add(hs.GetValue<string>("dlyorder"));
+                dlyOrders.Add(hs.GetValue<string>("dlyorder"));
             }
             // The entry is overwritten with the lines currently ticked in detailGrid, so unticking
             // every line stores an empty list rather than removing the key.
             if (!selectedList.TryGetValue(vchCode, out list))
-                selectedList.Add(vchCode, list1);
-            else selectedList[vchCode] = list1;
+                selectedList.Add(vchCode, dlyOrders);
+            else selectedList[vchCode] = dlyOrders;
             // The document row stays ticked only while at least one of its lines is ticked.
-            ndxGrid.SetRowSelected(ndxGrid.SelectedRowIndex, (list1.Count > 0));   //组织数据源打勾顺序
+            ndxGrid.SetRowSelected(ndxGrid.SelectedRowIndex, (dlyOrders.Count > 0));   //组织数据源打勾顺序
         }
 
 
@@ -576,7 +576,7 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
 
             bool isSelect = mainRowData.GetValue<bool>("selectd", false);  //刷新选中状态
 
-            IList list1 = new ArrayList();
+            IList dlyOrders = new ArrayList();
             // A ticked document records only lines passing the current product filter. An unticked
             // one stores an empty list and clears the detail grid.
             if (isSelect)
@@ -584,21 +584,21 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
                 foreach (IHashObject hs in detailData)
                 {
                     if (MatchQueryCond(hs))
-                        list1.Add(hs.GetValue<string>("dlyorder"));
+                        dlyOrders.Add(hs.GetValue<string>("dlyorder"));
                 }
                 IList list;
                 if (!selectedList.TryGetValue(vchCode, out list))
-                    selectedList.Add(vchCode, list1);
-                else selectedList[vchCode] = list1;
+                    selectedList.Add(vchCode, dlyOrders);
+                else selectedList[vchCode] = dlyOrders;
             }
             else
             {
                 // The indexer adds the key when absent, so an unticked document always ends with
                 // an empty list, which overrides the "selectd" fallback in SetDetailCheck.
-                selectedList[vchCode] = list1;
+                selectedList[vchCode] = dlyOrders;
                 detailGrid.DeselectAll();
             }
-            ndxGrid.SetRowSelected(mainRowIndex, (list1.Count > 0));
+            ndxGrid.SetRowSelected(mainRowIndex, (dlyOrders.Count > 0));
         }
 
 

@@ -89,9 +89,9 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
                 selectedList.Clear();
             }
 
-            IList data2 = (Form.ndxGrid).SelectedItems;
+            IList selectedRows = (Form.ndxGrid).SelectedItems;
             string vchcodelist = "";
-            foreach (IHashObject ndx in data2)
+            foreach (IHashObject ndx in selectedRows)
             {
                 // Builds ",12,15" and then strips the leading comma, giving "12,15". A selected
                 // row without a vchcode contributes 0.

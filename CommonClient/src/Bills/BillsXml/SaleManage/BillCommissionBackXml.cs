@@ -409,8 +409,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                         // A saved line that is already paired is skipped, so it is never counted
                         // twice.
                         if (FBackBillData.Details[i].compared == 1) continue;
-                        BillDetail item2 = FBackBillData.Details[i];
-                        if (item.dlyorder == item2.dlyorder)
+                        BillDetail storedItem = FBackBillData.Details[i];
+                        if (item.dlyorder == storedItem.dlyorder)
                         {
                             // The mark keeps this saved line out of the leftover pass, which would
                             // otherwise reverse it as deleted.
@@ -418,35 +418,35 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             // The differences are new minus old and are rounded by Func.ToQty and
                             // Func.ToTotal. For example, qty 5 edited to 8 gives dflQty 3, and
                             // discounttotal 100 edited to 160 gives 60.
-                            double dflQty = ClientCommonLibrary.Common.Func.ToQty(item.qty - item2.qty);
-                            double dflQtyOther = ClientCommonLibrary.Common.Func.ToQty(item.qtyother - item2.qtyother);
-                            double dflDiscountTotal = ClientCommonLibrary.Common.Func.ToTotal(item.discounttotal - item2.discounttotal);
+                            double dflQty = ClientCommonLibrary.Common.Func.ToQty(item.qty - storedItem.qty);
+                            double dflQtyOther = ClientCommonLibrary.Common.Func.ToQty(item.qtyother - storedItem.qtyother);
+                            double dflDiscountTotal = ClientCommonLibrary.Common.Func.ToTotal(item.discounttotal - storedItem.discounttotal);
 
                             //到货单 (the difference only while the source line is unchanged)
-                            if (item.sourcedlyorder != 0 && item.sourcedlyorder == item2.sourcedlyorder
-                                && item.sourcevchcode == item2.sourcevchcode && Math.Abs(dflQty) > 0.00001)
+                            if (item.sourcedlyorder != 0 && item.sourcedlyorder == storedItem.sourcedlyorder
+                                && item.sourcevchcode == storedItem.sourcevchcode && Math.Abs(dflQty) > 0.00001)
                             {
                                 BFillToQty = true;
                                 AppendOrderRecord(sb2, item, dflQty);
                             }
                             // The source line changed: the new one gets the full qty, the old one
                             // the saved qty negated.
-                            else if (item.sourcedlyorder != item2.sourcedlyorder || item.sourcevchcode != item2.sourcevchcode)
+                            else if (item.sourcedlyorder != storedItem.sourcedlyorder || item.sourcevchcode != storedItem.sourcevchcode)
                             {
                                 if (item.sourcedlyorder != 0)
                                 {
                                     BFillToQty = true;
                                     AppendOrderRecord(sb2, item, item.qty);
                                 }
-                                if (item2.sourcedlyorder != 0)
+                                if (storedItem.sourcedlyorder != 0)
                                 {
                                     BFillToQty = true;
-                                    AppendOrderRecord(sb2, item2, (-1 * item2.qty));
+                                    AppendOrderRecord(sb2, storedItem, (-1 * storedItem.qty));
                                 }
                             }
 
                             //出库单
-                            if ((item.indlyorder != 0 && item.indlyorder == item2.indlyorder && item.invchcode == item2.invchcode && item.invchtype == item2.invchtype))
+                            if ((item.indlyorder != 0 && item.indlyorder == storedItem.indlyorder && item.invchcode == storedItem.invchcode && item.invchtype == storedItem.invchtype))
                             {
                                 // If the difference is under 0.00001, this line writes no outbound
                                 // record.
@@ -480,25 +480,25 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 // The old reference gets its full old quantity with the sign
                                 // flipped. Together with the record above, this moves the whole
                                 // quantity from the old reference to the new one.
-                                if (item2.indlyorder != 0)
+                                if (storedItem.indlyorder != 0)
                                 {
                                     //旧数据为出库单
                                     BFillOutQty = true;
                                     sb3.Append("<Record ");
-                                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
-                                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item2.indlyorder, " "));
-                                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item2.invchtype, " "));
-                                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item2.invchcode, " "));
-                                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item2.qty), " "));
+                                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", storedItem.indlyorder, " "));
+                                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", storedItem.invchtype, " "));
+                                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", storedItem.invchcode, " "));
+                                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
                                     sb3.Append("/>");
                                 }
                             }
 
                             //查询所有仓库库存
-                            if (!item.ptypeid.Equals(item2.ptypeid) || !item.ktypeid.Equals(item2.ktypeid) || !item.blockno.Equals(item2.blockno)
-                                || !item.prodate.Equals(item2.prodate) || !item.ftypeid.Equals(item2.ftypeid)
-                                || !item.stypeid.Equals(item2.stypeid) || !item.c3typeid.Equals(item2.c3typeid)
-                                || !item.c4typeid.Equals(item2.c4typeid))
+                            if (!item.ptypeid.Equals(storedItem.ptypeid) || !item.ktypeid.Equals(storedItem.ktypeid) || !item.blockno.Equals(storedItem.blockno)
+                                || !item.prodate.Equals(storedItem.prodate) || !item.ftypeid.Equals(storedItem.ftypeid)
+                                || !item.stypeid.Equals(storedItem.stypeid) || !item.c3typeid.Equals(storedItem.c3typeid)
+                                || !item.c4typeid.Equals(storedItem.c4typeid))
                             {
                                 BFillStock = true;
                                 sb4.Append("<Record ");
@@ -514,16 +514,16 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
                                 sb4.Append("/>");
                                 sb4.Append("<Record ");
-                                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item2.ktypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item2.blockno, " "));
-                                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item2.prodate, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item2.ftypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item2.stypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item2.c3typeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item2.c4typeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item2.qty), " "));
-                                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * item2.qtyother), " "));
+                                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", storedItem.ktypeid, " "));
+                                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
+                                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
+                                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
+                                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
+                                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
+                                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
+                                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
+                                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * storedItem.qtyother), " "));
                                 sb4.Append("/>");
                             }
                             else
@@ -546,10 +546,10 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                             }
 
                             //调整促销员库存账
-                            if (!item.ptypeid.Equals(item2.ptypeid) || !ABillData.btypeid.Equals(item2.btypeid) || !item.blockno.Equals(item2.blockno)
-                                || !item.prodate.Equals(item2.prodate) || !item.ftypeid.Equals(item2.ftypeid)
-                                || !item.stypeid.Equals(item2.stypeid) || !item.c3typeid.Equals(item2.c3typeid)
-                                || !item.c4typeid.Equals(item2.c4typeid))
+                            if (!item.ptypeid.Equals(storedItem.ptypeid) || !ABillData.btypeid.Equals(storedItem.btypeid) || !item.blockno.Equals(storedItem.blockno)
+                                || !item.prodate.Equals(storedItem.prodate) || !item.ftypeid.Equals(storedItem.ftypeid)
+                                || !item.stypeid.Equals(storedItem.stypeid) || !item.c3typeid.Equals(storedItem.c3typeid)
+                                || !item.c4typeid.Equals(storedItem.c4typeid))
                             {
                                 BFillCommission = true;
                                 sb5.Append("<Record ");
@@ -565,16 +565,16 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * item.discounttotal), " "));
                                 sb5.Append("/>");
                                 sb5.Append("<Record ");
-                                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", item2.btypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item2.blockno, " "));
-                                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item2.prodate, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item2.ftypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item2.stypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item2.c3typeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item2.c4typeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item2.qty, " "));
-                                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", item2.discounttotal, " "));
+                                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", storedItem.btypeid, " "));
+                                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
+                                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
+                                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
+                                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
+                                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
+                                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
+                                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", storedItem.qty, " "));
+                                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", storedItem.discounttotal, " "));
                                 sb5.Append("/>");
                             }
                             else
@@ -611,51 +611,51 @@ namespace CommonClient.Bills.BillsXml.SaleManage
             for (int i = 0; i < FBackBillData.Details.Count; i++)
             {
                 if (FBackBillData.Details[i].compared == 1) continue;
-                BillDetail item2 = FBackBillData.Details[i];
-                if (item2.sourcedlyorder != 0)
+                BillDetail storedItem = FBackBillData.Details[i];
+                if (storedItem.sourcedlyorder != 0)
                 {
                     BFillToQty = true;
-                    AppendOrderRecord(sb2, item2, (-1 * item2.qty));
+                    AppendOrderRecord(sb2, storedItem, (-1 * storedItem.qty));
                 }
 
-                if (item2.indlyorder != 0)
+                if (storedItem.indlyorder != 0)
                 {
                     BFillOutQty = true;
                     sb3.Append("<Record ");
-                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
-                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item2.indlyorder, " "));
-                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item2.invchtype, " "));
-                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item2.invchcode, " "));
-                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item2.qty), " "));
+                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", storedItem.indlyorder, " "));
+                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", storedItem.invchtype, " "));
+                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", storedItem.invchcode, " "));
+                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
                     sb3.Append("/>");
                 }
 
                 BFillStock = true;
                 sb4.Append("<Record ");
-                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
-                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item2.ktypeid, " "));
-                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item2.blockno, " "));
-                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item2.prodate, " "));
-                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item2.ftypeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item2.stypeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item2.c3typeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item2.c4typeid, " "));
-                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item2.qty), " "));
-                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * item2.qtyother), " "));
+                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", storedItem.ktypeid, " "));
+                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
+                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
+                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
+                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
+                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
+                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
+                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
+                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * storedItem.qtyother), " "));
                 sb4.Append("/>");
 
                 BFillCommission = true;
                 sb5.Append("<Record ");
-                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item2.ptypeid, " "));
-                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", item2.btypeid, " "));
-                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item2.blockno, " "));
-                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item2.prodate, " "));
-                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item2.ftypeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item2.stypeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item2.c3typeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item2.c4typeid, " "));
-                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item2.qty, " "));
-                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", item2.discounttotal, " "));
+                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", storedItem.btypeid, " "));
+                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
+                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
+                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
+                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
+                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
+                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
+                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", storedItem.qty, " "));
+                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", storedItem.discounttotal, " "));
                 sb5.Append("/>");
             }
 
