@@ -76,9 +76,9 @@ namespace CommonClient.Bills.SerialNumber
         public override void Initialize()
         {
             base.Initialize();
-            // The double cast through object converts the control returned by FindControl into the
+            // The cast converts the control returned by FindControl into the
             // grid type. It throws if the "grid" control is of another type.
-            grid = (CMXWGrid)(object)Form.FindControl("grid");
+            grid = (CMXWGrid)Form.FindControl("grid");
             AGuid = PageParams.GetValue<string>("Guid");
             grid.KeyUp += DoKeyDown;
             Form.KeyDown += Form_KeyDown;

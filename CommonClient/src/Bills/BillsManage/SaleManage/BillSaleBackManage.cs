@@ -41,7 +41,7 @@ namespace CommonClient.Bills.BillsManage.SaleManage
         /// <param name="OnProcess">保存或审核后事件</param>
         public override void Process(BillProcessHanlder OnProcess)
         {
-            ((BillSaleBackXml)(object)this.FBillXml).MulSettleData = FMulSettledData;
+            ((BillSaleBackXml)this.FBillXml).MulSettleData = FMulSettledData;
             // The settlement list is handed to the XML builder just before base.Process, so a save
             // or approval includes the records as they are at that moment.
             base.Process(OnProcess);
@@ -213,7 +213,7 @@ namespace CommonClient.Bills.BillsManage.SaleManage
                     FMulSettledData.Add(fRecord);
                 }
             }
-            ((BillSaleBackXml)(object)this.FBillXml).MulSettleData = FMulSettledData;
+            ((BillSaleBackXml)this.FBillXml).MulSettleData = FMulSettledData;
 
             // Serial numbers are loaded after the lines and the settlement records. A missing key
             // is passed on as null.

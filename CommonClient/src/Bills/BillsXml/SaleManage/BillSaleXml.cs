@@ -65,17 +65,17 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 // Sales leave stock, so quantities and amounts are sent negated here and in the
                 // stock payload. Prices are not negated. Example: qty 3 at price 10 gives Qty=-3,
                 // Total=-30, Price=10.000000.
-                detailXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * detail.qty), " "));
+                detailXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * detail.qty, " "));
                 // All prices use six fixed decimals. Freedom14 to Freedom16 below use eight.
                 detailXml.Append(this.ReplaceSpecialChar("Price=\"{0}\"{1}", detail.price.ToString("0.000000"), " "));
-                detailXml.Append(this.ReplaceSpecialChar("Total=\"{0}\"{1}", (double) (-1.0 * detail.total), " "));
+                detailXml.Append(this.ReplaceSpecialChar("Total=\"{0}\"{1}", -1.0 * detail.total, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Discount=\"{0}\"{1}", detail.discount, " "));
                 detailXml.Append(this.ReplaceSpecialChar("DiscountPrice=\"{0}\"{1}", detail.discountprice.ToString("0.000000"), " "));
-                detailXml.Append(this.ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", (double) (-1.0 * detail.discounttotal), " "));
+                detailXml.Append(this.ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", -1.0 * detail.discounttotal, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Tax=\"{0}\"{1}", detail.tax, " "));
                 detailXml.Append(this.ReplaceSpecialChar("TaxPrice=\"{0}\"{1}", detail.taxprice.ToString("0.000000"), " "));
-                detailXml.Append(this.ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", (double) (-1.0 * detail.taxtotal), " "));
-                detailXml.Append(this.ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", (double) (-1.0 * detail.tax_total), " "));
+                detailXml.Append(this.ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", -1.0 * detail.taxtotal, " "));
+                detailXml.Append(this.ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", -1.0 * detail.tax_total, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Qty2=\"{0}\"{1}", detail.qty2, " "));
                 detailXml.Append(this.ReplaceSpecialChar("InvoceTotal=\"{0}\"{1}", detail.invoicetotal, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Comment=\"{0}\"{1}", detail.comment, " "));
@@ -85,7 +85,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 detailXml.Append(this.ReplaceSpecialChar("UserDefined02=\"{0}\"{1}", detail.stypeid, " "));
                 detailXml.Append(this.ReplaceSpecialChar("UserDefined03=\"{0}\"{1}", detail.c3typeid, " "));
                 detailXml.Append(this.ReplaceSpecialChar("UserDefined04=\"{0}\"{1}", detail.c4typeid, " "));
-                detailXml.Append(this.ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (double) (-1.0 * detail.qtyother), " "));
+                detailXml.Append(this.ReplaceSpecialChar("QtyOther=\"{0}\"{1}", -1.0 * detail.qtyother, " "));
                 detailXml.Append(this.ReplaceSpecialChar("WTypeID=\"{0}\"{1}", detail.wtypeid, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Dlyorder=\"{0}\"{1}", detail.dlyorder, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Freedom01=\"{0}\"{1}", detail.freedom01, " "));
@@ -167,8 +167,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 stockXml.Append(this.ReplaceSpecialChar("Custom2=\"{0}\"{1}", detail.stypeid, " "));
                 stockXml.Append(this.ReplaceSpecialChar("Custom3=\"{0}\"{1}", detail.c3typeid, " "));
                 stockXml.Append(this.ReplaceSpecialChar("Custom4=\"{0}\"{1}", detail.c4typeid, " "));
-                stockXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * detail.qty), " "));
-                stockXml.Append(this.ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (double) (-1.0 * detail.qtyother), " "));
+                stockXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * detail.qty, " "));
+                stockXml.Append(this.ReplaceSpecialChar("QtyOther=\"{0}\"{1}", -1.0 * detail.qtyother, " "));
                 stockXml.Append("/>");
             }
             detailXml.Append("</Root>");
@@ -237,16 +237,16 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 detailXml.Append(this.ReplaceSpecialChar("SourceVchtype=\"{0}\"{1}", row.sourcevchtype, " "));
                 detailXml.Append(this.ReplaceSpecialChar("SourceDlyorder=\"{0}\"{1}", row.sourcedlyorder, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Unit=\"{0}\"{1}", row.unit, " "));
-                detailXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * row.qty), " "));
+                detailXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * row.qty, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Price=\"{0}\"{1}", row.price.ToString("0.000000"), " "));
-                detailXml.Append(this.ReplaceSpecialChar("Total=\"{0}\"{1}", (double) (-1.0 * row.total), " "));
+                detailXml.Append(this.ReplaceSpecialChar("Total=\"{0}\"{1}", -1.0 * row.total, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Discount=\"{0}\"{1}", row.discount, " "));
                 detailXml.Append(this.ReplaceSpecialChar("DiscountPrice=\"{0}\"{1}", row.discountprice.ToString("0.000000"), " "));
-                detailXml.Append(this.ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", (double) (-1.0 * row.discounttotal), " "));
+                detailXml.Append(this.ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", -1.0 * row.discounttotal, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Tax=\"{0}\"{1}", row.tax, " "));
                 detailXml.Append(this.ReplaceSpecialChar("TaxPrice=\"{0}\"{1}", row.taxprice.ToString("0.000000"), " "));
-                detailXml.Append(this.ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", (double) (-1.0 * row.taxtotal), " "));
-                detailXml.Append(this.ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", (double) (-1.0 * row.tax_total), " "));
+                detailXml.Append(this.ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", -1.0 * row.taxtotal, " "));
+                detailXml.Append(this.ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", -1.0 * row.tax_total, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Qty2=\"{0}\"{1}", row.qty2, " "));
                 detailXml.Append(this.ReplaceSpecialChar("InvoceTotal=\"{0}\"{1}", row.invoicetotal, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Comment=\"{0}\"{1}", row.comment, " "));
@@ -256,7 +256,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 detailXml.Append(this.ReplaceSpecialChar("UserDefined02=\"{0}\"{1}", row.stypeid, " "));
                 detailXml.Append(this.ReplaceSpecialChar("UserDefined03=\"{0}\"{1}", row.c3typeid, " "));
                 detailXml.Append(this.ReplaceSpecialChar("UserDefined04=\"{0}\"{1}", row.c4typeid, " "));
-                detailXml.Append(this.ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (double) (-1.0 * row.qtyother), " "));
+                detailXml.Append(this.ReplaceSpecialChar("QtyOther=\"{0}\"{1}", -1.0 * row.qtyother, " "));
                 detailXml.Append(this.ReplaceSpecialChar("WTypeID=\"{0}\"{1}", row.wtypeid, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Dlyorder=\"{0}\"{1}", row.dlyorder, " "));
                 detailXml.Append(this.ReplaceSpecialChar("Freedom01=\"{0}\"{1}", row.freedom01, " "));
@@ -337,8 +337,8 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     stockXml.Append(this.ReplaceSpecialChar("Custom2=\"{0}\"{1}", row.stypeid, " "));
                     stockXml.Append(this.ReplaceSpecialChar("Custom3=\"{0}\"{1}", row.c3typeid, " "));
                     stockXml.Append(this.ReplaceSpecialChar("Custom4=\"{0}\"{1}", row.c4typeid, " "));
-                    stockXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * row.qty), " "));
-                    stockXml.Append(this.ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (double) (-1.0 * row.qtyother), " "));
+                    stockXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * row.qty, " "));
+                    stockXml.Append(this.ReplaceSpecialChar("QtyOther=\"{0}\"{1}", -1.0 * row.qtyother, " "));
                     stockXml.Append("/>");
                 }
                 else
@@ -374,7 +374,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                     hasToQty = true;
                                     // Negating qtyChange again gives the plain increase. Example: old
                                     // 5, new 8 sends Qty=3 against the source order line.
-                                    this.AppendOrderRecord(toQtyXml, row, (double) (-1.0 * qtyChange));
+                                    this.AppendOrderRecord(toQtyXml, row, -1.0 * qtyChange);
                                 }
                                 // A row relinked to another source order gives the new source its
                                 // whole quantity and takes the saved quantity off the old one.
@@ -388,7 +388,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                     if ((storedRow.sourcedlyorder != 0) && (storedRow.sourcevchtype == 0x97))
                                     {
                                         hasToQty = true;
-                                        this.AppendOrderRecord(toQtyXml, storedRow, (double) (-1.0 * storedRow.qty));
+                                        this.AppendOrderRecord(toQtyXml, storedRow, -1.0 * storedRow.qty);
                                     }
                                 }
                                 // The inbound link counts as unchanged only when line, type and
@@ -404,7 +404,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                         outQtyXml.Append(this.ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", row.indlyorder, " "));
                                         outQtyXml.Append(this.ReplaceSpecialChar("InVchtype=\"{0}\"{1}", row.invchtype, " "));
                                         outQtyXml.Append(this.ReplaceSpecialChar("InVchcode=\"{0}\"{1}", row.invchcode, " "));
-                                        outQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * qtyChange), " "));
+                                        outQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * qtyChange, " "));
                                         outQtyXml.Append("/>");
                                     }
                                 }
@@ -429,7 +429,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                         outQtyXml.Append(this.ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", storedRow.indlyorder, " "));
                                         outQtyXml.Append(this.ReplaceSpecialChar("InVchtype=\"{0}\"{1}", storedRow.invchtype, " "));
                                         outQtyXml.Append(this.ReplaceSpecialChar("InVchcode=\"{0}\"{1}", storedRow.invchcode, " "));
-                                        outQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * storedRow.qty), " "));
+                                        outQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * storedRow.qty, " "));
                                         outQtyXml.Append("/>");
                                     }
                                 }
@@ -512,7 +512,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == 0x97))
                     {
                         hasToQty = true;
-                        this.AppendOrderRecord(toQtyXml, detail, (double) (-1.0 * detail.qty));
+                        this.AppendOrderRecord(toQtyXml, detail, -1.0 * detail.qty);
                     }
                     if (detail.indlyorder != 0)
                     {
@@ -522,7 +522,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                         outQtyXml.Append(this.ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", detail.indlyorder, " "));
                         outQtyXml.Append(this.ReplaceSpecialChar("InVchtype=\"{0}\"{1}", detail.invchtype, " "));
                         outQtyXml.Append(this.ReplaceSpecialChar("InVchcode=\"{0}\"{1}", detail.invchcode, " "));
-                        outQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * detail.qty), " "));
+                        outQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * detail.qty, " "));
                         outQtyXml.Append("/>");
                     }
                     hasStock = true;
@@ -590,7 +590,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     hasToQty = true;
                     // Negated so that the quantity this bill had written back to the source order
                     // line is taken off again.
-                    this.AppendOrderRecord(toQtyXml, detail, (double) (-1.0 * detail.qty));
+                    this.AppendOrderRecord(toQtyXml, detail, -1.0 * detail.qty);
                 }
                 if (detail.indlyorder != 0)
                 {
@@ -600,7 +600,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     outQtyXml.Append(this.ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", detail.indlyorder, " "));
                     outQtyXml.Append(this.ReplaceSpecialChar("InVchtype=\"{0}\"{1}", detail.invchtype, " "));
                     outQtyXml.Append(this.ReplaceSpecialChar("InVchcode=\"{0}\"{1}", detail.invchcode, " "));
-                    outQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", (double) (-1.0 * detail.qty), " "));
+                    outQtyXml.Append(this.ReplaceSpecialChar("Qty=\"{0}\"{1}", -1.0 * detail.qty, " "));
                     outQtyXml.Append("/>");
                 }
                 stockXml.Append("<Record ");
