@@ -135,10 +135,10 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 detailXml.Append(this.ReplaceSpecialChar("TaxPrice_Unit=\"{0}\"{1}", detail.taxprice_unit.ToString("0.000000"), " "));
                 detailXml.Append(this.ReplaceSpecialChar("PriceTraceSign=\"{0}\"{1}", detail.pricetracesign, " "));
                 detailXml.Append("/>");
-                // Only rows drawn from a source of type 0x97 that carry a source line number get
+                // Only rows drawn from a sale order (VchType.SaleOrderBill) that carry a source line number get
                 // an order write-back. Its quantity is positive, unlike the negated detail
                 // quantity.
-                if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == 0x97))
+                if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == VchType.SaleOrderBill))
                 {
                     hasToQty = true;
                     this.AppendOrderRecord(toQtyXml, detail, detail.qty);
@@ -311,7 +311,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 // would write it.
                 if (row.dlyorder == 0)
                 {
-                    if ((row.sourcedlyorder != 0) && (row.sourcevchtype == 0x97))
+                    if ((row.sourcedlyorder != 0) && (row.sourcevchtype == VchType.SaleOrderBill))
                     {
                         hasToQty = true;
                         this.AppendOrderRecord(toQtyXml, row, row.qty);
@@ -368,7 +368,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 // Rows whose quantity moved by 1E-05 or less add no order
                                 // write-back, so rounding noise does not create records. Only a
                                 // row still linked to the same source order sends the change.
-                                if (((row.sourcedlyorder != 0) && (row.sourcevchtype == 0x97)) && (row.sourcedlyorder == storedRow.sourcedlyorder)
+                                if (((row.sourcedlyorder != 0) && (row.sourcevchtype == VchType.SaleOrderBill)) && (row.sourcedlyorder == storedRow.sourcedlyorder)
                                     && (row.sourcevchcode == storedRow.sourcevchcode) && (Math.Abs(qtyChange) > 1E-05))
                                 {
                                     hasToQty = true;
@@ -380,12 +380,12 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 // whole quantity and takes the saved quantity off the old one.
                                 else if ((row.sourcedlyorder != storedRow.sourcedlyorder) || (row.sourcevchcode != storedRow.sourcevchcode))
                                 {
-                                    if ((row.sourcedlyorder != 0) && (row.sourcevchtype == 0x97))
+                                    if ((row.sourcedlyorder != 0) && (row.sourcevchtype == VchType.SaleOrderBill))
                                     {
                                         hasToQty = true;
                                         this.AppendOrderRecord(toQtyXml, row, row.qty);
                                     }
-                                    if ((storedRow.sourcedlyorder != 0) && (storedRow.sourcevchtype == 0x97))
+                                    if ((storedRow.sourcedlyorder != 0) && (storedRow.sourcevchtype == VchType.SaleOrderBill))
                                     {
                                         hasToQty = true;
                                         this.AppendOrderRecord(toQtyXml, storedRow, -1.0 * storedRow.qty);
@@ -509,7 +509,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (this.FBackBillData.Details[storedIndex].compared != 1)
                 {
                     detail = this.FBackBillData.Details[storedIndex];
-                    if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == 0x97))
+                    if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == VchType.SaleOrderBill))
                     {
                         hasToQty = true;
                         this.AppendOrderRecord(toQtyXml, detail, -1.0 * detail.qty);
@@ -585,7 +585,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
             stockXml.Append("<Root>");
             foreach (BillDetail detail in ABillData.Details)
             {
-                if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == 0x97))
+                if ((detail.sourcedlyorder != 0) && (detail.sourcevchtype == VchType.SaleOrderBill))
                 {
                     hasToQty = true;
                     // Negated so that the quantity this bill had written back to the source order
