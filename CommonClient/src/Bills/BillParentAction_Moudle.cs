@@ -143,8 +143,8 @@ namespace CommonClient.Bills
             // columns, so the column order differs between grids.
             if (grid == billOtherGrid)
             {
-                int[] numArray2 = new int[] { 0x26, 0x13 };
-                if (this.FBills.vchtype.In(numArray2))
+                int[] inValues = new int[] { 0x26, 0x13 };
+                if (this.FBills.vchtype.In(inValues))
                 {
                     column = new TextColumn();
                     column.DataField = "barcode";
