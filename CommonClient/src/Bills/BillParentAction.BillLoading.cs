@@ -58,7 +58,7 @@ namespace CommonClient.Bills
             {
                 oldAtypeFullName = (FBills.BillTitles[TBillTitleProperty.TBP_ATYPE].Controls as XWSelectorEdit).Text;
                 oldAtypeId = (FBills.BillTitles[TBillTitleProperty.TBP_ATYPE].Controls as XWSelectorEdit).Value.ToString();
-                oldAtypeClassInt = AppUtils.ToInt32((FBills.BillTitles[TBillTitleProperty.TBP_ATYPE].Controls as XWSelectorEdit).Tag); ;
+                oldAtypeClassInt = AppUtils.ToInt32((FBills.BillTitles[TBillTitleProperty.TBP_ATYPE].Controls as XWSelectorEdit).Tag);
             }
 
             if (FBills.BillTitles[TBillTitleProperty.TBP_BFULLNAME].Controls != null)

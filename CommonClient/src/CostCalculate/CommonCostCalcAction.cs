@@ -818,7 +818,7 @@ namespace CommonClient.CostCalculate
                     allStockList.Add(ktypeID, stockInOutList);
                 }
                 inRow.ID = item.GetValue<int>("id");
-                inRow.Table = item.GetValue<string>("vchsource").ToLower(); ;
+                inRow.Table = item.GetValue<string>("vchsource").ToLower();
                 inRow.Vchtype = item.GetValue<int>("vchtype");
                 inRow.Vchcode = item.GetValue<int>("vchcode");
                 inRow.Dlyorder = item.GetValue<int>("dlyorder");

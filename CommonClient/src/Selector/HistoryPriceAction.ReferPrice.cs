@@ -33,7 +33,7 @@ namespace CommonClient.Selector
             // All columns are hidden first, and then only the listed price columns are shown.
             AppUtils.CMHideColumn(form.grid);
             AppUtils.CMShowColumn(form.grid, "ftranstype,fbillcode,fclient,fgoods,fspec,funit,fqty,fprice");
-            return form; ;
+            return form;
         }
 
         private IHashObject GetCondition(FilterMethod method)

@@ -102,7 +102,7 @@ namespace CommonClient.Selector
 			tempRetInfo.GZUserCode = row.GetValue<string>("gzusercode", "");                     // 工种编号
 			tempRetInfo.GZFullName = row.GetValue<string>("gzfullname", "");                     // 工种全名
 			tempRetInfo.FTypeID = row.GetValue<string>("fixid", "");                             // 工具代码
-			tempRetInfo.FUserCode = row.GetValue<string>("fusercode", ""); ;                     // 工具编号
+			tempRetInfo.FUserCode = row.GetValue<string>("fusercode", "");                       // 工具编号
 			tempRetInfo.FFullName = row.GetValue<string>("ffullname", "");                       // 工具全名
 			retRecords.Add(tempRetInfo);
 		}

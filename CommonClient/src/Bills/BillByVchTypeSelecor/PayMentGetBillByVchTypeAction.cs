@@ -166,11 +166,11 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
             // ndxGrid.SelectedItems. The header fields below are taken from the first selected row
             // only.
             retRecords["SelectList"] = tbl.Select(gridData, "selectd = True");
-            retRecords["BTypeId"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("btypeid"); ;
-            retRecords["BFullName"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("btypeid_bfullname"); ;
-            retRecords["etypeid"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("etypeid"); ;
-            retRecords["efullname"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("efullname"); ;
-            retRecords["projectid"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("projectid"); ;
+            retRecords["BTypeId"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("btypeid");
+            retRecords["BFullName"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("btypeid_bfullname");
+            retRecords["etypeid"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("etypeid");
+            retRecords["efullname"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("efullname");
+            retRecords["projectid"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("projectid");
             retRecords["dfullname"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("dfullname");
             retRecords["summary"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("summary");
             retRecords["mtypeid"] = (ndxGrid.SelectedItems[0] as IHashObject).GetValue<string>("mtypeid");
