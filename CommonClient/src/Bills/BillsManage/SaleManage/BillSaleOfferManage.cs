@@ -71,17 +71,17 @@ namespace CommonClient.Bills.BillsManage.SaleManage
             FBillData.billnumber = indexHash.GetValue<string>("number", "");
             FBillData.ndxsummary = indexHash.GetValue<string>("summary", "");
             FBillData.inputno = indexHash.GetValue<string>("inputno", "");
-            FBillData.draft = indexHash.GetValue<int>("draft", (int)0);
-            FBillData.appoint = indexHash.GetValue<int>("appoint", (int)0);
-            FBillData.period = indexHash.GetValue<int>("period", (int)0);
-            FBillData.canceltype = indexHash.GetValue<int>("canceltype", (int)0);
-            FBillData.attach = indexHash.GetValue<int>("attach", (int)0);
+            FBillData.draft = indexHash.GetValue<int>("draft", 0);
+            FBillData.appoint = indexHash.GetValue<int>("appoint", 0);
+            FBillData.period = indexHash.GetValue<int>("period", 0);
+            FBillData.canceltype = indexHash.GetValue<int>("canceltype", 0);
+            FBillData.attach = indexHash.GetValue<int>("attach", 0);
             FBillData.total = indexHash.GetValue<double>("total", (double)0);
             FBillData.billtotal = indexHash.GetValue<double>("billtotal", (double)0);
 
             FBillData.notecode = indexHash.GetValue<string>("notecode", "");
-            FBillData.sourcevchcode = indexHash.GetValue<int>("sourcevchcode", (int)0);
-            FBillData.sourcevchtype = indexHash.GetValue<int>("sourcevchtype", (int)0);
+            FBillData.sourcevchcode = indexHash.GetValue<int>("sourcevchcode", 0);
+            FBillData.sourcevchtype = indexHash.GetValue<int>("sourcevchtype", 0);
 
             // 表头自定义
             FBillData.userdefined01 = indexHash.GetValue<string>("userdefined01", "");
@@ -113,7 +113,7 @@ namespace CommonClient.Bills.BillsManage.SaleManage
             {
                 HashObject detailHash = obj as HashObject;
                 BillDetail detail = new BillDetail();
-                detail.rowNo = detailHash.GetValue<int>("rowno", (int)0);
+                detail.rowNo = detailHash.GetValue<int>("rowno", 0);
                 detail.ktypeid = detailHash.GetValue<string>("ktypeid", "");
                 detail.ktypeid2 = detailHash.GetValue<string>("ktypeid2", "");
                 detail.ptypeid = detailHash.GetValue<string>("ptypeid", "");
@@ -126,15 +126,15 @@ namespace CommonClient.Bills.BillsManage.SaleManage
                 detail.c3typeid = detailHash.GetValue<string>("c3typeid", "");
                 detail.c4typeid = detailHash.GetValue<string>("c4typeid", "");
                 detail.innumber = detailHash.GetValue<string>("innumber", "");
-                detail.unit = detailHash.GetValue<int>("unit", (int)0);
-                detail.costmode = detailHash.GetValue<int>("costmode", (int)0);
-                detail.dlyorder = detailHash.GetValue<int>("dlyorder", (int)0);
-                detail.sourcevchcode = detailHash.GetValue<int>("sourcevchcode", (int)0);
-                detail.sourcevchtype = detailHash.GetValue<int>("sourcevchtype", (int)0);
-                detail.sourcedlyorder = detailHash.GetValue<int>("sourcedlyorder", (int)0);
-                detail.invchcode = detailHash.GetValue<int>("invchcode", (int)0);
-                detail.invchtype = detailHash.GetValue<int>("invchtype", (int)0);
-                detail.indlyorder = detailHash.GetValue<int>("indlyorder", (int)0);
+                detail.unit = detailHash.GetValue<int>("unit", 0);
+                detail.costmode = detailHash.GetValue<int>("costmode", 0);
+                detail.dlyorder = detailHash.GetValue<int>("dlyorder", 0);
+                detail.sourcevchcode = detailHash.GetValue<int>("sourcevchcode", 0);
+                detail.sourcevchtype = detailHash.GetValue<int>("sourcevchtype", 0);
+                detail.sourcedlyorder = detailHash.GetValue<int>("sourcedlyorder", 0);
+                detail.invchcode = detailHash.GetValue<int>("invchcode", 0);
+                detail.invchtype = detailHash.GetValue<int>("invchtype", 0);
+                detail.indlyorder = detailHash.GetValue<int>("indlyorder", 0);
                 detail.qty = detailHash.GetValue<double>("qty", (double)0);
                 detail.qtyother = detailHash.GetValue<double>("qtyother", (double)0);
                 detail.price = detailHash.GetValue<double>("price", (double)0);
@@ -166,7 +166,7 @@ namespace CommonClient.Bills.BillsManage.SaleManage
                 detail.freedom14 = detailHash.GetValue<double>("freedom14", (double)0);
                 detail.freedom15 = detailHash.GetValue<double>("freedom15", (double)0);
                 detail.freedom16 = detailHash.GetValue<double>("freedom16", (double)0);
-                detail.freedomdatedif = detailHash.GetValue<int>("freedomdatedif", (int)0);
+                detail.freedomdatedif = detailHash.GetValue<int>("freedomdatedif", 0);
                 // usedtype and pdetail are set to fixed values on every loaded line rather than
                 // read from the server data, so any values stored for them are ignored here.
                 detail.usedtype = 1;
