@@ -307,17 +307,17 @@ namespace CommonClient.Bills
                     continue;
                 }
 
-                string Ptypeid2 = rowdata.GetValue<string>("ptypeid", "");
-                if (string.IsNullOrEmpty(Ptypeid2))
+                string ptypeid = rowdata.GetValue<string>("ptypeid", "");
+                if (string.IsNullOrEmpty(ptypeid))
                 {
                     continue;
                 }
 
                 // Skips IDs already added so the list holds no duplicates; a linear search is
                 // used.
-                if (tempids.IndexOf(Ptypeid2) >= 0) continue;
-                tempids.Add(Ptypeid2);
-                string quotedid = Ptypeid2.Replace("'", "''");
+                if (tempids.IndexOf(ptypeid) >= 0) continue;
+                tempids.Add(ptypeid);
+                string quotedid = ptypeid.Replace("'", "''");
                 if (ptypeids == "")
                 {
                     ptypeids = "'" + quotedid + "'";
@@ -342,8 +342,8 @@ namespace CommonClient.Bills
                     continue;
                 }
 
-                string Ptypeid2 = rowdata.GetValue<string>("ptypeid", "");
-                if (string.IsNullOrEmpty(Ptypeid2))
+                string ptypeid = rowdata.GetValue<string>("ptypeid", "");
+                if (string.IsNullOrEmpty(ptypeid))
                 {
                     continue;
                 }
@@ -360,7 +360,7 @@ namespace CommonClient.Bills
 
                 foreach (IHashObject irow in list)
                 {
-                    if (irow.GetValue<string>("typeid", "") == Ptypeid2)
+                    if (irow.GetValue<string>("typeid", "") == ptypeid)
                     {
                         double value = HookObject.HookBillPrice(FBills, grid, irow.GetValue<double>("costprice").ToPrice());
                         // The snapshot is taken before the change so the calculation routines can
@@ -430,8 +430,8 @@ namespace CommonClient.Bills
                     continue;
                 }
 
-                string Ptypeid2 = rowdata.GetValue<string>("ptypeid", "");
-                if (string.IsNullOrEmpty(Ptypeid2))
+                string ptypeid = rowdata.GetValue<string>("ptypeid", "");
+                if (string.IsNullOrEmpty(ptypeid))
                 {
                     continue;
                 }
@@ -443,7 +443,7 @@ namespace CommonClient.Bills
 
                 foreach (IHashObject irow in list)
                 {
-                    if (irow.GetValue<string>("typeid", "") == Ptypeid2)
+                    if (irow.GetValue<string>("typeid", "") == ptypeid)
                     {
                         // The sale price is chosen by the row's unit attribute: 1, 2 or 3 picks
                         // costprice1 to costprice3. Any other value leaves the price unchanged,
