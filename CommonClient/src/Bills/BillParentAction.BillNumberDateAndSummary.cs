@@ -67,7 +67,7 @@ namespace CommonClient.Bills {
             // reading, or Read would copy nothing.
             outputStream.Seek(0, SeekOrigin.Begin); //将位置设为开始位置
             var fJImages = new byte[outputStream.Length];                     //再将文件转为二进制       
-            var temp = outputStream.Read(fJImages, 0, (int)outputStream.Length);
+            outputStream.Read(fJImages, 0, (int)outputStream.Length);
             return fJImages;
         }
         /// <summary>
