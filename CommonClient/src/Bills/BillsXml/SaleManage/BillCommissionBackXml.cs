@@ -30,125 +30,125 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         /// </summary>
         private void FormatNewXml(BillData ABillData)
         {
-            StringBuilder sb1 = new StringBuilder();
-            StringBuilder sb2 = new StringBuilder();
-            StringBuilder sb3 = new StringBuilder();
-            StringBuilder sb4 = new StringBuilder();
-            StringBuilder sb5 = new StringBuilder();
+            StringBuilder detailXml = new StringBuilder();
+            StringBuilder toQtyXml = new StringBuilder();
+            StringBuilder outQtyXml = new StringBuilder();
+            StringBuilder stockXml = new StringBuilder();
+            StringBuilder commissionXml = new StringBuilder();
             // These flags record whether any line wrote a source order or outbound record, so that
             // an empty set never overwrites the field.
             bool BFillToQty = false;
             bool BFillOutQty = false;
 
-            sb1.Append("<Root>");
-            sb2.Append("<Root>");
-            sb3.Append("<Root>");
-            sb4.Append("<Root>");
-            sb5.Append("<Root>");
+            detailXml.Append("<Root>");
+            toQtyXml.Append("<Root>");
+            outQtyXml.Append("<Root>");
+            stockXml.Append("<Root>");
+            commissionXml.Append("<Root>");
 
             // Every line adds one bill record, one stock record and one commission record. It also
             // adds a source order record when sourcedlyorder is set, and an outbound record when
             // indlyorder is set.
             foreach (BillDetail item in ABillData.Details)
             {
-                sb1.Append("<Record ");
+                detailXml.Append("<Record ");
                 // Each attribute is formatted with a trailing space as the separator. This keeps
                 // "<Record " followed by the attributes and "/>" well formed without any further
                 // joining.
-                sb1.Append(ReplaceSpecialChar("RowNo=\"{0}\"{1}", item.rowNo, " "));
-                sb1.Append(ReplaceSpecialChar("Vchcode=\"{0}\"{1}", ABillData.vchcode, " "));
-                sb1.Append(ReplaceSpecialChar("Vchtype=\"{0}\"{1}", ABillData.vchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("RowNo=\"{0}\"{1}", item.rowNo, " "));
+                detailXml.Append(ReplaceSpecialChar("Vchcode=\"{0}\"{1}", ABillData.vchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("Vchtype=\"{0}\"{1}", ABillData.vchtype, " "));
                 // The bill date is written as yyyy-MM-dd, for example 2015-03-07, so the text does
                 // not depend on the client culture.
-                sb1.Append(ReplaceSpecialChar("Date=\"{0}\"{1}", ABillData.billdate.ToString("yyyy-MM-dd"), " "));
-                sb1.Append(ReplaceSpecialChar("Period=\"{0}\"{1}", ABillData.period, " "));
-                sb1.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ETypeID=\"{0}\"{1}", ABillData.etypeid, " "));
-                sb1.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
-                sb1.Append(ReplaceSpecialChar("KTypeID2=\"{0}\"{1}", item.ktypeid2, " "));
-                sb1.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ProjectID=\"{0}\"{1}", ABillData.projectid, " "));
-                sb1.Append(ReplaceSpecialChar("ETypeID2=\"{0}\"{1}", ABillData.etypeid2, " "));
-                sb1.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                sb1.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                sb1.Append(ReplaceSpecialChar("ProduceDate=\"{0}\"{1}", item.producedate, " "));
-                sb1.Append(ReplaceSpecialChar("CostMode=\"{0}\"{1}", item.costmode, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
-                sb1.Append(ReplaceSpecialChar("SourceDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("Unit=\"{0}\"{1}", item.unit, " "));
-                sb1.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                detailXml.Append(ReplaceSpecialChar("Date=\"{0}\"{1}", ABillData.billdate.ToString("yyyy-MM-dd"), " "));
+                detailXml.Append(ReplaceSpecialChar("Period=\"{0}\"{1}", ABillData.period, " "));
+                detailXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ETypeID=\"{0}\"{1}", ABillData.etypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("KTypeID2=\"{0}\"{1}", item.ktypeid2, " "));
+                detailXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ProjectID=\"{0}\"{1}", ABillData.projectid, " "));
+                detailXml.Append(ReplaceSpecialChar("ETypeID2=\"{0}\"{1}", ABillData.etypeid2, " "));
+                detailXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                detailXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                detailXml.Append(ReplaceSpecialChar("ProduceDate=\"{0}\"{1}", item.producedate, " "));
+                detailXml.Append(ReplaceSpecialChar("CostMode=\"{0}\"{1}", item.costmode, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("Unit=\"{0}\"{1}", item.unit, " "));
+                detailXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
                 // Unit prices are fixed to six decimals, so 1.5 is written as 1.500000. Totals and
                 // quantities use default formatting.
-                sb1.Append(ReplaceSpecialChar("Price=\"{0}\"{1}", item.price.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Total=\"{0}\"{1}", item.total, " "));
-                sb1.Append(ReplaceSpecialChar("Discount=\"{0}\"{1}", item.discount, " "));
-                sb1.Append(ReplaceSpecialChar("DiscountPrice=\"{0}\"{1}", item.discountprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", item.discounttotal, " "));
-                sb1.Append(ReplaceSpecialChar("Tax=\"{0}\"{1}", item.tax, " "));
-                sb1.Append(ReplaceSpecialChar("TaxPrice=\"{0}\"{1}", item.taxprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", item.taxtotal, " "));
-                sb1.Append(ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", item.tax_total, " "));
-                sb1.Append(ReplaceSpecialChar("Qty2=\"{0}\"{1}", item.qty2, " "));
-                sb1.Append(ReplaceSpecialChar("InvoceTotal=\"{0}\"{1}", item.invoicetotal, " "));
-                sb1.Append(ReplaceSpecialChar("Comment=\"{0}\"{1}", item.comment, " "));
-                sb1.Append(ReplaceSpecialChar("UsedType=\"{0}\"{1}", item.usedtype, " "));
-                sb1.Append(ReplaceSpecialChar("Pdetail=\"{0}\"{1}", item.pdetail, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined01=\"{0}\"{1}", item.ftypeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined02=\"{0}\"{1}", item.stypeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined03=\"{0}\"{1}", item.c3typeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined04=\"{0}\"{1}", item.c4typeid, " "));
-                sb1.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
-                sb1.Append(ReplaceSpecialChar("WTypeID=\"{0}\"{1}", item.wtypeid, " "));
-                sb1.Append(ReplaceSpecialChar("Dlyorder=\"{0}\"{1}", item.dlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom01=\"{0}\"{1}", item.freedom01, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom02=\"{0}\"{1}", item.freedom02, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom03=\"{0}\"{1}", item.freedom03, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom04=\"{0}\"{1}", item.freedom04, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom05=\"{0}\"{1}", item.freedom05, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom06=\"{0}\"{1}", item.freedom06, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom07=\"{0}\"{1}", item.freedom07, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom08=\"{0}\"{1}", item.freedom08, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom09=\"{0}\"{1}", item.freedom09, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom10=\"{0}\"{1}", item.freedom10, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom11=\"{0}\"{1}", item.freedom11, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom12=\"{0}\"{1}", item.freedom12, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom13=\"{0}\"{1}", item.freedom13, " "));
+                detailXml.Append(ReplaceSpecialChar("Price=\"{0}\"{1}", item.price.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Total=\"{0}\"{1}", item.total, " "));
+                detailXml.Append(ReplaceSpecialChar("Discount=\"{0}\"{1}", item.discount, " "));
+                detailXml.Append(ReplaceSpecialChar("DiscountPrice=\"{0}\"{1}", item.discountprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", item.discounttotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Tax=\"{0}\"{1}", item.tax, " "));
+                detailXml.Append(ReplaceSpecialChar("TaxPrice=\"{0}\"{1}", item.taxprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", item.taxtotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", item.tax_total, " "));
+                detailXml.Append(ReplaceSpecialChar("Qty2=\"{0}\"{1}", item.qty2, " "));
+                detailXml.Append(ReplaceSpecialChar("InvoceTotal=\"{0}\"{1}", item.invoicetotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Comment=\"{0}\"{1}", item.comment, " "));
+                detailXml.Append(ReplaceSpecialChar("UsedType=\"{0}\"{1}", item.usedtype, " "));
+                detailXml.Append(ReplaceSpecialChar("Pdetail=\"{0}\"{1}", item.pdetail, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined01=\"{0}\"{1}", item.ftypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined02=\"{0}\"{1}", item.stypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined03=\"{0}\"{1}", item.c3typeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined04=\"{0}\"{1}", item.c4typeid, " "));
+                detailXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
+                detailXml.Append(ReplaceSpecialChar("WTypeID=\"{0}\"{1}", item.wtypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("Dlyorder=\"{0}\"{1}", item.dlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom01=\"{0}\"{1}", item.freedom01, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom02=\"{0}\"{1}", item.freedom02, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom03=\"{0}\"{1}", item.freedom03, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom04=\"{0}\"{1}", item.freedom04, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom05=\"{0}\"{1}", item.freedom05, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom06=\"{0}\"{1}", item.freedom06, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom07=\"{0}\"{1}", item.freedom07, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom08=\"{0}\"{1}", item.freedom08, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom09=\"{0}\"{1}", item.freedom09, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom10=\"{0}\"{1}", item.freedom10, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom11=\"{0}\"{1}", item.freedom11, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom12=\"{0}\"{1}", item.freedom12, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom13=\"{0}\"{1}", item.freedom13, " "));
                 // Freedom14 to Freedom16 are numeric and fixed to eight decimals. Freedom01 to
                 // Freedom13 go out as they are.
-                sb1.Append(ReplaceSpecialChar("Freedom14=\"{0}\"{1}", item.freedom14.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Freedom15=\"{0}\"{1}", item.freedom15.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Freedom16=\"{0}\"{1}", item.freedom16.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("FreeDomDateDif=\"{0}\"{1}", item.freedomdatedif, " "));
-                sb1.Append(ReplaceSpecialChar("InNumber=\"{0}\"{1}", item.innumber, " "));
-                sb1.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
-                sb1.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
-                sb1.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("OfferQty=\"{0}\"{1}", item.offerqty, " "));
-                sb1.Append(ReplaceSpecialChar("RequireDate=\"{0}\"{1}", item.requiredate, " "));
-                sb1.Append(ReplaceSpecialChar("WorkHour=\"{0}\"{1}", item.workhour, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
-                sb1.Append(ReplaceSpecialChar("WorkGroupId=\"{0}\"{1}", item.workgroupid, " "));
-                sb1.Append(ReplaceSpecialChar("WorkPlanVchCode=\"{0}\"{1}", item.workplanvchcode, " "));
-                sb1.Append(ReplaceSpecialChar("FinishDate=\"{0}\"{1}", item.finishdate, " "));
-                sb1.Append(ReplaceSpecialChar("Leveal=\"{0}\"{1}", item.leveal, " "));
-                sb1.Append(ReplaceSpecialChar("ProcessTypeID=\"{0}\"{1}", item.processtypeid, " "));
-                sb1.Append(ReplaceSpecialChar("NextProcessTypeID=\"{0}\"{1}", item.nextprocesstypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ComPact=\"{0}\"{1}", item.compact, " "));
-                sb1.Append(ReplaceSpecialChar("CurrentStep=\"{0}\"{1}", item.currentstep, " "));
-                sb1.Append(ReplaceSpecialChar("AllSteps=\"{0}\"{1}", item.allsteps, " "));
-                sb1.Append(ReplaceSpecialChar("DateBegin=\"{0}\"{1}", item.datebegin, " "));
-                sb1.Append(ReplaceSpecialChar("TimeStamp=\"{0}\"{1}", item.timestamp, " "));
-                sb1.Append(ReplaceSpecialChar("FixId=\"{0}\"{1}", item.fixid, " "));
-                sb1.Append(ReplaceSpecialChar("BomType=\"{0}\"{1}", item.bomtype, " "));
-                sb1.Append(ReplaceSpecialChar("ReFill=\"{0}\"{1}", item.refill, " "));
-                sb1.Append(ReplaceSpecialChar("BtypeOtherCode=\"{0}\"{1}", item.btypeothercode, " "));
-                sb1.Append(ReplaceSpecialChar("DetailSign=\"{0}\"{1}", item.detailsign, " "));
-                sb1.Append(ReplaceSpecialChar("PriceTraceSign=\"{0}\"{1}", item.pricetracesign, " "));
-                sb1.Append(ReplaceSpecialChar("CostPrice=\"{0}\"{1}", item.costprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("CostTotal=\"{0}\"{1}", item.costtotal, " "));
-                sb1.Append("/>");
+                detailXml.Append(ReplaceSpecialChar("Freedom14=\"{0}\"{1}", item.freedom14.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom15=\"{0}\"{1}", item.freedom15.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom16=\"{0}\"{1}", item.freedom16.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("FreeDomDateDif=\"{0}\"{1}", item.freedomdatedif, " "));
+                detailXml.Append(ReplaceSpecialChar("InNumber=\"{0}\"{1}", item.innumber, " "));
+                detailXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("OfferQty=\"{0}\"{1}", item.offerqty, " "));
+                detailXml.Append(ReplaceSpecialChar("RequireDate=\"{0}\"{1}", item.requiredate, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkHour=\"{0}\"{1}", item.workhour, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkGroupId=\"{0}\"{1}", item.workgroupid, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkPlanVchCode=\"{0}\"{1}", item.workplanvchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("FinishDate=\"{0}\"{1}", item.finishdate, " "));
+                detailXml.Append(ReplaceSpecialChar("Leveal=\"{0}\"{1}", item.leveal, " "));
+                detailXml.Append(ReplaceSpecialChar("ProcessTypeID=\"{0}\"{1}", item.processtypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("NextProcessTypeID=\"{0}\"{1}", item.nextprocesstypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ComPact=\"{0}\"{1}", item.compact, " "));
+                detailXml.Append(ReplaceSpecialChar("CurrentStep=\"{0}\"{1}", item.currentstep, " "));
+                detailXml.Append(ReplaceSpecialChar("AllSteps=\"{0}\"{1}", item.allsteps, " "));
+                detailXml.Append(ReplaceSpecialChar("DateBegin=\"{0}\"{1}", item.datebegin, " "));
+                detailXml.Append(ReplaceSpecialChar("TimeStamp=\"{0}\"{1}", item.timestamp, " "));
+                detailXml.Append(ReplaceSpecialChar("FixId=\"{0}\"{1}", item.fixid, " "));
+                detailXml.Append(ReplaceSpecialChar("BomType=\"{0}\"{1}", item.bomtype, " "));
+                detailXml.Append(ReplaceSpecialChar("ReFill=\"{0}\"{1}", item.refill, " "));
+                detailXml.Append(ReplaceSpecialChar("BtypeOtherCode=\"{0}\"{1}", item.btypeothercode, " "));
+                detailXml.Append(ReplaceSpecialChar("DetailSign=\"{0}\"{1}", item.detailsign, " "));
+                detailXml.Append(ReplaceSpecialChar("PriceTraceSign=\"{0}\"{1}", item.pricetracesign, " "));
+                detailXml.Append(ReplaceSpecialChar("CostPrice=\"{0}\"{1}", item.costprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("CostTotal=\"{0}\"{1}", item.costtotal, " "));
+                detailXml.Append("/>");
 
                 //到货单
                 if (item.sourcedlyorder != 0)
@@ -156,71 +156,71 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     BFillToQty = true;
                     // The full line quantity is posted here. Delete posts the same quantity with
                     // its sign flipped, which cancels it.
-                    AppendOrderRecord(sb2, item, item.qty);
+                    AppendOrderRecord(toQtyXml, item, item.qty);
                 }
 
                 //出库单
                 if (item.indlyorder != 0)
                 {
                     BFillOutQty = true;
-                    sb3.Append("<Record ");
-                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
-                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
-                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
-                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                    sb3.Append("/>");
+                    outQtyXml.Append("<Record ");
+                    outQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                    outQtyXml.Append("/>");
                 }
 
                 //查询所有仓库库存
-                sb4.Append("<Record ");
+                stockXml.Append("<Record ");
                 // Stock is keyed by product, warehouse, batch, ProDate and the four custom types.
                 // An edit that changes any of these must move the quantity between keys.
-                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
-                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
-                sb4.Append("/>");
+                stockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                stockXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                stockXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
+                stockXml.Append("/>");
 
                 //调整促销员库存账
-                sb5.Append("<Record ");
-                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                commissionXml.Append("<Record ");
+                commissionXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
                 // The commission account is keyed by the bill's BTypeID rather than by a
                 // warehouse. The other key fields match the stock record.
-                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
-                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                commissionXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
                 // Quantity and settle total are posted to the commission account with their signs
                 // flipped: a line of qty 4 and discounttotal 100 writes Qty -4 and SettleTotal
                 // -100. Delete writes +4 and +100, so a save followed by a delete nets to zero.
-                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
-                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * item.discounttotal), " "));
-                sb5.Append("/>");
+                commissionXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
+                commissionXml.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * item.discounttotal), " "));
+                commissionXml.Append("/>");
             }
 
-            sb1.Append("</Root>");
-            sb2.Append("</Root>");
-            sb3.Append("</Root>");
-            sb4.Append("</Root>");
-            sb5.Append("</Root>");
+            detailXml.Append("</Root>");
+            toQtyXml.Append("</Root>");
+            outQtyXml.Append("</Root>");
+            stockXml.Append("</Root>");
+            commissionXml.Append("</Root>");
 
-            FDetailXml = sb1.ToString();
+            FDetailXml = detailXml.ToString();
             // The source order and outbound fields are set only when at least one record was
             // written. Stock and commission are always set here.
-            if (BFillToQty) FToQtyXml = sb2.ToString();
-            if (BFillOutQty) FOutQtyXml = sb3.ToString();
-            FStockXml = sb4.ToString();
-            FCommissionXml = sb5.ToString();
+            if (BFillToQty) FToQtyXml = toQtyXml.ToString();
+            if (BFillOutQty) FOutQtyXml = outQtyXml.ToString();
+            FStockXml = stockXml.ToString();
+            FCommissionXml = commissionXml.ToString();
         }
 
         /// <summary>
@@ -232,11 +232,11 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         /// </summary>
         private void FormatModifyXml(BillData ABillData)
         {
-            StringBuilder sb1 = new StringBuilder();
-            StringBuilder sb2 = new StringBuilder();
-            StringBuilder sb3 = new StringBuilder();
-            StringBuilder sb4 = new StringBuilder();
-            StringBuilder sb5 = new StringBuilder();
+            StringBuilder detailXml = new StringBuilder();
+            StringBuilder toQtyXml = new StringBuilder();
+            StringBuilder outQtyXml = new StringBuilder();
+            StringBuilder stockXml = new StringBuilder();
+            StringBuilder commissionXml = new StringBuilder();
             bool BFillToQty = false;
             bool BFillOutQty = false;
             // Unlike the new-bill path, stock and commission are also guarded by flags here. If
@@ -244,11 +244,11 @@ namespace CommonClient.Bills.BillsXml.SaleManage
             bool BFillStock = false;
             bool BFillCommission = false;
 
-            sb1.Append("<Root>");
-            sb2.Append("<Root>");
-            sb3.Append("<Root>");
-            sb4.Append("<Root>");
-            sb5.Append("<Root>");
+            detailXml.Append("<Root>");
+            toQtyXml.Append("<Root>");
+            outQtyXml.Append("<Root>");
+            stockXml.Append("<Root>");
+            commissionXml.Append("<Root>");
 
             // This must run before the matching loop. Both that loop and the leftover pass below
             // read and set the compared marks on FBackBillData.Details.
@@ -256,95 +256,95 @@ namespace CommonClient.Bills.BillsXml.SaleManage
 
             foreach (BillDetail item in ABillData.Details)
             {
-                sb1.Append("<Record ");
-                sb1.Append(ReplaceSpecialChar("RowNo=\"{0}\"{1}", item.rowNo, " "));
-                sb1.Append(ReplaceSpecialChar("Vchcode=\"{0}\"{1}", ABillData.vchcode, " "));
-                sb1.Append(ReplaceSpecialChar("Vchtype=\"{0}\"{1}", ABillData.vchtype, " "));
-                sb1.Append(ReplaceSpecialChar("Date=\"{0}\"{1}", ABillData.billdate.ToString("yyyy-MM-dd"), " "));
-                sb1.Append(ReplaceSpecialChar("Period=\"{0}\"{1}", ABillData.period, " "));
-                sb1.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ETypeID=\"{0}\"{1}", ABillData.etypeid, " "));
-                sb1.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
-                sb1.Append(ReplaceSpecialChar("KTypeID2=\"{0}\"{1}", item.ktypeid2, " "));
-                sb1.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ProjectID=\"{0}\"{1}", ABillData.projectid, " "));
-                sb1.Append(ReplaceSpecialChar("ETypeID2=\"{0}\"{1}", ABillData.etypeid2, " "));
-                sb1.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                sb1.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                sb1.Append(ReplaceSpecialChar("ProduceDate=\"{0}\"{1}", item.producedate, " "));
-                sb1.Append(ReplaceSpecialChar("CostMode=\"{0}\"{1}", item.costmode, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
-                sb1.Append(ReplaceSpecialChar("SourceDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("Unit=\"{0}\"{1}", item.unit, " "));
-                sb1.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                sb1.Append(ReplaceSpecialChar("Price=\"{0}\"{1}", item.price.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Total=\"{0}\"{1}", item.total, " "));
-                sb1.Append(ReplaceSpecialChar("Discount=\"{0}\"{1}", item.discount, " "));
-                sb1.Append(ReplaceSpecialChar("DiscountPrice=\"{0}\"{1}", item.discountprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", item.discounttotal, " "));
-                sb1.Append(ReplaceSpecialChar("Tax=\"{0}\"{1}", item.tax, " "));
-                sb1.Append(ReplaceSpecialChar("TaxPrice=\"{0}\"{1}", item.taxprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", item.taxtotal, " "));
-                sb1.Append(ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", item.tax_total, " "));
-                sb1.Append(ReplaceSpecialChar("Qty2=\"{0}\"{1}", item.qty2, " "));
-                sb1.Append(ReplaceSpecialChar("InvoceTotal=\"{0}\"{1}", item.invoicetotal, " "));
-                sb1.Append(ReplaceSpecialChar("Comment=\"{0}\"{1}", item.comment, " "));
-                sb1.Append(ReplaceSpecialChar("UsedType=\"{0}\"{1}", item.usedtype, " "));
-                sb1.Append(ReplaceSpecialChar("Pdetail=\"{0}\"{1}", item.pdetail, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined01=\"{0}\"{1}", item.ftypeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined02=\"{0}\"{1}", item.stypeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined03=\"{0}\"{1}", item.c3typeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined04=\"{0}\"{1}", item.c4typeid, " "));
-                sb1.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
-                sb1.Append(ReplaceSpecialChar("WTypeID=\"{0}\"{1}", item.wtypeid, " "));
-                sb1.Append(ReplaceSpecialChar("Dlyorder=\"{0}\"{1}", item.dlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom01=\"{0}\"{1}", item.freedom01, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom02=\"{0}\"{1}", item.freedom02, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom03=\"{0}\"{1}", item.freedom03, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom04=\"{0}\"{1}", item.freedom04, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom05=\"{0}\"{1}", item.freedom05, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom06=\"{0}\"{1}", item.freedom06, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom07=\"{0}\"{1}", item.freedom07, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom08=\"{0}\"{1}", item.freedom08, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom09=\"{0}\"{1}", item.freedom09, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom10=\"{0}\"{1}", item.freedom10, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom11=\"{0}\"{1}", item.freedom11, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom12=\"{0}\"{1}", item.freedom12, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom13=\"{0}\"{1}", item.freedom13, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom14=\"{0}\"{1}", item.freedom14.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Freedom15=\"{0}\"{1}", item.freedom15.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Freedom16=\"{0}\"{1}", item.freedom16.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("FreeDomDateDif=\"{0}\"{1}", item.freedomdatedif, " "));
-                sb1.Append(ReplaceSpecialChar("InNumber=\"{0}\"{1}", item.innumber, " "));
-                sb1.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
-                sb1.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
-                sb1.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("OfferQty=\"{0}\"{1}", item.offerqty, " "));
-                sb1.Append(ReplaceSpecialChar("RequireDate=\"{0}\"{1}", item.requiredate, " "));
-                sb1.Append(ReplaceSpecialChar("WorkHour=\"{0}\"{1}", item.workhour, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
-                sb1.Append(ReplaceSpecialChar("WorkGroupId=\"{0}\"{1}", item.workgroupid, " "));
-                sb1.Append(ReplaceSpecialChar("WorkPlanVchCode=\"{0}\"{1}", item.workplanvchcode, " "));
-                sb1.Append(ReplaceSpecialChar("FinishDate=\"{0}\"{1}", item.finishdate, " "));
-                sb1.Append(ReplaceSpecialChar("Leveal=\"{0}\"{1}", item.leveal, " "));
-                sb1.Append(ReplaceSpecialChar("ProcessTypeID=\"{0}\"{1}", item.processtypeid, " "));
-                sb1.Append(ReplaceSpecialChar("NextProcessTypeID=\"{0}\"{1}", item.nextprocesstypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ComPact=\"{0}\"{1}", item.compact, " "));
-                sb1.Append(ReplaceSpecialChar("CurrentStep=\"{0}\"{1}", item.currentstep, " "));
-                sb1.Append(ReplaceSpecialChar("AllSteps=\"{0}\"{1}", item.allsteps, " "));
-                sb1.Append(ReplaceSpecialChar("DateBegin=\"{0}\"{1}", item.datebegin, " "));
-                sb1.Append(ReplaceSpecialChar("TimeStamp=\"{0}\"{1}", item.timestamp, " "));
-                sb1.Append(ReplaceSpecialChar("FixId=\"{0}\"{1}", item.fixid, " "));
-                sb1.Append(ReplaceSpecialChar("BomType=\"{0}\"{1}", item.bomtype, " "));
-                sb1.Append(ReplaceSpecialChar("ReFill=\"{0}\"{1}", item.refill, " "));
-                sb1.Append(ReplaceSpecialChar("BtypeOtherCode=\"{0}\"{1}", item.btypeothercode, " "));
-                sb1.Append(ReplaceSpecialChar("DetailSign=\"{0}\"{1}", item.detailsign, " "));
-                sb1.Append(ReplaceSpecialChar("PriceTraceSign=\"{0}\"{1}", item.pricetracesign, " "));
-                sb1.Append(ReplaceSpecialChar("CostPrice=\"{0}\"{1}", item.costprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("CostTotal=\"{0}\"{1}", item.costtotal, " "));
-                sb1.Append("/>");
+                detailXml.Append("<Record ");
+                detailXml.Append(ReplaceSpecialChar("RowNo=\"{0}\"{1}", item.rowNo, " "));
+                detailXml.Append(ReplaceSpecialChar("Vchcode=\"{0}\"{1}", ABillData.vchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("Vchtype=\"{0}\"{1}", ABillData.vchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("Date=\"{0}\"{1}", ABillData.billdate.ToString("yyyy-MM-dd"), " "));
+                detailXml.Append(ReplaceSpecialChar("Period=\"{0}\"{1}", ABillData.period, " "));
+                detailXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ETypeID=\"{0}\"{1}", ABillData.etypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("KTypeID2=\"{0}\"{1}", item.ktypeid2, " "));
+                detailXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ProjectID=\"{0}\"{1}", ABillData.projectid, " "));
+                detailXml.Append(ReplaceSpecialChar("ETypeID2=\"{0}\"{1}", ABillData.etypeid2, " "));
+                detailXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                detailXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                detailXml.Append(ReplaceSpecialChar("ProduceDate=\"{0}\"{1}", item.producedate, " "));
+                detailXml.Append(ReplaceSpecialChar("CostMode=\"{0}\"{1}", item.costmode, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("Unit=\"{0}\"{1}", item.unit, " "));
+                detailXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                detailXml.Append(ReplaceSpecialChar("Price=\"{0}\"{1}", item.price.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Total=\"{0}\"{1}", item.total, " "));
+                detailXml.Append(ReplaceSpecialChar("Discount=\"{0}\"{1}", item.discount, " "));
+                detailXml.Append(ReplaceSpecialChar("DiscountPrice=\"{0}\"{1}", item.discountprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", item.discounttotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Tax=\"{0}\"{1}", item.tax, " "));
+                detailXml.Append(ReplaceSpecialChar("TaxPrice=\"{0}\"{1}", item.taxprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", item.taxtotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", item.tax_total, " "));
+                detailXml.Append(ReplaceSpecialChar("Qty2=\"{0}\"{1}", item.qty2, " "));
+                detailXml.Append(ReplaceSpecialChar("InvoceTotal=\"{0}\"{1}", item.invoicetotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Comment=\"{0}\"{1}", item.comment, " "));
+                detailXml.Append(ReplaceSpecialChar("UsedType=\"{0}\"{1}", item.usedtype, " "));
+                detailXml.Append(ReplaceSpecialChar("Pdetail=\"{0}\"{1}", item.pdetail, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined01=\"{0}\"{1}", item.ftypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined02=\"{0}\"{1}", item.stypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined03=\"{0}\"{1}", item.c3typeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined04=\"{0}\"{1}", item.c4typeid, " "));
+                detailXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
+                detailXml.Append(ReplaceSpecialChar("WTypeID=\"{0}\"{1}", item.wtypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("Dlyorder=\"{0}\"{1}", item.dlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom01=\"{0}\"{1}", item.freedom01, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom02=\"{0}\"{1}", item.freedom02, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom03=\"{0}\"{1}", item.freedom03, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom04=\"{0}\"{1}", item.freedom04, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom05=\"{0}\"{1}", item.freedom05, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom06=\"{0}\"{1}", item.freedom06, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom07=\"{0}\"{1}", item.freedom07, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom08=\"{0}\"{1}", item.freedom08, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom09=\"{0}\"{1}", item.freedom09, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom10=\"{0}\"{1}", item.freedom10, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom11=\"{0}\"{1}", item.freedom11, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom12=\"{0}\"{1}", item.freedom12, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom13=\"{0}\"{1}", item.freedom13, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom14=\"{0}\"{1}", item.freedom14.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom15=\"{0}\"{1}", item.freedom15.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom16=\"{0}\"{1}", item.freedom16.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("FreeDomDateDif=\"{0}\"{1}", item.freedomdatedif, " "));
+                detailXml.Append(ReplaceSpecialChar("InNumber=\"{0}\"{1}", item.innumber, " "));
+                detailXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("OfferQty=\"{0}\"{1}", item.offerqty, " "));
+                detailXml.Append(ReplaceSpecialChar("RequireDate=\"{0}\"{1}", item.requiredate, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkHour=\"{0}\"{1}", item.workhour, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkGroupId=\"{0}\"{1}", item.workgroupid, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkPlanVchCode=\"{0}\"{1}", item.workplanvchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("FinishDate=\"{0}\"{1}", item.finishdate, " "));
+                detailXml.Append(ReplaceSpecialChar("Leveal=\"{0}\"{1}", item.leveal, " "));
+                detailXml.Append(ReplaceSpecialChar("ProcessTypeID=\"{0}\"{1}", item.processtypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("NextProcessTypeID=\"{0}\"{1}", item.nextprocesstypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ComPact=\"{0}\"{1}", item.compact, " "));
+                detailXml.Append(ReplaceSpecialChar("CurrentStep=\"{0}\"{1}", item.currentstep, " "));
+                detailXml.Append(ReplaceSpecialChar("AllSteps=\"{0}\"{1}", item.allsteps, " "));
+                detailXml.Append(ReplaceSpecialChar("DateBegin=\"{0}\"{1}", item.datebegin, " "));
+                detailXml.Append(ReplaceSpecialChar("TimeStamp=\"{0}\"{1}", item.timestamp, " "));
+                detailXml.Append(ReplaceSpecialChar("FixId=\"{0}\"{1}", item.fixid, " "));
+                detailXml.Append(ReplaceSpecialChar("BomType=\"{0}\"{1}", item.bomtype, " "));
+                detailXml.Append(ReplaceSpecialChar("ReFill=\"{0}\"{1}", item.refill, " "));
+                detailXml.Append(ReplaceSpecialChar("BtypeOtherCode=\"{0}\"{1}", item.btypeothercode, " "));
+                detailXml.Append(ReplaceSpecialChar("DetailSign=\"{0}\"{1}", item.detailsign, " "));
+                detailXml.Append(ReplaceSpecialChar("PriceTraceSign=\"{0}\"{1}", item.pricetracesign, " "));
+                detailXml.Append(ReplaceSpecialChar("CostPrice=\"{0}\"{1}", item.costprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("CostTotal=\"{0}\"{1}", item.costtotal, " "));
+                detailXml.Append("/>");
 
                 // A dlyorder of zero marks a line added during this edit, with no saved
                 // counterpart, so it is posted exactly like a line on a new bill.
@@ -355,51 +355,51 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                     if (item.sourcedlyorder != 0)
                     {
                         BFillToQty = true;
-                        AppendOrderRecord(sb2, item, item.qty);
+                        AppendOrderRecord(toQtyXml, item, item.qty);
                     }
 
                     //出库单
                     if (item.indlyorder != 0)
                     {
                         BFillOutQty = true;
-                        sb3.Append("<Record ");
-                        sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                        sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
-                        sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
-                        sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
-                        sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                        sb3.Append("/>");
+                        outQtyXml.Append("<Record ");
+                        outQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                        outQtyXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
+                        outQtyXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
+                        outQtyXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
+                        outQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                        outQtyXml.Append("/>");
                     }
 
                     //查询所有仓库库存
                     BFillStock = true;
-                    sb4.Append("<Record ");
-                    sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                    sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
-                    sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                    sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                    sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                    sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                    sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                    sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                    sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                    sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
-                    sb4.Append("/>");
+                    stockXml.Append("<Record ");
+                    stockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                    stockXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
+                    stockXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                    stockXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                    stockXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                    stockXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                    stockXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                    stockXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                    stockXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                    stockXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
+                    stockXml.Append("/>");
 
                     //调整促销员库存账
                     BFillCommission = true;
-                    sb5.Append("<Record ");
-                    sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                    sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
-                    sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                    sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                    sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                    sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                    sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                    sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                    sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
-                    sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * item.discounttotal), " "));
-                    sb5.Append("/>");
+                    commissionXml.Append("<Record ");
+                    commissionXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                    commissionXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
+                    commissionXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                    commissionXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                    commissionXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                    commissionXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                    commissionXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                    commissionXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                    commissionXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
+                    commissionXml.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * item.discounttotal), " "));
+                    commissionXml.Append("/>");
                 }
                 else
                 {
@@ -427,7 +427,7 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 && item.sourcevchcode == storedItem.sourcevchcode && Math.Abs(dflQty) > 0.00001)
                             {
                                 BFillToQty = true;
-                                AppendOrderRecord(sb2, item, dflQty);
+                                AppendOrderRecord(toQtyXml, item, dflQty);
                             }
                             // The source line changed: the new one gets the full qty, the old one
                             // the saved qty negated.
@@ -436,12 +436,12 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 if (item.sourcedlyorder != 0)
                                 {
                                     BFillToQty = true;
-                                    AppendOrderRecord(sb2, item, item.qty);
+                                    AppendOrderRecord(toQtyXml, item, item.qty);
                                 }
                                 if (storedItem.sourcedlyorder != 0)
                                 {
                                     BFillToQty = true;
-                                    AppendOrderRecord(sb2, storedItem, (-1 * storedItem.qty));
+                                    AppendOrderRecord(toQtyXml, storedItem, (-1 * storedItem.qty));
                                 }
                             }
 
@@ -453,13 +453,13 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 if (Math.Abs(dflQty) > 0.00001)
                                 {
                                     BFillOutQty = true;
-                                    sb3.Append("<Record ");
-                                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
-                                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
-                                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
-                                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", dflQty, " "));
-                                    sb3.Append("/>");
+                                    outQtyXml.Append("<Record ");
+                                    outQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", dflQty, " "));
+                                    outQtyXml.Append("/>");
                                 }
                             }
                             else
@@ -469,13 +469,13 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 if (item.indlyorder != 0)
                                 {
                                     BFillOutQty = true;
-                                    sb3.Append("<Record ");
-                                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
-                                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
-                                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
-                                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                                    sb3.Append("/>");
+                                    outQtyXml.Append("<Record ");
+                                    outQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                                    outQtyXml.Append("/>");
                                 }
                                 // The old reference gets its full old quantity with the sign
                                 // flipped. Together with the record above, this moves the whole
@@ -484,13 +484,13 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 {
                                     //旧数据为出库单
                                     BFillOutQty = true;
-                                    sb3.Append("<Record ");
-                                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
-                                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", storedItem.indlyorder, " "));
-                                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", storedItem.invchtype, " "));
-                                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", storedItem.invchcode, " "));
-                                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
-                                    sb3.Append("/>");
+                                    outQtyXml.Append("<Record ");
+                                    outQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", storedItem.indlyorder, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", storedItem.invchtype, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", storedItem.invchcode, " "));
+                                    outQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
+                                    outQtyXml.Append("/>");
                                 }
                             }
 
@@ -501,48 +501,48 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 || !item.c4typeid.Equals(storedItem.c4typeid))
                             {
                                 BFillStock = true;
-                                sb4.Append("<Record ");
-                                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
-                                sb4.Append("/>");
-                                sb4.Append("<Record ");
-                                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", storedItem.ktypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
-                                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
-                                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * storedItem.qtyother), " "));
-                                sb4.Append("/>");
+                                stockXml.Append("<Record ");
+                                stockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                                stockXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                                stockXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
+                                stockXml.Append("/>");
+                                stockXml.Append("<Record ");
+                                stockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", storedItem.ktypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
+                                stockXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
+                                stockXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * storedItem.qtyother), " "));
+                                stockXml.Append("/>");
                             }
                             else
                             {
                                 // When the stock key is unchanged, only the differences are
                                 // posted. A stock record is written even when both are zero.
                                 BFillStock = true;
-                                sb4.Append("<Record ");
-                                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", dflQty, " "));
-                                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", dflQtyOther, " "));
-                                sb4.Append("/>");
+                                stockXml.Append("<Record ");
+                                stockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                                stockXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                                stockXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", dflQty, " "));
+                                stockXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", dflQtyOther, " "));
+                                stockXml.Append("/>");
                             }
 
                             //调整促销员库存账
@@ -552,30 +552,30 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 || !item.c4typeid.Equals(storedItem.c4typeid))
                             {
                                 BFillCommission = true;
-                                sb5.Append("<Record ");
-                                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
-                                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * item.discounttotal), " "));
-                                sb5.Append("/>");
-                                sb5.Append("<Record ");
-                                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", storedItem.btypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
-                                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", storedItem.qty, " "));
-                                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", storedItem.discounttotal, " "));
-                                sb5.Append("/>");
+                                commissionXml.Append("<Record ");
+                                commissionXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                                commissionXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
+                                commissionXml.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * item.discounttotal), " "));
+                                commissionXml.Append("/>");
+                                commissionXml.Append("<Record ");
+                                commissionXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", storedItem.btypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
+                                commissionXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", storedItem.qty, " "));
+                                commissionXml.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", storedItem.discounttotal, " "));
+                                commissionXml.Append("/>");
                             }
                             else
                             {
@@ -583,18 +583,18 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                                 // are posted. For example, qty 5 to 8 and discounttotal 100 to 160
                                 // writes Qty -3 and SettleTotal -60.
                                 BFillCommission = true;
-                                sb5.Append("<Record ");
-                                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * dflQty), " "));
-                                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * dflDiscountTotal), " "));
-                                sb5.Append("/>");
+                                commissionXml.Append("<Record ");
+                                commissionXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                                commissionXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                                commissionXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * dflQty), " "));
+                                commissionXml.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", (-1 * dflDiscountTotal), " "));
+                                commissionXml.Append("/>");
                             }
                             // Stops at the first match, so one edited line consumes at most one
                             // saved line.
@@ -615,63 +615,63 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (storedItem.sourcedlyorder != 0)
                 {
                     BFillToQty = true;
-                    AppendOrderRecord(sb2, storedItem, (-1 * storedItem.qty));
+                    AppendOrderRecord(toQtyXml, storedItem, (-1 * storedItem.qty));
                 }
 
                 if (storedItem.indlyorder != 0)
                 {
                     BFillOutQty = true;
-                    sb3.Append("<Record ");
-                    sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
-                    sb3.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", storedItem.indlyorder, " "));
-                    sb3.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", storedItem.invchtype, " "));
-                    sb3.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", storedItem.invchcode, " "));
-                    sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
-                    sb3.Append("/>");
+                    outQtyXml.Append("<Record ");
+                    outQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", storedItem.indlyorder, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", storedItem.invchtype, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", storedItem.invchcode, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
+                    outQtyXml.Append("/>");
                 }
 
                 BFillStock = true;
-                sb4.Append("<Record ");
-                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
-                sb4.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", storedItem.ktypeid, " "));
-                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
-                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
-                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
-                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
-                sb4.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * storedItem.qtyother), " "));
-                sb4.Append("/>");
+                stockXml.Append("<Record ");
+                stockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", storedItem.ktypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
+                stockXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * storedItem.qty), " "));
+                stockXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * storedItem.qtyother), " "));
+                stockXml.Append("/>");
 
                 BFillCommission = true;
-                sb5.Append("<Record ");
-                sb5.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
-                sb5.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", storedItem.btypeid, " "));
-                sb5.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
-                sb5.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
-                sb5.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
-                sb5.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
-                sb5.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", storedItem.qty, " "));
-                sb5.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", storedItem.discounttotal, " "));
-                sb5.Append("/>");
+                commissionXml.Append("<Record ");
+                commissionXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", storedItem.ptypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", storedItem.btypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", storedItem.blockno, " "));
+                commissionXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", storedItem.prodate, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", storedItem.ftypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", storedItem.stypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", storedItem.c3typeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", storedItem.c4typeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", storedItem.qty, " "));
+                commissionXml.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", storedItem.discounttotal, " "));
+                commissionXml.Append("/>");
             }
 
-            sb1.Append("</Root>");
-            sb2.Append("</Root>");
-            sb3.Append("</Root>");
-            sb4.Append("</Root>");
-            sb5.Append("</Root>");
+            detailXml.Append("</Root>");
+            toQtyXml.Append("</Root>");
+            outQtyXml.Append("</Root>");
+            stockXml.Append("</Root>");
+            commissionXml.Append("</Root>");
 
-            FDetailXml = sb1.ToString();
-            if (BFillToQty) FToQtyXml = sb2.ToString();
-            if (BFillOutQty) FOutQtyXml = sb3.ToString();
+            FDetailXml = detailXml.ToString();
+            if (BFillToQty) FToQtyXml = toQtyXml.ToString();
+            if (BFillOutQty) FOutQtyXml = outQtyXml.ToString();
             // Stock and commission stay unassigned when no record was written. The new-bill path
             // assigns them unconditionally.
-            if (BFillStock) FStockXml = sb4.ToString();
-            if (BFillCommission) FCommissionXml = sb5.ToString();
+            if (BFillStock) FStockXml = stockXml.ToString();
+            if (BFillCommission) FCommissionXml = commissionXml.ToString();
         }
         #endregion
 
@@ -698,24 +698,23 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         /// <summary>
         /// Reverses a saved bill. Order, outbound and stock get the line quantities negated. The
         /// commission account gets the quantity and discounttotal positive, because saving posted
-        /// them negated. FDetailXml is not set here. The StringBuilders are numbered differently
-        /// from the save paths: sb1 holds order records and sb4 holds commission records.
+        /// them negated. FDetailXml is not set here.
         /// </summary>
         protected override void FormatDeleteXml(BillData ABillData)
         {
             base.FormatDeleteXml(ABillData);
 
-            StringBuilder sb1 = new StringBuilder();
-            StringBuilder sb2 = new StringBuilder();
-            StringBuilder sb3 = new StringBuilder();
-            StringBuilder sb4 = new StringBuilder();
+            StringBuilder toQtyXml = new StringBuilder();
+            StringBuilder outQtyXml = new StringBuilder();
+            StringBuilder stockXml = new StringBuilder();
+            StringBuilder commissionXml = new StringBuilder();
             bool BFillToQty = false;
             bool BFillOutQty = false;
 
-            sb1.Append("<Root>");
-            sb2.Append("<Root>");
-            sb3.Append("<Root>");
-            sb4.Append("<Root>");
+            toQtyXml.Append("<Root>");
+            outQtyXml.Append("<Root>");
+            stockXml.Append("<Root>");
+            commissionXml.Append("<Root>");
 
             foreach (BillDetail item in ABillData.Details)
             {
@@ -723,62 +722,62 @@ namespace CommonClient.Bills.BillsXml.SaleManage
                 if (item.sourcedlyorder != 0)
                 {
                     BFillToQty = true;
-                    AppendOrderRecord(sb1, item, (-1 * item.qty));
+                    AppendOrderRecord(toQtyXml, item, (-1 * item.qty));
                 }
 
                 //出库单
                 if (item.indlyorder != 0)
                 {
                     BFillOutQty = true;
-                    sb2.Append("<Record ");
-                    sb2.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                    sb2.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
-                    sb2.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
-                    sb2.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
-                    sb2.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
-                    sb2.Append("/>");
+                    outQtyXml.Append("<Record ");
+                    outQtyXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
+                    outQtyXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
+                    outQtyXml.Append("/>");
                 }
 
                 //查询所有仓库库存
-                sb3.Append("<Record ");
-                sb3.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                sb3.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
-                sb3.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                sb3.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                sb3.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                sb3.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                sb3.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                sb3.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                sb3.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
-                sb3.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * item.qtyother), " "));
-                sb3.Append("/>");
+                stockXml.Append("<Record ");
+                stockXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                stockXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                stockXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", (-1 * item.qty), " "));
+                stockXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", (-1 * item.qtyother), " "));
+                stockXml.Append("/>");
 
                 //调整促销员库存账
-                sb4.Append("<Record ");
-                sb4.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                commissionXml.Append("<Record ");
+                commissionXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
                 // The bill's current BTypeID is used, so the reversal lands on the account the
                 // bill holds at delete time.
-                sb4.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
-                sb4.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                sb4.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                sb4.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
-                sb4.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
-                sb4.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                sb4.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", item.discounttotal, " "));
-                sb4.Append("/>");
+                commissionXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                commissionXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom1=\"{0}\"{1}", item.ftypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom2=\"{0}\"{1}", item.stypeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom3=\"{0}\"{1}", item.c3typeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Custom4=\"{0}\"{1}", item.c4typeid, " "));
+                commissionXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                commissionXml.Append(ReplaceSpecialChar("SettleTotal=\"{0}\"{1}", item.discounttotal, " "));
+                commissionXml.Append("/>");
             }
 
-            sb1.Append("</Root>");
-            sb2.Append("</Root>");
-            sb3.Append("</Root>");
-            sb4.Append("</Root>");
+            toQtyXml.Append("</Root>");
+            outQtyXml.Append("</Root>");
+            stockXml.Append("</Root>");
+            commissionXml.Append("</Root>");
 
-            if (BFillToQty) FToQtyXml = sb1.ToString();
-            if (BFillOutQty) FOutQtyXml = sb2.ToString();
-            FStockXml = sb3.ToString();
-            FCommissionXml = sb4.ToString();
+            if (BFillToQty) FToQtyXml = toQtyXml.ToString();
+            if (BFillOutQty) FOutQtyXml = outQtyXml.ToString();
+            FStockXml = stockXml.ToString();
+            FCommissionXml = commissionXml.ToString();
         }
 
         /// <summary>
@@ -787,112 +786,112 @@ namespace CommonClient.Bills.BillsXml.SaleManage
         protected override void FormatDraftXml(BillData ABillData)
         {
             base.FormatDraftXml(ABillData);
-            StringBuilder sb1 = new StringBuilder();
-            sb1.Append("<Root>");
+            StringBuilder detailXml = new StringBuilder();
+            detailXml.Append("<Root>");
             foreach (BillDetail item in ABillData.Details)
             {
-                sb1.Append("<Record ");
-                sb1.Append(ReplaceSpecialChar("RowNo=\"{0}\"{1}", item.rowNo, " "));
-                sb1.Append(ReplaceSpecialChar("Vchcode=\"{0}\"{1}", ABillData.vchcode, " "));
-                sb1.Append(ReplaceSpecialChar("Vchtype=\"{0}\"{1}", ABillData.vchtype, " "));
-                sb1.Append(ReplaceSpecialChar("Date=\"{0}\"{1}", ABillData.billdate.ToString("yyyy-MM-dd"), " "));
-                sb1.Append(ReplaceSpecialChar("Period=\"{0}\"{1}", ABillData.period, " "));
+                detailXml.Append("<Record ");
+                detailXml.Append(ReplaceSpecialChar("RowNo=\"{0}\"{1}", item.rowNo, " "));
+                detailXml.Append(ReplaceSpecialChar("Vchcode=\"{0}\"{1}", ABillData.vchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("Vchtype=\"{0}\"{1}", ABillData.vchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("Date=\"{0}\"{1}", ABillData.billdate.ToString("yyyy-MM-dd"), " "));
+                detailXml.Append(ReplaceSpecialChar("Period=\"{0}\"{1}", ABillData.period, " "));
                 // Drafts carry more attributes than the save paths: ATypeID, MTypeID, Position,
                 // Position2 and DifAtype. ProjectID here comes from the line, while the save paths
                 // use the bill's projectid.
-                sb1.Append(ReplaceSpecialChar("ATypeID=\"{0}\"{1}", item.atypeid, " "));
-                sb1.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ETypeID=\"{0}\"{1}", ABillData.etypeid, " "));
-                sb1.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
-                sb1.Append(ReplaceSpecialChar("KTypeID2=\"{0}\"{1}", item.ktypeid2, " "));
-                sb1.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ProjectID=\"{0}\"{1}", item.projectid, " "));
-                sb1.Append(ReplaceSpecialChar("MTypeID=\"{0}\"{1}", item.mtypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ETypeID2=\"{0}\"{1}", ABillData.etypeid2, " "));
-                sb1.Append(ReplaceSpecialChar("Position=\"{0}\"{1}", item.position, " "));
-                sb1.Append(ReplaceSpecialChar("Position2=\"{0}\"{1}", item.position2, " "));
+                detailXml.Append(ReplaceSpecialChar("ATypeID=\"{0}\"{1}", item.atypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("BTypeID=\"{0}\"{1}", ABillData.btypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ETypeID=\"{0}\"{1}", ABillData.etypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("KTypeID=\"{0}\"{1}", item.ktypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("KTypeID2=\"{0}\"{1}", item.ktypeid2, " "));
+                detailXml.Append(ReplaceSpecialChar("PTypeID=\"{0}\"{1}", item.ptypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ProjectID=\"{0}\"{1}", item.projectid, " "));
+                detailXml.Append(ReplaceSpecialChar("MTypeID=\"{0}\"{1}", item.mtypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ETypeID2=\"{0}\"{1}", ABillData.etypeid2, " "));
+                detailXml.Append(ReplaceSpecialChar("Position=\"{0}\"{1}", item.position, " "));
+                detailXml.Append(ReplaceSpecialChar("Position2=\"{0}\"{1}", item.position2, " "));
                 // The DifAtype attribute takes its value from orec.
-                sb1.Append(ReplaceSpecialChar("DifAtype=\"{0}\"{1}", item.orec, " "));
-                sb1.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
-                sb1.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
-                sb1.Append(ReplaceSpecialChar("ProduceDate=\"{0}\"{1}", item.producedate, " "));
-                sb1.Append(ReplaceSpecialChar("CostMode=\"{0}\"{1}", item.costmode, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
-                sb1.Append(ReplaceSpecialChar("SourceDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("Unit=\"{0}\"{1}", item.unit, " "));
-                sb1.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
-                sb1.Append(ReplaceSpecialChar("Price=\"{0}\"{1}", item.price.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Total=\"{0}\"{1}", item.total, " "));
-                sb1.Append(ReplaceSpecialChar("Discount=\"{0}\"{1}", item.discount, " "));
-                sb1.Append(ReplaceSpecialChar("DiscountPrice=\"{0}\"{1}", item.discountprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", item.discounttotal, " "));
-                sb1.Append(ReplaceSpecialChar("Tax=\"{0}\"{1}", item.tax, " "));
-                sb1.Append(ReplaceSpecialChar("TaxPrice=\"{0}\"{1}", item.taxprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", item.taxtotal, " "));
-                sb1.Append(ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", item.tax_total, " "));
-                sb1.Append(ReplaceSpecialChar("Qty2=\"{0}\"{1}", item.qty2, " "));
-                sb1.Append(ReplaceSpecialChar("InvoceTotal=\"{0}\"{1}", item.invoicetotal, " "));
-                sb1.Append(ReplaceSpecialChar("Comment=\"{0}\"{1}", item.comment, " "));
-                sb1.Append(ReplaceSpecialChar("UsedType=\"{0}\"{1}", item.usedtype, " "));
-                sb1.Append(ReplaceSpecialChar("Pdetail=\"{0}\"{1}", item.pdetail, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined01=\"{0}\"{1}", item.ftypeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined02=\"{0}\"{1}", item.stypeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined03=\"{0}\"{1}", item.c3typeid, " "));
-                sb1.Append(ReplaceSpecialChar("UserDefined04=\"{0}\"{1}", item.c4typeid, " "));
-                sb1.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
-                sb1.Append(ReplaceSpecialChar("WTypeID=\"{0}\"{1}", item.wtypeid, " "));
-                sb1.Append(ReplaceSpecialChar("Dlyorder=\"{0}\"{1}", item.dlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom01=\"{0}\"{1}", item.freedom01, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom02=\"{0}\"{1}", item.freedom02, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom03=\"{0}\"{1}", item.freedom03, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom04=\"{0}\"{1}", item.freedom04, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom05=\"{0}\"{1}", item.freedom05, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom06=\"{0}\"{1}", item.freedom06, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom07=\"{0}\"{1}", item.freedom07, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom08=\"{0}\"{1}", item.freedom08, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom09=\"{0}\"{1}", item.freedom09, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom10=\"{0}\"{1}", item.freedom10, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom11=\"{0}\"{1}", item.freedom11, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom12=\"{0}\"{1}", item.freedom12, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom13=\"{0}\"{1}", item.freedom13, " "));
-                sb1.Append(ReplaceSpecialChar("Freedom14=\"{0}\"{1}", item.freedom14.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Freedom15=\"{0}\"{1}", item.freedom15.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("Freedom16=\"{0}\"{1}", item.freedom16.ToString("0.00000000"), " "));
-                sb1.Append(ReplaceSpecialChar("FreeDomDateDif=\"{0}\"{1}", item.freedomdatedif, " "));
-                sb1.Append(ReplaceSpecialChar("InNumber=\"{0}\"{1}", item.innumber, " "));
-                sb1.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
-                sb1.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
-                sb1.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
-                sb1.Append(ReplaceSpecialChar("OfferQty=\"{0}\"{1}", item.offerqty, " "));
-                sb1.Append(ReplaceSpecialChar("RequireDate=\"{0}\"{1}", item.requiredate, " "));
-                sb1.Append(ReplaceSpecialChar("WorkHour=\"{0}\"{1}", item.workhour, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
-                sb1.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
-                sb1.Append(ReplaceSpecialChar("WorkGroupId=\"{0}\"{1}", item.workgroupid, " "));
-                sb1.Append(ReplaceSpecialChar("WorkPlanVchCode=\"{0}\"{1}", item.workplanvchcode, " "));
-                sb1.Append(ReplaceSpecialChar("FinishDate=\"{0}\"{1}", item.finishdate, " "));
-                sb1.Append(ReplaceSpecialChar("Leveal=\"{0}\"{1}", item.leveal, " "));
-                sb1.Append(ReplaceSpecialChar("ProcessTypeID=\"{0}\"{1}", item.processtypeid, " "));
-                sb1.Append(ReplaceSpecialChar("NextProcessTypeID=\"{0}\"{1}", item.nextprocesstypeid, " "));
-                sb1.Append(ReplaceSpecialChar("ComPact=\"{0}\"{1}", item.compact, " "));
-                sb1.Append(ReplaceSpecialChar("CurrentStep=\"{0}\"{1}", item.currentstep, " "));
-                sb1.Append(ReplaceSpecialChar("AllSteps=\"{0}\"{1}", item.allsteps, " "));
-                sb1.Append(ReplaceSpecialChar("DateBegin=\"{0}\"{1}", item.datebegin, " "));
-                sb1.Append(ReplaceSpecialChar("TimeStamp=\"{0}\"{1}", item.timestamp, " "));
-                sb1.Append(ReplaceSpecialChar("FixId=\"{0}\"{1}", item.fixid, " "));
-                sb1.Append(ReplaceSpecialChar("BomType=\"{0}\"{1}", item.bomtype, " "));
-                sb1.Append(ReplaceSpecialChar("ReFill=\"{0}\"{1}", item.refill, " "));
-                sb1.Append(ReplaceSpecialChar("BtypeOtherCode=\"{0}\"{1}", item.btypeothercode, " "));
-                sb1.Append(ReplaceSpecialChar("DetailSign=\"{0}\"{1}", item.detailsign, " "));
-                sb1.Append(ReplaceSpecialChar("PriceTraceSign=\"{0}\"{1}", item.pricetracesign, " "));
-                sb1.Append(ReplaceSpecialChar("CostPrice=\"{0}\"{1}", item.costprice.ToString("0.000000"), " "));
-                sb1.Append(ReplaceSpecialChar("CostTotal=\"{0}\"{1}", item.costtotal, " "));
-                sb1.Append("/>");
+                detailXml.Append(ReplaceSpecialChar("DifAtype=\"{0}\"{1}", item.orec, " "));
+                detailXml.Append(ReplaceSpecialChar("BlockNo=\"{0}\"{1}", item.blockno, " "));
+                detailXml.Append(ReplaceSpecialChar("ProDate=\"{0}\"{1}", item.prodate, " "));
+                detailXml.Append(ReplaceSpecialChar("ProduceDate=\"{0}\"{1}", item.producedate, " "));
+                detailXml.Append(ReplaceSpecialChar("CostMode=\"{0}\"{1}", item.costmode, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchcode=\"{0}\"{1}", item.sourcevchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchtype=\"{0}\"{1}", item.sourcevchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceDlyorder=\"{0}\"{1}", item.sourcedlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("Unit=\"{0}\"{1}", item.unit, " "));
+                detailXml.Append(ReplaceSpecialChar("Qty=\"{0}\"{1}", item.qty, " "));
+                detailXml.Append(ReplaceSpecialChar("Price=\"{0}\"{1}", item.price.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Total=\"{0}\"{1}", item.total, " "));
+                detailXml.Append(ReplaceSpecialChar("Discount=\"{0}\"{1}", item.discount, " "));
+                detailXml.Append(ReplaceSpecialChar("DiscountPrice=\"{0}\"{1}", item.discountprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("DiscountTotal=\"{0}\"{1}", item.discounttotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Tax=\"{0}\"{1}", item.tax, " "));
+                detailXml.Append(ReplaceSpecialChar("TaxPrice=\"{0}\"{1}", item.taxprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("TaxTotal=\"{0}\"{1}", item.taxtotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Tax_Total=\"{0}\"{1}", item.tax_total, " "));
+                detailXml.Append(ReplaceSpecialChar("Qty2=\"{0}\"{1}", item.qty2, " "));
+                detailXml.Append(ReplaceSpecialChar("InvoceTotal=\"{0}\"{1}", item.invoicetotal, " "));
+                detailXml.Append(ReplaceSpecialChar("Comment=\"{0}\"{1}", item.comment, " "));
+                detailXml.Append(ReplaceSpecialChar("UsedType=\"{0}\"{1}", item.usedtype, " "));
+                detailXml.Append(ReplaceSpecialChar("Pdetail=\"{0}\"{1}", item.pdetail, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined01=\"{0}\"{1}", item.ftypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined02=\"{0}\"{1}", item.stypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined03=\"{0}\"{1}", item.c3typeid, " "));
+                detailXml.Append(ReplaceSpecialChar("UserDefined04=\"{0}\"{1}", item.c4typeid, " "));
+                detailXml.Append(ReplaceSpecialChar("QtyOther=\"{0}\"{1}", item.qtyother, " "));
+                detailXml.Append(ReplaceSpecialChar("WTypeID=\"{0}\"{1}", item.wtypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("Dlyorder=\"{0}\"{1}", item.dlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom01=\"{0}\"{1}", item.freedom01, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom02=\"{0}\"{1}", item.freedom02, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom03=\"{0}\"{1}", item.freedom03, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom04=\"{0}\"{1}", item.freedom04, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom05=\"{0}\"{1}", item.freedom05, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom06=\"{0}\"{1}", item.freedom06, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom07=\"{0}\"{1}", item.freedom07, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom08=\"{0}\"{1}", item.freedom08, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom09=\"{0}\"{1}", item.freedom09, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom10=\"{0}\"{1}", item.freedom10, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom11=\"{0}\"{1}", item.freedom11, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom12=\"{0}\"{1}", item.freedom12, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom13=\"{0}\"{1}", item.freedom13, " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom14=\"{0}\"{1}", item.freedom14.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom15=\"{0}\"{1}", item.freedom15.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("Freedom16=\"{0}\"{1}", item.freedom16.ToString("0.00000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("FreeDomDateDif=\"{0}\"{1}", item.freedomdatedif, " "));
+                detailXml.Append(ReplaceSpecialChar("InNumber=\"{0}\"{1}", item.innumber, " "));
+                detailXml.Append(ReplaceSpecialChar("InVchcode=\"{0}\"{1}", item.invchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("InVchtype=\"{0}\"{1}", item.invchtype, " "));
+                detailXml.Append(ReplaceSpecialChar("InDlyorder=\"{0}\"{1}", item.indlyorder, " "));
+                detailXml.Append(ReplaceSpecialChar("OfferQty=\"{0}\"{1}", item.offerqty, " "));
+                detailXml.Append(ReplaceSpecialChar("RequireDate=\"{0}\"{1}", item.requiredate, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkHour=\"{0}\"{1}", item.workhour, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchCode2=\"{0}\"{1}", item.sourcevchcode2, " "));
+                detailXml.Append(ReplaceSpecialChar("SourceVchType2=\"{0}\"{1}", item.sourcevchtype2, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkGroupId=\"{0}\"{1}", item.workgroupid, " "));
+                detailXml.Append(ReplaceSpecialChar("WorkPlanVchCode=\"{0}\"{1}", item.workplanvchcode, " "));
+                detailXml.Append(ReplaceSpecialChar("FinishDate=\"{0}\"{1}", item.finishdate, " "));
+                detailXml.Append(ReplaceSpecialChar("Leveal=\"{0}\"{1}", item.leveal, " "));
+                detailXml.Append(ReplaceSpecialChar("ProcessTypeID=\"{0}\"{1}", item.processtypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("NextProcessTypeID=\"{0}\"{1}", item.nextprocesstypeid, " "));
+                detailXml.Append(ReplaceSpecialChar("ComPact=\"{0}\"{1}", item.compact, " "));
+                detailXml.Append(ReplaceSpecialChar("CurrentStep=\"{0}\"{1}", item.currentstep, " "));
+                detailXml.Append(ReplaceSpecialChar("AllSteps=\"{0}\"{1}", item.allsteps, " "));
+                detailXml.Append(ReplaceSpecialChar("DateBegin=\"{0}\"{1}", item.datebegin, " "));
+                detailXml.Append(ReplaceSpecialChar("TimeStamp=\"{0}\"{1}", item.timestamp, " "));
+                detailXml.Append(ReplaceSpecialChar("FixId=\"{0}\"{1}", item.fixid, " "));
+                detailXml.Append(ReplaceSpecialChar("BomType=\"{0}\"{1}", item.bomtype, " "));
+                detailXml.Append(ReplaceSpecialChar("ReFill=\"{0}\"{1}", item.refill, " "));
+                detailXml.Append(ReplaceSpecialChar("BtypeOtherCode=\"{0}\"{1}", item.btypeothercode, " "));
+                detailXml.Append(ReplaceSpecialChar("DetailSign=\"{0}\"{1}", item.detailsign, " "));
+                detailXml.Append(ReplaceSpecialChar("PriceTraceSign=\"{0}\"{1}", item.pricetracesign, " "));
+                detailXml.Append(ReplaceSpecialChar("CostPrice=\"{0}\"{1}", item.costprice.ToString("0.000000"), " "));
+                detailXml.Append(ReplaceSpecialChar("CostTotal=\"{0}\"{1}", item.costtotal, " "));
+                detailXml.Append("/>");
             }
-            sb1.Append("</Root>");
+            detailXml.Append("</Root>");
 
-            FDetailXml = sb1.ToString();
+            FDetailXml = detailXml.ToString();
         }
         #endregion
     }
