@@ -1107,14 +1107,14 @@ namespace CommonClient.Bills
         protected override void OnBeforeAddTableRow(object sender, ColumnValueEventArgs e)
         {
             base.OnBeforeAddTableRow(sender, e);
-            object sender2 = null;
+            object gridView = null;
             // Only CMSOGrid or XWGrid senders are expected. Any other type makes the cast throw
             // InvalidCastException.
             if (sender is CMSOGrid)
-                sender2 = ((CMSOGrid)sender).AssociatedGridView;
+                gridView = ((CMSOGrid)sender).AssociatedGridView;
             else
-                sender2 = ((XWGrid)sender).AssociatedGridView;
-            CMXWGrid grid = (CMXWGrid)sender2;
+                gridView = ((XWGrid)sender).AssociatedGridView;
+            CMXWGrid grid = (CMXWGrid)gridView;
             GridPropertyEdit grdPprice = new GridPropertyEdit();
             UIUtils.SelectPproperty(grdPprice, e.GetValue<string>("ptypeid"), grid, delegate
             {
