@@ -52,7 +52,7 @@ namespace ClientCommonLibrary.Common
 		// 库存
 		public const int StockCheckMinus = 9;           //报损单
 		public const int StockCheckPlus = 14;           //报溢单
-		public const int StockCheck = 9;                //盘点单: CommonClient BillParentAction.4 tests "vchtype == 09 //盘点单"; the stock-check loss is the 报损单
+		public const int StockCheck = 9;                //盘点单: CommonClient BillParentAction.BillConfigAndDynamicGrid tests "vchtype == 09 //盘点单"; the stock-check loss is the 报损单
 		public const int InAllotment = 21;              //调拨单 (goods in)
 		public const int OutAllotment = 21;             //调拨单 (goods out): one bill moves goods out of one store and into another
 		public const int Complie = 16;                  //组装与拆分单 (assembled goods in)

@@ -7,7 +7,7 @@ namespace CommonClient.Selector
 {
     /// <summary>
     /// The form of HistoryPriceAction (Selector/HistoryPrice.gaml), declared as in
-    /// HistoryPriceAction.2.cs (that file stays out of the build: its HistoryPriceAction repeats
+    /// HistoryPriceAction.ReferPrice.cs (that file stays out of the build: its HistoryPriceAction repeats
     /// this one's class under the same name); the controls are those the action reads.
     /// </summary>
     [GamlFile("Selector/HistoryPrice.gaml")]
