@@ -344,7 +344,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                     initdata["sourcevchtype"] = FBills.vchtype;
 
                     selectAction.PageParams = initdata;
-                    // The chosen order lines are loaded into this bill, as BillBuyAction.7's OnBillSelectToOrder does.
+                    // The chosen order lines are loaded into this bill, as BillBuyAction.SelectToOrderOrReturn.cs's OnBillSelectToOrder does.
                     selectAction.Form.ShowModal();
                     selectAction.OnSelected += result => Service.LoadOtherBillData(billDateEdit.Text, result.GetValue<string>("VchCode"), result.GetValue<string>("SelectList"), loadresult =>
                     {
@@ -364,7 +364,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                     initdata["sourcevchtype"] = FBills.vchtype;
 
                     selectAction.PageParams = initdata;
-                    // The chosen inspection lines are loaded into this bill, as BillBuyAction.7's OnBillSelectToReturn does.
+                    // The chosen inspection lines are loaded into this bill, as BillBuyAction.SelectToOrderOrReturn.cs's OnBillSelectToReturn does.
                     selectAction.Form.ShowModal();
                     selectAction.OnSelected += result =>
                     {

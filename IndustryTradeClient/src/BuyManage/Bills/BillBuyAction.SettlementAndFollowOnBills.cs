@@ -165,7 +165,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             {
                 int result = queryform.MultiRadioBox.SelectedIndex;
 
-                // The build data comes from the bill's service, as the repeat in BillBuyAction.8.cs
+                // The build data comes from the bill's service, as the repeat in BillBuyAction.BatchFillAndBuildBill.cs
                 // (OnCreateBillClick) and BillBuyBackAction.DopmiToBillInvoiceClick load it: the
                 // service has no other purchase-invoice build.
                 Service.CheckBeforeInvoice(FBills.vchtype, FBills.vchcode, result);

@@ -35,7 +35,7 @@ namespace IndustryTradeClient.BuyManage.Bills
     }
 
     /// <summary>
-    /// 系统设置编号：插入行由设置 146 控制（BillBuyAction.2.cs 的插行菜单读同一设置）
+    /// 系统设置编号：插入行由设置 146 控制（BillBuyAction.GridMenuAndBillData.cs 的插行菜单读同一设置）
     /// </summary>
     public enum TSysConstEnum
     {
