@@ -3,7 +3,7 @@ using ClientCommonLibrary.Common;
 namespace IndustryTradeClient.BuyManage.Bills
 {
     /// <summary>
-    /// 单据类型（采购费用单）：011 BillBuyFeeListMenu 以 VchType.CPURCHASEFEE 打开同一单据
+    /// 单据类型（采购费用单）：EvdaLix.MenuRegister BillBuyFeeListMenu 以 VchType.CPURCHASEFEE 打开同一单据
     /// </summary>
     public enum TBillType
     {

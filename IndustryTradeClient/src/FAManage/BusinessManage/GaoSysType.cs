@@ -2,7 +2,7 @@ namespace ClientCommonLibrary.Biaoen.EnumType
 {
     /// <summary>
     /// 期末结账所查的系统参数（GlobalStaticParams.CheckSysCon 的参数号）；没有文件给出这两个号，
-    /// 取 006 BillDefines 的 "not shown" 号（301-307）之后的 311、312，各标 not shown
+    /// 取 CommonClient BillDefines 的 "not shown" 号（301-307）之后的 311、312，各标 not shown
     /// </summary>
     public enum GaoSysType
     {

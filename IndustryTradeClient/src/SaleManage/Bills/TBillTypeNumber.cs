@@ -5,11 +5,11 @@ namespace IndustryTradeClient.SaleManage.Bills
     /// </summary>
     public enum TBillTypeNumber
     {
-        Gathering = 4,      //收款单 (011 BillGatheringMenu)
-        XSCK = 11,          //销售单 (011 BillSaleMenu)
-        XSTH = 45,          //销售退货单 (011 BillSaleBackMenu)
-        XSCKIN = 46,        //实物入库单 (011 BillFactStockInLibMenu)
-        XSCKOUT = 47,       //实物出库单 (011 BillFactStockOutLibMenu)
-        XSFP = 81           //销售开票 (011 BillSaleInvoiceMenu)
+        Gathering = 4,      //收款单 (EvdaLix.MenuRegister BillGatheringMenu)
+        XSCK = 11,          //销售单 (EvdaLix.MenuRegister BillSaleMenu)
+        XSTH = 45,          //销售退货单 (EvdaLix.MenuRegister BillSaleBackMenu)
+        XSCKIN = 46,        //实物入库单 (EvdaLix.MenuRegister BillFactStockInLibMenu)
+        XSCKOUT = 47,       //实物出库单 (EvdaLix.MenuRegister BillFactStockOutLibMenu)
+        XSFP = 81           //销售开票 (EvdaLix.MenuRegister BillSaleInvoiceMenu)
     }
 }

@@ -6,9 +6,9 @@ namespace ClientCommonLibrary.Bills.Common
     /// </summary>
     public class TVchType
     {
-        public const int SaleBill = 11;             //销售单 (011 BillSaleMenu)
-        public const int BillSaleOffer = 143;       //销售报价单 (011 BillSaleOfferMenu)
-        public const int BillVouchOrder = 151;      //销售订单: what BillSaleOfferAction builds from an offer (011 BillSaleOrderMenu)
+        public const int SaleBill = 11;             //销售单 (EvdaLix.MenuRegister BillSaleMenu)
+        public const int BillSaleOffer = 143;       //销售报价单 (EvdaLix.MenuRegister BillSaleOfferMenu)
+        public const int BillVouchOrder = 151;      //销售订单: what BillSaleOfferAction builds from an offer (EvdaLix.MenuRegister BillSaleOrderMenu)
         public const int BuyRequisition = 142;      //请购单 (VchType.RequestPurchase)
         public const int OrderMonthYield = 150;     //采购订单: BillBuyRequisitionAction.DobtnBuildOrderClick (生成订单) builds it (VchType.BuyOrderBill)
         public const int BillBuyQMCheck = 147;      //采购检验单 (VchType.BuyAccept)
@@ -25,10 +25,10 @@ namespace ClientCommonLibrary.Bills.Common
         public const int BuyBill = 34;              //采购单 (VchType.Purchase; BillBuyAction loads its templates)
         public const int CheckBill = 147;           //采购检验单: the check bill a purchase bill is built from (BillBuyQMCheckAction.DopmiToBillBuyClick)
         public const int BillXs = 25;               //委托发货单: the bills BillCommissionBackAction draws (its selector's vchtype 25), recorded as the source type
-        public const int SaleDispatchBill = 25;     //委托发货单: the bills BillCommissionPriceAction draws (011 BillCommissionMenu)
-        public const int BillCommissionBack = 30;   //委托退货单 (011 BillCommissionBackMenu)
-        public const int SaleCommissionPriceAdd = 50; //委托结算调整单 (011 BillCommissionPriceMenu)
-        public const int BillBuyIn = 46;            //仓库入库单: BillCommissionBackAction.DopmiToFactStockInLibClick builds it (011 BillFactStockInLibMenu)
+        public const int SaleDispatchBill = 25;     //委托发货单: the bills BillCommissionPriceAction draws (EvdaLix.MenuRegister BillCommissionMenu)
+        public const int BillCommissionBack = 30;   //委托退货单 (EvdaLix.MenuRegister BillCommissionBackMenu)
+        public const int SaleCommissionPriceAdd = 50; //委托结算调整单 (EvdaLix.MenuRegister BillCommissionPriceMenu)
+        public const int BillBuyIn = 46;            //仓库入库单: BillCommissionBackAction.DopmiToFactStockInLibClick builds it (EvdaLix.MenuRegister BillFactStockInLibMenu)
         public const int distillsaleout = -1012;    //no bill of this product carries it (the server's bill list has none): a source of this type never matches
     }
 

@@ -4,7 +4,7 @@ namespace IndustryTradeClient.StockManage.Bills
 {
     // The bill-type numbers (vchtype) that the stock bills name, by the numbers of VchType and
     // the server's bill list (ServerCommonLibrary.Common.GlobalStaticParams); the menus of
-    // 011 StockManage open the same bills with the same numbers.
+    // EvdaLix.MenuRegister's StockManage open the same bills with the same numbers.
 
     /// <summary>
     /// 单据类型（调拨单及其生成的单据）
@@ -21,11 +21,11 @@ namespace IndustryTradeClient.StockManage.Bills
     /// </summary>
     public enum TBillsEnum
     {
-        FactStockOutLib = 47,               //仓库出库单 (server list 47; 011 BillFactStockOutLibMenu)
+        FactStockOutLib = 47,               //仓库出库单 (server list 47; EvdaLix.MenuRegister BillFactStockOutLibMenu)
         FactSaleBill = VchType.Sale,        //销售单
         FactLossBill = VchType.StockCheckMinus, //报损单
         FactCommission = VchType.SaleCommissionSO, //委托发货单
-        FactOutLib = 141,                   //其他出库单 (server list 141; 011 BillOutLibMenu)
+        FactOutLib = 141,                   //其他出库单 (server list 141; EvdaLix.MenuRegister BillOutLibMenu)
         // No bill of this product carries these two (the server's bill list has none of them): as in
         // VchType, a number no bill uses.
         Demand = -1012,                     //领料单

@@ -235,7 +235,7 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
         // (CMDataSource, CMTableItem, CMAssistantTableCollection, CMXWGridDataSource, CMXWGridColumn,
         // ReportAction.Report/CreateTableStemData/SetSingleData/SetMasterTableDetailText/
         // AssistantTableObject, e.PrintData, PrintCommon.GetCompanyComplexInfo, ...; the framework
-        // answered NO). DoBeforePrint loads the print data through 005's PrintCommon instead, as the
+        // answered NO). DoBeforePrint loads the print data through ClientCommonLibrary's PrintCommon instead, as the
         // other wage pages do (GZTaxSetAction).
 #if CARPA_PRINT_DESIGNER
         protected virtual void LoadOldPrintDetailData(ref BusinessReportInterceptorCheckReportEventArgs e)
