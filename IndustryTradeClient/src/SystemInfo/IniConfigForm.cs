@@ -82,9 +82,9 @@ namespace IndustryTradeClient.SystemInfo
             IniConfigAction action = (IniConfigAction)this.Action;
             this.Loading += new EventHandler(action.OnLoading);
             this.Loaded += new EventHandler(action.OnLoaded);
-            this.btnPreviewAtype.Click += new EventHandler(action.DoBtnPreviewAtypeClick); ;
+            this.btnPreviewAtype.Click += new EventHandler(action.DoBtnPreviewAtypeClick);
             // Editing the code length grid raises DoOnChange for the whole grid, not per column.
-            this.grdCodeLength.Change += new EventHandler(action.DoOnChange); ;
+            this.grdCodeLength.Change += new EventHandler(action.DoOnChange);
             this.edtYear.Change += new EventHandler(action.OnEdtYearChange);
             this.edtMonth.Change += new EventHandler(action.OnEdtMonthChange);
             // Cell rendering and begin-edit let the action style and lock period cells;

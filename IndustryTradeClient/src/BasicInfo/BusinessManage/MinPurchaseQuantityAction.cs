@@ -1124,7 +1124,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             MessageComm messageComm = new MessageComm();
             // The key is "ptypeid;bvtypeid". The value is the 1-based row where the pair first
             // appeared, so the duplicate message can name both rows.
-            Dictionary<string, int> noRepeat = new Dictionary<string, int>(); ;
+            Dictionary<string, int> noRepeat = new Dictionary<string, int>();
 
             for (int j = 0; j <= Form.MainGrid.RecordCount - 1; j++)
             {

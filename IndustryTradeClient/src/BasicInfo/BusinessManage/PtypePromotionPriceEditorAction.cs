@@ -256,7 +256,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
 
         internal void DoLevelDeleteOneRow(object sender, EventArgs e)
         {
-            if (this.Form.levelGrid.IsEmptyRow(this.Form.levelGrid.SelectedRowIndex)) return; ;
+            if (this.Form.levelGrid.IsEmptyRow(this.Form.levelGrid.SelectedRowIndex)) return;
             IHashObject rowData = this.Form.levelGrid.SelectedRowData;
             if (rowData == null) return;
             if (string.IsNullOrEmpty(rowData.GetValue<string>("lowerqty"))) return;
@@ -1338,7 +1338,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
                     // example, 3 bands on a grid that already shows 1 row append 2 more.
                     for (Int32 i = this.Form.levelGrid.RowCount; i <= cloneLevelData.Count - 1; i++)
                     {
-                        this.Form.levelGrid.AppendRowData(new HashObject(), true); ;
+                        this.Form.levelGrid.AppendRowData(new HashObject(), true);
                     }
                     foreach (HashObject levelItem in cloneLevelData)
                     {
@@ -1427,7 +1427,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             }
             else if (e.Column.DataField.Equals("lowerqty"))
             {
-                e.Cancel = true; ;
+                e.Cancel = true;
                 return;
             }
         }

@@ -1029,7 +1029,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                 
                 summarySelector.Form.Ok += delegate(Object se, System.ComponentModel.CancelEventArgs ee)
                 {
-                    Galbenia.Windows.Controls.HiddenField retRecords = (Galbenia.Windows.Controls.HiddenField)summarySelector.Form.FindControl("retRecords"); ;
+                    Galbenia.Windows.Controls.HiddenField retRecords = (Galbenia.Windows.Controls.HiddenField)summarySelector.Form.FindControl("retRecords");
                     if (retRecords != null)
                     {
                         (sender as Galbenia.Windows.Controls.XWSelectorEdit).Text = (((List<ClientCommonLibrary.Common.BaseInfo>)retRecords.Value)[0] as  ClientCommonLibrary.Common.BaseInfo).FullName;

@@ -373,7 +373,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                 // Rows with no matching quote keep their current supplier and price.
                 if (bvtypeid != "")
                 {
-                    objGrid["bvtypeid"] = bvtypeid; ;
+                    objGrid["bvtypeid"] = bvtypeid;
                     objGrid["bvbfullname"] = bvfullname;
                     objGrid["price"] = price;
                     objGrid["tax"] = tax;

@@ -370,7 +370,7 @@ namespace IndustryTradeClient.BuyManage.Report
         {
             // The path is fixed because the type name at run time would refer to the base action
             // form.
-            return GamlReader.LoadForm<PleaseBuyDetailForm>("BuyManage/Report/PleaseBuyDetail.gaml"); ;//不能用this.GetType().Name,否则为ActionForm
+            return GamlReader.LoadForm<PleaseBuyDetailForm>("BuyManage/Report/PleaseBuyDetail.gaml");//不能用this.GetType().Name,否则为ActionForm
         }
         #endregion
     }

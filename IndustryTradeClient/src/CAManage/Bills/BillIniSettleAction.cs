@@ -479,7 +479,7 @@ namespace IndustryTradeClient.CAManage.Bills
             data.total = this.SumTotal;
 
             data.attach = 1; //单据来源(0-生成 1-程序录入 2-小票录入 3-硬件录入 4-网络录入 5-ERP导入 6-XML导入)
-            data.isclient = AppUtils.ToInt32(Form.edtBType.Tag); ;
+            data.isclient = AppUtils.ToInt32(Form.edtBType.Tag);
             string ktypeid = "";
             string kfullname = "";
             int nBlankColCount = 0;

@@ -256,7 +256,7 @@ namespace IndustryTradeClient.CAManage.Report
         /// </summary>
         internal void DoAfterDataBind(object sender, EventArgs e)
         {
-            string list = Convert.ToString(Form.btypeidlist.Value); ;
+            string list = Convert.ToString(Form.btypeidlist.Value);
             if (string.IsNullOrEmpty(list) || Form.griddanwei.DataSource.Count == 0) return;
             string[] items = list.Split(';');
             for (int i = 0; i < Form.griddanwei.DataSource.Count; i++)

@@ -159,7 +159,7 @@ namespace IndustryTradeClient.CAManage.Report
             handler.query = new AcountAnalysisQueryAction();
             // The query dialog is seeded from the current query values so it opens showing the
             // active cut-off and partner list.
-            handler.query.PageParams["EndDate"] = (this.Form.queryParams.Value as HashObject).GetValue<string>("EndDate"); ;
+            handler.query.PageParams["EndDate"] = (this.Form.queryParams.Value as HashObject).GetValue<string>("EndDate");
             handler.query.PageParams["btypeidlist"] = ((IHashObject)this.Form.queryParams.Value).GetValue<string>("btypeidlist");
             handler.query.PageParams["IsAR"] = 0;
             handler.query.ExecuteModal();

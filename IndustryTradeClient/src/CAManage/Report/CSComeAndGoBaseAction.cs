@@ -210,7 +210,7 @@ namespace IndustryTradeClient.CAManage.Report
             else
             {
                 toPageValue["cMode"] = "C";
-                toPageValue["BTypeId"] = detailData.GetValue<string>("bctypeid"); ;
+                toPageValue["BTypeId"] = detailData.GetValue<string>("bctypeid");
             }
             toPageValue["queryField"] = querycond;
             toPageValue["BCtype"] = queryParams.GetValue<string>("BCtype", "");

@@ -19,7 +19,6 @@ namespace IndustryTradeClient.CAManage.Report
         public RPProcessAction(RPProcessForm form)
             : base(form)
         {
-            ;
         }
 
         public RPProcessAction() {

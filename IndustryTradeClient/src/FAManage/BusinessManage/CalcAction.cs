@@ -78,7 +78,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             string newValueStr = Form.display.Text;
             //button 按钮的TAG 值
             if (AppUtils.ToInt32((sender as Button).Tag) < 10)
-                newValueStr = string.Format("{0}{1}",newValueStr, (sender as Button).Tag.ToString()); ;
+                newValueStr = string.Format("{0}{1}",newValueStr, (sender as Button).Tag.ToString());
             //当TAG为10的时候 按下的按钮为0
             if (AppUtils.ToInt32((sender as Button).Tag) == 10)
                 newValueStr = string.Format("{0}0", newValueStr);

@@ -306,7 +306,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         {
             MessageComm MsgBox = new MessageComm();
             //检查存货配置
-            IList idList = new List<HashObject>(); ;
+            IList idList = new List<HashObject>();
             bool useControl = GlobalStaticParams.CheckSysCon(106);
             idList = Service.GetPtypeID(grid.SelectedRowData.GetValue<int>("id", 0));
             if (idList.Count > 0)

@@ -634,7 +634,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             else
             {
                 startTime = PageParams.GetValue<DateTime>("beginDate").ToString("yyyy.MM.dd");
-                endTime = PageParams.GetValue<DateTime>("endDate").ToString("yyyy.MM.dd"); ;
+                endTime = PageParams.GetValue<DateTime>("endDate").ToString("yyyy.MM.dd");
             }
 
             Form.lblCondition.Text = string.Format("期间：{0}--{1}", startTime, endTime);

@@ -266,11 +266,11 @@ namespace IndustryTradeClient.FAManage.Report
             // all.
             if (Form.CheckWaiBiName.Text.ToString() == "全部")
             {
-                param["ShowType"] = 0; ;
+                param["ShowType"] = 0;
             }
             else
             {
-                param["ShowType"] = 1; ;
+                param["ShowType"] = 1;
             }
         }
 

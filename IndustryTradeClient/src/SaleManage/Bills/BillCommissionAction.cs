@@ -1283,7 +1283,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             reqParams["maxprodate"] = (Service.GetSysCon(177) ? billDateEdit.Text : string.Empty);
             reqParams["pstypeid"] = string.Empty;
             reqParams["isAuto"] = isAuto;
-            reqParams["qty"] = data.GetValue<double>("baseqty", 0); ;
+            reqParams["qty"] = data.GetValue<double>("baseqty", 0);
 
             reqParams["vchtype"] = FBills.realvchtype;
             reqParams["billdate"] = billDateEdit.Text;

@@ -382,7 +382,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                 // order number. Later details are assumed to come from the same source.
                 if (i == 0 && !isBuild)
                 {
-                    detailObject["summary"] = string.Format("订单号：【{0}】{1}", detailObject.GetValue<string>("number"), detailObject.GetValue<string>("summary")); ;
+                    detailObject["summary"] = string.Format("订单号：【{0}】{1}", detailObject.GetValue<string>("number"), detailObject.GetValue<string>("summary"));
                     SetBillNdx(detailObject, isBuild);
                 }
 

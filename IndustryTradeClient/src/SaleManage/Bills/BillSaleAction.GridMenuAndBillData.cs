@@ -45,7 +45,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             subTtems = new MenuItem();
             subTtems.Text = "前插一行";
             subTtems.Tag = TBillPopupItem.AddRowUp;
-            subTtems.BeginGroup = true; ;
+            subTtems.BeginGroup = true;
             subTtems.Click += DoAddOneRowUp;
             e.PopupMenu.Items.Add(subTtems);
 

@@ -595,7 +595,7 @@ namespace IndustryTradeClient.SaleManage.Bills
         {
             // Records whether the current grid row came from an order, and marks the read mode for
             // the return page to pick up.
-            ClientCommonLibrary.Common.DataStore.Data["SaleManage.ReturnSale"] = Func.ToBoolean<bool>(Form.MainGrid.ActiveGrdMain.ColumnValue("dlyorder"), false);;
+            ClientCommonLibrary.Common.DataStore.Data["SaleManage.ReturnSale"] = Func.ToBoolean<bool>(Form.MainGrid.ActiveGrdMain.ColumnValue("dlyorder"), false);
             ClientCommonLibrary.Common.DataStore.Data["DlyorderType"] = "readSale";
              Form.ShowReturnPage();
         }

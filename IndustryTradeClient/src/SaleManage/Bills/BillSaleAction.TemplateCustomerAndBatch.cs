@@ -121,7 +121,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                         data[FBills.BillMainFields[TBillColumnNumField.col_CostMode].szDataBaseName] = temp.GetValue<int>("costmode");
                         data[FBills.BillMainFields[TBillColumnNumField.col_Standard].szDataBaseName] = temp.GetValue<string>("standard");
                         data[FBills.BillMainFields[TBillColumnNumField.col_Type].szDataBaseName] = temp.GetValue<string>("type");
-                        data[FBills.BillMainFields[TBillColumnNumField.col_Barcode].szDataBaseName] = temp.GetValue<string>("barcode");;
+                        data[FBills.BillMainFields[TBillColumnNumField.col_Barcode].szDataBaseName] = temp.GetValue<string>("barcode");
                         data[FBills.BillMainFields[TBillColumnNumField.col_Discount].szDataBaseName] = 1;
                         data[FBills.BillMainFields[TBillColumnNumField.col_TaxRate].szDataBaseName] = temp.GetValue<double>("tax",0);
                         data[FBills.BillMainFields[TBillColumnNumField.col_Discount1].szDataBaseName] = temp.GetValue<double>("discount",0);

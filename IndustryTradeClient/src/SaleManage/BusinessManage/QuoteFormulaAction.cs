@@ -142,7 +142,7 @@ namespace IndustryTradeClient.SaleManage.BusinessManage
 
             // The history window opens here only when the hook does not handle query 143.
             if (!ClientCommonLibrary.Common.HookObject.HookBillHistoryQuoteQuery(143, pageParams))
-                (new HistoryQuoteQueryAction { PageParams = pageParams }).Form.ShowModal(); ;
+                (new HistoryQuoteQueryAction { PageParams = pageParams }).Form.ShowModal();
         }
 
         internal void DoRowDoubleClick(object sender, EventArgs e)

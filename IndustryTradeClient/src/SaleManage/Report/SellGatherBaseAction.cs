@@ -557,7 +557,7 @@ namespace IndustryTradeClient.SaleManage.Report
                 // through a SellDetailCondition.
                 if (mode != "H")
                 {
-                    string temp = queryParams.GetValue<string>("QueryParamStr").Trim(); ;
+                    string temp = queryParams.GetValue<string>("QueryParamStr").Trim();
                     //表示在自定义查询参数里将品牌查询条件去掉
                     if (queryParams.GetValue<string>("BrandTypeId") != "00000" && queryParams.GetValue<string>("BrandTypeId") != "")
                         if (temp.Contains("品    牌："))

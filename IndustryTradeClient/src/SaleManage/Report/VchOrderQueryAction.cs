@@ -49,7 +49,7 @@ namespace IndustryTradeClient.SaleManage.Report
 
         protected override VchOrderQueryForm CreateForm()
         {
-            return GamlReader.LoadForm<VchOrderQueryForm>(@"SaleManage/Report/VchOrderQuery.gaml"); ;
+            return GamlReader.LoadForm<VchOrderQueryForm>(@"SaleManage/Report/VchOrderQuery.gaml");
         }
         /// <summary>
         /// 打开单据

@@ -428,7 +428,7 @@ namespace IndustryTradeClient.StockManage.Bills
             item.Text = "整列填充";
             item.BeginGroup = true;
             item.Tag = TBillPopupItem.bpiRowFillAll;
-            item.Click += new EventHandler(DoFillAllRow); ;
+            item.Click += new EventHandler(DoFillAllRow);
             e.PopupMenu.Items.Add(item);
 
             item = new MenuItem();

@@ -159,7 +159,7 @@ namespace IndustryTradeClient.StockManage.Bills
             // actions.
             Form.btnModify.IsEnabled = Form.btnModify.IsEnabled && !FIsLastYear;
             Form.btnAuditing.IsEnabled = Form.btnAuditing.IsEnabled && !FIsLastYear && !FIsRejected;
-            Form.meUnAuditBill.IsEnabled = Form.meUnAuditBill.IsEnabled && !FIsLastYear && !FIsRejected; ;
+            Form.meUnAuditBill.IsEnabled = Form.meUnAuditBill.IsEnabled && !FIsLastYear && !FIsRejected;
             Form.meReAuditBill.IsEnabled = Form.meReAuditBill.IsEnabled && !FIsLastYear && !FIsRejected;
             if(isAutoBuild)
                 Form.btnModify.IsEnabled = false;

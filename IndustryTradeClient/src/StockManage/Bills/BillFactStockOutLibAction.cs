@@ -237,7 +237,7 @@ namespace IndustryTradeClient.StockManage.Bills
                 // modify-form permission. Then nothing may be in edit, the document must not be in
                 // its end state, and the screen must be in the active (view) state.
                 Form.btnModify.IsEnabled = (BillState == TBillState.bstReject && PowerDetail.Detail[FuncDetailPowers.fdpModifyOpDocument]) || ( BillState == TBillState.bstDraft && PowerDetail.Detail[FuncDetailPowers.fdpModifyFormDocument] );
-                Form.btnModify.IsEnabled = (!Form.btnCancel.IsEnabled) && Form.btnModify.IsEnabled && (!FBills.isEndState); ;
+                Form.btnModify.IsEnabled = (!Form.btnCancel.IsEnabled) && Form.btnModify.IsEnabled && (!FBills.isEndState);
                 Form.btnModify.IsEnabled = Form.btnModify.IsEnabled && ( BillState == TBillState.bstReject || BillState == TBillState.bstDraft ) && BillModifyState == TBillModifyState.bmsActive;
                 // A posted document also cannot be modified once its period is closed.
                 if ( BillState == TBillState.bstOut )

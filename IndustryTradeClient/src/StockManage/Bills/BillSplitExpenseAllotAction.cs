@@ -754,7 +754,7 @@ namespace IndustryTradeClient.StockManage.Bills
             column.SelectorPageParams["vchtype"] = 175;
             column.SelectorPageParams["billDate"] = billDateEdit.Text;
             column.SelectorPageParams["dtypeid"] = Form.edtDType.Value;
-            column.SelectorPageParams["filterStr"] = e.Edit.IsTextChanged ? e.Edit.Text : ""; ;
+            column.SelectorPageParams["filterStr"] = e.Edit.IsTextChanged ? e.Edit.Text : "";
         }
 
         //列单击,打开相应的进销类型选择页..

@@ -1103,7 +1103,7 @@ namespace IndustryTradeClient.StockManage.Report
             UIUtils.CheckError(Form.grid.RecordCount == 0 || Form.grid.SaveData().Count == 0, "没有选择存货，不能引入账面库存。");
             IHashObject condition = new HashObject();
             condition["KTypeId"] = queryParams.GetValue<string>("KTypeId") == null ? "00000" : queryParams.GetValue<string>("KTypeId");
-            condition["Date"] = queryParams.GetValue<string>("Date", string.Empty); ;
+            condition["Date"] = queryParams.GetValue<string>("Date", string.Empty);
             Service.ImportStockQty(condition, returnlist =>
             {
                 if (returnlist.Count == 0) return;

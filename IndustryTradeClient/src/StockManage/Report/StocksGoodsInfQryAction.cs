@@ -207,7 +207,7 @@ namespace IndustryTradeClient.StockManage.Report
             // The message is raised when the user lacks the permission for the stock quantity
             // detail report.
             if (!service.CheckFun())
-                CommonFunc.ThrowErrorMsg("没有使用库存数量明细表的权限，不能打开明细账。"); ;
+                CommonFunc.ThrowErrorMsg("没有使用库存数量明细表的权限，不能打开明细账。");
 
             // A row with ptypeid_psonnum greater than 0 is a product category with children, and a
             // ledger is only shown for a single product.

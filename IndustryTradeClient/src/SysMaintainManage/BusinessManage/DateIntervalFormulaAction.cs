@@ -200,7 +200,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                                         // A copy to one other bill type leaves bDataSave false, so
                                         // Close still cancels.
                                         bDataSave = false;
-                                    }); ;
+                                    });
                                 }
                             });
                         }
@@ -234,7 +234,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                         // Copying to all bill types also changes this one, so Close then returns
                         // OK and the caller reads PageParams["formula"].
                         bDataSave = true;
-                    }); ;
+                    });
                 });
             }
         }

@@ -301,7 +301,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
             if (lResult == -5)
             {
-                string message = "有存货未计算成本，是否进行成本计算？"; ;
+                string message = "有存货未计算成本，是否进行成本计算？";
 
                 string[] buttons = new string[] { "是", "否" };
                 bool usePageBorder = true;

@@ -174,7 +174,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport
 		{
 			// An empty or missing value here falls into the date branch below, because only "1"
 			// selects period mode.
-			this.periodOrDate.Value = hs.GetValue<string>(this.PeriodField, string.Empty); ;
+			this.periodOrDate.Value = hs.GetValue<string>(this.PeriodField, string.Empty);
 			this.beginPeriod.DefaultSelIndex0 = true;
 			this.endPeriod.DefaultSelIndex0 = true;
 			// condition01 and condition02 hold period values in period mode and dates in date

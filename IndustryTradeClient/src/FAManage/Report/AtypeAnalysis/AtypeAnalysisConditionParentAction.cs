@@ -756,7 +756,7 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
             request["ModuleName"] = ModuleName;
             try
             {
-                IList returnA = Service.GetMtypeBasicInfoByAll(request); ;
+                IList returnA = Service.GetMtypeBasicInfoByAll(request);
                 if (returnA.Count <= 0) return;
 
                 // Clearing the data source first makes the next line always build a fresh list, so

@@ -106,7 +106,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillSelector
                 if(index >= 0)
                 {
                     //如果已存在，设置数量，计算，然后直接跳出
-                    data = grid.FindRowData(index); ;
+                    data = grid.FindRowData(index);
                     IHashObject oldRowData = data.Clone();
                     data[FBills.BillMainFields[TBillColumnNumField.ItemQty].szDataBaseName] = data.GetValue<double>(FBills.BillMainFields[TBillColumnNumField.ItemQty].szDataBaseName) + 1;
                     grid.ModifyRowData(index, data, true);

@@ -101,7 +101,7 @@ namespace IndustryTradeClient.WAManage.BusinessManage.Setting
                 else
                 {
                     GZPieceWorkTemplateAddAction action = new GZPieceWorkTemplateAddAction();
-                    action.PageParams["baseData"] = Form.gridTemplate.SelectedRowData; ;
+                    action.PageParams["baseData"] = Form.gridTemplate.SelectedRowData;
                     // Without the id the editor treats the save as an add. It would then create a
                     // new id and run the duplicate-name check against the template's own name.
                     action.PageParams["id"] = id; //不传id 在添加情况产生id 变成修改 还会进重复添加校验

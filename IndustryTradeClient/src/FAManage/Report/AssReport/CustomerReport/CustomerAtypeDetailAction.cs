@@ -51,7 +51,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.CustomerReport
         {
             // The selector value is stored under both keys, so later queries and the full-name
             // lookup see the same customers.
-            PageParams["is_BtypeId"] = (sender as XWSelectorEdit).Value; ;
+            PageParams["is_BtypeId"] = (sender as XWSelectorEdit).Value;
             PageParams["is_Xtypeid"] = (sender as XWSelectorEdit).Value;
             // The grid is rebuilt before the reload so the new data binds against the current
             // layout's columns.

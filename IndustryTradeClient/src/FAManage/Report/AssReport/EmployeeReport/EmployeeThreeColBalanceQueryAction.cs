@@ -100,7 +100,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.EmployeeReport
             // These keys have to match the ones SetValueForNode reads back. Renaming one side
             // breaks the restore of saved nodes.
             param["condition04"] = this.Form.edtEmployee.Value;
-            param["condition05"] = this.Form.edtEmployee.Text; ;
+            param["condition05"] = this.Form.edtEmployee.Text;
             param["condition06"] = this.Form.edtAtype.Value;
             param["condition07"] = this.Form.edtAtype.Text;
         }

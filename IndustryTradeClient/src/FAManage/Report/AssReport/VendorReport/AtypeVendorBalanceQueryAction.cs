@@ -53,7 +53,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
         }
         private void InitialForm()
         {
-            Form.edtAtype.SelectorPageParams["ShowUsercode"] = true; ;
+            Form.edtAtype.SelectorPageParams["ShowUsercode"] = true;
             // Ten-character flag string passed as-is to the subject selector.
             Form.edtAtype.SelectorPageParams["CheckAssis"] = "0100000000"; 
             Form.lbSelected.DataTextField = ListTextField;

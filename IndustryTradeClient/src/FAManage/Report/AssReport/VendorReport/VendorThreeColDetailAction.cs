@@ -41,7 +41,7 @@ namespace IndustryTradeClient.FAManage.Report.AssReport.VendorReport
             // layout now shown.
             RefreshGridData();
 
-            Form.unaccount.BackColor = "CFFAD8"; ;
+            Form.unaccount.BackColor = "CFFAD8";
             Form.accounted.BackColor = "#F1F7F8";
 
             //赋值并确定供应商选择器类型，只能选供应商
