@@ -429,7 +429,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             if ((BillState != TBillState.bsNull) && (BillState != TBillState.bsDirect)
                 && (BillState != TBillState.bsDraft)) _billData.inputno = FBills.inputno;
             // attach = 1 marks the bill as having an attached payment-account line in the details.
-            _billData.total = (double)SumTotal;
+            _billData.total = SumTotal;
             _billData.attach = 1;
             //由于采购杂费单的数据不需要单对单，做特殊处理。
             foreach (BillDetail _detail in billData.Details)

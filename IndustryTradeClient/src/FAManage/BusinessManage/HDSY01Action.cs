@@ -255,8 +255,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
 
             //汇兑损益轧帐  //请求事务提交或是回滚
             objCreateDlytwo.Add("nVchcode", lBakVchcode);
-            objCreateDlytwo.Add("nModeNo", (int)5);
-            objCreateDlytwo.Add("nOriginVchcode", (int)0);
+            objCreateDlytwo.Add("nModeNo", 5);
+            objCreateDlytwo.Add("nOriginVchcode", 0);
             objCreateDlytwo.Add("errormessage", "");
             // This call closes out the voucher; a negative returnValue means it failed and the
             // adjustment record is not saved.

@@ -86,303 +86,303 @@ namespace IndustryTradeClient.FAManage.Common
         /// <summary>
         /// 正常返回.
         /// </summary>
-        public const int F_Return000 = (int)0;
+        public const int F_Return000 = 0;
         /// <summary>
         /// 写入会计科目库失败
         /// </summary>
-        public const int F_Return043 = (int)-43;
+        public const int F_Return043 = -43;
         /// <summary>
         /// 收付款金额不等.
         /// </summary>
-        public const int F_Return008 = (int)-8;
+        public const int F_Return008 = -8;
         /// <summary>
         /// 本期还没有开账.
         /// </summary>
-        public const int F_Return011 = (int)-11;
+        public const int F_Return011 = -11;
         /// <summary>
         /// 不能在月结存日期之前进行结转损益
         /// </summary>
-        public const int F_Return012 = (int)-12;
+        public const int F_Return012 = -12;
         /// <summary>
         /// 数据库操作失败，或查询不到相应的数据.
         /// </summary>
-        public const int F_Return101 = (int)-101;
+        public const int F_Return101 = -101;
         /// <summary>
         /// 数据库未能查询到符合条件的记录，请选择其他条件查询.
         /// </summary>
-        public const int F_Return102 = (int)-102;
+        public const int F_Return102 = -102;
         /// <summary>
         /// 数据库写入数据失败，请再试一次.
         /// </summary>
-        public const int F_Return103 = (int)-103;
+        public const int F_Return103 = -103;
         /// <summary>
         /// 单据已经过账.
         /// </summary>
-        public const int F_Return104 = (int)-104;
+        public const int F_Return104 = -104;
         /// <summary>
         /// 已经开账，不能进行修改.
         /// </summary>
-        public const int F_Return105 = (int)-105;
+        public const int F_Return105 = -105;
         /// <summary>
         /// 添加时数据已存在
         /// </summary>
-        public const int F_Return106 = (int)-106;
+        public const int F_Return106 = -106;
         /// <summary>
         /// 删除时数据不存在
         /// </summary>
-        public const int F_Return107 = (int)-107;
+        public const int F_Return107 = -107;
         /// <summary>
         /// 初次使用，请先添加数据.
         /// </summary>
-        public const int F_Return108 = (int)-108;
+        public const int F_Return108 = -108;
         /// <summary>
         /// 系统不存或重建系统失败.系统提示您运行数据修复工具。
         /// </summary>
-        public const int F_Return109 = (int)-109;
+        public const int F_Return109 = -109;
         /// <summary>
         /// 有未记账的凭证。
         /// </summary>
-        public const int F_Return110 = (int)-110;
+        public const int F_Return110 = -110;
         /// <summary>
         /// 计算当前的应收应付出错。
         /// </summary>
-        public const int F_Return111 = (int)-111;
+        public const int F_Return111 = -111;
         /// <summary>
         /// 所有的凭证已审核，不能再次审核
         /// </summary>
-        public const int F_Return112 = (int)-112;
+        public const int F_Return112 = -112;
         /// <summary>
         /// 审核与制单不能为同一人.
         /// </summary>
-        public const int F_Return113 = (int)-113;
+        public const int F_Return113 = -113;
         /// <summary>
         /// 反审核一张凭证时必须为同一人.
         /// </summary>
-        public const int F_Return114 = (int)-114;
+        public const int F_Return114 = -114;
         /// <summary>
         /// 记账时凭证还未审核，请先审核.
         /// </summary>
-        public const int F_Return115 = (int)-115;
+        public const int F_Return115 = -115;
         /// <summary>
         /// 反审核时凭证已记账，请先反记账
         /// </summary>
-        public const int F_Return116 = (int)-116;
+        public const int F_Return116 = -116;
         /// <summary>
         /// 会计科目有期初或当前的余额，不能添加
         /// </summary>
-        public const int F_Return117 = (int)-117;
+        public const int F_Return117 = -117;
         /// <summary>
         /// 会计科目为系统行，不能添加或分类
         /// </summary>
-        public const int F_Return118 = (int)-118;
+        public const int F_Return118 = -118;
         /// <summary>
         /// 对应的基本信息已经过账，不能添加或分类
         /// </summary>
-        public const int F_Return119 = (int)-119;
+        public const int F_Return119 = -119;
         /// <summary>
         /// 存货已有库存，不能添加或分类
         /// </summary>
-        public const int F_Return120 = (int)-120;
+        public const int F_Return120 = -120;
         /// <summary>
         /// 往来单位还有应收应付余额，不能添加或分类
         /// </summary>
-        public const int F_Return121 = (int)-121;
+        public const int F_Return121 = -121;
         /// <summary>
         /// 库存仓库还有存货，不能添加或分类
         /// </summary>
-        public const int F_Return122 = (int)-122;
+        public const int F_Return122 = -122;
         /// <summary>
         /// 发现未记账凭证，请先检查所有的凭证是否已审核和记账
         /// </summary>
-        public const int F_Return123 = (int)-123;
+        public const int F_Return123 = -123;
         /// <summary>
         /// 本期已经进行过结转损益
         /// </summary>
-        public const int F_Return124 = (int)-124;
+        public const int F_Return124 = -124;
         /// <summary>
         /// 本期未结转损益，请检查损益类科目余额是否为0
         /// </summary>
-        public const int F_Return125 = (int)-125;
+        public const int F_Return125 = -125;
         /// <summary>
         /// 本月有凭证，不能反结账
         /// </summary>
-        public const int F_Return126 = (int)-126;
+        public const int F_Return126 = -126;
         /// <summary>
         /// 还未开账，不能结账和反结账
         /// </summary>
-        public const int F_Return127 = (int)-127;
+        public const int F_Return127 = -127;
         /// <summary>
         /// 在本年的一月份，不能反结账
         /// </summary>
-        public const int F_Return128 = (int)-128;
+        public const int F_Return128 = -128;
         /// <summary>
         /// 上个会计期间无凭证，不能反结账
         /// </summary>
-        public const int F_Return129 = (int)-129;
+        public const int F_Return129 = -129;
         /// <summary>
         /// 基本信息找不到符合条件的记录
         /// </summary>
-        public const int F_Return130 = (int)-130;
+        public const int F_Return130 = -130;
         /// <summary>
         /// 所有已审核的凭证都已记账或 有其它操作员正在记账，没有查询到符合条件的凭证
         /// </summary>
-        public const int F_Return131 = (int)-131;
+        public const int F_Return131 = -131;
         /// <summary>
         /// 存货已经删除或分类
         /// </summary>
-        public const int F_Return132 = (int)-132;
+        public const int F_Return132 = -132;
         /// <summary>
         /// 单位已经删除或分类
         /// </summary>
-        public const int F_Return133 = (int)-133;
+        public const int F_Return133 = -133;
         /// <summary>
         /// 科目已经删除或分类
         /// </summary>
-        public const int F_Return134 = (int)-134;
+        public const int F_Return134 = -134;
         /// <summary>
         /// 仓库已经删除或分类
         /// </summary>
-        public const int F_Return135 = (int)-135;
+        public const int F_Return135 = -135;
         /// <summary>
         /// 你的权限不能查阅此类科目的明细
         /// </summary>
-        public const int F_Return136 = (int)-136;
+        public const int F_Return136 = -136;
         /// <summary>
         /// 凭证的借贷方不平，不能进行审核和记账
         /// </summary>
-        public const int F_Return137 = (int)-137;
+        public const int F_Return137 = -137;
         /// <summary>
         /// 你的期初资本不平，请把它作为实收资本处理
         /// </summary>
-        public const int F_Return138 = (int)-138;
+        public const int F_Return138 = -138;
         /// <summary>
         /// 在本期已有记账凭证，不能反审核，请您先进行取消记账工作
         /// </summary>
-        public const int F_Return139 = (int)-139;
+        public const int F_Return139 = -139;
         /// <summary>
         /// 已经开账了，不能再修改系统的算法
         /// </summary>
-        public const int F_Return140 = (int)-140;
+        public const int F_Return140 = -140;
         /// <summary>
         /// 凭证中不能借和贷都为0或都不为0.
         /// </summary>
-        public const int F_Return161 = (int)-161;
+        public const int F_Return161 = -161;
         /// <summary>
         /// 年结存时有未记账凭证.
         /// </summary>
-        public const int F_Return162 = (int)-162;
+        public const int F_Return162 = -162;
         /// <summary>
         /// 年结存时有损益类科目余额不为0.
         /// </summary>
-        public const int F_Return163 = (int)-163;
+        public const int F_Return163 = -163;
         /// <summary>
         /// 本张凭证必须要出纳签字才能进行审核.
         /// </summary>
-        public const int F_Return164 = (int)-164;
+        public const int F_Return164 = -164;
         /// <summary>
         /// 还未进行开账，不能结转损益.
         /// </summary>
-        public const int F_Return165 = (int)-165;
+        public const int F_Return165 = -165;
         /// <summary>
         /// 多栏账的科目必须选择类科目，即含有子科目
         /// </summary>
-        public const int F_Return166 = (int)-166;
+        public const int F_Return166 = -166;
         /// <summary>
         /// 反结账不能超过开账期间
         /// </summary>
-        public const int F_Return167 = (int)-167;
+        public const int F_Return167 = -167;
         /// <summary>
         /// 没有损益发生，不能进行结转损益
         /// </summary>
-        public const int F_Return168 = (int)-168;
+        public const int F_Return168 = -168;
         /// <summary>
         /// 只能对当月的凭证进行记账
         /// </summary>
-        public const int F_Return169 = (int)-169;
+        public const int F_Return169 = -169;
         /// <summary>
         /// 期初的损益类不能有值
         /// </summary>
-        public const int F_Return170 = (int)-170;
+        public const int F_Return170 = -170;
         /// <summary>
         /// 期初资产和负债类、权益类不相等，不能开账
         /// </summary>
-        public const int F_Return171 = (int)-171;
+        public const int F_Return171 = -171;
         /// <summary>
         /// 添加VIP卡数据时失败
         /// </summary>
-        public const int F_Return172 = (int)-172;
+        public const int F_Return172 = -172;
         /// <summary>
         /// 修改VIP卡数据时失败
         /// </summary>
-        public const int F_Return173 = (int)-173;
+        public const int F_Return173 = -173;
         /// <summary>
         /// 删除VIP卡数据时失败
         /// </summary>
-        public const int F_Return174 = (int)-174;
+        public const int F_Return174 = -174;
         /// <summary>
         /// 年结存时出纳结存失败.
         /// </summary>
-        public const int F_Return175 = (int)-175;
+        public const int F_Return175 = -175;
         /// <summary>
         /// 年结存时固定资产结存失败.
         /// </summary>
-        public const int F_Return176 = (int)-176;
+        public const int F_Return176 = -176;
         /// <summary>
         /// 科目已经分类，不能进行取数。请您手动进行调整
         /// </summary>
-        public const int F_Return177 = (int)-177;
+        public const int F_Return177 = -177;
         /// <summary>
         /// 凭证已经被标记为审核出错误，不能进行审核，记账等凭证操作.
         /// </summary>
-        public const int F_Return178 = (int)-178;
+        public const int F_Return178 = -178;
         /// <summary>
         /// 已经到了本年年末，不能再进行月结存，请进行年结存
         /// </summary>
-        public const int F_Return179 = (int)-179;
+        public const int F_Return179 = -179;
         /// <summary>
         /// SQL语句超过系统定义的长度，请您减少一些选择项目再执行.
         /// </summary>
-        public const int F_Return180 = (int)-180;
+        public const int F_Return180 = -180;
         /// <summary>
         /// 凭证已经通过审核不能再标记为出错。
         /// </summary>
-        public const int F_Return181 = (int)-181;
+        public const int F_Return181 = -181;
         /// <summary>
         /// 凭证缺少往来单位不能进行审核.
         /// </summary>
-        public const int F_Return182 = (int)-182;
+        public const int F_Return182 = -182;
         /// <summary>
         /// 科目设置为不进行部门核算、科目已被删除或者分类，未能进行查询
         /// </summary>
-        public const int F_Return183 = (int)-183;
+        public const int F_Return183 = -183;
         /// <summary>
         /// 凭证辅助核算项目——“部门”所需数据未输入，不能进行审核
         /// </summary>
-        public const int F_Return184 = (int)-184;
+        public const int F_Return184 = -184;
         /// <summary>
         /// 凭证辅助核算项目——“供应商”所需数据未输入，不能进行审核
         /// </summary>
-        public const int F_Return185 = (int)-185;
+        public const int F_Return185 = -185;
         /// <summary>
         /// 凭证辅助核算项目——“个人往来”所需数据未输入，不能进行审核
         /// </summary>
-        public const int F_Return186 = (int)-186;
+        public const int F_Return186 = -186;
         /// <summary>
         /// 凭证辅助核算项目——“客户”所需数据未输入，不能进行审核
         /// </summary>
-        public const int F_Return187 = (int)-187;
+        public const int F_Return187 = -187;
         /// <summary>
         /// 录入的凭证日期比已经有的小
         /// </summary>
-        public const int F_Return188 = (int)-188;
+        public const int F_Return188 = -188;
         /// <summary>
         /// 凭证辅助核算项目——“数量”所需数据未输入，不能进行审核
         /// </summary>
-        public const int F_Return189 = (int)-189;
+        public const int F_Return189 = -189;
         /// <summary>
         /// 凭证辅助核算项目——“结算方式”所需数据未输入，不能进行审核
         /// </summary>
-        public const int F_Return190 = (int)-190;
+        public const int F_Return190 = -190;
         /// <summary>
         /// 被红冲凭证的不能进行反审核操作
         /// </summary>
@@ -395,19 +395,19 @@ namespace IndustryTradeClient.FAManage.Common
         /// <summary>
         /// 基本信息的编码规则不正确.
         /// </summary>
-        public const int F_Return001 = (int)-1;
+        public const int F_Return001 = -1;
         /// <summary>
         /// 基本信息注册格式不正确.
         /// </summary>
-        public const int F_Return002 = (int)-2;
+        public const int F_Return002 = -2;
         /// <summary>
         /// 基本信息注册内容不正确.
         /// </summary>
-        public const int F_Return003 = (int)-3;
+        public const int F_Return003 = -3;
         /// <summary>
         /// 基本信息内码不正确(不在系统的数据库).
         /// </summary>
-        public const int F_Return004 = (int)-4;
+        public const int F_Return004 = -4;
 
         /// <summary>
         /// 返回000

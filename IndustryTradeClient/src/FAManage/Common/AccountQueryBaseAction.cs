@@ -381,10 +381,10 @@ namespace IndustryTradeClient.FAManage.Common
             // digits are always bits 9 down to 0. With Mtype and Etype, basic is 2048+512+32 =
             // 2592, binary "101000100000", result "1000100000"; the leftmost character is Etype
             // (bit 9) and the rightmost is bit 0.
-            int basic = (int)1 << 11;
+            int basic = 1 << 11;
             foreach (var item in assisList)
             {
-                basic |= (int)1 << (int)item;
+                basic |= 1 << (int)item;
             }
 
             string binaryStr = Convert.ToString(basic, 2);

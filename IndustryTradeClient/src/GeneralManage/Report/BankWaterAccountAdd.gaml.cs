@@ -1074,7 +1074,7 @@ namespace IndustryTradeClient.GeneralManage.Report
 
             vchCodeSelect.PageParams[ "SubjectID" ] = GetATypeId();
             vchCodeSelect.PageParams[ "Period" ] = Form.period.Value.ToString();
-            vchCodeSelect.PageParams[ "HaveSelected" ] = (int)0;
+            vchCodeSelect.PageParams[ "HaveSelected" ] = 0;
             vchCodeSelect.Form.ShowModal();
             // Ok is attached after ShowModal returns, so it runs when the selector confirms.
             vchCodeSelect.Form.Ok += ( sender1 , e1 ) =>

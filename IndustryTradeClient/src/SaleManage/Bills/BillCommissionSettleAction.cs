@@ -685,7 +685,7 @@ namespace IndustryTradeClient.SaleManage.Bills
 
                 // qty is finally taken from baseqty, which overrides the converted value computed
                 // above. The conversion above still matters for the price fields.
-                detail.qty = ((double)detail.baseqty).ToQty();
+                detail.qty = detail.baseqty.ToQty();
                 detail.fzqty = detail.fzqty.ToQty();
                 detail.fzqty2 = detail.fzqty2.ToQty();
                 detail.toqty = detail.toqty.ToQty();
@@ -697,9 +697,9 @@ namespace IndustryTradeClient.SaleManage.Bills
                 detail.invoicetotal = detail.invoicetotal.ToTotal();
                 detail.vchtotal = detail.vchtotal.ToTotal();
                 detail.gatheringtotal = detail.gatheringtotal.ToTotal();
-                detail.freedom14 = ((double) detail.freedom14).ToNumFreeDom();
-                detail.freedom15 = ((double) detail.freedom15).ToNumFreeDom();
-                detail.freedom16 = ((double) detail.freedom16).ToNumFreeDom();
+                detail.freedom14 = detail.freedom14.ToNumFreeDom();
+                detail.freedom15 = detail.freedom15.ToNumFreeDom();
+                detail.freedom16 = detail.freedom16.ToNumFreeDom();
 
                 // Bill types listed in DynamicPriceBitVchtypes round prices with the tax-price
                 // precision. All other types use the ordinary price precision.

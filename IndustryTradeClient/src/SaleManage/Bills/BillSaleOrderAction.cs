@@ -842,12 +842,12 @@ namespace IndustryTradeClient.SaleManage.Bills
                     r.price = r.price / r.unitrate1;
                     r.discountprice = r.discountprice / r.unitrate1;
                     r.taxprice = r.taxprice / r.unitrate1;
-                    double dCostPrice = (double)(r.costprice / r.unitrate1);
+                    double dCostPrice = r.costprice / r.unitrate1;
                     // Cost price is replaced only when the converted value is above 0.00001, so a
                     // zero cost is never stored as a tiny remainder.
                     if (dCostPrice > 0.00001)
                     {
-                        r.costprice = (double)dCostPrice;
+                        r.costprice = dCostPrice;
                     }
                 }
                 else if (r.unit == 3)
@@ -856,10 +856,10 @@ namespace IndustryTradeClient.SaleManage.Bills
                     r.price = r.price / r.unitrate2;
                     r.discountprice = r.discountprice / r.unitrate2;
                     r.taxprice = r.taxprice / r.unitrate2;
-                    double dCostPrice = (double)(r.costprice / r.unitrate2);
+                    double dCostPrice = r.costprice / r.unitrate2;
                     if (dCostPrice > 0.00001)
                     {
-                        r.costprice = (double)dCostPrice;
+                        r.costprice = dCostPrice;
                     }
                 }
                 // Whatever the unit, the saved quantity is the rounded base quantity; the qty set
@@ -1963,7 +1963,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                     r1["price"] = Func.ToTaxPrice(r1.GetValue<double>("price") / r1.GetValue<double>("unitrate1"));
                     r1["discountprice"] = Func.ToTaxPrice(r1.GetValue<double>("discountprice") / r1.GetValue<double>("unitrate1"));
                     r1["taxprice"] = Func.ToTaxPrice(r1.GetValue<double>("taxprice") / r1.GetValue<double>("unitrate1"));
-                    double dCostPrice = (double)Func.ToTaxPrice(r1.GetValue<double>("costprice") / r1.GetValue<double>("unitrate1"));
+                    double dCostPrice = Func.ToTaxPrice(r1.GetValue<double>("costprice") / r1.GetValue<double>("unitrate1"));
                     if (dCostPrice > 0.00001)
                     {
                         r1["costprice"] = dCostPrice;
@@ -1974,7 +1974,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                     r1["price"] = Func.ToTaxPrice(r1.GetValue<double>("price") / r1.GetValue<double>("unitrate2"));
                     r1["discountprice"] = Func.ToTaxPrice(r1.GetValue<double>("discountprice") / r1.GetValue<double>("unitrate2"));
                     r1["taxprice"] = Func.ToTaxPrice(r1.GetValue<double>("taxprice") / r1.GetValue<double>("unitrate2"));
-                    double dCostPrice = (double)Func.ToTaxPrice(r1.GetValue<double>("costprice") / r1.GetValue<double>("unitrate2"));
+                    double dCostPrice = Func.ToTaxPrice(r1.GetValue<double>("costprice") / r1.GetValue<double>("unitrate2"));
                     if (dCostPrice > 0.00001)
                     {
                         r1["costprice"] = dCostPrice;

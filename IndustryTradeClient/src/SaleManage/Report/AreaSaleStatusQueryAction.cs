@@ -286,7 +286,7 @@ namespace IndustryTradeClient.SaleManage.Report
 			decimal profit1 = GetSummaryValue("profittotal");
 			// The rate2 summary is only ever 100 when summed profit is positive and 0 otherwise;
 			// it does not divide anything.
-			decimal rate2 = (decimal)(profit1 > 0 ? 100m : 0m);
+			decimal rate2 = profit1 > 0 ? 100m : 0m;
 			(sender as XWGrid).Columns["rate2"].SummaryValue = rate2;
 			base.gridOnSummaryLoaded(sender, e);
 		}

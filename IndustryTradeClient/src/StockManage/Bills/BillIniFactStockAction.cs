@@ -1038,7 +1038,7 @@ namespace IndustryTradeClient.StockManage.Bills
                 double toQty = hashObject.GetValue<double>("qty") - hashObject.GetValue<double>("toqty");
                 // The open quantity is qty minus toqty. If it has the opposite sign to qty, it
                 // becomes 0. For example, qty 10 with toqty 12 gives -2, which becomes 0.
-                if (!CommonFunc.DoubleValueSameDirection(toQty, (double)qty)) toQty = 0;
+                if (!CommonFunc.DoubleValueSameDirection(toQty, qty)) toQty = 0;
                 // The other-unit quantity becomes its open remainder in the same way, but without
                 // the sign check.
                 double toQtyOther = hashObject.GetValue<double>("qtyother") - hashObject.GetValue<double>("toqtyother");
