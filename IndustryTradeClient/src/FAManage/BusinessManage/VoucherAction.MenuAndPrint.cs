@@ -420,7 +420,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 // Automatic totalling is paused so that the totals are worked out once, in
                 // CalcTotal, after the cells change.
                 this.accountGrid.AutoCalcTotal = false;
-                double num = 0.0;
+                double amount = 0.0;
                 switch (((VoucherColumn) this.accountGrid.Col))
                 {
                     // From a home-currency column, foreign = amount / rate. A debit of 700 at rate
@@ -428,27 +428,27 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                     // which case the credit is used.
                     case VoucherColumn.Debit:
                     case VoucherColumn.Lend:
-                        num = (this.accountGrid.Get_Cells_Debit(this.accountGrid.Row) == 0.0) ? this.accountGrid.Get_Cells_Lend(this.accountGrid.Row) : this.accountGrid.Get_Cells_Debit(this.accountGrid.Row);
-                        this.accountGrid.Set_Cells_OutMoney(this.accountGrid.Row, num / this.accountGrid.Get_Cells_OutRate(this.accountGrid.Row));
+                        amount = (this.accountGrid.Get_Cells_Debit(this.accountGrid.Row) == 0.0) ? this.accountGrid.Get_Cells_Lend(this.accountGrid.Row) : this.accountGrid.Get_Cells_Debit(this.accountGrid.Row);
+                        this.accountGrid.Set_Cells_OutMoney(this.accountGrid.Row, amount / this.accountGrid.Get_Cells_OutRate(this.accountGrid.Row));
                         this.SChanged = true;
                         break;
 
                     // From the foreign column, amount = rate × foreign. Rate 7 × 100 = 700,
                     // written to the debit if the row has a debit, otherwise to the credit.
                     case VoucherColumn.Foreign:
-                        num = this.accountGrid.Get_Cells_OutRate(this.accountGrid.Row) * this.accountGrid.Get_Cells_OutMoney(this.accountGrid.Row);
+                        amount = this.accountGrid.Get_Cells_OutRate(this.accountGrid.Row) * this.accountGrid.Get_Cells_OutMoney(this.accountGrid.Row);
                         if (this.accountGrid.Get_Cells_Debit(this.accountGrid.Row) != 0.0)
                         {
-                            this.accountGrid.Set_Cells_Debit(this.accountGrid.Row, num);
+                            this.accountGrid.Set_Cells_Debit(this.accountGrid.Row, amount);
                         }
                         else
                         {
-                            this.accountGrid.Set_Cells_Lend(this.accountGrid.Row, num);
+                            this.accountGrid.Set_Cells_Lend(this.accountGrid.Row, amount);
                         }
-                        double num2 = this.accountGrid.Get_Cells_Qty(this.accountGrid.Row);
+                        double qty = this.accountGrid.Get_Cells_Qty(this.accountGrid.Row);
                         // Unit price = amount / quantity: 700 / 4 = 175. A quantity of zero gives
                         // a price of 0 instead of a division by zero.
-                        this.accountGrid.Set_Cells_Price(this.accountGrid.Row, (num2 == 0.0) ? 0.0 : (num / num2));
+                        this.accountGrid.Set_Cells_Price(this.accountGrid.Row, (qty == 0.0) ? 0.0 : (amount / qty));
                         this.SChanged = true;
                         break;
                 }
@@ -480,13 +480,13 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         /// </summary>
         private void CalcCurrentBalance(string atypeId, ref double debitTotal, ref double lendTotal, ref double wDebitTotal, ref double wLendTotal, ref double debitQty, ref double lendQty, IHashObject assiParam)
         {
-            string str = assiParam.GetValue<string>("BtypeId", "");
-            string str2 = assiParam.GetValue<string>("EtypeId", "");
-            string str3 = assiParam.GetValue<string>("DtypeId", "");
-            string str4 = assiParam.GetValue<string>("MtypeId", "");
+            string btypeId = assiParam.GetValue<string>("BtypeId", "");
+            string etypeId = assiParam.GetValue<string>("EtypeId", "");
+            string dtypeId = assiParam.GetValue<string>("DtypeId", "");
+            string mtypeId = assiParam.GetValue<string>("MtypeId", "");
             for (int i = 1; i <= this.accountGrid.RowCount; i++)
             {
-                if ((((this.voucherRows[i - 1].AtypeID == atypeId) && (this.voucherRows[i - 1].BtypeID == str)) && (this.voucherRows[i - 1].ETypeID == str2)) && ((this.voucherRows[i - 1].PtypeID == str3) && (this.voucherRows[i - 1].Mtypeid == str4)))
+                if ((((this.voucherRows[i - 1].AtypeID == atypeId) && (this.voucherRows[i - 1].BtypeID == btypeId)) && (this.voucherRows[i - 1].ETypeID == etypeId)) && ((this.voucherRows[i - 1].PtypeID == dtypeId) && (this.voucherRows[i - 1].Mtypeid == mtypeId)))
                 {
                     // A debit of 1E-05 or less counts as none, so that row's credit, foreign
                     // amount and quantity go to the credit totals. A row with both sides zero
@@ -513,12 +513,12 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             string atypeID = this.voucherRows[this.accountGrid.Row - 1].AtypeID;
             if (!string.IsNullOrEmpty(atypeID))
             {
-                double num = 0.0;
-                double num2 = 0.0;
-                double num3 = 0.0;
-                double num4 = 0.0;
-                double num5 = 0.0;
-                double num6 = 0.0;
+                double debitTotal = 0.0;
+                double lendTotal = 0.0;
+                double wDebitTotal = 0.0;
+                double wLendTotal = 0.0;
+                double debitQty = 0.0;
+                double lendQty = 0.0;
                 IHashObject hashObject = new HashObject();
                 hashObject["BtypeId"] = this.voucherRows[this.accountGrid.Row - 1].BtypeID;
                 hashObject["EtypeId"] = this.voucherRows[this.accountGrid.Row - 1].ETypeID;
@@ -530,13 +530,13 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                     IHashObject aTypeBalanceByVoucher = base.Service.GetATypeBalanceByVoucher(atypeID, this.VchCode, hashObject);
                     // The server figures enter with their sign flipped and the on-screen rows are
                     // then added. Server debit 500 plus screen debit 300 gives -200.
-                    num = -aTypeBalanceByVoucher.GetValue<double>("debittotal", 0.0);
-                    num2 = -aTypeBalanceByVoucher.GetValue<double>("lendtotal", 0.0);
-                    num3 = -aTypeBalanceByVoucher.GetValue<double>("wdebittotal", 0.0);
-                    num4 = -aTypeBalanceByVoucher.GetValue<double>("wlendtotal", 0.0);
-                    num5 = -aTypeBalanceByVoucher.GetValue<double>("debitqty", 0.0);
-                    num6 = -aTypeBalanceByVoucher.GetValue<double>("lendqty", 0.0);
-                    this.CalcCurrentBalance(atypeID, ref num, ref num2, ref num3, ref num4, ref num5, ref num6, hashObject);
+                    debitTotal = -aTypeBalanceByVoucher.GetValue<double>("debittotal", 0.0);
+                    lendTotal = -aTypeBalanceByVoucher.GetValue<double>("lendtotal", 0.0);
+                    wDebitTotal = -aTypeBalanceByVoucher.GetValue<double>("wdebittotal", 0.0);
+                    wLendTotal = -aTypeBalanceByVoucher.GetValue<double>("wlendtotal", 0.0);
+                    debitQty = -aTypeBalanceByVoucher.GetValue<double>("debitqty", 0.0);
+                    lendQty = -aTypeBalanceByVoucher.GetValue<double>("lendqty", 0.0);
+                    this.CalcCurrentBalance(atypeID, ref debitTotal, ref lendTotal, ref wDebitTotal, ref wLendTotal, ref debitQty, ref lendQty, hashObject);
                 }
                 // If the voucher date gives no valid period (0 or less), the current period is
                 // used.
@@ -546,7 +546,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                     period = ((FAManageServiceProxy) base.Service).GetPeriod();
                 }
                 this.HideAccountGrid();
-                SubjectCurBalance.ShowSubjectCurBalance(base.Form, period, atypeID, num, num2, num3, num4, num5, num6, hashObject, (form, closedArgs) => {
+                SubjectCurBalance.ShowSubjectCurBalance(base.Form, period, atypeID, debitTotal, lendTotal, wDebitTotal, wLendTotal, debitQty, lendQty, hashObject, (form, closedArgs) => {
                     this.ShowAccountGrid();
                 });
             }
@@ -566,8 +566,8 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                     period = ((FAManageServiceProxy) base.Service).GetPeriod();
                 }
                 IHashObject hashObject = ((FAManageServiceProxy) base.Service).PeriodToDates(period);
-                string value = hashObject.GetValue<string>("StartDate");
-                string str2 = hashObject.GetValue<string>("EndDate");
+                string beginDate = hashObject.GetValue<string>("StartDate");
+                string endDate = hashObject.GetValue<string>("EndDate");
                 this.HideAccountGrid();
                 DetailCountAction action = new DetailCountAction();
                 action.PageParams["CanLoadVoucher"] = false;
@@ -576,10 +576,10 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 action.PageParams["atypeBegin"] = this.voucherRows[this.accountGrid.Row - 1].AtypeID;
                 // An empty end subject goes with the start subject set to this row's subject.
                 action.PageParams["atypeEnd"] = string.Empty;
-                action.PageParams["beginDate"] = value;
-                action.PageParams["endDate"] = str2;
-                action.PageParams["beginPeriod"] = ((FAManageServiceProxy) base.Service).DateToPeriod(value);
-                action.PageParams["endPeriod"] = ((FAManageServiceProxy) base.Service).DateToPeriod(str2);
+                action.PageParams["beginDate"] = beginDate;
+                action.PageParams["endDate"] = endDate;
+                action.PageParams["beginPeriod"] = ((FAManageServiceProxy) base.Service).DateToPeriod(beginDate);
+                action.PageParams["endPeriod"] = ((FAManageServiceProxy) base.Service).DateToPeriod(endDate);
                 action.PageParams["DateType"] = 2;
                 action.PageParams["isAccounte"] = true;
                 action.PageParams["lFs"] = 0;
@@ -768,22 +768,22 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                             // The second entry of the current record's where-array is used as the
                             // number. If the array has fewer than two entries, an empty string is
                             // used.
-                            string str2 = ((currRecordWhere != null) && (currRecordWhere.Length > 1)) ? (currRecordWhere[1] as string) : string.Empty;
-                            this.TabLoading(this.CurrAction, str2, true);
+                            string recordNo = ((currRecordWhere != null) && (currRecordWhere.Length > 1)) ? (currRecordWhere[1] as string) : string.Empty;
+                            this.TabLoading(this.CurrAction, recordNo, true);
                         }
                         if (((msgResult == YesOrNoOrCancel.No) && this.IsMakeCon) && (this.BeforeNewCondition != null))
                         {
                             Conditional newCondition = this.BeforeNewCondition.ConvertMyWhereToNewCondition();
-                            Condition condition2 = this.BeforeNewCondition.FindCondition("VchCode");
+                            Condition vchCodeCondition = this.BeforeNewCondition.FindCondition("VchCode");
                             // -1 is passed when the previous condition has no VchCode. The list is
                             // reloaded only when the locate returns an int.
-                            object obj3 = base.Service.VoucherLocateByCondition(newCondition, (condition2 == null) ? -1 : condition2.Value, this.IsOrderByVchCode);
-                            if (obj3 is int)
+                            object locateResult = base.Service.VoucherLocateByCondition(newCondition, (vchCodeCondition == null) ? -1 : vchCodeCondition.Value, this.IsOrderByVchCode);
+                            if (locateResult is int)
                             {
                                 VoucherMainAction voucherMainAction = this.VoucherMainAction;
                                 if (this.VchMainForm.IsUsingListView)
                                 {
-                                    voucherMainAction.DataReload(new object[] { obj3 });
+                                    voucherMainAction.DataReload(new object[] { locateResult });
                                     // After the reload the first record is selected; if the list
                                     // is empty, a new record is started instead.
                                     if (this.VchMainForm.DataList.Count > 0)
@@ -799,7 +799,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                                 {
                                     this.BeginLoad();
                                     this.isNewClicked = true;
-                                    voucherMainAction.DataReload(new object[] { obj3 });
+                                    voucherMainAction.DataReload(new object[] { locateResult });
                                     base.CurrRowDataLoad(voucherMainAction, voucherMainAction.DataCount, voucherMainAction.CurrRecord);
                                 }
                             }
@@ -823,28 +823,28 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         protected override void SetReportTitle(CMReportAction action)
         {
             base.SetReportTitle(action);
-            string str = "凭证";
-            str = str + (this.IfCashBank() ? "有出纳" : "无出纳");
+            string reportName = "凭证";
+            reportName = reportName + (this.IfCashBank() ? "有出纳" : "无出纳");
             if (this.accountGrid.OutMoney)
             {
-                str = str + "外币";
+                reportName = reportName + "外币";
             }
-            bool flag = false;
+            bool hasQty = false;
             int index = 1;
             while (index <= this.accountGrid.RowCount)
             {
                 if (this.accountGrid.Get_Cells_Qty(index) != 0.0)
                 {
-                    flag = true;
+                    hasQty = true;
                     break;
                 }
                 index++;
             }
-            if (flag)
+            if (hasQty)
             {
-                str = str + "数量";
+                reportName = reportName + "数量";
             }
-            action.CMReportName = str;
+            action.CMReportName = reportName;
         }
 
         protected override void LoadPrintMasterData(ref BusinessReportInterceptorCheckReportEventArgs e)
