@@ -123,9 +123,9 @@ namespace IndustryTradeClient.FAManage.BusinessManage
         private void LoadATypeList()
         {
             IHashObject paramObject = Service.P_CW_GetJZSYList();
-            int num = paramObject.GetValue<int>("@prm_AppCode", 0);
-            string text = (num < 0) ? paramObject.GetValue<string>("@prm_ErrorMsg", string.Empty) : string.Empty;
-            UIUtils.CheckError(num < 0, text);
+            int appCode = paramObject.GetValue<int>("@prm_AppCode", 0);
+            string errorMsg = (appCode < 0) ? paramObject.GetValue<string>("@prm_ErrorMsg", string.Empty) : string.Empty;
+            UIUtils.CheckError(appCode < 0, errorMsg);
             atypeList = paramObject.GetValue<IList>("data");
         }
         private List<HashObject> GetJZATypeXml()
@@ -139,42 +139,41 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             // Groups are split by a change of propertyid, so the list is expected to arrive
             // grouped by propertyid; an interleaved order would yield several groups sharing one
             // title.
-            int num = (atypeList.Count == 0) ? 0 : (atypeList[0] as HashObject).GetValue<int>("propertyid");
-            string text = string.Empty;
+            int groupPropertyId = (atypeList.Count == 0) ? 0 : (atypeList[0] as HashObject).GetValue<int>("propertyid");
+            string atypesXml = string.Empty;
             foreach (HashObject hashObject in atypeList)
             {
-                int num2 = hashObject.GetValue<int>("propertyid");
+                int propertyId = hashObject.GetValue<int>("propertyid");
                 // When a new propertyid starts, the group gathered so far is flushed before this
                 // row is added, so each group's XML holds only rows of one propertyid.
-                if (Form.chkApart.IsChecked && num != num2)
+                if (Form.chkApart.IsChecked && groupPropertyId != propertyId)
                 {
-                    HashObject hashObject2 = new HashObject();
+                    HashObject groupData = new HashObject();
                     // The title tests the propertyid of the group being flushed, not the new one:
                     // 5 is the income title, any other value the expense title.
-                    hashObject2["Title"] = ((num == 5) ? "收入类科目结转损益" : "支出类科目结转损益");
-                    hashObject2["DataXml"] = $"<Root>{text}</Root>";
-                    list.Add(hashObject2);
-                    num = num2;
-                    text = string.Empty;
+                    groupData["Title"] = ((groupPropertyId == 5) ? "收入类科目结转损益" : "支出类科目结转损益");
+                    groupData["DataXml"] = $"<Root>{atypesXml}</Root>";
+                    list.Add(groupData);
+                    groupPropertyId = propertyId;
+                    atypesXml = string.Empty;
                 }
-                string text2 = $"<AType SYATypeId=\"{hashObject.GetValue<string>("atypeid", string.Empty)}\" NRAtypeId=\"{hashObject.GetValue<string>("nratypeid", string.Empty)}\"/>";
-                text += text2;
+                atypesXml += $"<AType SYATypeId=\"{hashObject.GetValue<string>("atypeid", string.Empty)}\" NRAtypeId=\"{hashObject.GetValue<string>("nratypeid", string.Empty)}\"/>";
             }
             // An empty text means no rows at all, so no group is added and the caller runs nothing
             // and shows the plain success message.
-            if (!string.IsNullOrEmpty(text))
+            if (!string.IsNullOrEmpty(atypesXml))
             {
-                HashObject hashObject3 = new HashObject();
+                HashObject lastGroupData = new HashObject();
                 if (Form.chkApart.IsChecked)
                 {
-                    hashObject3["Title"] = ((num == 5) ? "收入类科目结转损益" : "支出类科目结转损益");
+                    lastGroupData["Title"] = ((groupPropertyId == 5) ? "收入类科目结转损益" : "支出类科目结转损益");
                 }
                 else
                 {
-                    hashObject3["Title"] = "结转损益";
+                    lastGroupData["Title"] = "结转损益";
                 }
-                hashObject3["DataXml"] = $"<Root>{text}</Root>";
-                list.Add(hashObject3);
+                lastGroupData["DataXml"] = $"<Root>{atypesXml}</Root>";
+                list.Add(lastGroupData);
             }
             return list;
         }
