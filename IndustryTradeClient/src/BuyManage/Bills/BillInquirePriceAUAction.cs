@@ -134,13 +134,13 @@ namespace IndustryTradeClient.BuyManage.Bills
                     int index = index2 == 0 ? grid.SelectedRowIndex : index2;
                     if (index >= 1)
                     {
-                        Carpa.Collections.IHashObject obj0 = this.Form.grid.FindRowData(index - 1);
-                        if (obj0 != null)
+                        Carpa.Collections.IHashObject prevRow = this.Form.grid.FindRowData(index - 1);
+                        if (prevRow != null)
                         {
                             // The row before the deleted block becomes the last row, so its upper
                             // bound is set to 0 to make it the open "+∞" tier.
-                            obj0["qtyup"] = 0;
-                            this.Form.grid.ModifyRowData(index - 1, obj0, true);
+                            prevRow["qtyup"] = 0;
+                            this.Form.grid.ModifyRowData(index - 1, prevRow, true);
                         }
                     }
                     IList list = this.Form.grid.SaveData();
@@ -288,26 +288,26 @@ namespace IndustryTradeClient.BuyManage.Bills
 			if (e.RowIndex < 0)
 				return;
             int rowIndex = e.RowIndex;
-            Carpa.Collections.IHashObject obj2 = this.Form.grid.FindRowData(rowIndex);
-            Carpa.Collections.IHashObject obj1 = rowIndex == 0 ? new HashObject() : this.Form.grid.FindRowData(rowIndex - 1);
-            Carpa.Collections.IHashObject obj3 = this.Form.grid.FindRowData(rowIndex + 1);
-            if (!CheckQty(rowIndex, obj1, obj2, obj3, e))
+            Carpa.Collections.IHashObject currRow = this.Form.grid.FindRowData(rowIndex);
+            Carpa.Collections.IHashObject prevRow = rowIndex == 0 ? new HashObject() : this.Form.grid.FindRowData(rowIndex - 1);
+            Carpa.Collections.IHashObject nextRow = this.Form.grid.FindRowData(rowIndex + 1);
+            if (!CheckQty(rowIndex, prevRow, currRow, nextRow, e))
                 return;
-			if (rowIndex == 0) obj2["qtydown"] = 0;
+			if (rowIndex == 0) currRow["qtydown"] = 0;
 			if (e.Column.ColumnName == "taxprice")
 			{
 				// A zero tax-inclusive price forces tax to 0, so price is then copied from
 				// taxprice.
-				if (AppUtils.ToDouble(obj2.GetValue<double>("taxprice")) == 0.0)
-					obj2["tax"] = 0;
-				if (string.IsNullOrEmpty(obj2.GetValue<string>("tax")) 
-                    || AppUtils.ToDouble(obj2.GetValue<double>("tax")) == 0.0)
-					obj2["price"] = obj2["taxprice"];
-				else if (AppUtils.ToDouble(obj2.GetValue<double>("tax")) != 0.0)
-					obj2["price"] = (obj2.GetValue<double>("taxprice") / (1.0 + AppUtils.ToDouble(obj2.GetValue<double>("tax", 0.0)) / 100.0)).ToTaxPrice();
-				this.Form.grid.ModifyRowData(rowIndex, obj2, true);
+				if (AppUtils.ToDouble(currRow.GetValue<double>("taxprice")) == 0.0)
+					currRow["tax"] = 0;
+				if (string.IsNullOrEmpty(currRow.GetValue<string>("tax")) 
+                    || AppUtils.ToDouble(currRow.GetValue<double>("tax")) == 0.0)
+					currRow["price"] = currRow["taxprice"];
+				else if (AppUtils.ToDouble(currRow.GetValue<double>("tax")) != 0.0)
+					currRow["price"] = (currRow.GetValue<double>("taxprice") / (1.0 + AppUtils.ToDouble(currRow.GetValue<double>("tax", 0.0)) / 100.0)).ToTaxPrice();
+				this.Form.grid.ModifyRowData(rowIndex, currRow, true);
 			}
-            else if (obj1 == null || obj1 != null && string.IsNullOrEmpty(obj1.GetValue<string>("qtyup")) 
+            else if (prevRow == null || prevRow != null && string.IsNullOrEmpty(prevRow.GetValue<string>("qtyup")) 
                 && e.RowIndex != 0)
 			{
 				// An upper bound cannot be set while the previous row has none; the edit is
@@ -317,20 +317,20 @@ namespace IndustryTradeClient.BuyManage.Bills
 			else
 			{
 				bool appendRow = false;                
-				if(!UpdateQty(rowIndex, ref obj1, ref obj2, ref obj3, ref appendRow, e))
+				if(!UpdateQty(rowIndex, ref prevRow, ref currRow, ref nextRow, ref appendRow, e))
 					return;
-				SetTaxAndPrice(ref obj2);
+				SetTaxAndPrice(ref currRow);
 				if(e.Column.ColumnName == "price")
 				{
-					if(!string.IsNullOrEmpty(obj2.GetValue<string>("price")))
+					if(!string.IsNullOrEmpty(currRow.GetValue<string>("price")))
 					{
-						if(AppUtils.ToDouble(obj2.GetValue<double>("price", 0.0)) > 0.0 
-                            && (string.IsNullOrEmpty(obj2.GetValue<string>("tax")) || AppUtils.ToDouble(obj2.GetValue<double>("tax", 0.0)) == 0.0))
-							obj2["tax"] = this.bRate;
-						SetTaxPrice(ref obj2);
+						if(AppUtils.ToDouble(currRow.GetValue<double>("price", 0.0)) > 0.0 
+                            && (string.IsNullOrEmpty(currRow.GetValue<string>("tax")) || AppUtils.ToDouble(currRow.GetValue<double>("tax", 0.0)) == 0.0))
+							currRow["tax"] = this.bRate;
+						SetTaxPrice(ref currRow);
 					}
 				}
-				this.Form.grid.ModifyRowData(rowIndex, obj2, true);
+				this.Form.grid.ModifyRowData(rowIndex, currRow, true);
 				if (appendRow)
 				{
 					Action Act = null;
@@ -351,12 +351,12 @@ namespace IndustryTradeClient.BuyManage.Bills
         /// 对是数量上限列进行AO
         /// </summary>
         /// <param name="index">行号</param>
-        /// <param name="obj1">前一行数据</param>
-        /// <param name="obj2">数量上限对应行数据</param>
-        /// <param name="obj3">后一行数据</param>
+        /// <param name="prevRow">前一行数据</param>
+        /// <param name="currRow">数量上限对应行数据</param>
+        /// <param name="nextRow">后一行数据</param>
         /// <param name="e"></param>
         /// <returns></returns>
-        private bool CheckQty(int index, Carpa.Collections.IHashObject obj1, Carpa.Collections.IHashObject obj2, Carpa.Collections.IHashObject obj3, ColumnChangeEventArgs e)
+        private bool CheckQty(int index, Carpa.Collections.IHashObject prevRow, Carpa.Collections.IHashObject currRow, Carpa.Collections.IHashObject nextRow, ColumnChangeEventArgs e)
         {
             // Price and tax-inclusive price skip the range checks and are handled by the caller.
             if (ExtendFuc.In(e.Column.ColumnName, new string[]{"price","taxprice"}))
@@ -389,7 +389,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             {
                 // Clearing or zeroing the upper bound of a row that has rows after it would make a
                 // middle row open-ended; the user is asked to drop the rows below instead.
-                if (string.IsNullOrEmpty(obj2.GetValue<string>("qtyup")) || obj2.GetValue<string>("qtyup") == "0")
+                if (string.IsNullOrEmpty(currRow.GetValue<string>("qtyup")) || currRow.GetValue<string>("qtyup") == "0")
                 {
                     if (this.Form.grid.FindRowData(index + 1) != null)
                     {
@@ -411,53 +411,53 @@ namespace IndustryTradeClient.BuyManage.Bills
 			return true;
         }
 
-		private void SetTaxPrice(ref Carpa.Collections.IHashObject obj2)
+		private void SetTaxPrice(ref Carpa.Collections.IHashObject currRow)
 		{
-			if (!string.IsNullOrEmpty(obj2.GetValue<string>("tax")) 
-                && !string.IsNullOrEmpty(obj2.GetValue<string>("price")))
+			if (!string.IsNullOrEmpty(currRow.GetValue<string>("tax")) 
+                && !string.IsNullOrEmpty(currRow.GetValue<string>("price")))
 			{
 				// Forward calculation of the tax-inclusive price. Example: price 100 at tax 13
 				// gives 100 × 1.13 = 113, rounded by ToTaxPrice.
-				obj2["taxprice"] = (AppUtils.ToDouble(obj2.GetValue<double>("price", 0.0)) * (1.0 + AppUtils.ToDouble(obj2.GetValue<double>("tax", 0.0)) / 100.0)).ToTaxPrice();
+				currRow["taxprice"] = (AppUtils.ToDouble(currRow.GetValue<double>("price", 0.0)) * (1.0 + AppUtils.ToDouble(currRow.GetValue<double>("tax", 0.0)) / 100.0)).ToTaxPrice();
 			}
 		}
 
-		private void SetTaxAndPrice(ref Carpa.Collections.IHashObject obj2)
+		private void SetTaxAndPrice(ref Carpa.Collections.IHashObject currRow)
 		{
-			if (!string.IsNullOrEmpty(obj2.GetValue<string>("price")))
+			if (!string.IsNullOrEmpty(currRow.GetValue<string>("price")))
 			{
-				if(AppUtils.ToDouble(obj2.GetValue<double>("price", 0.0)) > 0.0
-                    && string.IsNullOrEmpty(obj2.GetValue<string>("tax")))
-					obj2["tax"] = this.bRate;
+				if(AppUtils.ToDouble(currRow.GetValue<double>("price", 0.0)) > 0.0
+                    && string.IsNullOrEmpty(currRow.GetValue<string>("tax")))
+					currRow["tax"] = this.bRate;
 			}
-			SetTaxPrice(ref obj2);
+			SetTaxPrice(ref currRow);
 		}
         /// <summary>
         /// 是数量上限产生修改时的相关操作
         /// </summary>
         /// <param name="index">行号</param>
-        /// <param name="obj1">前一行数据</param>
-        /// <param name="obj2">数量上限列数据</param>
-        /// <param name="obj3">后一行数据</param>
+        /// <param name="prevRow">前一行数据</param>
+        /// <param name="currRow">数量上限列数据</param>
+        /// <param name="nextRow">后一行数据</param>
         /// <param name="appendRow">处理后是否加行</param>
         /// <param name="e"></param>
         /// <returns></returns>
-        private bool UpdateQty(int index, ref Carpa.Collections.IHashObject obj1, ref Carpa.Collections.IHashObject obj2, ref Carpa.Collections.IHashObject obj3, ref bool appendRow, ColumnChangeEventArgs e)
+        private bool UpdateQty(int index, ref Carpa.Collections.IHashObject prevRow, ref Carpa.Collections.IHashObject currRow, ref Carpa.Collections.IHashObject nextRow, ref bool appendRow, ColumnChangeEventArgs e)
 		{
-			if(obj1 != null && !string.IsNullOrEmpty(obj1.GetValue<string>("qtyup")) )
+			if(prevRow != null && !string.IsNullOrEmpty(prevRow.GetValue<string>("qtyup")) )
 			{
-				double temp = AppUtils.ToDouble(obj1.GetValue<double>("qtyup"));
+				double temp = AppUtils.ToDouble(prevRow.GetValue<double>("qtyup"));
 				// Rejects an upper bound that does not exceed the previous row's; a zero upper
 				// bound is let through because it marks the open last tier.
-				if (obj2.GetValue<string>("qtyup") != null  
-                    && temp >= AppUtils.ToDouble(obj2.GetValue<double>("qtyup"))  
-                    && AppUtils.ToDouble(obj2.GetValue<double>("qtyup"))!=0 )
+				if (currRow.GetValue<string>("qtyup") != null  
+                    && temp >= AppUtils.ToDouble(currRow.GetValue<double>("qtyup"))  
+                    && AppUtils.ToDouble(currRow.GetValue<double>("qtyup"))!=0 )
 				{
 					// Restores the old value, or, when a next row exists, its qtydown, which
 					// equals this row's last accepted upper bound.
 					double a = double.Parse(e.OldValue.ToString());
-					if(obj3 != null)
-						a = obj3.GetValue<double>("qtydown");
+					if(nextRow != null)
+						a = nextRow.GetValue<double>("qtydown");
 					MessageBox.Show("本行数量上限小于或者等于数量下限，请重新修改数量上限。");
 					(e.RowData as HashObject)[e.Column.DataField] = a;
 				 	this.Form.grid.ModifyRowData(e.RowIndex, e.RowData, true);
@@ -465,11 +465,11 @@ namespace IndustryTradeClient.BuyManage.Bills
 				}
 				// The lower bound of a row is always the previous row's upper bound, which keeps
 				// the tiers contiguous with no gap or overlap.
-				if (temp != 0.0) obj2["qtydown"] = temp;
+				if (temp != 0.0) currRow["qtydown"] = temp;
 			}
 			if (e.Column.ColumnName == "qtyup" && e.Value.ToString() != "0")
 			{
-				if (!SetData(index, ref obj1, ref obj2, ref obj3, e))
+				if (!SetData(index, ref prevRow, ref currRow, ref nextRow, e))
 					return false;
 				// Editing the upper bound of the last row opens a new open-ended row after it;
 				// editing an inner row only moves the next row's lower bound.
@@ -482,7 +482,7 @@ namespace IndustryTradeClient.BuyManage.Bills
 					this.Form.grid.FindColumn("price").Change -= new EventHandler<ColumnChangeEventArgs>(this.DoQtyUpChange);
 					this.Form.grid.FindColumn("tax").Change -= new EventHandler<ColumnChangeEventArgs>(this.DoQtyUpChange);
 					this.Form.grid.FindColumn("taxprice").Change -= new EventHandler<ColumnChangeEventArgs>(this.DoQtyUpChange);
-					this.Form.grid.AppendRowData(obj3);
+					this.Form.grid.AppendRowData(nextRow);
 					appendRow = true;
 					this.Form.grid.FindColumn("qtyup").Change += new EventHandler<ColumnChangeEventArgs>(this.DoQtyUpChange);
 					this.Form.grid.FindColumn("price").Change += new EventHandler<ColumnChangeEventArgs>(this.DoQtyUpChange);
@@ -490,52 +490,52 @@ namespace IndustryTradeClient.BuyManage.Bills
 					this.Form.grid.FindColumn("taxprice").Change += new EventHandler<ColumnChangeEventArgs>(this.DoQtyUpChange);
 				}
 				else //修改行
-					this.Form.grid.ModifyRowData(index + 1, obj3, true);
+					this.Form.grid.ModifyRowData(index + 1, nextRow, true);
 			}
 			return true;
 		}
 
-		private bool SetData(int index, ref Carpa.Collections.IHashObject obj1, ref Carpa.Collections.IHashObject obj2, ref Carpa.Collections.IHashObject obj3, ColumnChangeEventArgs e)
+		private bool SetData(int index, ref Carpa.Collections.IHashObject prevRow, ref Carpa.Collections.IHashObject currRow, ref Carpa.Collections.IHashObject nextRow, ColumnChangeEventArgs e)
 		{
-			if (obj3 == null)
+			if (nextRow == null)
 			{
 				if (e.RowIndex - 1 >= 0)
 				{
 					// A new tier cannot follow a row whose upper bound is zero, because that row
 					// is already the open-ended one.
-					if(obj1.GetValue<double>("qtyup").ToQty() == 0)
+					if(prevRow.GetValue<double>("qtyup").ToQty() == 0)
 					{
 						e.Value = null;
 						return false;
 					}
 				}
-                obj3 = new HashObject();
+                nextRow = new HashObject();
 				// The new open row starts where this row ends and gets qtyup 0, shown as "+∞".
-				obj3["qtydown"] = e.Value;
-				obj3["qtyup"] = 0;
+				nextRow["qtydown"] = e.Value;
+				nextRow["qtyup"] = 0;
 			}
 			else
 			{
-				if (!string.IsNullOrEmpty(obj3.GetValue<string>("qtyup")))
+				if (!string.IsNullOrEmpty(nextRow.GetValue<string>("qtyup")))
 				{
 					// The next row's own upper bound must still exceed the new value, otherwise
 					// the edit is undone rather than breaking the next tier.
-					if (obj3.GetValue<double>("qtyup").ToQty() != 0 
-                        && obj3.GetValue<double>("qtyup").ToQty() <= obj2.GetValue<double>("qtyup").ToQty())
+					if (nextRow.GetValue<double>("qtyup").ToQty() != 0 
+                        && nextRow.GetValue<double>("qtyup").ToQty() <= currRow.GetValue<double>("qtyup").ToQty())
 					{
 						MessageBox.Show("修改数量上限的值导致下一行的数量下限大于或等于数量上限，自动还原为修改前的值。");
 						e.Value = e.OldValue;
 						return false;
 					}
-					obj3["qtydown"] = e.Value;
+					nextRow["qtydown"] = e.Value;
 				}
 				else
 				{
-					obj3["qtydown"] = e.Value;
-					obj3["qtyup"] = 0;
+					nextRow["qtydown"] = e.Value;
+					nextRow["qtyup"] = 0;
 				}
 			}
-			if (index == 0) obj2["qtydown"] = 0;
+			if (index == 0) currRow["qtydown"] = 0;
 			return true;
 		}
 
