@@ -1198,14 +1198,14 @@ namespace IndustryTradeClient.SaleManage.Bills
                     double oldQty = data.GetValue<double>(AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName);
                     if (Math.Abs(tableData[0].GetValue<double>("inputqty")) > 0.00001) data[AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName] = tableData[0].GetValue<double>("inputqty");
                     AGrid.ModifySelectedRowData(data);
-                    IHashObject obj1 = data.Clone();
+                    IHashObject oldData = data.Clone();
                     Column column = AGrid.FindColumn(AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName);
                     // The quantity recalculation runs only when the picked input quantity actually
                     // changed the to-quantity.
                     if (data.GetValue<double>(column.DataField) != oldQty)
                     {
                         ColumnChangeEventArgs e = new ColumnChangeEventArgs(data, ARow, column, data.GetValue<double>(column.DataField), oldQty);
-                        BillCalc.GridBaseQtyColumnChange(column, e, -1, true, obj1);
+                        BillCalc.GridBaseQtyColumnChange(column, e, -1, true, oldData);
                         SetPriceByQty(AGrid, ARow);
                     }
 
@@ -1260,14 +1260,14 @@ namespace IndustryTradeClient.SaleManage.Bills
                               && tableObj.GetValue<string>("prodate").Equals(string.IsNullOrEmpty(blockInfoProDate) ? "" : (blockInfoProDate))
                                 )
                             {
-                                IHashObject obj1 = rowData.Clone();
+                                IHashObject oldData = rowData.Clone();
                                 if (Math.Abs(tableObj.GetValue<double>("inputqty")) > 0.00001) rowData[AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName] = tableObj.GetValue<double>("inputqty");
                                 Form.MainGrid.ModifyRowData(j, rowData, true);
                                 Column column = AGrid.FindColumn(AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName);
-                                if (rowData.GetValue<double>(column.DataField) != obj1.GetValue<double>(column.DataField))
+                                if (rowData.GetValue<double>(column.DataField) != oldData.GetValue<double>(column.DataField))
                                 {
-                                    ColumnChangeEventArgs e = new ColumnChangeEventArgs(rowData, j, column, rowData.GetValue<double>(column.DataField), obj1.GetValue<double>(column.DataField));
-                                    BillCalc.GridBaseQtyColumnChange(column, e, j, true, obj1);
+                                    ColumnChangeEventArgs e = new ColumnChangeEventArgs(rowData, j, column, rowData.GetValue<double>(column.DataField), oldData.GetValue<double>(column.DataField));
+                                    BillCalc.GridBaseQtyColumnChange(column, e, j, true, oldData);
                                     SetPriceByQty(AGrid, j);
                                 }
 
@@ -1310,14 +1310,14 @@ namespace IndustryTradeClient.SaleManage.Bills
                                     selRowData["c4typeid"] = tableObj.GetValue<string>("c4typeid");
 
                                 //批次
-                                IHashObject obj1 = selRowData.Clone();
+                                IHashObject oldData = selRowData.Clone();
                                 if (Math.Abs(tableObj.GetValue<double>("inputqty")) > 0.00001) selRowData[AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName] = tableObj.GetValue<double>("inputqty");
                                 Form.MainGrid.ModifyRowData(selectRow, selRowData, true);
                                 Column column = AGrid.FindColumn(AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName);
-                                if (selRowData.GetValue<double>(column.DataField) != obj1.GetValue<double>(column.DataField))
+                                if (selRowData.GetValue<double>(column.DataField) != oldData.GetValue<double>(column.DataField))
                                 {
-                                    ColumnChangeEventArgs e = new ColumnChangeEventArgs(selRowData, selectRow, column, selRowData.GetValue<double>(column.DataField), obj1.GetValue<double>(column.DataField));
-                                    BillCalc.GridBaseQtyColumnChange(column, e, selectRow, true, obj1);
+                                    ColumnChangeEventArgs e = new ColumnChangeEventArgs(selRowData, selectRow, column, selRowData.GetValue<double>(column.DataField), oldData.GetValue<double>(column.DataField));
+                                    BillCalc.GridBaseQtyColumnChange(column, e, selectRow, true, oldData);
                                     SetPriceByQty(AGrid, selectRow);
                                 }
 
@@ -1365,12 +1365,12 @@ namespace IndustryTradeClient.SaleManage.Bills
                                 // AOldRow is advanced each time, so successive batches land in
                                 // order below the selected row.
                                 AGrid.InsertForceRowData(AOldRow, temData);
-                                IHashObject obj1 = temData.Clone();
+                                IHashObject oldData = temData.Clone();
                                 if (Math.Abs(tableObj.GetValue<double>("inputqty")) > 0.00001) temData[AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName] = tableObj.GetValue<double>("inputqty");
 
                                 Column column = AGrid.FindColumn(AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName);
-                                ColumnChangeEventArgs e = new ColumnChangeEventArgs(temData, AOldRow + 1, column, temData.GetValue<double>(column.DataField), obj1.GetValue<double>(column.DataField));
-                                BillCalc.GridBaseQtyColumnChange(column, e, AOldRow + 1, true, obj1);
+                                ColumnChangeEventArgs e = new ColumnChangeEventArgs(temData, AOldRow + 1, column, temData.GetValue<double>(column.DataField), oldData.GetValue<double>(column.DataField));
+                                BillCalc.GridBaseQtyColumnChange(column, e, AOldRow + 1, true, oldData);
                                 SetPriceByQty(AGrid, AOldRow + 1);
 
                                 if (Math.Abs(tableObj.GetValue<double>("inputqty")) > 0.00001) CalcGridFormula(AGrid, AGrid.CMVchNumbers[TBillColumnNumField.fldToQty].szDataBaseName, AOldRow + 1);
@@ -1747,9 +1747,9 @@ namespace IndustryTradeClient.SaleManage.Bills
                 IList detailData = result.GetValue<IList>("details");
                 bool isV = false;
                 // Generation is refused unless at least one detail line has a positive quantity.
-                foreach (HashObject obj1 in detailData)
+                foreach (HashObject detail in detailData)
                 {
-                    if (obj1.GetValue<double>("qty") > 0)
+                    if (detail.GetValue<double>("qty") > 0)
                     { isV = true; break; }
                 }
                 UIUtils.CheckError(!isV, string.Format("没有可以生成{0}的明细数据。", GlobalStaticParams.GetBillName(46)));
@@ -1769,9 +1769,9 @@ namespace IndustryTradeClient.SaleManage.Bills
                 ndxData["dvchtype"] = 47;
                 IList detailData = result.GetValue<IList>("details");
                 bool isV = false;
-                foreach (HashObject obj1 in detailData)
+                foreach (HashObject detail in detailData)
                 {
-                    if (obj1.GetValue<double>("qty") > 0)
+                    if (detail.GetValue<double>("qty") > 0)
                     { isV = true; break; }
                 }
                 UIUtils.CheckError(!isV, string.Format("没有可以生成{0}的明细数据。", GlobalStaticParams.GetBillName(47)));
@@ -2142,38 +2142,38 @@ namespace IndustryTradeClient.SaleManage.Bills
 
             foreach (IHashObject obj in details)
             {
-                IHashObject obj1 = obj.Clone();
-                obj1.Remove("");
+                IHashObject rowCopy = obj.Clone();
+                rowCopy.Remove("");
                 // The copy stores the base quantity, with prices converted to per base unit and
                 // every source link and dlyorder cleared, so it saves as a new unlinked bill.
-                obj1["qty"] = Func.ToQty(obj1.GetValue<double>("baseqty"));
-                obj1["toqty"] = 0;
-                obj1["toqty2"] = 0;
-                obj1["toqty3"] = 0;
+                rowCopy["qty"] = Func.ToQty(rowCopy.GetValue<double>("baseqty"));
+                rowCopy["toqty"] = 0;
+                rowCopy["toqty2"] = 0;
+                rowCopy["toqty3"] = 0;
                 if (!isChecktype)
                 {
-                    obj1["ktypeid"] = Form.edtKType.Value;
-                    obj1["kfullname"] = Form.edtKType.Text;
+                    rowCopy["ktypeid"] = Form.edtKType.Value;
+                    rowCopy["kfullname"] = Form.edtKType.Text;
                 }
-                if (obj1.GetValue<int>("unit") == 2)
+                if (rowCopy.GetValue<int>("unit") == 2)
                 {
-                    obj1["price"] = Func.ToTaxPrice(obj1.GetValue<double>("price") / obj1.GetValue<double>("unitrate1"));
-                    obj1["discountprice"] = Func.ToTaxPrice(obj1.GetValue<double>("discountprice") / obj1.GetValue<double>("unitrate1"));
-                    obj1["taxprice"] = Func.ToTaxPrice(obj1.GetValue<double>("taxprice") / obj1.GetValue<double>("unitrate1"));
+                    rowCopy["price"] = Func.ToTaxPrice(rowCopy.GetValue<double>("price") / rowCopy.GetValue<double>("unitrate1"));
+                    rowCopy["discountprice"] = Func.ToTaxPrice(rowCopy.GetValue<double>("discountprice") / rowCopy.GetValue<double>("unitrate1"));
+                    rowCopy["taxprice"] = Func.ToTaxPrice(rowCopy.GetValue<double>("taxprice") / rowCopy.GetValue<double>("unitrate1"));
 
-                    double tempCost = Func.ToTaxPrice(obj1.GetValue<double>("costprice") / obj1.GetValue<double>("unitrate1"));
+                    double tempCost = Func.ToTaxPrice(rowCopy.GetValue<double>("costprice") / rowCopy.GetValue<double>("unitrate1"));
                     // A converted cost is kept only if positive. Otherwise the original cost
                     // stays.
-                    if (tempCost > 0.00001) obj1["costprice"] = tempCost;
+                    if (tempCost > 0.00001) rowCopy["costprice"] = tempCost;
                 }
-                else if (obj1.GetValue<int>("unit") == 3)
+                else if (rowCopy.GetValue<int>("unit") == 3)
                 {
-                    obj1["price"] = Func.ToTaxPrice(obj1.GetValue<double>("price") / obj1.GetValue<double>("unitrate2"));
-                    obj1["discountprice"] = Func.ToTaxPrice(obj1.GetValue<double>("discountprice") / obj1.GetValue<double>("unitrate2"));
-                    obj1["taxprice"] = Func.ToTaxPrice(obj1.GetValue<double>("taxprice") / obj1.GetValue<double>("unitrate2"));
+                    rowCopy["price"] = Func.ToTaxPrice(rowCopy.GetValue<double>("price") / rowCopy.GetValue<double>("unitrate2"));
+                    rowCopy["discountprice"] = Func.ToTaxPrice(rowCopy.GetValue<double>("discountprice") / rowCopy.GetValue<double>("unitrate2"));
+                    rowCopy["taxprice"] = Func.ToTaxPrice(rowCopy.GetValue<double>("taxprice") / rowCopy.GetValue<double>("unitrate2"));
 
-                    double tempCost = Func.ToTaxPrice(obj1.GetValue<double>("costprice") / obj1.GetValue<double>("unitrate2"));
-                    if (tempCost > 0.00001) obj1["costprice"] = tempCost;
+                    double tempCost = Func.ToTaxPrice(rowCopy.GetValue<double>("costprice") / rowCopy.GetValue<double>("unitrate2"));
+                    if (tempCost > 0.00001) rowCopy["costprice"] = tempCost;
                 }
 
 
@@ -2181,33 +2181,33 @@ namespace IndustryTradeClient.SaleManage.Bills
                 if (BillBasicConfig.DynamicPriceBitVchtypes.Contains(FBills.vchtype))
                 {
                     //数量联动单价方式为动态单价，单价精度按扩展单价小数位
-                    obj1["price"] = Func.ToTaxPrice(obj1.GetValue<double>("price"));
-                    obj1["discountprice"] = Func.ToTaxPrice(obj1.GetValue<double>("discountprice"));
-                    obj1["taxprice"] = Func.ToTaxPrice(obj1.GetValue<double>("taxprice"));
+                    rowCopy["price"] = Func.ToTaxPrice(rowCopy.GetValue<double>("price"));
+                    rowCopy["discountprice"] = Func.ToTaxPrice(rowCopy.GetValue<double>("discountprice"));
+                    rowCopy["taxprice"] = Func.ToTaxPrice(rowCopy.GetValue<double>("taxprice"));
                 }
                 else
                 {
                     //数量联动单价方式为基本单价，单价精度按允许单价小数位
-                    obj1["price"] = Func.ToPrice(obj1.GetValue<double>("price"));
-                    obj1["discountprice"] = Func.ToPrice(obj1.GetValue<double>("discountprice"));
-                    obj1["taxprice"] = Func.ToPrice(obj1.GetValue<double>("taxprice"));
+                    rowCopy["price"] = Func.ToPrice(rowCopy.GetValue<double>("price"));
+                    rowCopy["discountprice"] = Func.ToPrice(rowCopy.GetValue<double>("discountprice"));
+                    rowCopy["taxprice"] = Func.ToPrice(rowCopy.GetValue<double>("taxprice"));
                 }
 
                 // A zero quantity clears the copied prices, as it does on save.
-                if (Math.Abs(obj1.GetValue<double>("qty")) < 0.00001)
+                if (Math.Abs(rowCopy.GetValue<double>("qty")) < 0.00001)
                 {
-                    obj1["price"] = 0;
-                    obj1["discountprice"] = 0;
-                    obj1["taxprice"] = 0;
+                    rowCopy["price"] = 0;
+                    rowCopy["discountprice"] = 0;
+                    rowCopy["taxprice"] = 0;
                 }
-                obj1["sourcevchcode"] = 0;
-                obj1["sourcevchtype"] = 0;
-                obj1["sourcedlyorder"] = 0;
-                obj1["sourcevchcode2"] = 0;
-                obj1["sourcevchtype2"] = 0;
-                obj1["sourcedlyorder2"] = 0;
-                obj1["dlyorder"] = 0;
-                FdataRows.Add(obj1);
+                rowCopy["sourcevchcode"] = 0;
+                rowCopy["sourcevchtype"] = 0;
+                rowCopy["sourcedlyorder"] = 0;
+                rowCopy["sourcevchcode2"] = 0;
+                rowCopy["sourcevchtype2"] = 0;
+                rowCopy["sourcedlyorder2"] = 0;
+                rowCopy["dlyorder"] = 0;
+                FdataRows.Add(rowCopy);
             }
             resultData["details"] = FdataRows;
             List<IHashObject> settleds = new List<IHashObject>();
