@@ -34,21 +34,21 @@ namespace IndustryTradeClient.FAManage.Analysis
         {
             // Each INI value holds 11 comma-separated fields: path, start and end column, start
             // and end row, hurdle, number, and four asset/debt cells.
-            string str1 = reportInfo.ReadIniConfig("FinanceAnalyseCfg.ini",
+            string analyseFile = reportInfo.ReadIniConfig("FinanceAnalyseCfg.ini",
              "资产负债表", "AnalyseFile", "");
-            string str2 = reportInfo.ReadIniConfig("FinanceAnalyseCfg.ini",
+            string contrastFile = reportInfo.ReadIniConfig("FinanceAnalyseCfg.ini",
              "资产负债表", "ContrastFile", "");
-            SplitString(str1, str2);
+            SplitString(analyseFile, contrastFile);
         }
 
-        private void SplitString(string str1, string str2)
+        private void SplitString(string analyseFile, string contrastFile)
         {
             AnalyseComFunc pComFunc = new AnalyseComFunc();
 
             string[] subStrArray;
             // Padding with commas gives at least 11 fields even for the default "", with missing
             // ones left empty. An empty path falls back to the default report path.
-            subStrArray = (str1 + new string(',', 10)).Split(new char[] { ',' });
+            subStrArray = (analyseFile + new string(',', 10)).Split(new char[] { ',' });
             if (subStrArray[0] == "")
                 this.Form.edtAnPath.Text =pComFunc.GetTradeReportPath( "资产负债表.gcp");
             else
@@ -66,7 +66,7 @@ namespace IndustryTradeClient.FAManage.Analysis
             // The contrast value uses the same 11-field layout. Its cell fields fill the "Other"
             // editors.
             string[] CsubStrArray;
-            CsubStrArray = (str2 + new string(',', 10)).Split(new char[] { ',' });
+            CsubStrArray = (contrastFile + new string(',', 10)).Split(new char[] { ',' });
             if (CsubStrArray[0] == "")
                 this.Form.edtCnPath.Text =pComFunc.GetTradeReportPath( "资产负债表.gcp");
             else

@@ -40,56 +40,56 @@ namespace IndustryTradeClient.FAManage.Analysis
             // Both settings live in the 利润表 section of FinanceAnalyseCfg.ini as one
             // comma-separated line, and FormOk_Click writes them back in the same nine-field
             // order.
-            string str1 = reportInfo.ReadIniConfig(@"FinanceAnalyseCfg.ini", "利润表", "AnalyseFile", "");
-            string str2 = reportInfo.ReadIniConfig(@"FinanceAnalyseCfg.ini", "利润表", "ContrastFile", "");
+            string analyseFile = reportInfo.ReadIniConfig(@"FinanceAnalyseCfg.ini", "利润表", "AnalyseFile", "");
+            string contrastFile = reportInfo.ReadIniConfig(@"FinanceAnalyseCfg.ini", "利润表", "ContrastFile", "");
             
-            SplitString(str1, str2);
+            SplitString(analyseFile, contrastFile);
         }
 
         /// <summary>
         ///分解分析报表和对比报表设置
         /// </summary>
-        /// <param name="str1">分析报表设置</param>
-        /// <param name="str2">对比报表设置</param>
-        private void SplitString(string str1, string str2)
+        /// <param name="analyseFile">分析报表设置</param>
+        /// <param name="contrastFile">对比报表设置</param>
+        private void SplitString(string analyseFile, string contrastFile)
         {
             AnalyseComFunc analyseFunc = new AnalyseComFunc();
             // Padding with commas gives at least nine fields even for the default "", with missing
             // ones left empty; a stored value holds nine fields: path, column start
             // and end, row start and end, hurdle, number, start cell, end cell.
-            string[] strArray = (str1 + ",,,,,,,,").Split(',');
+            string[] analyseFields = (analyseFile + ",,,,,,,,").Split(',');
             // An empty first field means no file was chosen, so the trade report path of 利润表.gcp
             // is used instead.
-            if (strArray[0] == "")
+            if (analyseFields[0] == "")
                 this.Form.edtAnPath.Text = analyseFunc.GetTradeReportPath("利润表.gcp");
             else
-                this.Form.edtAnPath.Text = strArray[0];
+                this.Form.edtAnPath.Text = analyseFields[0];
 
-            this.Form.edtAnColStart.Text = strArray[1];
-            this.Form.edtAnColEnd.Text = strArray[2];
-            this.Form.edtAnRowStart.Text = strArray[3];
-            this.Form.edtAnRowEnd.Text = strArray[4];
-            this.Form.edtAnHurdle.Text = strArray[5];
-            this.Form.edtAnNumber.Text = strArray[6];
-            this.Form.edtAnAssStartcell.Text = strArray[7];
-            this.Form.edtAnAssEndcell.Text = strArray[8];
+            this.Form.edtAnColStart.Text = analyseFields[1];
+            this.Form.edtAnColEnd.Text = analyseFields[2];
+            this.Form.edtAnRowStart.Text = analyseFields[3];
+            this.Form.edtAnRowEnd.Text = analyseFields[4];
+            this.Form.edtAnHurdle.Text = analyseFields[5];
+            this.Form.edtAnNumber.Text = analyseFields[6];
+            this.Form.edtAnAssStartcell.Text = analyseFields[7];
+            this.Form.edtAnAssEndcell.Text = analyseFields[8];
 
             // Same nine-field layout as the analysis setting, padded the same way when fewer than nine
             // fields are stored.
-            string[] strArray1 = (str2 + ",,,,,,,,").Split(',');
-            if (strArray1[0] == "")
+            string[] contrastFields = (contrastFile + ",,,,,,,,").Split(',');
+            if (contrastFields[0] == "")
                 this.Form.edtCnPath.Text = analyseFunc.GetTradeReportPath("利润表.gcp");
             else
-                this.Form.edtCnPath.Text = strArray1[0];
+                this.Form.edtCnPath.Text = contrastFields[0];
 
-            this.Form.edtCnColStart.Text = strArray1[1];
-            this.Form.edtCnColEnd.Text = strArray1[2];
-            this.Form.edtCnRowStart.Text = strArray1[3];
-            this.Form.edtCnRowEnd.Text = strArray1[4];
-            this.Form.edtCnHurdle.Text = strArray1[5];
-            this.Form.edtCnNumber.Text = strArray1[6];
-            this.Form.edtCnAssStartcell.Text = strArray1[7];
-            this.Form.edtCnAssEndcell.Text = strArray1[8];
+            this.Form.edtCnColStart.Text = contrastFields[1];
+            this.Form.edtCnColEnd.Text = contrastFields[2];
+            this.Form.edtCnRowStart.Text = contrastFields[3];
+            this.Form.edtCnRowEnd.Text = contrastFields[4];
+            this.Form.edtCnHurdle.Text = contrastFields[5];
+            this.Form.edtCnNumber.Text = contrastFields[6];
+            this.Form.edtCnAssStartcell.Text = contrastFields[7];
+            this.Form.edtCnAssEndcell.Text = contrastFields[8];
 
         }
 

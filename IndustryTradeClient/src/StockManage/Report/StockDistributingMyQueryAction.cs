@@ -290,13 +290,13 @@ namespace IndustryTradeClient.StockManage.Report
             SetGroupConfig(CurGroupId);
             BaseQueryFormForm form = (BaseQueryFormForm)sender;
             HashObject hoPageParams = form.PageParams as HashObject;
-            string str2 = hoPageParams["Comment"].ToString();
-            if (str2.Trim() == "")
+            string groupName = hoPageParams["Comment"].ToString();
+            if (groupName.Trim() == "")
             {
                 form.Close();
             }
             else
-                Service.SetGroup("A", "G", str2, "", 0, delegate(int result)
+                Service.SetGroup("A", "G", groupName, "", 0, delegate(int result)
             {
                 UIUtils.CheckError(result < 0, "新增失败。");
                 int index = Form.lstGroup.SelectedIndex;

@@ -51,7 +51,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                                  break;
                              case 1:
                                  IHashObject ht = Service.GetChange();
-                                 string str1 = ht.GetValue<string>("Custom1");
+                                 string checkFlags = ht.GetValue<string>("Custom1");
                                  string str_message3 = ht.GetValue<string>("Custom2");
                                  string message1 = "";
                                  string message2 = "";
@@ -82,11 +82,11 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
                                  // and in CheckFixedAssets and CheckArAp with no length guard, so
                                  // the string must hold at least 12 characters, or 11 for CMSQ. If
                                  // it is shorter, Substring throws.
-                                 if (str1.Substring(2, 1) == "1")
+                                 if (checkFlags.Substring(2, 1) == "1")
                                      message1 = "期初库存业务与账务不等；\n";
-                                 CheckFixedAssets(str1, ref message2, ref message3, ref message4, ref message5);
-                                 CheckArAp(str1, ref message6, ref message7, ref message8, ref message9, ref message10);
-                                 CheckProduce(str1, ref message11, ref message12, ref message13, ref message14);
+                                 CheckFixedAssets(checkFlags, ref message2, ref message3, ref message4, ref message5);
+                                 CheckArAp(checkFlags, ref message6, ref message7, ref message8, ref message9, ref message10);
+                                 CheckProduce(checkFlags, ref message11, ref message12, ref message13, ref message14);
                                  // Each check fills its own message slot, or leaves it empty when
                                  // there is no mismatch. An empty total means every business
                                  // figure matched the ledger, so the final check runs without

@@ -388,13 +388,13 @@ namespace IndustryTradeClient.FAManage.Report.AtypeAnalysis
                 string[] names = System.Text.RegularExpressions.Regex.Split(pname, "\",", RegexOptions.IgnoreCase);
                 for (int i = 0; i < names.Length; i++)
                 {
-                    string str = names[i];
-                    str = str != string.Empty ? str.Substring(1, str.Length - 2) : string.Empty;
+                    string name = names[i];
+                    name = name != string.Empty ? name.Substring(1, name.Length - 2) : string.Empty;
                     for (int j = 0; j < i; j++)
                     {
-                        string str1 = names[j];
-                        str1 = str1 != string.Empty ? str1.Substring(1, str1.Length - 2) : string.Empty;
-                        UIUtils.CheckError(str == str1, string.Format("您所选择部门名字【{0}】重复，请保持部门名称的唯一。", str));
+                        string earlierName = names[j];
+                        earlierName = earlierName != string.Empty ? earlierName.Substring(1, earlierName.Length - 2) : string.Empty;
+                        UIUtils.CheckError(name == earlierName, string.Format("您所选择部门名字【{0}】重复，请保持部门名称的唯一。", name));
                     }
                 }
 
