@@ -32,10 +32,10 @@ namespace IndustryTradeClient.SystemInfo
         {
             // Removes any margin around the child panel so the desktop fills it.
             base.Form.childPanel.Margin = new System.Windows.Thickness(0.0, 0.0, 0.0, 0.0);
-            IHashObject obj2 = new HashObject();
+            IHashObject pageParams = new HashObject();
             // The desktop page is told it is shown as the main face.
-            obj2["IsMainFace"] = true;
-            base.Form.childRun.Refresh(string.Format("{0}/WorkTable/BusinessManage/CustomDeskTop.gaml", "IndustryTrade"), obj2);
+            pageParams["IsMainFace"] = true;
+            base.Form.childRun.Refresh(string.Format("{0}/WorkTable/BusinessManage/CustomDeskTop.gaml", "IndustryTrade"), pageParams);
         }
 
         public GraspMainWindowsAction(GraspMainWindowsForm form) : base(form)

@@ -262,9 +262,9 @@ namespace IndustryTradeClient.BuyManage.BusinessManage
         {
             if (vchcode > 0)
             {
-                string text2 = string.Format("是否确认删除【{0}】对应的检验报告？", Form.edtNumber.Text);
+                string question = string.Format("是否确认删除【{0}】对应的检验报告？", Form.edtNumber.Text);
                 string[] optionTexts = new string[] { "     是     ", "     否     " };
-                MessageBox.Ask(text2, optionTexts,
+                MessageBox.Ask(question, optionTexts,
                               result1 =>
                               {
                                   if (result1 == 0)
@@ -294,9 +294,9 @@ namespace IndustryTradeClient.BuyManage.BusinessManage
         {
             if (isEdited)
             {
-                string text2 = "数据发生改变，是否保存？";
+                string question = "数据发生改变，是否保存？";
                 string[] optionTexts = new string[] { "     是     ", "     否     " };
-                MessageBox.Ask(text2, optionTexts,result1 =>
+                MessageBox.Ask(question, optionTexts,result1 =>
                                                     {
                                                         // Choosing "是" runs the full save path. The form
                                                         // closes only when the save succeeds.
@@ -669,9 +669,9 @@ namespace IndustryTradeClient.BuyManage.BusinessManage
             if (isEdited)
             {
                 e.Cancel = true;
-                string text2 = "数据发生改变，是否保存？";
+                string question = "数据发生改变，是否保存？";
                 string[] optionTexts = new string[] { "     是     ", "     否     " };
-                MessageBox.Ask(text2, optionTexts, result1 =>
+                MessageBox.Ask(question, optionTexts, result1 =>
                                    {  if (result1 == 0) 
                                            btnSaveClick(sender, e); 
                                      else 
