@@ -300,43 +300,43 @@ namespace IndustryTradeClient.CAManage.Bills
 
         protected override void DoMainGridPopopMenuLoading(object sender, XWGridPopopMenuEventArgs e)
         {
-            MenuItem item3 = new MenuItem();
-            item3.Text = "前插一行";
-            item3.Tag = TBillPopupItem.InsertBefore;
-            item3.BeginGroup = true;
-            item3.Click += new EventHandler(DoAddOneRowUp);
-            e.PopupMenu.Items.Add(item3);
+            MenuItem menuItem = new MenuItem();
+            menuItem.Text = "前插一行";
+            menuItem.Tag = TBillPopupItem.InsertBefore;
+            menuItem.BeginGroup = true;
+            menuItem.Click += new EventHandler(DoAddOneRowUp);
+            e.PopupMenu.Items.Add(menuItem);
 
-            item3 = new MenuItem();
-            item3.Text = "后插一行";
-            item3.Tag = TBillPopupItem.InsertAfter;
-            item3.Click += new EventHandler(DoAddOneRowDown);
-            e.PopupMenu.Items.Add(item3);
+            menuItem = new MenuItem();
+            menuItem.Text = "后插一行";
+            menuItem.Tag = TBillPopupItem.InsertAfter;
+            menuItem.Click += new EventHandler(DoAddOneRowDown);
+            e.PopupMenu.Items.Add(menuItem);
 
-            item3 = new MenuItem();
-            item3.Text = "删除一行";
-            item3.Tag = TBillPopupItem.DeleteOne;
-            item3.Click += new EventHandler(DoDeleteOneRow);
-            e.PopupMenu.Items.Add(item3);
+            menuItem = new MenuItem();
+            menuItem.Text = "删除一行";
+            menuItem.Tag = TBillPopupItem.DeleteOne;
+            menuItem.Click += new EventHandler(DoDeleteOneRow);
+            e.PopupMenu.Items.Add(menuItem);
 
-            item3 = new MenuItem();
-            item3.Text = "整列填充";
-            item3.BeginGroup = true;
-            item3.Tag = TBillPopupItem.Select_Fill;
-            item3.Click += new EventHandler(DoFillAllRow);
-            e.PopupMenu.Items.Add(item3);
+            menuItem = new MenuItem();
+            menuItem.Text = "整列填充";
+            menuItem.BeginGroup = true;
+            menuItem.Tag = TBillPopupItem.Select_Fill;
+            menuItem.Click += new EventHandler(DoFillAllRow);
+            e.PopupMenu.Items.Add(menuItem);
 
-            item3 = new MenuItem();
-            item3.Text = "空白填充";
-            item3.Tag = TBillPopupItem.Select_Empty;
-            item3.Click += new EventHandler(DoFillEmptyRow);
-            e.PopupMenu.Items.Add(item3);
+            menuItem = new MenuItem();
+            menuItem.Text = "空白填充";
+            menuItem.Tag = TBillPopupItem.Select_Empty;
+            menuItem.Click += new EventHandler(DoFillEmptyRow);
+            e.PopupMenu.Items.Add(menuItem);
 
-            item3 = new MenuItem();
-            item3.Text = "整列清空";
-            item3.Tag = TBillPopupItem.Select_CLear;
-            item3.Click += new EventHandler(DoClearAllRow);
-            e.PopupMenu.Items.Add(item3);
+            menuItem = new MenuItem();
+            menuItem.Text = "整列清空";
+            menuItem.Tag = TBillPopupItem.Select_CLear;
+            menuItem.Click += new EventHandler(DoClearAllRow);
+            e.PopupMenu.Items.Add(menuItem);
         }
 
         protected override void DoMainGridPopopMenuLoaded(object sender, XWGridPopopMenuEventArgs e)

@@ -347,52 +347,52 @@ namespace IndustryTradeClient.SaleManage.Bills
          
         protected override void DoMainGridPopopMenuLoading(object sender, XWGridPopopMenuEventArgs e)
         {
-            var item1 = new MenuItem ();
-            item1.Text = "存货";
-            item1.Tag = TBillPopupItem.Pulldownmenu;
-            item1.BeginGroup = true;
-            item1.Click += DoPtypeMenuClick;
-            e.PopupMenu.Items.Add(item1);
+            var ptypeItem = new MenuItem ();
+            ptypeItem.Text = "存货";
+            ptypeItem.Tag = TBillPopupItem.Pulldownmenu;
+            ptypeItem.BeginGroup = true;
+            ptypeItem.Click += DoPtypeMenuClick;
+            e.PopupMenu.Items.Add(ptypeItem);
 
-            var item2 = new MenuItem();
-            item2.Text = "存货图片";
-            item2.Tag = TBillPopupItem.Pulldownmenu;
-            item2.Click += DoPtypePictureMenuClick;
-            e.PopupMenu.Items.Add(item2);
+            var ptypePictureItem = new MenuItem();
+            ptypePictureItem.Text = "存货图片";
+            ptypePictureItem.Tag = TBillPopupItem.Pulldownmenu;
+            ptypePictureItem.Click += DoPtypePictureMenuClick;
+            e.PopupMenu.Items.Add(ptypePictureItem);
 
-            var item7 = new MenuItem();
-            item7.Text = "前插一行";
-            item7.Tag = TBillPopupItem.AddupRow;
-            item7.BeginGroup = true;
-            item7.Click += DoAddOneRowUp;
-            e.PopupMenu.Items.Add(item7);
-            var item8 = new MenuItem();
-            item8.Text = "后插一行";
-            item8.Tag = TBillPopupItem.AddDowmRow;
-            item8.Click += DoAddOneRowDown;
-            e.PopupMenu.Items.Add(item8);
-            var item9 = new MenuItem();
-            item9.Text = "删除一行";
-            item9.Tag = TBillPopupItem.DeleteRow;
-            item9.Click += DoDeleteOneRow;
-            e.PopupMenu.Items.Add(item9);
+            var addRowUpItem = new MenuItem();
+            addRowUpItem.Text = "前插一行";
+            addRowUpItem.Tag = TBillPopupItem.AddupRow;
+            addRowUpItem.BeginGroup = true;
+            addRowUpItem.Click += DoAddOneRowUp;
+            e.PopupMenu.Items.Add(addRowUpItem);
+            var addRowDownItem = new MenuItem();
+            addRowDownItem.Text = "后插一行";
+            addRowDownItem.Tag = TBillPopupItem.AddDowmRow;
+            addRowDownItem.Click += DoAddOneRowDown;
+            e.PopupMenu.Items.Add(addRowDownItem);
+            var deleteRowItem = new MenuItem();
+            deleteRowItem.Text = "删除一行";
+            deleteRowItem.Tag = TBillPopupItem.DeleteRow;
+            deleteRowItem.Click += DoDeleteOneRow;
+            e.PopupMenu.Items.Add(deleteRowItem);
 
-            var item11 = new MenuItem();
-            item11.Text = "整列填充";
-            item11.BeginGroup = true;
-            item11.Tag = TBillPopupItem.allfill;
-            item11.Click += DoFillAllRow;
-            e.PopupMenu.Items.Add(item11);
-            var item12 = new MenuItem();
-            item12.Text = "空白填充";
-            item12.Tag = TBillPopupItem.blackfill;
-            item12.Click += DoFillEmptyRow;
-            e.PopupMenu.Items.Add(item12);
-            var item13 = new MenuItem();
-            item13.Text = "整列清空";
-            item13.Tag = TBillPopupItem.emptyattackedfolder ;
-            item13.Click += DoClearAllRow;
-            e.PopupMenu.Items.Add(item13);
+            var fillAllItem = new MenuItem();
+            fillAllItem.Text = "整列填充";
+            fillAllItem.BeginGroup = true;
+            fillAllItem.Tag = TBillPopupItem.allfill;
+            fillAllItem.Click += DoFillAllRow;
+            e.PopupMenu.Items.Add(fillAllItem);
+            var fillEmptyItem = new MenuItem();
+            fillEmptyItem.Text = "空白填充";
+            fillEmptyItem.Tag = TBillPopupItem.blackfill;
+            fillEmptyItem.Click += DoFillEmptyRow;
+            e.PopupMenu.Items.Add(fillEmptyItem);
+            var clearAllItem = new MenuItem();
+            clearAllItem.Text = "整列清空";
+            clearAllItem.Tag = TBillPopupItem.emptyattackedfolder ;
+            clearAllItem.Click += DoClearAllRow;
+            e.PopupMenu.Items.Add(clearAllItem);
         }
 
         protected override void DoMainGridPopopMenuLoaded(object sender, XWGridPopopMenuEventArgs e)

@@ -74,29 +74,29 @@ namespace IndustryTradeClient.StockManage.Report
         /// <param name="e"></param>
         protected override void DoMainGridPopopMenuLoading(object sender, XWGridPopopMenuEventArgs e)
         {
-            MenuItem item1 = new MenuItem();
-            item1.Text = "整列清空";
-            item1.Click += DoClearColumn;
-            e.PopupMenu.Items.Add(item1);
-            MenuItem item2 = new MenuItem();
-            item2.Text = "引入账面数";
-            item2.Click += DoInQtyColumn;
-            e.PopupMenu.Items.Add(item2);
-            MenuItem item3 = new MenuItem();
-            item3.Text = "删除一行";
-            item3.BeginGroup = true;
-            item3.Click += DoDeleteOneRow;
-            e.PopupMenu.Items.Add(item3);
-            item3 = new MenuItem();
-            item3.Text = "前插一行";
-            item3.Tag = TBillPopupItem.InsertUp;
-            item3.Click += DoAddOneRowUp;
-            e.PopupMenu.Items.Add(item3);
-            item3 = new MenuItem();
-            item3.Text = "后插一行";
-            item3.Tag = TBillPopupItem.InsertDown;
-            item3.Click += DoAddOneRowDown;
-            e.PopupMenu.Items.Add(item3);
+            MenuItem clearColumnItem = new MenuItem();
+            clearColumnItem.Text = "整列清空";
+            clearColumnItem.Click += DoClearColumn;
+            e.PopupMenu.Items.Add(clearColumnItem);
+            MenuItem inQtyItem = new MenuItem();
+            inQtyItem.Text = "引入账面数";
+            inQtyItem.Click += DoInQtyColumn;
+            e.PopupMenu.Items.Add(inQtyItem);
+            MenuItem menuItem = new MenuItem();
+            menuItem.Text = "删除一行";
+            menuItem.BeginGroup = true;
+            menuItem.Click += DoDeleteOneRow;
+            e.PopupMenu.Items.Add(menuItem);
+            menuItem = new MenuItem();
+            menuItem.Text = "前插一行";
+            menuItem.Tag = TBillPopupItem.InsertUp;
+            menuItem.Click += DoAddOneRowUp;
+            e.PopupMenu.Items.Add(menuItem);
+            menuItem = new MenuItem();
+            menuItem.Text = "后插一行";
+            menuItem.Tag = TBillPopupItem.InsertDown;
+            menuItem.Click += DoAddOneRowDown;
+            e.PopupMenu.Items.Add(menuItem);
         }
         internal virtual void DoAddOneRowUp(object sender, EventArgs e)
         {
