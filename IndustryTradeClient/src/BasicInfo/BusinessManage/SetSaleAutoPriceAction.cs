@@ -213,9 +213,9 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             }
             for (int i = 2; i < FPtypePrices.Count; i++)
             {
-                IHashObject item1 = FPtypePrices[i] as IHashObject;
-                if (item1.GetValue<bool>("visible"))
-                    acbxSubPrice.Items.Add(new ListItem() { Text = item1.GetValue<string>("showname"), Value = (object)(5 + i).ToString() });
+                IHashObject ptypePrice = FPtypePrices[i] as IHashObject;
+                if (ptypePrice.GetValue<bool>("visible"))
+                    acbxSubPrice.Items.Add(new ListItem() { Text = ptypePrice.GetValue<string>("showname"), Value = (object)(5 + i).ToString() });
             }
             acbxSubPrice.Tag = index;
             return acbxSubPrice;

@@ -287,9 +287,9 @@ namespace IndustryTradeClient.BuyManage.Report
                                     ret.Add(item);
                                 }
                             }
-                            IHashObject item2 = new HashObject();
-                            item2.Add("00000", ret);
-                            SaveDraft(item2, (int)nVchtype, department, "");
+                            IHashObject draftData = new HashObject();
+                            draftData.Add("00000", ret);
+                            SaveDraft(draftData, (int)nVchtype, department, "");
                         }
                         else
                         {

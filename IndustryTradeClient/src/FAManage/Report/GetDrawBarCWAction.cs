@@ -91,12 +91,12 @@ namespace IndustryTradeClient.FAManage.Report
                 e.MasterData[item.name] = item.value;
             }
 
-            MasterFieldData item2 = new MasterFieldData();
-            item2.name = "会计科目";
-            item2.dataField = item2.name;
-            item2.value = PageParams.GetValue<string>("FullName");
-            e.MasterFields.Add(item2);
-            e.MasterData[item2.name] = item2.value;
+            MasterFieldData subjectField = new MasterFieldData();
+            subjectField.name = "会计科目";
+            subjectField.dataField = subjectField.name;
+            subjectField.value = PageParams.GetValue<string>("FullName");
+            e.MasterFields.Add(subjectField);
+            e.MasterData[subjectField.name] = subjectField.value;
         }
 
         internal void DrawBarClick(object sender, EventArgs e)

@@ -44,9 +44,9 @@ namespace IndustryTradeClient.StockManage.Bills.BillCheck
             int count = 0;
             BillDetail detail;
             //判断数量、单价、总金额的大小，并提出错误消息
-            foreach (BillDetail item0 in FBillData.Details)
+            foreach (BillDetail item in FBillData.Details)
             {
-                detail = (BillDetail)item0;
+                detail = item;
                 if (detail.usedtype != 1 )
                     continue;
                 // Trim is called on ptypeid directly, so a null value throws here instead of
