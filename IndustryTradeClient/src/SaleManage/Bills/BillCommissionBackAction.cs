@@ -1041,16 +1041,16 @@ namespace IndustryTradeClient.SaleManage.Bills
                                 && ndxData.GetValue<string>("blockno").Equals(temp_BlockNo)
                                 && ndxData.GetValue<string>("prodate").Equals(string.IsNullOrEmpty(temp_ProDate) ? "" : temp_ProDate))
                             {
-                                IHashObject data1 = temp.Clone();
+                                IHashObject oldData = temp.Clone();
                                 // An input quantity of 0.00001 or less leaves the existing
                                 // quantity unchanged.
                                 if (Math.Abs(ndxData.GetValue<double>("inputqty")) > 0.00001) temp[AGrid.CMVchNumbers[TBillColumnNumField.baseqty].szDataBaseName] = ndxData.GetValue<double>("inputqty");
                                 AGrid.ModifyRowData(loop_i, temp, true);
                                 var column = AGrid.FindColumn(AGrid.CMVchNumbers[TBillColumnNumField.baseqty].szDataBaseName);
-                                if (temp.GetValue<double>(column.DataField) != data1.GetValue<double>(column.DataField))
+                                if (temp.GetValue<double>(column.DataField) != oldData.GetValue<double>(column.DataField))
                                 {
-                                    var args = new ColumnChangeEventArgs(temp, loop_i, column, temp.GetValue<double>(column.DataField), data1.GetValue<double>(column.DataField));
-                                    ClientCommonLibrary.Bills.BillsCalc.BillCalc.GridBaseQtyColumnChange(column, args, loop_i, true, data1);
+                                    var args = new ColumnChangeEventArgs(temp, loop_i, column, temp.GetValue<double>(column.DataField), oldData.GetValue<double>(column.DataField));
+                                    ClientCommonLibrary.Bills.BillsCalc.BillCalc.GridBaseQtyColumnChange(column, args, loop_i, true, oldData);
                                     SetPriceByQty(AGrid, loop_i);
                                 }
                                 if (Math.Abs(ndxData.GetValue<double>("inputqty")) > 0.00001) CalcGridFormula(AGrid, AGrid.CMVchNumbers[TBillColumnNumField.baseqty].szDataBaseName, loop_i, false);

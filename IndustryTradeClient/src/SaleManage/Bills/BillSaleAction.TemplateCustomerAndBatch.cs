@@ -160,19 +160,19 @@ namespace IndustryTradeClient.SaleManage.Bills
                         if (temp.GetValue<bool>("isfromqtyorbtype", false) && !string.IsNullOrEmpty(Form.MainGrid.CMVchNumbers[TBillColumnNumField.col_IsFromQtyOrBtype].szDataBaseName))
                             data[Form.MainGrid.CMVchNumbers[TBillColumnNumField.col_IsFromQtyOrBtype].szDataBaseName] = 1;   //赋值为数量优惠的价格
 
-                        // The clone is taken before the quantity is written, so data2 keeps the
+                        // The clone is taken before the quantity is written, so oldData keeps the
                         // row as it was before the change. BillCalc receives it as the old values
                         // for the quantity-change recalculation.
-                        IHashObject data2 = data.Clone();
+                        IHashObject oldData = data.Clone();
 
                         data[FBills.BillMainFields[TBillColumnNumField.col_Qty].szDataBaseName] = Qty;
                         Form.MainGrid.AppendRowData(data);
 
                         #region 计算数量折扣价
 
-                        // Passes row index -1 with data2, so the quantity discount price is worked
+                        // Passes row index -1 with oldData, so the quantity discount price is worked
                         // out on the row data instead of on the selected grid row.
-                        BillCalc.GridQtyColumnChange(Form.MainGrid.FindColumn(FBills.BillMainFields[TBillColumnNumField.col_Qty].szDataBaseName), null, -1, true, data2);
+                        BillCalc.GridQtyColumnChange(Form.MainGrid.FindColumn(FBills.BillMainFields[TBillColumnNumField.col_Qty].szDataBaseName), null, -1, true, oldData);
 
                         #endregion
 
@@ -190,18 +190,18 @@ namespace IndustryTradeClient.SaleManage.Bills
 
                         // Re-cloned after the quantity was set, so the price recalculation sees
                         // the new quantity but the old price as its starting state.
-                        data2 = data.Clone();
+                        oldData = data.Clone();
                         Column column = Form.MainGrid.FindColumn(priceColField);
-                        ColumnChangeEventArgs columnChangeEventArgs = new ColumnChangeEventArgs(data, Form.MainGrid.SelectedRowIndex, column, temp.GetValue<decimal>("price"), data2.GetValue<double>(priceColField));
+                        ColumnChangeEventArgs columnChangeEventArgs = new ColumnChangeEventArgs(data, Form.MainGrid.SelectedRowIndex, column, temp.GetValue<decimal>("price"), oldData.GetValue<double>(priceColField));
 
                         // The new price must be written into the row before the tax-price or price
                         // change handler runs, because the handlers read from data.
                         data[priceColField] = temp.GetValue<decimal>("price");
 
                         if (temp.GetValue<bool>("istaxprice", false))
-                            BillCalc.GridTaxPriceColumnChange(column, columnChangeEventArgs, Form.MainGrid.SelectedRowIndex, true, data2);
+                            BillCalc.GridTaxPriceColumnChange(column, columnChangeEventArgs, Form.MainGrid.SelectedRowIndex, true, oldData);
                         else
-                            BillCalc.GridPriceColumnChange(column, columnChangeEventArgs, Form.MainGrid.SelectedRowIndex, true, data2);
+                            BillCalc.GridPriceColumnChange(column, columnChangeEventArgs, Form.MainGrid.SelectedRowIndex, true, oldData);
                         #endregion
 
                         // Grid formulas are run twice on the quantity column, once with the flag
