@@ -231,10 +231,10 @@ namespace IndustryTradeClient.CAManage.IniData
             iniArApEdit.Form.Width = 350;
             iniArApEdit.Form.Ok += delegate(object sender1, System.ComponentModel.CancelEventArgs e1)
             {
-                IHashObject obj1 = iniArApEdit.PageParams;
+                IHashObject editParams = iniArApEdit.PageParams;
                 // Refresh must run before the footer math, because it writes the _PrePrice values
                 // that the math reads.
-                Refresh(obj, obj1);
+                Refresh(obj, editParams);
                 Form.grid.ModifyRowData(rowIndex, obj, true);
                 if (queryParams.GetValue<string>("cMode") != "S")
                 {

@@ -283,11 +283,11 @@ namespace IndustryTradeClient.FAManage.Report
             #region 检查日期的合法性
             if (Form.Period.Value.ToString() == "1")
             {
-                int num = Service.GetPeriod();
+                int currPeriod = Service.GetPeriod();
                 // This repeats the index-0 rule from GetQueryConditions, so that validation and
                 // the query agree on which periods are used.
-                int begin = Form.beginPeriodEdit.SelectedIndex == 0 ? num : ClientCommonLibrary.Common.AppUtils.ToInt32(Form.beginPeriodEdit.Value);
-                int end = Form.endPeriodEdit.SelectedIndex == 0 ? num : ClientCommonLibrary.Common.AppUtils.ToInt32(Form.endPeriodEdit.Value);
+                int begin = Form.beginPeriodEdit.SelectedIndex == 0 ? currPeriod : ClientCommonLibrary.Common.AppUtils.ToInt32(Form.beginPeriodEdit.Value);
+                int end = Form.endPeriodEdit.SelectedIndex == 0 ? currPeriod : ClientCommonLibrary.Common.AppUtils.ToInt32(Form.endPeriodEdit.Value);
                 UIUtils.CheckError(begin > end, "查询凭证的开始期间不能比结束期间大。");
             }
             else

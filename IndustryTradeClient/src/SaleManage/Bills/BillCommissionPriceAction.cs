@@ -595,15 +595,15 @@ namespace IndustryTradeClient.SaleManage.Bills
             FBillData.sourcevchtype = BillSourceInfo.bsiVchtype;
 
             //再设置单据体
-            int num = 0;
+            int rowNo = 0;
             // The loop writes through each detail object, so it changes the rows of
             // billData.Details in place.
             foreach (BillDetail detailData in billData.Details)
             {
                 // custom5 holds a 1-based sequence number; for example, the third row is stored as
                 // "3".
-                num++;
-                detailData.custom5 = num.ToString();
+                rowNo++;
+                detailData.custom5 = rowNo.ToString();
 
                 // The grid prices are copied before price rounding below, so they keep the values
                 // as entered.
@@ -747,7 +747,7 @@ namespace IndustryTradeClient.SaleManage.Bills
         {
             // The source bill's name is used in the default client invoice code of each row.
             string McloneBillName = GlobalStaticParams.GetBillName((int)TBillVchType.SaleDispatchBill); //克隆原单据的单据名字，
-            int num = 0;
+            int rowNo = 0;
             IList details = data.GetValue<IList>("details");
 
             // A null detail list leaves the grid as it is. An empty list still clears it.
@@ -757,10 +757,10 @@ namespace IndustryTradeClient.SaleManage.Bills
             this.Form.MainGrid.Clear();
             foreach (var d in details)
             {
-                num++;
+                rowNo++;
                 var item = d as HashObject;
                 // The header fields and the source link are taken only from the first row.
-                if (num == 1)
+                if (rowNo == 1)
                 {
                     this.Form.edtBType.Value = item.GetValue<string>("btypeid");
                     this.Form.edtBType.Text = item.GetValue<string>("bfullname");

@@ -33,8 +33,8 @@ namespace IndustryTradeClient.StockManage.Report
             // One "totalN" column per group returned for the Custom1 query parameter, so with
             // three groups the list becomes total1, total2, total3, totalall, price. Custom1 must
             // parse as an integer or this throws.
-            int num = Service.GetGroups1(int.Parse((queryParams["Custom1"]).ToString())).Count;
-            for (int i = 1; i <= num; i++)
+            int groupCount = Service.GetGroups1(int.Parse((queryParams["Custom1"]).ToString())).Count;
+            for (int i = 1; i <= groupCount; i++)
             {
                 needStartCol.Add("total" + i);
             }
