@@ -22,7 +22,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             // PURCHASERTN selects the purchase return bill; the page path below must stay the
             // return page, or the type and layout will not match.
             addParams["vchtype"] = (int)VchType.PURCHASERTN;
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillBuyBack.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -21,7 +21,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             // BUYEXPENSE selects the purchase expense allocation bill, which is what this page
             // opens.
             addParams["vchtype"] = (int)VchType.BUYEXPENSE;
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillBuyExpenseAllot.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -22,7 +22,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             // CPURCHASEFEE selects the fee quotation bill; the open type and permission string
             // follow the same pattern as the other bills.
             addParams["vchtype"] = (int)VchType.CPURCHASEFEE;
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillBuyFeeList.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -27,7 +27,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             {
                 IHashObject addParams = new HashObject();
                 addParams["vchtype"] = (int)VchType.BUYINVOICE;
-                addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+                addParams["BillOpenType"] = TBillOpenType.NORMAL;
                 addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
                 // The chosen radio index, 0 for by bill and 1 for by stock item going by the
                 // option order, tells the invoice page which billing mode to use.

@@ -21,7 +21,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             // PURCHASE selects the purchase bill on the shared bill page; the open type and
             // permission string follow the same pattern as the other purchasing menus.
             addParams["vchtype"] = (int)VchType.PURCHASE;
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillBuy.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -21,7 +21,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             // Voucher type BUYORDER must match the purchase order page below; NORMAL opens a new
             // bill and the permission string carries the user's rights.
             addParams["vchtype"] = (int)VchType.BUYORDER;
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillBuyOrder.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -21,7 +21,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             // QUALITYCHECK selects the quality inspection bill; the voucher type and page path
             // must change together.
             addParams["vchtype"] = (int)VchType.QUALITYCHECK;
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillBuyQMCheck.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -23,7 +23,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             addParams["vchtype"] = (int)VchType.PLEASEBUY;
             // NORMAL opens the bill as a new entry from the menu rather than from another
             // document.
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillBuyRequisition.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -22,7 +22,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             // SENDBUYCHECK selects the outsourced processing issue bill, which is the bill type
             // this page expects.
             addParams["vchtype"] = (int)VchType.SENDBUYCHECK;
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillBuySendCheck.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -21,7 +21,7 @@ namespace EvdaLix.MenuRegister.BuyManage
             // PURCHASEINSTOCK selects the purchase stock-in bill; NORMAL opens a new entry and
             // powerdetail carries the user's rights.
             addParams["vchtype"] = (int)VchType.PURCHASEINSTOCK;
-            addParams["BillOpenType"] = (TBillOpenType)TBillOpenType.NORMAL;
+            addParams["BillOpenType"] = TBillOpenType.NORMAL;
             addParams["powerdetail"] = parameters.LoadParams.powerDetailStr;
             string url = string.Format("{0}/BuyManage/Bills/BillInstock.gaml", Assemblys.str_IndustryTrade);
             PageManager.ShowPage(url, addParams);

@@ -73,7 +73,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             selectorParam["EnabledRights"] = true;
             //传入那些不用显示的科目类型
             List<BaseSelectOption> SelectType = new List<BaseSelectOption>();
-            SelectType.Add((BaseSelectOption)BaseSelectOption.AtypeAccountSys);
+            SelectType.Add(BaseSelectOption.AtypeAccountSys);
             selectorParam["SelectOption"] = SelectType;
 
             SelectorIntf.SelectAtype(null, selectorParam, onSelected,(selectForm, closeArgs) =>
