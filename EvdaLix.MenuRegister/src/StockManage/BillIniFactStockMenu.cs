@@ -15,7 +15,7 @@ namespace EvdaLix.MenuRegister.StockManage
         public void LoadMenu(MenuParameters parameters)
         {
             IHashObject param = new HashObject();
-            param["vchtype"] = 202;
+            param["vchtype"] = VchType.OpenInventoryEx;
             param["BillOpenType"] = TBillOpenType.New;
             param["powerdetail"] = parameters.LoadParams.powerDetailStr;
             PageManager.ShowPage(string.Format("{0}/StockManage/Bills/BillIniFactStock.gaml", CommonProduct.ProductName), param);

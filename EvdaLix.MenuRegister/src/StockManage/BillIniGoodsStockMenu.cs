@@ -15,7 +15,7 @@ namespace EvdaLix.MenuRegister.StockManage
         public void LoadMenu(MenuParameters parameters)
         {
             IHashObject param = new HashObject();
-            param["vchtype"] = 201;
+            param["vchtype"] = VchType.OpenInventory;
             param["BillOpenType"] = TBillOpenType.New;
             param["powerdetail"] = parameters.LoadParams.powerDetailStr;
             PageManager.ShowPage(string.Format("{0}/StockManage/Bills/BillIniGoodsStock.gaml", CommonProduct.ProductName),param);
