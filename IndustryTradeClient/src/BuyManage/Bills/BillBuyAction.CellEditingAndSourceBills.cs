@@ -339,7 +339,7 @@ namespace IndustryTradeClient.BuyManage.Bills
 
                     IHashObject initdata = new HashObject();
 
-                    initdata["vchtype"] = 150;
+                    initdata["vchtype"] = VchType.BuyOrderBill;
 
                     initdata["sourcevchtype"] = FBills.vchtype;
 
@@ -359,7 +359,7 @@ namespace IndustryTradeClient.BuyManage.Bills
 
                     IHashObject initdata = new HashObject();
 
-                    initdata["vchtype"] = 147;
+                    initdata["vchtype"] = TBillVchType.CheckBill;
 
                     initdata["sourcevchtype"] = FBills.vchtype;
 
@@ -419,7 +419,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                 // number otherwise).
                 if (i == 0 && !isBuild)
                 {
-                    if (billdata.GetValue<int>("realsourcevchtype") == 150)
+                    if (billdata.GetValue<int>("realsourcevchtype") == VchType.BuyOrderBill)
                         billdata["summary"] = string.Format("订单号：【{0}】{1}", billdata.GetValue<string>("number"), billdata.GetValue<string>("summary"));
                     else
                         billdata["summary"] = string.Format("检验单号：【{0}】{1}", billdata.GetValue<string>("number"), billdata.GetValue<string>("summary"));
@@ -429,7 +429,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                 if (!isBuild)
                 {
                     //判断该货品行是否已经添加过
-                    if (billdata.GetValue<int>("realsourcevchtype") == 150)
+                    if (billdata.GetValue<int>("realsourcevchtype") == VchType.BuyOrderBill)
                     {
                         // Order rows are matched on the order detail line alone; inspection rows
                         // also need the second source detail line, since several inspection lines
@@ -504,7 +504,7 @@ namespace IndustryTradeClient.BuyManage.Bills
 
                 // Inspection records (147) carry the ordered quantity in "orderqty", so that value
                 // is the divisor for unit prices; other sources divide by "qty".
-                if(base.BillSourceInfo.bsiVchtype != 147)
+                if(base.BillSourceInfo.bsiVchtype != TBillVchType.CheckBill)
                     currentBillQty = billdata.GetValue<double>("qty");
                 else
                     currentBillQty = billdata.GetValue<double>("orderqty");
@@ -612,7 +612,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                     var e1 = new ColumnChangeEventArgs(billdata, lastRowIndex, column, billdata["tax"], 0);
                     ClientCommonLibrary.Bills.BillsCalc.BillCalc.GridTaxColumnChange(column, e1, lastRowIndex, true, ht);
                 }
-                else if ((base.BillSourceInfo.bsiVchtype == 147 || base.PageParams.GetValue<int>("sourcevchtype") == 147) && (billdata.GetValue<double>("discount") != billdata.GetValue<double>("orderdiscount")))
+                else if ((base.BillSourceInfo.bsiVchtype == TBillVchType.CheckBill || base.PageParams.GetValue<int>("sourcevchtype") == TBillVchType.CheckBill) && (billdata.GetValue<double>("discount") != billdata.GetValue<double>("orderdiscount")))
                 {
                     var column = base.Form.MainGrid.FindColumn("discount");
                     ClientCommonLibrary.Bills.BillsCalc.BillCalc.GridDiscountColumnChange(column, null, lastRowIndex, true, billdata);
@@ -653,7 +653,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             {
                 // When building, the stock is taken only for an order (150) that has a header
                 // stock, or for types 161 and 46; otherwise the stock is cleared.
-                if ((obj.GetValue<int>("realsourcevchtype") == 150 && !string.IsNullOrEmpty(obj.GetValue<string>("ndxktypeid"))) || obj.GetValue<int>("realsourcevchtype") == 161 || obj.GetValue<int>("realsourcevchtype") == 46)
+                if ((obj.GetValue<int>("realsourcevchtype") == VchType.BuyOrderBill && !string.IsNullOrEmpty(obj.GetValue<string>("ndxktypeid"))) || obj.GetValue<int>("realsourcevchtype") == 161 || obj.GetValue<int>("realsourcevchtype") == 46)
                 {
                     Form.edtKType.Value = obj.GetValue<string>("ktypeid");
                     Form.edtKType.Text = obj.GetValue<string>("kfullname");

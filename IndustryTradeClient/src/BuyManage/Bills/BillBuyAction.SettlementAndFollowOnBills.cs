@@ -29,7 +29,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                 DoDataChange(sender, e);
                 // A bill drawn from an order (source type 150) is tied to that order's supplier,
                 // so switching supplier clears the source link and deletes the order relation.
-                if (BillSourceInfo.bsiVchtype == 150 && BillSourceInfo.bsiVchCode > 0) //如果源单为订单
+                if (BillSourceInfo.bsiVchtype == VchType.BuyOrderBill && BillSourceInfo.bsiVchCode > 0) //如果源单为订单
                 {
                     BillSourceInfo.bsiVchCode = 0;
                     BillSourceInfo.bsiVchtype = 0;
@@ -49,7 +49,7 @@ namespace IndustryTradeClient.BuyManage.Bills
         {
             // The bill type must be set before the base loading runs, since the base logic reads
             // FBills.vchtype.
-            FBills.vchtype = 34;            
+            FBills.vchtype = VchType.Purchase;            
             // The grids, serial-number buttons and prev/next menus are handed to the base class
             // before base.DoFormLoading, which uses them during its own setup.
             billMainGrid = Form.MainGrid;
@@ -135,7 +135,7 @@ namespace IndustryTradeClient.BuyManage.Bills
 
                 buildParams["sourcevchtype"] = FBills.vchtype;
                 buildParams["sourcevchcode"] = FBills.vchcode;
-                buildParams["dvchtype"] = 6;
+                buildParams["dvchtype"] = VchType.PurchaseRetreat;
 
                 // An empty detail list means nothing is left to return, and the build stops with
                 // an error.

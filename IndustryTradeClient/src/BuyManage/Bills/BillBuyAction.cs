@@ -21,7 +21,7 @@ namespace IndustryTradeClient.BuyManage.Bills
         {
             // The bill type is set before base.Initialize and before the title lookup, which reads
             // it to find the bill name.
-            FBills.vchtype = 34;
+            FBills.vchtype = VchType.Purchase;
             base.Initialize();
             Form.Title = GlobalStaticParams.GetBillName(FBills.vchtype);
             Form.LbTitle.Text = Form.Title;
@@ -68,7 +68,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                         LoadBillDataFromOther(PageParams, true);
                         LoadSerialInfo(PageParams.GetValue<IList>("serialdata", null), true);
                     }
-                    else if (PageParams.GetValue<int>("sourcevchtype") == 147)
+                    else if (PageParams.GetValue<int>("sourcevchtype") == TBillVchType.CheckBill)
                     {
                         LoadBillDataFromOther(PageParams, true);
                         LoadSerialInfo(PageParams.GetValue<IList>("serialdata", null), true);
