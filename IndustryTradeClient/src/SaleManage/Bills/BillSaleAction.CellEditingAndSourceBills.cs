@@ -493,7 +493,7 @@ namespace IndustryTradeClient.SaleManage.Bills
             }
 
             // Default batch numbers are applied only when the source was a sales order bill type.
-            if (BillSourceInfo.bsiVchtype == 151)
+            if (BillSourceInfo.bsiVchtype == VchType.SaleOrderBill)
             {
                 AutoSetStockBlockNo(billMainGrid, sourceOrders);//订单默认批次号
             }

@@ -253,7 +253,7 @@ namespace IndustryTradeClient.SaleManage.Bills
 
                 // A bill sourced from vchtype 151 loses its order link once the customer changes,
                 // because the source order belongs to the previous customer.
-                if (BillSourceInfo.bsiVchtype == 151)
+                if (BillSourceInfo.bsiVchtype == VchType.SaleOrderBill)
                     if (BillSourceInfo.bsiVchCode > 0)  //当客户变更时，删除与销售订单的关联
                     {
                         BillSourceInfo.bsiVchCode = 0;
