@@ -382,8 +382,7 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             }
 
             xmlBuild.Append("</ROWDATA>");
-            string xml = xmlBuild.ToString();
-            return xml;
+            return xmlBuild.ToString();
         }
 
         /// <summary>

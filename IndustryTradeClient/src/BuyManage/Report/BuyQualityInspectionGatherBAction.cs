@@ -83,8 +83,7 @@ namespace IndustryTradeClient.BuyManage.Report
             SetLabelQuery(tBParam, BasicType.Supplier, supplierId, this.Form.grid.SelectedRowData.GetValue<string>("btypeid_bfullname", ""), "供 应 商");
             tBParam.QueryParamStr = CommonFunc.GetQueryCond(tBParam.queryFields);
             tBParam.STypeId = supplierId;
-            Carpa.Collections.IHashObject objHash = tBParam.ToHash();
-            return objHash;
+            return tBParam.ToHash();
         }
         internal void DoRowDoubleClick(object sender, EventArgs e)
         {

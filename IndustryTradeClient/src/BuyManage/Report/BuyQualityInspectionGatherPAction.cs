@@ -67,8 +67,7 @@ namespace IndustryTradeClient.BuyManage.Report
 
             ParamStr.PTypeId = ptypeid;
 
-            IHashObject obj = ParamStr.ToHash();
-            return obj;
+            return ParamStr.ToHash();
         }
    
         internal void DoRowDoubleClick(object sender, EventArgs e)

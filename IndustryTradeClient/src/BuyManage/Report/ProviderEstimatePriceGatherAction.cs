@@ -109,8 +109,7 @@ namespace IndustryTradeClient.BuyManage.Report
              BAS.QueryParamStr = ClientCommonLibrary.Common.CommonFunc.GetQueryCond(BAS.queryFields);
 
             BAS.STypeId = strQueryID;
-             IHashObject bHash = BAS.ToHash();
-             return bHash;
+             return BAS.ToHash();
          }
         #region 帮助按钮的单击事件
         /// <summary>

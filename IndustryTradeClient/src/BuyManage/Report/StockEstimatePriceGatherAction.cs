@@ -123,8 +123,7 @@ namespace IndustryTradeClient.BuyManage.Report
             // page shows the selected item.
             tBasicParams.QueryParamStr = CommonFunc.GetQueryCond(tBasicParams.queryFields);
             tBasicParams.PTypeId = ptypeid;
-            IHashObject paramsHash = tBasicParams.ToHash();
-            return paramsHash;
+            return tBasicParams.ToHash();
         }
         #endregion
 

@@ -161,8 +161,7 @@ namespace IndustryTradeClient.BuyManage.Report
             queryFields = SetLabelQuery(tbasicparams, BasicType.Supplier, sttypeId, Form.grid.SelectedRowData.GetValue<string>("bvtypeid_bvbfullname", ""), "供 应 商");
             tbasicparams.QueryParamStr = CommonFunc.GetQueryCond(tbasicparams.queryFields);
             tbasicparams.STypeId = sttypeId;
-            Carpa.Collections.IHashObject hashobject1 = tbasicparams.ToHash();
-            return hashobject1;
+            return tbasicparams.ToHash();
         }
 
         /// <summary>

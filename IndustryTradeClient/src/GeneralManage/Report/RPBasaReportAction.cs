@@ -174,8 +174,7 @@ namespace IndustryTradeClient.GeneralManage.Report
         /// </summary>
         protected virtual bool BeforeQueryConditonClick()
         {
-            bool result = true;
-            return result;
+            return true;
         }
 
         /// <summary>

@@ -99,8 +99,7 @@ namespace IndustryTradeClient.SaleManage.Report
             basicParams.KTypeId = queryParams.GetValue<string>("KTypeId");
             basicParams.DTypeId = queryParams.GetValue<string>("DTypeId");
             //进行转换
-            IHashObject info = basicParams.ToHash();
-            return info;
+            return basicParams.ToHash();
         }
         internal void gridOnSummaryLoaded(object sender, EventArgs e)
         {

@@ -107,8 +107,7 @@ namespace IndustryTradeClient.SaleManage.Report
 			basicFormParams.QueryParamStr = CommonFunc.GetQueryCond(basicFormParams.queryFields);
 			basicFormParams.PTypeId = ptypeid;
 			basicFormParams.KTypeId = ktypeid;
-			IHashObject basicRptParams = basicFormParams.ToHash();
-			return basicRptParams;
+			return basicFormParams.ToHash();
 		}
 
 		internal void DoOnChanged(object sender, EventArgs e)

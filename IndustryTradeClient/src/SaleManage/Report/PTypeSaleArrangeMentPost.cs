@@ -88,8 +88,7 @@ namespace IndustryTradeClient.SaleManage.Report
             qp.CTypeId = this.queryParams.GetValue<string>("CTypeId") == "" ? "00000" : this.queryParams.GetValue<string>("CTypeId");
             qp.KTypeId = this.queryParams.GetValue<string>("KTypeId") == "" ? "00000" : this.queryParams.GetValue<string>("KTypeId");
             qp.DTypeId = this.queryParams.GetValue<string>("DTypeId") == "" ? "00000" : this.queryParams.GetValue<string>("DTypeId");
-            IHashObject h = qp.ToHash();
-            return h;
+            return qp.ToHash();
         }
 
         #endregion

@@ -327,8 +327,7 @@ namespace IndustryTradeClient.SaleManage.Report
                 sPTypeId, Form.grid.SelectedRowData.GetValue<string>("ptypeid_pfullname", ""), "存    货");
             lsDestBaisc.QueryParamStr = CommonFunc.GetQueryCond(lsDestBaisc.queryFields);
             lsDestBaisc.PTypeId = sPTypeId;
-            IHashObject lhashInput = lsDestBaisc.ToHash();
-            return lhashInput;
+            return lsDestBaisc.ToHash();
         }
 
         internal void BtnHClick(object sender, EventArgs e)

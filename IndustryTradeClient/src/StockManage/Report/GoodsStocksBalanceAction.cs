@@ -325,8 +325,7 @@ namespace IndustryTradeClient.StockManage.Report
             // OverDate is cleared so the detail page uses only the explicit BeginDate and EndDate.
             basicParams.OverDate = "";
             basicParams.QueryParamStr = CommonFunc.GetQueryCond(basicParams.queryFields);
-            var data = basicParams.ToHash();
-            return data;
+            return basicParams.ToHash();
         }
         internal override void DoBtnDetailClick(object sender, EventArgs e)
         {

@@ -266,8 +266,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
         private bool CheckFactorIsExits(string factor)
         {
-            bool Result = !(string.IsNullOrEmpty(factor) || string.IsNullOrEmpty(factor.Trim()));
-            return Result;
+            return !(string.IsNullOrEmpty(factor) || string.IsNullOrEmpty(factor.Trim()));
         }
 
         internal void DoFactorChange(object sender, ColumnChangeEventArgs e)

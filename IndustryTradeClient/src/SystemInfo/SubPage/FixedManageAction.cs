@@ -49,8 +49,7 @@ namespace IndustryTradeClient.SystemInfo.SubPage
         /// <returns>返回窗体</returns>
         protected override FixedManageForm CreateForm()
         {
-            FixedManageForm gform=Galbenia.Windows.Gaml.GamlReader.LoadForm<FixedManageForm>("SystemInfo/SubPage/FixedManage.gaml");
-            return gform;
+            return Galbenia.Windows.Gaml.GamlReader.LoadForm<FixedManageForm>("SystemInfo/SubPage/FixedManage.gaml");
         }
     }
 }

@@ -47,8 +47,7 @@ namespace IndustryTradeClient.WorkTable.Report
         /// </summary>
         protected override Condition GetQueryCondition(CommonClient.Common.ReportQueryCondition queryCondition)
         {
-            Condition condition = new Condition();
-            return condition;
+            return new Condition();
         }
 
         #endregion
