@@ -71,12 +71,12 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 string errorMsg = string.Empty;
                 // vchcode is overwritten by each successful run, so only the last group's voucher
                 // can be shown afterwards.
-                bool flag = JZSYRun(Jzs[i], ref vchcode, ref errorMsg);
-                if (flag)
+                bool succeeded = JZSYRun(Jzs[i], ref vchcode, ref errorMsg);
+                if (succeeded)
                     msg.AddMsg(string.IsNullOrEmpty(errorMsg) ? string.Format("{0}：成功。", Jzs[i].GetValue<string>("Title")) : errorMsg);
                 else
                     msg.AddMsg(errorMsg);
-                bResult = bResult && flag;
+                bResult = bResult && succeeded;
             }
             // On any failure only the messages appear; the form stays open and period-end closing
             // is not started.

@@ -590,14 +590,14 @@ namespace IndustryTradeClient.SaleManage.Bills
 
         private void DisposeGridData(BillData billData, BillData newData, ref string firstKtypeId, ref string firstKFullName, ref int emptyCount, ref int rowIndex)
         {
-            bool flag = BillFunction.CheckKtypeColExists(Form.MainGrid);
+            bool isKtypeColExists = BillFunction.CheckKtypeColExists(Form.MainGrid);
             foreach (BillDetail detail in billData.Details)
             {
                 rowIndex++;
                 detail.custom5 = rowIndex.ToString();
                 // When the grid has no warehouse column and the bill is being edited, the row
                 // warehouse is blanked so that the next steps fill it from the bill header.
-                detail.ktypeid = !(!flag && (BillModifyState != TBillModifyState.bmBrowsing)) ? detail.ktypeid : "";
+                detail.ktypeid = !(!isKtypeColExists && (BillModifyState != TBillModifyState.bmBrowsing)) ? detail.ktypeid : "";
                 detail.gridprice = detail.price;
                 detail.griddiscountprice = detail.discountprice;
                 detail.gridtaxprice = detail.taxprice;

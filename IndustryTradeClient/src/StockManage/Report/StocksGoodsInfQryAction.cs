@@ -480,11 +480,11 @@ namespace IndustryTradeClient.StockManage.Report
         /// </summary>
         internal void DoClickChkBox(object sender, EventArgs e)
         {
-            var flag = Form.chkGroupByGoods.IsChecked;
+            var groupByGoods = Form.chkGroupByGoods.IsChecked;
             queryParams["cMode"] = Form.chkGroupByGoods.IsChecked ? "P" : "N";
             Form.Title = Form.chkGroupByGoods.IsChecked ? "存货库存查询(按存货汇总)" : "存货库存查询";
             Form.frmTitle.Text = Form.chkGroupByGoods.IsChecked ? "存货库存查询(按存货汇总)" : "存货库存查询";
-            if (flag)
+            if (groupByGoods)
             {
                 // When grid2 is already initialized, the grids are swapped only after its data
                 // arrives, so an empty grid is never shown. On first use the query is kept in Tag

@@ -51,7 +51,7 @@ namespace IndustryTradeClient.CAManage.Bills.BillCheck {
                 return;
 
             base.CheckDetail();
-            int num = 0;
+            int rowCount = 0;
             bool plusFlag = false;
             bool negaFlag = false;
             foreach (BillDetail detail in FBillData.Details) {
@@ -102,13 +102,13 @@ namespace IndustryTradeClient.CAManage.Bills.BillCheck {
                 CheckMaxMinValue(detail.freedom15, -100000000, 100000000, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.tpFreedom15].szDataBaseName).Caption);
                 CheckMaxMinValue(detail.freedom16, -100000000, 100000000, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.tpFreedom16].szDataBaseName).Caption);
 
-                num += 1;
+                rowCount += 1;
             }
             // Every counted row must share one sign. FinanceAdjust rows set no flags, so they are
             // left out of this check.
             if (negaFlag && plusFlag)
                 FBatchErrorMsg.AddMsg("所有存货的金额必须同号（同为正数或者同为负数）。");
-            if (num <= 0)
+            if (rowCount <= 0)
                 FBatchErrorMsg.AddMsg("请至少录入一行数据。");
         }
 

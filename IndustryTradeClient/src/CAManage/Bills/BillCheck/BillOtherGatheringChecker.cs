@@ -27,7 +27,7 @@ namespace IndustryTradeClient.CAManage.Bills.BillCheck {
         /// </summary>
         protected override void CheckDetail() {
             base.CheckDetail();
-            int num = 0;
+            int rowCount = 0;
             foreach (BillDetail detail in FBillData.Details) {
                 if (detail.usedtype != 1)
                     continue;
@@ -68,11 +68,11 @@ namespace IndustryTradeClient.CAManage.Bills.BillCheck {
                 CheckMaxMinValue(detail.freedom15, -100000000, 100000000, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.tpFreedom15].szDataBaseName).Caption);
                 CheckMaxMinValue(detail.freedom16, -100000000, 100000000, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.tpFreedom16].szDataBaseName).Caption);
 
-                num += 1;
+                rowCount += 1;
             }
             // An empty bill, or one whose rows all lack an atypeid, fails with a request for at
             // least one row.
-            if (num <= 0)
+            if (rowCount <= 0)
                 FBatchErrorMsg.AddMsg("请至少录入一行数据。");
         }
 

@@ -43,7 +43,7 @@ namespace IndustryTradeClient.SaleManage.Bills.BillCheck
         {
             base.CheckDetail();
 
-            int num = 0;
+            int rowCount = 0;
             // Only rows with usedtype 1 and a non-blank ptypeid count as entered rows; all other
             // rows are skipped without any check.
             foreach (BillDetail detail in FBillData.Details)
@@ -95,10 +95,10 @@ namespace IndustryTradeClient.SaleManage.Bills.BillCheck
 
                 // Counts the rows that passed the skip filters, whether or not they produced
                 // errors.
-                num++;
+                rowCount++;
             }
             // A bill whose rows were all skipped, including an empty bill, is rejected.
-            if (num <= 0)
+            if (rowCount <= 0)
                 FBatchErrorMsg.AddMsg("请至少录入一行数据。");
         }
     }

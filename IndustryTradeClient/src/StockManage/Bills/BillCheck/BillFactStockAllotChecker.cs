@@ -63,7 +63,7 @@ namespace IndustryTradeClient.StockManage.Bills.BillCheck
         {
             base.CheckDetail();
 
-            int num = 0;
+            int rowCount = 0;
             // Only rows with usedtype 1 are checked and counted, and rows without a ptypeid are
             // skipped, so a voucher with only blank rows fails the at-least-one-row check below.
             foreach (BillDetail BillDetail in FBillData.Details)
@@ -129,11 +129,11 @@ namespace IndustryTradeClient.StockManage.Bills.BillCheck
                     if (FBillData.ktypeid.Equals(FBillData.ktypeid2) && BillDetail.position.Equals(BillDetail.position2) && !string.IsNullOrEmpty(BillDetail.position))
                         this.FBatchErrorMsg.AddMsg(string.Format("第{0}行存货的【调入货位】和【调出货位】不能相同。", BillDetail.rowNo));
                         
-                    num++;
+                    rowCount++;
                 }
             }
             // Reports one error when no counted row remains, including a voucher with no details.
-            if (num <= 0)
+            if (rowCount <= 0)
                 this.FBatchErrorMsg.AddMsg("请至少录入一行数据。");
         }
     }
