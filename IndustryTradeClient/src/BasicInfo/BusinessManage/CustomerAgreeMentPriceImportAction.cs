@@ -47,11 +47,11 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
             if (fileInfo == null)
                 return;
 
-            bool flag = false;
+            bool notTemplateFile = false;
             // A name without an extension is rejected as not being a template file.
             if (fileInfo.Name.LastIndexOf(".") < 0)
             {
-                flag = true;
+                notTemplateFile = true;
             }
             else
             {
@@ -59,10 +59,10 @@ namespace IndustryTradeClient.BasicInfo.BusinessManage
                 UIUtils.CheckError(fileInfo.Name.Substring(0, fileInfo.Name.LastIndexOf(".")).Length > 64, "文件名不能超过64个字符。");
                 string fileType = fileInfo.Name.Substring(fileInfo.Name.LastIndexOf(".") + 1);
                 // The extension check is case-sensitive, so "XLS" is rejected.
-                flag = fileType != "xls" && fileType != "xlsx";
+                notTemplateFile = fileType != "xls" && fileType != "xlsx";
             }
 
-            UIUtils.CheckError(flag, @"该文件不是有效的协议价模板文件。");
+            UIUtils.CheckError(notTemplateFile, @"该文件不是有效的协议价模板文件。");
 
             IList<System.IO.FileInfo> model = new List<System.IO.FileInfo>();
             model.Add(fileInfo);

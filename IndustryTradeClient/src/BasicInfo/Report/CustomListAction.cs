@@ -58,14 +58,14 @@ namespace IndustryTradeClient.BasicInfo.Report
 
         protected override void ListViewLostChange(ViewMode vMode)
         {
-            bool flag = true;
+            bool enabled = true;
             if (vMode == ViewMode.None)
             {
-                flag = false;
+                enabled = false;
             }
             // With no view mode, subclass, delete and grouping are all disabled together;
             // otherwise all three are enabled.
-            base.Form.btnSubClass.IsEnabled = base.Form.btnDelete.IsEnabled = base.Form.btnClassed.IsEnabled = flag;
+            base.Form.btnSubClass.IsEnabled = base.Form.btnDelete.IsEnabled = base.Form.btnClassed.IsEnabled = enabled;
         }
 
         internal void OnRowDblClick(object sender, EventArgs e)

@@ -146,17 +146,17 @@ namespace IndustryTradeClient.StockManage.Report
         }
         private bool CheckHasData()
         {
-            bool flag = false;
+            bool hasData = false;
             for (int i = 0; i < Form.grid.RecordCount; i++)
             {
                 if (Form.grid.CMGetRowData(i) != null && !string.IsNullOrEmpty(Form.grid.CMGetRowData(i).GetValue<string>("ptypeid")))
                 {
-                    flag = true;
+                    hasData = true;
                     break;
                 }
 
             }
-            return flag;
+            return hasData;
         }
         /// <summary>
         /// 整列清空
