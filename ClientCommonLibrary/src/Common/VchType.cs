@@ -24,7 +24,7 @@ namespace ClientCommonLibrary.Common
 		public const int BuyPO = Purchase;              //采购单: the bill that draws purchase orders (JxcOrderBillAction's source, with 订单/送检/拒收数量)
 		public const int PurchaseRetreat = 6;           //采购退货单
 		public const int PURCHASERTN = PurchaseRetreat; //采购退货单 (EvdaLix.MenuRegister BillBuyBackMenu)
-		public const int BuyOrderBill = 150;            //采购订单: the orders JxcOrderBillAction lists for a purchase bill (IndustryTradeClient BillBuyAction passes vchtype 150)
+		public const int BuyOrderBill = 150;            //采购订单: the orders JxcOrderBillAction lists for a purchase bill (IndustryTradeClient BillBuyAction opens its orders with it)
 		public const int BUYORDER = BuyOrderBill;       //采购订单 (EvdaLix.MenuRegister BillBuyOrderMenu)
 		public const int RequestPurchase = 142;         //请购单 (also the server's TVchType.XunJiaWant)
 		public const int PLEASEBUY = RequestPurchase;   //请购单 (EvdaLix.MenuRegister BillBuyRequisitionMenu)

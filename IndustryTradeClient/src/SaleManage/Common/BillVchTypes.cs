@@ -34,7 +34,7 @@ namespace ClientCommonLibrary.Bills.Common
 
     /// <summary>
     /// 明细行的计量单位（unit）：1 基本单位，2 辅助单位一（unitrate1），3 辅助单位二（unitrate2），
-    /// 见 CommonClient BillParentAction.28 的单位关系
+    /// 见 CommonClient BillParentAction.BarCodeFormulaAndHistoryPrice 的单位关系
     /// </summary>
     public enum BillUnitType
     {
