@@ -30,7 +30,7 @@ namespace ServerCommonLibrary.Common
             IntPtr api = GetProcAddress(library, ApiName);
             // A zero address from a missing export makes this call throw rather than return null;
             // t must be a delegate type matching the native signature.
-            return (Delegate)Marshal.GetDelegateForFunctionPointer(api, t);
+            return Marshal.GetDelegateForFunctionPointer(api, t);
         }
     }
 }
