@@ -736,7 +736,7 @@ namespace ClientCommonLibrary.Bills.Common
             onlytotalvchtypes.Add(6);
             onlytotalvchtypes.Add(11);
             onlytotalvchtypes.Add(45);
-            onlytotalvchtypes.Add((int)Ini_GoodsStock_VCHTYPE);
+            onlytotalvchtypes.Add(Ini_GoodsStock_VCHTYPE);
         }
 
         /// <summary>
@@ -752,7 +752,7 @@ namespace ClientCommonLibrary.Bills.Common
             autobuildsummaryvchtypes.Add(34);
             autobuildsummaryvchtypes.Add(6);
             autobuildsummaryvchtypes.Add(21);
-            autobuildsummaryvchtypes.Add((int)Change_Price_Vchtype);
+            autobuildsummaryvchtypes.Add(Change_Price_Vchtype);
             autobuildsummaryvchtypes.Add(9);
             autobuildsummaryvchtypes.Add(14);
             autobuildsummaryvchtypes.Add(140);
@@ -766,8 +766,8 @@ namespace ClientCommonLibrary.Bills.Common
             autobuildsummaryvchtypes.Add(26);
             autobuildsummaryvchtypes.Add(30);
             autobuildsummaryvchtypes.Add(Commission_Price_Vchtype);
-            autobuildsummaryvchtypes.Add((int)Commission_Change_Price_Vchtype);
-            autobuildsummaryvchtypes.Add((int)Produce_Vchtype);
+            autobuildsummaryvchtypes.Add(Commission_Change_Price_Vchtype);
+            autobuildsummaryvchtypes.Add(Produce_Vchtype);
             autobuildsummaryvchtypes.Add(150);
             autobuildsummaryvchtypes.Add(151);
             autobuildsummaryvchtypes.Add(161);
@@ -793,9 +793,9 @@ namespace ClientCommonLibrary.Bills.Common
             allnoncalcvchtypes.Add(83);//物流核销单
             allnoncalcvchtypes.Add(Change_Price_Vchtype);//变价单
             allnoncalcvchtypes.Add(Commission_Price_Vchtype);//更新代销价
-            allnoncalcvchtypes.Add((int)SplitExpenseAllot_Vchtype);//拆分费用
-            allnoncalcvchtypes.Add((int)Buy_QMCheck);//147是前面几张单据的综合查询，不参与计价
-            allnoncalcvchtypes.Add((int)Commission_Change_Price_Vchtype);//调整代销价
+            allnoncalcvchtypes.Add(SplitExpenseAllot_Vchtype);//拆分费用
+            allnoncalcvchtypes.Add(Buy_QMCheck);//147是前面几张单据的综合查询，不参与计价
+            allnoncalcvchtypes.Add(Commission_Change_Price_Vchtype);//调整代销价
         }
 
         /// <summary>
@@ -804,8 +804,8 @@ namespace ClientCommonLibrary.Bills.Common
         private static void IniAllShowQtyVchTypes()
         {
             allshowqtyvchtypes.Clear();
-            allshowqtyvchtypes.Add((int)Buy_Expensesallot_Vchtype);
-            allshowqtyvchtypes.Add((int)SplitExpenseAllot_Vchtype);
+            allshowqtyvchtypes.Add(Buy_Expensesallot_Vchtype);
+            allshowqtyvchtypes.Add(SplitExpenseAllot_Vchtype);
         }
 
         /// <summary>
@@ -845,7 +845,7 @@ namespace ClientCommonLibrary.Bills.Common
             othergridcansortvchtypes.Add(66);
             othergridcansortvchtypes.Add(38);
             othergridcansortvchtypes.Add(83);
-            othergridcansortvchtypes.Add((int)SplitExpenseAllot_Vchtype);
+            othergridcansortvchtypes.Add(SplitExpenseAllot_Vchtype);
         }
 
         /// <summary>
@@ -865,7 +865,7 @@ namespace ClientCommonLibrary.Bills.Common
             allmaingridshowptypeinfotip.Add(Inlib_Vchtype);
             allmaingridshowptypeinfotip.Add(Outlib_Vchtype);
             allmaingridshowptypeinfotip.Add(25);
-            allmaingridshowptypeinfotip.Add((int)Produce_Vchtype);
+            allmaingridshowptypeinfotip.Add(Produce_Vchtype);
             allmaingridshowptypeinfotip.Add(150);
             allmaingridshowptypeinfotip.Add(151);
             allmaingridshowptypeinfotip.Add(161);
@@ -874,7 +874,7 @@ namespace ClientCommonLibrary.Bills.Common
         private static void IniAllOtherGridShowPtypeInfo()
         {
             allothergridshowptypeinfotip.Clear();
-            allothergridshowptypeinfotip.Add((int)Produce_Vchtype);
+            allothergridshowptypeinfotip.Add(Produce_Vchtype);
         }
 
         /// <summary>
@@ -886,10 +886,10 @@ namespace ClientCommonLibrary.Bills.Common
             allnoauditingvchtypes.Clear();
             allnoauditingvchtypes.Add(82);//采购物流发票
             allnoauditingvchtypes.Add(81);//销售物流发票
-            allnoauditingvchtypes.Add((int)Ini_GoodsStock_VCHTYPE);
-            allnoauditingvchtypes.Add((int)Ini_FactStock_VCHTYPE);
-            allnoauditingvchtypes.Add((int)Ini_Commission_VCHTYPE);
-            allnoauditingvchtypes.Add((int)Ini_Settle_VCHTYPE);
+            allnoauditingvchtypes.Add(Ini_GoodsStock_VCHTYPE);
+            allnoauditingvchtypes.Add(Ini_FactStock_VCHTYPE);
+            allnoauditingvchtypes.Add(Ini_Commission_VCHTYPE);
+            allnoauditingvchtypes.Add(Ini_Settle_VCHTYPE);
             allnoauditingvchtypes.Add(146);
         }
        
@@ -900,10 +900,10 @@ namespace ClientCommonLibrary.Bills.Common
         /// </summary>
         private static void IniAllIniVchtypes()
         {
-            allinivchtypes.Add((int)Ini_GoodsStock_VCHTYPE);
-            allinivchtypes.Add((int)Ini_FactStock_VCHTYPE);
-            allinivchtypes.Add((int)Ini_Commission_VCHTYPE);
-            allinivchtypes.Add((int)Ini_Settle_VCHTYPE);
+            allinivchtypes.Add(Ini_GoodsStock_VCHTYPE);
+            allinivchtypes.Add(Ini_FactStock_VCHTYPE);
+            allinivchtypes.Add(Ini_Commission_VCHTYPE);
+            allinivchtypes.Add(Ini_Settle_VCHTYPE);
         }
 
         /// <summary>
@@ -919,8 +919,8 @@ namespace ClientCommonLibrary.Bills.Common
             allmaingridinserialnovchtypes.Add(30);
             allmaingridinserialnovchtypes.Add(161);
             allmaingridinserialnovchtypes.Add(46);
-            allmaingridinserialnovchtypes.Add((int)Ini_GoodsStock_VCHTYPE);
-            allmaingridinserialnovchtypes.Add((int)Ini_FactStock_VCHTYPE);
+            allmaingridinserialnovchtypes.Add(Ini_GoodsStock_VCHTYPE);
+            allmaingridinserialnovchtypes.Add(Ini_FactStock_VCHTYPE);
         }
 
         /// <summary>
@@ -929,7 +929,7 @@ namespace ClientCommonLibrary.Bills.Common
         /// </summary>
         private static void IniAllOtherGridInSerialNoVchtypes()
         {
-            allothergridinserialnovchtypes.Add((int)Produce_Vchtype);
+            allothergridinserialnovchtypes.Add(Produce_Vchtype);
         }
 
         /// <summary>
@@ -989,10 +989,10 @@ namespace ClientCommonLibrary.Bills.Common
             allmaingridprintptypeimagevchtypes.Add(46);//先款后货入库
             allmaingridprintptypeimagevchtypes.Add(47);//先款后货出库
             allmaingridprintptypeimagevchtypes.Add(48);//先款后货拨货
-            allmaingridprintptypeimagevchtypes.Add((int)Ini_GoodsStock_VCHTYPE);
-            allmaingridprintptypeimagevchtypes.Add((int)Ini_FactStock_VCHTYPE);
-            allmaingridprintptypeimagevchtypes.Add((int)Ini_Commission_VCHTYPE);
-            allmaingridprintptypeimagevchtypes.Add((int)Ini_Settle_VCHTYPE);
+            allmaingridprintptypeimagevchtypes.Add(Ini_GoodsStock_VCHTYPE);
+            allmaingridprintptypeimagevchtypes.Add(Ini_FactStock_VCHTYPE);
+            allmaingridprintptypeimagevchtypes.Add(Ini_Commission_VCHTYPE);
+            allmaingridprintptypeimagevchtypes.Add(Ini_Settle_VCHTYPE);
         }
 
         /// <summary>
@@ -1000,7 +1000,7 @@ namespace ClientCommonLibrary.Bills.Common
         /// </summary>
         private static void IniAllOtherGridPrintPtypeImageVchtypes()
         {
-            allothergridprintptypeimagevchtypes.Add((int)Produce_Vchtype);
+            allothergridprintptypeimagevchtypes.Add(Produce_Vchtype);
         }
 
         /// <summary>
@@ -1019,15 +1019,15 @@ namespace ClientCommonLibrary.Bills.Common
             nonshowloadbillvchtypes.Add(46);//先款后货入库
             nonshowloadbillvchtypes.Add(47);//先款后货出库
             nonshowloadbillvchtypes.Add(48);//先款后货拨货
-            nonshowloadbillvchtypes.Add((int)SplitExpenseAllot_Vchtype);//拆分费用
+            nonshowloadbillvchtypes.Add(SplitExpenseAllot_Vchtype);//拆分费用
             nonshowloadbillvchtypes.Add(144);//借款单
             nonshowloadbillvchtypes.Add(145);//费用冲销单
-            nonshowloadbillvchtypes.Add((int)Ini_GoodsStock_VCHTYPE);
-            nonshowloadbillvchtypes.Add((int)Ini_FactStock_VCHTYPE);
-            nonshowloadbillvchtypes.Add((int)Ini_Commission_VCHTYPE);
-            nonshowloadbillvchtypes.Add((int)Ini_Settle_VCHTYPE);
-            nonshowloadbillvchtypes.Add((int)Buy_Send_Check);
-            nonshowloadbillvchtypes.Add((int)Buy_QMCheck);
+            nonshowloadbillvchtypes.Add(Ini_GoodsStock_VCHTYPE);
+            nonshowloadbillvchtypes.Add(Ini_FactStock_VCHTYPE);
+            nonshowloadbillvchtypes.Add(Ini_Commission_VCHTYPE);
+            nonshowloadbillvchtypes.Add(Ini_Settle_VCHTYPE);
+            nonshowloadbillvchtypes.Add(Buy_Send_Check);
+            nonshowloadbillvchtypes.Add(Buy_QMCheck);
         }
 
         /// <summary>
@@ -1038,16 +1038,16 @@ namespace ClientCommonLibrary.Bills.Common
             // Ten types accept gift lines: the two orders, purchase, sale, their returns,
             // provisional inbound, and commission inbound, return and settlement.
             allgiftsvchtypes.Clear();
-            allgiftsvchtypes.Add((int)Order_Buy_Vchtype);//采购订单类型
-            allgiftsvchtypes.Add((int)Order_Sale_Vchtype);//销售订单类型
-            allgiftsvchtypes.Add((int)Buy_Vchtype);//采购类型单据
-            allgiftsvchtypes.Add((int)Buyback_Vchtype);//采购退货单
-            allgiftsvchtypes.Add((int)Instock_Value_Vchtype);//暂估入库单
-            allgiftsvchtypes.Add((int)Sale_Vchtype);//销售类型单据
-            allgiftsvchtypes.Add((int)Saleback_Vchtype);//销售退货单
-            allgiftsvchtypes.Add((int)Commission_Vchtype);//代销入单据
-            allgiftsvchtypes.Add((int)Commission_Back_Vchtype);//代销退货单
-            allgiftsvchtypes.Add((int)Commission_Js_Vchtype);//代销结算单
+            allgiftsvchtypes.Add(Order_Buy_Vchtype);//采购订单类型
+            allgiftsvchtypes.Add(Order_Sale_Vchtype);//销售订单类型
+            allgiftsvchtypes.Add(Buy_Vchtype);//采购类型单据
+            allgiftsvchtypes.Add(Buyback_Vchtype);//采购退货单
+            allgiftsvchtypes.Add(Instock_Value_Vchtype);//暂估入库单
+            allgiftsvchtypes.Add(Sale_Vchtype);//销售类型单据
+            allgiftsvchtypes.Add(Saleback_Vchtype);//销售退货单
+            allgiftsvchtypes.Add(Commission_Vchtype);//代销入单据
+            allgiftsvchtypes.Add(Commission_Back_Vchtype);//代销退货单
+            allgiftsvchtypes.Add(Commission_Js_Vchtype);//代销结算单
         }
 
         /// <summary>
@@ -1057,17 +1057,17 @@ namespace ClientCommonLibrary.Bills.Common
         {
             // Holds the same ten codes as the gift list, plus offer 143.
             allshowhistorypricevchtypes.Clear();
-            allshowhistorypricevchtypes.Add((int)Sale_Offer_VchType);//报价单
-            allshowhistorypricevchtypes.Add((int)Order_Buy_Vchtype);//采购订单类型
-            allshowhistorypricevchtypes.Add((int)Order_Sale_Vchtype);//销售订单类型
-            allshowhistorypricevchtypes.Add((int)Buy_Vchtype);//采购类型单据
-            allshowhistorypricevchtypes.Add((int)Buyback_Vchtype);//采购退货单
-            allshowhistorypricevchtypes.Add((int)Instock_Value_Vchtype);//暂估入库单
-            allshowhistorypricevchtypes.Add((int)Sale_Vchtype);//销售类型单据
-            allshowhistorypricevchtypes.Add((int)Saleback_Vchtype);//销售退货单
-            allshowhistorypricevchtypes.Add((int)Commission_Vchtype);//代销入单据
-            allshowhistorypricevchtypes.Add((int)Commission_Back_Vchtype);//代销退货单
-            allshowhistorypricevchtypes.Add((int)Commission_Js_Vchtype);//代销结算单
+            allshowhistorypricevchtypes.Add(Sale_Offer_VchType);//报价单
+            allshowhistorypricevchtypes.Add(Order_Buy_Vchtype);//采购订单类型
+            allshowhistorypricevchtypes.Add(Order_Sale_Vchtype);//销售订单类型
+            allshowhistorypricevchtypes.Add(Buy_Vchtype);//采购类型单据
+            allshowhistorypricevchtypes.Add(Buyback_Vchtype);//采购退货单
+            allshowhistorypricevchtypes.Add(Instock_Value_Vchtype);//暂估入库单
+            allshowhistorypricevchtypes.Add(Sale_Vchtype);//销售类型单据
+            allshowhistorypricevchtypes.Add(Saleback_Vchtype);//销售退货单
+            allshowhistorypricevchtypes.Add(Commission_Vchtype);//代销入单据
+            allshowhistorypricevchtypes.Add(Commission_Back_Vchtype);//代销退货单
+            allshowhistorypricevchtypes.Add(Commission_Js_Vchtype);//代销结算单
         }
 
         #endregion
