@@ -117,7 +117,7 @@ namespace CommonClient.CommonBox
 
       private void rx(IList result)
       {
-          Form.grid.DataSource = (IList)result;
+          Form.grid.DataSource = result;
       }
 
       private void ry(bool result)
