@@ -132,7 +132,7 @@ namespace IndustryTradeClient.PlugIn
                 for (i = 0; i < list.Count; i++)
                     ((HashObject)list[i])["select"] = "0";
             // Reassigning the same list makes the grid redraw the changed "select" values.
-            Form.listRightGrid.DataSource = (IList)list;
+            Form.listRightGrid.DataSource = list;
         }
         /// <summary>
         /// Grants ('A') or removes ('D') every listed module right for the selected group. The two
@@ -164,7 +164,7 @@ namespace IndustryTradeClient.PlugIn
             // The selected row is saved before DataSource is reassigned, because the reassignment,
             // which is needed for the grid to redraw the changed "select" values, resets it.
             int i = grid.SelectedRowIndex;
-            grid.DataSource = (IList)dbRecords;
+            grid.DataSource = dbRecords;
             grid.SelectedRowIndex = i;
         }
 
@@ -343,7 +343,7 @@ namespace IndustryTradeClient.PlugIn
             Service.DisplayGridTop(moduleKeyName, OneRowID, isGroup == 0 ? 0 : AppUtils.ToInt32(groupID), isGroup,
                 delegate(IList result)
                 {
-                    Form.rightGrid.DataSource = (IList)result;
+                    Form.rightGrid.DataSource = result;
                 }
                 );
         }
@@ -381,7 +381,7 @@ namespace IndustryTradeClient.PlugIn
                             // The selected row index is saved and restored because assigning
                             // DataSource resets the selection.
                             int idx = Form.listRightGrid.SelectedRowIndex;
-                            Form.listRightGrid.DataSource = (IList)result;
+                            Form.listRightGrid.DataSource = result;
                             Form.listRightGrid.SelectedRowIndex = idx;
                         });
             }

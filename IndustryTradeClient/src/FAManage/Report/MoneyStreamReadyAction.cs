@@ -120,7 +120,7 @@ namespace IndustryTradeClient.FAManage.Report
                     return;
 
                 IList ccpcResult = Service.GetAuditDetail(vchcode.ToInt32());
-                Form.DetailGrid.DataSource = (IList)ccpcResult;
+                Form.DetailGrid.DataSource = ccpcResult;
             }
         }
 
@@ -174,7 +174,7 @@ namespace IndustryTradeClient.FAManage.Report
             {
                 int iSelectRow = this.Form.grid.SelectedRowIndex;
                 IList ilstGridData = this.Service.LoadGridData(PageParams);
-                this.Form.grid.DataSource = (IList)ilstGridData;
+                this.Form.grid.DataSource = ilstGridData;
                 if (Form.grid.RecordCount > iSelectRow)
                     Form.grid.SelectedRowIndex = iSelectRow;
                 ReadOtherData();
@@ -227,7 +227,7 @@ namespace IndustryTradeClient.FAManage.Report
                 // reselected; it is reselected only when the new data still has that many rows.
                 int iSelectRow = this.Form.grid.SelectedRowIndex;
                 IList ilstGridData = this.Service.LoadGridData(PageParams);
-                this.Form.grid.DataSource = (IList)ilstGridData;
+                this.Form.grid.DataSource = ilstGridData;
                 if (Form.grid.RecordCount > iSelectRow)
                     Form.grid.SelectedRowIndex = iSelectRow;
                 ReadOtherData();

@@ -83,7 +83,7 @@ namespace IndustryTradeClient.StockManage.BusinessManage
 			}
 			else
 			{
-				var _produreDlyInfo = (IList)Service.GetProdureDly(id);
+				var _produreDlyInfo = Service.GetProdureDly(id);
 				// An empty result means the id is not an assembly template or no longer exists;
 				// the grid stays cleared and the fields keep their old values.
 				if (_produreDlyInfo.Count <= 0)
@@ -97,7 +97,7 @@ namespace IndustryTradeClient.StockManage.BusinessManage
 				fullname = po.GetValue<string>("nfullname");
 				pfullname = po.GetValue<string>("fullname");
 				// 明细
-				Form.grid.DataSource = (IList)Service.DoQuery(id);
+				Form.grid.DataSource = Service.DoQuery(id);
 
 				DoCalc();
 			}

@@ -30,7 +30,7 @@ namespace IndustryTradeClient.StockManage.Report
             // The grid is filled when the service callback returns, not during Initialize.
             this.Service.GetConfig(delegate(IList list)
             {
-                Form.grid.DataSource = list as IList;
+                Form.grid.DataSource = list;
             });
         }
 
