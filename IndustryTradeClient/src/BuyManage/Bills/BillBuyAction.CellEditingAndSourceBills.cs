@@ -456,7 +456,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                 {
                     billdata[FBills.BillMainFields[TBillColumnNumField.Col_SrcDlyOrder].szDataBaseName] = billdata.GetValue<int>("sourcedlyorder");
                     billdata[FBills.BillMainFields[TBillColumnNumField.Col_SrcCode].szDataBaseName] = billdata.GetValue<int>("sourcevchcode");
-                    billdata[FBills.BillMainFields[TBillColumnNumField.Col_SrcMainType].szDataBaseName] = (int)base.BillSourceInfo.bsiVchtype;
+                    billdata[FBills.BillMainFields[TBillColumnNumField.Col_SrcMainType].szDataBaseName] = base.BillSourceInfo.bsiVchtype;
                 }
                 else
                 {
@@ -470,7 +470,7 @@ namespace IndustryTradeClient.BuyManage.Bills
                     {
                         billdata[FBills.BillMainFields[TBillColumnNumField.Col_SrcDlyOrder].szDataBaseName] = billdata.GetValue<int>("dlyorder");
                         billdata[FBills.BillMainFields[TBillColumnNumField.Col_SrcCode].szDataBaseName] = billdata.GetValue<int>("vchcode");
-                        billdata[FBills.BillMainFields[TBillColumnNumField.Col_SrcMainType].szDataBaseName] = (int)base.BillSourceInfo.bsiVchtype;
+                        billdata[FBills.BillMainFields[TBillColumnNumField.Col_SrcMainType].szDataBaseName] = base.BillSourceInfo.bsiVchtype;
                     }
                         
                 }

@@ -732,7 +732,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             }
             else
                 column.SelectorPageParams["SelectOption"] = new List<BaseSelectOption>() { BaseSelectOption.DEFAULT };
-            column.SelectorPageParams["vchtype"] = (int)this.FBills.vchtype;
+            column.SelectorPageParams["vchtype"] = this.FBills.vchtype;
             column.SelectorPageParams["billDate"] = this.billDateEdit.Text;
             // The row's warehouse is used when the grid has a warehouse column and the row has a
             // value; otherwise the header warehouse is used.
@@ -1214,7 +1214,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             else
                 ret["SelectOption"] = new List<BaseSelectOption>() { BaseSelectOption.DEFAULT };
 
-            ret["vchtype"] = (int)this.FBills.vchtype;
+            ret["vchtype"] = this.FBills.vchtype;
             ret["ktypeid"] = gridData != null && !string.IsNullOrEmpty(gridData.GetValue<string>("ktypeid")) ? gridData.GetValue<string>("ktypeid") : this.Form.edtKType.Value;
             ret["btypeid"] = this.Form.edtBType.Value;
             ret["filterStr"] = edit.IsTextChanged ? edit.Text : "";

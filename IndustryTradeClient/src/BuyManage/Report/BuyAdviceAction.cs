@@ -289,7 +289,7 @@ namespace IndustryTradeClient.BuyManage.Report
                             }
                             IHashObject draftData = new HashObject();
                             draftData.Add("00000", ret);
-                            SaveDraft(draftData, (int)nVchtype, department, "");
+                            SaveDraft(draftData, nVchtype, department, "");
                         }
                         else
                         {
@@ -334,7 +334,7 @@ namespace IndustryTradeClient.BuyManage.Report
                                     (formSelect.Action as KSelectorAction).retRecords.Clear();
                                     UIUtils.CheckError(true, "所选仓库已经分类了，请重新选择。");
                                 }
-                                SaveDraft(bvList, (int)nVchtype, department, kTypeId);
+                                SaveDraft(bvList, nVchtype, department, kTypeId);
                             };
                             // Closing the selector without confirming still saves the drafts, but
                             // with no warehouse.
@@ -342,7 +342,7 @@ namespace IndustryTradeClient.BuyManage.Report
                                 {
                                     if (IsChooseStock)
                                         return;
-                                    SaveDraft(bvList, (int)nVchtype, department, "");
+                                    SaveDraft(bvList, nVchtype, department, "");
                                 };
                             #endregion
                         }

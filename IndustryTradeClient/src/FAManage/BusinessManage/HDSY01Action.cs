@@ -38,7 +38,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             // curPeriod is re-read from the service before posting, so this value only serves
             // until the voucher button is pressed.
             curPeriod = (int)this.ServerContext["curPeriod"];
-            this.Form.dedtDate.Value = DateTime.Parse((string)GlobalStaticParams.CurrLogOnDate);
+            this.Form.dedtDate.Value = DateTime.Parse(GlobalStaticParams.CurrLogOnDate);
             this.Form.dedtDate.DefaultValue = GlobalStaticParams.CurrLogOnDate;
             this.Form.grid.Refresh(Service.LoadGridData());
             // Preselection waits for Loaded because row selection is applied to the rendered grid.

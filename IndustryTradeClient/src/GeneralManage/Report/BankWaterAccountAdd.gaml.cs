@@ -1177,8 +1177,8 @@ namespace IndustryTradeClient.GeneralManage.Report
                     return;
                 CommonClient.Selector.SummaryListAction summarySelector = new CommonClient.Selector.SummaryListAction();
                 IHashObject ihshParam = new HashObject();
-                ihshParam[ "isFilter" ] = ( bool )true;
-                ihshParam[ "isEnter" ] = ( bool )true;
+                ihshParam[ "isFilter" ] = true;
+                ihshParam[ "isEnter" ] = true;
                 ihshParam[ "BaseMode" ] = "JTC";
                 ihshParam[ "filterStr" ] = ( sender as Galbenia.Windows.Controls.XWSelectorEdit ).Text;
                 summarySelector.PageParams = ihshParam;

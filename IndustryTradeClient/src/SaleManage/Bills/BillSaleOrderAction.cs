@@ -827,7 +827,7 @@ namespace IndustryTradeClient.SaleManage.Bills
                     ktypeEmptyCount++;
                 else if (ktypeid.Equals(string.Empty))//获取第一个不为空的仓库编码									
                 {
-                    ktypeid = (string)r.ktypeid;
+                    ktypeid = r.ktypeid;
                     kfullname = r.kfullname;
                 }
                 r.price_unit = r.price;//当前记录单价

@@ -742,7 +742,7 @@ namespace IndustryTradeClient.StockManage.Bills
         private void DisposeNdxData(BillData newData)
         {
             // The accounting period is the month number of the bill date, from 1 to 12.
-            newData.period = (int)newData.billdate.Month;
+            newData.period = newData.billdate.Month;
             // While the bill is being drafted, added or is in bsAuditing, the input number from
             // the loaded bill is not carried over.
             if (base.BillState != TBillState.bsDrafting && base.BillState != TBillState.bsAdding && base.BillState != TBillState.bsAuditing)

@@ -62,7 +62,7 @@ namespace IndustryTradeClient.BuyManage.Bills.BillCheck
         {
             for (int i = 0; i < feePropertyList.Count; i++)
             {
-                TFeeProperty temp = (TFeeProperty)feePropertyList[i];
+                TFeeProperty temp = feePropertyList[i];
                 if (temp.fpTypeID.Equals(feeproperty.fpTypeID)) return i;
             }
             return -1;
