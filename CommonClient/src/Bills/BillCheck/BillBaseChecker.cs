@@ -518,6 +518,16 @@ namespace CommonClient.Bills.BillCheck
         }
         
         /// <summary>
+        /// The caption of the grid's column for fieldName, or fieldName itself when the grid has no
+        /// such column.
+        /// </summary>
+        protected static string ColumnCaption(Galbenia.Windows.Controls.XWGrid grid, string fieldName)
+        {
+            var column = grid.FindColumn(fieldName);
+            return column != null ? column.Caption : fieldName;
+        }
+
+        /// <summary>
         /// 检查扩展字段
         /// </summary>
         /// <param name="grid"></param>

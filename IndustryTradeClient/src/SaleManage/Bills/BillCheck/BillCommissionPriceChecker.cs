@@ -52,46 +52,40 @@ namespace IndustryTradeClient.SaleManage.Bills.BillCheck
        // Amounts and numeric free fields must lie within plus or minus 100,000,000. Text fields
        // are limited to 255, 200 or 60 characters.
        CheckMaxMinValue(detail.total, -100000000.00, 100000000.00, detail.rowNo,
-              ColumnCaption(FBills.BillMainFields[TBillColumnNumField.Total].szDataBaseName));
+              ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.Total].szDataBaseName));
 
-       CheckSpecialCharAndLength(detail.comment, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.Comment].szDataBaseName), detail.rowNo, 255);
+       CheckSpecialCharAndLength(detail.comment, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.Comment].szDataBaseName), detail.rowNo, 255);
 
-       CheckSpecialCharAndLength(detail.blockno, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.BlockNo].szDataBaseName), detail.rowNo, 200);
+       CheckSpecialCharAndLength(detail.blockno, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.BlockNo].szDataBaseName), detail.rowNo, 200);
 
-       CheckSpecialCharAndLength(detail.freedom01, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom01].szDataBaseName), detail.rowNo, 60);
-       CheckSpecialCharAndLength(detail.freedom02, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom02].szDataBaseName), detail.rowNo, 60);
-       CheckSpecialCharAndLength(detail.freedom03, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom03].szDataBaseName), detail.rowNo, 60);
-       CheckSpecialCharAndLength(detail.freedom04, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom04].szDataBaseName), detail.rowNo, 60);
-       CheckSpecialCharAndLength(detail.freedom05, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom05].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom01, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom01].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom02, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom02].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom03, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom03].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom04, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom04].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom05, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom05].szDataBaseName), detail.rowNo, 60);
 
-       CheckSpecialCharAndLength(detail.freedom06, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom06].szDataBaseName), detail.rowNo, 60);
-       CheckSpecialCharAndLength(detail.freedom07, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom07].szDataBaseName), detail.rowNo, 60);
-       CheckSpecialCharAndLength(detail.freedom08, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom08].szDataBaseName), detail.rowNo, 60);
-       CheckSpecialCharAndLength(detail.freedom09, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom09].szDataBaseName), detail.rowNo, 60);
-       CheckSpecialCharAndLength(detail.freedom10, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom10].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom06, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom06].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom07, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom07].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom08, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom08].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom09, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom09].szDataBaseName), detail.rowNo, 60);
+       CheckSpecialCharAndLength(detail.freedom10, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom10].szDataBaseName), detail.rowNo, 60);
 
-       CheckDate(detail.freedom11, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom11].szDataBaseName), detail.rowNo);
-       CheckDate(detail.freedom12, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom12].szDataBaseName), detail.rowNo);
-       CheckDate(detail.freedom13, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom13].szDataBaseName), detail.rowNo);
+       CheckDate(detail.freedom11, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom11].szDataBaseName), detail.rowNo);
+       CheckDate(detail.freedom12, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom12].szDataBaseName), detail.rowNo);
+       CheckDate(detail.freedom13, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom13].szDataBaseName), detail.rowNo);
 
        CheckMaxMinValue(detail.freedom14, -100000000.00, 100000000.00, detail.rowNo,
-                     ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom14].szDataBaseName));
+                     ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom14].szDataBaseName));
        CheckMaxMinValue(detail.freedom15, -100000000.00, 100000000.00, detail.rowNo,
-                     ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom15].szDataBaseName));
+                     ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom15].szDataBaseName));
        CheckMaxMinValue(detail.freedom16, -100000000.00, 100000000.00, detail.rowNo,
-                     ColumnCaption(FBills.BillMainFields[TBillColumnNumField.FreeDom16].szDataBaseName));
+                     ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.FreeDom16].szDataBaseName));
        iDetailCount++;
       }
 
       // A bill with no counted rows fails, even if it has rows that were skipped.
       if (iDetailCount <= 0)
         FBatchErrorMsg.AddMsg("请至少录入一行数据。");
-    }
-
-    private string ColumnCaption(string fieldName)
-    {
-      var column = grid.FindColumn(fieldName);
-      return column == null ? fieldName : column.Caption;
     }
   }
 }

@@ -29,12 +29,6 @@ namespace IndustryTradeClient.StockManage.Bills.BillCheck
             this.grid = form.MainGrid;
         }
 
-        private string ColumnCaption(string fieldName)
-        {
-            var column = grid.FindColumn(fieldName);
-            return column != null ? column.Caption : fieldName;
-        }
-
         /// <summary>
         /// 检查单据明细屏数据
         /// </summary>
@@ -71,67 +65,67 @@ namespace IndustryTradeClient.StockManage.Bills.BillCheck
 
                 // The adjustment amount must lie within plus or minus 1e8.
                 CheckMaxMinValue(detail.total, -1e+08, 1e+08,
-                    detail.rowNo, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fTotal].szDataBaseName));
+                    detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fTotal].szDataBaseName));
                 // Comments allow 255 characters, batch numbers 200, and free text fields 60 each.
                 CheckSpecialCharAndLength(detail.comment, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fComment].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fComment].szDataBaseName), 
                     detail.rowNo, 255);
                 CheckSpecialCharAndLength(detail.blockno, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fBlockNo].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fBlockNo].szDataBaseName), 
                     detail.rowNo, 200);
 
                 //V3.0自由项检查
                 CheckSpecialCharAndLength(detail.freedom01, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom01].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom01].szDataBaseName), 
                     detail.rowNo,60);
                 CheckSpecialCharAndLength(detail.freedom02, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom02].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom02].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom03, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom03].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom03].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom04, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom04].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom04].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom05, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom05].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom05].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom06, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom6].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom6].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom07, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom7].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom7].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom08, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom8].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom8].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom09, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom9].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom9].szDataBaseName), 
                     detail.rowNo, 60);
                 CheckSpecialCharAndLength(detail.freedom10, 
-                    ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreedom10].szDataBaseName), 
+                    ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreedom10].szDataBaseName), 
                     detail.rowNo, 60);
                 
                 //-/ V3.0自由项检查 -/                
-                CheckDate(detail.freedom11, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime11].szDataBaseName),
+                CheckDate(detail.freedom11, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreeDateTime11].szDataBaseName),
                                  detail.rowNo);
 
 
                 // Free fields 11 to 13 are checked as dates and 14 to 16 as numbers.
-                CheckDate(detail.freedom12, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime12].szDataBaseName),
+                CheckDate(detail.freedom12, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreeDateTime12].szDataBaseName),
                                  detail.rowNo);
 
-                CheckDate(detail.freedom13, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeDateTime13].szDataBaseName),
+                CheckDate(detail.freedom13, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreeDateTime13].szDataBaseName),
                                  detail.rowNo);
 
                 CheckMaxMinValue(detail.freedom14, -1e+08, 1e+08,
-                      detail.rowNo, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeNumber14].szDataBaseName));
+                      detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreeNumber14].szDataBaseName));
 
                 CheckMaxMinValue(detail.freedom15, -1e+08, 1e+08,
-                          detail.rowNo, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeNumber15].szDataBaseName));
+                          detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreeNumber15].szDataBaseName));
 
                 CheckMaxMinValue(detail.freedom16, -1e+08, 1e+08,
-                      detail.rowNo, ColumnCaption(FBills.BillMainFields[TBillColumnNumField.fFreeNumber16].szDataBaseName));
+                      detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fFreeNumber16].szDataBaseName));
                 rowCount++;
             }
             // The bill needs at least one non-empty line of usedtype 1.
