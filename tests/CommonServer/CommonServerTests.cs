@@ -1,22 +1,30 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using CommonServer.BaseTypeInfo;
 using CommonServer.Dog;
 using CommonServer.PlugIn;
+using Galbenia.Web.Handlers;
 using Galbenia.Web.Script;
+using Newtonsoft.Json.Linq;
 using ServerCommonLibrary.Common;
 using ServerCommonLibrary.Dog;
+using Tests.GalreLix;
 using Xunit;
 
 namespace Tests.CommonServer
 {
     /// <summary>
     /// CommonServer's services as the .ajax handler calls them, on jobs that need no database:
-    /// serial numbers made from their format, and the registration checks refusing on a machine
-    /// without the dongle.
+    /// serial numbers made from their format, the registration checks refusing on a machine
+    /// without the dongle, and the deleting of an attachment's uploaded file.
     /// </summary>
+    [Collection("GalreLix site")]
     public class CommonServerTests
     {
+        private static readonly AjaxHandlerFactory Ajax = new AjaxHandlerFactory();
+
         [Fact]
         public void BatchSerialNumbersFollowTheFormatFromTheNextNumber()
         {
@@ -45,6 +53,25 @@ namespace Tests.CommonServer
             param["RegCodeNo"] = "REG-0001";
             Assert.False(new PublicRegisterService().SaveRegInfo(param));
             Assert.ThrowsAny<System.Exception>(() => new PlugInPubRegService().CheckKeyNo("D001", "13800000000", "Plugin.dll", "KEY-0001"));
+        }
+
+        [Fact]
+        public void AttachFileDeleteDeletesOnlyTheSessionsUploads()
+        {
+            // The session's upload folder; WebRequest's session id is "test".
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "upload", "test");
+            Directory.CreateDirectory(folder);
+            string uploaded = Path.Combine(folder, "attach.txt");
+            File.WriteAllText(uploaded, "a");
+            string other = Path.GetTempFileName();
+            const string service = "/CommonServer/CommonServer.BillAttach.EditorAttachService.ajax";
+
+            WebRequest.Run(Ajax, service, "/FileDelete", body: new JObject(new JProperty("fileName", uploaded)).ToString());
+            WebRequest.Run(Ajax, service, "/FileDelete", body: new JObject(new JProperty("fileName", other)).ToString());
+
+            Assert.False(File.Exists(uploaded));
+            Assert.True(File.Exists(other));
+            File.Delete(other);
         }
     }
 }

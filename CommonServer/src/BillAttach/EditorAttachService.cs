@@ -88,7 +88,7 @@ namespace CommonServer.BillAttach
         [WebMethod]
         public void FileDelete(string fileName)
         {
-            File.Delete(fileName);
+            MultiFileReceiver.DeleteReceived(fileName);
         }
     }
 

@@ -85,7 +85,7 @@ namespace CommonServer.BillAttach
         [WebMethod]
         public void FileDelete(string fileName)
         {
-            File.Delete(fileName);
+            MultiFileReceiver.DeleteReceived(fileName);
         }
 
         #endregion
