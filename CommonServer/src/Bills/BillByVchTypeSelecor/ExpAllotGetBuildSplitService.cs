@@ -20,9 +20,9 @@ namespace CommonServer.Bills.BillByVchTypeSelecor
         public override void Initialize()
         {
             base.Initialize();
-            // An empty CostViewRight is placed in the page context before the data sources are
-            // created.
-            Context["CostViewRight"] = "";
+            // CostViewRight is "***" when the caller passes IsCostViewRight false, so costs are
+            // masked, and empty otherwise. It is placed in the page context before the data sources.
+            Context["CostViewRight"] = PageParams.GetValue("IsCostViewRight", true) ? "" : "***";
             // Both data sources are built from the page parameters. The detail source is marked
             // DelayQuery, so it stays empty until it is queried on demand.
             Context["NdxData"] = new ExpAllotBuildSplitNdxDataSource(AppUtils.ConnectionString, (HashObject)PageParams);
