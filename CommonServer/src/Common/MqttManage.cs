@@ -50,8 +50,8 @@ namespace CommonServer.Common
         private string MqttServerIp = Galbenia.Configuration.AppSettings.GetString("MqttServerIp") ?? "192.168.8.234";
         private int MqttServerPort = 1883;
         private bool threadAlive = false;
-        private const string UserName = "<mqtt-user>";
-        private const string PassWord = "<mqtt-password>";
+        private readonly string UserName = Galbenia.Configuration.AppSettings.GetString("MqttUserName");
+        private readonly string PassWord = Galbenia.Configuration.AppSettings.GetString("MqttPassWord");
         private static MqttClient FMqttClient = null;
         #region 构造函数
         /// <summary>
