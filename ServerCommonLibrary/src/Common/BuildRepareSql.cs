@@ -74,22 +74,22 @@ namespace ServerCommonLibrary.Common
                     String vParamValue = vSqlParam1.ParamValue;
                     if (String.IsNullOrEmpty(vSqlParamValue))
                     {
-                        // Only types containing "varchar(" are quoted and have quotes doubled; any
-                        // other type's value is written raw.
+                        // Types containing "varchar(" are quoted as N'...'; any other type's value is
+                        // quoted as '...' (SQL Server converts it to the parameter's type).
                         if (vSqlParam1.ParamType.ToLower().Contains("varchar("))
                             vSqlParamValue = "{0}=N'{1}'";
                         else
-                            vSqlParamValue = "{0}={1}";
+                            vSqlParamValue = "{0}='{1}'";
                     }
                     else
                     {
                         if (vSqlParam1.ParamType.ToLower().Contains("varchar("))
                             vSqlParamValue += ", {0}=N'{1}'";
                         else
-                            vSqlParamValue += ", {0}={1}";
+                            vSqlParamValue += ", {0}='{1}'";
                     }
 
-                    if (vParamValue != null && vSqlParam1.ParamType.ToLower().Contains("varchar("))
+                    if (vParamValue != null)
                         vParamValue = vParamValue.Replace("'", "''");
 
                     // Names, types and values are formatted into the fragment after it is built;
