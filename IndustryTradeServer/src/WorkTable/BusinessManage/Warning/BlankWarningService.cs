@@ -45,7 +45,7 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Warning
         protected override System.Data.DataTable DoQuery(Galbenia.Web.Script.DbHelper dbHelper)
         {
 
-            string procname = queryParams.GetValue<string>("procname");
+            string procname = WarningProc.GetWarningInfoProc(queryParams.GetValue<int>("treetype"));
             if (string.IsNullOrEmpty(procname))
                 return new DataTable();
 
@@ -67,7 +67,7 @@ namespace IndustryTradeServer.WorkTable.BusinessManage.Warning
 
         protected override System.Data.DataTable DoExQuery(Galbenia.Web.Script.DbHelper dbHelper)
         {
-            string procname = queryParams.GetValue<string>("procname");
+            string procname = WarningProc.GetWarningInfoProc(queryParams.GetValue<int>("treetype"));
             if (string.IsNullOrEmpty(procname))
                 return new DataTable();
                                                                         
