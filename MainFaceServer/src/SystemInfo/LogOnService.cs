@@ -308,7 +308,7 @@ namespace MainFaceServer.SystemInfo
                 var dr = CommonFunc.ExecuteFirstRowSQL(dbHelper, sql);
                 CommonFunc.CheckError(dr == null, "登录失败，请检查用户或密码是否正确。");
 
-                if (ACheckPhoneId)//检查是否 设备绑定过账套和操作员
+                if (ACheckPhoneId || !checkPass)//检查是否 设备绑定过账套和操作员
                 {
                     sql = @"if exists(Select 1 From T_Gbl_LoginUser Where EtypeId = @EtypeId and ClientId = @ClientId)
                                 Select 1 
