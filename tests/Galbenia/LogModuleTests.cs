@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Web;
+using Galbenia.Web.Script;
 using Galbenia.Logging;
 using Galbenia.Web.Handlers;
 using Tests.GalreLix;
@@ -60,6 +64,67 @@ namespace Tests.Galbenia
 				var items = LogQueue.Queue.ToList();
 				LogQueue.Queue.Clear();
 				return items.OfType<WebLogItem>().Last(item => item.Url == url);
+			}
+		}
+
+		private class Manager : ILogManager
+		{
+			public readonly List<string> Urls = new List<string>();
+
+			public void WriteWebLog(HashObject data)
+			{
+				lock (Urls)
+				{
+					Urls.Add((string)data["url"]);
+					Monitor.PulseAll(Urls);
+				}
+			}
+
+			public void WriteSqlLog(HashObject data) { }
+
+			public bool WaitFor(string url)
+			{
+				lock (Urls)
+				{
+					while (!Urls.Contains(url))
+					{
+						if (!Monitor.Wait(Urls, 5000)) return false;
+					}
+					return true;
+				}
+			}
+		}
+
+		private static WebLogItem Item(string url)
+		{
+			WebLogItem item = new WebLogItem();
+			item.Url = url;
+			item.IPAddress = "127.0.0.1";
+			return item;
+		}
+
+		[Fact]
+		public void TheWriterPassesOnEveryBatchToTheLogManager()
+		{
+			Manager manager = new Manager();
+			LogWriter.LogManager = manager;
+			LogWriter.Start();
+			try
+			{
+				LogQueue.Enqueue(Item("/First.gspx"));
+				Assert.True(manager.WaitFor("/First.gspx"));
+
+				// A batch queued after the first one was written.
+				LogQueue.Enqueue(Item("/Second.gspx"));
+				Assert.True(manager.WaitFor("/Second.gspx"));
+			}
+			finally
+			{
+				// The writer is stopped, so the queue is left to the other tests here.
+				Thread writer = (Thread)typeof(LogWriter).GetField("writeThread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				writer.Abort();
+				writer.Join();
+				LogWriter.LogManager = null;
 			}
 		}
 

@@ -141,7 +141,7 @@ namespace Galbenia.Web.Handlers
                                 WriteWebLog((WebLogItem)item);
                             }
                         }
-                        break;
+                        continue;
                     }
                     WriteItems(items);
                 }
