@@ -316,9 +316,9 @@ namespace Galbenia.XiWa.Script
                 return numberTypes.ContainsKey(typeName) ? numberTypes[typeName] : null;
 
             string profileDataNumberId = StringUtils.GetHashCode(profileKeyValue.ToString());
-            // If the account has a table but the type is not in it, this returns null and does not
-            // fall back to the shared entry. The shared fallback applies only when the account has
-            // no table at all.
+            // If the account has no table, or its table lacks the type, the shared entry is
+            // returned; when that entry is not loaded, the store's settings go to the account's
+            // table.
             if (profileNumberTypes.ContainsKey(profileDataNumberId))
             {
                 XWNumberTypes types = profileNumberTypes[profileDataNumberId];
@@ -329,7 +329,7 @@ namespace Galbenia.XiWa.Script
                     return profileNumberTypes[profileDataNumberId][typeName];
                 }
             }
-            else if (typeName != null && numberTypes.ContainsKey(typeName))
+            if (typeName != null && numberTypes.ContainsKey(typeName))
             {
                 XWNumberTypeInfo info = numberTypes[typeName];
                 LoadNumberTypeInfo(typeName, info);
@@ -372,8 +372,7 @@ namespace Galbenia.XiWa.Script
         public static IHashObject GetAllInfo()
         {
             IHashObject json = new HashObject();
-            // Iterates the shared type names and resolves each one for the current account. A type
-            // missing from the account's table is added as null.
+            // Iterates the shared type names and resolves each one for the current account.
             foreach (string key in numberTypes.Keys)
             {
                 XWNumberTypeInfo info = FindInfo(key);
