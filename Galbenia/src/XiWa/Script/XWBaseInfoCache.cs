@@ -81,9 +81,9 @@ namespace Galbenia.XiWa.Script
                 // Unknown keys cause one delta refresh. After that they are remembered in
                 // missedMap and return null without querying again, until a later refresh adds
                 // them.
-                if (!missedMap.ContainsKey(key)) // 如果之前没有访问过，则访问后台。
+                lock (missedMap)
                 {
-                    lock (missedMap)
+                    if (!missedMap.ContainsKey(key)) // 如果之前没有访问过，则访问后台。
                     {
                         Refresh();
                         result = (IHashObject)baseInfoCache[key];
