@@ -161,10 +161,10 @@ namespace Galbenia.XiWa.UI
                         dbHelper.ExecuteNonQuerySQL(sql);
                     }
                 }
-                // Registers the queue so later calls read from memory; the messages just returned
-                // stay in it and come back on the next receive.
+                // Registers the queue so later calls read from memory; the messages just loaded
+                // are taken off it here, so they are not returned again on the next receive.
                 XWUtils.usersMessageQueue[receiverGuid] = userMessageQueue;
-                return messageList;
+                return GetUserNewMessages(receiverGuid);
             }
         }
 
