@@ -73,5 +73,31 @@ namespace Tests.CommonServer
             Assert.True(File.Exists(other));
             File.Delete(other);
         }
+
+        [Fact]
+        public void AttachSaveReadsOnlyTheSessionsUploads()
+        {
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "upload", "test");
+            Directory.CreateDirectory(folder);
+            string uploaded = Path.Combine(folder, "attach.txt");
+            File.WriteAllText(uploaded, "a");
+            string other = Path.GetTempFileName();
+            foreach (string service in new[] { "/CommonServer/CommonServer.BillAttach.EditorAttachService.ajax" })
+            {
+                // The upload keeps the received file's path in the session, where GetUpload reads the name it gives the client.
+                var session = new System.Web.SessionState.SessionStateItemCollection();
+                session["__MultiFileReceiver"] = new List<string> { uploaded };
+
+                string saveUploaded = WebRequest.Run(Ajax, service, "/SaveAttach", session: session,
+                    body: new JObject(new JProperty("param", new JObject(new JProperty("name", uploaded)))).ToString()).Text;
+                string saveOther = WebRequest.Run(Ajax, service, "/SaveAttach", session: session,
+                    body: new JObject(new JProperty("param", new JObject(new JProperty("name", other)))).ToString()).Text;
+
+                Assert.DoesNotContain("文件不存在", saveUploaded);
+                Assert.Contains("文件不存在", saveOther);
+            }
+            File.Delete(uploaded);
+            File.Delete(other);
+        }
     }
 }
