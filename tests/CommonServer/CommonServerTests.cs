@@ -82,7 +82,8 @@ namespace Tests.CommonServer
             string uploaded = Path.Combine(folder, "attach.txt");
             File.WriteAllText(uploaded, "a");
             string other = Path.GetTempFileName();
-            foreach (string service in new[] { "/CommonServer/CommonServer.BillAttach.EditorAttachService.ajax" })
+            foreach (string service in new[] { "/CommonServer/CommonServer.BillAttach.EditorAttachService.ajax",
+                "/CommonServer/CommonServer.BillAttach.EditorBasicTypeAttachService.ajax" })
             {
                 // The upload keeps the received file's path in the session, where GetUpload reads the name it gives the client.
                 var session = new System.Web.SessionState.SessionStateItemCollection();

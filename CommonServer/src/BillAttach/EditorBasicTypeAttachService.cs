@@ -35,7 +35,7 @@ namespace CommonServer.BillAttach
         [WebMethod]
         public int SaveAttach(IHashObject param)
         {
-            CommonFunc.CheckError(!File.Exists(param.GetValue<string>("name", "")), "文件不存在。请重新选择。");
+            CommonFunc.CheckError(Array.IndexOf(MultiFileReceiver.ReceivedFilenames, param.GetValue<string>("name", "")) < 0 || !File.Exists(param.GetValue<string>("name", "")), "文件不存在。请重新选择。");
 
             byte[] imgBuffer = File.ReadAllBytes(param.GetValue<string>("name", ""));
 
