@@ -11,7 +11,7 @@ namespace Galbenia.Windows.Controls
 {
 	/// <summary>
 	/// 把文件传到服务器：每个文件以 multipart/form-data POST 到 Web 应用程序的
-	/// _FW/UI/MultiFileUpload.gspx（服务器端由 MultiFileReceiver 收下，放在会话中），
+	/// _FW/UI/MultiFileUpload.gspx（服务器端由 MultiFileReceiver 收下，放在会话中；第一个文件的地址带 first，会话中的文件从它重新算起），
 	/// 一个传完再传下一个，都传完后在 UI 线程上调用 onUploaded；出错交给 WebServiceProxy.HandleError
 	/// </summary>
 	public class MultiFileUploader
@@ -61,7 +61,7 @@ namespace Galbenia.Windows.Controls
 				});
 			};
 
-			client.UploadFileAsync(BrowserUtils.ToAbsoluteUri(BrowserUtils.ConvertUrl(UploadUrl)), "POST", files[index].FullName);
+			client.UploadFileAsync(BrowserUtils.ToAbsoluteUri(BrowserUtils.ConvertUrl(index == 0 ? UploadUrl + "?first=1" : UploadUrl)), "POST", files[index].FullName);
 		}
 	}
 }

@@ -25,11 +25,12 @@ namespace Galbenia.Web.UI.Silverlight
             }
         }
 
-        /// <summary>Saves the request's posted files and adds them to the session's received files.</summary>
+        /// <summary>Saves the request's posted files and adds them to the session's received files; the first
+        /// file of an upload ("first" in the address) starts the list again.</summary>
         public static void Receive(HttpContext context)
         {
             List<string> files = context.Session[SessionKey] as List<string>;
-            if (files == null)
+            if (files == null || context.Request.QueryString["first"] != null)
             {
                 files = new List<string>();
                 context.Session[SessionKey] = files;
