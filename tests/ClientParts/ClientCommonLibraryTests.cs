@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using Carpa.Collections;
+using ClientCommonLibrary.Bills.BillsCalc;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using ClientCommonLibrary.DalteLin;
+using Galbenia.Windows.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using Xunit;
 
@@ -62,6 +64,30 @@ namespace Tests.ClientParts
 		{
 			Assert.True(AppUtils.CheckExists("pfullname", "pusercode", "pfullname"));
 			Assert.False(AppUtils.CheckExists("ptypeid", "pusercode", "pfullname"));
+		}
+
+		// An opening settlement bill (204): a new base quantity gives the total and the unsettled
+		// amount at the new quantity.
+		[Fact]
+		public void SettleBillBaseQuantityRecomputesTheTotalsFromTheNewQuantity()
+		{
+			DataGrid grid = new DataGrid();
+			NumberColumn baseqty = new NumberColumn { DataField = "baseqty" };
+			baseqty.Change += BillIniSettleCalc.GridColumnChange;
+			grid.Columns.Add(baseqty);
+			grid.Columns.Add(new NumberColumn { DataField = "price", DecimalScale = 4 });
+			grid.DataSource = new List<object>
+			{
+				new HashObject(new[] { "unit", "qty", "baseqty", "price", "total", "settletotal", "unitrate1", "unitrate2" },
+					new object[] { 1, 2d, 2d, 10d, 20d, 5d, 1d, 1d })
+			};
+
+			baseqty.SetValue(0, 3d);
+
+			IHashObject row = grid.GetRowData(0);
+			Assert.Equal(3d, row.GetValue<double>("qty"));
+			Assert.Equal(30d, row.GetValue<double>("total"));
+			Assert.Equal(25d, row.GetValue<double>("unsettletotal"));
 		}
 
 		// A plug-in's bill hook, registered for its vchtype, takes over the formulas it names; other bills keep their own.

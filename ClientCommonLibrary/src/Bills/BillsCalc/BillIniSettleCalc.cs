@@ -299,12 +299,12 @@ namespace ClientCommonLibrary.Bills.BillsCalc
             }
             else
             {
-                data["total"] = Func.ToTotal(data.GetValue<double>("qty") * data.GetValue<double>("price"));
                 int unit = data.GetValue<int>("unit");
                 double baseqty = Func.ToQty(data.GetValue<double>("baseqty"));
                 if (unit == 1) data["qty"] = baseqty;
                 else if (unit == 2) data["qty"] = Func.ToQty(baseqty / data.GetValue<double>("unitrate1"));
                 else if (unit == 3) data["qty"] = Func.ToQty(baseqty / data.GetValue<double>("unitrate2"));
+                data["total"] = Func.ToTotal(data.GetValue<double>("qty") * data.GetValue<double>("price"));
 
                 // Both auxiliary quantities are derived from the base quantity, whatever unit the
                 // row is in.
