@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
+using System.Windows;
 using System.Windows.Browser;
 using ClientCommonLibrary.Common;
 using CommonClient.Selector;
+using Carpa.Collections;
+using CommonClient.Bills.BillByVchTypeSelecor;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Framework;
 using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls.CMControls;
+using System.Windows.Input;
 using Tests.Client;
 using Xunit;
 
@@ -142,6 +147,53 @@ namespace Tests.CommonClient
 			finally
 			{
 				GlobalStaticParams.CompanyFlag = flag;
+			}
+		}
+
+		// The batch sales-order picker: after the header grid is scrolled with the wheel and
+		// settles, twice, a change of header row loads its details once.
+		[Fact]
+		public void BatchOrderPickerLoadsDetailsOnceAfterWheelScrolls()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return Encoding.UTF8.GetBytes("{\"result\":null}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("Common", typeof(BatchSelectSaleOrderAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+				GlobalStaticParams.IniAllBillHook(new List<object>());
+
+				Form form = PageManager.ShowModal("Common/Bills/BillByVchTypeSelecor/BatchSelectSaleOrder.gaml",
+					new HashObject(new[] { "vchtype" }, new object[] { 151 }));
+				CMXWGrid ndxGrid = form.FindControl<CMXWGrid>("ndxGrid");
+				ndxGrid.DataSource = new List<object>
+				{
+					new HashObject(new[] { "vchcode" }, new object[] { 1 }),
+					new HashObject(new[] { "vchcode" }, new object[] { 2 }),
+				};
+				ndxGrid.SelectedRowIndex = 0;
+				int loads = 0;
+				form.FindControl<CMXWGrid>("detailGrid").BeforeDataBind += delegate { loads++; };
+
+				// The grid raises MouseWheel as the user turns the wheel over it.
+				MouseWheelEventHandler wheel = (MouseWheelEventHandler)typeof(UIElement)
+					.GetField("MouseWheel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ndxGrid);
+				for (int i = 0; i < 2; i++)
+				{
+					wheel(ndxGrid, new MouseWheelEventArgs { Delta = -120 });
+					Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(0.5));
+				}
+
+				loads = 0;
+				ndxGrid.SelectedRowIndex = 1;
+				Assert.Equal(1, loads);
+				form.DoCancel();
 			}
 		}
 

@@ -68,12 +68,8 @@ namespace CommonClient.Bills.BillByVchTypeSelecor
 			{
 				batchSelectSaleOrderAction.BtnCloseClick(sender, e);
 			};
-			// This grid's SelectionChanged is also detached and re-attached by the action's wheel
-			// debounce; the anonymous handler here stays attached.
-			this.ndxGrid.SelectionChanged += delegate(object sender, EventArgs e)
-			{
-				batchSelectSaleOrderAction.DoSelectionChanged(sender, e);
-			};
+			// The action's wheel debounce detaches and re-attaches this same handler.
+			this.ndxGrid.SelectionChanged += batchSelectSaleOrderAction.DoSelectionChanged;
 			ndxSelectColumn.Change += delegate(object sender, ColumnChangeEventArgs e)
 			{
 				batchSelectSaleOrderAction.DoSelectChange(sender, e);
