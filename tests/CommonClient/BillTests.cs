@@ -6,9 +6,11 @@ using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
 using ClientCommonLibrary.Common;
 using CommonClient.Bills;
+using CommonClient.Report.Template;
 using Galbenia.Windows.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Framework;
+using Galbenia.Windows.Gaml;
 using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeServer.BuyManage.Bills.Proxy;
@@ -142,6 +144,34 @@ namespace Tests.CommonClient
 			Assert.Equal(20d, row.GetValue<double>("total"));
 			Assert.Equal(10d, row.GetValue<double>("discounttotal"));
 			Assert.Equal(5d, row.GetValue<double>("discountprice"));
+		}
+
+		// A bill's 从模板载入 opens the template picker on CallTemplateService; its view passes no
+		// conditions from another report, and the picker opens.
+		[Fact]
+		public void TemplatePickerOpensFromABill()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return Encoding.UTF8.GetBytes(path.EndsWith("CallTemplateService.ajax") ? "{\"result\":{\"title\":\"进货单模板选择列表\"}}" : "{\"result\":null}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("Common", typeof(CallTemplateAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				CallTemplateAction action = new CallTemplateAction();
+				action.PageParams = new HashObject(new[] { "lMode", "VchType", "ModeNum", "ModeNam", "PTypeId", "Comment", "Custom3" },
+					new object[] { 0, 34, "", "", "", "", 0 });
+				action.Form.ShowModal();
+
+				Assert.Contains(action.Form, PageManager.ModalForms);
+				action.Form.DoCancel();
+			}
 		}
 
 		// Closing a bill with unsaved edits asks whether to save; 取消 returns to the bill.

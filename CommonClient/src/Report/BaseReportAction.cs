@@ -139,8 +139,8 @@ public abstract class BaseReportAction<TForm, TService> : PageAction<TForm, TSer
             // take priority here.
             if (Form.FindControl("queryParams") != null ) { //从采购汇总表传进来的
                 obj = (((HiddenField)Form.FindControl<HiddenField>("queryParams")).Value as IHashObject);
-                obj["queryFields"] = obj.GetValue<List<QueryFields>>("queryFields");
                 if (obj != null) {
+                    obj["queryFields"] = obj.GetValue<List<QueryFields>>("queryFields");
                     basicParams.FromHash(obj);
                 }
             }
