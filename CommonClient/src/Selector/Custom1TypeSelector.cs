@@ -21,7 +21,7 @@ namespace CommonClient.Selector
         /// </summary>
         protected override BasicType RequireBaseInfoType()
         {
-            return BasicType.ClienttypeBaseInfo;
+            return BasicType.Custom1;
         }
 
         protected override IHashObject SelectedDatas(SelectorSelectedEventArgs e)
