@@ -5,6 +5,7 @@ using System.IO;
 using CommonServer.BaseTypeInfo;
 using CommonServer.Dog;
 using CommonServer.PlugIn;
+using CommonServer.Selector;
 using Galbenia.Web.Handlers;
 using Galbenia.Web.Script;
 using Newtonsoft.Json.Linq;
@@ -53,6 +54,24 @@ namespace Tests.CommonServer
             param["RegCodeNo"] = "REG-0001";
             Assert.False(new PublicRegisterService().SaveRegInfo(param));
             Assert.ThrowsAny<System.Exception>(() => new PlugInPubRegService().CheckKeyNo("D001", "13800000000", "Plugin.dll", "KEY-0001"));
+        }
+
+        [Fact]
+        public void AccountSelectTreesShowTheSessionsOwnSubjectDiary()
+        {
+            var first = new Tests.ServerCommonLibrary.MemorySession();
+            var second = new Tests.ServerCommonLibrary.MemorySession();
+            AppUtils.CurrentSession = first;
+            new AtypeAccountSelectService().GetSubjectDiary(new ArrayList { new HashObject(new[] { "usercode", "fullname" }, new object[] { "1001", "库存现金" }) });
+            AppUtils.CurrentSession = second;
+            new AtypeAccountSelectService().GetSubjectDiary(new ArrayList { new HashObject(new[] { "usercode", "fullname" }, new object[] { "1002", "银行存款" }) });
+
+            AppUtils.CurrentSession = first;
+            var page = new AtypeAccountSelectService();
+            page.Initialize();
+
+            var accounts = ((TreeNodeData)page.Context["treeView1"]).ChildNodes;
+            Assert.Equal(new[] { "1001 库存现金" }, accounts.ConvertAll(node => ((TreeNodeData)node).Text).ToArray());
         }
 
         [Fact]

@@ -9,7 +9,13 @@ namespace CommonServer.Selector
 {
     public class AtypeAccountSelectService : PageService
     {
-        static IList subjectDiary = new ArrayList();
+        //科目列表由 GetSubjectDiary 送来，页面打开(Initialize)时读取；两次调用不是同一个对象，
+        //所以按当前用户的会话保存，而不是所有用户共用一个静态字段。
+        IList subjectDiary
+        {
+            get { return AppUtils.CurrentSession["AtypeAccountSelectService.subjectDiary"] as IList ?? new ArrayList(); }
+            set { AppUtils.CurrentSession["AtypeAccountSelectService.subjectDiary"] = value; }
+        }
 
         public override void Initialize()
         {
