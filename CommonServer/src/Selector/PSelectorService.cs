@@ -25,7 +25,7 @@ namespace CommonServer.Selector
         /// ShowTotal 金额
         /// ShowQty 数量、其他数量
         /// </summary>
-        public static HashObject ShowItems = new HashObject();
+        public HashObject ShowItems = new HashObject();
 
         /// <summary>
         /// Static, so it is shared by every selector instance and request in the process; each
@@ -35,9 +35,13 @@ namespace CommonServer.Selector
         public static int vchtype = 0;
 
         /// <summary>
-        /// 是否显示已删除的分类
+        /// 是否显示已删除的分类（GetSonData 的调用不经过 Initialize，所以按当前用户的会话保存）
         /// </summary>
-        public static bool displayDeleted = false;
+        public static bool displayDeleted
+        {
+            get { return AppUtils.ToBoolean(AppUtils.CurrentSession["PSelectorService.displayDeleted"]); }
+            set { AppUtils.CurrentSession["PSelectorService.displayDeleted"] = value; }
+        }
 
         #endregion
 
@@ -97,7 +101,7 @@ namespace CommonServer.Selector
             // Only these voucher types carry prices. For any other type, price and total stay
             // hidden, and the unit-other-quantity column may show in their place.
             bool docHasPrice = PageParams.GetValue<int>("vchtype").In(26, 30, 50, 203);
-            // Static and shared like vchtype; GetSonData reads it on later calls to choose whether
+            // Kept in the user's session; GetSonData reads it on later calls to choose whether
             // deleted subclasses are returned.
             displayDeleted = selectOption.Contains(BaseSelectOption.DisplayDeleted.GetHashCode());
 
@@ -106,8 +110,8 @@ namespace CommonServer.Selector
 
             //ShowItems
             Context["ShowQty"] = ShowItems["ShowQty"] = showQty; //控制FooterBar中的数量显示
-            // Each flag is written both to Context for the client and to the static ShowItems,
-            // which PSelectorPagerSource.AddSummaryItems reads to build the footer totals.
+            // Each flag is written both to Context for the client and to this page's ShowItems,
+            // which its PSelectorPagerSource.AddSummaryItems reads to build the footer totals.
             Context["ShowCostAndPrice"] = ShowItems["ShowCostAndPrice"] = selectOption.Contains(BaseSelectOption.DisplayCostAndPrice.GetHashCode());
             Context["ShowAssQty"] = ShowItems["ShowAssQty"] = (showQty && (!isChamberOrCost)); //控制辅助数量显示
             // Price needs the same conditions as total plus no average-info option, so total can
@@ -160,7 +164,7 @@ namespace CommonServer.Selector
             // The rights flag is set on the shared queryParams before the pager source is built,
             // so the stored procedures receive it.
             queryParams["IsManageRights"] = CheckBaseRights(); //增加管控标识
-            return new PSelectorPagerSource(AppUtils.ConnectionString, queryParams);
+            return new PSelectorPagerSource(AppUtils.ConnectionString, queryParams) { ShowItems = ShowItems };
         }
 
         [WebMethod, NeedSyncProxy]
@@ -347,6 +351,8 @@ namespace CommonServer.Selector
     public class PSelectorPagerSource : BaseSelectorPagerSource
     {
         private bool isShowQtyFooter = false;
+        // The page's own column flags, filled by PSelectorService.SetGridColumnVisible.
+        public HashObject ShowItems = new HashObject();
         public PSelectorPagerSource(string value, HashObject queryParams)
             : base(value, queryParams)
         {
@@ -470,9 +476,8 @@ namespace CommonServer.Selector
                 return;
             if (isShowQtyFooter)
             {
-                // Reads the static ShowItems, so the footer follows the most recent Initialize in
-                // the process, not necessarily this page's.
-                if (PSelectorService.ShowItems.GetValue<bool>("ShowQty", false))
+                // Reads the ShowItems of the page that built this source.
+                if (ShowItems.GetValue<bool>("ShowQty", false))
                 {
                     items.Add("qty", result["qty"]);
                     if (result.ContainsKey("otherqty"))
@@ -487,7 +492,7 @@ namespace CommonServer.Selector
                 }
             }
             // Total is governed only by ShowTotal, independently of the quantity footer setting.
-            if (PSelectorService.ShowItems.GetValue<bool>("ShowTotal", false))
+            if (ShowItems.GetValue<bool>("ShowTotal", false))
                 items.Add("total", result["total"]);
         }
     }
