@@ -48,6 +48,23 @@ namespace Tests.IndustryTradeClient
 	}
 
 	/// <summary>
+	/// The sale order's line check (BillSaleOrderChecker.CheckDetail) of a checker made from the bill alone.
+	/// </summary>
+	public class SaleOrderLineCheck : BillSaleOrderChecker
+	{
+		public SaleOrderLineCheck() : base(new TBills()) { }
+
+		public bool Refuses(BillDetail detail)
+		{
+			FBillData = new BillData();
+			FBillData.Details = new List<BillDetail> { detail };
+			FBatchErrorMsg.ClearMsg();
+			CheckDetail();
+			return FBatchErrorMsg.HasMsg();
+		}
+	}
+
+	/// <summary>
 	/// The commission settlement bill's form, its view shipped with the web application, bound to BillCommissionSettleAction.
 	/// </summary>
 	public class SettleTestForm : BillCommissionSettleForm
@@ -89,6 +106,14 @@ namespace Tests.IndustryTradeClient
 			Assert.False(order.ColumnCanModify(new NumberColumn { DataField = "qty" }, 1, empty));
 			Assert.False(order.ColumnCanModify(new NumberColumn { DataField = "price" }, 1, null));
 			Assert.True(order.ColumnCanModify(new NumberColumn { DataField = "qty" }, 1, withGoods));
+		}
+
+		// A sale order checker made from the bill alone checks its goods lines: a line with a quantity passes, one without is refused.
+		[Fact]
+		public void SaleOrderCheckerFromTheBillAloneChecksItsLines()
+		{
+			Assert.False(new SaleOrderLineCheck().Refuses(new BillDetail { usedtype = 1, ptypeid = "00001", rowNo = 1, qty = 2, price = 10, total = 20 }));
+			Assert.True(new SaleOrderLineCheck().Refuses(new BillDetail { usedtype = 1, ptypeid = "00001", rowNo = 1 }));
 		}
 
 		// The commission cost detail loads a page with its own query filled up from the report's: what the pager's query lacks comes from the report, what it has stays.

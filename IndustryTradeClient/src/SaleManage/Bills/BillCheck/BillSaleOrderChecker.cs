@@ -59,49 +59,51 @@ namespace IndustryTradeClient.SaleManage.Bills.BillCheck
                 if (detail.ptypeid.Trim().Equals(string.Empty))
                     continue;
 
-                //自定义项验证
-                CheckCustom3AndCustom4(grid as CMXWGrid, detail);
+                //自定义项验证（只有单据的表格才有自定义项的设置，单参数构造的空表格没有）
+                if (grid is CMXWGrid)
+                    CheckCustom3AndCustom4(grid as CMXWGrid, detail);
 
                 // Each amount must lie within -1e8 to 1e8; the error names the row number and the
-                // grid column caption, looked up through the bill field's database name.
-                CheckMaxMinValue(detail.qty, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.qty].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.fzqty, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fzqty].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.fzqty2, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.fzqty2].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.qtyother, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.qtyother].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.price, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.price].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.total, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.total].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.discountprice, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.discountprice].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.discounttotal, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.discounttotal].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.taxprice, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.taxprice].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.taxtotal, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.taxtotal].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.tax_total, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.tax_total].szDataBaseName).Caption);
+                // grid column caption, looked up through the bill field's database name (the name
+                // itself when the grid has no such column).
+                CheckMaxMinValue(detail.qty, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.qty].szDataBaseName));
+                CheckMaxMinValue(detail.fzqty, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fzqty].szDataBaseName));
+                CheckMaxMinValue(detail.fzqty2, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.fzqty2].szDataBaseName));
+                CheckMaxMinValue(detail.qtyother, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.qtyother].szDataBaseName));
+                CheckMaxMinValue(detail.price, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.price].szDataBaseName));
+                CheckMaxMinValue(detail.total, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.total].szDataBaseName));
+                CheckMaxMinValue(detail.discountprice, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.discountprice].szDataBaseName));
+                CheckMaxMinValue(detail.discounttotal, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.discounttotal].szDataBaseName));
+                CheckMaxMinValue(detail.taxprice, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.taxprice].szDataBaseName));
+                CheckMaxMinValue(detail.taxtotal, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.taxtotal].szDataBaseName));
+                CheckMaxMinValue(detail.tax_total, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.tax_total].szDataBaseName));
 
                 // Discount is checked against the range 0 to 10.
-                CheckDiscount(detail.discount, 0, 10, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.discount].szDataBaseName).Caption);
+                CheckDiscount(detail.discount, 0, 10, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.discount].szDataBaseName));
                 // The lower bound sits just below zero so that a tax rate of exactly 0 passes
                 // despite floating-point noise.
-                CheckTaxRate(detail.tax, -0.000000001, 100, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.tax].szDataBaseName).Caption);
+                CheckTaxRate(detail.tax, -0.000000001, 100, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.tax].szDataBaseName));
                                     
-                CheckSpecialCharAndLength(detail.comment, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.comment].szDataBaseName).Caption, detail.rowNo, 255);
-                CheckSpecialCharAndLength(detail.blockno, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.blockno].szDataBaseName).Caption, detail.rowNo, 200);
-                CheckSpecialCharAndLength(detail.freedom01, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom01].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom02, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom02].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom03, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom03].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom04, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom04].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom05, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom05].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom06, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom06].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom07, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom07].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom08, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom08].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom09, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom09].szDataBaseName).Caption, detail.rowNo, 60);
-                CheckSpecialCharAndLength(detail.freedom10,  grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom10].szDataBaseName).Caption, detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.comment, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.comment].szDataBaseName), detail.rowNo, 255);
+                CheckSpecialCharAndLength(detail.blockno, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.blockno].szDataBaseName), detail.rowNo, 200);
+                CheckSpecialCharAndLength(detail.freedom01, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom01].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom02, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom02].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom03, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom03].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom04, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom04].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom05, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom05].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom06, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom06].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom07, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom07].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom08, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom08].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom09, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom09].szDataBaseName), detail.rowNo, 60);
+                CheckSpecialCharAndLength(detail.freedom10,  ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom10].szDataBaseName), detail.rowNo, 60);
 
-                CheckDate(detail.freedom11, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom11].szDataBaseName).Caption, detail.rowNo);
-                CheckDate(detail.freedom12, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom12].szDataBaseName).Caption, detail.rowNo);
-                CheckDate(detail.freedom13, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom13].szDataBaseName).Caption, detail.rowNo);
+                CheckDate(detail.freedom11, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom11].szDataBaseName), detail.rowNo);
+                CheckDate(detail.freedom12, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom12].szDataBaseName), detail.rowNo);
+                CheckDate(detail.freedom13, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom13].szDataBaseName), detail.rowNo);
 
-                CheckMaxMinValue(detail.freedom14, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom14].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.freedom15, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom15].szDataBaseName).Caption);
-                CheckMaxMinValue(detail.freedom16, -1e8, 1e8, detail.rowNo, grid.FindColumn(FBills.BillMainFields[TBillColumnNumField.freedom16].szDataBaseName).Caption);
+                CheckMaxMinValue(detail.freedom14, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom14].szDataBaseName));
+                CheckMaxMinValue(detail.freedom15, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom15].szDataBaseName));
+                CheckMaxMinValue(detail.freedom16, -1e8, 1e8, detail.rowNo, ColumnCaption(grid, FBills.BillMainFields[TBillColumnNumField.freedom16].szDataBaseName));
                             
                 //生成订单时校验
                 if (BillProcessType != TBillProcessType.bptFMOPacpBill)
