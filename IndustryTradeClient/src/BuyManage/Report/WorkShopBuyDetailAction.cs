@@ -39,9 +39,9 @@ namespace IndustryTradeClient.BuyManage.Report {
         }
         internal void btnBillConfigClick(object sender, EventArgs e) {
             BillConfigAction action = new BillConfigAction();
+            // lMode is set before ShowModal, because the form reads FormParams as it opens.
+            action.FormParams["lMode"] = 6;
             action.Form.ShowModal();
-            // lMode is set only after ShowModal, so the form must read FormParams after it opens.
-            action.Form.FormParams["lMode"] = 6;
             action.Form.Ok += new EventHandler<System.ComponentModel.CancelEventArgs>((object sender1, System.ComponentModel.CancelEventArgs e1) => {
                 if (Form.cbkgather.IsChecked) {
                     // After the settings are saved, only the grid now in use is reloaded.
