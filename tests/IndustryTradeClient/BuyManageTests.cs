@@ -121,6 +121,36 @@ namespace Tests.IndustryTradeClient
 			}
 		}
 
+		// The invoice-mode setup (开票方式配置) of the purchase invoice detail report loads the bill
+		// types of invoice mode 8.
+		[Fact]
+		public void InvoiceModeSetupLoadsTheBillTypesOfModeEight()
+		{
+			string requests = string.Empty;
+			System.Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				requests += path + " " + body + "\n";
+				if (path.EndsWith(".gaml")) return Tests.Client.LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes("{\"result\":null}");
+			};
+			using (Tests.Client.LocalServer server = new Tests.Client.LocalServer(answer))
+			{
+				new global::Galbenia.Windows.Framework.BootLoaderApplication();
+				System.Windows.Browser.HtmlPage.Document.DocumentUri = new System.Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(BillBuyAction).Assembly);
+				global::Galbenia.Windows.Gaml.TagLibrary.Register(new Grasp.IndustryTrade.Controls.CMControls.CMControlTagLibrary());
+
+				int open = PageManager.ModalForms.Count;
+				typeof(global::IndustryTradeClient.BuyManage.Report.InvoiceBuyDetailAction)
+					.GetMethod("btnBillConfigClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.Invoke(new global::IndustryTradeClient.BuyManage.Report.InvoiceBuyDetailAction(), new object[] { null, System.EventArgs.Empty });
+				System.Windows.Deployment.Current.Dispatcher.Run(System.TimeSpan.FromSeconds(1));
+				PageManager.ModalForms[open].Close(true);
+			}
+
+			Assert.Contains("InvoiceVchSetService.ajax/GetDetail {\"lmode\":\"8\"}", requests);
+		}
+
 		// The bill settings (单据配置) of the workshop purchase detail report load the columns of mode 6.
 		[Fact]
 		public void WorkshopReportBillSettingsLoadTheColumnsOfModeSix()

@@ -175,9 +175,9 @@ namespace IndustryTradeClient.BuyManage.Report
         internal void btnBillConfigClick(object sender, EventArgs e)
         {
             var tBillVchSet = new InvoiceVchSetAction();
+            // The mode is set before ShowModal, because the form reads it as it opens.
+            tBillVchSet.FormParams["cMode"] = 8;
             tBillVchSet.Form.ShowModal();
-            // The mode is set only after ShowModal returns.
-            tBillVchSet.Form.FormParams["cMode"] = 8;
             // After the invoice-mode setup is confirmed, the visible view reloads, because the
             // mode changes the listed amounts.
             tBillVchSet.Form.Ok += (sender1, e1) =>
