@@ -23,6 +23,16 @@ namespace Tests.IndustryTradeClient
 	}
 
 	/// <summary>
+	/// Price-comparison bill making on its view alone: its start, which sets up the grids' columns, is left out.
+	/// </summary>
+	public class PriceMakeBillOnItsView : PriceMakeBillAction
+	{
+		public override void Initialize()
+		{
+		}
+	}
+
+	/// <summary>
 	/// Which cells of a purchase bill's row may be edited (BillBuyAction.ColumnCanModify).
 	/// </summary>
 	[Collection("Client UI thread")]
@@ -118,6 +128,36 @@ namespace Tests.IndustryTradeClient
 			finally
 			{
 				GlobalStaticParams.CurrOperatorName = operatorName;
+			}
+		}
+
+		// Price-comparison bill making (比价生单): printing with the report engine while the merged
+		// view is shown binds the report to that merged grid.
+		[Fact]
+		public void PrintingTheMergedViewBindsTheReportToTheMergedGrid()
+		{
+			System.Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return Tests.Client.LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes("{\"result\":null}");
+			};
+			using (Tests.Client.LocalServer server = new Tests.Client.LocalServer(answer))
+			{
+				new global::Galbenia.Windows.Framework.BootLoaderApplication();
+				System.Windows.Browser.HtmlPage.Document.DocumentUri = new System.Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(BillBuyAction).Assembly);
+				global::Galbenia.Windows.Gaml.TagLibrary.Register(new Grasp.IndustryTrade.Controls.CMControls.CMControlTagLibrary());
+
+				PriceMakeBillOnItsView action = new PriceMakeBillOnItsView();
+				Form form = action.Form;
+				form.OnApplyTemplate();
+				((CheckBox)form.FindControl("ptypeCollect")).IsChecked = true;
+				Grasp.IndustryTrade.Controls.CMControls.CMReportAction print =
+					(Grasp.IndustryTrade.Controls.CMControls.CMReportAction)form.FindControl("printAction");
+				print.UseCarpaReport = true;
+				action.DoBeforePrintExecute(new ReportInterceptorBeforeExecuteEventArgs(print));
+
+				Assert.Equal("collectGrid,bottomGrid", print.CarpaGrid);
 			}
 		}
 

@@ -940,11 +940,11 @@ namespace IndustryTradeClient.BuyManage.Bills
             {
                 if (this.Form.ptypeCollect.IsChecked)
                 {
-                    (e.Sender as CMReportAction).CarpaGrid = "mainGrid,bottomGrid";
+                    (e.Sender as CMReportAction).CarpaGrid = "collectGrid,bottomGrid";
                 }
                 else
                 {
-                    (e.Sender as CMReportAction).CarpaGrid = "collectGrid,bottomGrid";
+                    (e.Sender as CMReportAction).CarpaGrid = "mainGrid,bottomGrid";
                 }
             }
             else
