@@ -858,7 +858,7 @@ namespace IndustryTradeClient.BuyManage.Bills
             Form.edtDType.Text = ndx.GetValue<string>("dfullname");
             Form.edtSummary.Text = ndx.GetValue<string>("summary");
             LoadUserDefineData(ndx);
-            int nRow = 0;
+            int nRow = -1;
             Form.MainGrid.Clear();
             foreach (IHashObject data in details)
             {
@@ -917,8 +917,8 @@ namespace IndustryTradeClient.BuyManage.Bills
                 data["toqty3"] = 0;
                 ResetUnit(Form.MainGrid, data);
                 nRow ++;
-                // nRow is incremented before use, so the first copied line goes to grid row 1
-                // rather than row 0. Rows within the current count minus one are overwritten, and
+                // nRow starts at -1 and is incremented before use, so the first copied line goes to
+                // grid row 0. Rows within the current count minus one are overwritten, and
                 // later ones are appended.
                 if (nRow < Form.MainGrid.RowCount - 1)
                     Form.MainGrid.ModifyRowData(nRow, data, true);
