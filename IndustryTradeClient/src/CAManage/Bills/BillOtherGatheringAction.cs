@@ -725,7 +725,7 @@ namespace IndustryTradeClient.CAManage.Bills
 
 			LoadUserDefineData(srcBillNdx);
 
-			int rowIndex = 0;
+			int rowIndex = -1;
 			Form.MainGrid.Clear();
 			foreach (IHashObject data in srcBills)
 			{
