@@ -152,6 +152,27 @@ namespace Tests.IndustryTradeClient
 			}
 		}
 
+		// A voucher made by another module whose settlement line holds only the settlement code:
+		// the code is looked up among the settlements, and the line shows that settlement's name.
+		[Fact]
+		public void VoucherResolvesATypedSettlementCodeAmongTheSettlements()
+		{
+			ClientCommonLibrary.Common.Voucher voucher = new ClientCommonLibrary.Common.Voucher(1);
+			voucher.VoucherRows[0].AtypeID = "00001";
+			voucher.VoucherRows[0].JUserCode = "01";
+			voucher.VoucherRows[0].BillNo = "0012";
+			GridElement grid = OpenVoucher(voucher, delegate(string path, string body)
+			{
+				return path.EndsWith("/GetATypeAssistantFlag") ? "{\"checkjtype\":true}"
+					: path.EndsWith("/GetSettleIdByCode") ? "\"00003\""
+					: path.EndsWith("/GetCache") && body.Contains("\"jtype\"") ? "{\"00003\":{\"jusercode\":\"01\",\"jfullname\":\"现金支票\"}}"
+					: null;
+			});
+
+			Assert.Equal("00003", voucher.VoucherRows[0].Jtypeid);
+			Assert.Equal("现金支票:0012", grid.Invoke("Get_Cells_Ticket", 1));
+		}
+
 		// The voucher template editor, closed with unsaved edits: answering 否 to the save prompt
 		// closes it without asking again.
 		[Fact]
@@ -325,6 +346,49 @@ namespace Tests.IndustryTradeClient
 			summary.AppendChild(root);
 			root.AppendChild(new TreeNode { Text = "预设", Data = preset });
 			return root;
+		}
+
+		/// <summary>
+		/// Opens the voucher page on a voucher made by another module, as the voucher cases above do;
+		/// answer gives the result of a request it knows, or null for the usual one.
+		/// </summary>
+		private static GridElement OpenVoucher(ClientCommonLibrary.Common.Voucher voucher, Func<string, string, string> answer)
+		{
+			Func<string, string, byte[]> site = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				string text = answer(path, body) ?? (path.EndsWith("/GetDetailLimitString") ? "\"\""
+					: path.EndsWith("/DateToSixPeriod") || path.EndsWith("/GetPeriod") ? "5"
+					: path.EndsWith("/GetAccountDateEnds") ? "{\"StartDate\":\"2026-01-01\",\"EndDate\":\"2026-12-31\"}"
+					: path.EndsWith("/GetCheckOutDate") ? "\"2026-01-01\""
+					: path.EndsWith("/GetSysValue") ? "\"0\""
+					: path.Contains("/Load") ? "[]"
+					: path.EndsWith("/GetATypeAssistantFlag") || path.EndsWith("/GetATypeInfo") || path.EndsWith("/GetLastInputVchDate") ? "{}"
+					: path.EndsWith("/ATypeIsExists") || path.EndsWith("/ATypeHasRights") || path.EndsWith("/VoucherTypeIsExists") ? "true"
+					: "null");
+				return Encoding.UTF8.GetBytes("{\"result\":" + text + "}");
+			};
+			GridElement grid = new GridElement();
+			voucher.VchNo = 3;
+			voucher.VchDate = new DateTime(2026, 5, 10);
+
+			using (LocalServer server = new LocalServer(site))
+			{
+				Start(server);
+				global::Galbenia.Windows.Common.XWClientBaseInfoCache.ClearCache();
+				HtmlPage.Window.Script = (name, args) => name == "getAccountGrid" ? grid : null;
+				ClientCommonLibrary.Common.GlobalStaticParams.CurrLogOnDate = "2026-05-10";
+
+				VoucherAction action = new VoucherAction();
+				action.PageParams["IsMakeVoucher"] = true;
+				action.PageParams["Voucher"] = voucher;
+				action.ExecuteModal();
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				FindViewer(action.Form.FindControl<HPanel>("pnlGrid")).IFrame.RaiseEvent("onload");
+				Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				HtmlPage.Window.Script = null;
+			}
+			return grid;
 		}
 
 		private static CMHtmlViewer FindViewer(HPanel panel)

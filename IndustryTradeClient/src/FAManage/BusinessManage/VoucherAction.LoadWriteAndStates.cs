@@ -889,7 +889,7 @@ namespace IndustryTradeClient.FAManage.BusinessManage
             {
                 //对非空白的部分进行赋值
                 if (string.IsNullOrEmpty(voucherRow.Jtypeid) && !string.IsNullOrEmpty(voucherRow.JUserCode))
-                    voucherRow.Jtypeid = this.Service.GetMTypeIdByCode(voucherRow.JUserCode);
+                    voucherRow.Jtypeid = this.Service.GetSettleIdByCode(voucherRow.JUserCode);
 
                 if (!string.IsNullOrEmpty(voucherRow.Jtypeid))
                 {

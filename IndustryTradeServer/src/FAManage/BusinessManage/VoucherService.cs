@@ -547,9 +547,7 @@ namespace IndustryTradeServer.FAManage.BusinessManage
         [WebMethod]
         public string GetSettleIdByCode(string userCode)
         {
-            // Settlement codes are looked up through the account code lookup, the same call that
-            // GetATypeIdByCode makes.
-            return VoucherDAL.GetATypeIdByCode(userCode);
+            return VoucherDAL.GetSettleIdByCode(userCode);
         }
 
         /// <summary>
