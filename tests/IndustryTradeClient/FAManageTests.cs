@@ -173,6 +173,31 @@ namespace Tests.IndustryTradeClient
 			Assert.Equal("现金支票:0012", grid.Invoke("Get_Cells_Ticket", 1));
 		}
 
+		// A voucher whose foreign-currency line comes before a cash-flow line (used type 3) keeps
+		// its foreign-currency columns.
+		[Fact]
+		public void VoucherKeepsForeignColumnsWhenACashFlowLineFollowsAForeignLine()
+		{
+			ClientCommonLibrary.Common.Voucher voucher = new ClientCommonLibrary.Common.Voucher(2);
+			voucher.VoucherRows[0].AtypeID = "00001";
+			voucher.VoucherRows[0].DebitForeignTotal = 10;
+			voucher.VoucherRows[0].RateForeign = 7;
+			voucher.VoucherRows[0].DebitTotal = 70;
+			voucher.VoucherRows[1].AtypeID = "00002";
+			voucher.VoucherRows[1].Usedtype = "3";
+			voucher.VoucherRows[1].LendTotal = 70;
+			GridElement grid = OpenVoucher(voucher, delegate(string path, string body)
+			{
+				bool foreign = body.Contains("\"00001\"");
+				return path.EndsWith("/GetATypeInfo") && foreign ? "{\"checkwaibi\":true,\"flat\":\"USD\",\"name\":\"美元\",\"checkwaibiid\":1}"
+					: path.EndsWith("/GetATypeAssistantFlag") && foreign ? "{\"checkwaibi\":true}"
+					: null;
+			});
+
+			Assert.Equal(10d, grid.Invoke("Get_Cells_OutMoney", 1));
+			Assert.Equal("True", grid.GetAttribute("OutMoney"));
+		}
+
 		// The voucher template editor, closed with unsaved edits: answering 否 to the save prompt
 		// closes it without asking again.
 		[Fact]

@@ -229,14 +229,13 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                 accountGrid.Set_Cells_Item(row, voucher.VoucherRows[i].MFullName);
                 accountGrid.Set_Cells_Debit(row, voucher.VoucherRows[i].DebitTotal);
                 accountGrid.Set_Cells_Lend(row, voucher.VoucherRows[i].LendTotal);
-                // Usedtype "3" rows never show foreign values. This branch also resets outMoney to
-                // false, so a later such row can clear a flag set by an earlier foreign row.
+                // Usedtype "3" rows never show foreign values; they leave outMoney as the other
+                // rows set it.
                 if (voucher.VoucherRows[i].Usedtype == "3")
                 {
                     accountGrid.Set_Cells_OutMoney(row, 0);
                     accountGrid.Set_Cells_OutRate(row, 0);
                     accountGrid.Set_Cells_OutKind(row, string.Empty);
-                    outMoney = false;
                 }
                 else
                 {
