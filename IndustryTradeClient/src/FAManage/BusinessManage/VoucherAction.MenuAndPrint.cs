@@ -719,10 +719,10 @@ namespace IndustryTradeClient.FAManage.BusinessManage
                         this.ShowAccountGrid();
                         if (msgResult == YesOrNoOrCancel.Yes)
                         {
-                            // When Save returns false, the current tab and the main list are
+                            // When Save succeeds, the current tab and the main list are
                             // reloaded under the same voucher number. With isSaveAndExit the main
                             // list is loaded first, otherwise the current tab is.
-                            if (!this.Save())
+                            if (this.Save())
                             {
                                 base.TopCurrTab.SetTabDisabled(true);
                                 Action action = () => {
