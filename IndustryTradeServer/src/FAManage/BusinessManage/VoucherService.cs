@@ -557,8 +557,7 @@ namespace IndustryTradeServer.FAManage.BusinessManage
         [WebMethod]
         public string GetMTypeIdByCode(string userCode)
         {
-            // Material control codes also go through the account code lookup.
-            return VoucherDAL.GetATypeIdByCode(userCode);
+            return VoucherDAL.GetMTypeIdByCode(userCode);
         }
 
         [WebMethod]
