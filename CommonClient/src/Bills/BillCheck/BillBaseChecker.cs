@@ -538,6 +538,10 @@ namespace CommonClient.Bills.BillCheck
             DateTime N = DateTime.Now;
             string[] fmtArray ={ "yyyy-MM-dd", "yyyyMMdd" };
 
+            //只有单据的表格(CMXWGrid)才有自定义项的设置，单参数构造的检查器的空表格没有
+            if (grid == null)
+                return;
+
             //扩展字段检查
             if (!string.IsNullOrEmpty(grid.CMVchNumbers[TBillColumnNumField.custom3].szDataBaseName) && !string.IsNullOrEmpty(detail.c3typeid))
             {

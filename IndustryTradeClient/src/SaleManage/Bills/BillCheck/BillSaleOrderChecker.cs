@@ -59,9 +59,8 @@ namespace IndustryTradeClient.SaleManage.Bills.BillCheck
                 if (detail.ptypeid.Trim().Equals(string.Empty))
                     continue;
 
-                //自定义项验证（只有单据的表格才有自定义项的设置，单参数构造的空表格没有）
-                if (grid is CMXWGrid)
-                    CheckCustom3AndCustom4(grid as CMXWGrid, detail);
+                //自定义项验证
+                CheckCustom3AndCustom4(grid as CMXWGrid, detail);
 
                 // Each amount must lie within -1e8 to 1e8; the error names the row number and the
                 // grid column caption, looked up through the bill field's database name (the name
