@@ -27,9 +27,9 @@ namespace IndustryTradeServer.BasicInfo.BusinessManage
         [WebMethod]
         public bool Save(DateTime start, DateTime end, bool wk1, bool wk2, bool wk3, bool wk4, bool wk5, bool wk6, bool wk7)
         {
-            // The end date is excluded: start Mon 1st to end Mon 8th gives 7 days. If end is not
-            // after start, nothing is written and the method returns true.
-            int iPQty = (end - start).Days; //要保存的日历的天数
+            // The end date is included: start Mon 1st to end Mon 8th gives 8 days. If end is
+            // before start, nothing is written and the method returns true.
+            int iPQty = (end - start).Days + 1; //要保存的日历的天数
             DateTime saveDate = start;
             bool Result = false;
             // lmode is declared outside the loop and only ever set for checked days, so an
