@@ -138,8 +138,8 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 // As a result, the lookup below runs only for existing columns.
                 CommonFunc.CheckError(row == null, "【{0}】没有【{1}】，不能对其设置。", GlobalStaticParams.GetBillName(int.Parse(vchtype)), freeName);
 
-                // Only settings with an empty version or version 'CS' are read.
-                Sql = @"Select BasicType, ReturnTypeName From T_GBL_FreeDomBasicSelect Where (ISNULL(Version, '') = '' OR Version = 'CS') and Vchtype = @VchType and CMXwColumnNo = @FreeDom";
+                // Only settings with an empty version or version 'BS', the one the saves write, are read.
+                Sql = @"Select BasicType, ReturnTypeName From T_GBL_FreeDomBasicSelect Where (ISNULL(Version, '') = '' OR Version = 'BS') and Vchtype = @VchType and CMXwColumnNo = @FreeDom";
                 dbHelper.AddParameter("@VchType", vchtype);
                 dbHelper.AddParameter("@FreeDom", freeitem);
 

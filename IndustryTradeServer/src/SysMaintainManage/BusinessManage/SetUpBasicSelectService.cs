@@ -112,9 +112,9 @@ namespace IndustryTradeServer.SysMaintainManage.BusinessManage
                 // This stops with an error when the chosen free item is hidden on the bill.
                 CommonFunc.CheckError(drInfo == null, "【{0}】没有【{1}】，不能对其设置。", GlobalStaticParams.GetBillName(int.Parse(vchtype)), freeName);
 
-                // This reads the CS-version (or unversioned) setting for the same bill and free
-                // item.
-                sql = @"Select BasicType, ReturnTypeName From T_GBL_FreeDomBasicSelect Where (ISNULL(Version, '') = '' OR Version = 'CS') and Vchtype = @VchType and CMXwColumnNo = @FreeDom";
+                // This reads the BS-version (or unversioned) setting for the same bill and free
+                // item, the one the saves write.
+                sql = @"Select BasicType, ReturnTypeName From T_GBL_FreeDomBasicSelect Where (ISNULL(Version, '') = '' OR Version = 'BS') and Vchtype = @VchType and CMXwColumnNo = @FreeDom";
                 db.AddParameter("@VchType", vchtype);
                 db.AddParameter("@FreeDom", freeitem);
                 return GetTableFirstRowToHashObject(db.ExecuteSQL(sql));
