@@ -12,6 +12,7 @@ using IndustryTradeClient.PlugIn;
 using IndustryTradeClient.ReportManage.Report;
 using IndustryTradeClient.SysMaintainManage.BusinessManage;
 using IndustryTradeClient.SystemInfo;
+using IndustryTradeClient.SystemInfo.SubPage;
 using IndustryTradeClient.WorkTable.Report;
 using Tests.Client;
 using Xunit;
@@ -324,6 +325,31 @@ namespace Tests.IndustryTradeClient
 			});
 
 			Assert.False(SysDef.SoftWareHasLock);
+		}
+
+		// App center: with no categories from the server yet, closing the page stops its polling.
+		[Fact]
+		public void AppCenterStopsPollingWhenClosed()
+		{
+			AppCenterAction action = new AppCenterAction();
+			int calls = 0;
+			WithServer(delegate(string method)
+			{
+				if (method != "GetAppCenterAttribute") return "{}";
+				calls++;
+				return "[]";
+			}, delegate
+			{
+				action.Execute();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(0.5));
+				action.Form.Close();
+				int atClose = calls;
+
+				System.Threading.Thread.Sleep(2500);
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(0.5));
+
+				Assert.Equal(atClose, calls);
+			});
 		}
 	}
 }

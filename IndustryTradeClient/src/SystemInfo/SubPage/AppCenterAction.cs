@@ -23,7 +23,7 @@ namespace IndustryTradeClient.SystemInfo.SubPage {
 
     /// <summary>
     /// App-center page: shows server-supplied image tiles, falling back to a default picture and
-    /// polling once a second until every tile image URL is ready.
+    /// polling once a second until every tile image URL is ready or the page is closed.
     /// </summary>
     public class AppCenterAction : PageAction<AppCenterForm, AppCenterServiceProxy> {
         DispatcherTimer timer = new DispatcherTimer() {
@@ -51,6 +51,10 @@ namespace IndustryTradeClient.SystemInfo.SubPage {
                     timer.Start();
                 }
             });
+        }
+        public override void Dispose() {
+            base.Dispose();
+            timer.Stop();
         }
         private void timer_Tick(object sender, EventArgs e) {
             Service.GetAppCenterAttribute(delegate(IList result) {
