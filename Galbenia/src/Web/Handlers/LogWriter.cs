@@ -513,12 +513,13 @@ namespace Galbenia.Web.Handlers
 
         /// <summary>
         /// Builds the column list from one row's keys and moves the session fields to the end in
-        /// LogQueue.LogSessionFieldList order. It removes those fields from the row passed in.
-        /// GetDataValues writes values by enumeration order, without names, so every row in the
-        /// batch must have the same keys.
+        /// LogQueue.LogSessionFieldList order. It removes those fields from a copy, so the row
+        /// passed in keeps its values. GetDataValues writes values by enumeration order, without
+        /// names, so every row in the batch must have the same keys.
         /// </summary>
         private static string GetInsertTemplate(HashObject data, string tableName)
         {
+            data = (HashObject)data.Clone();
             foreach (string logSessionField in LogQueue.LogSessionFieldList)
             {
                 var fieldName = logSessionField;
