@@ -15,6 +15,7 @@ using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.SaleManage.Bills;
 using IndustryTradeClient.SaleManage.Bills.BillCheck;
 using IndustryTradeClient.SaleManage.BusinessManage;
+using IndustryTradeClient.SaleManage.Report;
 using Tests.Client;
 using Xunit;
 
@@ -88,7 +89,7 @@ namespace Tests.IndustryTradeClient
 	}
 
 	/// <summary>
-	/// Sales: the sale order's column rule, the sale bill's rounding check and order write-back, the commission cost report's query, the commission settlement's load at zero tax and the quote formula page.
+	/// Sales: the sale order's column rule, the sale bill's rounding check and order write-back, the commission cost report's query, the commission settlement's load at zero tax, the quote formula page and the order follow report's masking.
 	/// </summary>
 	[Collection("Client UI thread")]
 	public class SaleManageTests
@@ -201,6 +202,38 @@ namespace Tests.IndustryTradeClient
 			}
 
 			Assert.Equal(90d, form.FindControl<CMXWGrid>("MainGrid").GetRowData(0).GetValue<double>("tax_total"));
+		}
+
+		// Without the cost right, the order follow report's document grid masks the cancelled and unfilled amounts in its rows, as it does the tax-inclusive one.
+		[Fact]
+		public void SaleOrderFollowMasksTheDocumentAmountsWithoutTheCostRight()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith(".ajax") ? "{\"result\":{\"queryParams\":{\"CheckViewCost\":false},\"dataSource\":[]}}"
+					: path.EndsWith("/IsDBToPager") ? "{\"result\":false}"
+					: "{\"result\":null}");
+			};
+
+			SaleOrderFollowAction action = new SaleOrderFollowAction();
+			IHashObject row = new HashObject(new[] { "tax_total", "canceltotal", "nototal" }, new object[] { 100d, 30d, 70d });
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				TagLibrary.Register(new CMControlTagLibrary());
+				action.Form.FindControl<TreeView>("tvParRec").AppendChild(new TreeNode());
+				action.Execute();
+				CMXWGrid grid = action.Form.FindControl<CMXWGrid>("detailGrid1");
+				foreach (string field in new[] { "tax_total", "canceltotal", "nototal" })
+					grid.Columns.Add(new NumberColumn { DataField = field });
+				grid.DataSource = new HashObjectList { row };
+				action.Form.Close();
+			}
+
+			Assert.Equal("***", row["canceltotal"]);
+			Assert.Equal("***", row["nototal"]);
 		}
 
 		// The sale bill's page from its view, with the rounding amount and type filled in before the

@@ -372,8 +372,8 @@ namespace IndustryTradeClient.SaleManage.Report
                     if (!queryParams.GetValue<bool>("CheckViewCost"))
                     {
                         hashObject["tax_total"] = "***";
-                        hashObject["tax_total"] = "***";
-                        hashObject["tax_total"] = "***";
+                        hashObject["canceltotal"] = "***";
+                        hashObject["nototal"] = "***";
                         (dg.FindColumn("tax_total") as NumberColumn).ReplaceText = "***";
                         (dg.FindColumn("canceltotal") as NumberColumn).ReplaceText = "***";
                         (dg.FindColumn("nototal") as NumberColumn).ReplaceText = "***";
