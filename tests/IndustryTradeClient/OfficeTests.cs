@@ -351,5 +351,33 @@ namespace Tests.IndustryTradeClient
 				Assert.Equal(atClose, calls);
 			});
 		}
+
+		// Basic data choice of a bill column: after a confirmed clear the dialog closes with OK and
+		// hands its caller the cleared setting, which the caller saves.
+		[Fact]
+		public void BasicSelectClearHandsTheCallerTheClearedSetting()
+		{
+			SetUpBasicSelectAction action = new SetUpBasicSelectAction();
+			var boxes = global::Galbenia.Windows.Common.MessageBox.OpenBoxes;
+			int open = boxes.Count;
+			WithServer(method => method == "ReadBasicFields" ? "[]" : "{}", delegate
+			{
+				action.PageParams = new HashObject(new[] { "VchType", "CMXwColumnNo", "BasicType", "BasicFullName", "ReturnTypeName" }, new object[] { 11, 5, 3, "客户", "fullname" });
+				TreeNode basic = new TreeNode { Data = new HashObject(new[] { "BasicType" }, new object[] { -1 }) };
+				basic.AppendChild(new TreeNode { Data = new HashObject(new[] { "BasicType", "BasicFullName" }, new object[] { 3, "客户" }) });
+				action.Form.FindControl<TreeView>("tvList").AppendChild(basic);
+				action.ExecuteModal();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+
+				action.Form.FindControl<Button>("__button3").DoClick();
+				boxes[open].Close(0);
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+				boxes[open].Close(0);
+			});
+
+			Assert.Equal(true, action.Form.DialogResult);
+			Assert.Equal(-1, action.PageParams.GetValue<int>("BasicType"));
+			Assert.Equal("", action.PageParams.GetValue<string>("ReturnTypeName"));
+		}
 	}
 }

@@ -262,7 +262,8 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 		internal void DoClearClick(object sender, EventArgs e)
 		{
 		    Carpa.Collections.IHashObject param = PageParams.Clone();
-			// -1 with empty names is the cleared state; the clone leaves PageParams unchanged.
+			// -1 with empty names is the cleared state; the clone becomes PageParams only once the
+			// clear is saved, so the caller then gets the cleared setting.
 			param["BasicType"] = -1;
 			param["BasicFullName"] = "";
 			param["ReturnTypeName"] = "";
@@ -273,6 +274,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 					MessageBox.Show("清空成功。", delegate()
 					{
 						isSaveData = true;
+						PageParams = param;
 						Form.DoOk();
 					});
 				});
