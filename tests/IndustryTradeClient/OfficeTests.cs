@@ -379,5 +379,21 @@ namespace Tests.IndustryTradeClient
 			Assert.Equal(-1, action.PageParams.GetValue<int>("BasicType"));
 			Assert.Equal("", action.PageParams.GetValue<string>("ReturnTypeName"));
 		}
+
+		// Multi-level audit: a tab change lists the tab's bill types, also after an empty tab.
+		[Fact]
+		public void MultiLevelAuditTabChangeReloadsAnEmptyGrid()
+		{
+			MultiLevelAuditAction action = new MultiLevelAuditAction();
+			WithServer(method => method == string.Empty ? "{\"dataSource\":[]}" : "{}", delegate
+			{
+				action.PageParams = new HashObject(new[] { "Vchtypes" }, new object[] { 1 });
+				action.Execute();
+
+				action.Form.FindControl<PageControl>("pcAudit").SelectedTabIndex = 1;
+			});
+
+			Assert.Equal(2, action.Form.FindControl<CMXWGrid>("grid").Pager.QueryParams.GetValue<int>("Vchtypes"));
+		}
 	}
 }

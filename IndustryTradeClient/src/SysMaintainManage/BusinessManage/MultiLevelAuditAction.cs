@@ -27,10 +27,6 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
         internal void OnpcAuditSelected(object sender, EventArgs e)
         {
-            IHashObject hash = Form.grid.SelectedRowData;
-            // With no selected row the tab change does not reload the grid.
-            if (hash == null) return;
-
             // Tab captions must match the GetModeTag keys exactly, or the dictionary lookup throws
             // KeyNotFoundException.
             PageParams["Vchtypes"] = GetModeTag(Form.pcAudit.SelectedTab.Caption);
