@@ -395,5 +395,28 @@ namespace Tests.IndustryTradeClient
 
 			Assert.Equal(2, action.Form.FindControl<CMXWGrid>("grid").Pager.QueryParams.GetValue<int>("Vchtypes"));
 		}
+
+		// Free item choice: on a bill type with no free item listed, set and clear do nothing.
+		[Fact]
+		public void FreeItemSetAndClearWithAnEmptyListDoNothing()
+		{
+			FreeDomBasicSelectSetAction action = new FreeDomBasicSelectSetAction();
+			int modals = PageManager.ModalForms.Count;
+			int open = global::Galbenia.Windows.Common.MessageBox.OpenBoxes.Count;
+			WithServer(method => method == "GetGridData" ? "[]" : "{}", delegate
+			{
+				TreeNode group = new TreeNode { Data = new HashObject(new[] { "vchtype" }, new object[] { "-1" }) };
+				group.AppendChild(new TreeNode { Data = new HashObject(new[] { "vchtype" }, new object[] { "11" }) });
+				action.Form.FindControl<TreeView>("tvList").AppendChild(group);
+				action.Execute();
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+
+				action.Form.FindControl<CMToolButton>("btnSetBasic").DoClick();
+				action.Form.FindControl<CMToolButton>("btnClearBasic").DoClick();
+			});
+
+			Assert.Equal(modals, PageManager.ModalForms.Count);
+			Assert.Equal(open, global::Galbenia.Windows.Common.MessageBox.OpenBoxes.Count);
+		}
 	}
 }

@@ -19,9 +19,10 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
         internal void DoSetBasicClick(object sender, EventArgs e)
         {
-            // A negative vchtype marks a tree node that is not a document type; nothing is edited
-            // there. A missing value reads as 0 and passes.
-            if (((IHashObject)Form.tvList.SelectedNode.Data).GetValue<int>("vchtype", 0) < 0) return;
+            // A negative vchtype marks a tree node that is not a document type, and a type with no
+            // free item listed has no selected row; nothing is edited there. A missing value reads
+            // as 0 and passes.
+            if (((IHashObject)Form.tvList.SelectedNode.Data).GetValue<int>("vchtype", 0) < 0 || Form.grid.SelectedRowData == null) return;
             var tSelectType = new HashObject();
             tSelectType["VchType"] = Form.grid.SelectedRowData.GetValue<int>("vchtype");
             tSelectType["CMXwColumnNo"] = Form.grid.SelectedRowData.GetValue<int>("cmxwcolumnno");
@@ -210,7 +211,7 @@ namespace IndustryTradeClient.SysMaintainManage.BusinessManage
 
         internal void DoClearBasicClick(object sender, EventArgs e)
         {
-            if (((IHashObject)Form.tvList.SelectedNode.Data).GetValue<int>("vchtype", 0) < 0) return;
+            if (((IHashObject)Form.tvList.SelectedNode.Data).GetValue<int>("vchtype", 0) < 0 || Form.grid.SelectedRowData == null) return;
             var tSelectType = new HashObject();
             tSelectType["VchType"] = Form.grid.SelectedRowData.GetValue<int>("vchtype");
             tSelectType["CMXwColumnNo"] = Form.grid.SelectedRowData.GetValue<int>("cmxwcolumnno");
