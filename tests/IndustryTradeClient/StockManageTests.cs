@@ -141,5 +141,35 @@ namespace Tests.IndustryTradeClient
 
 			Assert.Contains("/SaveDraft", requests);
 		}
+
+		// A price record opened for change shows its stored prices and discounts, so OK saves them and not zeros.
+		[Fact]
+		public void PriceFollowOpenedForChangeShowsItsStoredPrices()
+		{
+			Func<string, string, byte[]> answer = delegate(string path, string body)
+			{
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes(path.EndsWith("PriceFollowEditService.ajax")
+					? "{\"result\":{\"PriceFollowData\":{\"PtypeID\":\"00002\",\"BtypeID\":\"00001\",\"CostPrice\":12.5,\"SalePrice\":0,\"CostDiscount\":0.9,\"SaleDiscount\":0,\"CostPrice2\":150,\"isclient\":\"0\"}}}"
+					: "{\"result\":false}");
+			};
+
+			using (LocalServer server = new LocalServer(answer))
+			{
+				new BootLoaderApplication();
+				HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+				PageManager.RegisterPathMap("IndustryTrade", typeof(global::IndustryTradeClient.StockManage.Report.PriceFollowEditAction).Assembly);
+				TagLibrary.Register(new CMControlTagLibrary());
+
+				Form form = PageManager.ShowModal("IndustryTrade/StockManage/Report/PriceFollowEdit.gaml",
+					new Carpa.Collections.HashObject(new[] { "edittype", "ptypeid", "btypeid" }, new object[] { "modify", "00002", "00001" }));
+				System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+
+				Assert.Equal(12.5, Convert.ToDouble(form.FindControl<NumberEdit>("edtCostPrice").Value));
+				Assert.Equal(0.9, Convert.ToDouble(form.FindControl<NumberEdit>("edtCostDiscount").Value));
+				Assert.Equal(150, Convert.ToDouble(form.FindControl<NumberEdit>("edtCostPrice2").Value));
+				form.Close();
+			}
+		}
 	}
 }

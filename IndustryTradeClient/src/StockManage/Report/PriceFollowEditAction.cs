@@ -188,6 +188,20 @@ namespace IndustryTradeClient.StockManage.Report {
                     Form.btype.Tag = priceFollowData.GetValue<string>("isclient");
                     Form.btype.IsEnabled = false;
                     Form.ptype.IsEnabled = false;
+                    // The stored prices and discounts are loaded after the customer and item,
+                    // whose change handlers clear the editors.
+                    Form.edtCostPrice.Value = priceFollowData.GetValue<double>("costprice");
+                    Form.edtSalePrice.Value = priceFollowData.GetValue<double>("saleprice");
+                    Form.edtCostDiscount.Value = priceFollowData.GetValue<double>("costdiscount");
+                    Form.edtSaleDiscount.Value = priceFollowData.GetValue<double>("salediscount");
+                    Form.edtCostPrice1.Value = priceFollowData.GetValue<double>("costprice1");
+                    Form.edtSalePrice1.Value = priceFollowData.GetValue<double>("saleprice1");
+                    Form.edtCostDiscount1.Value = priceFollowData.GetValue<double>("costdiscount1");
+                    Form.edtSaleDiscount1.Value = priceFollowData.GetValue<double>("salediscount1");
+                    Form.edtCostPrice2.Value = priceFollowData.GetValue<double>("costprice2");
+                    Form.edtSalePrice2.Value = priceFollowData.GetValue<double>("saleprice2");
+                    Form.edtCostDiscount2.Value = priceFollowData.GetValue<double>("costdiscount2");
+                    Form.edtSaleDiscount2.Value = priceFollowData.GetValue<double>("salediscount2");
                     
                     //辅单位显隐
                     SetTabPage();
