@@ -1575,7 +1575,7 @@ namespace IndustryTradeClient.StockManage.Bills
             Form.edtSummary.Text = ndxData.GetValue<string>("summary");
             LoadUserDefineData(ndxData);
 
-            int i = 0;
+            int i = -1;
             Form.MainGrid.Clear();
             foreach (IHashObject tempdata in details)
             {
