@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Browser;
+using Carpa.Collections;
 using ClientCommonLibrary.Bills.Common;
+using ClientCommonLibrary.Common;
 using Galbenia.Windows.Controls;
 using Galbenia.Windows.Framework;
 using Galbenia.Windows.Gaml;
+using Grasp.IndustryTrade.Controls;
 using Grasp.IndustryTrade.Controls.CMControls;
 using IndustryTradeClient.StockManage.Bills;
 using IndustryTradeClient.StockManage.Bills.BillCheck;
@@ -37,6 +41,34 @@ namespace Tests.IndustryTradeClient
 			CheckTitle();
 			return FBatchErrorMsg.HasMsg();
 		}
+	}
+
+	/// <summary>
+	/// The fact stock out bill's form, its view shipped with the web application, bound to BillFactStockOutLibAction.
+	/// </summary>
+	public class FactOutTestForm : BillFactStockOutLibForm
+	{
+		public void Bind()
+		{
+			InitializeAction();
+		}
+	}
+
+	/// <summary>
+	/// The fact stock out bill's batch pick (SelectGridBlockNo) on the first row of a grid.
+	/// </summary>
+	public class FactOutBatchPick : BillFactStockOutLibAction
+	{
+		public FactOutBatchPick(BillFactStockOutLibForm form) : base(form) { }
+
+		public void Pick(CMXWGrid grid)
+		{
+			billDateEdit = Form.FindControl<DateEdit>("edtBillDate");
+			SelectGridBlockNo(grid, 0, grid.GetRowData(0), false, false);
+		}
+
+		// The page's buttons are not bound here.
+		protected override void SetButtonEnable() { }
 	}
 
 	[Collection("Client UI thread")]
@@ -170,6 +202,72 @@ namespace Tests.IndustryTradeClient
 				Assert.Equal(150, Convert.ToDouble(form.FindControl<NumberEdit>("edtCostPrice2").Value));
 				form.Close();
 			}
+		}
+
+		// A batch picked with a quantity whose amount exceeds the limit puts the row back to its quantity before the pick, as its message says.
+		[Fact]
+		public void FactStockOutBatchPickOverTheAmountLimitRestoresTheQuantity()
+		{
+			CMXWGrid grid = BatchGrid(TBillColumnNumField.inputqty, "managelocus");
+
+			using (LocalServer server = new LocalServer(BillViews("StockManage/Bills/BillFactStockOutLib.gaml")))
+			{
+				StartClient(server);
+				FactOutTestForm form = GamlReader.LoadForm<FactOutTestForm>("StockManage/Bills/BillFactStockOutLib.gaml");
+				form.FindControl<XWSelectorEdit>("edtKType").Value = "";
+				FactOutBatchPick pick = new FactOutBatchPick(form);
+				form.Bind();
+				pick.Pick(grid);
+				PickBatch(1000, action => ((global::CommonClient.Selector.FactGoodsAction)action).OnSelected);
+			}
+
+			Assert.Equal(5d, grid.GetRowData(0).GetValue<double>("baseqty"));
+		}
+
+		// A bill's grid with one batch-managed line of 5 at 200000: its quantity field is the base quantity column.
+		private static CMXWGrid BatchGrid(TBillColumnNumField qtyField, string batchFlag)
+		{
+			CMXWGrid grid = new CMXWGrid { Name = "MainGrid" };
+			foreach (TBillColumnNumField field in Enum.GetValues(typeof(TBillColumnNumField)))
+				grid.CMVchNumbers[field] = new BillColumn { szDataBaseName = field.ToString() };
+			grid.CMVchNumbers[qtyField] = new BillColumn { szDataBaseName = "baseqty" };
+			grid.Columns.Add(new NumberColumn { DataField = "baseqty" });
+			grid.Columns.Add(new NumberColumn { DataField = "price" });
+			grid.Columns.Add(new NumberColumn { DataField = "total" });
+			grid.AppendRowData(new HashObject(new[] { "ptypeid", batchFlag, "unit", "baseqty", "qty", "price", "total", "discount" }, new object[] { "00002", 1, 1, 5d, 5d, 200000d, 1000000d, 1d }));
+			grid.SelectedRowIndex = 0;
+			return grid;
+		}
+
+		// The client's start on the local server, with no bill hooks.
+		private static void StartClient(LocalServer server)
+		{
+			new BootLoaderApplication();
+			HtmlPage.Document.DocumentUri = new Uri(server.Url + "Default.gspx");
+			TagLibrary.Register(new CMControlTagLibrary());
+			GlobalStaticParams.IniAllBillHook(new List<object>());
+		}
+
+		// A local server's answers: the bill's view, the pickers' views and empty answers.
+		private static Func<string, string, byte[]> BillViews(string bill)
+		{
+			return delegate(string path, string body)
+			{
+				if (path.EndsWith("/" + bill)) return LocalServer.SiteView("IndustryTradeClient/" + bill);
+				if (path.EndsWith(".gaml")) return LocalServer.SiteView(path);
+				return System.Text.Encoding.UTF8.GetBytes("{\"result\":null}");
+			};
+		}
+
+		// The open batch picker hands back one batch with the quantity given.
+		private static void PickBatch(double qty, Func<object, global::CommonClient.Selector.SelectorSelectedHandler> onSelected)
+		{
+			System.Windows.Deployment.Current.Dispatcher.Run(TimeSpan.FromSeconds(1));
+			Form picker = PageManager.ModalForms[PageManager.ModalForms.Count - 1];
+			HashObjectList batches = new HashObjectList();
+			batches.Add(new HashObject(new[] { "blockno", "inputqty" }, new object[] { "B1", qty }));
+			onSelected(picker.Action)(new HiddenField { Value = batches });
+			picker.Close();
 		}
 	}
 }

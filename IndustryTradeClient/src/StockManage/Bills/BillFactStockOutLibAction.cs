@@ -1223,15 +1223,15 @@ namespace IndustryTradeClient.StockManage.Bills
                     data["psfullname"] = goodsResult[0].GetValue<string>( "psfullname" );
                     data[AGrid.CMVchNumbers[TBillColumnNumField.blockno].szDataBaseName] = goodsResult[0].GetValue<string>( "blockno" );
                     data[AGrid.CMVchNumbers[TBillColumnNumField.prodate].szDataBaseName] = goodsResult[0].GetValue<string>( "prodate" );
+                    // The row is cloned before the quantity is written so the quantity
+                    // recalculation can compare old and new values.
+                    IHashObject BeforeCalc = data.Clone();
                     //数量带入
                     if ( Math.Abs( goodsResult[0].GetValue<double>("inputqty") ) > 0.00001 )
                         data[AGrid.CMVchNumbers[TBillColumnNumField.inputqty].szDataBaseName] = goodsResult[0].GetValue<double>("inputqty");
 
                     AGrid.ModifySelectedRowData( data );
 
-                    // The row is cloned before the change so the quantity recalculation can
-                    // compare old and new values.
-                    IHashObject BeforeCalc = data.Clone();
                     Column columnX = AGrid.FindColumn( AGrid.CMVchNumbers[TBillColumnNumField.inputqty].szDataBaseName );
                     ColumnChangeEventArgs columnEvent = new ColumnChangeEventArgs( data, ARow, columnX, data.GetValue<double>( columnX.DataField ), BeforeCalc.GetValue<double>( columnX.DataField ) );
                     BillCalc.GridBaseQtyColumnChange( columnX, columnEvent, -1, true, BeforeCalc );
