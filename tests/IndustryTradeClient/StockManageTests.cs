@@ -71,6 +71,34 @@ namespace Tests.IndustryTradeClient
 		protected override void SetButtonEnable() { }
 	}
 
+	/// <summary>
+	/// The commission stock's opening bill form, its view shipped with the web application, bound to BillIniCommissionAction.
+	/// </summary>
+	public class IniCommissionTestForm : BillIniCommissionForm
+	{
+		public void Bind()
+		{
+			InitializeAction();
+		}
+	}
+
+	/// <summary>
+	/// The commission stock's opening bill's batch pick (SelectGridBlockNo) on the first row of a grid.
+	/// </summary>
+	public class IniCommissionBatchPick : BillIniCommissionAction
+	{
+		public IniCommissionBatchPick(BillIniCommissionForm form) : base(form) { }
+
+		public void Pick(CMXWGrid grid)
+		{
+			billDateEdit = Form.FindControl<DateEdit>("edtBillDate");
+			SelectGridBlockNo(grid, 0, grid.GetRowData(0), false, false);
+		}
+
+		// The page's buttons are not bound here.
+		protected override void SetButtonEnable() { }
+	}
+
 	[Collection("Client UI thread")]
 	public class StockManageTests
 	{
@@ -219,6 +247,26 @@ namespace Tests.IndustryTradeClient
 				form.Bind();
 				pick.Pick(grid);
 				PickBatch(1000, action => ((global::CommonClient.Selector.FactGoodsAction)action).OnSelected);
+			}
+
+			Assert.Equal(5d, grid.GetRowData(0).GetValue<double>("baseqty"));
+		}
+
+		// The same for a batch picked on the commission stock's opening bill.
+		[Fact]
+		public void IniCommissionBatchPickOverTheAmountLimitRestoresTheQuantity()
+		{
+			CMXWGrid grid = BatchGrid(TBillColumnNumField.ffBillFzBaseQty1, "ffBillServiceChargeType");
+
+			using (LocalServer server = new LocalServer(BillViews("StockManage/Bills/BillIniCommission.gaml")))
+			{
+				StartClient(server);
+				IniCommissionTestForm form = GamlReader.LoadForm<IniCommissionTestForm>("StockManage/Bills/BillIniCommission.gaml");
+				form.FindControl<XWSelectorEdit>("edtBType").Value = "";
+				IniCommissionBatchPick pick = new IniCommissionBatchPick(form);
+				form.Bind();
+				pick.Pick(grid);
+				PickBatch(1000, action => ((global::CommonClient.Selector.CommissionGoodsAction)action).OnSelected);
 			}
 
 			Assert.Equal(5d, grid.GetRowData(0).GetValue<double>("baseqty"));

@@ -786,15 +786,15 @@ namespace IndustryTradeClient.StockManage.Bills
                     data[AGrid.CMVchNumbers[TBillColumnNumField.ffBillBlockNoValue].szDataBaseName] = resultList[0].GetValue<string>("blockno");
                     data[AGrid.CMVchNumbers[TBillColumnNumField.ffBillBlockProDate].szDataBaseName] = resultList[0].GetValue<string>("prodate");
 
+                    // The clone is taken before the quantity is written, so the change handler
+                    // receives the old and new values and can restore the old row.
+                    IHashObject oldRowData1 = data.Clone();
                     // The input quantity is applied only when it is nonzero beyond 0.00001.
                     // Otherwise the row keeps its existing auxiliary quantity.
                     if (Math.Abs(resultList[0].GetValue<double>("inputqty")) > 0.00001)
                         data[AGrid.CMVchNumbers[TBillColumnNumField.ffBillFzBaseQty1].szDataBaseName] = resultList[0].GetValue<double>("inputqty");
 
                     AGrid.ModifySelectedRowData(data);
-                    // The clone is taken after the quantity is written, so the change handler
-                    // receives equal old and new values and recalculates from the current row.
-                    IHashObject oldRowData1 = data.Clone();
                     Column column = AGrid.FindColumn(AGrid.CMVchNumbers[TBillColumnNumField.ffBillFzBaseQty1].szDataBaseName);
                     ColumnChangeEventArgs cce = new ColumnChangeEventArgs(data, ARow, column, data.GetValue(column.DataField), oldRowData1.GetValue(column.DataField));
                     BillIniCommissionCalc.FieldColumnChange(column, cce, -1, true, oldRowData1);
