@@ -20,9 +20,10 @@ namespace ServerCommonLibrary.Common {
     /// </summary>
     private static Dictionary<string, int> dicBtypeListMode = new Dictionary<string, int>();
     /// <summary>
-    /// 单据基本信息
+    /// 单据基本信息 (a plug-in bill type is added on first use while other requests read it, so
+    /// the table is a concurrent one)
     /// </summary>
-    private static Dictionary<int, TBillBasicInfo> billInfo = new Dictionary<int, TBillBasicInfo>();
+    private static IDictionary<int, TBillBasicInfo> billInfo = new System.Collections.Concurrent.ConcurrentDictionary<int, TBillBasicInfo>();
     /// <summary>
     /// 单据复制生成草稿调用存储过程
     /// </summary>
@@ -270,19 +271,17 @@ namespace ServerCommonLibrary.Common {
     /// <param name="vchtype">单据类型</param>
     /// <returns>成功返回单据的功能编号，失败返回 0</returns>
     public static int GetBillFunctionNo(int vchtype) {
-      lock (billInfo) {
-        // This checks the cache first and queries the database only for unknown types. It returns 0
-        // when neither the built-in tables nor the plug-in table know the vchtype.
+      // This checks the cache first and queries the database only for unknown types. It returns 0
+      // when neither the built-in tables nor the plug-in table know the vchtype.
+      if (billInfo.ContainsKey(vchtype))
+        return billInfo[vchtype].FunctionNo;
+      else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype))
           return billInfo[vchtype].FunctionNo;
-        else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype))
-            return billInfo[vchtype].FunctionNo;
-          else
-            return 0;
-        }
+        else
+          return 0;
       }
     }
     /// <summary>
@@ -293,26 +292,24 @@ namespace ServerCommonLibrary.Common {
     /// <param name="AIsPlugIn">返回-是否插件单</param>
     /// <returns>单据的功能编号</returns>
     public static int GetBillFunctionNo(int vchtype, ref string AManageName, ref bool AIsPlugIn) {
-      lock (billInfo) {
-        // Both out values are reset first, so callers see "" and false whenever 0 is returned.
-        AManageName = "";
-        AIsPlugIn = false;
-        // Built-in entries never set ManageName or IsPlugin here, so for them the defaults of
-        // TBillBasicInfo come back.
+      // Both out values are reset first, so callers see "" and false whenever 0 is returned.
+      AManageName = "";
+      AIsPlugIn = false;
+      // Built-in entries never set ManageName or IsPlugin here, so for them the defaults of
+      // TBillBasicInfo come back.
+      if (billInfo.ContainsKey(vchtype)) {
+        AManageName = billInfo[vchtype].ManageName;
+        AIsPlugIn = billInfo[vchtype].IsPlugin;
+        return billInfo[vchtype].FunctionNo;
+      } else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype)) {
           AManageName = billInfo[vchtype].ManageName;
           AIsPlugIn = billInfo[vchtype].IsPlugin;
           return billInfo[vchtype].FunctionNo;
-        } else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype)) {
-            AManageName = billInfo[vchtype].ManageName;
-            AIsPlugIn = billInfo[vchtype].IsPlugin;
-            return billInfo[vchtype].FunctionNo;
-          } else
-            return 0;
-        }
+        } else
+          return 0;
       }
     }
 
@@ -322,27 +319,25 @@ namespace ServerCommonLibrary.Common {
     /// <param name="vchtype">单据类型</param>
     /// <returns>成功返回单据的索引表名，失败返回空字符串</returns>
     public static string GetBillNdxName(int vchtype) {
-      lock (billInfo) {
-        string vTableName = "";
+      string vTableName = "";
+      if (billInfo.ContainsKey(vchtype))
+        vTableName = billInfo[vchtype].NdxTableName;
+      else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype))
           vTableName = billInfo[vchtype].NdxTableName;
-        else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype))
-            vTableName = billInfo[vchtype].NdxTableName;
-        }
-
-        if (string.IsNullOrEmpty(vTableName)) {  //处理插件单
-          // If the plug-in row is missing or its index table is empty, the lookup falls back to a
-          // built-in type by integer division. For example, 110003 / 10000 = 11, so the sale bill's
-          // DlyNdx is used. The value 10000 itself is not reduced.
-          vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
-          if (billInfo.ContainsKey(vchtype))
-            vTableName = billInfo[vchtype].NdxTableName;
-        }
-        return vTableName;
       }
+
+      if (string.IsNullOrEmpty(vTableName)) {  //处理插件单
+        // If the plug-in row is missing or its index table is empty, the lookup falls back to a
+        // built-in type by integer division. For example, 110003 / 10000 = 11, so the sale bill's
+        // DlyNdx is used. The value 10000 itself is not reduced.
+        vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
+        if (billInfo.ContainsKey(vchtype))
+          vTableName = billInfo[vchtype].NdxTableName;
+      }
+      return vTableName;
     }
 
     /// <summary>
@@ -351,26 +346,24 @@ namespace ServerCommonLibrary.Common {
     /// <param name="vchtype">单据类型</param>
     /// <returns>成功返回单据的明细表名，失败返回空字符串</returns>
     public static string GetBillDlyName(int vchtype) {
-      lock (billInfo) {
-        string vTableName = "";
+      string vTableName = "";
+      if (billInfo.ContainsKey(vchtype))
+        vTableName = billInfo[vchtype].DlyTableName;
+      else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype))
           vTableName = billInfo[vchtype].DlyTableName;
-        else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype))
-            vTableName = billInfo[vchtype].DlyTableName;
-        }
-
-        if (string.IsNullOrEmpty(vTableName)) {  //处理插件单
-          // This uses the same fallback as the index table. For example, 450002 maps to 45, which
-          // gives DlySale. A result that is still empty is returned as "".
-          vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
-          if (billInfo.ContainsKey(vchtype))
-            vTableName = billInfo[vchtype].DlyTableName;
-        }
-        return vTableName;
       }
+
+      if (string.IsNullOrEmpty(vTableName)) {  //处理插件单
+        // This uses the same fallback as the index table. For example, 450002 maps to 45, which
+        // gives DlySale. A result that is still empty is returned as "".
+        vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
+        if (billInfo.ContainsKey(vchtype))
+          vTableName = billInfo[vchtype].DlyTableName;
+      }
+      return vTableName;
     }
 
     /// <summary>
@@ -379,25 +372,23 @@ namespace ServerCommonLibrary.Common {
     /// <param name="vchtype">单据类型</param>
     /// <returns>成功返回单据的加载单据索引表的存储过程名，失败返回空字符串</returns>
     public static string GetBillNdxProcName(int vchtype) {
-      lock (billInfo) {
-        string vBillNdxProcName = "";
+      string vBillNdxProcName = "";
+      if (billInfo.ContainsKey(vchtype))
+        vBillNdxProcName = billInfo[vchtype].BillNdxProcName;
+      else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype))
           vBillNdxProcName = billInfo[vchtype].BillNdxProcName;
-        else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype))
-            vBillNdxProcName = billInfo[vchtype].BillNdxProcName;
-        }
-        if (string.IsNullOrEmpty(vBillNdxProcName)) {  //处理插件单
-          // This uses the same fallback. A built-in type whose own procedure is empty stays empty,
-          // because numbers of 10000 or less are left unchanged.
-          vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
-          if (billInfo.ContainsKey(vchtype))
-            vBillNdxProcName = billInfo[vchtype].BillNdxProcName;
-        }
-        return vBillNdxProcName;
       }
+      if (string.IsNullOrEmpty(vBillNdxProcName)) {  //处理插件单
+        // This uses the same fallback. A built-in type whose own procedure is empty stays empty,
+        // because numbers of 10000 or less are left unchanged.
+        vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
+        if (billInfo.ContainsKey(vchtype))
+          vBillNdxProcName = billInfo[vchtype].BillNdxProcName;
+      }
+      return vBillNdxProcName;
     }
 
     /// <summary>
@@ -406,25 +397,23 @@ namespace ServerCommonLibrary.Common {
     /// <param name="vchtype">单据类型</param>
     /// <returns>成功返回单据的加载单据明细表的存储过程名，失败返回空字符串</returns>
     public static string GetBillDlyProcName(int vchtype) {
-      lock (billInfo) {
-        string vBillDlyProcName = "";
+      string vBillDlyProcName = "";
+      if (billInfo.ContainsKey(vchtype))
+        vBillDlyProcName = billInfo[vchtype].BillDlyProcName;
+      else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype))
           vBillDlyProcName = billInfo[vchtype].BillDlyProcName;
-        else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype))
-            vBillDlyProcName = billInfo[vchtype].BillDlyProcName;
-        }
-        if(string.IsNullOrEmpty(vBillDlyProcName)){  //处理插件单
-          // This uses the same fallback, for example 340001 / 10000 = 34. Entries 83, 501 and 502
-          // have an empty detail procedure, so they return "".
-          vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
-          if (billInfo.ContainsKey(vchtype))
-            vBillDlyProcName = billInfo[vchtype].BillDlyProcName;
-        }
-        return vBillDlyProcName;
       }
+      if(string.IsNullOrEmpty(vBillDlyProcName)){  //处理插件单
+        // This uses the same fallback, for example 340001 / 10000 = 34. Entries 83, 501 and 502
+        // have an empty detail procedure, so they return "".
+        vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
+        if (billInfo.ContainsKey(vchtype))
+          vBillDlyProcName = billInfo[vchtype].BillDlyProcName;
+      }
+      return vBillDlyProcName;
     }
 
     /// <summary>
@@ -433,25 +422,23 @@ namespace ServerCommonLibrary.Common {
     /// <param name="vchtype">单据类型</param>
     /// <returns>成功返回单据的加载单据表基础权限校验的存储过程名，失败返回空字符串</returns>
     public static string GetBillBasicRightCheckProcName(int vchtype) {
-      lock (billInfo) {
-        string vBasicRightCheckProcName = "";
+      string vBasicRightCheckProcName = "";
+      if (billInfo.ContainsKey(vchtype))
+        vBasicRightCheckProcName = billInfo[vchtype].BasicRightCheckProcName;
+      else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype))
           vBasicRightCheckProcName = billInfo[vchtype].BasicRightCheckProcName;
-        else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype))
-            vBasicRightCheckProcName = billInfo[vchtype].BasicRightCheckProcName;
-        }
-        if (string.IsNullOrEmpty(vBasicRightCheckProcName)) {  //处理插件单
-          // Built-in entries never set BasicRightCheckProcName. A result here therefore comes only
-          // from a plug-in row, either directly or through the vchtype / 10000 base type.
-          vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
-          if (billInfo.ContainsKey(vchtype))
-            vBasicRightCheckProcName = billInfo[vchtype].BasicRightCheckProcName;
-        }
-        return vBasicRightCheckProcName;
       }
+      if (string.IsNullOrEmpty(vBasicRightCheckProcName)) {  //处理插件单
+        // Built-in entries never set BasicRightCheckProcName. A result here therefore comes only
+        // from a plug-in row, either directly or through the vchtype / 10000 base type.
+        vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
+        if (billInfo.ContainsKey(vchtype))
+          vBasicRightCheckProcName = billInfo[vchtype].BasicRightCheckProcName;
+      }
+      return vBasicRightCheckProcName;
     }
 
     /// <summary>
@@ -460,25 +447,23 @@ namespace ServerCommonLibrary.Common {
     /// <param name="vchtype">单据类型</param>
     /// <returns>成功返回单据的根据单据类型和批次号计算最后vchcode表表的存储过程名，失败返回空字符串</returns>
     public static string GetBillNextLastVchcodeProcName(int vchtype) {
-      lock (billInfo) {
-        string vBillName = "";
+      string vBillName = "";
+      if (billInfo.ContainsKey(vchtype))
+        vBillName = billInfo[vchtype].NextLastVchcodeProcName;
+      else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype))
           vBillName = billInfo[vchtype].NextLastVchcodeProcName;
-        else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype))
-            vBillName = billInfo[vchtype].NextLastVchcodeProcName;
-        }
-        if (string.IsNullOrEmpty(vBillName)) {  //处理插件单
-          // As with the rights check, only plug-in rows fill NextLastVchcodeProcName. Built-in types
-          // get whatever TBillBasicInfo holds by default.
-          vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
-          if (billInfo.ContainsKey(vchtype))
-            vBillName = billInfo[vchtype].NextLastVchcodeProcName;
-        }
-        return vBillName;
       }
+      if (string.IsNullOrEmpty(vBillName)) {  //处理插件单
+        // As with the rights check, only plug-in rows fill NextLastVchcodeProcName. Built-in types
+        // get whatever TBillBasicInfo holds by default.
+        vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
+        if (billInfo.ContainsKey(vchtype))
+          vBillName = billInfo[vchtype].NextLastVchcodeProcName;
+      }
+      return vBillName;
     }
 
 
@@ -488,25 +473,23 @@ namespace ServerCommonLibrary.Common {
     /// <param name="vchtype">单据类型</param>
     /// <returns>成功返回单据的加载单据草稿的存储过程名，失败返回空字符串</returns>
     public static string GetBillDraftProcName(int vchtype) {
-      lock (billInfo) {
-        string vBillDraftProcName = "";
+      string vBillDraftProcName = "";
+      if (billInfo.ContainsKey(vchtype))
+        vBillDraftProcName = billInfo[vchtype].BillDraftProcName;
+      else {
+        //插件加载
+        SetPluginBillInfo(vchtype);
         if (billInfo.ContainsKey(vchtype))
           vBillDraftProcName = billInfo[vchtype].BillDraftProcName;
-        else {
-          //插件加载
-          SetPluginBillInfo(vchtype);
-          if (billInfo.ContainsKey(vchtype))
-            vBillDraftProcName = billInfo[vchtype].BillDraftProcName;
-        }
-        if (string.IsNullOrEmpty(vBillDraftProcName)) {  //处理插件单
-          // Several built-in types (32, 38, 57, 81, 83, 146, 147, 161, 201–204) deliberately have an
-          // empty draft procedure, so callers must handle "".
-          vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
-          if (billInfo.ContainsKey(vchtype))
-            vBillDraftProcName = billInfo[vchtype].BillDraftProcName;
-        }
-        return vBillDraftProcName;
       }
+      if (string.IsNullOrEmpty(vBillDraftProcName)) {  //处理插件单
+        // Several built-in types (32, 38, 57, 81, 83, 146, 147, 161, 201–204) deliberately have an
+        // empty draft procedure, so callers must handle "".
+        vchtype = vchtype > 10000 ? vchtype / 10000 : vchtype;
+        if (billInfo.ContainsKey(vchtype))
+          vBillDraftProcName = billInfo[vchtype].BillDraftProcName;
+      }
+      return vBillDraftProcName;
     }
 
     /// <summary>
@@ -528,11 +511,9 @@ namespace ServerCommonLibrary.Common {
     /// 单据名称 (plug-in bills are loaded on first use); "" for an unknown type.
     /// </summary>
     internal static string GetBillInfoName(int vchtype) {
-      lock (billInfo) {
-        if (!billInfo.ContainsKey(vchtype))
-          SetPluginBillInfo(vchtype);
-        return billInfo.ContainsKey(vchtype) ? billInfo[vchtype].Name : "";
-      }
+      if (!billInfo.ContainsKey(vchtype))
+        SetPluginBillInfo(vchtype);
+      return billInfo.ContainsKey(vchtype) ? billInfo[vchtype].Name : "";
     }
 
     /// <summary>
@@ -557,16 +538,14 @@ namespace ServerCommonLibrary.Common {
     /// <param name="billName">单据名称</param>
     /// <returns>成功返单据的的vchtype，失败返回 0</returns>
     public static int GetBillVchType(string billName) {
-      lock (billInfo) {
-        // This is a linear scan by display name. The first match in enumeration order wins, and 0
-        // means no match. Plug-in types are found only after they have been cached by another
-        // lookup.
-        foreach (int vch in billInfo.Keys) {
-          if (billInfo[vch].Name == billName)
-            return vch;
-        }
-        return 0;
+      // This is a linear scan by display name. The first match in enumeration order wins, and 0
+      // means no match. Plug-in types are found only after they have been cached by another
+      // lookup.
+      foreach (int vch in billInfo.Keys) {
+        if (billInfo[vch].Name == billName)
+          return vch;
       }
+      return 0;
     }
 
     /// <summary>
